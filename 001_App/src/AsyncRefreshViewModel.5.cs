@@ -1,0 +1,101 @@
+namespace App
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using Microsoft.Practices.Prism.Mvvm;
+
+    public sealed partial class AsyncRefreshViewModel : BindableBase
+    {
+        private async Task RefreshAsync(List<Record> itemIds, CancelToken query)
+        {
+            int attempts = EmbeddedDataReader.ReadInt32(4764);
+            bool retry;
+            do
+            {
+                SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4772));
+                // The catalogue is reset before the filter is rebuilt, so the filter is never
+                // built from stale entries.
+                if (StateHolder094.Invoke(this))
+                {
+                    CatalogHolder.Invoke(this).Reset();
+                }
+                // Only wanted ids that also appear in the current catalogue reach the filter; ids
+                // missing from it are dropped without error.
+                ItemFilter filter = new ItemFilter(StaticHolder037.Call(CabinetWriter.Call(CatalogHolder.Invoke(this))).Intersect(itemIds), AppInfo.Current.Filter);
+                await DownloadAsync(query, filter);
+                retry = await CanRefreshAsync(itemIds);
+                attempts += EmbeddedDataReader.ReadInt32(4792);
+                // The count is checked after the download and the retry check, so the final
+                // permitted pass still downloads before this throws.
+                if (attempts > EmbeddedDataReader.ReadInt32(4796))
+                {
+                    throw StaticInstanceHolder20.Invoke(StaticHolder098.Invoke());
+                }
+            }
+            while (retry);
+        }
+
+        private async Task RefreshFilteredAsync(CancelToken query)
+        {
+            int attempts = EmbeddedDataReader.ReadInt32(4812);
+            bool retry;
+            do
+            {
+                SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4820));
+                if (StateHolder094.Invoke(this))
+                {
+                    CatalogHolder.Invoke(this).Reset();
+                }
+                ItemFilter filter = EventBroker.Call(CatalogHolder.Invoke(this)).CreateFilter(AppInfo.Current.Filter, EmbeddedDataReader.ReadInt32(4824) != 0);
+                await DownloadAsync(query, filter);
+                retry = await CanRefreshAsync();
+                attempts += EmbeddedDataReader.ReadInt32(4844);
+                if (attempts > EmbeddedDataReader.ReadInt32(4848))
+                {
+                    throw StaticInstanceHolder20.Invoke(StaticHolder098.Invoke());
+                }
+            }
+            while (retry);
+            // Set only when the loop ends because no retry is needed; a throw above leaves
+            // LastResult unchanged.
+            AppInfo.Session.LastResult = new EmptyResult();
+        }
+
+        private async Task DelayedCallAsync(int retryIndex)
+        {
+            // Low retry indexes skip the wait entirely.
+            if (retryIndex > EmbeddedDataReader.ReadInt32(4860))
+            {
+                try
+                {
+                    int delay = (retryIndex < EmbeddedDataReader.ReadInt32(4864)) ? EmbeddedDataReader.ReadInt32(4872) : EmbeddedDataReader.ReadInt32(4868);
+                    await SharedHolder136.Invoke(delay, SingletonHolder0312.Call(cancellationTokenSource)).ConfigureAwait(EmbeddedDataReader.ReadInt32(4876) != 0);
+                }
+                catch (TaskCanceledException)
+                {
+                    // Cancelling the wait surfaces as the exception from ChannelHolder rather than
+                    // TaskCanceledException, so callers must catch that instead.
+                    throw ChannelHolder.Invoke();
+                }
+            }
+        }
+
+        private async Task<bool> HasMatchingItemsAsync()
+        {
+            SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4896));
+            await CatalogHolder.Invoke(this).LoadAsync(EmbeddedDataReader.ReadInt32(4900) != 0);
+            return System.Linq.Enumerable.Any<FilterItem>(new ItemFilter(StaticHolder037.Call(EventBroker.Call(CatalogHolder.Invoke(this))), AppInfo.Current.Filter));
+        }
+
+        private async Task<bool> HasIntersectingItemsAsync(List<Record> itemIds)
+        {
+            SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4920));
+            // The catalogue is loaded before the intersection, so the check sees current entries.
+            await CatalogHolder.Invoke(this).LoadAsync(EmbeddedDataReader.ReadInt32(4924) != 0);
+            return System.Linq.Enumerable.Any<FilterItem>(new ItemFilter(System.Linq.Enumerable.Intersect<Record>(StaticHolder037.Call(CabinetWriter.Call(CatalogHolder.Invoke(this))), itemIds), AppInfo.Current.Filter));
+        }
+    }
+}

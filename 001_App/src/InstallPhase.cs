@@ -1,0 +1,15 @@
+namespace App
+{
+    /// <summary>
+    /// Explicit values keep each phase's number fixed if members are reordered.
+    /// </summary>
+    public enum InstallPhase
+    {
+        DiscInsert = 0,
+        FolderChoice = 1,
+        Progress = 2,
+        Complete = 3,
+        Failed = 4,
+        Cancelled = 5,
+    }
+}

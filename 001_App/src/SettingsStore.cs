@@ -1,0 +1,21 @@
+namespace App {
+
+    using System.ComponentModel.Composition;
+    
+    [Export(typeof(ISettingsProvider))]
+    internal sealed class SettingsStore : ISettingsProvider {
+        
+        public SettingsStore() {
+        }
+        
+        public void SaveSetting(string key, string value) {
+            // Save and load open the same resource through the same string-table entry and
+            // assembly, so keep the two calls matched.
+            ResourceWriter.Write(SingletonHolder050.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, value);
+        }
+        
+        public string LoadSetting(string key) {
+            return StringCaster.CastToString(StateHolder045.Read(SingletonHolder050.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, ""));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace App.Services
+{
+    internal class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(string str)
+        {
+        }
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Globalization;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Zalvedor.Core.Geo;
+using FleetTracking.Web.APIData;
+using Microsoft.Practices.Prism.Logging;
+using Microsoft.Practices.Prism.PubSubEvents;
+
+namespace App.Services
+{
+    [Export(typeof(ILocationProvider))]
+    public sealed class LocationFeed : ILocationProvider
+    {
+        private GeoPoint _oldPos;
+        private IReadOnlyList<LocationEntry> _oldPayons;
+        private readonly IEventAggregator _ev;
+        private readonly HttpClient _client;
+
+        [ImportingConstructor]
+        public LocationFeed(IEventAggregator e)
+        {
+            _client = new HttpClient();
+            _client.BaseAddress = new Uri(AppSettings.PrimaryEndpoint);
+
+            if (null == e)
+                throw new ArgumentNullException(nameof(e));
+
+            _ev = e;
+            // Restoring writes the fields directly and bypasses the setters, so startup does not
+            // rewrite the settings it has just read.
+            importPos();
+            importPayos();
+        }
+
+        /// <summary>
+        /// Recupera i dati dall'host e li memorizza in memoria
+        /// </summary>
+        public async Task ReloadAsync(bool forceRefresh)
+        {
+            // Without a network the call returns without touching the stored values or publishing
+            // an event.
+            if (!Logger.Network.IsAvailable)
+                return;
+
+            await reloadCoreAsync(forceRefresh);
+        }
+
+        private async Task reloadCoreAsync(bool forceRefresh)
+        {
+            try
+            {
+                Location = await FixFetcher.GetLatestPositionAsync(_client, SessionState.TrackerId);
+                var recent = await FixFetcher.GetRecentPositionsAsync(_client, SessionState.TrackerId);
+                // Materialised into a read-only list before the setter stores and persists it.
+                Points = recent.ToList().AsReadOnly();
+
+                // An invalid fix is logged as "n/d" instead of being formatted.
+                var loc = Location.IsValid ? Location.ToString() : "n/d";
+                Logger.Facade.Log("Posizione ricevuta: " + loc, Category.Info, Priority.Low);
+
+                _ev.GetEvent<PaysReceivedEvent>().Publish(new PaysReceivedEventArgs
+                {
+                    Kind = PaysReceivedEventArgs.PayloadKind.Location,
+                    IsForced = forceRefresh
+                });
+            }
+            catch (Exception ex)
+            {
+                // A failed fetch clears both stored copies, so the next startup restores no
+                // position and an empty list, while the in-memory values stay as they were.
+                AppSettings.SecondaryEndpoint = "";
+                AppSettings.TertiaryEndpoint = "";
+
+                // Only forced reloads are logged at high priority; other failures are only traced.
+                if (forceRefresh)
+                    Logger.Log(ex, Category.Exception, Priority.High);
+                else
+                    Logger.TraceException(ex, "");
+            }
+        }
+
+        public GeoPoint Location
+        {
+            get { return _oldPos;}
+            set
+            {
+                // The value is persisted before the field is assigned; an invalid point clears the
+                // stored copy instead of writing it.
+                setOldPos(value);
+                _oldPos = value;
+            }
+        }
+
+        public IReadOnlyList<LocationEntry> Points {
+            get { return _oldPayons; }
+            set
+            {
+                setOldPayons(value);
+                _oldPayons = value;
+            }
+        }
+
+        private void importPos()
+        {
+            var s = AppSettings.SecondaryEndpoint;
+            if (string.IsNullOrEmpty(s))
+                return;
+
+            var x = XDocument.Parse(s).Root;
+            if (null == x)
+                return;
+
+            if (x.Attribute("xmlns:xsi").Value == @"http://www.w3.org/2001/XMLSchema-instance")
+            {
+                var lt = x.Element("Latitude");
+                var ln = x.Element("Longitude");
+                if (lt != null && ln != null)
+                    _oldPos = new GeoPoint((double)lt, (double)ln, AngleUnits.Degrees);
+            }
+        }
+
+        private static void setOldPos(GeoPoint pos)
+        {
+            if (!pos.IsValid)
+            {
+                AppSettings.SecondaryEndpoint = "";
+                return;
+            }
+            
+            var x = new XElement("Posizione");
+            x.Add(new XAttribute("xmlns:xsi", @"http://www.w3.org/2001/XMLSchema-instance"));
+
+            // Invariant culture keeps a decimal point, so the (double) casts on import read the
+            // same text under any locale; for example, 45.5 is never written as "45,5".
+            x.Add(new XElement("Latitude", 
+                pos.Latitude.Degrees.ToString(CultureInfo.InvariantCulture)));
+            x.Add(new XElement("Longitude", 
+                pos.Longitude.Degrees.ToString(CultureInfo.InvariantCulture)));
+
+            AppSettings.SecondaryEndpoint = x.ToString();
+        }
+
+        private void importPayos()
+        {
+            // Starts empty so Points is never null when no list is stored.
+            _oldPayons = Enumerable.Empty<LocationEntry>().ToList();
+            
+            var s = AppSettings.TertiaryEndpoint;
+            if (string.IsNullOrEmpty(s))
+                return;
+
+            var x = XDocument.Parse(s).Root;
+            // A stored list with no root or another namespace value throws, which makes the
+            // constructor fail; importPos instead just skips such a value.
+            if (null == x || x.Attribute("xmlns:xsi").Value != @"http://www.w3.org/2001/XMLSchema-instance")
+                throw new InvalidOperationException();
+
+            _oldPayons = x.Elements("Posizione")
+                .Select(px => new LocationEntry
+                {
+                    DateIns = (DateTime)px.Element("Data"),
+                    Position = new GeoPoint((double)px.Element("Latitude"), (double)px.Element("Longitude"), AngleUnits.Degrees)
+                })
+                .ToList();
+
+            foreach (var p in Points)
+            {
+                var dat = p.DateIns;
+                var ds = dat.ToString();
+                object l1 = p.Position.Latitude.Degrees;
+                object l2 = p.Position.Longitude.Degrees;
+
+                Console.WriteLine("{0} {1} {2}", ds, l1, l2);
+            }
+        }
+
+        private static void setOldPayons(IEnumerable<LocationEntry> l)
+        {
+            // Cleared first so that an empty list leaves nothing stored, and importPayos then
+            // yields an empty list.
+            AppSettings.TertiaryEndpoint = "";
+
+            if (Enumerable.Any(l))
+            {
+                var x = new XElement("Pagamenti");
+                x.Add(new XAttribute("xmlns:xsi", @"http://www.w3.org/2001/XMLSchema-instance"));
+
+                foreach (var p in l)
+                {
+                    var dat = new XElement("Data", p.DateIns);
+                    var lat = new XElement("Latitude", 
+                        p.Position.Latitude.Degrees.ToString(CultureInfo.InvariantCulture));
+                    var lon = new XElement("Longitude",
+                        p.Position.Longitude.Degrees.ToString(CultureInfo.InvariantCulture));
+                    x.Add(new XElement("Posizione", dat, lat, lon));
+                }
+
+                AppSettings.TertiaryEndpoint = x.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Zalvedor.Core.Enc.Structures;
+using Zalvedor.Core.Enc.Utilities;
+
+namespace Zalvedor.Core.Enc.ProductSpecifications
+{
+    public interface IProductSpecificationLocator
+    {
+        /// <summary>
+        /// Try pattern: returns false with no specification when none supports the given dataset.
+        /// </summary>
+        bool TryGetProductSpecification(DataSetIdentification dsid, out IS57ProductSpecification productSpec);
+    }
+}

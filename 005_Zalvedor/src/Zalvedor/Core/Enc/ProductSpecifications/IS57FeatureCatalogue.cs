@@ -1,0 +1,10 @@
+using Zalvedor.Core.Enc.Utilities;
+
+namespace Zalvedor.Core.Enc.ProductSpecifications
+{
+    public interface IS57FeatureCatalogue
+    {
+        IS57FeatureInfo GetFeatureInfo(ushort code);
+        IS57FeatureInfo GetFeatureInfo(string acronym);
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using Zalvedor.Core.Data;
+using Zalvedor.Core.Geo.Json.ProductSpecifications.GeoJson;
+
+namespace Zalvedor.Core.Enc.ProductSpecifications
+{
+    public static partial class S57DataDictionary
+    {
+        /// <summary>
+        /// Object classes keyed by numeric code; the acronym map holds the same entries for lookup
+        /// by name.
+        /// </summary>
+        public static readonly Dictionary<ushort, ObjectClassInfo> ObjectClassInfoList;
+        private static readonly Dictionary<string, ObjectClassInfo> ObjectClassAcronymList;
+
+        private static readonly Dictionary<ushort, AttributeInfo> AttributeInfoList;
+        /// <summary>
+        /// Maps an attribute acronym to its code, which then indexes the attribute map.
+        /// </summary>
+        private static readonly Dictionary<string, ushort> AttributeAcronymList;
+
+        private static readonly IS57AttributeCatalogue AttributeCatalogue;
+        private static readonly IS57FeatureCatalogue FeatureCatalogue;
+    }
+}

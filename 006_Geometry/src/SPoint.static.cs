@@ -1,0 +1,31 @@
+namespace Geometry {
+	using Zalvedor.Core.Geo;
+	using static Geometry.SorterMarker;
+
+	public sealed class SPointConverter:
+		PlanarSpace<SPoint>
+	{
+		public SPointConverter()
+			: base() {
+		}
+
+		public static readonly SPointConverter Instance = new SPointConverter();
+
+		protected override SPoint FromCoords(double x, double y) {
+			// Arguments go to Create in reverse order (y, then x), so round-tripping through
+			// ToCoords depends on this order matching Create's parameters.
+			return Create(y, x);
+		}
+
+		protected override System.ValueTuple<double, double> ToCoords(
+			[System.Runtime.InteropServices.In][ByRefMarker]ref SPoint point
+		) {
+
+			// The pair is (latitude, longitude): x carries latitude and y carries longitude.
+			return (
+				SlotMarker.Latitude(ref point),
+				ProviderMarker.Longitude(ref point)
+			);
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using Zalvedor.Core.Geo;
+using Zalvedor.Core.Geo.GeoPix;
+namespace Geodesy{
+[Obsolete("Don't use this in new code")]
+public static class CellFactory{
+public static IGeoPixelTransform Create(RenderMode mode)
+{
+// Uses a default rectangle supplied by a helper.
+return Create(mode, InstanceHolder34.Invoke());
+}
+public static IGeoPixelTransform Create(RenderMode mode,CylRect rect
+){switch(mode){case RenderMode.Default:return new ContourTracer(IGeoConverter.Standard,rect
+);case RenderMode.Extended:return new ExtentProjector(IGeoConverter.Extended,rect
+);case RenderMode.Reduced:return new ExtentProjector(IGeoConverter.Reduced,rect
+);default:throw SingletonHolder12.Invoke(InstanceHolder61.Invoke(ResourceLookup.GetString(1484),mode
+));}}
+}
+}

@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using System.Linq;
+using Zalvedor.Core.Geo;
+using Zalvedor.Core.Geo.GeoPix;
+
+namespace Geodesy {
+
+  internal sealed partial class ExtentProjector : IPixelConverter2<SPoint>, IGeoPixelTransform, IPixelConverter, IPixelConverter2<EdgeRecord> {
+
+    #region Main members
+    /// <summary>
+    /// Moves the view centre until center projects onto the mapCenter pixel: an iterative loop,
+    /// then a final correction that maps the remaining offset across latitudes.
+    /// </summary>
+    void TraceBoundary(SPoint center, PixelPoint mapCenter) {
+      RecalculateBounds();
+
+      double minPixVal = NumericConstants.GetDouble(10604);
+      PixelSize size = default(PixelSize);
+      PixelSize newPad = default(PixelSize);
+      PixelSize scalarDrop = default(PixelSize);
+
+      int fevals;
+      // The iteration count is bounded, so a correction that never converges still ends and falls
+      // through to the final correction below.
+      for (fevals = NumericConstants.GetInt32(10612); fevals < NumericConstants.GetInt32(10720); fevals += NumericConstants.GetInt32(10716)) {
+        TryToPixel(out PixelPointF scPixel, in center);
+        InstanceHolder57.Invoke(ref size, mapCenter, new PixelPoint(scPixel));
+        // A zero offset means center already sits on mapCenter, so no further step is needed.
+        if (size._width == 0 && size._height == 0) break;
+        var thisValue = SingletonHolder21.Invoke(size._width, NumericConstants.GetDouble(10616)) + SingletonHolder21.Invoke(size._height, NumericConstants.GetDouble(10624));
+        // Stops once the offset grows past a multiple of the best offset seen so far, so a
+        // diverging step ends the loop instead of being repeated.
+        if (thisValue > NumericConstants.GetDouble(10632) * minPixVal) break;
+        minPixVal = thisValue;
+        // A large offset is handled by jumping straight to center rather than stepping by pixels.
+        if (thisValue > NumericConstants.GetDouble(10640)) {
+          this.center = center;
+          RecalculateBounds();
+        } else {
+          PixelPointF mpPixel = new PixelPointF(mapCenter);
+          TryFromPixel(out SPoint mapPoint, in mpPixel);
+          double mapScale = NumericConstants.GetDouble(10648);
+          GeoPoint geo = InstanceHolder1092.Invoke(ref mapPoint);
+          Angle lat = Velvet.Invoke(ref geo);
+          double mapReach = InstanceHolder062.Invoke(mapScale / Garnet.Invoke(InstanceHolder01.Invoke(ref lat)));
+          double centerScale = NumericConstants.GetDouble(10656);
+          geo = InstanceHolder1092.Invoke(ref center);
+          lat = Velvet.Invoke(ref geo);
+          // dLength compares the scaled reach at the current map point with that at center; the
+          // larger the gap, the smaller the divisor chosen below.
+          double dLength = InstanceHolder062.Invoke(mapReach - InstanceHolder062.Invoke(centerScale / Garnet.Invoke(InstanceHolder01.Invoke(ref lat))));
+          int factor = NumericConstants.GetInt32(10664);
+          if (dLength > NumericConstants.GetDouble(10668)) factor = NumericConstants.GetInt32(10676);
+          else if (dLength > NumericConstants.GetDouble(10680)) factor = NumericConstants.GetInt32(10688);
+          else if (dLength > NumericConstants.GetDouble(10692)) factor = NumericConstants.GetInt32(10700);
+          PixelSizeResetter.Reset(ref newPad);
+          // Rounds the offset up by the divisor in integer division, so any non-zero offset yields
+          // at least one pixel of step in its sign.
+          newPad._width = (size._width + factor - NumericConstants.GetInt32(10704)) / factor;
+          newPad._height = (size._height + factor - NumericConstants.GetInt32(10708)) / factor;
+          SingletonHolder19.Invoke(ref scalarDrop, -newPad._width, -newPad._height);
+          // An empty step would leave the view unchanged on every later pass, so the loop ends
+          // here.
+          if (scalarDrop._height == 0 && scalarDrop._width == 0) break;
+          CanFit(scalarDrop, NumericConstants.GetInt32(10712) != 0);
+        }
+      }
+
+      PixelPointF mcPixel = new PixelPointF(mapCenter);
+      TryFromPixel(out SPoint topLeft, in mcPixel);
+      // The leftover offset in the unprojected units: latitude taken directly, longitude scaled by
+      // the latitude factor at center and rescaled below at the new centre's latitude.
+      var latPx = (long)Drift.Invoke(ref topLeft) - (long)Drift.Invoke(ref center);
+      var lngPx = (double)InstanceHolder068.Invoke(ref topLeft) - (double)InstanceHolder068.Invoke(ref center);
+      GeoPoint fromGeo = InstanceHolder1092.Invoke(ref center);
+      Angle fromLat = Velvet.Invoke(ref fromGeo);
+      var lngDist = lngPx * Garnet.Invoke(InstanceHolder01.Invoke(ref fromLat));
+      GeoPoint toGeo = InstanceHolder1092.Invoke(ref this.center);
+      Angle toLat = Velvet.Invoke(ref toGeo);
+      var newSC_X = (long)(lngDist / Garnet.Invoke(InstanceHolder01.Invoke(ref toLat)));
+      long newSC_Y = Drift.Invoke(ref this.center) - latPx;
+      // Latitude is clamped to the symmetric range given by InstanceHolder99.
+      newSC_Y = Yarrow.Invoke(newSC_Y, -InstanceHolder99.Invoke(), InstanceHolder99.Invoke());
+      long newSC_Z = InstanceHolder068.Invoke(ref this.center) - newSC_X;
+      // Longitude is wrapped by one full span when it leaves the range given by InstanceHolder055,
+      // so the centre stays on the same side of the date line.
+      if (newSC_Z > InstanceHolder055.Invoke()) {
+        newSC_Z -= Nettle.Invoke();
+      } else if (newSC_Z < -InstanceHolder055.Invoke()) {
+        newSC_Z += Nettle.Invoke();
+      }
+      // SPoint takes latitude first, then longitude.
+      this.center = new SPoint((int)newSC_Y, (int)newSC_Z);
+      RecalculateBounds();
+    }
+    #endregion
+
+    #region utilities
+    public GeoPoint Origin {
+      get { return InstanceHolder1092.Invoke(ref center); }
+    }
+
+    public void MapPoint(GeoPoint newCenter, PixelPoint mapCenter) {
+      // Positions rejected by InstanceHolder085 leave the view unchanged.
+      if (!InstanceHolder085.Invoke(ref newCenter)) return;
+      SPoint oldCenter = new SPoint();
+      Glimmer.Invoke(ref oldCenter, newCenter);
+      Distance scale = InstanceHolder043.Invoke(distance, stepCount);
+      // If either coordinate of mapCenter equals the marker value, no screen anchor applies and
+      // the centre is set directly.
+      if (mapCenter._x == NumericConstants.GetInt32(10724) || mapCenter._y == NumericConstants.GetInt32(10728)) {
+        // The view is only moved when the new point differs from the current centre by more than a
+        // fraction of the scale; smaller changes are ignored.
+        if (InstanceHolder114.Invoke(ref center, oldCenter, InstanceHolder043.Invoke(scale, NumericConstants.GetDouble(10732)))) {
+          center = oldCenter;
+          RecalculateBounds();
+        }
+      } else {
+        PixelPointF calcCenter = new PixelPointF((float)mapCenter._x, (float)mapCenter._y);
+        TryFromPixel(out SPoint latestCenter, in calcCenter);
+        // With an anchor, the comparison is against the point currently under mapCenter, so the
+        // pixel under the anchor is what stays fixed.
+        if (InstanceHolder114.Invoke(ref latestCenter, oldCenter, InstanceHolder043.Invoke(scale, NumericConstants.GetDouble(10740)))) {
+          TraceBoundary(oldCenter, mapCenter);
+        }
+      }
+    }
+
+    public Bearing Heading {
+      get { return heading; }
+    }
+
+    public void MapBearing(Bearing newBearing, PixelPoint mapCenter) {
+      // An unchanged bearing returns early without recalculating.
+      if (!Lapis.Invoke(heading, newBearing)) return;
+      else if (mapCenter._x == NumericConstants.GetInt32(10748) || mapCenter._y == NumericConstants.GetInt32(10752)) {
+        heading = newBearing;
+        RecalculateBounds();
+        return;
+      } else {
+        PixelPointF calcCenter = new PixelPointF((float)mapCenter._x, (float)mapCenter._y);
+        // The point under the anchor is read before the heading changes, so that same point can be
+        // put back under the anchor after the rotation.
+        TryFromPixel(out SPoint latestCenter, in calcCenter);
+        heading = newBearing;
+        TraceBoundary(latestCenter, mapCenter);
+      }
+    }
+    #endregion
+
+    public bool TryToPixel(out PixelPointF screenPoint, in EdgeRecord geoPoint) {
+      SPoint unprojectedPoint = geoPoint.ToSPoint();
+      return TryToPixel(out screenPoint, in unprojectedPoint);
+    }
+
+    public bool TryFromPixel(out EdgeRecord geoPoint, in PixelPointF screenPoint) {
+      SPoint unprojectedPoint;
+      var retVal = TryFromPixel(out unprojectedPoint, in screenPoint);
+      // The EdgeRecord is built even when the conversion fails; callers must check the returned
+      // flag.
+      geoPoint = new EdgeRecord(InstanceHolder1092.Invoke(ref unprojectedPoint));
+      return retVal;
+    }
+
+    public PixelPointF ToPixel(in EdgeRecord geoPoint) {
+      SPoint unprojectedPoint = geoPoint.ToSPoint();
+      return ToPixel(in unprojectedPoint);
+    }
+
+    public CustomStruct ComputeBounds(List<EdgeRecord> geoPoints) {
+      return ComputeBounds(geoPoints.Select(x => x.ToSPoint()).ToList());
+    }
+
+    public bool TryToPixel(out PixelPointF screenPoint, in GeoPoint geoPoint) {
+      SPoint unprojectedPoint = new SPoint(geoPoint);
+      return TryToPixel(out screenPoint, in unprojectedPoint);
+    }
+
+    bool IPixelConverter2<SPoint>.TryGetRange(out IPathWriter output, IRectEnumerable<SPoint> rects) {
+      return TryCollectPath<SPoint, IRectEnumerable<SPoint>>(out output, rects, pointToPixel);
+    }
+
+    bool IPixelConverter2<SPoint>.TryGetBounds(out CustomStruct output, ICylRectCombiner<SPoint> combiner) {
+      return TryCollectStreamedPath<SPoint, ICylRectCombiner<SPoint>>(out output, combiner, pointToPixel);
+    }
+
+    bool IPixelConverter2<EdgeRecord>.TryGetRange(out IPathWriter output, IRectEnumerable<EdgeRecord> rects) {
+      return TryCollectPath<EdgeRecord, IRectEnumerable<EdgeRecord>>(out output, rects, entryToPixel);
+    }
+
+    bool IPixelConverter2<EdgeRecord>.TryGetBounds(out CustomStruct output, ICylRectCombiner<EdgeRecord> combiner) {
+      return TryCollectStreamedPath<EdgeRecord, ICylRectCombiner<EdgeRecord>>(out output, combiner, entryToPixel);
+    }
+
+    bool IPixelConverter2<SPoint>.TryToPixel(out PixelPointF screenPoint, in SPoint geoPoint) {
+      return TryToPixel(out screenPoint, in geoPoint);
+    }
+
+    bool IPixelConverter2<SPoint>.TryFromPixel(out SPoint geoPoint, in PixelPointF screenPoint) {
+      return TryFromPixel(out geoPoint, in screenPoint);
+    }
+
+    PixelPointF IPixelConverter2<SPoint>.ToPixel(in SPoint geoPoint) {
+      return ToPixel(in geoPoint);
+    }
+
+    bool IPixelConverter2<EdgeRecord>.TryToPixel(out PixelPointF screenPoint, in EdgeRecord geoPoint) {
+      return TryToPixel(out screenPoint, in geoPoint);
+    }
+
+    bool IPixelConverter2<EdgeRecord>.TryFromPixel(out EdgeRecord geoPoint, in PixelPointF screenPoint) {
+      return TryFromPixel(out geoPoint, in screenPoint);
+    }
+
+    PixelPointF IPixelConverter2<EdgeRecord>.ToPixel(in EdgeRecord geoPoint) {
+      return ToPixel(in geoPoint);
+    }
+
+    bool IPixelConverter.TryToPixel(out PixelPointF screenPoint, in GeoPoint geoPoint) {
+      return TryToPixel(out screenPoint, in geoPoint);
+    }
+
+    bool IPixelConverter.TryToPixel(out PixelPointF screenPoint, in SPoint geoPoint) {
+      return TryToPixel(out screenPoint, in geoPoint);
+    }
+
+    bool IPixelConverter.TryFromPixel(out SPoint geoPoint, in PixelPointF screenPoint) {
+      return TryFromPixel(out geoPoint, in screenPoint);
+    }
+
+    PixelPointF IPixelConverter.ToPixel(in SPoint geoPoint) {
+      return ToPixel(in geoPoint);
+    }
+
+    private partial struct ClipPosition {
+      private ProjectedPoint position;
+      private long timestamp;
+      private int zoom;
+
+      public ClipPosition(ProjectedPoint point, int level, ref ClipContext context) {
+        position = point;
+        // The wrapped longitude is what the outcode below is computed from.
+        timestamp = ExtentProjector.WrapLongitude(Wolfram.Invoke(ref point), level);
+        zoom = ExtentProjector.ComputeOutcode(InstanceHolder117.Invoke(ref point), timestamp, ref context);
+      }
+    }
+  }
+}

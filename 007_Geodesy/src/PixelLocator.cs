@@ -1,0 +1,82 @@
+namespace Geodesy
+{
+    using Zalvedor.Core;
+    using Zalvedor.Core.Geo;
+    using Zalvedor.Core.Geo.GeoPix;
+
+    /// <summary>
+    /// Resolves one geographic point to its screen point, pixel position and in-extent flag, all
+    /// fixed once at construction.
+    /// </summary>
+    internal sealed class PixelLocator
+    {
+        private readonly PixelPointF pixelPosition;
+
+        private SPoint screenPoint;
+
+        private GeoPoint geoLocation;
+
+        private bool inExtent;
+
+        internal PixelLocator(GeoPoint location, IGeoPixelTransform transform)
+        {
+            // The geographic location and screen point have to be stored before conversion,
+            // because the point passed to TryToPixel is read back from this instance.
+            InstanceHolder016.Invoke(this, location);
+            InstanceHolder116.Invoke(this, new SPoint(location));
+            PixelLocator locator = this;
+            IGeoPixelTransform converter = transform;
+            SPoint point = SingletonHolder10.Invoke(this);
+            // The result of TryToPixel becomes the in-extent flag, and the pixel position is
+            // written through the out argument even when the point lies outside.
+            Rhyolite.Invoke(locator, ((IPixelConverter) converter).TryToPixel(out pixelPosition, ref point));
+        }
+
+        public SPoint ScreenPoint
+        {
+            get
+            {
+                return screenPoint;
+            }
+
+            private set
+            {
+                screenPoint = value;
+            }
+        }
+
+        public GeoPoint GeoLocation
+        {
+            get
+            {
+                return geoLocation;
+            }
+
+            private set
+            {
+                geoLocation = value;
+            }
+        }
+
+        public bool bInExtent
+        {
+            get
+            {
+                return inExtent;
+            }
+
+            private set
+            {
+                inExtent = value;
+            }
+        }
+
+        public PixelPointF PixelPosition
+        {
+            get
+            {
+                return pixelPosition;
+            }
+        }
+    }
+}

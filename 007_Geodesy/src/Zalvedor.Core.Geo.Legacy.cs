@@ -1,0 +1,438 @@
+using System.Collections.Generic;
+using System.Linq;
+using Zalvedor.Core.Geo;
+
+namespace Geodesy
+{
+public sealed partial class CircleIntersection
+{
+/// <summary>
+/// Clips the segment chain against each window edge flagged in combinedOutcode, one edge per pass.
+/// Each pass reads corridors and outcodes and writes the two output lists, which must stay
+/// index-aligned: every segment added to _outputList is followed by exactly one code added to
+/// _outputList2. corridors is replaced through ref. If no vertex survives, it becomes the result of
+/// Quince.Invoke().
+/// </summary>
+private void ClipPolylineToBounds(ref List<GeoCorridor> corridors, List<int> outcodes, int combinedOutcode, CircleIntersection.ClipBounds bounds)
+{
+// A zero combined code means no point lies outside any edge, and the input is returned untouched.
+if (combinedOutcode == 0)
+  return;
+
+// Capacity is scaled from the input count because cuts can add up to two extra segments per input
+// segment.
+List<GeoCorridor> _outputList = InstanceHolder66.Invoke(NumericConstants.GetInt(2484) * SharedHolder125.Call(corridors));
+List<int> _outputList2 = InstanceHolder064.Invoke(NumericConstants.GetInt(2488) * SharedHolder125.Call(corridors));
+
+// One pass per window edge. clipPointCode selects that edge's bit in the outcodes.
+for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n += NumericConstants.GetInt(2704))
+{
+    // bitmask of point codes for current clip edge
+    int clipPointCode =
+        NumericConstants.GetInt(2496) << (n & NumericConstants.GetInt(2500));
+
+    // No point lies beyond this edge, so the pass would copy everything unchanged and is skipped.
+    if ((combinedOutcode & clipPointCode) == 0)
+        continue;
+
+    SharedHolder31.Call(_outputList);
+    InstanceHolder030.Call(_outputList2);
+
+    bool closed = (byte)NumericConstants.GetInt(2504) != 0;
+
+    for (int count = SharedHolder125.Call(corridors), i = NumericConstants.GetInt(2508); i < count; i += NumericConstants.GetInt(2696))
+    {
+        // The last segment pairs with the first, so the chain is treated as a closed ring.
+        int indexOfNextPoint = i == count - NumericConstants.GetInt(2512) ? NumericConstants.GetInt(2520) : i + NumericConstants.GetInt(2516);
+
+        GeoCorridor currentPointOfPolygon = SharedHolder51.Call(corridors, i);
+        int currentPointCodeOfTwoPointCodes = SharedHolder21.Call(outcodes, i);
+
+        // A point not beyond this edge is copied through unchanged, together with its existing
+        // code.
+        if ((currentPointCodeOfTwoPointCodes & clipPointCode) == NumericConstants.GetInt(2524))
+        {
+            InstanceHolder086.Call(_outputList, currentPointOfPolygon);
+            InstanceHolder018.Call(_outputList2, currentPointCodeOfTwoPointCodes);
+            continue;
+        }
+
+        GeoPoint nextPointOfPolygon = SharedHolder51.Call(corridors, indexOfNextPoint).End;
+
+        double currentX, nextX, currentY, nextY;
+        // Points whose code has the masked bit are skipped for this edge and contribute nothing to
+        // the output.
+        bool notLeftCase = (uint)(currentPointCodeOfTwoPointCodes & clipPointCode & NumericConstants.GetInt(2528)) > (uint)NumericConstants.GetInt(2532);
+
+        if (notLeftCase)
+            continue;
+
+        GeoPoint currentGeoPoint = currentPointOfPolygon.End;
+        Angle angle = Dolomite.Invoke(ref currentGeoPoint);
+        // Both longitudes are unwrapped near bounds.M33 so that interpolation does not jump across
+        // the ±180° seam. Latitudes need no unwrapping.
+        currentX = WrapAngleNear(Zeolite.Invoke(ref angle), bounds.M33);
+        angle = Dolomite.Invoke(ref nextPointOfPolygon);
+        nextX = WrapAngleNear(Zeolite.Invoke(ref angle), bounds.M33);
+        currentGeoPoint = currentPointOfPolygon.End;
+        angle = InstanceHolder053.Invoke(ref currentGeoPoint);
+        currentY = Zeolite.Invoke(ref angle);
+        angle = InstanceHolder053.Invoke(ref nextPointOfPolygon);
+        nextY = Zeolite.Invoke(ref angle);
+
+        if (currentPointOfPolygon.HasMidPoint)
+        {
+            double firstCrossing = NumericConstants.GetDouble(2536);
+            double secondCrossing = NumericConstants.GetDouble(2544);
+
+            // The unsigned compare tests the range and rejects negative n in a single check. The
+            // latitude edges (0 and 1) use ComputeIntersections.
+            if ((uint)n <= (uint)NumericConstants.GetInt(2552))
+            {
+                double edgeLimit = n == 0 ? bounds.M22 : bounds.M23;
+                double edgeBound = n == 0 ? bounds.M31 : bounds.M32;
+                bool polyGPGreaterThanEdgeLimit = n == 0
+                    ? (!(currentY <= edgeLimit) ? 1 : 0) == NumericConstants.GetInt(2568)
+                    : (!(currentY >= edgeLimit) ? 1 : 0) == NumericConstants.GetInt(2564);
+
+                int result = ComputeIntersections(out firstCrossing, out secondCrossing, currentPointOfPolygon.End,
+                    nextPointOfPolygon, currentPointOfPolygon.Start, edgeBound, edgeLimit, bounds.M33,
+                    currentPointOfPolygon.IsClockwise);
+
+                if (result > NumericConstants.GetInt(2572))
+                {
+                    // A latitude-edge crossing has its latitude fixed at edgeLimit. Its longitude
+                    // is mapped back from the unwrapped value by NormalizeLongitudeOffset against
+                    // bounds.M33.
+                    GeoPoint newPoint1 = InstanceHolder118.Invoke(edgeLimit,
+                        NormalizeLongitudeOffset(firstCrossing, bounds.M33), (AngleUnits)NumericConstants.GetInt(2576));
+
+                    if (polyGPGreaterThanEdgeLimit)
+                    {
+                        InstanceHolder086.Call(_outputList,
+                            new GeoCorridor(currentPointOfPolygon.Start, currentPointOfPolygon.End, newPoint1,
+                                currentPointOfPolygon.IsClockwise));
+                        // Code convention for every split: a piece that ends at a crossing or on
+                        // the kept side has this edge's bit cleared. A piece that runs on beyond
+                        // the edge has the bit set, so later passes and the close-up step can
+                        // still tell the two apart.
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            bounds, _outputList.Last(), newPoint1) & ~clipPointCode);
+
+                        // Here result holds the number of crossings found. One crossing leaves the
+                        // arc beyond the edge through to the next point. Two crossings mean the
+                        // arc leaves and re-enters, producing three pieces.
+                        if (result == NumericConstants.GetInt(2580))
+                        {
+                            InstanceHolder086.Call(_outputList,
+                                new GeoCorridor(newPoint1, nextPointOfPolygon));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                            continue;
+                        }
+
+                        GeoPoint newPoint2 = InstanceHolder118.Invoke(edgeLimit,
+                            NormalizeLongitudeOffset(secondCrossing, bounds.M33), (AngleUnits)NumericConstants.GetInt(2584));
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(newPoint1, newPoint2));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            bounds, _outputList.Last(), newPoint2) | clipPointCode);
+                        // Arc pieces reuse the original Start and IsClockwise. Each cut piece
+                        // therefore stays on the same arc as the uncut segment.
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(
+                            currentPointOfPolygon.Start, newPoint2, nextPointOfPolygon,
+                            currentPointOfPolygon.IsClockwise));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        continue;
+                    }
+
+                    // AppendClippedVertices adds border vertices up to the entry crossing. A true
+                    // result marks the shape as needing closure after the pass.
+                    if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, newPoint1, bounds))
+                        closed = (byte)NumericConstants.GetInt(2588) != 0;
+
+                    if (result == NumericConstants.GetInt(2592))
+                    {
+                        InstanceHolder086.Call(_outputList,
+                            new GeoCorridor(currentPointOfPolygon.Start, newPoint1, nextPointOfPolygon,
+                                currentPointOfPolygon.IsClockwise));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        continue;
+                    }
+
+                    GeoPoint newCurrent = InstanceHolder118.Invoke(edgeLimit,
+                        NormalizeLongitudeOffset(secondCrossing, bounds.M33), (AngleUnits)NumericConstants.GetInt(2596));
+
+                    InstanceHolder086.Call(_outputList,
+                        new GeoCorridor(currentPointOfPolygon.Start, newPoint1, newCurrent, currentPointOfPolygon.IsClockwise));
+                    InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        bounds, _outputList.Last(), newCurrent) & ~clipPointCode);
+                    InstanceHolder086.Call(_outputList,
+                        new GeoCorridor(newCurrent, nextPointOfPolygon));
+                    InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                    continue;
+                }
+
+                // No crossing was found. The whole arc is kept only when its current point lies on
+                // the kept side of the edge limit; otherwise the arc is dropped.
+                if (!polyGPGreaterThanEdgeLimit)
+                    continue;
+
+                InstanceHolder086.Call(_outputList, currentPointOfPolygon);
+                InstanceHolder018.Call(_outputList2, currentPointCodeOfTwoPointCodes);
+                continue;
+            }
+
+            // Subtracting before an unsigned compare wraps any n below the lower bound to a large
+            // value. This gives a one-compare range test for the longitude edges.
+            if ((uint)(n - NumericConstants.GetInt(2556)) <= (uint)NumericConstants.GetInt(2560))
+            {
+                double edgeLimit = n == NumericConstants.GetInt(2600) ? bounds.M21 : bounds.M13;
+                double edgeBound = n == NumericConstants.GetInt(2604) ? bounds.M12 : bounds.M11;
+                bool polyGPGreaterThanEdgeLimit = n == NumericConstants.GetInt(2608)
+                    ? (!(currentX <= edgeLimit) ? 1 : 0) == NumericConstants.GetInt(2616)
+                    : (!(currentX >= edgeLimit) ? 1 : 0) == NumericConstants.GetInt(2612);
+
+                int result = ComputeIntersectionRange(firstCrossing, secondCrossing, currentPointOfPolygon.End,
+                    nextPointOfPolygon, currentPointOfPolygon.Start, edgeBound, edgeLimit,
+                    bounds.M33, currentPointOfPolygon.IsClockwise);
+
+                if (result > NumericConstants.GetInt(2620))
+                {
+                    // A longitude-edge crossing takes its latitude from the crossing value and its
+                    // longitude from edgeBound.
+                    GeoPoint newPoint3 = InstanceHolder118.Invoke(firstCrossing,
+                        edgeBound,
+                        (AngleUnits)NumericConstants.GetInt(2624));
+
+                    if (polyGPGreaterThanEdgeLimit)
+                    {
+                        InstanceHolder086.Call(_outputList,
+                            new GeoCorridor(currentPointOfPolygon.Start, currentPointOfPolygon.End, newPoint3,
+                                currentPointOfPolygon.IsClockwise));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            bounds, _outputList.Last(), newPoint3) & ~clipPointCode);
+
+                        if (result == NumericConstants.GetInt(2628))
+                        {
+                            InstanceHolder086.Call(_outputList,
+                                new GeoCorridor(newPoint3, nextPointOfPolygon));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                        }
+                        else
+                        {
+                            GeoPoint newPoint4 = InstanceHolder118.Invoke(secondCrossing,
+                                edgeBound,
+                                (AngleUnits)NumericConstants.GetInt(2632));
+
+                            InstanceHolder086.Call(_outputList, new GeoCorridor(newPoint3, newPoint4));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), newPoint4) | clipPointCode);
+                            InstanceHolder086.Call(_outputList,
+                                new GeoCorridor(currentPointOfPolygon.Start, newPoint4, nextPointOfPolygon,
+                                    currentPointOfPolygon.IsClockwise));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        }
+                    }
+                    else
+                    {
+                        if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, newPoint3, bounds))
+                            closed = (byte)NumericConstants.GetInt(2636) != 0;
+
+                        if (result == NumericConstants.GetInt(2640))
+                        {
+                            InstanceHolder086.Call(_outputList,
+                                new GeoCorridor(currentPointOfPolygon.Start, newPoint3, nextPointOfPolygon,
+                                    currentPointOfPolygon.IsClockwise));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        }
+                        else
+                        {
+                            GeoPoint newPoint4 = InstanceHolder118.Invoke(secondCrossing,
+                                edgeBound,
+                                (AngleUnits)NumericConstants.GetInt(2644));
+
+                            InstanceHolder086.Call(_outputList,
+                                new GeoCorridor(currentPointOfPolygon.Start, newPoint3, newPoint4,
+                                    currentPointOfPolygon.IsClockwise));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), newPoint4) & ~clipPointCode);
+                            InstanceHolder086.Call(_outputList,
+                                new GeoCorridor(newPoint4, nextPointOfPolygon));
+                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                                bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                        }
+                    }
+                }
+                else if (polyGPGreaterThanEdgeLimit)
+                {
+                    InstanceHolder086.Call(_outputList, currentPointOfPolygon);
+                    InstanceHolder018.Call(_outputList2, currentPointCodeOfTwoPointCodes);
+                }
+            }
+            continue;
+        }
+
+        switch (n)
+        {
+            case 0:
+                {
+                    // A segment with equal latitudes would divide by zero below and cannot cross a
+                    // latitude edge, so it is left out of this pass's output.
+                    if (currentY == nextY)
+                        continue;
+
+                    // Linear interpolation of longitude at the edge latitude. Example: current (x
+                    // 10, y 50), next (x 20, y 40), edge 45 gives 20 + (10 − 20)·(45 − 40)/(50 −
+                    // 40) = 15.
+                    double iy = nextX + (currentX - nextX) *
+                                (bounds.M22 - nextY) /
+                                (currentY - nextY);
+                    GeoPoint interP = InstanceHolder118.Invoke(bounds.M22, NormalizeLongitudeOffset(iy, bounds.M33),
+                        (AngleUnits)NumericConstants.GetInt(2648));
+
+                    // This branch runs when the current point is above bounds.M22. The segment is
+                    // split at the crossing: the first half is cleared of this edge's bit, and the
+                    // second half keeps it.
+                    if ((!(currentY <= bounds.M22) ? 1 : 0) == NumericConstants.GetInt(2652))
+                    {
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                    }
+                    else
+                    {
+                        if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interP, bounds))
+                            closed = (byte)NumericConstants.GetInt(2656) != 0;
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                    }
+                }
+                continue;
+            case 1:
+                {
+                    if (currentY == nextY)
+                        continue;
+
+                    double iy = nextX + (currentX - nextX) * (bounds.M23 - nextY) / (currentY - nextY);
+                    GeoPoint interP = InstanceHolder118.Invoke(bounds.M23, NormalizeLongitudeOffset(iy, bounds.M33), (AngleUnits)NumericConstants.GetInt(2660));
+
+                    if ((!(currentY >= bounds.M23) ? 1 : 0) == NumericConstants.GetInt(2664))
+                    {
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                    }
+                    else
+                    {
+                        if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interP, bounds))
+                            closed = (byte)NumericConstants.GetInt(2668) != 0;
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                    }
+                }
+                continue;
+            case 2:
+                {
+                    // A segment with equal longitudes cannot cross a longitude edge and would
+                    // divide by zero, so it is skipped.
+                    if (currentX == nextX)
+                        continue;
+
+                    // Latitude is interpolated at longitude bounds.M21, and the new point takes
+                    // bounds.M12 as its longitude. Example: x 0→10, y 0→20, edge 5 gives a
+                    // latitude of 10.
+                    GeoPoint interP = InstanceHolder118.Invoke(nextY + (currentY - nextY) * (bounds.M21 - nextX) / (currentX - nextX), bounds.M12,
+                        (AngleUnits)NumericConstants.GetInt(2672));
+
+                    if ((!(currentX <= bounds.M21) ? 1 : 0) == NumericConstants.GetInt(2676))
+                    {
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                    }
+                    else
+                    {
+                        if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interP, bounds))
+                            closed = (byte)NumericConstants.GetInt(2680) != 0;
+
+                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                    }
+                }
+                continue;
+            case 3:
+                if (currentX == nextX)
+                    continue;
+
+                GeoPoint interpol = InstanceHolder118.Invoke(nextY + (currentY - nextY) * (bounds.M13 - nextX) / (currentX - nextX), bounds.M11,
+                    (AngleUnits)NumericConstants.GetInt(2684));
+
+                if ((!(currentX >= bounds.M13) ? 1 : 0) == NumericConstants.GetInt(2688))
+                {
+                    InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interpol));
+                    InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interpol) & ~clipPointCode);
+
+                    InstanceHolder086.Call(_outputList, new GeoCorridor(interpol, nextPointOfPolygon));
+                    InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                }
+                else
+                {
+                    if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interpol, bounds))
+                        closed = (byte)NumericConstants.GetInt(2692) != 0;
+
+                    InstanceHolder086.Call(_outputList, new GeoCorridor(interpol, nextPointOfPolygon));
+                    InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                }
+                continue;
+            // Edge indices outside 0–3 produce no output.
+            default:
+                continue;
+        }
+    }
+
+    // The border is closed only when the output reaches the size threshold and some crossing set
+    // closed. Closing runs from the last output point back to the first segment's End, so the
+    // clipped shape ends where it began.
+    if (SharedHolder125.Call(_outputList) >= NumericConstants.GetInt(2700))
+    {
+        if (closed)
+            AppendClippedVertices(_outputList, _outputList2, clipPointCode, _outputList.First().End, bounds);
+    }
+
+    // When HasFlaggedVertex finds nothing in the clipped output, the method stops here. Any edges
+    // not yet processed are not visited.
+    if (!HasFlaggedVertex(_outputList))
+    {
+        corridors = Quince.Invoke();
+        return;
+    }
+
+    // The buffers are swapped rather than copied, so the next edge reads this pass's output. The
+    // previous input lists become the scratch buffers and are cleared at the start of the next
+    // pass. outcodes is not passed by ref, so swapping it only affects the lists seen inside this
+    // method.
+    List<GeoCorridor> tempList = corridors;
+    corridors = _outputList;
+    _outputList = tempList;
+    List<int> tempList2 = outcodes;
+    outcodes = _outputList2;
+    _outputList2 = tempList2;
+}
+}
+}
+}

@@ -1,0 +1,29 @@
+namespace Zalvedor.Core.Geo
+{
+    /// <summary>
+    /// Specifies the unit of an angle.
+    /// </summary>
+    public enum AngleUnits
+    {
+        /// <summary>
+        /// Angle in degrees.
+        /// </summary>
+        Degs,
+        /// <summary>
+        /// Angle in minutes.
+        /// </summary>
+        Mins,
+        /// <summary>
+        /// Angle in seconds.
+        /// </summary>
+        Secs,
+        /// <summary>
+        /// Angle in radians.
+        /// </summary>
+        Rads,
+        /// <summary>
+        /// Angle in Mils.
+        /// </summary>
+        Mils
+    }
+}

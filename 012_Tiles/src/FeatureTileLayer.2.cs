@@ -1,0 +1,23 @@
+namespace Tiles;
+
+using System.Collections.Concurrent;
+using System.Diagnostics.CodeAnalysis;
+using Zalvedor.Core.Geo;
+
+public sealed partial class FeatureTileLayer
+{
+    /// <summary>
+    /// Empties every collection so the next query starts fresh; the returned values of Cleanup are
+    /// discarded.
+    /// </summary>
+    public void Reset()
+    {
+        _ = _polygons.Cleanup();
+        _ = _holes.Cleanup();
+
+        _ = _lines.Cleanup();
+        _ = _paths.Cleanup();
+
+        _ = _areas.Cleanup();
+    }
+}

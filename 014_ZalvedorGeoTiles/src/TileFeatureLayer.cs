@@ -1,0 +1,231 @@
+using System.Collections.Generic;
+using System.Linq;
+using Zalvedor.Core.Geo;
+
+namespace Zalvedor.Geo.Tiles
+{
+  public sealed partial class TileFeatureLayer
+      : FeatureProvider
+  {
+    private ServiceAddress myPrimaryAddress;
+    private ServiceAddress mySecondaryAddress;
+    private Viewport myViewport;
+    private MapStyle myStyle;
+
+    internal TileSource primarySource
+        = new TileSource();
+
+    internal TileSource secondarySource
+        = new TileSource();
+
+    public TileFeatureLayer(string address, string secondaryAddressText = "")
+    {
+      myPrimaryAddress = ServiceAddress.Parse(address);
+      Init(
+        new Viewport(),
+        new MapStyle(),
+        secondaryAddressText);
+    }
+    public TileFeatureLayer(
+        string address,
+        Viewport viewport,
+        MapStyle style,
+        string secondaryAddressText = "")
+    {
+      myPrimaryAddress = ServiceAddress.Parse(address);
+      Init(
+        viewport,
+        style,
+        secondaryAddressText);
+    }
+    public TileFeatureLayer(
+        ServiceAddress address,
+        Viewport viewport,
+        MapStyle style,
+        ServiceAddress secondaryAddress)
+    {
+      myPrimaryAddress = address;
+      mySecondaryAddress = secondaryAddress;
+      Init(
+        viewport,
+        style,
+        "");
+    }
+
+    private void Init(
+        Viewport viewport,
+        MapStyle style,
+        string secondaryAddressText)
+    {
+      // An empty or null text leaves any secondary address already assigned by the constructor in
+      // place; the third constructor relies on this by passing an empty string.
+      if (!StringHelper.IsNullOrEmpty(secondaryAddressText))
+      {
+        mySecondaryAddress = ServiceAddress.Parse(secondaryAddressText);
+      }
+      myViewport = viewport;
+      myStyle = style;
+      // The copy, not the caller's viewport, is what both sources receive, so later changes to the
+      // passed viewport do not reach them; each flag is read from the original once, here.
+      var copy = new Viewport();
+      ViewportIndex.Invoke(copy, ViewportIndexFactory.Invoke(viewport));
+      ZoomIndex.Invoke(copy, ViewportCheck.Invoke(viewport));
+      ViewportFilter.Invoke(copy, ZoomCheck.Invoke(viewport));
+      ZoomFilter.Invoke(copy, LabelCheck.Invoke(viewport));
+      MarkerFilter.Invoke(copy, MarkerCheck.Invoke(viewport));
+      // Both sources get the same copy, including the secondary one even when no secondary address
+      // is set.
+      FeatureSink.Invoke(primarySource, copy);
+      FeatureSink.Invoke(secondarySource, copy);
+    }
+
+    public override FeatureSet GetFeatures(
+        FetchContext context,
+        CylRect bounds)
+    {
+      var fetcher = new Fetcher(myPrimaryAddress, FetchMode.Primary);
+      // Each source is reset just before its fetch, so items from an earlier call never mix with
+      // this call's results.
+      primarySource.Reset();
+      fetcher.Fetch(context, primarySource);
+      // Without a secondary address the secondary source is never reset or fetched, so it keeps
+      // whatever it held before, and the block at line 94 still reads its tiles.
+      if (mySecondaryAddress != null)
+      {
+        var secondaryFetcher = new Fetcher(mySecondaryAddress, FetchMode.Secondary);
+        secondarySource.Reset();
+        secondaryFetcher.Fetch(context, secondarySource);
+      }
+      // The order of the AddRange calls sets the order of features in the result: secondary items,
+      // primary items, shapes, scaled items, labels, markers, then glyphs.
+      var features = new List<Feature>();
+      if (ViewportCheck.Invoke(myViewport))
+      {
+        features.AddRange(
+            secondarySource.Tiles
+                .SelectMany(DelegateCache.Default.ReadItems)
+                .Select(WrapItem));
+      }
+      features.AddRange(
+          primarySource.ItemTiles
+              .Where(DelegateCache.Default.HasItems)
+              .SelectMany(DelegateCache.Default.ReadTileItems)
+              .Select(WrapZoomItem));
+      if (ZoomCheck.Invoke(myViewport))
+      {
+        features.AddRange(
+            primarySource.ItemTiles
+                .Where(DelegateCache.Default.IsReady)
+                .SelectMany(DelegateCache.Default.ReadTileShapes)
+                .Select(WrapShape));
+      }
+      if (ViewportIndexFactory.Invoke(myViewport))
+      {
+        foreach (var tile in primarySource.LabelTiles.Where(DelegateCache.Default.HasMarkers))
+        {
+          // The tile is copied into a local because the lambda below passes it by reference, and a
+          // foreach variable cannot be passed by ref.
+          var current = tile;
+          features.AddRange(
+              ItemReader.Read(ref current).Select(item =>
+              {
+                var scaled = new ScaledItem(item, ItemScaler.Invoke(myStyle));
+                // The list read here comes from the same tile for every item, so each scaled item
+                // of one tile gets the same list.
+                FeatureList.Invoke(scaled, ItemListReader.Read(ref current));
+                return scaled;
+              }));
+        }
+        // Label shapes need both the outer flag and this one; either being false skips them.
+        if (ZoomCheck.Invoke(myViewport))
+        {
+          features.AddRange(
+              primarySource.LabelTiles
+                  .Where(DelegateCache.Default.IsLabeled)
+                  .SelectMany(DelegateCache.Default.ReadLabelShapes)
+                  .Select(WrapLabel));
+        }
+      }
+      if (MarkerCheck.Invoke(myViewport))
+      {
+        features.AddRange(
+            primarySource.Markers
+                .SelectMany(DelegateCache.Default.ReadMarkerShapes)
+                .Select(WrapMarker));
+      }
+      if (LabelCheck.Invoke(myViewport))
+      {
+        features.AddRange(
+            primarySource.GlyphMarkers
+                .SelectMany(DelegateCache.Default.ReadMarkerGlyphs)
+                .Select(WrapGlyph));
+      }
+      return new FeatureSet(features);
+    }
+
+    private ScaledItem WrapItem(Item item)
+    {
+      return new ScaledItem(item, ItemWrapper.Invoke(myStyle));
+    }
+
+    private ScaledItem WrapZoomItem(Item item)
+    {
+      return new ScaledItem(item, ZoomItemWrapper.Invoke(myStyle));
+    }
+
+    private ScaledShape WrapShape(Shape shape)
+    {
+      return new ScaledShape(shape, ShapeWrapper.Invoke(myStyle), ShapeScaler.Invoke(myStyle));
+    }
+
+    private ScaledShape WrapLabel(Shape shape)
+    {
+      return new ScaledShape(shape, LabelWrapper.Invoke(myStyle), LabelScaler.Invoke(myStyle));
+    }
+
+    private ScaledShape WrapMarker(Shape shape)
+    {
+      return new ScaledShape(shape, MarkerWrapper.Invoke(myStyle), MarkerScaler.Invoke(myStyle));
+    }
+
+    private ScaledShape WrapGlyph(Shape shape)
+    {
+      return new ScaledShape(shape, GlyphWrapper.Invoke(myStyle), GlyphScaler.Invoke(myStyle));
+    }
+
+    internal sealed partial class DelegateCache
+    {
+      public static readonly DelegateCache Default = new DelegateCache();
+
+      internal IEnumerable<Item> ReadItems(TileSource.Tile tile)
+      {
+        return ItemReader.Read(ref tile);
+      }
+
+      internal IEnumerable<Item> ReadTileItems(TileSource.Tile tile)
+      {
+        return ItemReader.Read(ref tile);
+      }
+
+      internal IEnumerable<Shape> ReadTileShapes(TileSource.Tile tile)
+      {
+        return ShapeReader.Read(ref tile);
+      }
+
+      internal IEnumerable<Shape> ReadLabelShapes(TileSource.Tile tile)
+      {
+        return ShapeReader.Read(ref tile);
+      }
+
+      internal IEnumerable<Shape> ReadMarkerShapes(TileSource.Marker marker)
+      {
+        return MarkerReader.Read(ref marker);
+      }
+
+      internal IEnumerable<Shape> ReadMarkerGlyphs(TileSource.Marker marker)
+      {
+        return MarkerReader.Read(ref marker);
+      }
+    }
+  }
+}

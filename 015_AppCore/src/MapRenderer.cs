@@ -1,0 +1,329 @@
+using Zalvedor.Core.Geo;
+using Zalvedor.Core.Geo.GeoPix;
+using Zalvedor.Draw;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace App.Core
+{
+	/// <summary>
+	/// Draws a map view into a bitmap. Brushes, pens and typefaces come from caches held for the
+	/// life of this instance.
+	/// </summary>
+	public sealed  class MapRenderer
+	{
+		double lastFrameTimeMilliseconds;
+
+		BrushCache brushCache;
+
+		PenCache penCache;
+
+		TypefaceCache typefaceCache;
+
+		public MapRenderer()
+			: base()
+		{
+			brushCache = new BrushCache();
+			penCache = new PenCache();
+			typefaceCache = new TypefaceCache();
+		}
+
+		public double LastFrameTimeMilliseconds
+		{
+			get { return lastFrameTimeMilliseconds; }
+			private set { lastFrameTimeMilliseconds = value; }
+		}
+
+		/// <summary>
+		/// Draws the surface into the bitmap at the requested dpi and centre. The frame's viewport
+		/// takes the bitmap's pixel size.
+		/// </summary>
+		public void Render(RenderTargetBitmap bitmap, GeoSection surface, int dpi, GeoPoint forCenter)
+		{
+			DrawingVisual drawingVisual = new DrawingVisual();
+			DrawingContext drawingContext = drawingVisual.RenderOpen();
+			try
+			{
+				DragCompletionCallback frame = CreateCircle(surface);
+				frame.VPSizeDipInPixelPoint = new PixelSize(bitmap.PixelWidth, bitmap.PixelHeight);
+				// These overwrite the dpi and centre that FillCircle just set.
+				frame.SetDpi(dpi, DateTime.UtcNow);
+				frame.SetCenter(forCenter, DateTime.UtcNow);
+				DrawLayer(drawingContext, surface, frame);
+			}
+			finally { drawingContext?.Dispose(); }
+			// This must come after the drawing context is disposed. WPF only commits a
+			// DrawingVisual's content when its context is closed.
+			bitmap.Render(drawingVisual);
+		}
+
+		public DragCompletionCallback CreateCircle(GeoSection surface)
+		{
+			return FillCircle(FrameFactory.Create(surface.Bounds));
+		}
+
+		public DragCompletionCallback FillCircle(DragCompletionCallback frame)
+		{
+			frame.SetDpi(EmbeddedData.ReadInt32(236), DateTime.UtcNow);
+			frame.SetCenter(new GeoPoint(EmbeddedData.ReadDouble(240), EmbeddedData.ReadDouble(248), (AngleUnits)EmbeddedData.ReadInt32(256)), DateTime.UtcNow);
+			// The pixel distance below is a double divided by this int. A zero value therefore
+			// gives an infinite or NaN distance rather than an exception.
+			PropertyInfo property = Type.GetTypeFromHandle(SystemParametersHandleHelper.GetTypeHandle01()).GetProperty(StringPool.ReadString(144), (BindingFlags)EmbeddedData.ReadInt32(260));
+			int num = (int)property.GetValue(null, ObjectPoolHolder.Pool);
+			double num2 = EmbeddedData.ReadDouble(264) / num;
+			frame.PixelDistance = new Distance(num2, (Distance.Units)EmbeddedData.ReadInt32(272));
+			return frame;
+		}
+
+		public void DrawLayer(DrawingContext context, GeoSection surface, DragCompletionCallback frame)
+		{
+			// A null or hidden surface leaves the bitmap untouched, with no background drawn.
+			if (surface == null || surface.IsHidden)
+			{
+				return;
+			}
+			DrawingContext context2 = context;
+			Brush brush = brushCache.GetBrush(surface.Color);
+			Rect rectangle = default;
+			rectangle.X = EmbeddedData.ReadDouble(276);
+			rectangle.Y = EmbeddedData.ReadDouble(284);
+			PixelSize vPSizeDipInPixelPoint = frame.VPSizeDipInPixelPoint;
+			rectangle.Width = vPSizeDipInPixelPoint._width;
+			rectangle.Height = vPSizeDipInPixelPoint._height;
+			// The background rectangle spans the whole viewport, so all layer content is drawn
+			// over it.
+			context2.DrawRectangle(brush, null, rectangle);
+			IEnumerator<GeoLayer> enumerator = surface.GetEnumerator();
+			try
+			{
+				// Layers are drawn in enumeration order, so later layers paint over earlier ones.
+				while (enumerator.MoveNext())
+				{
+					GeoLayer current = enumerator.Current;
+					GeoMatch multipoint = current.GetMultipoint(frame, frame.Bitmap24Bpp);
+					// Layers with no match or no items contribute nothing.
+					if (multipoint == null)
+					{
+						continue;
+					}
+					if (multipoint.LayerItems != null)
+					{
+						IEnumerator<HitItem> enumerator2 = multipoint.LayerItems.GetEnumerator();
+						try
+						{
+							while (enumerator2.MoveNext())
+							{
+								HitItem current2 = enumerator2.Current;
+								TargetType02 item = current2 as TargetType02;
+								if (item != null)
+								{
+									ScaleTransform val = new ScaleTransform(item.ScaleX, item.ScaleY);
+									TranslateTransform val2 = new TranslateTransform(item.OffsetX, item.OffsetY);
+									TransformGroup val3 = new TransformGroup();
+									val3.Children.Add(val);
+									val3.Children.Add(val2);
+									PolylineShape shape = item.Shape as PolylineShape;
+									// Matrix.Scale then Translate appends, so points are scaled
+									// first and the offset is applied unscaled. For example, (2,3)
+									// with scale 2 and offset (10,0) becomes (14,6).
+									Matrix val4 = Matrix.Identity;
+									val4.Scale(item.ScaleX, item.ScaleY);
+									val4.Translate(item.OffsetX, item.OffsetY);
+									shape.Transform(val4);
+									IEnumerator<HitItem> enumerator3 = item.LayerItems.GetEnumerator();
+									try
+									{
+										while (enumerator3.MoveNext())
+										{
+											HitItem current3 = enumerator3.Current;
+											DoDrawGroup(item.Shape as PolylineShape, context, current3, val3);
+										}
+										// Group items never reach DoDrawItem. Only their children
+										// are drawn, through DoDrawGroup.
+										continue;
+									}
+									finally { enumerator3?.Dispose(); }
+								}
+								DoDrawItem(context, current2);
+							}
+						}
+						finally { enumerator2?.Dispose(); }
+					}
+				}
+			}
+			finally { enumerator?.Dispose(); }
+		}
+
+		/// <summary>
+		/// Only TargetType05 children of a group are drawn; other child types are ignored.
+		/// </summary>
+		void DoDrawGroup(PolylineShape shape, DrawingContext context, HitItem ioData, Transform groupTransform)
+		{
+			TargetType05 geometryItem = ioData as TargetType05;
+			if (geometryItem != null)
+			{
+				DrawGeometries(shape, context, geometryItem, groupTransform);
+			}
+		}
+
+		/// <summary>
+		/// The type checks are not exclusive, so an item matching several types is drawn once for
+		/// each.
+		/// </summary>
+		void DoDrawItem(DrawingContext context, HitItem inputData)
+		{
+			TargetType06 pointItem = inputData as TargetType06;
+			if (pointItem != null)
+			{
+				DrawPoint(context, pointItem);
+			}
+			TargetType05 geometryItem = inputData as TargetType05;
+			if (geometryItem != null)
+			{
+				DrawGeometryList(context, geometryItem);
+			}
+			TargetType07 polylineItem = inputData as TargetType07;
+			if (polylineItem != null)
+			{
+				DrawPolylines(context, polylineItem);
+			}
+			TargetType01 labelItem = inputData as TargetType01;
+			if (labelItem != null)
+			{
+				DrawLabel(context, labelItem);
+			}
+		}
+
+		/// <summary>
+		/// The point is drawn as a circle of the item's radius, centred on its hot spot. It uses
+		/// the default pen unless an outline is requested.
+		/// </summary>
+		internal void DrawPoint(DrawingContext context, TargetType06 ioData)
+		{
+			PixelPointF symbolHotSpot = ioData.GetSymbolHotSpot();
+			Pen pen = PenHolder2.DefaultPen;
+			if (ioData.UseOutline)
+			{
+				pen = penCache.GetPen(ioData.OutlineColor);
+			}
+			DrawShapeWithPen(context, ioData, brushCache.GetBrush(ioData.Color), pen, new Point((double)symbolHotSpot._x, (double)symbolHotSpot._y));
+		}
+
+		protected void DrawShapeWithPen(DrawingContext drawingContext, TargetType06 item, Brush brush, Pen pen, Point location)
+		{
+			drawingContext.DrawEllipse(brush, pen, location, item.Radius, item.Radius);
+		}
+
+		internal void DrawGeometries(PolylineShape shape, DrawingContext context, TargetType05 target, Transform groupTransform)
+		{
+			IEnumerator<StreamGeometry> enumerator = shape.CreateGeometries(target.ShapeIndex).GetEnumerator();
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					StreamGeometry current = enumerator.Current;
+					// These geometries are stroked only, with no fill.
+					DrawGeometry(context, target, penCache.GetPen(target.Color, target.LineWeight, target.LineStyle), current);
+				}
+			}
+			finally { enumerator?.Dispose(); }
+		}
+
+		internal void DrawGeometryList(DrawingContext context, TargetType05 target)
+		{
+			List<StreamGeometry>.Enumerator enumerator = StreamGeometryBuilder.ToGeometries(target.GetPoints()).GetEnumerator();
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					StreamGeometry current = enumerator.Current;
+					DrawGeometry(context, target, penCache.GetPen(target.Color, target.LineWeight, target.LineStyle), current);
+				}
+			}
+			finally { enumerator.Dispose(); }
+		}
+
+		protected void DrawGeometry(DrawingContext drawingContext, TargetType05 target, Pen pen, StreamGeometry mapInfo)
+		{
+			drawingContext.DrawGeometry(null, pen, mapInfo);
+		}
+
+		internal void DrawPolylines(DrawingContext context, TargetType07 target)
+		{
+			PolylineData data = target.GetData();
+			IEnumerator<IList<PixelPoint>> enumerator = data.Parts.GetEnumerator();
+			IList<PixelPoint> current;
+			int num;
+			PointCollection pointCollection;
+			PixelPoint pixelPoint;
+			Point val = default;
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					current = enumerator.Current;
+					num = current.Count;
+					pointCollection = new PointCollection(num);
+					// The first point starts the figure, and the loop adds the rest as line
+					// segments.
+					pixelPoint = current[EmbeddedData.ReadInt32(292)];
+					val = new Point(pixelPoint._x, pixelPoint._y);
+					for (int num2 = EmbeddedData.ReadInt32(296); num2 < num; num2 += EmbeddedData.ReadInt32(300))
+					{
+						PixelPoint l = current[num2];
+						pointCollection.Add(new Point((double)l._x, (double)l._y));
+					}
+					// Freezing lets WPF skip change tracking on the collection and geometry.
+					FreezeIfPossible(pointCollection);
+					StreamGeometry mapInfo = new StreamGeometry();
+					StreamGeometryContext streamGeometryContext = mapInfo.Open();
+					try
+					{
+						streamGeometryContext.BeginFigure(val, EmbeddedData.ReadInt32(304) != 0, EmbeddedData.ReadInt32(308) != 0);
+						streamGeometryContext.PolyLineTo(pointCollection, EmbeddedData.ReadInt32(312) != 0, EmbeddedData.ReadInt32(316) != 0);
+					}
+					finally { streamGeometryContext?.Dispose(); }
+					FreezeIfPossible(mapInfo);
+					// Polyline parts are filled only, with no outline pen.
+					DrawFilledGeometry(context, target, brushCache.GetBrush(target.Color, target.FillStyle), mapInfo);
+				}
+			}
+			finally { enumerator?.Dispose(); }
+		}
+
+		protected void DrawFilledGeometry(DrawingContext drawingContext, TargetType07 item, Brush brush, StreamGeometry mapInfo)
+		{
+			drawingContext.DrawGeometry(brush, null, mapInfo);
+		}
+
+		internal void DrawLabel(DrawingContext context, TargetType01 target)
+		{
+			FormattedText formattedText = new FormattedText(target.Text, CultureInfo.CurrentCulture, (FlowDirection)EmbeddedData.ReadInt32(320), typefaceCache.GetTypeface(target.Font.Family, target.Font.Style), target.Font.Size, brushCache.GetBrush(target.Color));
+			// The hot spot depends on the measured text size, so the placement can align to the
+			// text's extent.
+			PixelPointF val = target.GetHotSpot((float)formattedText.Width, (float)formattedText.Height);
+			DrawText(context, target, formattedText, new Point((double)val._x, (double)val._y));
+		}
+
+		protected void DrawText(DrawingContext context, TargetType01 target, FormattedText hotText, Point symbolUI)
+		{
+			context.DrawText(hotText, symbolUI);
+		}
+
+		/// <summary>
+		/// Freeze throws on an object that cannot be frozen, so such objects are left as they are.
+		/// </summary>
+		protected static void FreezeIfPossible(Freezable sink)
+		{
+			if (sink.CanFreeze)
+			{
+				sink.Freeze();
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+namespace App {
+    public sealed class BuildProgress {
+        #region Construction
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Reports busy in every stage except DiscoveringFiles, so Done and Cancelling both count
+        /// as busy.
+        /// </summary>
+        public bool IsBusy => State != BuildState.DiscoveringFiles;
+
+        public BuildState State { get; internal set; }
+
+        public int NumberDone { get; internal set; }
+
+        public int TotalToDo { get; internal set; }
+
+        public string LastFile { get; internal set; }
+
+        public enum BuildState { DiscoveringFiles, CopyingFiles, BuildingCatalogs, Cancelling, RemovingOldExchangeSet, Done }
+
+        #endregion
+    }
+}

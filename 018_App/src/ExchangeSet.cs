@@ -1,0 +1,154 @@
+namespace App {
+  using System;
+  using System.Collections.Generic;
+  using System.ComponentModel;
+  using System.Linq;
+  using System.Threading.Tasks.Dataflow;
+  /// <summary>
+  /// Disposing deletes the root folder, so the extracted files last only as long as this object.
+  /// </summary>
+  public sealed class InstalledPackage: System.IDisposable {
+    private IPolicyVersion _version;
+    private string _rootPath;
+    private bool _disposeAfterInstallation;
+    private System.Lazy<ChartCell> _manifest;
+    public InstalledPackage(IPolicyVersion version, string rootPath) : this() {
+      Holder002.Invoke(this, version);
+      InstanceHolder081.Invoke(this, rootPath);
+      DisposalFlagHolder.Invoke(this, Constants.Get(1208) != 0);
+    }
+    private InstalledPackage() {
+      // The manifest is built on first read of Manifest and reused after that, so a package that
+      // is never read costs no parsing.
+      _manifest = new System.Lazy<ChartCell>(new System.Func<ChartCell>(CreateManifest));
+    }
+    public IPolicyVersion Version {
+      get { return _version; }
+      private set { _version = value; }
+    }
+    public string RootPath {
+      get { return _rootPath; }
+      private set { _rootPath = value; }
+    }
+    public bool DisposeAfterInstallation {
+      get { return _disposeAfterInstallation; }
+      set { _disposeAfterInstallation = value; }
+    }
+    /// <summary>
+    /// Checks that the root folder exists first, so calling this twice, or calling Dispose after an
+    /// explicit delete, does nothing more.
+    /// </summary>
+    public void DeleteRootDirectory() {
+      if (ExistenceChecker.Invoke(FeatureFlagHolder.Invoke(this))) { InstanceHolder026.Invoke(FeatureFlagHolder.Invoke(this), Constants.Get(1204) != 0); }
+    }
+    public void Dispose() {
+      DeleteRootDirectory();
+    }
+    ///<summary> Created on first access; may be accessed multiple times.
+    ///</summary>
+    public ChartCell Manifest {
+      get { return LazyReader.Apply(_manifest); }
+    }
+    private ChartCell CreateManifest() {
+      return ChartCell.FromPackage(this);
+    }
+  }
+  internal sealed class PackageManifest {
+    internal string Identifier;
+    internal string Title;
+    internal string Summary;
+    internal string Publisher;
+    internal System.Nullable<double> MinimumValue;
+    internal System.Nullable<double> MaximumValue;
+    internal System.Nullable<double> StepValue;
+    internal System.Nullable<double> OffsetValue;
+    internal string Category;
+    internal string Keywords;
+    internal PackageManifest() { }
+    /// <summary>
+    /// Text fields are always assigned. The four numeric fields stay null unless their child
+    /// element is defined, so absent values are told apart from zero.
+    /// </summary>
+    internal PackageManifest(Node node) {
+      ElementNode element = node.Content.FindElement(StringTable.Get(3045));
+      Identifier = element.Child(StringTable.Get(3054)).AsText();
+      Title = element.Child(StringTable.Get(3063)).AsText();
+      Summary = element.Child(StringTable.Get(3072)).AsText();
+      Publisher = element.Child(StringTable.Get(3081)).AsText();
+      Category = element.Child(StringTable.Get(3090)).AsText();
+      Keywords = element.Child(StringTable.Get(3099)).AsText();
+      if (element.Child(StringTable.Get(3108)).IsDefined) { StepValue = new System.Nullable<double>(element.Child(StringTable.Get(3108)).AsDouble()); }
+      if (element.Child(StringTable.Get(3117)).IsDefined) { MinimumValue = new System.Nullable<double>(element.Child(StringTable.Get(3117)).AsDouble()); }
+      if (element.Child(StringTable.Get(3126)).IsDefined) { MaximumValue = new System.Nullable<double>(element.Child(StringTable.Get(3126)).AsDouble()); }
+      if (element.Child(StringTable.Get(3135)).IsDefined) { OffsetValue = new System.Nullable<double>(element.Child(StringTable.Get(3135)).AsDouble()); }
+    }
+  }
+  /// <summary>
+  /// Collects the editions of one chart cell and tells whether they form a single continuous update
+  /// series after the latest base edition.
+  /// </summary>
+  public sealed class PackageNode {
+    private string _cellName;
+    private IMetric _catCell;
+    private Revision _versionOfLatestBase;
+    private System.Collections.Generic.List<ChartCell> _candidates = new System.Collections.Generic.List<ChartCell>();
+    public PackageNode(string cellName, CellFactory factory) {
+      Holder84.Invoke(this, cellName);
+      StaticHolder117.Invoke(this, factory.Lookup(RecordCache.Invoke(this)));
+    }
+    public string CellName {
+      get { return _cellName; }
+      set { _cellName = value; }
+    }
+    public IMetric CatCell {
+      get { return _catCell; }
+      set { _catCell = value; }
+    }
+    public System.Collections.Generic.IEnumerable<ChartCell> OrderedCandidates {
+      get {
+        System.Collections.Generic.List<ChartCell> candidates = _candidates;
+        // Sorts by edition, then drops leading candidates until the series start is reached. Later
+        // entries are kept even if ShouldSkip would match them.
+        return System.Linq.Enumerable.SkipWhile<ChartCell>(System.Linq.Enumerable.OrderBy<ChartCell, Revision>(candidates, candidate => candidate.Edition), new System.Func<ChartCell, bool>(ShouldSkip));
+      }
+    }
+    public bool HasSingleLatestBase { get { return DetermineHasSingleLatestBase(); } }
+    public bool TryAddCandidate(ChartCell candidate) {
+      // A candidate is accepted only if it belongs to this cell and either matches the latest base
+      // edition or passes the second check. Accepted candidates that carry an update application
+      // date replace the recorded latest base.
+      if (RefundHolder.Invoke(SetHolder.Apply(candidate), RecordCache.Invoke(this))) {
+        if (PairEqualityChecker.AreEqual(candidate.Edition, LatestBaseReader.Invoke(this)) || StaticHolder104.Apply(candidate) == 0) {
+          if (candidate.HasUpdateApplicationDate) { GoodsReceiptHolder.Invoke(this, candidate.Edition); }
+          CandidateListAppender.Apply(_candidates, candidate);
+          return Constants.Get(1212) != 0;
+        }
+      }
+      return Constants.Get(1216) != 0;
+    }
+    private Revision VersionOfLatestBase {
+      get { return _versionOfLatestBase; }
+      set { _versionOfLatestBase = value; }
+    }
+    private bool DetermineHasSingleLatestBase() {
+      System.Collections.Generic.IEnumerable<ChartCell> candidates = OrderedCandidates;
+      System.Collections.Generic.List<Revision> editions = System.Linq.Enumerable.ToList<Revision>(System.Linq.Enumerable.Select<ChartCell, Revision>(candidates, candidate => candidate.Edition));
+      // Consecutive editions share a chunk only when each minor number follows the one before by a
+      // fixed step. With a step of 1, minors 0,1,2,4 give two chunks, so the check fails.
+      System.Collections.Generic.IEnumerable<System.Collections.Generic.IList<Revision>> series = CommonExtensions.ChunkWhile<Revision>(editions, (previous, next) => next.Minor == previous.Minor + Constants.Get(5272));
+      // Throws if no candidates remain after skipping.
+      Revision first = System.Linq.Enumerable.First<Revision>(editions);
+      // The series counts only when the first remaining edition matches the latest base, and then
+      // only if it forms one chunk.
+      if (StaticHolder137.Invoke(ref first, LatestBaseReader.Invoke(this))) { return System.Linq.Enumerable.Count<System.Collections.Generic.IList<Revision>>(series) == Constants.Get(1220); }
+      return Constants.Get(1224) != 0;
+    }
+    private bool ShouldSkip(ChartCell candidate) {
+      if (OrderedEqualityChecker.AreEqual(candidate.Edition, LatestBaseReader.Invoke(this))) {
+        System.Nullable<bool> edge = EdgeDetector.Apply(candidate);
+        return (InstanceHolder047.Invoke(ref edge, Constants.Get(1228) != 0) ? 1 : 0) == Constants.Get(1232);
+      }
+      return Constants.Get(1236) != 0;
+    }
+  }
+}

@@ -1,0 +1,12 @@
+namespace App
+{
+    /// <summary>
+    /// Values are fixed integers starting at zero, so default(Mode) is First.
+    /// </summary>
+    public enum Mode : int
+    {
+        First = 0,
+        Second = 1,
+        Third = 2,
+    }
+}

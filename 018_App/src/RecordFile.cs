@@ -1,0 +1,46 @@
+using System.IO;
+using System.Collections.Generic;
+
+namespace App
+{
+    internal sealed class RecordFile
+    {
+        static readonly FileLayout DefaultLayout;
+        static readonly FileLayout AlternateLayout;
+        /// <summary>
+        /// Manifests are kept in insertion order, and duplicates are kept.
+        /// </summary>
+        List<PackageManifest> manifests = new List<PackageManifest>();
+
+        public void Add(PackageManifest manifest)
+        {
+            manifests.Add(manifest);
+        }
+
+        public void Save(Stream stream)
+        {
+            using (BinaryWriter writer = InstanceHolder082.Invoke(stream, StaticHolder69.Invoke(), Constants.Get(2076) != 0))
+            {
+                RecordSerializer serializer = new RecordSerializer(DefaultLayout);
+                // Each record gets its own offset: the counter starts at one constant and grows by
+                // another after each record, so records carry increasing offsets in the order they
+                // were added.
+                uint offset = (uint)Constants.Get(2080);
+                foreach (PackageManifest manifest in manifests)
+                {
+                    ValueWriter record = serializer.Add().Named(StringTable.Get(3045));
+                    record = record.Set(StringTable.Get(7095), StringTable.Get(7104));
+                    string offsetKey = StringTable.Get(7109);
+                    ValueWriter withOffset = record.Set(offsetKey, offset);
+                    // The step is added after the current value is written, so the first record
+                    // gets the start value itself.
+                    offset += (uint)Constants.Get(2084);
+                    record = withOffset.Set(StringTable.Get(3054), manifest.Identifier).Set(StringTable.Get(3063), manifest.Title).Set(StringTable.Get(3072), manifest.Summary).Set(StringTable.Get(3081), manifest.Publisher).Set(StringTable.Get(3117), manifest.MinimumValue).Set(StringTable.Get(3126), manifest.MaximumValue).Set(StringTable.Get(3108), manifest.StepValue).Set(StringTable.Get(3135), manifest.OffsetValue).Set(StringTable.Get(3090), manifest.Category).Set(StringTable.Get(3099), manifest.Keywords);
+                }
+                // Nothing reaches the stream until every manifest has been added to the
+                // serializer; with no manifests, an empty serializer is still saved.
+                serializer.Save(writer);
+            }
+        }
+    }
+}

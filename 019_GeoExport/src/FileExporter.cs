@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+
+namespace GeoExport
+{
+    /// <summary>
+    ///   Writes a route into a packed archive
+    /// </summary>
+    internal sealed class FileExporter : ExporterBase
+    {
+        public FileExporter()
+        {
+        }
+
+        /// <summary>
+        /// The route is written into a folder named after the target and zipped next to it. The
+        /// archive name is that folder's path plus a suffix.
+        /// </summary>
+        public void Write(Track track, string filePath, List<WayPointInfo> corrections)
+        {
+            // Retrieve the name without file extension
+            string routeName = Path.GetFileNameWithoutExtension(filePath);
+
+            // Create a new folder next to the current file.
+            string folderPath = Path.Combine(Path.GetDirectoryName(filePath), routeName);
+            // This does nothing if the folder already exists. Any files already in it are packed
+            // as well.
+            Directory.CreateDirectory(folderPath);
+
+            // New path and extension
+            string innerFilePath = Path.Combine(folderPath, routeName + StringTable.ReadString(339));
+            XmlTrackWriter writer = new XmlTrackWriter((ExportFormat)EmbeddedBlob.ReadInt32(1836));
+            // The file must be fully saved before packing, because the archive is built from what
+            // is on disk.
+            writer.Write(track, innerFilePath, corrections);
+
+            // Pack the folder and remove the temporary files
+            string sourceFolder = folderPath;
+            // This throws if the archive already exists. In that case the temporary file and
+            // folder are not removed.
+            ZipFile.CreateFromDirectory(sourceFolder, sourceFolder + StringTable.ReadString(415));
+            File.Delete(innerFilePath);
+            // The delete is non-recursive, so it fails when the folder holds anything besides the
+            // written file.
+            Directory.Delete(folderPath);
+        }
+    }
+}

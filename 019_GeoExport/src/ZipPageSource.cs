@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Zalvedor.Geo.Routes;
+using Zalvedor.Nautical.FrameworkExt;
+
+namespace GeoExport
+{
+  internal sealed class ZipPageSource :
+    PageSourceBase
+  {
+    #region Init
+
+    private static readonly List<string> _fileExtensions;
+    static ZipPageSource()
+    {
+      var l = new List<string>();
+      l.Add("kmz");
+      _fileExtensions = l;
+    }
+
+    #endregion
+
+    #region PageSourceBase
+
+    public IEnumerable<string> AllowedEntries
+    {
+      get { return _fileExtensions; }
+    }
+
+    public string ArchiveName
+    {
+      get { return Resources.KML; }
+    }
+
+    public bool ContainsEntry(string fileExtension)
+    {
+      // The extension is normalised first, so "KMZ" and ".kmz" also match.
+      return _fileExtensions.Contains(fileExtension.AsFileExtensionWithoutPeriodLower());
+    }
+
+    public List<RouteResult> ReadEntries(Stream stream)
+    {
+      using (var kmzFile = new ZipArchive(stream, ZipArchiveMode.Read))
+      {
+        // Matches on the entry's file name only, so a correctly named document in any folder of
+        // the archive qualifies; the name comparison is case-sensitive.
+        var kmlFiles = kmzFile.Entries.Where(e => e.Name == Defaults.KmlName + "." + Defaults.KmlExtension).ToArray();
+        // Zero matches or several matches are both rejected, so exactly one track document is ever
+        // read.
+        if (kmlFiles.Length != 1)
+          throw new RouteParsingException(Resources.InvalidFileFormat_Transparent);
+        using (var kmlStream = kmlFiles[0].Open())
+        {
+          // Only the first parsed route is kept; First throws if the document yields no routes.
+          var tmp = new XmlTrackParser().ParseStream(kmlStream).First(); // First might fail
+          var result = new List<RouteResult>();
+          result.Add(new RouteResult(tmp.Route, Defaults.FormatName));
+          return result;
+        }
+      }
+    }
+
+    #endregion
+  }
+}
