@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Lanbezo.App;
 using Lanbezo.Core;
-using Zalvedor.Ucsx;
 using Microsoft.Practices.Prism.Mvvm;
 
 namespace App

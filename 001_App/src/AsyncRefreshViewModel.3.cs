@@ -1,6 +1,7 @@
 namespace App
 {
     using System;
+    using App.Properties;
     using System.Diagnostics;
     using System.IO;
     using System.Threading.Tasks;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Media;
 using Zalvedor.Cvc;
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Primitives;
 
 namespace App
 {

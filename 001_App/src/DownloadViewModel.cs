@@ -3,7 +3,6 @@ using Zalvedor.Draw.Cvc;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.PubSubEvents;
-using Catenc.ChartCache;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

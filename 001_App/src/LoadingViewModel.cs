@@ -3,7 +3,6 @@ namespace App
     using System;
     using System.ComponentModel.Composition;
     using System.Diagnostics.CodeAnalysis;
-    using Microsoft.Practices.Prism.Composition;
     using Microsoft.Practices.Prism.Mvvm;
     using Microsoft.Practices.Prism.PubSubEvents;
 

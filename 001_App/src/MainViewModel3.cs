@@ -7,9 +7,6 @@ using System.Windows;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.PubSubEvents;
-using Telerik.Windows.Data;
-using Zalvedor.Cvc.EfficientSetsNode;
-using Zalvedor.Cvc.CodingSchemes;
 using System.Windows.Media;
 
 namespace App

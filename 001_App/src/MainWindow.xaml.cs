@@ -229,7 +229,7 @@ namespace App {
 
         private void onSpinnerChanged( SpinnerMessage message ) {
             // The Test item is enabled only while the spinner is stopped.
-            SetTestEnabled( message.State == SpinnerState.Stopped );
+            SetTestEnabled( message.State == SpinnerMessage.SpinnerState.Stopped );
         }
 
         private void SetTestEnabled( bool enabled ) {

@@ -1,7 +1,6 @@
 using System.Windows;
 using Zalvedor.Core.Geo;
 using Zalvedor.Core.Geo.GeoPix;
-using Zalvedor.Nautical.FrameworkExt;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -34,8 +34,8 @@ namespace App
         private double _positionY;
         private Point _startOfGradient;
         private Point _endOfGradient;
-        private Geometry _recentTrackGeometry;
-        private Geometry _trackTailGeometry;
+        private System.Windows.Media.Geometry _recentTrackGeometry;
+        private System.Windows.Media.Geometry _trackTailGeometry;
         private string _downloadSize;
         private bool _showDownloadSize;
         private bool _catalogueIsStale;
@@ -591,7 +591,7 @@ namespace App
         /// <value>
         /// The recent track geometry.
         /// </value>
-        public Geometry RecentTrackGeometry
+        public System.Windows.Media.Geometry RecentTrackGeometry
         {
             get
             {
@@ -609,7 +609,7 @@ namespace App
         /// <value>
         /// The track tail geometry.
         /// </value>
-        public Geometry TrackTailGeometry
+        public System.Windows.Media.Geometry TrackTailGeometry
         {
             get
             {

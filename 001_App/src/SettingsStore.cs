@@ -3,7 +3,7 @@ namespace App {
     using System.ComponentModel.Composition;
     
     [Export(typeof(ISettingsProvider))]
-    internal sealed class SettingsStore : ISettingsProvider {
+    internal sealed class SettingsStore : ISettingsProvider, AutoUpdater.IKeyValueStore {
         
         public SettingsStore() {
         }
@@ -14,6 +14,14 @@ namespace App {
             ResourceWriter.Write(SingletonHolder050.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, value);
         }
         
+        void AutoUpdater.IKeyValueStore.SetValue(string key, string value) {
+            SaveSetting(key, value);
+        }
+
+        string AutoUpdater.IKeyValueStore.GetValue(string key) {
+            return LoadSetting(key);
+        }
+
         public string LoadSetting(string key) {
             return StringCaster.CastToString(StateHolder045.Read(SingletonHolder050.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, ""));
         }

@@ -43,7 +43,7 @@ namespace App
                 return StaticHolder143.Call(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1520));
             }
 
-            Feature feature = ItemTemplateAsCaster.AsItemTemplate(shape);
+            global::Feature feature = ItemTemplateAsCaster.AsItemTemplate(shape);
             if (feature != null)
             {
                 // For this kind, the font family and culture come from the current AppSettings
@@ -91,7 +91,7 @@ namespace App
                 return SingletonHolder1432.Invoke(format, firstCorner, InstanceHolder109.Invoke(ref bounds));
             }
 
-            Feature feature = ItemTemplateAsCaster.AsItemTemplate(shape);
+            global::Feature feature = ItemTemplateAsCaster.AsItemTemplate(shape);
             if (feature != null)
             {
                 if ((int)feature.Kind == EmbeddedDataReader.ReadInt32(1568))
@@ -161,7 +161,7 @@ namespace App
                             }
                             string fontFamily = AmberHolder.Call(InstanceHolder038.Call(root, XmlName(4813)));
                             string cultureName = AmberHolder.Call(InstanceHolder038.Call(root, XmlName(4840)));
-                            Feature text = new Feature((ShapeKind)EmbeddedDataReader.ReadInt32(1584));
+                            global::Feature text = new global::Feature((ShapeKind)EmbeddedDataReader.ReadInt32(1584));
                             StaticInstanceHolder72.Call(text, fontFamily);
                             StaticHolder030.Call(text, cultureName);
                             return text;
@@ -196,7 +196,7 @@ namespace App
                                 // Descendants finds segment elements at any depth below the group.
                                 segments = segmentElements.Descendants(XmlName(5384)).Select(element => ParseSegment(element)).ToList();
                             }
-                            return new Feature(secondaryParts, primaryParts, segments, kind, StaticHolder084.Call(extent));
+                            return new global::Feature(secondaryParts, primaryParts, segments, kind, StaticHolder084.Call(extent));
                         }
                     }
                 }

@@ -69,6 +69,18 @@ namespace App
             }
         }
 
+        FeatureShape Feature.HighlightBrush
+        {
+            get { return CurrentPage; }
+            set { CurrentPage = value; }
+        }
+
+        EmptyResult Feature.AccentBrush
+        {
+            get { return CurrentSettings; }
+            set { CurrentSettings = value; }
+        }
+
         /// <summary>
         /// Reads currentPage, so CurrentPage must be set before CurrentSettings; the constructor
         /// keeps that order.

@@ -10,7 +10,6 @@ namespace App {
   using System.Threading.Tasks;
   using System.Windows;
   using Microsoft.Practices.Prism.Commands;
-  using Microsoft.Practices.Prism.Modularity;
   using Microsoft.Practices.Prism.Mvvm;
   using Microsoft.Practices.Prism.PubSubEvents;
 

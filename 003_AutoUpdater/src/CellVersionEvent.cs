@@ -11,6 +11,6 @@ namespace AutoUpdater
     
     public sealed class CellVersionPayload
     {
-        public CellRevision CellVersion { get; set; }
+        public EditionNumber CellVersion { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace AutoUpdater
 {
 	public interface Feature
 	{
-		Port Bounds { get; }
+		Port Anchor { get; }
 
 		IEnumerable<Polygon> VisiblePolygons { get; }
 
@@ -13,7 +13,7 @@ namespace AutoUpdater
 		/// </summary>
 		IEnumerable<Polygon> HitTestPolygons { get; }
 
-		IEnumerable<Label> Markers { get; }
+		IEnumerable<Label> Labels { get; }
 
 		IEnumerable<Line> Lines { get; }
 	}

@@ -17,7 +17,7 @@ namespace AutoUpdater
 
         bool IsBase { get; set; }
 
-        CellProvenance Provenance { get; set; }
+        ICellAcquisitionInfo Provenance { get; set; }
 
         ChartCell Parent { get; set; }
 

@@ -17,7 +17,7 @@ namespace AutoUpdater
         /// <summary>
         /// Gets the recorded location history.
         /// </summary>
-        IReadOnlyList<LocationRecord> LocationHistory { get; }
+        IReadOnlyList<LocationFix> LocationHistory { get; }
 
         /// <summary>
         /// Refreshes the location.

@@ -10,7 +10,7 @@ namespace AutoUpdater
         /// <summary>
         /// Despite its name, Tiles yields the layer's edition numbers.
         /// </summary>
-        IEnumerable<IEditionNumber> Tiles { get; }
+        IEnumerable<EditionNumber> Tiles { get; }
 
         string Attribution { get; }
 

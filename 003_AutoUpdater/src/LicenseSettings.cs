@@ -1,11 +1,11 @@
-using Zalvedor.Core.Primitives;
+using Lanbezo.Core;
 using System;
 using System.IO;
 
 namespace AutoUpdater
 {
     /// <summary>
-    /// Every value except ApplicationGuid is read and written through ServiceLocator.DialogService
+    /// Every value except ApplicationGuid is read and written through CoreServices.Settings
     /// on each access; nothing is cached here.
     /// </summary>
     public sealed class LicenseSettings
@@ -16,7 +16,7 @@ namespace AutoUpdater
         {
             get
             {
-                string productKey = ServiceLocator.DialogService.GetValue("ProductKey");
+                string productKey = CoreServices.Settings.GetValue("ProductKey");
                 // A missing or empty key is replaced by the default and written back, so this
                 // getter can change the stored settings.
                 if (string.IsNullOrEmpty(productKey))
@@ -30,7 +30,7 @@ namespace AutoUpdater
 
             set
             {
-                ServiceLocator.DialogService.SetValue("ProductKey", value);
+                CoreServices.Settings.SetValue("ProductKey", value);
             }
         }
 
@@ -41,11 +41,11 @@ namespace AutoUpdater
                 bool value;
                 // Missing or unparsable values read as false; the setter stores bool.ToString(),
                 // which TryParse accepts.
-                return (bool.TryParse(ServiceLocator.DialogService.GetValue("ShowApplicationName"), out value)) ? value : false;
+                return (bool.TryParse(CoreServices.Settings.GetValue("ShowApplicationName"), out value)) ? value : false;
             }
             set
             {
-                ServiceLocator.DialogService.SetValue("ShowApplicationName", value.ToString());
+                CoreServices.Settings.SetValue("ShowApplicationName", value.ToString());
             }
         }
 
@@ -53,12 +53,12 @@ namespace AutoUpdater
         {
             get
             {
-                return ServiceLocator.DialogService.GetValue("CertificateFileName");
+                return CoreServices.Settings.GetValue("CertificateFileName");
             }
 
             set
             {
-                ServiceLocator.DialogService.SetValue("CertificateFileName", value);
+                CoreServices.Settings.SetValue("CertificateFileName", value);
             }
         }
 
@@ -66,12 +66,12 @@ namespace AutoUpdater
         {
             get
             {
-                return ServiceLocator.DialogService.GetValue("CertificatePassphrase");
+                return CoreServices.Settings.GetValue("CertificatePassphrase");
             }
 
             set
             {
-                ServiceLocator.DialogService.SetValue("CertificatePassphrase", value);
+                CoreServices.Settings.SetValue("CertificatePassphrase", value);
             }
         }
 

@@ -5,7 +5,7 @@ using Zalvedor.Core.Geo;
 namespace AutoUpdater
 {
 
-	internal sealed class LocationSource : ILocationSource
+	internal sealed class LocationSource : ILocationService
 	{
 		public LocationSource()
 		{
@@ -13,7 +13,7 @@ namespace AutoUpdater
 
 		public GeoPoint CurrentLocation => default(GeoPoint);
 
-		public IReadOnlyList<LocationRecord> LocationHistory => new List<LocationRecord>().AsReadOnly();
+		public IReadOnlyList<LocationFix> LocationHistory => new List<LocationFix>().AsReadOnly();
 
 		public Task RefreshAsync(bool clearLatest)
 		{

@@ -1,3 +1,5 @@
+using Lanbezo.Core;
+
 namespace App.Services
 {
     /// <summary>
@@ -12,39 +14,39 @@ namespace App.Services
             {
                 // An empty or missing value is written back as an empty string, so the key exists
                 // in the store after the first read.
-                string value = SettingsStore.Default.GetValue(StringTable.Get(123));
+                string value = CoreServices.Settings.GetValue(StringTable.Get(123));
                 if (!string.IsNullOrEmpty(value))
                     return value;
                 PrimaryEndpoint = "";
                 return "";
             }
-            set => SettingsStore.Default.SetValue(StringTable.Get(123), value);
+            set => CoreServices.Settings.SetValue(StringTable.Get(123), value);
         }
 
         public static string SecondaryEndpoint
         {
             get
             {
-                string value = SettingsStore.Default.GetValue(StringTable.Get(138));
+                string value = CoreServices.Settings.GetValue(StringTable.Get(138));
                 // Unset secondary and tertiary endpoints read as empty but, unlike the primary
                 // one, are not written back.
                 if (string.IsNullOrEmpty(value))
                     return string.Empty;
                 return value;
             }
-            set => SettingsStore.Default.SetValue(StringTable.Get(138), value);
+            set => CoreServices.Settings.SetValue(StringTable.Get(138), value);
         }
 
         public static string TertiaryEndpoint
         {
             get
             {
-                string value = SettingsStore.Default.GetValue(StringTable.Get(169));
+                string value = CoreServices.Settings.GetValue(StringTable.Get(169));
                 if (string.IsNullOrEmpty(value))
                     return string.Empty;
                 return value;
             }
-            set => SettingsStore.Default.SetValue(StringTable.Get(169), value);
+            set => CoreServices.Settings.SetValue(StringTable.Get(169), value);
         }
 
         public static int TimeoutSeconds
@@ -54,11 +56,11 @@ namespace App.Services
                 int value;
                 // A missing or non-numeric value falls back to the embedded default rather than
                 // throwing; a stored zero or negative number is returned as is.
-                if (!int.TryParse(SettingsStore.Default.GetValue(StringTable.Get(192)), out value))
+                if (!int.TryParse(CoreServices.Settings.GetValue(StringTable.Get(192)), out value))
                     return EmbeddedResourceReader.ReadInt32(60);
                 return value;
             }
-            set => SettingsStore.Default.SetValue(StringTable.Get(192), value.ToString());
+            set => CoreServices.Settings.SetValue(StringTable.Get(192), value.ToString());
         }
     }
 }

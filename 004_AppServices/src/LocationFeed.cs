@@ -10,14 +10,15 @@ using Zalvedor.Core.Geo;
 using FleetTracking.Web.APIData;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.PubSubEvents;
+using AutoUpdater;
 
 namespace App.Services
 {
-    [Export(typeof(ILocationProvider))]
-    public sealed class LocationFeed : ILocationProvider
+    [Export(typeof(ILocationService))]
+    public sealed class LocationFeed : ILocationService
     {
         private GeoPoint _oldPos;
-        private IReadOnlyList<LocationEntry> _oldPayons;
+        private IReadOnlyList<LocationFix> _oldPayons;
         private readonly IEventAggregator _ev;
         private readonly HttpClient _client;
 
@@ -84,6 +85,12 @@ namespace App.Services
             }
         }
 
+        GeoPoint ILocationService.CurrentLocation => Location;
+
+        IReadOnlyList<LocationFix> ILocationService.LocationHistory => Points;
+
+        Task ILocationService.RefreshAsync(bool isForced) => ReloadAsync(isForced);
+
         public GeoPoint Location
         {
             get { return _oldPos;}
@@ -96,7 +103,7 @@ namespace App.Services
             }
         }
 
-        public IReadOnlyList<LocationEntry> Points {
+        public IReadOnlyList<LocationFix> Points {
             get { return _oldPayons; }
             set
             {
@@ -148,7 +155,7 @@ namespace App.Services
         private void importPayos()
         {
             // Starts empty so Points is never null when no list is stored.
-            _oldPayons = Enumerable.Empty<LocationEntry>().ToList();
+            _oldPayons = Enumerable.Empty<LocationFix>().ToList();
             
             var s = AppSettings.TertiaryEndpoint;
             if (string.IsNullOrEmpty(s))
@@ -161,16 +168,16 @@ namespace App.Services
                 throw new InvalidOperationException();
 
             _oldPayons = x.Elements("Posizione")
-                .Select(px => new LocationEntry
+                .Select(px => new LocationFix
                 {
-                    DateIns = (DateTime)px.Element("Data"),
+                    Time = (DateTime)px.Element("Data"),
                     Position = new GeoPoint((double)px.Element("Latitude"), (double)px.Element("Longitude"), AngleUnits.Degrees)
                 })
                 .ToList();
 
             foreach (var p in Points)
             {
-                var dat = p.DateIns;
+                var dat = p.Time;
                 var ds = dat.ToString();
                 object l1 = p.Position.Latitude.Degrees;
                 object l2 = p.Position.Longitude.Degrees;
@@ -179,7 +186,7 @@ namespace App.Services
             }
         }
 
-        private static void setOldPayons(IEnumerable<LocationEntry> l)
+        private static void setOldPayons(IEnumerable<LocationFix> l)
         {
             // Cleared first so that an empty list leaves nothing stored, and importPayos then
             // yields an empty list.
@@ -192,7 +199,7 @@ namespace App.Services
 
                 foreach (var p in l)
                 {
-                    var dat = new XElement("Data", p.DateIns);
+                    var dat = new XElement("Data", p.Time);
                     var lat = new XElement("Latitude", 
                         p.Position.Latitude.Degrees.ToString(CultureInfo.InvariantCulture));
                     var lon = new XElement("Longitude",

@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Zalvedor.Core.Geo;
 using Zalvedor.Geo.Routes;
+using AutoUpdater;
 
 namespace App.Services
 {
@@ -46,7 +47,7 @@ namespace App.Services
                             (
                                 p.Name,
                                 formatId++,
-                                new GeoLocation(p.Latitude, p.Longitude, AngleUnits.Decimal),
+                                new GeoPoint(p.Lat, p.Lon, AngleUnits.Decimal),
                                 p.IsWayPoint ? TurnDirection.WAYPOINT : TurnDirection.CENTER_LOCK_PORT
                             ));
                         }
@@ -55,8 +56,8 @@ namespace App.Services
                     else
                     {
                         // A non-success status never yields a RouteResult. Callers must catch
-                        // ApiResponseException to see the status and reason.
-                        throw new ApiResponseException(response.StatusCode, response.ReasonPhrase);
+                        // HttpStatusException to see the status and reason.
+                        throw new HttpStatusException(response.StatusCode, response.ReasonPhrase);
                     }
                 }
             }

@@ -8,8 +8,9 @@ using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
 using Zalvedor.Geo.Routes;
+using AutoUpdater;
 
-    public sealed class ServiceClient : ServiceBase
+    public sealed partial class ServiceClient : ServiceBase
     {
 
         HttpClient          httpClient;
@@ -38,13 +39,13 @@ using Zalvedor.Geo.Routes;
             version         =  Assembly.GetExecutingAssembly().GetName().Version.ToString();
             // Invariant culture keeps the formatted request the same under any user locale; the
             // credential is encoded before it goes into the address.
-            req             =  string.Format(CultureInfo.InvariantCulture, StringTable.Get(1654), ServiceUrl, ApplicationName, version, CredentialEncoder.Encode(Credential, StringTable.Get(1075)));
+            req             =  string.Format(CultureInfo.InvariantCulture, StringTable.Get(1654), ServiceUrl, ApplicationName, version, UrlHelper.Encode(Credential, StringTable.Get(1075)));
             using (HttpResponseMessage hrm = await httpClient.GetAsync(req))
             {
                 // A refused call throws with the HTTP status and reason, so callers never get a
                 // response for a failed status.
                 if (!hrm.IsSuccessStatusCode)
-                    throw new ApiResponseException(hrm.StatusCode, hrm.ReasonPhrase);
+                    throw new HttpStatusException(hrm.StatusCode, hrm.ReasonPhrase);
                 // The body is read inside the using block, before the response message is
                 // disposed.
                 resp        = await hrm.Content.ReadAsStringAsync();

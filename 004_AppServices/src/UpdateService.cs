@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Net.Http.Formatting;
 using FleetTracking.Web.APIData;
+using AutoUpdater;
 
 namespace App.Services
 {
@@ -76,25 +77,25 @@ namespace App.Services
         /// <summary>
         /// Get the available update.
         /// </summary>
-        /// <returns>ResourceDescriptor.</returns>
-        public async Task<ResourceDescriptor> CheckForUpdateAsync(Version poCurrentVersion)
+        /// <returns>UpdateInfo.</returns>
+        public async Task<UpdateInfo> CheckForUpdateAsync(Version poCurrentVersion)
         {
             string actionPath = string.Format(CultureInfo.InvariantCulture, "Active/APK/GetAvailableUpdate?VersionToTest={0}", poCurrentVersion.ToString(3));
             using (HttpResponseMessage response = await _httpClient.GetAsync(actionPath))
             {
                 if (!response.IsSuccessStatusCode)
                 {
-                    throw new ApiResponseException(response.ReasonPhrase, response.RequestMessage);
+                    throw new HttpStatusException(response.StatusCode, response.ReasonPhrase);
                 }
                 AvailableUpdate availableUpdate = await response.Content.ReadAsAsync<AvailableUpdate>();
 
                 if (availableUpdate != null)
                 {
-                    ResourceDescriptor descriptor = new ResourceDescriptor();
-                    descriptor.Link = availableUpdate.Link;
+                    UpdateInfo descriptor = new UpdateInfo();
+                    descriptor.Link = availableUpdate.UpdateURL;
                     descriptor.ApkPath = availableUpdate.ApkPath;
-                    descriptor.ApkFileName = availableUpdate.ApkFileName;
-                    descriptor.FileSize = availableUpdate.FileSize;
+                    descriptor.ApkFileName = availableUpdate.FileName;
+                    descriptor.FileSize = availableUpdate.FileSizeKb;
                     descriptor.Description = availableUpdate.Description;
                     return descriptor;
                 }
@@ -117,12 +118,12 @@ namespace App.Services
             {
                 if (!response.IsSuccessStatusCode)
                 {
-                    throw new ApiResponseException(response.ReasonPhrase, response.RequestMessage);
+                    throw new HttpStatusException(response.StatusCode, response.ReasonPhrase);
                 }
                 List<UserMessage> serverMessages = await response.Content.ReadAsAsync<List<UserMessage>>();
 
                 // Map in local message objects
-                List<MessageItem> messageItems = serverMessages.Select(ToMessageItem).ToList();
+                List<NewsItem> messageItems = serverMessages.Select(ToMessageItem).ToList();
 
                 // sort
                 if (messageItems.Count > 0)
@@ -134,7 +135,7 @@ namespace App.Services
                     // request, so each call asks only for messages after it. Example: Ids 7, 3, 9
                     // are sorted to 3, 7, 9 and 9 is stored.
                     AppSettings.TimeoutSeconds = messageItems[messageItems.Count - 1].Id;
-                    foreach (MessageItem message in messageItems)
+                    foreach (NewsItem message in messageItems)
                     {
                         Shell.Messages.Add(message, false);
                     }
@@ -142,10 +143,10 @@ namespace App.Services
             }
         }
 
-        private MessageItem ToMessageItem(UserMessage userMessage)
+        private NewsItem ToMessageItem(UserMessage userMessage)
         {
-            MessageItem message = new MessageItem();
-            message.Id = userMessage.Id;
+            NewsItem message = new NewsItem();
+            message.Id = userMessage.UserMessageID;
             message.Date = userMessage.Date;
             message.Title = userMessage.Title;
             message.Text = userMessage.Text;
@@ -197,7 +198,7 @@ namespace App.Services
             {
                 if (!response.IsSuccessStatusCode)
                 {
-                    throw new ApiResponseException(response.ReasonPhrase, response.RequestMessage);
+                    throw new HttpStatusException(response.StatusCode, response.ReasonPhrase);
                 }
                 else
                 {

@@ -15,7 +15,7 @@ namespace Geometry {
 		}
 
 		protected override System.ValueTuple<double, double> ToCoords(
-			[System.Runtime.InteropServices.In][ByRefMarker]ref PixelPointF point
+			in PixelPointF point
 		) {
 			return (point._x, point._y);
 		}

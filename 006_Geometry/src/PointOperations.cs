@@ -1,7 +1,6 @@
 using System;
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Memory;
-using Zalvedor.Core.Primitives;
+using GeoPix = Zalvedor.Core.Geo.GeoPix;
 
 namespace Geometry
 {
@@ -367,6 +366,36 @@ namespace Geometry
             // Narrowing to float drops precision, and values beyond the float range become
             // infinity.
             point = new GeoPix.PixelPointF((float)x, (float)y);
+        }
+
+        /// <summary>
+        /// The two corners of the box around all the points: smallest x and y first, largest
+        /// second. An empty span gives two default points.
+        /// </summary>
+        public void Split(
+            out GeoPix.ProjectedPointD first,
+            out GeoPix.ProjectedPointD second,
+            ReadOnlySpan<GeoPix.ProjectedPointD> values)
+        {
+            first = second = values.IsEmpty ? default : values[0];
+            foreach (var point in values)
+            {
+                first = new GeoPix.ProjectedPointD(Math.Min(first.x, point.x), Math.Min(first.y, point.y));
+                second = new GeoPix.ProjectedPointD(Math.Max(second.x, point.x), Math.Max(second.y, point.y));
+            }
+        }
+
+        public void Split(
+            out GeoPix.PixelPointF first,
+            out GeoPix.PixelPointF second,
+            ReadOnlySpan<GeoPix.PixelPointF> values)
+        {
+            first = second = values.IsEmpty ? default : values[0];
+            foreach (var point in values)
+            {
+                first = new GeoPix.PixelPointF(Math.Min(first._x, point._x), Math.Min(first._y, point._y));
+                second = new GeoPix.PixelPointF(Math.Max(second._x, point._x), Math.Max(second._y, point._y));
+            }
         }
         #endregion
     }

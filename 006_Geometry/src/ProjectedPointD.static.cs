@@ -18,7 +18,7 @@ namespace Geometry {
 		}
 
 		protected override System.ValueTuple<double, double> ToCoords(
-			[System.Runtime.InteropServices.In][ByRefMarker]ref ProjectedPointD point
+			in ProjectedPointD point
 		) {
 			// Both coordinates are kept as doubles, so a round trip through FromCoords is exact.
 			return (point.x, point.y);

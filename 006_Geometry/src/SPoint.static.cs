@@ -18,13 +18,13 @@ namespace Geometry {
 		}
 
 		protected override System.ValueTuple<double, double> ToCoords(
-			[System.Runtime.InteropServices.In][ByRefMarker]ref SPoint point
+			in SPoint point
 		) {
 
 			// The pair is (latitude, longitude): x carries latitude and y carries longitude.
 			return (
-				SlotMarker.Latitude(ref point),
-				ProviderMarker.Longitude(ref point)
+				SlotMarker.Latitude(in point),
+				ProviderMarker.Longitude(in point)
 			);
 		}
 	}

@@ -29,25 +29,25 @@ namespace Geometry
         /// the one ref argument written back.
         /// </summary>
         bool IsBetween(
-            [In] [ByRefMarker] ref T lower,
-            [In] [ByRefMarker] ref T upper,
-            [In] [ByRefMarker] ref T value);
+            in T lower,
+            in T upper,
+            in T value);
 
         void ClampPoint(
-            [In] [ByRefMarker] ref T lower,
-            [In] [ByRefMarker] ref T upper,
+            in T lower,
+            in T upper,
             ref T value);
 
         /// <summary>
         /// Array elements are changed in place.
         /// </summary>
         void ClampPoints(
-            [In] [ByRefMarker] ref T lower,
-            [In] [ByRefMarker] ref T upper,
+            in T lower,
+            in T upper,
             T[] values);
 
         void GetBounds(
-            [In] [ByRefMarker] ref T value,
+            in T value,
             out double x,
             out double y);
 
@@ -60,25 +60,25 @@ namespace Geometry
             System.ReadOnlySpan<T> values);
 
         T Combine(
-            [In] [ByRefMarker] ref T first,
-            [In] [ByRefMarker] ref T second);
+            in T first,
+            in T second);
 
         bool Overlaps(
-            [In] [ByRefMarker] ref T firstStart,
-            [In] [ByRefMarker] ref T firstEnd,
-            [In] [ByRefMarker] ref T secondStart,
-            [In] [ByRefMarker] ref T secondEnd);
+            in T firstStart,
+            in T firstEnd,
+            in T secondStart,
+            in T secondEnd);
 
         void Subdivide(
-            [In] [ByRefMarker] ref T start,
-            [In] [ByRefMarker] ref T end,
+            in T start,
+            in T end,
             out T left,
             out T right);
 
         Interval<T> Intersect(
-            [In] [ByRefMarker] ref T first,
-            [In] [ByRefMarker] ref T second,
-            [In] [ByRefMarker] ref T third);
+            in T first,
+            in T second,
+            in T third);
 
         /// <summary>
         /// Pairs with GetBounds, going from two coordinates back to T.

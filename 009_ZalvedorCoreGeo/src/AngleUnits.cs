@@ -24,6 +24,14 @@ namespace Zalvedor.Core.Geo
         /// <summary>
         /// Angle in Mils.
         /// </summary>
-        Mils
+        Mils,
+        /// <summary>
+        /// Names used by callers for the same units.
+        /// </summary>
+        Degrees = Degs,
+        Degree = Degs,
+        Decimal = Degs,
+        Circle360 = Degs,
+        RAD = Rads
     }
 }

@@ -222,11 +222,11 @@ namespace Zalvedor.Core.Geo
 
 			for (var i = 0; i < 100; i += 5)
 			{
-				var x = Math.Sin(2 * dInitial);
-				var y = Math.Sin(4 * dInitial);
-				var z = Math.Sin(6 * dInitial);
-				var locDValue = ArcLengthOfOneDegreeLatitudeAtEquator *
-					((s_dMAR_A0 * dInitial) - (s_dMAR_A2 * x) + (s_dMAR_A4 * y) - (s_dMAR_A6 * z));
+				var x = Math.Sin(2 * ConvertAngle.ToRad(dInitial));
+				var y = Math.Sin(4 * ConvertAngle.ToRad(dInitial));
+				var z = Math.Sin(6 * ConvertAngle.ToRad(dInitial));
+				var locDValue = s_EllipsoidMinor *
+					((s_dMAR_A0 * ConvertAngle.ToRad(dInitial)) - (s_dMAR_A2 * x) + (s_dMAR_A4 * y) - (s_dMAR_A6 * z));
 
 				var difference = dValue - locDValue;
 
@@ -242,18 +242,18 @@ namespace Zalvedor.Core.Geo
 					}
 					if (eUnits != AngleUnits.Degs)
 					{
-						return ConvertAngle.FromDeg(eUnits, ConvertAngle.ToDeg(dInitial));
+						return ConvertAngle.FromDeg(eUnits, dInitial);
 					}
 					return dInitial;
 				}
 
-				var sinD = Math.Sin(dInitial);
+				var sinD = Math.Sin(ConvertAngle.ToRad(dInitial));
 				// The factor (1 - e² sin²φ)^(3/2) / (a(1 - e²)) is the reciprocal of the
 				// meridional radius of curvature, so multiplying the arc error by it turns the
-				// error into a latitude step.
+				// error into a latitude step; a·π/180 in place of a gives the step in degrees.
 				var eSinSquared = 1 - (EllipsoidFirstEccentricitySquaredWGS84 * sinD * sinD);
 				var third_nor = eSinSquared * Math.Sqrt(eSinSquared);
-				var nor = third_nor / (ArcLengthOfOneDegreeLatitudeAtEquator * EllipsoidMajorWGS84 * (1 - EllipsoidFirstEccentricitySquaredWGS84));
+				var nor = third_nor / (ArcLengthOfOneDegreeLatitudeAtEquator * (1 - EllipsoidFirstEccentricitySquaredWGS84));
 				var dot = difference * nor;
 
 				dInitial += dot;
@@ -264,7 +264,7 @@ namespace Zalvedor.Core.Geo
 			}
 			if (eUnits != AngleUnits.Degs)
 			{
-				return ConvertAngle.FromDeg( eUnits, ConvertAngle.ToDeg(dInitial) );
+				return ConvertAngle.FromDeg( eUnits, dInitial );
 			}
 			return dInitial;
 		}
@@ -600,7 +600,7 @@ namespace Zalvedor.Core.Geo
 		private static GeoPoint LatLonGeodeticFromCartesian<T>(T point) where T : IVector3D<double>
 		{
 			double dPart = Math.Sqrt(point.X * point.X + point.Y * point.Y);
-			double dLatRadians = Math.Atan2(point.Z, dPart * (1 - s_dEllipsoidExcSqr));
+			double dLatRadians = Math.Atan2(point.Z, dPart * Math.Sqrt(1 - s_dEllipsoidExcSqr));
 			double dLonRadians = Math.Atan2(point.Y, point.X);
 
 			// Atan2 results are in radians, hence the Rads unit.
@@ -631,6 +631,9 @@ namespace Zalvedor.Core.Geo
 
 		string IFormattable.ToString(string format, IFormatProvider formatProvider) =>
 			PositionFormatString.ToStringHelper( this, format, formatProvider );
+
+		public string ToString(string format) =>
+			PositionFormatString.ToStringHelper( this, format, null );
 
 		#endregion
 		#region IFormattablePosition

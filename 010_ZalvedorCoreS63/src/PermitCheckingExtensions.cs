@@ -1,4 +1,3 @@
-using CellStreams;
 using Zalvedor.Core.Enc;
 using System;
 

@@ -1,4 +1,3 @@
-using CellStreams;
 using System;
 using System.IO;
 using System.Security.Cryptography;

@@ -1,4 +1,3 @@
-using CellStreams;
 using Zalvedor.Core.Enc;
 using Zalvedor.Core.Enc.Iso8211;
 using System;
@@ -124,7 +123,7 @@ namespace Zalvedor.Core.S63
             }
             var cell = TryDecryptToMemoryStream(permit, cellStream);
             if (cell is object)
-                return new StreamRecordReader(cell, true);
+                return RecordReaderFactory.ReadStream(cell);
             else
                 throw Sse.Exception(21);
         }

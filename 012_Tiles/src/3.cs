@@ -1,6 +1,4 @@
 using System;
-using Zalvedor.Core.Geo.Legacy.Base;
-using Zalvedor.Core.Primitives;
 using Zalvedor.Core.Geo;
 namespace Tiles
 {

@@ -596,7 +596,7 @@ namespace Tiles
                     latTop -= 1;
                 }
 
-                cvcRect = new CylRect(latTop, latBottom, right, left, OrientationId.Default);
+                cvcRect = new CylRect(latTop, latBottom, right, left);
 
                 return level;
             }

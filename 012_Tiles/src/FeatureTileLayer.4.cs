@@ -49,7 +49,7 @@ public sealed partial class FeatureTileLayer
 
         if (level == Level.Fourth)
         {
-            if (source.Settings.Category is { } areaCategory)
+            if (source.Settings.Name is { } areaCategory)
             {
                 // Categories match exactly and are case-sensitive; an unlisted category is
                 // ignored.
@@ -80,7 +80,7 @@ public sealed partial class FeatureTileLayer
 
         if (level == Level.Third)
         {
-            if (source.Settings.Category is { } lineCategory)
+            if (source.Settings.Name is { } lineCategory)
             {
                 switch (lineCategory)
                 {

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Geo.Legacy;
 namespace Tiles
 {
     public sealed class GeoRecordWriter
@@ -40,7 +39,7 @@ namespace Tiles
             // The counter is advanced before each call, so the first record receives the start
             // value plus one step, not the start value itself.
             int number = ResourceBuffer.ReadInt32(248);
-            foreach (TileGeoSource source in layer.GetSources())
+            foreach (TileGeoSource source in layer.GetTiles())
             {
                 WriteRecord(source, number += ResourceBuffer.ReadInt32(252));
             }

@@ -134,7 +134,7 @@ namespace Tiles
 
     public IEnumerable<TileGeoSource> GetTiles() => this.GetTiles(EmptyHolder01.Invoke());
 
-    public IEnumerable<TileGeoSource> GetTiles(CylRect area) => this.Index.GetTiles(area);
+    public IEnumerable<TileGeoSource> GetTiles(CylRect area) => this.Index.TraverseHits(area);
 
     public override string ToString()
     {

@@ -12,7 +12,7 @@ namespace Tiles {
         private readonly long positionBase;
         private readonly long numberOfPositions;
         private readonly byte geometryByte;
-        internal BucketTable<T[], PositionRange> cache;
+        internal HashBucketMap<T[], PositionRange> cache;
 
         /// <summary>
         /// The header is read in order: geometry byte, count, then base offset; each Advance skips
@@ -21,7 +21,7 @@ namespace Tiles {
         protected PositionIndexBase(MapLayer layer, TileState state)
         {
             int capacity = ResourceBuffer.ReadInt32(0x2f8);
-            this.cache = new BucketTable<T[], PositionRange>(capacity, range => range.GetHashCode());
+            this.cache = new HashBucketMap<T[], PositionRange>(capacity, range => range.GetHashCode());
             this.accessor = layer.Source.Reader;
             DataCursor cursor = layer.Source.OpenCursor((layer.Ticks + ResourceBuffer.ReadInt32(0x2fc)) + ((int) state));
             this.geometryByte = cursor.ReadByte();
@@ -83,7 +83,7 @@ namespace Tiles {
             if (IsCacheable(length))
             {
                 PositionRange range = new PositionRange(start, count);
-                this.cache.Put(range, items, items.Length);
+                this.cache.Set(range, items);
             }
         }
 
@@ -101,16 +101,16 @@ namespace Tiles {
         protected abstract void FillPoints(long start, T[] points);
         protected abstract T ComputePoint(long index);
 
-        protected MemoryReader Accessor =>
+        protected internal MemoryReader Accessor =>
             this.accessor;
 
-        protected long PositionBase =>
+        protected internal long PositionBase =>
             this.positionBase;
 
         protected long NumberOfPositions =>
             this.numberOfPositions;
 
-        protected byte GeometryByte =>
+        protected internal byte GeometryByte =>
             this.geometryByte;
 
         public struct PositionRange : IEquatable<PositionIndexBase<T>.PositionRange>

@@ -78,7 +78,7 @@ namespace Tiles
             get
             {
                 return
-                    (this.Region.CompanyName);
+                    (this.Region.Acronym);
             }
         }
 

@@ -1,5 +1,3 @@
-using Zalvedor.Core.Geo.Legacy.Base;
-using Zalvedor.Core.Primitives;
 using Zalvedor.Core.Geo;
 namespace Tiles
 {

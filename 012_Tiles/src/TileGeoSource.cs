@@ -203,7 +203,7 @@ namespace Tiles
                 yield break;
 
             foreach (var s in ReadRecords())
-                if (s.Bbox.Intersects(rect))
+                if (s.BoundingBox.Intersects(rect))
                     yield return new LayerQuery<T>(s, index);
         }
 

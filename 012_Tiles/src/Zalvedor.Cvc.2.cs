@@ -25,6 +25,14 @@ namespace Tiles {
     First = 0,
     Second = 1,
     Third = 2,
-    Fourth = 3
+    Fourth = 3,
+    // Names the tile reader uses, by the layout each kind has: a single position reference
+    // (Second), runs of positions (Third), runs plus parts (Fourth).
+    tcCoordinate = Second,
+    lcCoordinate = Third,
+    lcpCoordinates = Third,
+    pcCoordinates = Fourth,
+    emCoordinates = Fourth,
+    ConnectedCoordinates = Fourth
   }
 }

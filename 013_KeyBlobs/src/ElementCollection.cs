@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Zalvedor.Core.Geo;
 
-namespace KeyBlobs {
+namespace Zalvedor.Draw {
     /// <summary>
     /// Keeps targets in insertion order. Add does no checks, so duplicates and null entries are
     /// enumerated too.

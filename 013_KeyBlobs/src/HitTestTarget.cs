@@ -1,6 +1,6 @@
 using Zalvedor.Core.Geo;
 
-namespace KeyBlobs {
+namespace Zalvedor.Draw {
     /// <summary>
     /// Subclasses supply the hit result, and only they can change HitTestMode.
     /// </summary>
@@ -25,7 +25,7 @@ namespace KeyBlobs {
         /// Gets and sets how hittesting should be done.
         /// </summary>
         public virtual HitTestKind HitTestMode {
-            get{return hitTestMode;} protected set{hitTestMode=value;}
+            get{return hitTestMode;} protected internal set{hitTestMode=value;}
         }
     }
 }

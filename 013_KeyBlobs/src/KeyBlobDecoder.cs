@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.IO.Compression;
 using System.Globalization;
 
-namespace KeyBlobs {
+namespace Zalvedor.Draw {
     internal sealed class KeyBlobDecoder
     {
         const long DefaultKeyId = 97;

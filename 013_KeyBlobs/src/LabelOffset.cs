@@ -1,4 +1,4 @@
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
     /// <summary>
     /// Where a label sits relative to its anchor: one of the nine placements, plus a shift in

@@ -1,6 +1,6 @@
 using Zalvedor.Core.Geo.GeoPix;
 
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
     /// <summary>
     /// A text label on the map: the text, its anchor point, a placement with pixel offsets, and a

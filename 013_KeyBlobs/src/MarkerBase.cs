@@ -1,4 +1,4 @@
-namespace KeyBlobs {
+namespace Zalvedor.Draw {
     /// <summary>
     /// Holds marker state only. Feature and GraphicsObject stay null until assigned; Color is
     /// required at construction and can be changed later.

@@ -1,4 +1,4 @@
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
     public sealed class PaletteItem : MarkerBase
     {

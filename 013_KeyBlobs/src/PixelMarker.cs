@@ -1,9 +1,8 @@
 using System;
 using Zalvedor.Core.Geo;
 using Zalvedor.Core.Geo.GeoPix;
-using Zalvedor.Core.Primitives.ChartData;
 
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
 	public sealed class PixelMarker : MarkerBase
     {

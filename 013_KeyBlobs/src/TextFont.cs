@@ -1,4 +1,4 @@
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
     /// <summary>
     /// Font settings for a label: a size and two alignment values. Fields can be set only through

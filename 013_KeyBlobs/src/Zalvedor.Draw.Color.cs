@@ -1,6 +1,6 @@
 using System;
 
-namespace KeyBlobs
+namespace Zalvedor.Draw
 { /// <summary>
   /// RGBA color struct
   /// </summary>

@@ -1,9 +1,12 @@
 using System.Reflection;
-using KeyBlobs;
+using Zalvedor.Draw;
 [assembly:AssemblyInfoAttribute("Zalvedor.Draw")]
 [assembly:AssemblyFileVersion("17.6.0.8")]
+[assembly:System.Runtime.CompilerServices.InternalsVisibleTo("014_ZalvedorGeoTiles")]
+[assembly:System.Runtime.CompilerServices.InternalsVisibleTo("015_AppCore")]
+[assembly:System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
     /// <summary>
     /// Attribute takes a name string but stores nothing from it.

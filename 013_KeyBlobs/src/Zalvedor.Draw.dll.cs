@@ -1,4 +1,4 @@
-namespace KeyBlobs
+namespace Zalvedor.Draw
 {
 	using System;
 	using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace KeyBlobs
 		}
 
 		/// <inheritdoc/>
-		public override EntryResult BuildLayer(Projection projection, Zalvedor.Core.Geo.CylRect viewRect)
+		public override EntryResult Query(Projection projection, Zalvedor.Core.Geo.CylRect viewRect)
 		{
 			// One shared list collects the entries from every piece; the view rectangle is not
 			// used, so the same set of entries is built whatever the view.
@@ -69,13 +69,13 @@ namespace KeyBlobs
 			MarkerCategory color = StyleDefaults.FirstFill;
 			// The alpha values are singles stored 4 bytes apart, at 1040, 1044 and 1048, one for
 			// each area.
-			FeatureListWriter.Add(entries, new FeatureStyle(firstRing, color.WithAlpha(EmbeddedData.ReadSingle(1040))));
+			FeatureListWriter.Add(entries, new FeatureStyle(firstRing, color.ScaleAlpha(EmbeddedData.ReadSingle(1040))));
 			ProjectedRing secondRing = GeoProjector.ProjectRing(secondPolygon, projection);
 			color = StyleDefaults.SecondFill;
-			FeatureListWriter.Add(entries, new FeatureStyle(secondRing, color.WithAlpha(EmbeddedData.ReadSingle(1044))));
+			FeatureListWriter.Add(entries, new FeatureStyle(secondRing, color.ScaleAlpha(EmbeddedData.ReadSingle(1044))));
 			ProjectedRing thirdRing = GeoProjector.ProjectRing(thirdPolygon, projection);
 			color = StyleDefaults.ThirdFill;
-			FeatureListWriter.Add(entries, new FeatureStyle(thirdRing, color.WithAlpha(EmbeddedData.ReadSingle(1048)), (DrawMode)EmbeddedData.ReadInt32(1052)));
+			FeatureListWriter.Add(entries, new FeatureStyle(thirdRing, color.ScaleAlpha(EmbeddedData.ReadSingle(1048)), (DrawMode)EmbeddedData.ReadInt32(1052)));
 		}
 
 		/// <summary>
@@ -173,7 +173,7 @@ namespace KeyBlobs
 			MarkerCategory color = StyleDefaults.PointColor;
 			// This marker also passes an outline color, and its fill color takes its alpha from
 			// offset 1836.
-			FeatureListWriter.Add(entries, new PixelMarker(secondPixel, color.WithAlpha(EmbeddedData.ReadSingle(1836)), new System.Nullable<MarkerCategory>(StyleDefaults.OutlineColor), EmbeddedData.ReadDouble(1840)));
+			FeatureListWriter.Add(entries, new PixelMarker(secondPixel, color.ScaleAlpha(EmbeddedData.ReadSingle(1836)), new System.Nullable<MarkerCategory>(StyleDefaults.OutlineColor), EmbeddedData.ReadDouble(1840)));
 			FeatureListWriter.Add(entries, new PixelMarker(GeoProjector.ProjectPoint(secondPoint, projection), StyleDefaults.DefaultColor, EmbeddedData.ReadDouble(1848)));
 		}
 	}

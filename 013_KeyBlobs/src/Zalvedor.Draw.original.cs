@@ -1,4 +1,4 @@
-namespace KeyBlobs {
+namespace Zalvedor.Draw {
     public sealed class SceneHost : MapLayer {
         private Scene scene;
         public SceneHost ()
@@ -12,7 +12,7 @@ namespace KeyBlobs {
             get {
                 return scene;
             }
-            private set {
+            internal set {
                 scene = value;
             }
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Security;
 
-namespace Zalvedor.Geo.Tiles
+namespace Zalvedor.Draw.Cvc
 {
     internal class AssemblyInfoAttribute : System.Attribute
     {

@@ -1,4 +1,4 @@
-namespace Zalvedor.Geo.Tiles
+namespace Zalvedor.Draw.Cvc
 {
     using System;
     using System.IO;

@@ -1,4 +1,4 @@
-namespace Zalvedor.Geo.Tiles
+namespace Zalvedor.Draw.Cvc
 {
     /// <summary>
     /// Holds the colours and stroke thicknesses for drawing land, lakes, borders and rivers, plus a
@@ -33,7 +33,7 @@ namespace Zalvedor.Geo.Tiles
             LakeOutlineThicknessBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.ce6e2476999c13df28709dc16339308ea);
             // The alpha is read as an Int32 at offset 0 and cast to byte, so only the low 8 bits
             // are kept. For example, 0x1FF becomes 0xFF.
-            DepthShadingColourBinder.c52b49f988451c74482945978fe9f4100(this, new Colour(StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.c6f2770024bc2b5f83575d5619ed6c5b9, StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.cb71709a3b437ed4f0797c51aaad154c9, StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.ce04db19b8cf7c233df68aa66227209e7, (byte)EmbeddedDataReader.ReadInt32(0)));
+            DepthShadingColourBinder.c52b49f988451c74482945978fe9f4100(this, new Colour(StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.Red, StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.Green, StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.Blue, (byte)EmbeddedDataReader.ReadInt32(0)));
             // The doubles sit at offsets 4, 12, 20 and 28, each 8 bytes after the Int32 at offset
             // 0, so this block needs at least 36 bytes. Moving one offset shifts which default
             // each binder receives.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zalvedor.Core.Geo;
 
-namespace Zalvedor.Geo.Tiles
+namespace Zalvedor.Draw.Cvc
 {
   public sealed partial class TileFeatureLayer
       : FeatureProvider
@@ -20,7 +20,7 @@ namespace Zalvedor.Geo.Tiles
 
     public TileFeatureLayer(string address, string secondaryAddressText = "")
     {
-      myPrimaryAddress = ServiceAddress.Parse(address);
+      myPrimaryAddress = Chunk.Open(address);
       Init(
         new Viewport(),
         new MapStyle(),
@@ -32,7 +32,7 @@ namespace Zalvedor.Geo.Tiles
         MapStyle style,
         string secondaryAddressText = "")
     {
-      myPrimaryAddress = ServiceAddress.Parse(address);
+      myPrimaryAddress = Chunk.Open(address);
       Init(
         viewport,
         style,
@@ -61,7 +61,7 @@ namespace Zalvedor.Geo.Tiles
       // place; the third constructor relies on this by passing an empty string.
       if (!StringHelper.IsNullOrEmpty(secondaryAddressText))
       {
-        mySecondaryAddress = ServiceAddress.Parse(secondaryAddressText);
+        mySecondaryAddress = Chunk.Open(secondaryAddressText);
       }
       myViewport = viewport;
       myStyle = style;
@@ -79,7 +79,7 @@ namespace Zalvedor.Geo.Tiles
       FeatureSink.Invoke(secondarySource, copy);
     }
 
-    public override FeatureSet GetFeatures(
+    public override FeatureSet Query(
         FetchContext context,
         CylRect bounds)
     {
@@ -102,26 +102,26 @@ namespace Zalvedor.Geo.Tiles
       if (ViewportCheck.Invoke(myViewport))
       {
         features.AddRange(
-            secondarySource.Tiles
+            secondarySource.Areas2
                 .SelectMany(DelegateCache.Default.ReadItems)
                 .Select(WrapItem));
       }
       features.AddRange(
-          primarySource.ItemTiles
+          primarySource.Polygons
               .Where(DelegateCache.Default.HasItems)
               .SelectMany(DelegateCache.Default.ReadTileItems)
               .Select(WrapZoomItem));
       if (ZoomCheck.Invoke(myViewport))
       {
         features.AddRange(
-            primarySource.ItemTiles
+            primarySource.Polygons
                 .Where(DelegateCache.Default.IsReady)
                 .SelectMany(DelegateCache.Default.ReadTileShapes)
                 .Select(WrapShape));
       }
       if (ViewportIndexFactory.Invoke(myViewport))
       {
-        foreach (var tile in primarySource.LabelTiles.Where(DelegateCache.Default.HasMarkers))
+        foreach (var tile in primarySource.Holes.Where(DelegateCache.Default.HasMarkers))
         {
           // The tile is copied into a local because the lambda below passes it by reference, and a
           // foreach variable cannot be passed by ref.
@@ -140,7 +140,7 @@ namespace Zalvedor.Geo.Tiles
         if (ZoomCheck.Invoke(myViewport))
         {
           features.AddRange(
-              primarySource.LabelTiles
+              primarySource.Holes
                   .Where(DelegateCache.Default.IsLabeled)
                   .SelectMany(DelegateCache.Default.ReadLabelShapes)
                   .Select(WrapLabel));
@@ -149,14 +149,14 @@ namespace Zalvedor.Geo.Tiles
       if (MarkerCheck.Invoke(myViewport))
       {
         features.AddRange(
-            primarySource.Markers
+            primarySource.Lines2
                 .SelectMany(DelegateCache.Default.ReadMarkerShapes)
                 .Select(WrapMarker));
       }
       if (LabelCheck.Invoke(myViewport))
       {
         features.AddRange(
-            primarySource.GlyphMarkers
+            primarySource.Paths
                 .SelectMany(DelegateCache.Default.ReadMarkerGlyphs)
                 .Select(WrapGlyph));
       }
@@ -197,32 +197,32 @@ namespace Zalvedor.Geo.Tiles
     {
       public static readonly DelegateCache Default = new DelegateCache();
 
-      internal IEnumerable<Item> ReadItems(TileSource.Tile tile)
+      internal IEnumerable<Item> ReadItems(TileSource.PolygonShape tile)
       {
         return ItemReader.Read(ref tile);
       }
 
-      internal IEnumerable<Item> ReadTileItems(TileSource.Tile tile)
+      internal IEnumerable<Item> ReadTileItems(TileSource.PolygonShape tile)
       {
         return ItemReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadTileShapes(TileSource.Tile tile)
+      internal IEnumerable<Shape> ReadTileShapes(TileSource.PolygonShape tile)
       {
         return ShapeReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadLabelShapes(TileSource.Tile tile)
+      internal IEnumerable<Shape> ReadLabelShapes(TileSource.PolygonShape tile)
       {
         return ShapeReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadMarkerShapes(TileSource.Marker marker)
+      internal IEnumerable<Shape> ReadMarkerShapes(TileSource.LineShape marker)
       {
         return MarkerReader.Read(ref marker);
       }
 
-      internal IEnumerable<Shape> ReadMarkerGlyphs(TileSource.Marker marker)
+      internal IEnumerable<Shape> ReadMarkerGlyphs(TileSource.LineShape marker)
       {
         return MarkerReader.Read(ref marker);
       }

@@ -57,7 +57,7 @@ namespace App.Core
     [System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true)]
     public sealed class AttributeNameAttribute : System.Attribute
     {
-        public AttributeNameAttribute([ArgumentName]string attribute) {
+        public AttributeNameAttribute([ParameterFlag]string attribute) {
             this.Attribute = attribute;
         }
 

@@ -26,7 +26,7 @@ namespace App.Core
         public IEnumerable<HitItem> FindHits(Point queryPoint, MapRenderer renderer, GeoSection section, DragCompletionCallback callback)
         {
             // A null section and a hidden section both return null rather than an empty list.
-            if (section?.IsHidden != false)
+            if (section?.IsEmpty != false)
                 return null;
 
             // The region around the click is only a coarse filter per layer. IsHit below makes the
@@ -41,13 +41,13 @@ namespace App.Core
             // and come first in the result.
             foreach (var geoLayer in Enumerable.Reverse(section))
             {
-                if (geoLayer.HitMode != HitMode.None)
+                if (geoLayer.HitTestMode != HitMode.None)
                 {
-                    var match = geoLayer.FindMatch(callback, regionRadiusProj);
+                    var match = geoLayer.TestHit(callback, regionRadiusProj);
 
                     if (match != null)
                     {
-                        foreach (var interSection in Enumerable.Reverse(match.Items))
+                        foreach (var interSection in Enumerable.Reverse(match.Entries))
                         {
                             if (IsHit(queryPoint, interSection, renderer))
                             {
@@ -56,7 +56,7 @@ namespace App.Core
                                 // For this hit mode the first hit ends the search, returning it
                                 // together with any hits already gathered from earlier-searched
                                 // layers.
-                                if ((int)geoLayer.HitMode == EmbeddedData.ReadInt32(212))
+                                if ((int)geoLayer.HitTestMode == EmbeddedData.ReadInt32(212))
                                     return queryInterSections;
                             }
                         }
@@ -95,7 +95,7 @@ namespace App.Core
 
             if (!pens.ContainsKey(key))
             {
-                var brush = new SolidColorBrush(Color.FromArgb(brushSource.A, brushSource.R, brushSource.G, brushSource.B));
+                var brush = new SolidColorBrush(Color.FromArgb(brushSource.Alpha, brushSource.Red, brushSource.Green, brushSource.Blue));
                 brush.Freeze();
                 var pen = new Pen(brush, thickness);
 

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Transform = System.Windows.Media.Transform;
 
 namespace App.Core
 {
@@ -56,7 +57,7 @@ namespace App.Core
 				frame.SetCenter(forCenter, DateTime.UtcNow);
 				DrawLayer(drawingContext, surface, frame);
 			}
-			finally { drawingContext?.Dispose(); }
+			finally { ((IDisposable)drawingContext)?.Dispose(); }
 			// This must come after the drawing context is disposed. WPF only commits a
 			// DrawingVisual's content when its context is closed.
 			bitmap.Render(drawingVisual);
@@ -64,7 +65,7 @@ namespace App.Core
 
 		public DragCompletionCallback CreateCircle(GeoSection surface)
 		{
-			return FillCircle(FrameFactory.Create(surface.Bounds));
+			return FillCircle(FrameFactory.Create(surface.Projection));
 		}
 
 		public DragCompletionCallback FillCircle(DragCompletionCallback frame)
@@ -83,12 +84,12 @@ namespace App.Core
 		public void DrawLayer(DrawingContext context, GeoSection surface, DragCompletionCallback frame)
 		{
 			// A null or hidden surface leaves the bitmap untouched, with no background drawn.
-			if (surface == null || surface.IsHidden)
+			if (surface == null || surface.IsEmpty)
 			{
 				return;
 			}
 			DrawingContext context2 = context;
-			Brush brush = brushCache.GetBrush(surface.Color);
+			Brush brush = brushCache.GetBrush(surface.BackgroundColor);
 			Rect rectangle = default;
 			rectangle.X = EmbeddedData.ReadDouble(276);
 			rectangle.Y = EmbeddedData.ReadDouble(284);
@@ -105,15 +106,15 @@ namespace App.Core
 				while (enumerator.MoveNext())
 				{
 					GeoLayer current = enumerator.Current;
-					GeoMatch multipoint = current.GetMultipoint(frame, frame.Bitmap24Bpp);
+					GeoMatch multipoint = current.TestHit(frame, frame.Bounds);
 					// Layers with no match or no items contribute nothing.
 					if (multipoint == null)
 					{
 						continue;
 					}
-					if (multipoint.LayerItems != null)
+					if (multipoint.Entries != null)
 					{
-						IEnumerator<HitItem> enumerator2 = multipoint.LayerItems.GetEnumerator();
+						IEnumerator<HitItem> enumerator2 = multipoint.Entries.GetEnumerator();
 						try
 						{
 							while (enumerator2.MoveNext())
@@ -205,30 +206,30 @@ namespace App.Core
 		/// </summary>
 		internal void DrawPoint(DrawingContext context, TargetType06 ioData)
 		{
-			PixelPointF symbolHotSpot = ioData.GetSymbolHotSpot();
+			PixelPointF symbolHotSpot = ioData.GetPoint();
 			Pen pen = PenHolder2.DefaultPen;
-			if (ioData.UseOutline)
+			if (ioData.HasHoverCategory)
 			{
-				pen = penCache.GetPen(ioData.OutlineColor);
+				pen = penCache.GetPen(ioData.HoverCategory);
 			}
 			DrawShapeWithPen(context, ioData, brushCache.GetBrush(ioData.Color), pen, new Point((double)symbolHotSpot._x, (double)symbolHotSpot._y));
 		}
 
 		protected void DrawShapeWithPen(DrawingContext drawingContext, TargetType06 item, Brush brush, Pen pen, Point location)
 		{
-			drawingContext.DrawEllipse(brush, pen, location, item.Radius, item.Radius);
+			drawingContext.DrawEllipse(brush, pen, location, item.Size, item.Size);
 		}
 
 		internal void DrawGeometries(PolylineShape shape, DrawingContext context, TargetType05 target, Transform groupTransform)
 		{
-			IEnumerator<StreamGeometry> enumerator = shape.CreateGeometries(target.ShapeIndex).GetEnumerator();
+			IEnumerator<StreamGeometry> enumerator = shape.CreateGeometries(target.Id).GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					StreamGeometry current = enumerator.Current;
 					// These geometries are stroked only, with no fill.
-					DrawGeometry(context, target, penCache.GetPen(target.Color, target.LineWeight, target.LineStyle), current);
+					DrawGeometry(context, target, penCache.GetPen(target.Color, target.Weight, target.Kind), current);
 				}
 			}
 			finally { enumerator?.Dispose(); }
@@ -236,13 +237,13 @@ namespace App.Core
 
 		internal void DrawGeometryList(DrawingContext context, TargetType05 target)
 		{
-			List<StreamGeometry>.Enumerator enumerator = StreamGeometryBuilder.ToGeometries(target.GetPoints()).GetEnumerator();
+			List<StreamGeometry>.Enumerator enumerator = StreamGeometryBuilder.ToGeometries(target.GetParent()).GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					StreamGeometry current = enumerator.Current;
-					DrawGeometry(context, target, penCache.GetPen(target.Color, target.LineWeight, target.LineStyle), current);
+					DrawGeometry(context, target, penCache.GetPen(target.Color, target.Weight, target.Kind), current);
 				}
 			}
 			finally { enumerator.Dispose(); }
@@ -255,7 +256,7 @@ namespace App.Core
 
 		internal void DrawPolylines(DrawingContext context, TargetType07 target)
 		{
-			PolylineData data = target.GetData();
+			PolylineData data = target.GetSource();
 			IEnumerator<IList<PixelPoint>> enumerator = data.Parts.GetEnumerator();
 			IList<PixelPoint> current;
 			int num;
@@ -287,10 +288,10 @@ namespace App.Core
 						streamGeometryContext.BeginFigure(val, EmbeddedData.ReadInt32(304) != 0, EmbeddedData.ReadInt32(308) != 0);
 						streamGeometryContext.PolyLineTo(pointCollection, EmbeddedData.ReadInt32(312) != 0, EmbeddedData.ReadInt32(316) != 0);
 					}
-					finally { streamGeometryContext?.Dispose(); }
+					finally { ((IDisposable)streamGeometryContext)?.Dispose(); }
 					FreezeIfPossible(mapInfo);
 					// Polyline parts are filled only, with no outline pen.
-					DrawFilledGeometry(context, target, brushCache.GetBrush(target.Color, target.FillStyle), mapInfo);
+					DrawFilledGeometry(context, target, brushCache.GetBrush(target.Color, target.Theme), mapInfo);
 				}
 			}
 			finally { enumerator?.Dispose(); }
@@ -303,10 +304,10 @@ namespace App.Core
 
 		internal void DrawLabel(DrawingContext context, TargetType01 target)
 		{
-			FormattedText formattedText = new FormattedText(target.Text, CultureInfo.CurrentCulture, (FlowDirection)EmbeddedData.ReadInt32(320), typefaceCache.GetTypeface(target.Font.Family, target.Font.Style), target.Font.Size, brushCache.GetBrush(target.Color));
+			FormattedText formattedText = new FormattedText(target.Text, CultureInfo.CurrentCulture, (FlowDirection)EmbeddedData.ReadInt32(320), typefaceCache.GetTypeface(target.Font.FontFace, target.Font.FontStyle), target.Font.FontSize, brushCache.GetBrush(target.Color));
 			// The hot spot depends on the measured text size, so the placement can align to the
 			// text's extent.
-			PixelPointF val = target.GetHotSpot((float)formattedText.Width, (float)formattedText.Height);
+			PixelPointF val = target.ComputePosition((float)formattedText.Width, (float)formattedText.Height);
 			DrawText(context, target, formattedText, new Point((double)val._x, (double)val._y));
 		}
 

@@ -9,7 +9,7 @@ namespace App.Core
 {
 	public sealed partial class ScaleBarControl : UserControl
 	{
-		DragCompletionCallback DrawingCtrl;
+		ISelectionListener DrawingCtrl;
 		int _maxLength = 150;
 
 		public ScaleBarControl()
@@ -18,7 +18,7 @@ namespace App.Core
 			DataContext = this;
 		}
 
-		public void SetPosition(DragCompletionCallback drawingCtrl)
+		public void SetPosition(ISelectionListener drawingCtrl)
 		{
 			DrawingCtrl = drawingCtrl;
 		}

@@ -354,7 +354,7 @@ namespace Archive
 			{
 				using (var reader = new RecordReader(ms))
 				{
-					return reader.ReadTag();
+					return reader.DataDescriptiveRecord;
 				}
 			}
 		}

@@ -34,7 +34,7 @@ namespace Archive
 
         private void AppendRecords(RecordReader reader, bool detailed)
         {
-            this.builder.Append(reader.DescriptiveRecord.FormatDetails(detailed));
+            this.builder.Append(reader.DataDescriptiveRecord.FormatDetails(detailed));
             if (detailed)
             {
                 this.builder.AppendLine();

@@ -9,6 +9,22 @@ namespace Archive {
         public readonly char[] Separators;
         public readonly char Terminator;
 
+        /// <summary>
+        /// Reads the field controls in the order TableWriter writes them: structure code, type
+        /// code, two auxiliary characters, the two printable terminators, then the escape sequence.
+        /// </summary>
+        protected Frame(string tag, byte[] data) : base(tag) {
+            Header = (TagKind)(data[0] - '0');
+            Body = (FrameBody)(data[1] - '0');
+            PaddingChars = new[] { (char)data[2], (char)data[3] };
+            TextSeparator = (char)data[4];
+            Terminator = (char)data[5];
+            Separators = new char[Math.Max(data.Length - 6, 0)];
+            for (int i = 0; i < Separators.Length; i++) {
+                Separators[i] = (char)data[6 + i];
+            }
+        }
+
         public override string ToString() {
             // Header, body, text separator, terminator and separators are joined with the same
             // separator string, one frame per line.

@@ -8,7 +8,7 @@ namespace Archive
     {
         public char SuffixCode;
         public int Checksum;
-        public Signature Sig;
+        public RecordBounds Sig;
         public char[] Payload;
         public int Days;
         public char TierCode;
@@ -77,7 +77,7 @@ namespace Archive
             // Array.Copy throws ArgumentException if the key ends before the signature span does.
             // The copied bytes are owned by this new array, not by the caller's key.
             Array.Copy(key, ResourceBlob.ReadInt32(1296), signature, ResourceBlob.ReadInt32(1300), ResourceBlob.ReadInt32(1304));
-            Sig = new Signature(signature);
+            Sig = new RecordBounds(signature);
         }
 
         public override string ToString()

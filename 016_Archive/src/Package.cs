@@ -171,9 +171,9 @@ namespace Archive
                     {
                         foreach (var value in section)
                         {
-                            if (!present.Contains(value.Name))
+                            if (!present.Contains(value.Tag))
                             {
-                                present.Add(value.Name);
+                                present.Add(value.Tag);
                             }
                         }
                     }

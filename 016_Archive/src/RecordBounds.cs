@@ -35,6 +35,12 @@ namespace Archive
         public StaticFunctions Height { get { return fl; } }
         public StaticFunctions Depth { get { return rl; } }
 
+        // The names RecordReader uses for the same three sizes: the tag width first (it also sizes
+        // each tag pair of the tree index), then the length and position widths.
+        public StaticFunctions LengthSize { get { return rl; } }
+        public StaticFunctions PositionSize { get { return fs; } }
+        public StaticFunctions TagSize { get { return fl; } }
+
         public override String ToString()
         {
             return BuildDescription();

@@ -49,7 +49,7 @@ public sealed class TableWriter : PrefixedBinaryWriter {
             // Descriptions follow label order, so the directory and the field area line up.
             foreach(var label in tag.Label) {
                 var frame =
-                    tag.Frames.Find(
+                    tag.Frames.FindById(
                         label.Caption);
                 writer.WriteFormatted((int) frame.Header,
                     ResourceBlob.ReadInt32(1624));
@@ -142,7 +142,7 @@ public sealed class TableWriter : PrefixedBinaryWriter {
                     // The field is looked up by the entry name in the written header, so a data
                     // field must be defined there.
                     WriteField(writer, document,
-                        writtenTag.Frames.Find(document.Name) as IniSection);
+                        writtenTag.Frames.FindById(document.Name) as IniSection);
                 }
                 
                 writer.WriteEndMarker();

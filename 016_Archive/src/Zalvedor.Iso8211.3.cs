@@ -83,9 +83,9 @@ namespace Archive
         private void Write(PrefixedBinaryWriter writer, StoredValueList data)
         {
             int index = ResourceBlob.ReadInt32(1480);
-            while (index < _section.Entries.Length)
+            while (index < _section.Entries.Count)
             {
-                ParsedField field = new ParsedField(_section.Entries, index);
+                ParsedField field = _section.Entries[index];
                 StoredValue instance = data.SingleOrDefault(_ => _.Tag == field.Name);
 
                 object value = DBNull.Value;

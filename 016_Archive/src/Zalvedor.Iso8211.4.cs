@@ -94,7 +94,7 @@ namespace Archive {
 			Write((byte)value.SuffixCode);
 			WriteFormatted(value.Days, 5);
 			WriteFormatted(value.Checksum, 6);
-			Write((byte)value.Payload);
+			Write(value.Payload);
 			WriteBounds(value.Sig);
 		}
 

@@ -20,7 +20,7 @@ namespace App.Checksums
         {
             // A missing header yields an empty string so callers can fall back, while a present
             // but unrecognised header throws instead.
-            if (responseMessage.Headers.TryGetValues("Content-Disposition", out var headerValues))
+            if (responseMessage.Content.Headers.TryGetValues("Content-Disposition", out var headerValues))
             {
                 // Only the first value is used when the header repeats.
                 var contentDisposition = headerValues.First();

@@ -65,7 +65,7 @@ namespace App
         public static Rule FromPredicate(IItemCollection predicate)
         {
             // The collection is captured, so later changes to it change what this rule matches.
-            return new PredicateRule(item => predicate.Find(InstanceHolder105.Invoke(item)).Exists);
+            return new PredicateRule(item => predicate.Find(InstanceHolder105.Invoke(item)).HasPrimary);
         }
 
         /// <summary>

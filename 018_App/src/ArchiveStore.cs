@@ -38,7 +38,7 @@ public sealed partial class ArchiveStore
 
         DateTime? lastUpdate = index.GetTimestamp(guid);
 
-        using (IDownloadSource source = await _clients.dataAccess.FindByAsync(EventBuilder.CreateTimedItem(guid, lastUpdate), CancellationToken.None).ConfigureAwait(false))
+        using (IDownloadSource source = await _clients.Client.LoadFileAsync(EventBuilder.CreateTimedItem(guid, lastUpdate), CancellationToken.None).ConfigureAwait(false))
         {
             source.Reset();
             // A not-modified reply means the entry stamped with lastUpdate is current. Nothing is

@@ -27,9 +27,9 @@ namespace App
 
             // The first request carries the cached stamp so the source can answer whether the
             // local copy is out of date.
-            using (IDownloadSource response = await this.hashService.Downloader
-                .OpenAsync(
-                    EventBuilder.CreateStampedEvent(repository.Id, key, cachedStamp),
+            using (IDownloadSource response = await this.hashService.Client
+                .LoadFileAsync(
+                    EventBuilder.CreateStampedEvent(repository.Provider, key, cachedStamp),
                     CancellationToken.None)
                 .ConfigureAwait(false))
             {
@@ -45,9 +45,9 @@ namespace App
                 stamp = response.Info;
             }
 
-            using (IDownloadSource source = await this.hashService.Downloader
-                .OpenAsync(
-                    EventBuilder.CreateStampedItem(repository.Id, key, cachedStamp),
+            using (IDownloadSource source = await this.hashService.Client
+                .LoadFileAsync(
+                    EventBuilder.CreateStampedItem(repository.Provider, key, cachedStamp),
                     CancellationToken.None)
                 .ConfigureAwait(false))
             {

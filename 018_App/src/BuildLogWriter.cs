@@ -74,8 +74,8 @@ namespace App {
                 _reportContents.Append(StringTable.Get(7854));
                 _reportContents.AppendLine(source);
                 _reportContents.Append(StringTable.Get(7891));
-                _reportContents.Append(string.Concat(item.Format.ToString(), StringTable.Get(6521)));
-                DateTime timestamp = item.Timestamp;
+                _reportContents.Append(string.Concat(item.WeekNumber.ToString(), StringTable.Get(6521)));
+                DateTime timestamp = item.UpdateDate;
                 // The item's timestamp is shown in local time; a value of unspecified kind is
                 // treated as UTC by this conversion.
                 timestamp = timestamp.ToLocalTime();
@@ -94,7 +94,7 @@ namespace App {
         public void LogFileList(ChartCell cell) {
             lock (_locker) {
                 _reportContents.Append(StringTable.Get(5895));
-                _reportContents.AppendLine(string.Format(StringTable.Get(6020), cell.Name, cell.Edition));
+                _reportContents.AppendLine(string.Format(StringTable.Get(6020), cell.CellName, cell.Edition));
                 // One cell adds one to the cell total and one entry for itself plus one per file,
                 // so a cell with 3 files adds 4 entries.
                 _cellCount++;

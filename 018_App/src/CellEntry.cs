@@ -18,7 +18,7 @@ namespace App
         {
             this.chartCell = chartCell;
             // The metric is made once here, so later changes to the chart cell do not rebuild it.
-            this.cell = factory.c827fe06d8dbf5dbdc398389297345efb(SetHolder.c346ceda8bbdb86cf1d909e3fcced6f6d(chartCell));
+            this.cell = factory.FindItem(SetHolder.c346ceda8bbdb86cf1d909e3fcced6f6d(chartCell));
         }
 
         public IMetric Cell
@@ -51,7 +51,7 @@ namespace App
             get
             {
                 // An edition field of zero marks the cell as a withdrawal.
-                return this.chartCell.Edition.c036865f37618e028593c7b1fd95929eb == 0;
+                return this.chartCell.Edition.Major == 0;
             }
         }
 

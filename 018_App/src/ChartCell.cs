@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using Zalvedor.Nautical;
-using Zalvedor.Nautical.Exchange;
 
 namespace App
 {
@@ -250,6 +249,7 @@ namespace App
             {
                 xw.WriteStartDocument();
                 xw.WriteStartElement("UCSExchange");
+                xw.WriteStartElement("UCSDRecord");
                 if (IMPL != null)
                 {
                     xw.WriteElementString("IMPL", IMPL);
@@ -273,10 +273,11 @@ namespace App
                     xw.WriteEndElement();
                 }
                 xw.WriteEndElement();
+                xw.WriteEndElement();
                 xw.WriteStartElement("LibraryRecord");
                 xw.WriteElementString("EDTN", EditionNumber.ToString());
                 xw.WriteElementString("UPDN", UpdateNumber.ToString());
-                xw.WriteElementString("IsWithdrawal", (IsWithdrawal.GetValueOrDefault() ? "Yes" : "No"));
+                xw.WriteElementString("IsWithdrawal", (IsWithdrawal.GetValueOrDefault() ? "1" : "0"));
                 if (UADT != null)
                     xw.WriteElementString("UADT", FormatDate(UADT.Value));
 
@@ -295,7 +296,7 @@ namespace App
         /// <returns>The parsed exchange file.</returns>
         public static ChartCell LoadFromPackage(InstalledPackage package)
         {
-            return LoadFromDirectory(package.Directory);
+            return LoadFromDirectory(package.RootPath);
         }
 
         /// <summary>

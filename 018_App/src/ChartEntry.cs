@@ -1,5 +1,6 @@
 namespace App {
     using System.Linq;
+    using App.Checksums;
     using sg=global::System.Collections.Generic;
     using z=global::Zalvedor.Core.Geo;
     using dbu=global::System.Xml.Linq;

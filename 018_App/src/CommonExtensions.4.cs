@@ -11,10 +11,10 @@ namespace App
         public static bool HasDelimitedValue(this IMetric metric, string value)
         {
             // A blank region list means no restriction, so every value matches.
-            if (string.IsNullOrWhiteSpace(metric.TwoLetterISORegionName))
+            if (string.IsNullOrWhiteSpace(metric.Tags))
                 return true;
 
-            var regionNames = metric.TwoLetterISORegionName;
+            var regionNames = metric.Tags;
             var separator = "a" + (char)127;
             // Matching is exact and case-sensitive, and empty segments between separators are
             // dropped.

@@ -24,11 +24,11 @@ namespace App {
     }
     public IPolicyVersion Version {
       get { return _version; }
-      private set { _version = value; }
+      internal set { _version = value; }
     }
     public string RootPath {
       get { return _rootPath; }
-      private set { _rootPath = value; }
+      internal set { _rootPath = value; }
     }
     public bool DisposeAfterInstallation {
       get { return _disposeAfterInstallation; }
@@ -50,7 +50,7 @@ namespace App {
       get { return LazyReader.Apply(_manifest); }
     }
     private ChartCell CreateManifest() {
-      return ChartCell.FromPackage(this);
+      return ChartCell.LoadFromPackage(this);
     }
   }
   internal sealed class PackageManifest {
@@ -94,7 +94,7 @@ namespace App {
     private System.Collections.Generic.List<ChartCell> _candidates = new System.Collections.Generic.List<ChartCell>();
     public PackageNode(string cellName, CellFactory factory) {
       Holder84.Invoke(this, cellName);
-      StaticHolder117.Invoke(this, factory.Lookup(RecordCache.Invoke(this)));
+      StaticHolder117.Invoke(this, factory.FindItem(RecordCache.Invoke(this)));
     }
     public string CellName {
       get { return _cellName; }
@@ -126,7 +126,7 @@ namespace App {
       }
       return Constants.Get(1216) != 0;
     }
-    private Revision VersionOfLatestBase {
+    internal Revision VersionOfLatestBase {
       get { return _versionOfLatestBase; }
       set { _versionOfLatestBase = value; }
     }

@@ -11,7 +11,7 @@ namespace App
     {
         private string _cacheDir;
         private object tmpFileLck;
-        private ValueCache<Guid, CacheItem> _cacheData;
+        private ValueCache<Guid, CellFactory> _cacheData;
         private bool _useFileCache;
 
         public FileCache(string cacheDir)
@@ -24,7 +24,7 @@ namespace App
             }
             // Items are built by _CreateNewCacheData on first access, which throws if no file
             // exists for the id.
-            _cacheData = new ValueCache<Guid, CacheItem>(new Func<Guid, CacheItem>(_CreateNewCacheData));
+            _cacheData = new ValueCache<Guid, CellFactory>(new Func<Guid, CellFactory>(_CreateNewCacheData));
         }
 
         public bool IsEnabled {
@@ -46,7 +46,7 @@ namespace App
             return File.Exists(_getCacheFileName(guId));
         }
 
-        public CacheItem Get(Guid guId)
+        public CellFactory Get(Guid guId)
         {
             return _cacheData[guId];
         }
@@ -54,7 +54,7 @@ namespace App
         {
             return new FileStream(_getCacheFileName(guId), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
-        private CacheItem _CreateNewCacheData(Guid guId)
+        private CellFactory _CreateNewCacheData(Guid guId)
         {
             // The same lock as Save, so a file is never read while it is being moved or rewritten.
             lock (tmpFileLck)
@@ -65,7 +65,9 @@ namespace App
                     throw new InvalidDataException("Could not find cache file of Dataset \"" + KnownFormats.GetKindName(guId) + "\" in " + fn);
                 }
                 using (FileStream cacheFs = OpenRead(guId)) {
-                    return CacheItem.Load(cacheFs);
+                    var cacheData = CellFactory.LoadFromStream(cacheFs);
+                    cacheData.CacheSource = new FileInfo(fn);
+                    return cacheData;
                 }
             }
         }
@@ -113,11 +115,11 @@ namespace App
                 while (File.Exists(fn)) {
                     Thread.Sleep(20);
                 }
-                var fileSecurity = File.GetAccessControl(lockFn);
+                var fileSecurity = new FileInfo(lockFn).GetAccessControl();
                 // Turns inheritance of access rules back on for the moved file, keeping the rules
                 // it already has.
                 fileSecurity.SetAccessRuleProtection(false, true);
-                File.SetAccessControl(lockFn, fileSecurity);
+                new FileInfo(lockFn).SetAccessControl(fileSecurity);
             }
         }
 

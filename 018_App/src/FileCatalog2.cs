@@ -28,7 +28,7 @@ namespace App
             DateTime? cachedTimestamp = store.GetCachedTimestamp();
             // The request carries the stored copy's timestamp so the source can answer NotModified
             // instead of resending the file.
-            using (IDownloadSource source = await _hashService.Client.SendAsync(EventBuilder.CreateMessageItem(cachedTimestamp, key), CancellationToken.None).ConfigureAwait(false))
+            using (IDownloadSource source = await _hashService.Client.LoadFileAsync(EventBuilder.CreateMessageItem(cachedTimestamp, key), CancellationToken.None).ConfigureAwait(false))
             {
                 source.Reset();
                 // NotFound is treated like NotModified: the stored copy is kept and false is

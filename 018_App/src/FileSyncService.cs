@@ -1,4 +1,5 @@
 using System;
+using App.Checksums;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -20,8 +21,8 @@ namespace App
         public async Task<bool> ImportAsync(IFileStore source, Guid id)
         {
             var existing = source.GetDocument(id);
-            DateTime? since = existing == null ? (DateTime?)null : existing.IssueDate;
-            using (var download = await _hashService.Client.GetAsync(EventBuilder.CreateFlaggedItem(id, since, source.FullRefresh), CancellationToken.None).ConfigureAwait(false))
+            DateTime? since = existing == null ? (DateTime?)null : existing.LastUpdate;
+            using (var download = await _hashService.Client.LoadFileAsync(EventBuilder.CreateFlaggedItem(id, since, source.FullRefresh), CancellationToken.None).ConfigureAwait(false))
             {
                 download.Reset();
                 // Either of these status codes means there is nothing to import, so false is
@@ -47,7 +48,7 @@ namespace App
             var directory = Path.Combine(source.RootDirectory, StringTable.Get(148), id.ToString());
             Directory.CreateDirectory(directory);
             long size = Constants.Get(5100);
-            var filePath = Path.Combine(directory, record.Name);
+            var filePath = Path.Combine(directory, record.NiceName);
             // Names come from the remote list, so a name resolving outside the record directory is
             // refused.
             if (!IsWithinDirectory(directory, filePath))
@@ -100,7 +101,7 @@ namespace App
                 }
             }
 
-            using (var download = await _hashService.Client.GetAsync(EventBuilder.CreateTaggedItem(id, record.Name), CancellationToken.None).ConfigureAwait(false))
+            using (var download = await _hashService.Client.LoadFileAsync(EventBuilder.CreateTaggedItem(id, record.NiceName), CancellationToken.None).ConfigureAwait(false))
             {
                 download.Reset();
                 var md5 = download.FileName;
@@ -130,7 +131,7 @@ namespace App
             // Reread so the check after the append compares against the checksum just written, not
             // the one that may have been cleared above.
             digest = ReadDigest(digestPath);
-            using (var download = await _hashService.Client.GetAsync(EventBuilder.CreateSizedItem(id, record.Name, (long?)size), CancellationToken.None).ConfigureAwait(false))
+            using (var download = await _hashService.Client.LoadFileAsync(EventBuilder.CreateSizedItem(id, record.NiceName, (long?)size), CancellationToken.None).ConfigureAwait(false))
             {
                 download.Reset();
                 Directory.CreateDirectory(directory);
@@ -211,10 +212,10 @@ namespace App
             var changed = false;
             foreach (var record in incoming.Permits)
             {
-                var current = existing.Permits.FirstOrDefault(p => p.Name == record.Name);
+                var current = existing.Permits.FirstOrDefault(p => p.NiceName == record.NiceName);
                 // Records whose name, version and checksum all match are skipped without any
                 // request.
-                if (current != null && current.Version == record.Version && current.Checksum == record.Checksum)
+                if (current != null && current.UpdateDate == record.UpdateDate && current.PermitHash == record.PermitHash)
                 {
                     continue;
                 }
@@ -224,9 +225,9 @@ namespace App
 
             // Names present locally but absent from the incoming list are removed and count as a
             // change.
-            foreach (var removed in existing.Permits.Except(incoming.Permits, (a, b) => a.Name == b.Name))
+            foreach (var removed in existing.Permits.ExceptUsing(incoming.Permits, (a, b) => a.NiceName == b.NiceName))
             {
-                await source.RemoveAsync(id, removed.Name);
+                await source.RemoveAsync(id, removed.NiceName);
                 changed = true;
             }
 

@@ -8,7 +8,7 @@ namespace App
 	/// </summary>
 	public interface IPolicyVersion
 	{
-		CatalogueEntry Cell { get; }
+		IMetric Cell { get; }
 		Revision VersionNumber { get; }
 		bool IsBase { get; }
 		bool IsWithdrawal { get; }

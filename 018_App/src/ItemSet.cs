@@ -85,7 +85,7 @@ namespace App
         {
             public int Compare(IMetric x, IMetric y)
             {
-                int result = x.Producer.Id.CompareTo(y.Producer.Id);
+                int result = x.Provider.Id.CompareTo(y.Provider.Id);
                 if (result != 0)
                     return result;
                 return String.CompareOrdinal(x.Name, y.Name);
@@ -102,7 +102,7 @@ namespace App
             /// </summary>
             public int GetHashCode(IMetric obj)
             {
-                return obj.Name.GetHashCode() ^ obj.Producer.GetHashCode() * Constants.GetInt32(5728);
+                return obj.Name.GetHashCode() ^ obj.Provider.GetHashCode() * Constants.GetInt32(5728);
             }
         }
     }

@@ -93,6 +93,8 @@ namespace App
         /// </value>
         public System.Collections.Generic.IReadOnlyList<IPolicyVersion> Children => this.children.AsReadOnly();
 
+        public System.Collections.Generic.IReadOnlyList<IPolicyVersion> Samples => this.children.AsReadOnly();
+
         /// <summary>
         /// Indicates whether the current object is equal to another object of the same type.
         /// </summary>

@@ -1,5 +1,4 @@
 using Zalvedor.Core.Geo;
-using Zalvedor.Nautical.FrameworkExt;
 using System;
 using System.Linq;
 
@@ -25,7 +24,7 @@ namespace App
         {
             get
             {
-                return this.Version.FormatIdDataset.GIS.Id;
+                return this.Version.Cell.Provider.Id;
             }
         }
 
@@ -33,7 +32,7 @@ namespace App
         {
             get
             {
-                return this.Version.FormatIdDataset.Name;
+                return this.Version.Cell.Name;
             }
         }
 
@@ -41,7 +40,7 @@ namespace App
         {
             get
             {
-                return this.Version.Revision;
+                return this.Version.VersionNumber;
             }
         }
 
@@ -50,7 +49,7 @@ namespace App
             get
             {
                 // Single throws when no entry, or more than one, matches Format.
-                return this.Version.Entries.Single(x => x.FileFormat == this.Format).FileSize;
+                return this.Version.Entries.Single(x => x.Name == this.Format).Size;
             }
         }
 
@@ -63,7 +62,7 @@ namespace App
                 if (this.Format == StringTable.Get(1)) return Constants.Get(2576);
                 // Overhead is the size of the other entries, floored at a constant; e.g. entries
                 // 10 and 4 with Size 10 give max(floor, 4).
-                return Math.Max(Constants.Get(2580), this.Version.Entries.Select(x => x.FileSize).Sum() - this.Size);
+                return Math.Max(Constants.Get(2580), this.Version.Entries.Select(x => x.Size).Sum() - this.Size);
             }
         }
 
@@ -71,7 +70,7 @@ namespace App
         {
             get
             {
-                return string.Format(System.Globalization.CultureInfo.InvariantCulture, StringTable.Get(8503), Name, Version.Revision, Format);
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, StringTable.Get(8503), Name, Version.VersionNumber, Format);
             }
         }
 

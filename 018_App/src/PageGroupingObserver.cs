@@ -25,16 +25,16 @@ namespace App
             // group is delivered on its third package.
             _expectedCounts = entries
                 .Select(entry => entry.Version)
-                .GroupBy(version => version.Metric)
+                .GroupBy(version => version.Cell)
                 .ToDictionary(group => group.Key, group => group.Count());
         }
 
         public void OnNext(InstalledPackage package)
         {
-            IMetric key = package.Version.Metric;
+            IMetric key = package.Version.Cell;
             lock (_sync)
             {
-                package.Prepare(Constants.GetInt32(1076) != 0);
+                package.DisposeAfterInstallation = Constants.GetInt32(1076) != 0;
                 List<InstalledPackage> packages;
                 if (!_received.TryGetValue(key, out packages))
                 {
@@ -48,7 +48,7 @@ namespace App
                 {
                     // OrderBy is lazy and reads the live list, so enumerating later sees any
                     // packages added since.
-                    _groupReady(key, packages.OrderBy(item => item.Version.Revision));
+                    _groupReady(key, packages.OrderBy(item => item.Version.VersionNumber));
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace App
 								DateTime.ParseExact
 								(
 									raw.Substring(8, 8),
-									"yyyy-MM-ddTHH:mm:ss", DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None
+									"yyyyMMdd", DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None
 								);
 							// Moves the parsed moment to the last second of the same day, so a
 							// permit stays valid through its whole final day; 2018-03-01T00:00:00
@@ -123,9 +123,11 @@ namespace App
 		/// <returns>
 		///   <c>true</c> if the specified Permits has permit; otherwise, <c>false</c>.
 		/// </returns>
+		bool IEntryFilter.Matches(IMetric entry) => IsPermitted(entry);
+
 		public bool IsPermitted(IMetric entry)
 		{
-			if (entry.Format.Id == KnownFormats.QuinaryId)
+			if (entry.Provider.Id == KnownFormats.QuinaryId)
 				return HasPermitForName(entry);
 
 			// PermitRecord is a struct, so FirstOrDefault yields a default record with a null
@@ -139,7 +141,7 @@ namespace App
 
 				var kind = KnownFormats.ParseLegacyKind(permit.Region);
 
-				return kind.Equals(entry.Format.Id);
+				return kind.Equals(entry.Provider.Id);
 			}).Number);
 		}
 

@@ -50,7 +50,7 @@ namespace App
 
         internal void ApplyPricing(List<CatalogueItem> items)
         {
-            foreach (var item in items.Where(line => (int)line.Kind == Constants.Get(6448)))
+            foreach (var item in items.Where(line => (int)line.Status == Constants.Get(6448)))
             {
                 var product = catalog.Pricing.GetProduct(item.ProductCode);
 

@@ -105,7 +105,7 @@ namespace App
     {
         public static bool LastSampleSuppressed(this IMetric metric)
         {
-            return metric.Samples.Last().IsCurrentEdition;
+            return metric.Samples.Last().IsWithdrawal;
         }
     }
 }

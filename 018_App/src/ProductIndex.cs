@@ -15,7 +15,7 @@ namespace App
 
 		public ProductIndex(CellFactory source)
 		{
-			IList<IMetric> entries = source.Entries;
+			IList<IMetric> entries = source.ItemList;
 			// ToDictionary throws on a repeated code, so every entry must have a distinct key.
 			this.namesByCode = Enumerable.ToDictionary<IMetric, string, string>(entries, (IMetric entry) => InstanceHolder105.Get(entry), (IMetric entry) => InstanceHolder097.Get(entry));
 			this.lookup = Enumerable.ToLookup<KeyValuePair<string, string>, string, string>(this.namesByCode, (KeyValuePair<string, string> pair) => ContextKind.Invoke(ref pair), (KeyValuePair<string, string> pair) => PairValueOf.Invoke(ref pair));

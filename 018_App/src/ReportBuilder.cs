@@ -193,7 +193,7 @@ namespace App
             // An existing file is retained only when some added chooser accepts it; with no
             // choosers added, no existing file is retained.
             if (cell.FileInfo.Exists)
-                return cellChoosers.Any(x => x.Accepts(cell));
+                return cellChoosers.Any(x => x.Matches(cell));
             // A missing file's retention is decided by a constant alone, not by the choosers.
             return Constants.Get(568) != 0;
         }
@@ -230,7 +230,7 @@ namespace App
         private void AddCellRevisions(IMetric cell, Revision latest, SortedSet<Revision> knownRevisions,
             IList<IPolicyVersion> asDownloaded)
         {
-            IReadOnlyList<IPolicyVersion> versions = cell.Children;
+            IReadOnlyList<IPolicyVersion> versions = cell.Samples;
             IEnumerable<IPolicyVersion> newestFirst = versions.OrderBy(x => x.Revision).Reverse();
             List<IPolicyVersion> pending = new List<IPolicyVersion>();
             foreach (IPolicyVersion version in newestFirst)

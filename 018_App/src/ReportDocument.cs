@@ -54,7 +54,7 @@ namespace App
                 cellsParent.Add(
                     new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(6509),
                         new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(828), cellFile.Title),
-                        new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(1760), cellFile.KeyMatches),
+                        new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(1760), cellFile.IsPublished),
                         new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(1790),
                             new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(2012),
                                 new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(2029), GetExtent(cellFile)))),

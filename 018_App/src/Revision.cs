@@ -24,6 +24,10 @@ namespace App
 		/// <summary>
 		/// On a tie the right-hand value is returned; equal values are interchangeable anyway.
 		/// </summary>
+		public static bool operator ==(Revision left, Revision right) => left.Equals(right);
+
+		public static bool operator !=(Revision left, Revision right) => !left.Equals(right);
+
 		public static Revision Max(Revision left, Revision right) {
 			if (left.CompareTo(right) <= 0) {
 				return right;

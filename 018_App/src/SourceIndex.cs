@@ -3,7 +3,6 @@ namespace App
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Zalvedor.Core.S63.Permits;
 
     /// <summary>
     /// Matches metrics against the names listed in a document.

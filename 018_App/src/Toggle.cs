@@ -7,5 +7,7 @@ namespace App
     {
         Off = 0,
         On = 1,
+        Combined = Off,
+        Separate = On,
     }
 }

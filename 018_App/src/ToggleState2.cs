@@ -7,5 +7,6 @@ namespace App
         /// </summary>
         Off = 0,
         On = 1,
+        IntegratedUcsx = On,
     }
 }

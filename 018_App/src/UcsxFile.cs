@@ -19,7 +19,7 @@ namespace App
             _chartCell = chartCell;
             // The cell is looked up by the chart cell's name once, at construction, so later reads
             // of Cell return this same object.
-            _cell = cellFactory.GetCell(chartCell.Name);
+            _cell = cellFactory.FindItem(chartCell.CellName);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace App
         /// <summary>
         /// True if the most relevant is withdrawn
         /// </summary>
-        public bool IsWithdrawal => _chartCell.IsWithdrawn ?? false;
+        public bool IsWithdrawal => _chartCell.IsWithdrawal ?? false;
         
         /// <summary>
         /// The files of the update with their total size
@@ -65,12 +65,12 @@ namespace App
         /// <summary>
         /// Issue date
         /// </summary>
-        public DateTime? IssueDate => _chartCell.Issue;
+        public DateTime? IssueDate => _chartCell.IssueDate;
         
         /// <summary>
         /// Application date
         /// </summary>
-        public DateTime? ApplicationDate => _chartCell.Apply;
+        public DateTime? ApplicationDate => _chartCell.UADT;
     }
 
 

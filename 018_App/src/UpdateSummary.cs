@@ -1,3 +1,4 @@
+using App.Checksums;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -28,7 +29,7 @@ namespace App
             settings.MissingLicenses = allSettings.SelectMany(s => s.MissingLicenses).Distinct().ToList();
             // Groups are deduplicated by their Metric rather than by the group itself, so only one
             // group per metric survives, presumably the first one met.
-            settings.CellsRequiringUpdate = EnumerableExtensions.DistinctBy(allSettings.SelectMany(s => s.CellsRequiringUpdate), c => c.Metric).ToList();
+            settings.CellsRequiringUpdate = SequenceExtensions.DistinctBy(allSettings.SelectMany(s => s.CellsRequiringUpdate), c => c.Metric).ToList();
 
             return settings;
         }

@@ -14,7 +14,7 @@ namespace App
         public void Add(IPolicyVersion package)
 
         {
-            Add( package.CellName.ToLower(), package.Edition, package.Update );
+            Add( package.Cell.Name.ToLower(), package.VersionNumber, package.IsBase );
         }
         public void Add(string ReportCellName, Revision edition, bool isBaseUpdate)
         {
@@ -39,11 +39,11 @@ namespace App
         {
             // The primary revision is stored only when it is defined; otherwise only the member
             // updates are indexed.
-            if (info.Versions.Primary.IsDefined)
+            if (info.HoldingInfo.Primary.IsDefined)
             {
-                Add(info.CellName, info.Versions.Primary, true);
+                Add(info.CellName, info.HoldingInfo.Primary, true);
             }
-            foreach (Revision update in info.Versions.Members)
+            foreach (Revision update in info.HoldingInfo.Members)
             {
                 Add(info.CellName, update, false);
             }
@@ -78,7 +78,7 @@ namespace App
             // the dictionary enumerator throw.
             foreach (String cellname in IdpToVersion.Keys)
             {
-                yield return new CellEntry2 { CellName = cellname, Versions = Find(cellname) };
+                yield return new CellEntry2 { CellName = cellname, HoldingInfo = Find(cellname) };
             }
         }
         IEnumerator IEnumerable.GetEnumerator()

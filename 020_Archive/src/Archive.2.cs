@@ -47,6 +47,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder07
     {
+        internal static IFormatProvider Invoke()
+        {
+            return System.Globalization.CultureInfo.InvariantCulture;
+        }
         internal static readonly InstanceHolder07 Instance = new InstanceHolder07();
     }
     internal sealed class InstanceHolder08
@@ -75,6 +79,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder14
     {
+        internal static Exception Invoke(string message)
+        {
+            return new InvalidOperationException(message);
+        }
         internal static readonly InstanceHolder14 Instance = new InstanceHolder14();
     }
     /// <summary>
@@ -116,6 +124,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder17
     {
+        internal static string Call(ulong key)
+        {
+            return new KeyMaterial(key).Text;
+        }
         internal static readonly InstanceHolder17 Instance = new InstanceHolder17();
     }
     internal sealed class InstanceHolder18
@@ -156,6 +168,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder27
     {
+        internal static byte[] Invoke(RawBlock block)
+        {
+            return block.Data;
+        }
         internal static readonly InstanceHolder27 Instance = new InstanceHolder27();
         /// <summary>
         /// As with the other holders that carry both fields, Instance and Default are distinct
@@ -165,6 +181,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder28
     {
+        internal static void Call(Stream stream, byte value)
+        {
+            stream.WriteByte(value);
+        }
         protected internal static readonly InstanceHolder28 Default = new InstanceHolder28();
     }
     internal sealed class InstanceHolder29
@@ -173,6 +193,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder30
     {
+        internal static void Invoke(BitWriter writer, int value)
+        {
+            writer.WastedBits = value;
+        }
         internal static readonly InstanceHolder30 Instance = new InstanceHolder30();
     }
     internal sealed class InstanceHolder31
@@ -221,6 +245,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder42
     {
+        internal static void Call(CellFile.CellWriter writer, string value)
+        {
+            writer.CellFileName = value;
+        }
         internal static readonly InstanceHolder42 Instance = new InstanceHolder42();
     }
     internal sealed class InstanceHolder43
@@ -229,6 +257,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder44
     {
+        internal static string Invoke(TextBlock block)
+        {
+            return block.Text;
+        }
         protected internal static readonly InstanceHolder44 Default = new InstanceHolder44();
     }
     internal sealed class InstanceHolder45
@@ -245,6 +277,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder48
     {
+        internal static byte Call(IReadOnlyList<byte> list, int index)
+        {
+            return list[index];
+        }
         protected internal static readonly InstanceHolder48 Default = new InstanceHolder48();
     }
     internal sealed class InstanceHolder49
@@ -257,10 +293,18 @@ namespace Archive
     }
     internal sealed class InstanceHolder51
     {
+        internal static byte[] Invoke(MemoryStream stream)
+        {
+            return stream.ToArray();
+        }
         protected internal static readonly InstanceHolder51 Default = new InstanceHolder51();
     }
     internal sealed class InstanceHolder52
     {
+        internal static string Call(string first, string second)
+        {
+            return Path.Combine(first, second);
+        }
         internal static readonly InstanceHolder52 Instance = new InstanceHolder52();
     }
     internal sealed class InstanceHolder53
@@ -277,14 +321,26 @@ namespace Archive
     }
     internal sealed class InstanceHolder56
     {
+        internal static string Invoke(string path)
+        {
+            return Path.GetDirectoryName(path);
+        }
         internal static readonly InstanceHolder56 Instance = new InstanceHolder56();
     }
     internal sealed class InstanceHolder57
     {
+        internal static string Invoke(string text)
+        {
+            return text.Trim();
+        }
         protected internal static readonly InstanceHolder57 Default = new InstanceHolder57();
     }
     internal sealed class InstanceHolder58
     {
+        internal static byte[] Invoke(uint value)
+        {
+            return BitConverter.GetBytes(value);
+        }
         internal static readonly InstanceHolder58 Instance = new InstanceHolder58();
     }
     internal sealed class InstanceHolder59
@@ -297,6 +353,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder61
     {
+        internal static System.Reflection.Assembly Invoke()
+        {
+            return System.Reflection.Assembly.GetExecutingAssembly();
+        }
         internal static readonly InstanceHolder61 Instance = new InstanceHolder61();
     }
     internal sealed class InstanceHolder62
@@ -343,6 +403,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder70
     {
+        internal static PriorityLevel Invoke(CompressedBlock block)
+        {
+            return block.Priority;
+        }
         internal static readonly InstanceHolder70 Instance = new InstanceHolder70();
         /// <summary>
         /// Instance and Default here are two different objects built at type initialization.
@@ -398,6 +462,14 @@ namespace Archive
     }
     internal sealed class InstanceHolder78
     {
+        internal static void Call(BinaryWriter writer, byte[] data)
+        {
+            writer.Write(data);
+        }
+        internal static void Invoke(BinaryWriter writer, byte[] data)
+        {
+            writer.Write(data);
+        }
         protected internal static readonly InstanceHolder78 Default = new InstanceHolder78();
     }
     internal sealed class InstanceHolder79
@@ -406,6 +478,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder80
     {
+        internal static int Invoke(BitWriter writer)
+        {
+            return writer.WastedBits;
+        }
         internal static readonly InstanceHolder80 Instance = new InstanceHolder80();
     }
     internal sealed class InstanceHolder81
@@ -442,6 +518,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder89
     {
+        internal static void Call(CellFile.CellWriter writer, string value)
+        {
+            writer.Directory = value;
+        }
         internal static readonly InstanceHolder89 Instance = new InstanceHolder89();
     }
     internal sealed class InstanceHolder90
@@ -466,6 +546,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder95
     {
+        internal static double Invoke(double x, double y)
+        {
+            return Math.Pow(x, y);
+        }
         internal static readonly InstanceHolder95 Instance = new InstanceHolder95();
     }
     internal sealed class InstanceHolder96
@@ -478,6 +562,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder98
     {
+        internal static bool Invoke(ValueReader reader)
+        {
+            return reader.EndOfStream;
+        }
         protected internal static readonly InstanceHolder98 Default = new InstanceHolder98();
     }
     internal sealed class InstanceHolder99
@@ -506,6 +594,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder104
     {
+        internal static Exception Invoke(string message)
+        {
+            return new System.Security.Cryptography.CryptographicException(message);
+        }
         internal static readonly InstanceHolder104 Instance = new InstanceHolder104();
     }
     internal sealed class InstanceHolder105
@@ -539,6 +631,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder109
     {
+        internal static int Invoke(int value)
+        {
+            return Math.Abs(value);
+        }
         internal static readonly InstanceHolder109 Instance = new InstanceHolder109();
     }
     internal sealed class InstanceHolder110
@@ -563,6 +659,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder115
     {
+        internal static void Invoke(Stream stream, long position)
+        {
+            stream.Position = position;
+        }
         protected internal static readonly InstanceHolder115 Default = new InstanceHolder115();
     }
     internal sealed class InstanceHolder116
@@ -579,6 +679,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder119
     {
+        internal static System.IO.Compression.DeflateStream Call(Stream stream, System.IO.Compression.CompressionMode mode)
+        {
+            return new System.IO.Compression.DeflateStream(stream, mode);
+        }
         internal static readonly InstanceHolder119 Instance = new InstanceHolder119();
     }
     internal sealed class InstanceHolder120
@@ -587,6 +691,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder121
     {
+        internal static string Invoke(ref int value, string format, IFormatProvider provider)
+        {
+            return value.ToString(format, provider);
+        }
         internal static readonly InstanceHolder121 Instance = new InstanceHolder121();
     }
     internal sealed class InstanceHolder122
@@ -626,6 +734,10 @@ namespace Archive
     }
     internal sealed class InstanceHolder127
     {
+        internal static bool Call(BitArray array, int index)
+        {
+            return array.Get(index);
+        }
         protected internal static readonly InstanceHolder127 Default = new InstanceHolder127();
     }
     internal sealed class InstanceHolder128
@@ -659,5 +771,245 @@ namespace Archive
     internal sealed class InstanceHolder133
     {
         protected internal static readonly InstanceHolder133 Default = new InstanceHolder133();
+    }
+    internal sealed class ArcHolder
+    {
+        internal static byte[] Call(System.Text.Encoding encoding, string text)
+        {
+            return encoding.GetBytes(text);
+        }
+    }
+    internal sealed class BudgetHolder
+    {
+        internal static Stream Invoke(BinaryWriter writer)
+        {
+            return writer.BaseStream;
+        }
+    }
+    internal sealed class ByteDump
+    {
+        internal static void Write(byte[] data, bool showAll, int rowSize, string caller)
+        {
+            data.DumpHex(showAll, rowSize, caller);
+        }
+    }
+    internal sealed class CellKeyExtractor
+    {
+        internal static ulong Extract(CellKeySource source)
+        {
+            return source.Key;
+        }
+    }
+    internal sealed class DecoderHolder
+    {
+        internal static int Invoke(byte[] data, int offset)
+        {
+            return BitConverter.ToInt32(data, offset);
+        }
+    }
+    internal sealed class DispatcherHolder
+    {
+        internal static void Invoke(BitWriter writer, Stream stream)
+        {
+            writer.BaseStream = stream;
+        }
+    }
+    internal sealed class FlagHolder
+    {
+        internal static void Invoke(string path, byte[] data)
+        {
+            File.WriteAllBytes(path, data);
+        }
+        internal static void Call(string path, byte[] data)
+        {
+            File.WriteAllBytes(path, data);
+        }
+    }
+    internal sealed class FormatterHolder
+    {
+        internal static int Invoke(string text, IFormatProvider provider)
+        {
+            return int.Parse(text, provider);
+        }
+    }
+    internal sealed class GridHolder
+    {
+        internal static Stream Call(BinaryReader reader)
+        {
+            return reader.BaseStream;
+        }
+    }
+    internal sealed class IconHolder
+    {
+        internal static void Invoke(object value)
+        {
+            GC.SuppressFinalize(value);
+        }
+    }
+    internal sealed class InstanceHolder012
+    {
+        internal static bool Invoke(string first, string second)
+        {
+            return first == second;
+        }
+    }
+    internal sealed class InstanceHolder092
+    {
+        internal static BinaryWriter Call(Stream stream)
+        {
+            return new BinaryWriter(stream);
+        }
+    }
+    internal sealed class InstanceHolder1110
+    {
+        internal static string Invoke(System.Text.Encoding encoding, byte[] data)
+        {
+            return encoding.GetString(data);
+        }
+        internal static string Call(System.Text.Encoding encoding, byte[] data)
+        {
+            return encoding.GetString(data);
+        }
+    }
+    internal sealed class InstanceHolder172
+    {
+        internal static int Call(IReadOnlyList<byte> list)
+        {
+            return list.Count;
+        }
+    }
+    internal sealed class InstanceHolder182
+    {
+        internal static BinaryReader Call(Stream stream, System.Text.Encoding encoding, bool leaveOpen)
+        {
+            return new BinaryReader(stream, encoding, leaveOpen);
+        }
+    }
+    internal sealed class InstanceHolder302
+    {
+        internal static FileStream Call(string path, FileMode mode)
+        {
+            return new FileStream(path, mode);
+        }
+    }
+    internal sealed class InstanceHolder352
+    {
+        internal static DirectoryInfo Call(string path)
+        {
+            return Directory.CreateDirectory(path);
+        }
+    }
+    internal sealed class KeyMaterialConverter
+    {
+        internal static CellKeySource ToCellKeySource(KeyMaterial key)
+        {
+            return new CellKeySource(key.Number);
+        }
+    }
+    internal sealed class KeyStringConverter
+    {
+        internal static string Convert(ulong key)
+        {
+            return new KeyMaterial(key).Text;
+        }
+    }
+    internal sealed class LabelHolder
+    {
+        internal static int Call(string text)
+        {
+            return text.Length;
+        }
+    }
+    internal sealed class LayoutHolder
+    {
+        internal static long Call(Stream stream)
+        {
+            return stream.Position;
+        }
+    }
+    internal sealed class ListHolder
+    {
+        internal static System.Text.Encoding Invoke()
+        {
+            return System.Text.Encoding.ASCII;
+        }
+        internal static System.Text.Encoding Call()
+        {
+            return System.Text.Encoding.ASCII;
+        }
+    }
+    internal sealed class MatrixHolder
+    {
+        internal static System.Text.Encoding Invoke()
+        {
+            return System.Text.Encoding.ASCII;
+        }
+        internal static System.Text.Encoding Call()
+        {
+            return System.Text.Encoding.ASCII;
+        }
+    }
+    internal sealed class MenuHolder
+    {
+        internal static MemoryStream Call(byte[] data)
+        {
+            return new MemoryStream(data);
+        }
+    }
+    internal sealed class PoolHolder
+    {
+        internal static string Invoke(string format, object value)
+        {
+            return string.Format(format, value);
+        }
+    }
+    internal sealed class ProxyHolder
+    {
+        internal static byte[] Call(BinaryReader reader, int count)
+        {
+            return reader.ReadBytes(count);
+        }
+    }
+    internal sealed class QueueHolder
+    {
+        internal static Stream Invoke(BitWriter writer)
+        {
+            return writer.BaseStream;
+        }
+    }
+    internal sealed class ReaderHolder
+    {
+        internal static System.Text.Encoding Create()
+        {
+            return System.Text.Encoding.Default;
+        }
+    }
+    internal sealed class SignalHolder
+    {
+        internal static char Call(string text, int index)
+        {
+            return text[index];
+        }
+    }
+    internal sealed class TileHolder
+    {
+        internal static byte[] Invoke(int value)
+        {
+            return BitConverter.GetBytes(value);
+        }
+    }
+    internal sealed class TitleHolder
+    {
+        internal static string Invoke(ContentFile file)
+        {
+            return file.Name;
+        }
+    }
+    internal sealed class VectorHolder
+    {
+        internal static long Invoke(long value)
+        {
+            return Math.Abs(value);
+        }
     }
 }

@@ -350,6 +350,15 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder14
     {
+        internal static byte[] Invoke()
+        {
+            using (var stream = typeof(DefaultInstanceHolder14).Assembly.GetManifestResourceStream(TextResolver.GetString(1850)))
+            using (var buffer = new MemoryStream())
+            {
+                stream.CopyTo(buffer);
+                return buffer.ToArray();
+            }
+        }
         internal static readonly DefaultInstanceHolder14 Instance;
     }
 
@@ -400,6 +409,10 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder18
     {
+        internal static double Invoke(double value, double newBase)
+        {
+            return Math.Log(value, newBase);
+        }
         internal static readonly DefaultInstanceHolder18 Instance;
     }
 
@@ -475,6 +488,14 @@ namespace Archive {
 
     internal sealed class SharedInstanceHolder17
     {
+        internal static int Call(System.Collections.BitArray array)
+        {
+            return array.Count;
+        }
+        internal static int Run(System.Collections.BitArray array)
+        {
+            return array.Count;
+        }
         protected internal static readonly SharedInstanceHolder17 Default2;
     }
 
@@ -496,11 +517,19 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder28
     {
+        internal static void Invoke(string format, object arg0, object arg1, object arg2)
+        {
+            Console.WriteLine(format, arg0, arg1, arg2);
+        }
         internal static readonly DefaultInstanceHolder28 Instance;
     }
 
     internal sealed class SharedInstanceHolder19
     {
+        internal static long Invoke(MemoryStream stream)
+        {
+            return stream.Length;
+        }
         protected internal static readonly SharedInstanceHolder19 Default2;
     }
 
@@ -521,6 +550,10 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder31
     {
+        internal static void Call(string path, string contents, System.Text.Encoding encoding)
+        {
+            File.WriteAllText(path, contents, encoding);
+        }
         internal static readonly DefaultInstanceHolder31 Instance;
     }
 
@@ -581,6 +614,10 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder33
     {
+        internal static string Invoke()
+        {
+            return Path.GetTempPath();
+        }
         internal static readonly DefaultInstanceHolder33 Instance;
     }
 
@@ -648,6 +685,11 @@ namespace Archive {
     {
         Unset = 0,
 
+        // Other names for Unset: no compression method recorded.
+        None = Unset,
+
+        Default = Unset,
+
         Low = 1,
 
         Medium = 2,
@@ -678,16 +720,32 @@ namespace Archive {
 
     internal sealed class SharedInstanceHolder37
     {
+        internal static void Invoke(Stream stream, byte[] buffer, int offset, int count)
+        {
+            stream.Write(buffer, offset, count);
+        }
+        internal static void Call(Stream stream, byte[] buffer, int offset, int count)
+        {
+            stream.Write(buffer, offset, count);
+        }
         protected internal static readonly SharedInstanceHolder37 Default2;
     }
 
     internal sealed class DefaultInstanceHolder40
     {
+        internal static bool Invoke(string path)
+        {
+            return File.Exists(path);
+        }
         internal static readonly DefaultInstanceHolder40 Instance;
     }
 
     internal sealed class DefaultInstanceHolder41
     {
+        internal static int Invoke(int first, int second)
+        {
+            return Math.Min(first, second);
+        }
         internal static readonly DefaultInstanceHolder41 Instance;
     }
 
@@ -724,6 +782,10 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder46
     {
+        internal static string Invoke(string first, string second, string third)
+        {
+            return Path.Combine(first, second, third);
+        }
         internal static readonly DefaultInstanceHolder46 Instance;
     }
 
@@ -794,6 +856,10 @@ namespace Archive {
 
     internal sealed class SharedInstanceHolder47
     {
+        internal static void Call(Stream stream)
+        {
+            stream.Flush();
+        }
         protected internal static readonly SharedInstanceHolder47 Default2;
     }
 
@@ -839,6 +905,10 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder57
     {
+        internal static byte[] Invoke(long value)
+        {
+            return BitConverter.GetBytes(value);
+        }
         internal static readonly DefaultInstanceHolder57 Instance;
     }
 
@@ -859,6 +929,10 @@ namespace Archive {
 
     internal sealed class DefaultInstanceHolder60
     {
+        internal static MemoryStream Call()
+        {
+            return new MemoryStream();
+        }
         internal static readonly DefaultInstanceHolder60 Instance;
     }
 }

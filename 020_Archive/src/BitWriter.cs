@@ -49,7 +49,7 @@ namespace Archive {
 		/// <summary>
 		/// Gets or sets the BaseStream of this stream
 		/// </summary>
-		private Stream BaseStream {
+		internal Stream BaseStream {
 			get { return this.m_stream; }
 			set { this.m_stream = value; }
 		}
@@ -295,7 +295,7 @@ namespace Archive {
 		/// </summary>
 		public int WastedBits {
 			get { return this.m_wastedBits; }
-			private set { this.m_wastedBits = value; }
+			internal set { this.m_wastedBits = value; }
 		}
 
 	}//End BitWriter

@@ -52,18 +52,6 @@ namespace Archive
 
 
 
-    internal interface IStreamTransform
-    {
-        /// <summary>
-        /// The mode byte selects the transformation applied while copying input to output.
-        /// </summary>
-        void Transform(Stream input, Stream output, byte mode);
-        void Copy(Stream input, Stream output);
-    }
-
-
-
-
     internal sealed class SourceHolder
     {
         /// <summary>

@@ -178,7 +178,7 @@ namespace Archive
                 encrypted = value;
             }
         }
-        private sealed class CellWriter : BlockVisitor, IDisposable
+        internal sealed class CellWriter : BlockVisitor, IDisposable
         {
 			private string directory;
         	private string cellFileName;
@@ -196,7 +196,7 @@ namespace Archive
                 ResetBuffer();
             }
 
-            private string Directory
+            internal string Directory
             {
                 get
                 {
@@ -208,7 +208,7 @@ namespace Archive
                 }
             }
 
-            private string CellFileName
+            internal string CellFileName
             {
                 get
                 {

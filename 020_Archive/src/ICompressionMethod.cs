@@ -11,6 +11,9 @@ namespace Archive
 /// </summary>
 public interface IStreamTransform
 {
+	/// <summary>
+	/// The mode byte selects the transformation applied while copying input to output.
+	/// </summary>
 	void Transform(Stream source, Stream destination, byte compressionLevel = (byte)57);
 	void Copy(Stream source, Stream destination);
 }
@@ -266,8 +269,8 @@ internal sealed class DeflateTransform : IStreamTransform
 {
 	public void Transform(Stream source, Stream destination, byte compressionLevel)
 	{
-		using (DeflateStream decompressedStream = new DeflateStream(destination, CompressionMode.Decompress, (CompressionLevel)compressionLevel, IntConstantResolver.Get(1356) != 0))
-			source.CopyTo(decompressedStream);
+		using (DeflateStream compressedStream = new DeflateStream(destination, CompressionMode.Compress, (CompressionLevel)compressionLevel, IntConstantResolver.Get(1356) != 0))
+			source.CopyTo(compressedStream);
 	}
 	public void Copy(Stream source, Stream destination)
 	{

@@ -109,7 +109,7 @@ namespace Archive
 
         void WriteSegment(BitWriter dataOut, StatusReport entry)
         {
-            dataOut.WriteBitArray(ListTables.IndexedKeys.Encode(entry.Label));
+            dataOut.WriteBitArray(ListTables.IndexedKeys.GetCode(entry.Label));
             WriteLength(dataOut, entry);
         }
 

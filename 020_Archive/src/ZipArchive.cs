@@ -31,7 +31,7 @@ namespace Archive
         {
             var cipher = new Cipher(key);
             var reader = new BinaryReader(stream);
-            return new MemoryStream(cipher.DecryptUnchecked(reader.ReadBytes((int)stream.Length)));
+            return new MemoryStream(cipher.Encrypt(reader.ReadBytes((int)stream.Length)));
         }
     }
 

@@ -30,7 +30,7 @@ namespace Licensing
             this.seed = seed;
             // The constructed object is discarded, so only its constructor has any effect.
             new ResourceSource(source, new HardwareId(hardwareId));
-            entries = source.Entries.ToDictionary(entry => entry.Record.Name);
+            entries = source.Entries.ToDictionary(entry => entry.Record.KeyText);
         }
 
         public bool HasEntry(string name)
@@ -40,7 +40,7 @@ namespace Licensing
                 ResourceEntry entry = entries[name];
                 // An entry counts only until the end of its expiry day, because Today has no time
                 // of day.
-                return entry.Record.Expiry >= DateTime.Today;
+                return entry.Record.ExpiryDate >= DateTime.Today;
             }
             // For unknown names, the answer comes from a packed flag instead of being always
             // false.
@@ -55,8 +55,8 @@ namespace Licensing
                 return null;
             }
             ResourceEntry entry = entries[name];
-            byte[] firstKey = ToKeyBytes(DecryptKey(entry.Record.FirstKey.ToString()));
-            byte[] secondKey = ToKeyBytes(DecryptKey(entry.Record.SecondKey.ToString()));
+            byte[] firstKey = ToKeyBytes(DecryptKey(entry.Record.EncryptedCellKey1.ToString()));
+            byte[] secondKey = ToKeyBytes(DecryptKey(entry.Record.EncryptedCellKey2.ToString()));
             // The cipher is keyed by the eight seed bytes in the platform's byte order.
             KeyCipher cipher = new KeyCipher(BitConverter.GetBytes(seed));
             ulong first = BitConverter.ToUInt64(cipher.Decrypt(firstKey), EmbeddedData.ReadInt32(648));

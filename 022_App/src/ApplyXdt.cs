@@ -97,7 +97,11 @@ namespace App
         protected internal System.Xml.XmlDocument Target { get; private set; }
 
         // Implemented by concrete XML transformation implementations.
-        internal abstract IEnumerable<ItemRecord> CreateOperations();
+        internal abstract IEnumerable<MergeOperation> CreateOperations();
+
+        protected internal System.Xml.XmlDocument TransformDocument => this.Source;
+
+        protected internal System.Xml.XmlDocument TargetDocument => this.Target;
 
     }
 }

@@ -37,6 +37,69 @@ namespace App
                 : new ConfigNode(GetIndexed(name.XPredicate, name.Selector));
         }
 
+        /// <summary>
+        /// Performs the node's operation on the elements its path selects below this node. The
+        /// children of the operation node then run against the node returned.
+        /// </summary>
+        internal ConfigNode Apply(DocumentLoader.OperationNode node)
+        {
+            XmlPatchOperation operation = node.Operation;
+            switch (operation.Operation)
+            {
+                case XmlPatchOperation.OperationKind.Replace:
+                    foreach (XmlElement element in SelectElements(node).ToList())
+                        element.ParentNode.ReplaceChild(node.CreateElement(element), element);
+                    return this;
+
+                case XmlPatchOperation.OperationKind.RemoveAll:
+                    // The element's own attributes, when given, narrow the removal to the
+                    // elements that carry all of them with the same values.
+                    foreach (XmlElement element in SelectElements(node).ToList())
+                    {
+                        if (node.Attributes.All(a => element.GetAttribute(a.Item1) == a.Item2))
+                            element.ParentNode.RemoveChild(element);
+                    }
+                    return this;
+
+                case XmlPatchOperation.OperationKind.InsertBefore:
+                case XmlPatchOperation.OperationKind.InsertAfter:
+                {
+                    // The parameter selects the sibling; without a match the element goes to
+                    // the end (before) or the start (after) of this node.
+                    XmlNode sibling = operation.Parameter == null ? null : _Index.SelectSingleNode(operation.Parameter);
+                    XmlNode parent = sibling == null ? _Index : sibling.ParentNode;
+                    XmlElement created = node.CreateElement(parent);
+                    if (operation.Operation == XmlPatchOperation.OperationKind.InsertBefore)
+                        parent.InsertBefore(created, sibling);
+                    else
+                        parent.InsertAfter(created, sibling);
+                    return new ConfigNode(created);
+                }
+
+                case XmlPatchOperation.OperationKind.SetAttributes:
+                {
+                    // The predicate, when given, lists the attribute names to copy; otherwise
+                    // every attribute of the payload is set.
+                    string[] names = operation.XPredicate == null
+                        ? null
+                        : operation.XPredicate.Split(',').Select(n => n.Trim()).ToArray();
+                    foreach (XmlElement element in SelectElements(node).ToList())
+                    {
+                        XmlElement payload = node.CreateElement(element);
+                        foreach (XmlAttribute attribute in payload.Attributes.OfType<XmlAttribute>().ToList())
+                        {
+                            if (names == null || names.Contains(attribute.Name))
+                                element.SetAttribute(attribute.LocalName, attribute.NamespaceURI, attribute.Value);
+                        }
+                    }
+                    return this;
+                }
+
+                default:
+                    throw new NotSupportedException(operation.ToString());
+            }
+        }
+
         private XmlElement this[string name]
         {
             get => _Index.SelectSingleNode(name) as XmlElement;

@@ -226,6 +226,10 @@ namespace App
                 this.Locator = new KeySpec(locator);
             }
 
+            public string XPredicate => this.ElementPath;
+
+            public KeySpec Selector => this.Locator;
+
             public override string ToString()
             {
                 return string.Format(StringTable.ReadString(859), this.Path);

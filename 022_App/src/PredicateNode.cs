@@ -27,6 +27,13 @@ namespace App
 		public string NodeName { get => nodeName; private set => nodeName = value; }
 		
 		public string[] Predicates { get => predicates; private set => predicates = value; }
+
+		public string Name => NodeName;
+
+		/// <summary>
+		/// The node name with each predicate in brackets, as SelectSingleNode takes it.
+		/// </summary>
+		public string XPath => NodeName + string.Concat( Predicates.Select( predicate => "[" + predicate + "]" ) );
 		
 		public override string ToString() 
 		{ 

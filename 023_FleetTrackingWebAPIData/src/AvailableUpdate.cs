@@ -22,5 +22,9 @@ namespace FleetTracking.Web.APIData
         public global::System.Version FromVersionNumber { get; set; }
         [DataMember]
         public global::System.Version ToVersionNumber { get; set; }
+        [DataMember]
+        public string ApkPath { get; set; }
+        [DataMember]
+        public string Description { get; set; }
     }
 }

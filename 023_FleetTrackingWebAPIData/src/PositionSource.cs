@@ -8,6 +8,7 @@ namespace FleetTracking.Web.APIData
         Manual,
         Skywave,
         FENLEVELDailyReport,
-        ECDIS
+        ECDIS,
+        Inserted
     }
 }

@@ -13,5 +13,14 @@ namespace FleetTracking.Web.APIData
         /// </summary>
         [DataMember(EmitDefaultValue = false)]
         public string ErrorMessage { get; set; }
+
+        /// <summary>
+        /// Records a broken rule: the status becomes Error and the message is appended on its own line.
+        /// </summary>
+        public void Add(string message)
+        {
+            this.Status = Status.Error;
+            this.ErrorMessage = string.IsNullOrEmpty(this.ErrorMessage) ? message : this.ErrorMessage + "\n" + message;
+        }
     }
 }

@@ -19,5 +19,8 @@ namespace FleetTracking.Web.APIData
 
         [DataMember]
         public string Link { get; set; }
+
+        [DataMember]
+        public System.DateTime Date { get; set; }
     }
 }

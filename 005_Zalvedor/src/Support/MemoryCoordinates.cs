@@ -31,6 +31,24 @@ namespace Support
             => throw new InvalidOperationException();
 
         /// <inherit />
+        public T First() => this.coordinates.Span[0];
+
+        /// <inherit />
+        public override int Count => this.coordinates.Length;
+
+        /// <inherit />
+        public void EnumerateCoordinates<TReader>(ref TReader reader, Orientation orientation = Orientation.Forward)
+            where TReader : struct, ICoordinateReceiver<T> {
+            var span = this.coordinates.Span;
+            if (orientation == Orientation.Reverse) {
+                for (var i = span.Length - 1; i >= 0; --i)
+                    reader.Add(span[i]);
+                return;
+            }
+            reader.Add(span);
+        }
+
+        /// <inherit />
         public IEnumerable<T> EnumerateCoordinates(Orientation orient) {
             // Reverse order walks the span from its last element back; every other orientation
             // keeps the stored order.
@@ -46,10 +64,9 @@ namespace Support
         /// </summary>
         /// <returns></returns>
         IEnumerable<T> ReverseEnumeration() {
-            var span = this.coordinates.Span;
             // An empty span yields nothing, since the start index is minus one.
-            for (var i = span.Length - 1; i >= 0; --i) {
-                yield return span[i];
+            for (var i = this.coordinates.Length - 1; i >= 0; --i) {
+                yield return this.coordinates.Span[i];
             }
         }
         

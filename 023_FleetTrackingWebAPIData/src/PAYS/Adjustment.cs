@@ -36,10 +36,10 @@ namespace FleetTracking.Web.APIData.PAYS {
 
         /// <summary>
         /// Stops at the first rule broken, so the response holds at most one message; an unknown
-        /// Type yields BadRequest with no message.
+        /// Type yields Error with no message.
         /// </summary>
         public StatusResponse Validate() {
-            StatusResponse d = new StatusResponse { Status = Status.OK };
+            StatusResponse d = new StatusResponse { Status = Status.Ok };
             switch (this.Type) {
                 case AdjustmentType.Insert:
                     if ((this.Lat == null) || (this.Lon == null) || (this.Time == null)) {
@@ -73,7 +73,7 @@ namespace FleetTracking.Web.APIData.PAYS {
                     }
                     break;
                 default:
-                    d.Status = Status.BadRequest;
+                    d.Status = Status.Error;
                     return d;
             }
             return d;
@@ -85,29 +85,28 @@ namespace FleetTracking.Web.APIData.PAYS {
         /// </summary>
         public List<Fix> Apply(IEnumerable<Fix> fixes) {
             StatusResponse d = this.Validate();
-            if (d.Status != Status.OK) {
-                throw new Exception(d.Message);
+            if (d.Status != Status.Ok) {
+                throw new Exception(d.ErrorMessage);
             }
             List<Fix> f = fixes.ToList();
             switch (this.Type) {
                 case AdjustmentType.Insert:
                     // The new fix goes before the first fix strictly later than Time, so with
                     // fixes at 10:00 and 10:05 and Time 10:02 it lands at index 1.
-                    Fix i = f.FirstOrDefault(p => (this.Time == null) ? true : (p.VesselPositionTime > this.Time.Value));
+                    Fix i = f.FirstOrDefault(p => (this.Time == null) ? true : (p.Time > this.Time.Value));
                     // No later fix means Time is at or past the last fix, and appending is refused
                     // rather than done.
                     if (i == null) {
                         throw new Exception(Properties.Resources.AssessmentLastFixNotFound);
                     }
                     int j = f.IndexOf(i);
-                    // Inserted fixes are marked by PositionSource and store Time as
-                    // SourceSentenceUTC.
-                    f.Insert(j, new Fix { Lat = (double) this.Lat, Lon = (double) this.Lon, SourceSentenceUTC = this.Time.GetValueOrDefault(), PositionSource = PositionSource.Inserted });
+                    // Inserted fixes are marked by Source and store Time as their Time.
+                    f.Insert(j, new Fix { Lat = (double) this.Lat, Lon = (double) this.Lon, Time = this.Time.GetValueOrDefault(), Source = PositionSource.Inserted });
                     break;
                 case AdjustmentType.Delete:
                     // Both bounds are exclusive: fixes exactly at FromVesselPositionTime or
                     // ToVesselPositionTime are kept.
-                    f = f.Where(p => !(p.VesselPositionTime > this.FromVesselPositionTime && p.VesselPositionTime < this.ToVesselPositionTime)).ToList();
+                    f = f.Where(p => !(p.Time > this.FromVesselPositionTime && p.Time < this.ToVesselPositionTime)).ToList();
                     break;
                 case AdjustmentType.Comment:
                     // A comment leaves the fixes unchanged.

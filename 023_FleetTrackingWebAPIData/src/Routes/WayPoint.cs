@@ -10,5 +10,10 @@ namespace FleetTracking.Web.APIData.Routes
         public double Lon { get; set; }
 
         public bool IsGreatCircle { get; set; }
+
+        /// <summary>
+        /// A plain waypoint, as opposed to a port the route locks onto.
+        /// </summary>
+        public bool IsWayPoint { get; set; }
     }
 }

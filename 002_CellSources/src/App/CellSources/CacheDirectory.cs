@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AutoUpdater;
 
 namespace App.CellSources
 {
@@ -9,7 +10,7 @@ namespace App.CellSources
     /// Represents a cached cell directory holding the cached versions of a cell.
     /// </summary>
     /// <remarks>Essentially a wrapper that orders the cached items by version.</remarks>
-    public sealed class CacheDirectory : CacheContainer
+    public sealed partial class CacheDirectory : ChartCell
     {
         /// <summary>
         /// Entries are ordered by version number alone, so two items with the same version count as

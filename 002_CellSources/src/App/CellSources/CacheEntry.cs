@@ -1,19 +1,20 @@
 using System;
 using System.Globalization;
 using System.IO;
+using AutoUpdater;
 
 namespace App.CellSources
 {
     /// <summary>
     /// Represents a single cached version of a cell.
     /// </summary>
-    internal sealed class CacheEntry : CacheItem
+    internal sealed partial class CacheEntry : CacheItem
     {
-        private ChartVersion _VersionNumber;
+        private EditionNumber _VersionNumber;
         private DateTime? _IssueDate;
         private bool _IsBase;
-        private CellSourceBase _Provenance;
-        private CacheContainer _Parent;
+        private ICellAcquisitionInfo _Provenance;
+        private ChartCell _Parent;
 
         /// <summary>
         /// Gets or sets the version number.
@@ -21,7 +22,7 @@ namespace App.CellSources
         /// <value>
         /// The version number.
         /// </value>
-        public ChartVersion VersionNumber
+        public EditionNumber VersionNumber
         {
             get { return _VersionNumber; }
             set { _VersionNumber = value; }
@@ -54,7 +55,7 @@ namespace App.CellSources
         /// <value>
         /// The provenance.
         /// </value>
-        public CellSourceBase Provenance
+        public ICellAcquisitionInfo Provenance
         {
             get { return _Provenance; }
             set { _Provenance = value; }
@@ -65,7 +66,7 @@ namespace App.CellSources
         /// <value>
         /// The parent container.
         /// </value>
-        public CacheContainer Parent
+        public ChartCell Parent
         {
             get { return _Parent; }
             set { _Parent = value; }

@@ -7,13 +7,15 @@ using System.IO;
 using System.Xml;
 using Lanbezo.Core;
 using Lanbezo.Core.Services;
+using App.Checksums;
+using AutoUpdater;
 
 namespace App.CellSources
 {
   /// <summary>
   /// CellSourceRecord is the cache entity value in the Chart Cache. 
   /// </summary>
-  public sealed class CellSourceRecord : CellSourceBase
+  public sealed class CellSourceRecord : ICellAcquisitionInfo
   {
     #region Class constructor
 
@@ -42,16 +44,16 @@ namespace App.CellSources
     /// </summary>
     /// <param name="fullName">The full name of the file.</param>
     /// <returns>CellSourceRecord instance, or a default instance if the file doesn't exist.</returns>
-    public static CellSourceBase Load(string fullName)
+    public static ICellAcquisitionInfo Load(string fullName)
     {
       string name = Path.Combine(fullName, fileName);
       // A missing file is not an error: the caller gets a record with DateTime.MinValue and
-      // CellSource.NoSpecified.
+      // CellSource.Unknown.
       if (File.Exists(name))
       {
         return FromXml(XElement.Load(name));
       }
-      return new CellSourceRecord(DateTime.MinValue, CellSource.NoSpecified, @"", string.Empty);
+      return new CellSourceRecord(DateTime.MinValue, CellSource.Unknown, @"", string.Empty);
     }
 
     /// <summary>
@@ -60,7 +62,7 @@ namespace App.CellSources
     /// </summary>
     /// <param name="value">The cache value with the information.</param>
     /// <param name="fullName">The full path name.</param>
-    public static void Save(CellSourceBase value, string fullName)
+    public static void Save(ICellAcquisitionInfo value, string fullName)
     {
       // CreateDirectory also creates any missing parent folders.
       if (!Directory.Exists(fullName))
@@ -91,7 +93,7 @@ namespace App.CellSources
     /// <returns>
     /// A System.Xml.Linq.XElement with the information of the given value.
     /// </returns>
-    public static XElement ToXml(CellSourceBase acv)
+    public static XElement ToXml(ICellAcquisitionInfo acv)
     {
       XName rootName = @"";
       object[] content = content = new object[4];
@@ -113,9 +115,9 @@ namespace App.CellSources
     /// </summary>
     /// <param name="xelement">The System.Xml.Linq.XElement with the data.</param>
     /// <returns>Instance with de cache value information.</returns>
-    public static CellSourceBase FromXml(XElement xelement)
+    public static ICellAcquisitionInfo FromXml(XElement xelement)
     {
-      CellSource source = CellSource.NoSpecified;
+      CellSource source = CellSource.Unknown;
       string provider = @"";
       DateTime dtAcquired = DateTime.MinValue;
       string additionalInfo = string.Empty;
@@ -133,9 +135,9 @@ namespace App.CellSources
         // Each child element is optional, and a missing one keeps the default set above.
         if (xElementSource != null)
         {
-          // NoSpecified is passed as the fallback for source text that does not match the enum.
-          source = EnumHelper<CellSource>.Parse(xElementSource.Value, 
-            CellSource.NoSpecified);
+          // Unknown is passed as the fallback for source text that does not match the enum.
+          source = EnumParser<CellSource>.Parse(xElementSource.Value, 
+            CellSource.Unknown);
         }
         if (xElementProvider != null)
         {

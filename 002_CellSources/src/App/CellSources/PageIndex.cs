@@ -1,4 +1,5 @@
 using Lanbezo.Core.Domain;
+using AutoUpdater;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -100,10 +101,10 @@ namespace App.CellSources
 				}
 
 				var entry = new CacheEntry();
-				entry.Version = new ChartVersion(document.Edition, document.Update);
-				entry.Source = CellSourceRecord.Load(Path.GetFullPath(file));
+				entry.VersionNumber = new EditionNumber(document.Edition, document.Update);
+				entry.Provenance = CellSourceRecord.Load(Path.GetFullPath(file));
 				entry.Status = document.Status;
-				entry.Date = new DateTime?(document.IssueDate);
+				entry.IssueDate = new DateTime?(document.IssueDate);
 
 				// The first file seen for a cell creates its directory, and later files for that
 				// cell only add editions.
@@ -111,7 +112,7 @@ namespace App.CellSources
 				{
 					var e = new CacheDirectory(root);
 					e.CellCode = document.CellCode;
-					e.CountryCode = entry.Cell.CountryCode;
+					e.CountryCode = document.CountryCode;
 
 					collection.AddDirectory(e);
 				}
@@ -249,7 +250,7 @@ namespace App.CellSources
 			}
 		}
 
-		public bool HasMatch(Criteria criteria, ChartVersion match)
+		public bool HasMatch(Criteria criteria, EditionNumber match)
 		{
 			lock (syncRoot)
 			{
@@ -257,7 +258,7 @@ namespace App.CellSources
 				{
 					// Only an exact edition and update match counts. A newer update of the same
 					// edition does not.
-					return entries[criteria.CellCode].Items.Any(item => item.Version.Equals(match));
+					return entries[criteria.CellCode].Items.Any(item => item.VersionNumber.Equals(match));
 				}
 
 				return false;
@@ -268,7 +269,7 @@ namespace App.CellSources
 		/// Adds the edition to the cell's directory, creating the directory on first use. It does
 		/// not call RefreshStatistics, unlike LoadDirectory.
 		/// </summary>
-		public CacheEntry AddRecord(ChartData data, CellSourceBase source)
+		public CacheEntry AddRecord(ChartData data, ICellAcquisitionInfo source)
 		{
 			lock (syncRoot)
 			{
@@ -287,9 +288,9 @@ namespace App.CellSources
 				}
 
 				var item = new CacheEntry();
-				item.Version = data.Version;
-				item.Source = source;
-				item.Date = data.Date;
+				item.VersionNumber = data.Version;
+				item.Provenance = source;
+				item.IssueDate = data.Date;
 				item.Status = data.Status;
 
 				entry.AddItem(item);
@@ -317,12 +318,12 @@ namespace App.CellSources
 		{
 			lock (syncRoot)
 			{
-				if (!entries.ContainsKey(item.Cell.Code))
+				if (!entries.ContainsKey(item.Parent.CellCode))
 				{
 					return -1;
 				}
 
-				return entries[item.Cell.Code]
+				return entries[item.Parent.CellCode]
 					.GetItemIndex(item);
 			}
 		}
@@ -362,7 +363,7 @@ namespace App.CellSources
 		private static XElement SectionToXml(CacheItem item)
 		{
 			string date;
-			if (!item.Date.HasValue)
+			if (!item.IssueDate.HasValue)
 			{
 				// An edition with no date is written with an empty date element. When read back it
 				// fails to parse and stays without a date.
@@ -370,14 +371,14 @@ namespace App.CellSources
 			}
 			else
 			{
-				date = item.Date.Value.ToUniversalTime().ToString(Configuration.Current.ExchangeSetFormatString, CultureInfo.InvariantCulture);
+				date = item.IssueDate.Value.ToUniversalTime().ToString(Configuration.Current.ExchangeSetFormatString, CultureInfo.InvariantCulture);
 			}
 
 			return new XElement(Configuration.Current.EditionTag,
-				new XElement(Configuration.Current.UpdateNumberTag, item.Version.Update),
-				new XElement(Configuration.Current.EditionCodeTag, item.Version.Edition),
+				new XElement(Configuration.Current.UpdateNumberTag, item.VersionNumber.MinorVersion),
+				new XElement(Configuration.Current.EditionCodeTag, item.VersionNumber.MajorVersion),
 				new XElement(Configuration.Current.StatusTag, item.Status),
-				CellSourceRecord.ToXml(item.Source),
+				CellSourceRecord.ToXml(item.Provenance),
 				new XElement(Configuration.Current.DateTag, date));
 		}
 
@@ -502,18 +503,18 @@ namespace App.CellSources
 							}
 
 							var dto = new CacheEntry();
-							dto.Version = new ChartVersion(edition, update);
+							dto.VersionNumber = new EditionNumber(edition, update);
 
 							var sourceNode = n.Element(Configuration.Current.SourceTag);
 							if (sourceNode != null)
 							{
-								dto.Source = CellSourceRecord.FromXml(sourceNode);
+								dto.Provenance = CellSourceRecord.FromXml(sourceNode);
 							}
 
 							var dateNode = n.Element(Configuration.Current.DateTag);
 							if (dateNode != null && DateTime.TryParse(dateNode.Value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var time))
 							{
-								dto.Date = new DateTime?(time);
+								dto.IssueDate = new DateTime?(time);
 							}
 
 							dto.Status = statusNode.Value.to_cell_status_code();

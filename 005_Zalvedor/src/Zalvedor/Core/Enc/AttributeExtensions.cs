@@ -1,5 +1,4 @@
 using Zalvedor.Core.Enc.ProductSpecifications;
-using Zalvedor.Core.Memory;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

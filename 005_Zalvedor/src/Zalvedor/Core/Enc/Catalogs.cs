@@ -121,8 +121,10 @@ namespace Zalvedor.Core.Enc
             }
 
             // prefix the catalog file with the sub path, if any
-            var newSubPath = string.IsNullOrEmpty(subPath) ? c.File :
-                subPath + StringTable.GetString(266) + c.File;
+            // CATALOG.031 writes its paths with backslashes; file providers take forward slashes.
+            var file = c.File.Replace('\\', '/');
+            var newSubPath = string.IsNullOrEmpty(subPath) ? file :
+                subPath + StringTable.GetString(266) + file;
 
 
             // An empty or null sub path leaves the catalog file name as the whole path.

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Zalvedor.Core.Enc.ProductSpecifications;
-using Zalvedor.Core.Enc.Spatial;
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Text;
 
 namespace Zalvedor.Core.Enc
 {
@@ -79,7 +77,7 @@ namespace Zalvedor.Core.Enc
 					case 301:
 						{
 							var area = GetArea(feat);
-							_compAreas.Add(new CompilationScaleArea(area, feat.GetAttribute(AttributeField.CSCALE).GetValueAsUInt32()));
+							_compAreas.Add(new CompilationScaleArea(area, feat.GetAttribute(AttributeCode.CSCALE).GetValueAsUInt32()));
 							break;
 						}
 					// Object code 302: CATCOV equal to "1" marks the area as covered; any other
@@ -87,7 +85,7 @@ namespace Zalvedor.Core.Enc
 					case 302:
 						{
 							var area = GetArea(feat);
-							var cvga = new CoverageArea(area, feat.GetAttribute(AttributeField.CATCOV).Value == "1");
+							var cvga = new CoverageArea(area, feat.GetAttribute(AttributeCode.CATCOV).Value == "1");
 							_cvgAreas.Add(cvga);
 							// Every coverage area widens the bounding box, so a cell with no
 							// coverage features keeps CylRect.Empty.
@@ -133,7 +131,11 @@ namespace Zalvedor.Core.Enc
 
 		public IEnumerable<FeatureName> GetColocatedFeatures(in FeatureRecord feature) => _ds.GetColocatedFeatures(in feature);
 
-		public ref readonly FeatureRecord GetFeature(Structures.Name name) => ref _ds.GetFeature(name);
+		public ref FeatureRecord GetFeature(Structures.Name name) => ref _ds.GetFeature(name);
+
+		public ref FeatureRecord GetFeature(Structures.LongName name) => ref _ds.GetFeature(name);
+
+		public ref VectorRecord GetVector(Structures.Name name) => ref _ds.GetVector(name);
 
 		public IEnumerable<FeatureRecord> GetFeatures() => _ds.GetFeatures();
 		public IEnumerable<FeatureName> GetFeaturesAtVector(Structures.Name vectorName) => _ds.GetFeaturesAtVector(vectorName);

@@ -1,5 +1,4 @@
 using System;
-using Zalvedor.Core.Primitives;
 
 namespace Zalvedor.Core.Enc
 {

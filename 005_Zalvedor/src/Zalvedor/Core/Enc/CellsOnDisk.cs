@@ -3,7 +3,6 @@ using System.IO;
 using System.Buffers;
 using System.Linq;
 using System.Collections.Generic;
-using Zalvedor.Core.Http.Util;
 using Microsoft.Extensions.FileProviders;
 using Support;
 

@@ -7,10 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Diags;
-using Zalvedor.Core.Memory;
 
-using Zalvedor.Core.Enc.Containers;
 using Zalvedor.Core.Enc.Structures;
 using Zalvedor.Core.Enc.ProductSpecifications;
 

@@ -13,6 +13,15 @@ namespace Zalvedor.Core.Enc
         CylRect cylRect;
         Name name;
 
+        public Edge(Name name, SPoint start, SPoint end, ICoordinates<SPoint> middle, CylRect boundingBox)
+        {
+            this.name = name;
+            this.start = start;
+            this.end = end;
+            this.middle = middle;
+            this.cylRect = boundingBox;
+        }
+
         public SPoint Start => start;
         public SPoint End => end;
         public ICoordinates<SPoint> Middle => middle;

@@ -67,7 +67,11 @@ namespace Zalvedor.Core.Enc
         /// <summary>
         /// S63 marks protected cells that need licensing through ICellLicenseSource.
         /// </summary>
-        None, S63
+        None, S63,
+        /// <summary>
+        /// A cell that comes with a signature file, which is how S-63 cells are shipped.
+        /// </summary>
+        Open = S63
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ namespace Zalvedor.Core.Enc {
         /// Specifies root directories for .000 files (encRoot) and data cache files (dataRoot).
         /// </summary>
         public FileSource(string encRoot, string dataRoot, ICellLicenseSource s63Loader = null, long cacheSizeLimitInCellUnits = 400L)
-            : base(cacheSizeLimitInCellUnits: cacheSizeLimitInCellUnits) {
+            : base(cacheSizeLimit: cacheSizeLimitInCellUnits) {
             this.encRoot = Path.GetFullPath(encRoot);
             if (dataRoot != null) {
                 this.dataRoot = Path.GetFullPath(dataRoot);

@@ -21,6 +21,8 @@ namespace Zalvedor.Core.Enc
     }
     public enum LicenseState
     {
-        NotLicensed, Expired, Licensed
+        NotLicensed, Expired, Licensed,
+        InvalidOrMissing = NotLicensed,
+        Valid = Licensed
     }
 }

@@ -114,6 +114,16 @@ namespace Zalvedor.Core.Enc
 	    {
 	        return ref this.Features[name];
 	    }
+
+	    public ref FeatureRecord GetFeature(Name name)
+	    {
+	        return ref this.Features[name];
+	    }
+
+	    public ref VectorRecord GetVector(Name name)
+	    {
+	        return ref this.GetVectorSet(name)[name];
+	    }
 		
 		
 		public IEnumerable<VectorRecord> GetVectors()
@@ -383,7 +393,13 @@ namespace Zalvedor.Core.Enc
 			{
 			    get	{ return this.DSPM.CSCL; }
 			}
+
+			public uint CommonPointCoordinateConversionFactorX => this.DSPM.COMF;
+
+			public uint CommonPointCoordinateConversionFactorY => this.DSPM.COMF;
 			
+			public string DataSetName => (this.UpdateDSID ?? this.BaseDSID)?.DataSetName;
+
 			public string UpdateDataSetName
 			{
 			    get

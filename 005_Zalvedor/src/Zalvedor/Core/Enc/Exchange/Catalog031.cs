@@ -9,6 +9,11 @@ namespace Zalvedor.Core.Enc.Exchange
     /// </summary>
     public class Catalog031 : IEnumerable<CatalogEntry>
     {
+        /// <summary>
+        /// File name of the catalogue in an exchange set's ENC_ROOT.
+        /// </summary>
+        public const string FILE = "CATALOG.031";
+
         private IReadOnlyList<CatalogRecord> catalogEntries;
         private IReadOnlyDictionary<string, int> filePaths;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Zalvedor.Core.Enc.V031;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Primitives;
 using Support;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zalvedor.Core.MetaData;
 using Microsoft.Extensions.FileProviders;
 using Support;
 
@@ -27,13 +26,13 @@ namespace Zalvedor.Core.Enc.Exchange
 		{
 			foreach( var file in files )
 			{
-				// Names are matched exactly, so differently cased file names are not picked up.
+				// Names are matched exactly, as the exchange set writes them (upper case).
 				switch (file.Name)
 				{
-					case "product.txt":
+					case "PRODUCTS.TXT":
 						productsTxt =  file;
 						break;
-					case "status.lst":
+					case "STATUS.LST":
 						statusLst = file;
 						break;
 				}

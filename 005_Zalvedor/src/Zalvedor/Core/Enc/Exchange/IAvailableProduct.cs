@@ -1,4 +1,3 @@
-using Electronics.Registration;
 using System.Collections.Generic;
 
 namespace Zalvedor.Core.Enc.Exchange

@@ -1,4 +1,3 @@
-using Electronics.Registration;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Primitives;
 

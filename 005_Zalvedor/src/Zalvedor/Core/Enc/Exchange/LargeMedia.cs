@@ -1,5 +1,4 @@
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Primitives;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.FileProviders;
 using Support;
@@ -46,9 +45,9 @@ namespace Zalvedor.Core.Enc.Exchange {
             this.sourcePath = root;
             this.subPath = subPath;
             this.fileProvider = fileProvider;
-            var mediaTxtFile = fileProvider.GetFileInfo(subPath + @"\MEDIA.TXT");
+            var mediaTxtFile = fileProvider.GetFileInfo(subPath + "/MEDIA.TXT");
             this.mediaInfo = MediaTxt.Read(mediaTxtFile.CreateReadStream());
-            this.info = new ExchangeSetInfo(fileProvider, subPath + @"\ENC_ROOT\CATALOG.031");
+            this.info = new ExchangeSetInfo(fileProvider, subPath + "/ENC_ROOT/CATALOG.031");
 
         }
         public string SourcePath => sourcePath;
@@ -117,7 +116,7 @@ namespace Zalvedor.Core.Enc.Exchange {
         }
 
         private ExchangeSet Create(MediaLocation loc) {
-            return new ExchangeSet(this, loc.GetExchangeSetName() + "\\CATALOG.031", Info);
+            return new ExchangeSet(this, loc.GetExchangeSetName() + "/CATALOG.031", Info);
         }
 
         public IEnumerable<MediaExchangeSet> GetExchangeSets() {

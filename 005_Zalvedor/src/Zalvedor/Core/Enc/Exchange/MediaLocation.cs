@@ -87,6 +87,34 @@ namespace Zalvedor.Core.Enc.Exchange
             return "";
         }
 
+        /// <summary>
+        /// Reads the forms that ToString writes and the media columns of the exchange-set files:
+        /// "3" or "M3" is medium 3, "U12" or "B2" an update or base exchange set, "3 (U12)" both.
+        /// Parts may also be split by ';'. Blank text gives the empty location.
+        /// </summary>
+        public static MediaLocation Parse(ReadOnlySpan<char> s)
+        {
+            int media = 0, set = 0;
+            var type = MediaType.Unknown;
+            foreach (var raw in s.ToString().Split(new[] { ';', ' ', '(', ')' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var part = raw.Trim();
+                char c = char.ToUpperInvariant(part[0]);
+                if (char.IsDigit(c))
+                    media = int.Parse(part, System.Globalization.CultureInfo.InvariantCulture);
+                else if (c == 'M' && part.Length > 1)
+                    media = int.Parse(part.Substring(1), System.Globalization.CultureInfo.InvariantCulture);
+                else if ((c == 'B' || c == 'U') && part.Length > 1)
+                {
+                    type = c == 'B' ? MediaType.BASE : MediaType.UPDATE;
+                    set = int.Parse(part.Substring(1), System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else
+                    throw new FormatException("Unknown media location: " + s.ToString());
+            }
+            return new MediaLocation(media, type, set);
+        }
+
         public override bool Equals(object obj)
         {
             if (obj is MediaLocation location)

@@ -9,7 +9,7 @@ namespace Zalvedor.Core.Enc.Exchange
     /// </summary>
     public struct MediaRecord
     {
-        internal const string IssueDateFormat = "ISSUE_DATE_FORMAT";
+        internal const string IssueDateFormat = "yyyyMMdd";
 
         private readonly MediaLocation _mediaLocation;
         private readonly DateTime _issueDate;

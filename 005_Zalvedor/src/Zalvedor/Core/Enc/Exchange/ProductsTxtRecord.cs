@@ -141,6 +141,50 @@ namespace Zalvedor.Core.Enc.Exchange
 			return $@"Product {GetCellName()}, {GetLatestVersion()}, base {GetBaseVersion()}";
 		}
 
+		/// <summary>
+		/// One comma-separated line of PRODUCTS.TXT: product name, base issue date, base edition,
+		/// latest update date, latest update number, file size, south, west, north and east cell
+		/// limits, coverage coordinates (lat;lon;... pairs), compression and encryption flags (1 or
+		/// 0), base cell update number, last update of the previous edition, base cell location and
+		/// cancelled cell replacements.
+		/// </summary>
+		public static ProductsTxtRecord Parse(ReadOnlySpan<char> line)
+		{
+			var s = line;
+			var name = SpanParser.SplitUntil(s, ',', out s).Trim().ToString();
+			var baseIssueDate = ParseDateTime(SpanParser.SplitUntil(s, ',', out s));
+			var baseEdition = ParseInt32(SpanParser.SplitUntil(s, ',', out s));
+			var updateIssueDate = ParseDateTime(SpanParser.SplitUntil(s, ',', out s));
+			var latestUpdate = ParseInt32(SpanParser.SplitUntil(s, ',', out s));
+			var fileSize = ParseInt32(SpanParser.SplitUntil(s, ',', out s));
+			var south = ParseDouble(SpanParser.SplitUntil(s, ',', out s));
+			var west = ParseDouble(SpanParser.SplitUntil(s, ',', out s));
+			var north = ParseDouble(SpanParser.SplitUntil(s, ',', out s));
+			var east = ParseDouble(SpanParser.SplitUntil(s, ',', out s));
+			var coverage = SpanParser.SplitUntil(s, ',', out s);
+			var compression = ParseInt32(SpanParser.SplitUntil(s, ',', out s)) == 1;
+			var encryption = ParseInt32(SpanParser.SplitUntil(s, ',', out s)) == 1;
+			var baseCellUpdate = ParseInt32(SpanParser.SplitUntil(s, ',', out s));
+			var previousEditionUpdate = ParseInt32(SpanParser.SplitUntil(s, ',', out s));
+			var location = MediaLocation.Parse(SpanParser.SplitUntil(s, ',', out s));
+			var cancelled = SpanParser.SplitUntil(s, ',', out s).Trim().ToString();
+
+			var limit = double.IsNaN(south) || double.IsNaN(west) || double.IsNaN(north) || double.IsNaN(east)
+				? CylRect.Empty
+				: new CylRect(north, south, east, west, AngleUnits.Degree);
+			var points = new System.Collections.Generic.List<SPoint>();
+			var rest = coverage;
+			while (!rest.IsEmpty)
+			{
+				var lat = ParseDouble(SpanParser.SplitUntil(rest, ';', out rest));
+				var lon = ParseDouble(SpanParser.SplitUntil(rest, ';', out rest));
+				if (!double.IsNaN(lat) && !double.IsNaN(lon))
+					points.Add(SPoint.FromDegs(lat, lon));
+			}
+			return new ProductsTxtRecord(name, baseIssueDate, baseEdition, updateIssueDate, latestUpdate, fileSize, limit,
+				points.ToArray(), compression, encryption, baseCellUpdate, previousEditionUpdate, location, cancelled);
+		}
+
 		static DateTime? ParseDateTime(in ReadOnlySpan<char> s)
 		{
 			return SpanParser.ParseNullableDate(s, @"yyyyMMdd");

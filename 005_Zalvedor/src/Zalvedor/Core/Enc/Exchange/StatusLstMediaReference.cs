@@ -21,6 +21,24 @@ namespace Zalvedor.Core.Enc.Exchange
 
         public string DataServerId => _updateSet.DataServerId;
 
+        public string Week => _record.WeekOfIssue;
+
+        public System.DateTime? PublicationDate => _record.IssueDate;
+
+        public string FriendlyName => _record.UserInfo;
+
+        /// <summary>
+        /// The base medium the status record names, counted within the update set's volume type.
+        /// </summary>
+        public VolumeId Volume
+        {
+            get
+            {
+                var number = _record.BaseMediaNumber.MediaNumber > 0 ? _record.BaseMediaNumber.MediaNumber : _record.BaseMediaNumber.ExchangeSetNumber;
+                return new VolumeId(_updateSet.Volume.Type, number, number);
+            }
+        }
+
         /// <summary>
         /// Always reports a base medium, whatever the type of the wrapped set.
         /// </summary>

@@ -40,6 +40,22 @@ namespace Zalvedor.Core.Enc.Exchange
         /// </summary>
         public bool IsValid => prefix!=0 && n>0 && n<=of;
 
+        /// <summary>
+        /// Reads the six-character form of SERIAL.ENC and MEDIA.TXT, type letter, number, 'X',
+        /// total: "V01X03" is volume 1 of 3. Text that does not fit gives the invalid default.
+        /// </summary>
+        public static VolumeId Parse(ReadOnlySpan<char> s)
+        {
+            s = s.Trim();
+            int x = s.IndexOf('X');
+            if (s.Length < 4 || x < 2 || validTypes.IndexOf(s[0]) < 0)
+                return default;
+            if (!int.TryParse(s.Slice(1, x - 1), System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out var n)
+                || !int.TryParse(s.Slice(x + 1), System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out var of))
+                return default;
+            return new VolumeId(s[0], n, of);
+        }
+
         public override string ToString()
         {
             var t = Type;

@@ -1,5 +1,4 @@
 using Zalvedor.Core.Enc.Structures;
-using Zalvedor.Core.Enc.Utilities;
 
 namespace Zalvedor.Core.Enc.ProductSpecifications
 {

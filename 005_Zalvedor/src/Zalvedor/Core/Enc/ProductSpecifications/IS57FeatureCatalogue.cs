@@ -1,4 +1,3 @@
-using Zalvedor.Core.Enc.Utilities;
 
 namespace Zalvedor.Core.Enc.ProductSpecifications
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Zalvedor.Core.Data;
-using Zalvedor.Core.Geo.Json.ProductSpecifications.GeoJson;
 
 namespace Zalvedor.Core.Enc.ProductSpecifications
 {
@@ -19,7 +17,7 @@ namespace Zalvedor.Core.Enc.ProductSpecifications
         /// </summary>
         private static readonly Dictionary<string, ushort> AttributeAcronymList;
 
-        private static readonly IS57AttributeCatalogue AttributeCatalogue;
-        private static readonly IS57FeatureCatalogue FeatureCatalogue;
+        internal static readonly IS57AttributeCatalogue AttributeCatalogue;
+        internal static readonly IS57FeatureCatalogue FeatureCatalogue;
     }
 }

@@ -1,4 +1,3 @@
-using Zalvedor.Core.Primitives;
 using Support;
 
 namespace Zalvedor.Core.Enc.S62

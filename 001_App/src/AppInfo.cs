@@ -1,0 +1,152 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using Microsoft.Practices.Prism.Logging;
+using Microsoft.Practices.Prism.PubSubEvents;
+
+namespace App
+{
+    /// <summary>
+    /// The static locator the view models use: the services composed by the Bootstrapper, the
+    /// shared selection state and the error-report entry points.
+    /// </summary>
+    internal static class AppInfo
+    {
+        public static IEventAggregator EventAggregator { get; private set; }
+
+        public static ILoggerFacade Logger { get; private set; }
+
+        public static ILoggerFacade DefaultCategory
+        {
+            get { return Logger; }
+        }
+
+        public static ISettingsProvider SettingsStore { get; private set; }
+
+        public static ICatalogueSyncService CatalogueSyncService { get; private set; }
+
+        public static ICatalogueSyncService CatalogueSync
+        {
+            get { return CatalogueSyncService; }
+        }
+
+        public static ICatalogueSyncService CatalogueService
+        {
+            get { return CatalogueSyncService; }
+        }
+
+        public static IDocumentStore StatusReports { get; private set; }
+
+        public static IFeedSource Feeds { get; private set; }
+
+        /// <summary>The selection state (ShellState); every name below reads the same object.</summary>
+        public static Feature ActiveFeature { get; private set; }
+
+        public static Feature Session
+        {
+            get { return ActiveFeature; }
+        }
+
+        public static Feature Preferences
+        {
+            get { return ActiveFeature; }
+        }
+
+        public static Feature Settings
+        {
+            get { return ActiveFeature; }
+        }
+
+        public static Feature CurrentSelection
+        {
+            get { return ActiveFeature; }
+        }
+
+        public static Feature ChartOverlay
+        {
+            get { return ActiveFeature; }
+        }
+
+        internal static void Initialize(CompositionContainer container, ILoggerFacade logger, IEventAggregator eventAggregator)
+        {
+            EventAggregator = eventAggregator;
+            Logger = logger;
+            SettingsStore = container.GetExportedValue<ISettingsProvider>();
+            Lanbezo.Core.CoreServices.Logger = logger;
+            Lanbezo.Core.CoreServices.Settings = SettingsStore as AutoUpdater.IKeyValueStore;
+            StatusReports = container.GetExportedValue<IDocumentStore>();
+            Feeds = container.GetExportedValue<IFeedSource>();
+            ActiveFeature = container.GetExportedValue<Feature>();
+            CatalogueSyncService = container.GetExportedValue<ICatalogueSyncService>();
+        }
+
+        public static void LogException(Exception ex, object context, string title, string details)
+        {
+            AppLogger.LogException(ex, context, title, details);
+        }
+
+        public static void LogError(Exception ex, object context, string title)
+        {
+            AppLogger.LogException(ex, context, title, "");
+        }
+
+        public static void LogError(Exception ex, object context, string title, string details)
+        {
+            AppLogger.LogException(ex, context, title, details);
+        }
+
+        public static void ReportError(Exception ex, string message, string title, string details)
+        {
+            AppLogger.LogException(ex, message, title, details);
+        }
+
+        public static void Log(Exception ex, string message, string title)
+        {
+            AppLogger.LogException(ex, message, title, "");
+        }
+
+        public static void Log(Exception ex, string message, string title, string details)
+        {
+            AppLogger.LogException(ex, message, title, details);
+        }
+
+        public static void SendSupport(Exception ex, string title, string description, string details)
+        {
+            AppLogger.LogException(ex, description, title, details);
+        }
+
+        public static void HandleException(Exception ex, string title, string description, string details)
+        {
+            AppLogger.LogException(ex, description, title, details);
+        }
+
+        public static void WriteExceptionMessage(Exception ex, string context, string title, string details)
+        {
+            AppLogger.LogException(ex, context, title, details);
+        }
+
+        public static void CatastrophicFailure(Exception ex, string context)
+        {
+            AppLogger.LogException(ex, context, "", "");
+        }
+
+        public static void CatastrophicFailure(Exception ex, string context, string details)
+        {
+            AppLogger.LogException(ex, context, "", details);
+        }
+
+        /// <summary>True when the error, or one it wraps, comes from the network.</summary>
+        public static bool IsConnectionError(Exception ex)
+        {
+            for (Exception e = ex; e != null; e = e.InnerException)
+            {
+                if (e is WebException || e is HttpRequestException || e is SocketException)
+                    return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Resources;
+using System.Text;
+
+namespace App.Services
+{
+    /// <summary>
+    /// UTF-16 strings of this assembly with a 1, 2 or 4 byte length prefix, read once from a
+    /// manifest resource as it stands (no decoder is reachable from here). The resource is not in
+    /// the tree, so the first read throws.
+    /// </summary>
+    internal sealed class StringTable
+    {
+        internal static readonly byte[] data;
+
+        static StringTable()
+        {
+            if (data == null)
+            {
+                data = EmbeddedResourceReader.ReadResource(typeof(StringTable).FullName);
+            }
+        }
+
+        internal static string Get(int offset)
+        {
+            int length;
+            int first = data[offset];
+            if ((first & 0x80) == 0)
+            {
+                length = first;
+                offset += 1;
+            }
+            else if ((first & 0x40) == 0)
+            {
+                length = ((first & 0x7F) << 8) | data[offset + 1];
+                offset += 2;
+            }
+            else
+            {
+                length = ((first & 0x3F) << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3];
+                offset += 4;
+            }
+            if (length < 1)
+            {
+                return string.Empty;
+            }
+            return string.Intern(Encoding.Unicode.GetString(data, offset, length));
+        }
+    }
+
+    /// <summary>
+    /// Integer literals of this assembly, read once from a manifest resource as it stands (not in
+    /// the tree: the first read throws).
+    /// </summary>
+    internal sealed class EmbeddedResourceReader
+    {
+        internal static readonly byte[] data;
+
+        static EmbeddedResourceReader()
+        {
+            if (data == null)
+            {
+                data = ReadResource(typeof(EmbeddedResourceReader).FullName);
+            }
+        }
+
+        internal static int ReadInt32(int offset)
+        {
+            return BitConverter.ToInt32(data, offset);
+        }
+
+        internal static byte[] ReadResource(string resourceName)
+        {
+            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+            if (stream == null)
+            {
+                throw new MissingManifestResourceException(resourceName);
+            }
+            using (stream)
+            {
+                MemoryStream buffer = new MemoryStream();
+                stream.CopyTo(buffer);
+                return buffer.ToArray();
+            }
+        }
+    }
+}

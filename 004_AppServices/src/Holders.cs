@@ -1,0 +1,12 @@
+using AutoUpdater;
+
+namespace App.Services
+{
+    internal sealed class ResourceHolder
+    {
+        /// <summary>
+        /// The one shared, empty update description returned when the server offers no update.
+        /// </summary>
+        internal static readonly UpdateInfo Resource = new UpdateInfo();
+    }
+}

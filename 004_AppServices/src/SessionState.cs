@@ -1,0 +1,24 @@
+using Zalvedor.Core.Geo;
+
+namespace App.Services
+{
+    /// <summary>
+    /// State of the current session, shared by the services: the tracked vessel, the route's ends
+    /// and the subscribed user.
+    /// </summary>
+    internal static class SessionState
+    {
+        internal static string TrackerId { get; set; }
+
+        internal static GeoPoint Origin { get; set; }
+
+        internal static GeoPoint Destination { get; set; }
+
+        /// <summary>
+        /// SIM card id of the subscribed user; empty when there is none.
+        /// </summary>
+        internal static string QrCodeUserString { get; set; } = string.Empty;
+
+        internal static string QrCodeUserBitmap { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Threading;
+namespace Zalvedor.Draw
+{
+    internal sealed class NullableValueReader
+    {
+        internal static MarkerCategory Execute(ref MarkerCategory? value) { return value.Value; }
+    }
+    internal sealed class NullableHasValueReader
+    {
+        internal static bool Execute(ref MarkerCategory? value) { return value.HasValue; }
+    }
+    internal sealed class Errors
+    {
+        internal static NotSupportedException NotSupported() { return new NotSupportedException(); }
+    }
+    internal sealed class SceneManager
+    {
+        internal static void Register(SceneHost host, Scene scene) { host.SceneFactory = scene; }
+    }
+    internal sealed class Defaults
+    {
+        internal static object Create() { return new object(); }
+    }
+    internal sealed class Bootstrap
+    {
+        internal static void Initialize(HitTestTarget target, HitTestKind mode) { target.HitTestMode = mode; }
+    }
+    internal sealed class PointLists
+    {
+        internal static List<Zalvedor.Core.Geo.SPoint> Create() { return new List<Zalvedor.Core.Geo.SPoint>(); }
+    }
+    internal sealed class PointListWriter
+    {
+        internal static void Add(List<Zalvedor.Core.Geo.SPoint> list, Zalvedor.Core.Geo.SPoint point) { list.Add(point); }
+    }
+    internal sealed class FeatureLists
+    {
+        internal static List<MarkerBase> Create() { return new List<MarkerBase>(); }
+    }
+    internal sealed class FeatureListWriter
+    {
+        internal static void Add(List<MarkerBase> list, MarkerBase item) { list.Add(item); }
+    }
+    internal sealed class StyleWriter
+    {
+        internal static void Apply(MarkerBase item, string feature) { item.Feature = feature; }
+    }
+    internal sealed class GeoPoints
+    {
+        internal static Zalvedor.Core.Geo.GeoPoint Create(double lat, double lon, Zalvedor.Core.Geo.AngleUnits units) { return new Zalvedor.Core.Geo.GeoPoint(lat, lon, units); }
+    }
+    internal sealed class GeoProjector
+    {
+        internal static Zalvedor.Core.Geo.GeoPix.PixelPointF ProjectPoint(Zalvedor.Core.Geo.GeoPoint point, Projection projection) { return projection.GeoToPixel(point); }
+        internal static ProjectedRing ProjectRing(Polygon polygon, Projection projection) { return polygon.ProjectRing(projection); }
+        internal static Container ProjectSource(PolygonSource source, Projection projection) { return source.Project(projection); }
+    }
+    /// <summary>
+    /// Stand-in for the named colours RegionLayer reads; their values are not in the tree. RegionLayer
+    /// reads its hidden data before any of these, so they are never reached.
+    /// </summary>
+    internal sealed class StyleDefaults
+    {
+        internal static MarkerCategory FirstFill { get { return default(MarkerCategory); } }
+        internal static MarkerCategory SecondFill { get { return default(MarkerCategory); } }
+        internal static MarkerCategory ThirdFill { get { return default(MarkerCategory); } }
+        internal static MarkerCategory LineColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory BoundsColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory DefaultColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory AreaColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory TitleColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory CaptionColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory PixelMarkerColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory RingColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory PointColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory OutlineColor { get { return default(MarkerCategory); } }
+    }
+    internal sealed class AssemblyNameReader
+    {
+        internal static string Invoke(Assembly assembly) { return assembly.FullName; }
+    }
+    internal sealed class StringSearch
+    {
+        internal static int Invoke(string text, char value) { return text.IndexOf(value); }
+    }
+    internal sealed class StringLocator
+    {
+        internal static int Invoke(string text, string value) { return text.IndexOf(value, StringComparison.Ordinal); }
+    }
+    internal sealed class StringSlicer
+    {
+        internal static string Invoke(string text, int start, int length) { return text.Substring(start, length); }
+    }
+    internal sealed class StringCharReader
+    {
+        internal static char Invoke(string text, int index) { return text[index]; }
+    }
+    internal sealed class EmptyByteArrays
+    {
+        internal static readonly byte[] Value = new byte[0];
+    }
+    internal sealed class HexParser
+    {
+        internal static long Execute(string text, NumberStyles style) { return long.Parse(text, style); }
+    }
+    internal sealed class BigEndianConverter
+    {
+        internal static byte[] Execute(long value) { return BitConverter.GetBytes(value); }
+    }
+    internal sealed class ByteBufferWiper
+    {
+        internal static void Execute(byte[] buffer) { Array.Reverse(buffer); }
+    }
+    internal sealed class LockAcquirer
+    {
+        internal static void Execute(object lockObject) { Monitor.Enter(lockObject); }
+    }
+    internal sealed class LockReleaser
+    {
+        internal static void Execute(object lockObject) { Monitor.Exit(lockObject); }
+    }
+    internal sealed class SyncRootFactory
+    {
+        internal static object Execute() { return new object(); }
+    }
+    internal sealed class EmptyStreams
+    {
+        internal static readonly MemoryStream Value = null;
+    }
+    internal sealed class MemoryStreamFactory
+    {
+        internal static MemoryStream Execute(int capacity) { return new MemoryStream(capacity); }
+    }
+    internal sealed class MemoryStreamExporter
+    {
+        internal static byte[] Invoke(MemoryStream stream) { return stream.ToArray(); }
+    }
+    internal sealed class StreamByteReader
+    {
+        internal static int Invoke(Stream stream) { return stream.ReadByte(); }
+    }
+    internal sealed class StreamReader
+    {
+        internal static int Invoke(Stream stream, byte[] buffer, int offset, int count) { return stream.Read(buffer, offset, count); }
+    }
+    internal sealed class StreamWriter
+    {
+        internal static void Invoke(Stream stream, byte[] buffer, int offset, int count) { stream.Write(buffer, offset, count); }
+    }
+    internal sealed class StreamLengthReader
+    {
+        internal static long Invoke(Stream stream) { return stream.Length; }
+    }
+    internal sealed class StreamPositionReader
+    {
+        internal static long Invoke(Stream stream) { return stream.Position; }
+    }
+    internal sealed class StreamPositionSetter
+    {
+        internal static void Invoke(Stream stream, long position) { stream.Position = position; }
+    }
+    internal sealed class CapacityAdjuster
+    {
+        internal static void Invoke(MemoryStream stream, int capacity) { stream.Capacity = capacity; }
+    }
+    internal sealed class ByteArrayFactory
+    {
+        internal static byte[] Create(int length) { return new byte[length]; }
+    }
+    internal sealed class ArrayLengthReader
+    {
+        internal static int Get(Array array) { return array.Length; }
+    }
+    internal sealed class DesProviderFactory
+    {
+        internal static DESCryptoServiceProvider Execute() { return new DESCryptoServiceProvider(); }
+    }
+    internal sealed class DesKeyAssigner
+    {
+        internal static void Invoke(DESCryptoServiceProvider des, byte[] key) { des.Key = key; }
+    }
+    internal sealed class DesIvAssigner
+    {
+        internal static void Invoke(DESCryptoServiceProvider des, byte[] iv) { des.IV = iv; }
+    }
+    internal sealed class DesDecryptorFactory
+    {
+        internal static ICryptoTransform Invoke(DESCryptoServiceProvider des) { return des.CreateDecryptor(); }
+    }
+    internal sealed class InputBlockSizeReader
+    {
+        internal static int Invoke(ICryptoTransform transform) { return transform.InputBlockSize; }
+    }
+    internal sealed class OutputBlockSizeReader
+    {
+        internal static int Invoke(ICryptoTransform transform) { return transform.OutputBlockSize; }
+    }
+    internal sealed class CryptoBlockTransformer
+    {
+        internal static int Invoke(ICryptoTransform transform, byte[] input, int inputOffset, int count, byte[] output, int outputOffset) { return transform.TransformBlock(input, inputOffset, count, output, outputOffset); }
+    }
+    internal sealed class CryptoFinalBlockTransformer
+    {
+        internal static byte[] Invoke(ICryptoTransform transform, byte[] input, int offset, int count) { return transform.TransformFinalBlock(input, offset, count); }
+    }
+    internal sealed class CallingAssemblyProvider
+    {
+        internal static Assembly Execute() { return Assembly.GetCallingAssembly(); }
+    }
+    internal sealed class DeflateStreamFactory
+    {
+        internal static DeflateStream Execute(Stream stream, CompressionMode mode) { return new DeflateStream(stream, mode); }
+    }
+}

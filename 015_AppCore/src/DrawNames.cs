@@ -1,0 +1,22 @@
+// The renderer names the drawing model (Zalvedor.Draw) under its own names; each points at the model's type.
+global using DragCompletionCallback = Zalvedor.Draw.Projection;
+global using MapProjection = Zalvedor.Draw.Projection;
+global using BrushSource = Zalvedor.Draw.MarkerCategory;
+global using FontFamilyKind = Zalvedor.Draw.HorizontalAlign;
+global using FontVariant = Zalvedor.Draw.VerticalAlign;
+global using GeoSection = Zalvedor.Draw.ElementCollection;
+global using GeoLayer = Zalvedor.Draw.HitTestTarget;
+global using GeoMatch = Zalvedor.Draw.EntryResult;
+global using HitItem = Zalvedor.Draw.MarkerBase;
+global using HitMode = Zalvedor.Draw.HitTestKind;
+global using LineCapStyle = Zalvedor.Draw.ItemKind;
+global using BrushKind = Zalvedor.Draw.DrawMode;
+global using TargetType01 = Zalvedor.Draw.MapLabel;
+global using TargetType02 = Zalvedor.Draw.Scene;
+global using TargetType05 = Zalvedor.Draw.SceneItem;
+global using TargetType06 = Zalvedor.Draw.PixelMarker;
+global using TargetType07 = Zalvedor.Draw.PaletteItem;
+global using GeoShape = Zalvedor.Draw.Container;
+global using PolylineData = Zalvedor.Draw.ProjectedRing;
+global using ShapeHost = Zalvedor.Draw.Scene;
+global using GeoPoint2 = System.Windows.Point;

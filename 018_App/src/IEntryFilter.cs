@@ -1,0 +1,10 @@
+namespace App
+{
+    /// <summary>
+    /// Decides whether a catalogue entry is taken into a report.
+    /// </summary>
+    public interface IEntryFilter
+    {
+        bool Matches(IMetric metric);
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+
+namespace App
+{
+    /// <summary>
+    /// A chart cell listed in a catalogue, with its issued versions.
+    /// </summary>
+    public interface IMetric
+    {
+        IMetricProvider Provider { get; }
+
+        string Name { get; }
+
+        string Title { get; }
+
+        long? Scale { get; }
+
+        string Unit { get; }
+
+        bool Suppressed { get; }
+
+        string Tags { get; }
+
+        IReadOnlyList<IPolicyVersion> Samples { get; }
+
+        MetricExtent Extent { get; }
+    }
+
+    /// <summary>
+    /// The data provider a catalogue entry comes from.
+    /// </summary>
+    public interface IMetricProvider
+    {
+        Guid Id { get; }
+    }
+}

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace App
+{
+    // Obfuscator proxies: each stands for one plain operation of its call sites.
+
+    internal sealed class AssemblyMarker
+    {
+    }
+
+    internal sealed class RefundHolder
+    {
+        internal static bool AreEqual(string a, string b) => string.Equals(a, b);
+        internal static bool Invoke(string a, string b) => string.Equals(a, b);
+    }
+
+    internal sealed class InstanceHolder105
+    {
+        internal static string Invoke(IMetric metric) => metric.Name;
+        internal static string Get(IMetric metric) => metric.Name;
+    }
+
+    internal sealed class InstanceHolder097
+    {
+        internal static string Get(IMetric metric) => metric.Title;
+    }
+
+    internal sealed class InstanceHolder005
+    {
+        internal static bool Invoke(Predicate<IMetric> predicate, IMetric item) => predicate(item);
+    }
+
+    internal sealed class GuidComparer
+    {
+        internal static bool AreEqual(Guid a, Guid b) => a.Equals(b);
+    }
+
+    internal sealed class StaticHolder68
+    {
+        internal static Guid Invoke(IMetricProvider provider) => provider.Id;
+    }
+
+    internal sealed class Holder013
+    {
+        internal static IMetricProvider Invoke(IMetric metric) => metric.Provider;
+    }
+
+    internal sealed class ClockHolder
+    {
+        internal static bool Invoke(IMetric metric) => metric.Suppressed;
+    }
+
+    internal sealed class ItemLookupCheck
+    {
+        internal static bool Get(Product product) => product.IsAvailable;
+    }
+
+    internal sealed class SetHolder
+    {
+        internal static string c346ceda8bbdb86cf1d909e3fcced6f6d(ChartCell cell) => cell.CellName;
+        internal static string Apply(ChartCell cell) => cell.CellName;
+    }
+
+    internal sealed class MouseCaptureHolder
+    {
+        internal static DateTime c346ceda8bbdb86cf1d909e3fcced6f6d(ChartCell cell) => cell.IssueDate;
+    }
+
+    internal sealed class InstanceHolder114
+    {
+        internal static DateTime? c346ceda8bbdb86cf1d909e3fcced6f6d(ChartCell cell) => cell.UADT;
+    }
+
+    internal sealed class RecordCache
+    {
+        internal static string Invoke(PackageNode node) => node.CellName;
+    }
+
+    internal sealed class PairEqualityChecker
+    {
+        internal static bool AreEqual(Revision a, Revision b) => a.Equals(b);
+    }
+
+    internal sealed class OrderedEqualityChecker
+    {
+        internal static bool AreEqual(Revision a, Revision b) => a.Equals(b);
+    }
+
+    internal sealed class StaticHolder137
+    {
+        internal static bool Invoke(ref Revision a, Revision b) => a.Equals(b);
+    }
+
+    internal sealed class LatestBaseReader
+    {
+        internal static Revision Invoke(PackageNode node) => node.VersionOfLatestBase;
+    }
+
+    internal sealed class GoodsReceiptHolder
+    {
+        internal static void Invoke(PackageNode node, Revision edition) => node.VersionOfLatestBase = edition;
+    }
+
+    internal sealed class StaticHolder104
+    {
+        internal static int Apply(ChartCell cell) => cell.UpdateNumber;
+    }
+
+    internal sealed class CandidateListAppender
+    {
+        internal static void Apply(List<ChartCell> list, ChartCell cell) => list.Add(cell);
+    }
+
+    internal sealed class EdgeDetector
+    {
+        internal static bool? Apply(ChartCell cell) => cell.IsWithdrawal;
+    }
+
+    internal sealed class InstanceHolder047
+    {
+        internal static bool Invoke(ref bool? value, bool defaultValue) => value.GetValueOrDefault(defaultValue);
+    }
+
+    internal sealed class Holder002
+    {
+        internal static void Invoke(InstalledPackage package, IPolicyVersion version) => package.Version = version;
+    }
+
+    internal sealed class InstanceHolder081
+    {
+        internal static void Invoke(InstalledPackage package, string rootPath) => package.RootPath = rootPath;
+    }
+
+    internal sealed class DisposalFlagHolder
+    {
+        internal static void Invoke(InstalledPackage package, bool value) => package.DisposeAfterInstallation = value;
+    }
+
+    internal sealed class FeatureFlagHolder
+    {
+        internal static string Invoke(InstalledPackage package) => package.RootPath;
+    }
+
+    internal sealed class ExistenceChecker
+    {
+        internal static bool Invoke(string path) => Directory.Exists(path);
+    }
+
+    internal sealed class InstanceHolder026
+    {
+        internal static void Invoke(string path, bool recursive) => Directory.Delete(path, recursive);
+    }
+
+    internal sealed class LazyReader
+    {
+        internal static ChartCell Apply(Lazy<ChartCell> lazy) => lazy.Value;
+    }
+
+    internal sealed class Holder84
+    {
+        internal static void Invoke(PackageNode node, string cellName) => node.CellName = cellName;
+    }
+
+    internal sealed class StaticHolder117
+    {
+        internal static void Invoke(PackageNode node, IMetric cell) => node.CatCell = cell;
+    }
+
+    internal sealed class Holder138
+    {
+        internal static Revision Get(IPolicyVersion version) => version.VersionNumber;
+    }
+
+    internal sealed class StaticHolder10
+    {
+        internal static CacheKey Reader;
+    }
+
+    internal sealed class ContextKind
+    {
+        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Key;
+    }
+
+    internal sealed class PairValueOf
+    {
+        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Value;
+    }
+
+    internal sealed class FeeHolder
+    {
+        internal static FileLayout ReadLayout(NodeCursor cursor) => cursor.ReadLayout();
+    }
+
+    internal sealed class ListAdder
+    {
+        internal static void Add(List<Node> nodes, Node node) => nodes.Add(node);
+    }
+
+    internal sealed class HotkeyBindingHolder
+    {
+        internal static List<PackageManifest> Create() => new List<PackageManifest>();
+    }
+
+    internal sealed class StaticHolder71
+    {
+        internal static void Add(List<PackageManifest> list, PackageManifest manifest) => list.Add(manifest);
+    }
+
+    internal sealed class Holder48
+    {
+        internal static PermitCell Invoke(ref ReportItem item) => item.Cell;
+    }
+}

@@ -1,0 +1,20 @@
+namespace App
+{
+    /// <summary>
+    /// Message texts of this library.
+    /// </summary>
+    internal static class Strings
+    {
+        /// <summary>Placeholder in a download message that the download's description fills.</summary>
+        internal const string Token_Title = "{Title}";
+    }
+
+    /// <summary>
+    /// Message texts of the download responses.
+    /// </summary>
+    internal static class LRWStringAssets
+    {
+        internal const string FilenameFormatException = "The file name header does not have the expected format.";
+        internal const string ChangedETagException = "The content changed on the server while it was being read.";
+    }
+}
