@@ -71,7 +71,7 @@ namespace Geodesy
         }
 
 
-        private void EmitSegmentsWithEdges(ref IPathBuilder builder, ClipPosition start, ClipPosition end, ref ClipContext mapping)
+        private void EmitSegmentsWithEdges(ref PolylineClipper builder, ClipPosition start, ClipPosition end, ref ClipContext mapping)
         {
             PixelPointF pixel;
             ProjectedPoint crossing;
@@ -194,7 +194,7 @@ namespace Geodesy
         /// Same drawing as EmitSegmentsWithEdges, but no winding counts are changed, so it suits
         /// paths that are not filled.
         /// </summary>
-        private void EmitSegmentsEarlyExit(ref IPathBuilder builder, ClipPosition start, ClipPosition end, ref ClipContext mapping)
+        private void EmitSegmentsEarlyExit(ref PolylineClipper builder, ClipPosition start, ClipPosition end, ref ClipContext mapping)
         {
             if (Nacre.Invoke(end.GetTimestamp() - start.GetTimestamp()) > InstanceHolder055.Invoke())
             {

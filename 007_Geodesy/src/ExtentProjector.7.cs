@@ -234,10 +234,6 @@ namespace Geodesy {
     }
 
     private partial struct ClipPosition {
-      private ProjectedPoint position;
-      private long timestamp;
-      private int zoom;
-
       public ClipPosition(ProjectedPoint point, int level, ref ClipContext context) {
         position = point;
         // The wrapped longitude is what the outcode below is computed from.

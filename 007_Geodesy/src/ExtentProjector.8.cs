@@ -7,7 +7,7 @@ namespace Geodesy
 
     internal sealed partial class ExtentProjector : IPixelConverter2<SPoint>, IGeoPixelTransform, IPixelConverter, IPixelConverter2<EdgeRecord>
     {
-        private struct ClipPosition
+        private partial struct ClipPosition
         {
             private ProjectedPoint position;
             private long timestamp;

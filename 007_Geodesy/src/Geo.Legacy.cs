@@ -34,12 +34,12 @@ namespace Geodesy
         /// Try methods report success through the bool, with the result passed back in the out
         /// parameter.
         /// </summary>
-        bool TryToPixel(out Zalvedor.Core.Geo.GeoPix.PixelPointF pixel, [In][ByRefMarker] ref PairItem point);
-        bool TryFromPixel(out PairItem point, [In][ByRefMarker] ref Zalvedor.Core.Geo.GeoPix.PixelPointF pixel);
+        bool TryToPixel(out Zalvedor.Core.Geo.GeoPix.PixelPointF pixel, in PairItem point);
+        bool TryFromPixel(out PairItem point, in Zalvedor.Core.Geo.GeoPix.PixelPointF pixel);
         /// <summary>
         /// Unlike TryToPixel, returns the pixel directly, with no success flag.
         /// </summary>
-        Zalvedor.Core.Geo.GeoPix.PixelPointF ToPixel([In][ByRefMarker] ref PairItem point);
+        Zalvedor.Core.Geo.GeoPix.PixelPointF ToPixel(in PairItem point);
         bool TryGetRange(out IPathWriter writer, IRectEnumerable<PairItem> rects);
         bool TryGetBounds(out CustomStruct bounds, ICylRectCombiner<PairItem> combiner);
     }

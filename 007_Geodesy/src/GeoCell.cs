@@ -692,7 +692,7 @@ namespace Geodesy
         /// The rectangle's longitude edges become points on this cell. They are ordered by their
         /// path length from MinPoint, so the new cell keeps this cell's direction.
         /// </summary>
-        private GeoCell ClipToBounds([In] [ByRefMarker] ref CylRect rect)
+        private GeoCell ClipToBounds([In] ref CylRect rect)
         {
             GeoPoint low = PointAt(InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)));
             GeoPoint high = PointAt(InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)));
@@ -704,7 +704,7 @@ namespace Geodesy
         /// Keeps the end of the cell that lies farther from the rectangle's upper edge in
         /// longitude, and cuts at the lower edge.
         /// </summary>
-        private GeoCell ClipLower([In] [ByRefMarker] ref CylRect rect)
+        private GeoCell ClipLower([In] ref CylRect rect)
         {
             GeoPoint edge = PointAt(InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)));
             bool keepEnd;
@@ -719,7 +719,7 @@ namespace Geodesy
         /// Mirrors ClipLower: it cuts at the upper edge and keeps the end that lies farther from
         /// the lower edge.
         /// </summary>
-        private GeoCell ClipUpper([In] [ByRefMarker] ref CylRect rect)
+        private GeoCell ClipUpper([In] ref CylRect rect)
         {
             GeoPoint edge = PointAt(InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)));
             bool keepEnd;

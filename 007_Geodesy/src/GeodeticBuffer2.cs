@@ -1,4 +1,5 @@
 using Zalvedor.Core.Geo;
+using GeoPix = Zalvedor.Core.Geo.GeoPix;
 
 
 

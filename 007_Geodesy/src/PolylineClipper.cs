@@ -1,4 +1,5 @@
 using Zalvedor.Core.Geo;
+using GeoPix = Zalvedor.Core.Geo.GeoPix;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -15,7 +15,7 @@ namespace Geodesy
         private int secondIndex;
         private int firstRangeIndex;
         private int secondRangeIndex;
-        private RectIndex<GeoSegment> segmentIndex;
+        private Geometry.BoundedCollection<GeoSegment> segmentIndex;
         private List<GeoSegment> candidates;
         private readonly List<GeoCorridor> firstCorridors;
         private readonly List<GeoCorridor> secondCorridors;
@@ -58,7 +58,7 @@ namespace Geodesy
                     // path is then queried against it in NextSegment.
                     BuildSegments(secondCorridors, this.secondEnd);
                     foreach (GeoSegment segment in segments)
-                        segmentIndex.Insert(segment);
+                        segmentIndex.Add(segment);
                     break;
 
                 case SplitState.Scanning:
@@ -66,7 +66,7 @@ namespace Geodesy
                     // supplies the query boxes.
                     BuildSegments(firstCorridors, this.firstEnd);
                     foreach (GeoSegment segment in segments)
-                        segmentIndex.Insert(segment);
+                        segmentIndex.Add(segment);
                     break;
 
                 case SplitState.Done:
@@ -176,7 +176,7 @@ namespace Geodesy
                             ? firstEnd
                             : firstCorridors[firstIndex + NumericConstants.GetInt32(7092)].End;
                         CylRect rect = firstCorridors[firstIndex].ToCylRect(next);
-                        candidates = segmentIndex.Query(ref rect).ToList();
+                        candidates = segmentIndex.QueryRegion(ref rect).ToList();
                         if (candidates.Any())
                         {
                             secondIndex = segments.IndexOf(candidates.First());
@@ -203,7 +203,7 @@ namespace Geodesy
                             ? secondEnd
                             : secondCorridors[secondIndex + NumericConstants.GetInt32(7112)].End;
                         CylRect rect = secondCorridors[secondIndex].ToCylRect(next);
-                        candidates = segmentIndex.Query(ref rect).ToList();
+                        candidates = segmentIndex.QueryRegion(ref rect).ToList();
                         if (candidates.Any())
                         {
                             firstIndex = segments.IndexOf(candidates.First());
@@ -313,7 +313,7 @@ namespace Geodesy
                 CylRect lastRect = last.BoundingBox;
                 bounds = InstanceHolder26.Invoke(ref bounds, ref lastRect);
             }
-            segmentIndex = new RectIndex<GeoSegment>(bounds);
+            segmentIndex = new Geometry.BoundedCollection<GeoSegment>(bounds);
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace Geodesy
         /// A corridor plus its closing point. The bounding box is computed once at construction
         /// because the index and the queries read it repeatedly.
         /// </summary>
-        private struct GeoSegment : IBounded, IEquatable<GeoSegment>
+        private struct GeoSegment : Geometry.IBounded, IEquatable<GeoSegment>
         {
             private readonly GeoCorridor corridor;
             private GeoPoint next;

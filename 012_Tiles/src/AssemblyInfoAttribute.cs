@@ -1,5 +1,6 @@
 using System;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 [assembly: Tiles.AssemblyInfoAttribute("builder=zalvedor;date=2017/12/26 15:53:38;accessTransfer=True")]
 namespace Tiles
 {

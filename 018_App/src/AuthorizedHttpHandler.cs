@@ -55,16 +55,16 @@ namespace App
             var builder = new UriBuilder();
             var path = new StringBuilder();
 
-            path.Append(request.Path);
+            path.Append(request.ActionPath);
 
-			if (request.Segments.Any())
+			if (request.Parameters.Any())
 			{
 				path.Append(StringTable.Get(2234));
-				path.Append(String.Join(StringTable.Get(2234), request.Segments));
+				path.Append(String.Join(StringTable.Get(2234), request.Parameters));
 			}
             builder.Path = path.ToString();
 
-            builder.Query = String.Format(CultureInfo.InvariantCulture, StringTable.Get(12517), request.ApiVersion, String.Join("", request.QueryParameters.Select(h => String.Format(CultureInfo.InvariantCulture, StringTable.Get(12500), h.Key, h.Value))));
+            builder.Query = String.Format(CultureInfo.InvariantCulture, StringTable.Get(12517), request.ApiVersion, String.Join("", request.QueryStringParameters.Select(h => String.Format(CultureInfo.InvariantCulture, StringTable.Get(12500), h.Key, h.Value))));
 
 			// The leading slash is removed so the relative path resolves under the client's base
 			// address instead of replacing its path.
@@ -76,11 +76,11 @@ namespace App
 
 			// Optional authentication sends a token only when the access control is not anonymous;
 			// Required always asks for one, and None never does.
-			if (request.Authentication != AuthenticationKind.None && (request.Authentication == AuthenticationKind.Required || !AccessControl.IsAnonymous))
+			if (request.UseToken != Mode.None && (request.UseToken == Mode.Required || !TokenHolder.TokenUnavailable))
 			{
 				try
 				{
-					var token = await AccessControl.CheckForUpdateAsync();
+					var token = await TokenHolder.FetchPageAsync();
 					if (token != null)
 						message.Headers.Authorization = new AuthenticationHeaderValue(token.DisplayName, token.ToString());
 				}
@@ -88,7 +88,7 @@ namespace App
 				{
 					// A missing token is tolerated for optional authentication, and the request
 					// then goes out without an Authorization header.
-					if (request.Authentication == AuthenticationKind.Required)
+					if (request.UseToken == Mode.Required)
 						throw;
 				}
 			}
@@ -101,9 +101,9 @@ namespace App
 			// A body is attached only to POST requests; content on any other method is ignored.
 			if (message.Method == HttpMethod.Post)
 			{
-				if (request.Content != null)
+				if (request.PostData != null)
 				{
-					message.Content = this.CreateHttpContent(request.Content);
+					message.Content = this.CreateHttpContent(request.PostData);
 				}
 			}
 
@@ -141,7 +141,7 @@ namespace App
 					// sent only once; this also fetches the token again before the retry.
 					var message = await this.CreateRequestMessageAsync(request);
 					var scheme = message.Headers.Authorization != null ? message.Headers.Authorization.Scheme : StringTable.Get(12579);
-					CommonExtensions.Log(StringTable.Get(12586), new object[] { DateTime.Now, request.Path, scheme, Thread.CurrentThread.ManagedThreadId, retryCount });
+					CommonExtensions.Log(StringTable.Get(12586), new object[] { DateTime.Now, request.ActionPath, scheme, Thread.CurrentThread.ManagedThreadId, retryCount });
 					var response = await client.SendAsync(message, HttpCompletionOption.ResponseContentRead, cancellationToken).ConfigureAwait(false);
 
                     // Non-200 responses are not thrown or retried; they are logged and returned to
@@ -149,7 +149,7 @@ namespace App
                     if ((uint)response.StatusCode == 200)
                         return new ResponseContentReader(response);
 
-                    CommonExtensions.Log(StringTable.Get(12740), new object[] { DateTime.Now, (int)response.StatusCode, request.Path, Thread.CurrentThread.ManagedThreadId });
+                    CommonExtensions.Log(StringTable.Get(12740), new object[] { DateTime.Now, (int)response.StatusCode, request.ActionPath, Thread.CurrentThread.ManagedThreadId });
                     return new ResponseContentReader(response);
                 }
 				catch (Exception)

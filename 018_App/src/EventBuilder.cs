@@ -253,8 +253,8 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(3100));
             args[Constants.Get(3104)] = entry.Identifier;
             args[Constants.Get(3108)] = entry.Name;
-            args[Constants.Get(3112)] = entry.Kind.Edition;
-            args[Constants.Get(3116)] = entry.Kind.UpdateNumber;
+            args[Constants.Get(3112)] = entry.Kind.Major;
+            args[Constants.Get(3116)] = entry.Kind.Minor;
             int flagValue;
             // The flag argument takes one of two constants, depending on the entry test. The slot
             // it fills is at Constants.Get(3120), which is set after the branch rather than in
@@ -297,8 +297,8 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(3164));
             args[Constants.Get(3168)] = entry.Identifier;
             args[Constants.Get(3172)] = entry.Name;
-            args[Constants.Get(3176)] = entry.Kind.Edition;
-            args[Constants.Get(3180)] = entry.Kind.UpdateNumber;
+            args[Constants.Get(3176)] = entry.Kind.Major;
+            args[Constants.Get(3180)] = entry.Kind.Minor;
             int flagValue;
             if (!ZipArchiver.Invoke(PaymentHolder.Invoke(entry)))
             {
@@ -335,8 +335,8 @@ namespace App
                     string format = StringTable.Get(6518);
                     object[] args = ObjectArrayFactory.Create(Constants.Get(3200));
                     args[Constants.Get(3204)] = feature.Name;
-                    args[Constants.Get(3208)] = feature.Kind.Edition;
-                    args[Constants.Get(3212)] = feature.Kind.UpdateNumber;
+                    args[Constants.Get(3208)] = feature.Kind.Major;
+                    args[Constants.Get(3212)] = feature.Kind.Minor;
                     // The flag value for each entry comes from the same test as in
                     // CreateSampleItem, so the per-entry request and the summary report each entry
                     // the same way.

@@ -8,5 +8,8 @@ namespace App
         First = 0,
         Second = 1,
         Third = 2,
+        None = First,
+        Optional = Second,
+        Required = Third,
     }
 }

@@ -213,4 +213,166 @@ namespace App
     {
         internal static PermitCell Invoke(ref ReportItem item) => item.Cell;
     }
+
+    internal sealed class ObjectArrayFactory
+    {
+        internal static object[] Create(int length) => new object[length];
+    }
+
+    internal sealed class CharArrayFactory
+    {
+        internal static char[] Create(int length) => new char[length];
+    }
+
+    internal sealed class TokenBucket
+    {
+        internal static void Invoke(ApiRequest request, DateTime? timestamp) => request.IfModifiedSince = timestamp;
+    }
+
+    internal sealed class Holder34
+    {
+        internal static Dictionary<string, string> Call() => new Dictionary<string, string>();
+    }
+
+    internal sealed class InstanceHolder035
+    {
+        internal static void Invoke(Dictionary<string, string> values, string key, string value) => values.Add(key, value);
+    }
+
+    internal sealed class Holder14
+    {
+        internal static Guid Call() => Guid.NewGuid();
+    }
+
+    internal sealed class PropertyMerger
+    {
+        internal static void Invoke(ApiRequest request, Dictionary<string, string> options) => request.QueryStringParameters = options;
+    }
+
+    internal sealed class BadgeKind
+    {
+        internal static string Invoke(string text, int start, int length) => text.Substring(start, length);
+    }
+
+    internal sealed class StaticHolder45
+    {
+        internal static string Invoke(object value) => value.ToString();
+    }
+
+    internal sealed class StaticHolder85
+    {
+        internal static bool Call(ref long? value) => value.HasValue;
+    }
+
+    internal sealed class ChannelRouteHolder
+    {
+        internal static long Call(ref long? value) => value.Value;
+    }
+
+    internal sealed class NullableLongResetter
+    {
+        internal static void Reset(ref long? value) => value = null;
+    }
+
+    internal sealed class PaymentHolder
+    {
+        internal static IPolicyVersion Invoke(PackageEntry entry) => entry.Version;
+        internal static IPolicyVersion Apply(PackageEntry entry) => entry.Version;
+    }
+
+    internal sealed class ZipArchiver
+    {
+        internal static bool Invoke(IPolicyVersion version) => version.IsBase;
+    }
+
+    internal sealed class JsonSerializerCache
+    {
+        internal static string Invoke(PackageEntry entry) => entry.Format;
+        internal static string Apply(PackageEntry entry) => entry.Format;
+    }
+
+    internal sealed class InstanceHolder073
+    {
+        internal static System.Text.StringBuilder Call() => new System.Text.StringBuilder();
+    }
+
+    internal sealed class GridLayout
+    {
+        internal static List<PackageEntry>.Enumerator Invoke(List<PackageEntry> list) => list.GetEnumerator();
+    }
+
+    internal sealed class Holder094
+    {
+        internal static bool Call(ref List<PackageEntry>.Enumerator enumerator) => enumerator.MoveNext();
+    }
+
+    internal sealed class EnumeratorCurrent2
+    {
+        internal static PackageEntry Call(ref List<PackageEntry>.Enumerator enumerator) => enumerator.Current;
+    }
+
+    internal sealed class InputHolder
+    {
+        internal static string Call(string format, object[] args) => string.Format(format, args);
+    }
+
+    internal sealed class BuilderAppender
+    {
+        internal static System.Text.StringBuilder Invoke(System.Text.StringBuilder builder, string text) => builder.Append(text);
+    }
+
+    internal sealed class StaticHolder24
+    {
+        internal static string Invoke(string text, char[] characters) => text.Trim(characters);
+    }
+
+    internal sealed class Holder085
+    {
+        internal static void Invoke(ApiRequest request, string path) => request.ActionPath = path;
+    }
+
+    internal sealed class IconSetHolder
+    {
+        internal static void Invoke(ApiRequest request, string[] parameters) => request.Parameters = parameters;
+    }
+
+    internal sealed class DescriptionWriter
+    {
+        internal static void Invoke(ApiRequest request, string method) => request.Method = method;
+    }
+
+    internal sealed class InstanceHolder007
+    {
+        internal static void Invoke(ApiRequest request, decimal version) => request.ApiVersion = version;
+    }
+
+    internal sealed class Holder078
+    {
+        internal static void Invoke(ApiRequest request, Mode mode) => request.UseToken = mode;
+    }
+
+    internal sealed class Holder093
+    {
+        internal static void Invoke(ApiRequest request, object body) => request.PostData = body;
+    }
+
+    internal sealed class HeaderKind
+    {
+        internal static Dictionary<string, string> Invoke(ApiRequest request) => request.Headers;
+    }
+
+    internal sealed class NoticeKind
+    {
+        internal static bool Call() => EventBuilder.DisableBlobCDN;
+    }
+
+    internal sealed class Holder1242
+    {
+        internal static string Call(string format, long value) => string.Format(format, value);
+    }
+
+    internal sealed class FunnelKind
+    {
+        internal static string Call(string first, string second) => string.Concat(first, second);
+    }
 }

@@ -117,7 +117,7 @@ namespace App
 
                 // An unauthorized reply refreshes the token and uses up one attempt. The next try
                 // then runs after the usual backoff, and IsComplete is not checked for that reply.
-                if (a_aoRequest.UseToken != Mode.First && aoRet.StatusCode == HttpStatusCode.Unauthorized)
+                if (a_aoRequest.UseToken == Mode.Required && aoRet.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     await TokenHolder.PrefetchAsync();
                     continue;
@@ -132,7 +132,7 @@ namespace App
 
             // aoRet is set here because the loop body runs at least once. An unauthorized last
             // reply is reported separately from other failures.
-            if (a_aoRequest.UseToken != Mode.First && aoRet.StatusCode == HttpStatusCode.Unauthorized)
+            if (a_aoRequest.UseToken == Mode.Required && aoRet.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new Exception("Request was not authorized");
             }

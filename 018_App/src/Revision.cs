@@ -21,13 +21,13 @@ namespace App
 			get { return this.Update; }
 		}
 
-		/// <summary>
-		/// On a tie the right-hand value is returned; equal values are interchangeable anyway.
-		/// </summary>
 		public static bool operator ==(Revision left, Revision right) => left.Equals(right);
 
 		public static bool operator !=(Revision left, Revision right) => !left.Equals(right);
 
+		/// <summary>
+		/// On a tie the right-hand value is returned; equal values are interchangeable anyway.
+		/// </summary>
 		public static Revision Max(Revision left, Revision right) {
 			if (left.CompareTo(right) <= 0) {
 				return right;

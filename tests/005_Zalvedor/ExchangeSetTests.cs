@@ -107,6 +107,26 @@ namespace Tests
         }
 
         [Fact]
+        public void Large_media_opens_from_its_media_file()
+        {
+            Write("MEDIA.TXT",
+                "GBWK05-24   20240131BASE      M01X02\r\n" +
+                "1,'B1','ENC base',\r\n" +
+                "1 (B1),20240131,'SET 1','region one',,\r\n" +
+                "1 (B2),20240131,'SET 2','region two',,\r\n");
+            Directory.CreateDirectory(Path.Combine(root, "ENC_ROOT"));
+
+            Assert.True(LargeMedia.IsLargeMedia(root));
+            var media = LargeMedia.Open(root);
+
+            Assert.Equal("GB", media.DataServerId);
+            Assert.True(media.IsBase);
+            Assert.Equal(2, media.Volume.Total);
+            Assert.Equal(new[] { 1, 2 }, media.GetExchangeSets().Select(e => e.Location.ExchangeSetNumber));
+            Assert.Same(media, media.LocateMedium(new MediaLocation(1)));
+        }
+
+        [Fact]
         public void StatusLst_is_read_and_records_found_by_base_media()
         {
             var text =

@@ -80,7 +80,7 @@ namespace Zalvedor.Core.Enc {
 			// Only entries marked "enc-s63" are used, grouped by file name without extension.
 			var pairs = from v in cat031
 						where v.Implementation == "enc-s63"
-						group v by Path.GetFileNameWithoutExtension(v.File) into grp
+						group v by Path.GetFileNameWithoutExtension(v.File.Replace('\\', '/')) into grp
 						select (grp.Key, grp.ToList());
 			var ret = new CellsOnDisk();
 			foreach (var itm in pairs) {

@@ -34,15 +34,12 @@ namespace Zalvedor.Core.Enc
         internal const string RIND = "RIND: ";
         internal const string COMM = "COMT: ";
         internal const string NAME = "LNAM: ";
-        internal const string V = "V";
-        internal const string S = "S";
 
         /// <summary>
         /// Depth and height acronyms whose raw value the dump repeats in parentheses.
         /// </summary>
         internal const string Sével = "VALSOU";
         internal const string DrváHlubina = "DRVAL1";
-        internal const string Drv = "DRVAL2";
         internal const string Meliorace = "VALDCO";
         internal const string Výška = "HEIGHT";
     }

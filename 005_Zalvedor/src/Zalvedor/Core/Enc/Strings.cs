@@ -18,7 +18,6 @@ namespace Zalvedor.Core.Enc
         internal const string DateYYMMdd = "yyMMdd";
         internal const string DateDash = "-";
         internal const string Date01 = "01";
-        internal const string Date = "yyyyMMdd";
         internal const string DateToString_ddMMyyyy = "dd.MM.yyyy";
         internal const string DateToString_MM_yyyy = "MM.yyyy";
         internal const string DateToString_yyyy = "yyyy";

@@ -128,12 +128,12 @@ namespace Zalvedor.Core.Enc.Exchange {
         }
 
         /// <summary>
-        /// The sub path is prefixed with a backslash and this media's sub path, so paths are
+        /// The sub path is prefixed with a slash and this media's sub path, so paths are
         /// relative to the media folder.
         /// </summary>
-        public IFileInfo GetFileInfo(string subpath) => FileProvider.GetFileInfo(SubPath + (@"\" + subpath));
+        public IFileInfo GetFileInfo(string subpath) => FileProvider.GetFileInfo(SubPath + ("/" + subpath));
 
-        public IDirectoryContents GetDirectoryContents(string subpath) => FileProvider.GetDirectoryContents(SubPath + (@"\" + subpath));
+        public IDirectoryContents GetDirectoryContents(string subpath) => FileProvider.GetDirectoryContents(SubPath + ("/" + subpath));
 
         /// <summary>
         /// Change watching is not offered; calling Watch always throws.

@@ -155,7 +155,7 @@ namespace Zalvedor.Core.Enc.Iso8211
                                 return size switch
                                 {
                                     1 => (object)(uint)bytes[0],
-                                    2 => BinaryPrimitives.ReadUInt16LittleEndian(bytes),
+                                    2 => (uint)BinaryPrimitives.ReadUInt16LittleEndian(bytes),
                                     4 => BinaryPrimitives.ReadUInt32LittleEndian(bytes),
                                     _ => throw new Iso8211Exception($"Unsupported binary width b{Width}")
                                 };
@@ -163,7 +163,7 @@ namespace Zalvedor.Core.Enc.Iso8211
                                 return size switch
                                 {
                                     1 => (object)(int)(sbyte)bytes[0],
-                                    2 => BinaryPrimitives.ReadInt16LittleEndian(bytes),
+                                    2 => (int)BinaryPrimitives.ReadInt16LittleEndian(bytes),
                                     4 => BinaryPrimitives.ReadInt32LittleEndian(bytes),
                                     _ => throw new Iso8211Exception($"Unsupported binary width b{Width}")
                                 };

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -110,7 +111,7 @@ namespace Zalvedor.Core.Enc.Iso8211
         public T As<T>() where T : unmanaged
         {
             var span = Data.Span;
-            if (span.Length < Marshal.SizeOf<T>())
+            if (span.Length < Unsafe.SizeOf<T>())
                 throw new Iso8211Exception($"Field {Tag} is too short for {typeof(T).Name}");
             return MemoryMarshal.Read<T>(span);
         }
@@ -150,7 +151,7 @@ namespace Zalvedor.Core.Enc.Iso8211
 
         public bool TryRead<T>(out T value) where T : unmanaged
         {
-            int size = Marshal.SizeOf<T>();
+            int size = Unsafe.SizeOf<T>();
             if (rest.Length < size)
             {
                 value = default;

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using Licensing;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Paddings;
+using Org.BouncyCastle.Crypto.Parameters;
+using Xunit;
+using Zalvedor.Core.Enc;
+using Zalvedor.Core.S63;
+
+namespace Tests
+{
+    public class LicensingChecksTests
+    {
+        private static PermitCollection Permits(params string[] permits)
+            => PermitCollection.Read(new StringReader(":ENC\n" + string.Join("\n", permits)));
+
+        [Fact]
+        public void ResourceSource_BoundToAHardwareId_RefusesPermitsIssuedForAnother()
+        {
+            var ck = new ChartKey("C1CB518E9C");
+            var own = PermitFactory.Make("GB100001", ck, ck, new DateTime(2030, 1, 31), new HardwareId("12348"));
+            var foreign = PermitFactory.Make("GB100002", ck, ck, new DateTime(2030, 1, 31), new HardwareId("12349"));
+
+            _ = new ResourceSource(new ResourceSource(Permits(own)), new HardwareId("12348"));
+            Assert.Throws<SseException>(() => new ResourceSource(new ResourceSource(Permits(own, foreign)), new HardwareId("12348")));
+        }
+
+        private static byte[] Encrypt(ulong key, string text)
+        {
+            var keyBytes = BitConverter.GetBytes(key);
+            if (BitConverter.IsLittleEndian) Array.Reverse(keyBytes);
+            var cipher = new PaddedBufferedBlockCipher(new BlowfishEngine(), new Pkcs7Padding());
+            cipher.Init(true, new KeyParameter(keyBytes));
+            return cipher.DoFinal(Encoding.ASCII.GetBytes(text));
+        }
+
+        [Fact]
+        public void CipherStreamFactory_OpensOnlyARequestForTheSameHardwareIdWithTheCellKeys()
+        {
+            var request = Encrypt(0x1122334455667788UL, "12348");
+
+            Assert.Equal("12348", Encoding.ASCII.GetString(new CipherStreamFactory(1UL, 0x1122334455667788UL, request).Process("12348")));
+            Assert.Throws<CryptographicException>(() => new CipherStreamFactory(1UL, 0x1122334455667788UL, request).Process("12349"));
+            Assert.Throws<CryptographicException>(() => new CipherStreamFactory(1UL, 2UL, request).Process("12348"));
+        }
+    }
+}
