@@ -35,7 +35,7 @@ namespace App
 			{
 				return rootPath;
 			}
-			private set
+			internal set
 			{
 				rootPath = value;
 			}

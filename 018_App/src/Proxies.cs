@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.AccessControl;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Zalvedor.Core.Geo;
 
 namespace App
 {
@@ -374,5 +379,278 @@ namespace App
     internal sealed class FunnelKind
     {
         internal static string Call(string first, string second) => string.Concat(first, second);
+        internal static string Invoke(string first, string second) => string.Concat(first, second);
+    }
+
+    internal sealed class InternalSingletonHolderOne
+    {
+        internal static XDocument Call(Stream stream) => XDocument.Load(stream);
+    }
+
+    internal sealed class SearchIndex
+    {
+        internal static XDocument Call(string uri) => XDocument.Load(uri);
+    }
+
+    internal sealed class NetworkProfile
+    {
+        internal static XDocument Call(string uri) => XDocument.Load(uri);
+    }
+
+    internal sealed class ApprovalChainHolder
+    {
+        internal static string Invoke(Uri uri) => uri.ToString();
+    }
+
+    internal sealed class DiffKind
+    {
+        internal static XElement Invoke(XDocument document) => document.Root;
+    }
+
+    internal sealed class BundleKind
+    {
+        internal static XName Call(string name) => XName.Get(name);
+        internal static XName Invoke(string name) => XName.Get(name);
+    }
+
+    internal sealed class ElementSelector
+    {
+        internal static XElement Invoke(XElement element, XName name) => element.Element(name);
+    }
+
+    internal sealed class SensorKind
+    {
+        internal static IEnumerable<XElement> Invoke(XElement element, XName name) => element.Elements(name);
+    }
+
+    internal sealed class SyncKind
+    {
+        internal static XAttribute Invoke(XElement element, XName name) => element.Attribute(name);
+        internal static XAttribute Call(XElement element, XName name) => element.Attribute(name);
+    }
+
+    internal sealed class MeterKind
+    {
+        internal static string Invoke(XAttribute attribute) => attribute.Value;
+    }
+
+    internal sealed class DownloadKind
+    {
+        internal static DateTime Call(string text, string format, IFormatProvider provider) => DateTime.ParseExact(text, format, provider);
+    }
+
+    internal sealed class CultureProvider
+    {
+        internal static System.Globalization.CultureInfo Call() => System.Globalization.CultureInfo.InvariantCulture;
+    }
+
+    internal sealed class Holder016
+    {
+        internal static long Call(XElement element) => (long)element;
+    }
+
+    internal sealed class Holder25
+    {
+        internal static string Invoke(XElement element) => (string)element;
+    }
+
+    internal sealed class TicketQueueHolder
+    {
+        internal static double Call(XAttribute attribute) => (double)attribute;
+    }
+
+    internal sealed class InstanceHolder061
+    {
+        internal static SPoint Call(double latitude, double longitude) => SPoint.FromDegs(latitude, longitude);
+    }
+
+    internal sealed class AccessRule
+    {
+        internal static void Invoke(ChartEntry entry, string value) => entry.CatalogNumber = value;
+    }
+
+    internal sealed class IconHolder
+    {
+        internal static void Invoke(ChartEntry entry, string value) => entry.Title = value;
+    }
+
+    internal sealed class InstanceHolder098
+    {
+        internal static void Invoke(ChartEntry entry, string value) => entry.FileName = value;
+    }
+
+    internal sealed class FieldHolder4
+    {
+        internal static void Invoke(ChartEntry entry, string value) => entry.FileHash = value;
+    }
+
+    internal sealed class FieldHolder5
+    {
+        internal static void Invoke(ChartEntry entry, long value) => entry.FileSizeKB = value;
+    }
+
+    internal sealed class TariffScheduleHolder
+    {
+        internal static void Invoke(ChartEntry entry, ChartStatusCode value) => entry.ChartStatus = value;
+    }
+
+    internal sealed class Holder1232
+    {
+        internal static void Invoke(ChartEntry entry, DateTime value) => entry.ChartStatusDate = value;
+    }
+
+    internal sealed class FieldHolder8
+    {
+        internal static void Invoke(ChartEntry entry, string value) => entry.Usage = value;
+    }
+
+    internal sealed class Holder1372
+    {
+        internal static void Invoke(ChartEntry entry, LimitArea value) => entry.GeographicLimit = value;
+    }
+
+    internal sealed class StaticHolder79
+    {
+        internal static string Invoke(ChartEntry entry) => entry.CatalogNumber;
+    }
+
+    internal sealed class PricingHolder
+    {
+        internal static void Invoke(ChartCatalog catalog, ProductCatalog pricing) => catalog.Pricing = pricing;
+    }
+
+    internal sealed class TimerHolder
+    {
+        internal static bool Invoke(Dictionary<string, ChartEntry> entries, string key) => entries.ContainsKey(key);
+    }
+
+    internal sealed class StaticHolder93
+    {
+        internal static ChartEntry Invoke(Dictionary<string, ChartEntry> entries, string key) => entries[key];
+    }
+
+    internal sealed class RootPathSetter
+    {
+        internal static void Invoke(DiskCache cache, string path) => cache.RootPath = path;
+    }
+
+    internal sealed class Holder43
+    {
+        internal static string Invoke(DiskCache cache) => cache.RootPath;
+    }
+
+    internal sealed class CouponHolder
+    {
+        internal static DirectoryInfo Invoke(string path) => Directory.CreateDirectory(path);
+    }
+
+    internal sealed class TunnelKind
+    {
+        internal static string Invoke(string first, string second, string third) => Path.Combine(first, second, third);
+    }
+
+    internal sealed class Holder1272
+    {
+        internal static string Invoke(string path) => Path.GetDirectoryName(path);
+    }
+
+    internal sealed class ClientKind
+    {
+        internal static bool Invoke(string path) => File.Exists(path);
+    }
+
+    internal sealed class TextFileReader
+    {
+        internal static string Invoke(string path) => File.ReadAllText(path);
+    }
+
+    internal sealed class Holder012
+    {
+        internal static XElement Invoke(string path) => XElement.Load(path);
+    }
+
+    internal sealed class WidgetPool
+    {
+        internal static DateTime? Invoke(XAttribute attribute) => (DateTime?)attribute;
+    }
+
+    internal sealed class MeterReadingHolder
+    {
+        internal static void Invoke(string path, string content) => File.WriteAllText(path, content);
+    }
+
+    internal sealed class InstanceHolder135
+    {
+        internal static XElement Invoke(XName name) => new XElement(name);
+    }
+
+    internal sealed class Holder16
+    {
+        internal static XAttribute Invoke(XName name, object value) => new XAttribute(name, value);
+    }
+
+    internal sealed class Holder091
+    {
+        internal static void Call(XElement parent, object content) => parent.Add(content);
+    }
+
+    internal sealed class QueueKind
+    {
+        internal static void Call(XElement root, string path) => root.Save(path);
+    }
+
+    internal sealed class ColorPalette
+    {
+        internal static FileInfo Invoke(string path) => new FileInfo(path);
+    }
+
+    internal sealed class SignalKind
+    {
+        internal static bool Call(FileInfo file) => file.Exists;
+    }
+
+    internal sealed class RegistryKind
+    {
+        internal static string Call(FileInfo file) => file.FullName;
+    }
+
+    internal sealed class GestureTracker
+    {
+        internal static void Call(FileInfo file) => file.Delete();
+    }
+
+    internal sealed class InstanceHolder001
+    {
+        internal static Task Invoke(int milliseconds) => Task.Delay(milliseconds);
+    }
+
+    internal sealed class Holder139
+    {
+        internal static void Invoke(string path) => File.Delete(path);
+    }
+
+    internal sealed class Holder61
+    {
+        internal static void Invoke(int milliseconds) => Thread.Sleep(milliseconds);
+    }
+
+    internal sealed class Holder78
+    {
+        internal static void Invoke(string source, string destination) => File.Copy(source, destination);
+    }
+
+    internal sealed class InputQueueHolder
+    {
+        internal static FileSecurity Invoke(string path) => new FileInfo(path).GetAccessControl();
+    }
+
+    internal sealed class FenceKind
+    {
+        internal static void Call(FileSecurity security, bool isProtected, bool preserveInheritance) => security.SetAccessRuleProtection(isProtected, preserveInheritance);
+    }
+
+    internal sealed class InstanceHolder088
+    {
+        internal static void Invoke(string path, FileSecurity security) => new FileInfo(path).SetAccessControl(security);
     }
 }

@@ -135,6 +135,16 @@ namespace Tests
         }
 
         [Fact]
+        public void Topology_finds_the_group1_area_under_a_point()
+        {
+            var cell = Cell.Load(new MemoryStream(CoveredCell("GB100001")));
+            var land = new FeatureName(new Name(RecordType.FE, 3));
+
+            Assert.Equal(land, cell.GetUnderlyingGroup1FeatureOfPoint(cell.GetFeature(Fe1).Record));
+            Assert.Equal(new[] { land }, cell.GetUnderlyingGroup1Features(cell.GetFeature(Fe2).Record));
+        }
+
+        [Fact]
         public void Dumper_writes_the_summary()
         {
             var cell = Cell.Load(new MemoryStream(BaseCell()));

@@ -183,11 +183,11 @@ namespace Tests
         [Fact]
         public void Exchange_set_opens_with_catalogue_and_products()
         {
-            var catalog = new Iso8211Builder().Ddr(
+            var catalog = new EncFileBuilder().Ddr(
                     ("0001", "DDF RECORD IDENTIFIER", "", "(I(5))"),
                     ("CATD", "Catalogue Directory field", "RCNM!RCID!FILE!LFIL!VOLM!IMPL!SLAT!WLON!NLAT!ELON!CRCS!COMT", "(A(2),I(10),3A,A(3),4R,2A)"))
-                .AsciiRecord("00001", ("CATD", Iso8211Builder.Bytes("CD", "0000000001", Iso8211Builder.T("GB100001\\GB100001.000"), Iso8211Builder.T(""), Iso8211Builder.T("V01X01"),
-                    "BIN", Iso8211Builder.T("50"), Iso8211Builder.T("-2"), Iso8211Builder.T("51"), Iso8211Builder.T("-1"), Iso8211Builder.T("00000000"), "")))
+                .AsciiRecord("00001", ("CATD", EncFileBuilder.Bytes("CD", "0000000001", EncFileBuilder.T("GB100001\\GB100001.000"), EncFileBuilder.T(""), EncFileBuilder.T("V01X01"),
+                    "BIN", EncFileBuilder.T("50"), EncFileBuilder.T("-2"), EncFileBuilder.T("51"), EncFileBuilder.T("-1"), EncFileBuilder.T("00000000"), "")))
                 .ToArray();
             Directory.CreateDirectory(Path.Combine(root, "ENC_ROOT"));
             File.WriteAllBytes(Path.Combine(root, "ENC_ROOT", "CATALOG.031"), catalog);
@@ -207,11 +207,11 @@ namespace Tests
         public void Catalogue_paths_with_backslashes_resolve_to_files()
         {
             var cell = Write("ENC_ROOT/GB100001/GB100001.000", "base");
-            var catalog = new Iso8211Builder().Ddr(
+            var catalog = new EncFileBuilder().Ddr(
                     ("0001", "DDF RECORD IDENTIFIER", "", "(I(5))"),
                     ("CATD", "Catalogue Directory field", "RCNM!RCID!FILE!LFIL!VOLM!IMPL!SLAT!WLON!NLAT!ELON!CRCS!COMT", "(A(2),I(10),4A,4R,2A)"))
-                .AsciiRecord("00001", ("CATD", Iso8211Builder.Bytes("CD", "0000000001", Iso8211Builder.T("GB100001\\GB100001.000"), Iso8211Builder.T(""), Iso8211Builder.T("V01X01"),
-                    Iso8211Builder.T("enc-s63"), Iso8211Builder.T(""), Iso8211Builder.T(""), Iso8211Builder.T(""), Iso8211Builder.T(""), Iso8211Builder.T(""), "")))
+                .AsciiRecord("00001", ("CATD", EncFileBuilder.Bytes("CD", "0000000001", EncFileBuilder.T("GB100001\\GB100001.000"), EncFileBuilder.T(""), EncFileBuilder.T("V01X01"),
+                    EncFileBuilder.T("enc-s63"), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), "")))
                 .ToArray();
             var catalogPath = Path.Combine(root, "ENC_ROOT", "CATALOG.031");
             File.WriteAllBytes(catalogPath, catalog);

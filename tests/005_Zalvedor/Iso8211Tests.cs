@@ -3,13 +3,13 @@ using System.Text;
 using Xunit;
 using Zalvedor.Core.Enc.Exchange;
 using Zalvedor.Core.Enc.Iso8211;
-using static Tests.Iso8211Builder;
+using static Tests.EncFileBuilder;
 
 namespace Tests
 {
-    public class Iso8211Tests
+    public class EncIso8211Tests
     {
-        private static Iso8211Builder Catalog() => new Iso8211Builder().Ddr(
+        private static EncFileBuilder Catalog() => new EncFileBuilder().Ddr(
             ("0001", "DDF RECORD IDENTIFIER", "", "(I(5))"),
             ("CATD", "Catalogue Directory field", "RCNM!RCID!FILE!LFIL!VOLM!IMPL!SLAT!WLON!NLAT!ELON!CRCS!COMT", "(A(2),I(10),3A,A(3),4R,2A)"));
 
@@ -19,7 +19,7 @@ namespace Tests
         [Fact]
         public void Reader_decodes_fields_and_subfields_with_the_ddr_formats()
         {
-            var bytes = new Iso8211Builder()
+            var bytes = new EncFileBuilder()
                 .Ddr(("0001", "id", "", "(b12)"),
                      ("TEST", "test field", "NUMB!TEXT!FIXD!REAL", "(b24,A,A(3),R)"),
                      ("REPT", "repeating", "*X!Y", "(2b12)"))

@@ -9,7 +9,7 @@ namespace Tests
     /// Writes small ISO 8211 files by hand: a 24-byte leader, a directory of tag, length and
     /// position entries ending 0x1E, then the fields, each ending 0x1E.
     /// </summary>
-    internal sealed class Iso8211Builder
+    internal sealed class EncFileBuilder
     {
         private readonly MemoryStream output = new MemoryStream();
 
@@ -19,7 +19,7 @@ namespace Tests
         /// <summary>
         /// The DDR: one description per field, "controls name UT descriptor UT formats".
         /// </summary>
-        public Iso8211Builder Ddr(params (string tag, string name, string descriptor, string formats)[] fields)
+        public EncFileBuilder Ddr(params (string tag, string name, string descriptor, string formats)[] fields)
         {
             var list = new List<(string, byte[])>
             {
@@ -37,7 +37,7 @@ namespace Tests
         /// <summary>
         /// A data record; the "0001" field with the record number comes first.
         /// </summary>
-        public Iso8211Builder Record(ushort id, params (string tag, byte[] data)[] fields)
+        public EncFileBuilder Record(ushort id, params (string tag, byte[] data)[] fields)
         {
             var list = new List<(string, byte[])> { ("0001", BitConverter.GetBytes(id)) };
             list.AddRange(fields);
@@ -45,7 +45,7 @@ namespace Tests
             return this;
         }
 
-        public Iso8211Builder AsciiRecord(string id, params (string tag, byte[] data)[] fields)
+        public EncFileBuilder AsciiRecord(string id, params (string tag, byte[] data)[] fields)
         {
             var list = new List<(string, byte[])> { ("0001", Encoding.ASCII.GetBytes(id)) };
             list.AddRange(fields);
@@ -114,7 +114,7 @@ namespace Tests
     {
         public const byte VI = 110, VC = 120, VE = 130, FE = 100;
 
-        public static Iso8211Builder NewFile() => new Iso8211Builder().Ddr(
+        public static EncFileBuilder NewFile() => new EncFileBuilder().Ddr(
             ("0001", "ISO 8211 Record Identifier", "", "(b12)"),
             ("DSID", "Data set identification field", "RCNM!RCID!EXPP!INTU!DSNM!EDTN!UPDN!UADT!ISDT!STED!PRSP!PSDN!PRED!PROF!AGEN!COMT", "(b11,b14,2b11,3A,2A(8),R(4),b11,2A,b11,b12,A)"),
             ("DSSI", "Data set structure information field", "DSTR!AALL!NALL!NOMR!NOCR!NOGR!NOLR!NOIN!NOCN!NOED!NOFA", "(3b11,8b14)"),
@@ -136,17 +136,17 @@ namespace Tests
         public static (string, byte[])[] Dsid(string name, int edition, int update, bool isUpdate, int nodes = 0, int features = 0)
             => new[]
             {
-                ("DSID", Iso8211Builder.Bytes((byte)10, 1u, (byte)1, (byte)5, Iso8211Builder.T(name), Iso8211Builder.T(edition.ToString()),
-                    Iso8211Builder.T(update.ToString()), isUpdate ? "        " : "20240101", "20240101", "03.1", (byte)1,
-                    Iso8211Builder.T("ENC"), Iso8211Builder.T("2.0"), (byte)(isUpdate ? 2 : 1), (ushort)540, Iso8211Builder.T("test cell"))),
-                ("DSSI", Iso8211Builder.Bytes((byte)2, (byte)1, (byte)1, 0u, 0u, (uint)features, 0u, (uint)nodes, 0u, 0u, 0u)),
+                ("DSID", EncFileBuilder.Bytes((byte)10, 1u, (byte)1, (byte)5, EncFileBuilder.T(name), EncFileBuilder.T(edition.ToString()),
+                    EncFileBuilder.T(update.ToString()), isUpdate ? "        " : "20240101", "20240101", "03.1", (byte)1,
+                    EncFileBuilder.T("ENC"), EncFileBuilder.T("2.0"), (byte)(isUpdate ? 2 : 1), (ushort)540, EncFileBuilder.T("test cell"))),
+                ("DSSI", EncFileBuilder.Bytes((byte)2, (byte)1, (byte)1, 0u, 0u, (uint)features, 0u, (uint)nodes, 0u, 0u, 0u)),
             };
 
         public static (string, byte[]) Dspm(uint comf = 10000000, uint somf = 10)
-            => ("DSPM", Iso8211Builder.Bytes((byte)20, 1u, (byte)2, (byte)17, (byte)23, 22000u, (byte)1, (byte)1, (byte)1, (byte)1, comf, somf, Iso8211Builder.T("")));
+            => ("DSPM", EncFileBuilder.Bytes((byte)20, 1u, (byte)2, (byte)17, (byte)23, 22000u, (byte)1, (byte)1, (byte)1, (byte)1, comf, somf, EncFileBuilder.T("")));
 
         public static (string, byte[]) Vrid(byte rcnm, uint rcid, ushort rver, byte ruin)
-            => ("VRID", Iso8211Builder.Bytes(rcnm, rcid, rver, ruin));
+            => ("VRID", EncFileBuilder.Bytes(rcnm, rcid, rver, ruin));
 
         /// <summary>
         /// SG2D with (lat, lon) pairs in units of 1e-7 degree.
@@ -155,43 +155,44 @@ namespace Tests
         {
             var parts = new List<object>();
             foreach (var (lat, lon) in points) { parts.Add(lat); parts.Add(lon); }
-            return ("SG2D", Iso8211Builder.Bytes(parts.ToArray()));
+            return ("SG2D", EncFileBuilder.Bytes(parts.ToArray()));
         }
 
-        public static (string, byte[]) Frid(uint rcid, byte prim, ushort objl, ushort rver, byte ruin)
-            => ("FRID", Iso8211Builder.Bytes(FE, rcid, prim, (byte)2, objl, rver, ruin));
+        public static (string, byte[]) Frid(uint rcid, byte prim, ushort objl, ushort rver, byte ruin, byte group = 2)
+            => ("FRID", EncFileBuilder.Bytes(FE, rcid, prim, group, objl, rver, ruin));
 
-        public static (string, byte[]) Foid(uint fidn) => ("FOID", Iso8211Builder.Bytes((ushort)540, fidn, (ushort)1));
+        public static (string, byte[]) Foid(uint fidn) => ("FOID", EncFileBuilder.Bytes((ushort)540, fidn, (ushort)1));
 
         public static (string, byte[]) Attf(params (ushort code, string value)[] attributes)
         {
             var parts = new List<object>();
-            foreach (var (code, value) in attributes) { parts.Add(code); parts.Add(Iso8211Builder.T(value)); }
-            return ("ATTF", Iso8211Builder.Bytes(parts.ToArray()));
+            foreach (var (code, value) in attributes) { parts.Add(code); parts.Add(EncFileBuilder.T(value)); }
+            return ("ATTF", EncFileBuilder.Bytes(parts.ToArray()));
         }
 
         public static (string, byte[]) Fspt(byte rcnm, uint rcid)
-            => ("FSPT", Iso8211Builder.Bytes(rcnm, rcid, (byte)255, (byte)255, (byte)255));
+            => ("FSPT", EncFileBuilder.Bytes(rcnm, rcid, (byte)255, (byte)255, (byte)255));
 
         public static (string, byte[]) Vrpt(params (byte rcnm, uint rcid, byte topi)[] pointers)
         {
             var parts = new List<object>();
             foreach (var (rcnm, rcid, topi) in pointers) { parts.Add(rcnm); parts.Add(rcid); parts.Add((byte)255); parts.Add((byte)255); parts.Add(topi); parts.Add((byte)255); }
-            return ("VRPT", Iso8211Builder.Bytes(parts.ToArray()));
+            return ("VRPT", EncFileBuilder.Bytes(parts.ToArray()));
         }
 
         public static (string, byte[]) Sgcc(byte instruction, ushort index, ushort count)
-            => ("SGCC", Iso8211Builder.Bytes(instruction, index, count));
+            => ("SGCC", EncFileBuilder.Bytes(instruction, index, count));
 
         /// <summary>
         /// Spatial pointer to an edge, forward, exterior, shown.
         /// </summary>
         public static (string, byte[]) FsptEdge(uint rcid)
-            => ("FSPT", Iso8211Builder.Bytes(VE, rcid, (byte)1, (byte)1, (byte)2));
+            => ("FSPT", EncFileBuilder.Bytes(VE, rcid, (byte)1, (byte)1, (byte)2));
 
         /// <summary>
         /// Base cell with coverage: a closed edge around 49..51N 2W..0E from connected node 1 and
-        /// back, the M_COVR area on it, isolated node 1 at 50N 1W and a buoy (BOYLAT) on it.
+        /// back, the M_COVR area and a land area (LNDARE, group 1) on it, isolated node 1 at 50N
+        /// 1W and a buoy (BOYLAT) on it.
         /// </summary>
         public static byte[] CoveredCell(string name) => NewFile()
             .Record(1, Dsid(name + ".000", 1, 0, false, nodes: 2, features: 2))
@@ -201,6 +202,7 @@ namespace Tests
             .Record(5, Vrid(VI, 1, 1, 1), Sg2d((500000000, -10000000)))
             .Record(6, Frid(1, 1, 17, 1, 1), Foid(1001), Attf((116, "Buoy A")), Fspt(VI, 1))
             .Record(7, Frid(2, 3, 302, 1, 1), Foid(1002), Attf((18, "1")), FsptEdge(1))
+            .Record(8, Frid(3, 3, 71, 1, 1, group: 1), Foid(1003), FsptEdge(1))
             .ToArray();
 
         /// <summary>

@@ -1,0 +1,2 @@
+// One log entry type stands under two names in the program's files.
+global using StatusReport = App.DocumentItem;
