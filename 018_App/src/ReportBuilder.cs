@@ -117,7 +117,7 @@ namespace App
             // from every section.
             foreach (var serviceProvider in ListedServices)
             {
-                var catalogGroup = new ItemSet(cells.SelectMany(x => serviceProvider.Resolve(x.Entries)));
+                var catalogGroup = new ItemSet(cells.SelectMany(x => serviceProvider.Resolve(x.Items)));
                 localCells = ItemSet.UnionAll(new[] {localCells, catalogGroup});
                 var mapCellsSelected = new ItemSet(catalogGroup.Where(serviceProvider.Matches));
                 remoteCells = ItemSet.UnionAll(new[] {remoteCells, mapCellsSelected});
@@ -127,7 +127,7 @@ namespace App
             // cells from the remote set.
             foreach (var cellChooser in ListedCellChoosers)
             {
-                var excludedCells = new ItemSet(new ItemSet(cells.SelectMany(x => cellChooser.Resolve(x.Entries)))
+                var excludedCells = new ItemSet(new ItemSet(cells.SelectMany(x => cellChooser.Resolve(x.Items)))
                     .Where(cellChooser.Matches));
                 remoteCells = remoteCells.Except(excludedCells);
             }
@@ -150,19 +150,19 @@ namespace App
 
             List<IPolicyVersion> asNewAndUpdated = new List<IPolicyVersion>();
             AddToDownloadAssets(asNewAndUpdated, downloadCells);
-            rv.NewAndUpdated = asNewAndUpdated;
+            rv.UpdatedVersions = asNewAndUpdated;
 
             ItemSet localCellSet = new ItemSet(downloadedCells);
-            localCellSet.UnionWith(rv.NewAndUpdated.Select(x => x.Cell));
-            rv.LocalCells = localCellSet;
-            rv.Deleted = newCells.ToArray();
+            localCellSet.UnionWith(rv.UpdatedVersions.Select(x => x.Cell));
+            rv.UpToDateCells = localCellSet;
+            rv.MissingLicenses = newCells.ToArray();
 
             List<IPolicyVersion> remoteCellsList = new List<IPolicyVersion>();
             AddToDownloadAssets(remoteCellsList, newCells);
-            rv.RemoteCells = remoteCellsList;
+            rv.UpdatedUnlicensedVersions = remoteCellsList;
 
-            var fclGroup = rv.NewAndUpdated.GroupBy(x => x.Cell);
-            rv.TaggedGroupAssets = fclGroup.Select(x => new MetricGroup(x.Key, x));
+            var fclGroup = rv.UpdatedVersions.GroupBy(x => x.Cell);
+            rv.CellsRequiringUpdate = fclGroup.Select(x => new MetricGroup(x.Key, x));
 
             return rv;
         }
@@ -192,14 +192,14 @@ namespace App
         {
             // An existing file is retained only when some added chooser accepts it; with no
             // choosers added, no existing file is retained.
-            if (cell.FileInfo.Exists)
+            if (!cell.Suppressed)
                 return cellChoosers.Any(x => x.Matches(cell));
             // A missing file's retention is decided by a constant alone, not by the choosers.
             return Constants.Get(568) != 0;
         }
 
         private bool HasProviderPrimary(IMetric cell) =>
-            services.Any(x => x.Find(cell.FileName).HasPrimary);
+            services.Any(x => x.Find(cell.Name).HasPrimary);
 
         private void AddToDownloadAssets(IList<IPolicyVersion> asDownloaded, IEnumerable<IMetric> cellSet)
         {
@@ -213,7 +213,7 @@ namespace App
                 EntityResetter.Reset(ref latest);
                 foreach (IItemCollection service in services)
                 {
-                    HoldingGroup holding = service.Find(asNew.FileName);
+                    HoldingGroup holding = service.Find(asNew.Name);
                     foreach (Revision member in holding.Members)
                     {
                         knownRevisions.Add(member);
@@ -231,28 +231,28 @@ namespace App
             IList<IPolicyVersion> asDownloaded)
         {
             IReadOnlyList<IPolicyVersion> versions = cell.Samples;
-            IEnumerable<IPolicyVersion> newestFirst = versions.OrderBy(x => x.Revision).Reverse();
+            IEnumerable<IPolicyVersion> newestFirst = versions.OrderBy(x => x.VersionNumber).Reverse();
             List<IPolicyVersion> pending = new List<IPolicyVersion>();
             foreach (IPolicyVersion version in newestFirst)
             {
                 // Walk stops at the revision the providers report as the overall primary;
                 // everything from there back counts as already current, so nothing older is listed
                 // for this cell.
-                if (ReferenceEqualityHelper.AreSame(version.Revision, latest)) break;
+                if (ReferenceEqualityHelper.AreSame(version.VersionNumber, latest)) break;
 
                 // A revision some provider already holds is skipped unless it starts a new
                 // edition, in which case it closes the walk, because earlier revisions of that
                 // cell belong to a superseded edition.
-                if (knownRevisions.Contains(version.Revision))
+                if (knownRevisions.Contains(version.VersionNumber))
                 {
-                    if (!version.IsNewEdition) continue;
+                    if (!version.IsBase) continue;
                     break;
                 }
 
                 pending.Add(version);
                 // A new edition restarts the revision chain, so it is the last (oldest) entry
                 // collected; revisions before it are not pending.
-                if (version.IsNewEdition) break;
+                if (version.IsBase) break;
             }
 
             // Collection ran newest first; reversing gives oldest-first order, so updates are
@@ -266,7 +266,7 @@ namespace App
 
         private void GroupChangedAssets(ItemSet remoteCells)
         {
-            foreach (var fcg in remoteCells.GroupBy(x => x.FileName))
+            foreach (var fcg in remoteCells.GroupBy(x => x.Name))
             {
                 if (fcg.Count() > 1)
                 {
@@ -290,7 +290,7 @@ namespace App
         private static bool IsSuppressedCell(IMetric cell)
         {
             // A missing cell is suppressed by its last sample; an existing cell by a constant.
-            if (!cell.Exists) return MetricExtensions.LastSampleSuppressed(cell);
+            if (cell.Suppressed) return MetricExtensions.LastSampleSuppressed(cell);
             return Constants.Get(4984) != 0;
         }
 

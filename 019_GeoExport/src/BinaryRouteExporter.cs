@@ -11,6 +11,7 @@ namespace GeoExport
 {
 	internal sealed class BinaryRouteExporter : ExporterBase
 	{
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
 		public void Export(Track route, string fileName, List<WayPointInfo> recomendedSpeeds) 
 		{
 			BinaryWriter writer= new BinaryWriter(File.Open(fileName, FileMode.Create));

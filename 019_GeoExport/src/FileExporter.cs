@@ -9,6 +9,7 @@ namespace GeoExport
     /// </summary>
     internal sealed class FileExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Write(track, path, wayPoints);
         public FileExporter()
         {
         }

@@ -18,6 +18,7 @@ namespace GeoExport
     /// \ingroup NavigationEditor
     internal sealed class GeoCsvExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => ExportDistanceReport(track, path, wayPoints);
         /// <summary>
         /// Creates an instance of this class.
         /// </summary>

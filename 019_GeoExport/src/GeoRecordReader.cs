@@ -2,6 +2,9 @@ namespace GeoExport
 {
     internal sealed class GeoRecordReader : PageSourceBase
     {
+        bool PageSourceBase.IsKnown(string fileName) => Contains(fileName);
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadAll(stream);
+        string PageSourceBase.Label => DefaultName;
         private static System.Collections.Generic.List<string> names;
 
         public GeoRecordReader()

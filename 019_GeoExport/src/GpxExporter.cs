@@ -12,6 +12,7 @@ namespace GeoExport
 	/// </summary>
 	internal sealed class GpxExporter : ExporterBase
 	{
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => WriteTrack(track, path, wayPoints);
 		public void WriteTrack(
 			Track track
 			, string fileName

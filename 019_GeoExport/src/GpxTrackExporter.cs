@@ -7,6 +7,7 @@ namespace GeoExport
 {
 	internal sealed class GpxTrackExporter : ExporterBase
 	{
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => ExportTrack(track, path, wayPoints);
 		public GpxTrackExporter() : base()
 		{}
 

@@ -12,6 +12,9 @@ namespace
 	internal sealed class
 		NameRegistry : IFileParser
 	{
+		bool PageSourceBase.IsKnown(string fileName) => ContainsName(fileName);
+		System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadAll(stream);
+		string PageSourceBase.Label => Description;
 		private static List<string>
 			_supportedExtensions;
 			

@@ -12,6 +12,7 @@ namespace GeoExport
     /// </summary>
     sealed class KmlExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
         public void Export(Track route, string filePath, List<WayPointInfo> wptInfos)
         {
             XDocument doc = new XDocument();

@@ -13,6 +13,7 @@ namespace GeoExport
     /// </summary>
     internal sealed class KmlRouteWriter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => WriteRoute(track, path, wayPoints);
         //////////
         #region Constructor and Finalizer
         //////////

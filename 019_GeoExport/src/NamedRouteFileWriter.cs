@@ -10,6 +10,7 @@ namespace GeoExport {
 	/// Writes a route as a name block followed by named, fixed-size point records.
 	/// </summary>
 	internal sealed class NamedRouteFileWriter : ExporterBase {
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
 		#region IExportFormat Members
 
 		public void Export(Track route, string p_stPath, List<WayPointInfo> p_lstExport) {

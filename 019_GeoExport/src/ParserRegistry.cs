@@ -13,23 +13,23 @@ namespace GeoExport {
             var list = new List<PageSourceBase>();
 
             list.Add(new TrackParser());
-            list.Add(new Parser02());
+            list.Add(new PlaceReader());
             list.Add(new PlaceIndex());
             list.Add(new SitemapCatalog());
             list.Add(new TrackFileReader());
             list.Add(new TrackReader());
-            list.Add(new Parser07());
+            list.Add(new PlaceReader2());
             list.Add(new GeoRecordReader());
             list.Add(new TrackImporter());
             list.Add(new XmlTrackParser());
             list.Add(new ZipPageSource());
-            list.Add(new Parser12());
+            list.Add(new TrackImporter2());
             list.Add(new PointReader());
-            list.Add(new Parser14());
-            list.Add(new Parser15());
-            list.Add(new Parser16());
-            list.Add(new Parser17());
-            list.Add(new Parser18());
+            list.Add(new TrackLoader());
+            list.Add(new GpxTrackImporter());
+            list.Add(new RouteFileReader());
+            list.Add(new StopWordList());
+            list.Add(new TrackFileReader2());
             list.Add(new NameRegistry());
             list.Add(new RouteLoader());
 
@@ -37,7 +37,7 @@ namespace GeoExport {
         }
 
         public static bool IsSupported(string filename) {
-            return Formats.Any(format => format.IsSupported(filename));
+            return Formats.Any(format => format.IsKnown(filename));
         }
 
         public static string BuildSummary() {
@@ -45,7 +45,7 @@ namespace GeoExport {
             var group_main   = ExceptionMessageFactory.Format(StringTable.ReadString(498), all_names);
             // Readers are grouped by Title and ordered by it, so readers sharing a title list
             // their names once, merged and deduplicated.
-            var group_extra  = Formats.ToLookup(format => format.Title, format => format.Names)
+            var group_extra  = Formats.ToLookup(format => format.Label, format => format.Names)
                                     .OrderBy(group => group.Key)
                                     .Select(group => string.Concat(group.Key, StringTable.ReadString(531), JoinNames(group.SelectMany(x => x))));
             var joined_extra = string.Join(StringTable.ReadString(531), group_extra);
@@ -72,7 +72,7 @@ namespace GeoExport {
 
             // List order sets try order, so a reader added earlier in the static constructor takes
             // precedence when several accept the same file name.
-            var currentformat = Formats.Where(format => format.IsSupported(filename)).ToList();
+            var currentformat = Formats.Where(format => format.IsKnown(filename)).ToList();
 
             var exs = new List<Tuple<PageSourceBase, Exception>>();
 
@@ -84,7 +84,7 @@ namespace GeoExport {
                     try {
                         // Returning inside the using block still disposes the stream before the
                         // result reaches the caller.
-                        return format.ParseFile(stream);
+                        return format.ParseRecords(stream);
                     } catch (Exception ex) {
                         exs.Add(Tuple.Create(format, ex));
                     }

@@ -8,6 +8,9 @@ namespace GeoExport
 {
 	internal sealed class PlaceIndex : PageSourceBase
 	{
+		bool PageSourceBase.IsKnown(string fileName) => ContainsName(fileName);
+		System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadPlaces(stream);
+		string PageSourceBase.Label => DisplayName;
 
 		public IEnumerable<string> Names
 		{

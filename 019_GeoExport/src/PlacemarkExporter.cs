@@ -14,6 +14,7 @@ namespace GeoExport
 	/// </summary>
 	internal sealed class PlacemarkExporter : ExporterBase
 	{
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => ExportPlacemarksToFile(track, path, wayPoints);
 		public void ExportPlacemarksToFile(Track track, string destFilename, List<WayPointInfo> wayPoints)
 		{
 			XDocument doc = new XDocument();

@@ -2,6 +2,9 @@ namespace GeoExport
 {
 internal sealed class PointReader : PageSourceBase
 {
+    bool PageSourceBase.IsKnown(string fileName) => HasName(fileName);
+    System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadPoints(stream);
+    string PageSourceBase.Label => SourceName;
     private static System.Collections.Generic.List<string> names;
 
      static PointReader ()

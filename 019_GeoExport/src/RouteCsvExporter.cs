@@ -13,6 +13,7 @@ namespace GeoExport
     /// </summary>
     internal sealed class RouteCsvExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => WriteRouteFile(track, path, wayPoints);
         public RouteCsvExporter()
         {
         }

@@ -12,6 +12,7 @@ namespace GeoExport
 {
     internal sealed class RouteExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => ExportToXlsx(track, path, wayPoints);
         public void ExportToXlsx(Track mRoute, string sPath, List<WayPointInfo> mEndNotes)
         {
             // Formatting that uses no explicit culture, such as leg.Course, follows this thread

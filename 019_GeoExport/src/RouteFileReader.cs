@@ -1,5 +1,4 @@
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Primitives;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -12,6 +12,7 @@ namespace GeoExport {
 	/// to the header size.
 	/// </summary>
 	internal sealed class RouteFileWriter : ExporterBase {
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
 		#region IExportFormat Members
 
 		public void Export(Track route, string p_stPath, List<WayPointInfo> p_lstExport) {

@@ -15,6 +15,9 @@ namespace GeoExport
     /// </summary>
     internal sealed class RouteLoader : IFileParser
     {
+        bool PageSourceBase.IsKnown(string fileName) => ContainsName(fileName);
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => LoadRecords(stream);
+        string PageSourceBase.Label => Title;
         private static List<string> extensions;
 
         static RouteLoader()

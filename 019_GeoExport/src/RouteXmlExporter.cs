@@ -9,6 +9,7 @@ namespace GeoExport
 {
     sealed class RouteXmlExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => SaveRoute(track, path, wayPoints);
         public void SaveRoute(Track route, string path, List<WayPointInfo> activeWptsTmp)
         {
             XDocument doc = new XDocument();

@@ -10,6 +10,10 @@ namespace GeoExport
 
     internal sealed class SitemapCatalog : PageSourceBase
     {
+        bool PageSourceBase.IsKnown(string fileName) => ContainsName(fileName);
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadItems(stream);
+        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => KnownNames;
+        string PageSourceBase.Label => SourceUrl;
         private static List<string> _SupportedFileExtensions;
 
 

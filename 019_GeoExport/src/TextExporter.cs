@@ -6,6 +6,7 @@ namespace GeoExport
 {
     sealed class TextExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
         /// <summary>
         /// Writes a fixed header, then one fixed-length block per waypoint, in route order.
         /// </summary>

@@ -11,6 +11,7 @@ namespace GeoExport
 {
 	internal sealed class TextRouteExporter : ExporterBase
 	{
+		void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
 		public void Export(Track route, string fileName, List<WayPointInfo> recomendedSpeeds) 
 		{
 			StreamWriter writer=File.CreateText(fileName);

@@ -13,6 +13,7 @@ namespace GeoExport
     /// </summary>
     internal sealed class TrackFileReader : PageSourceBase
     {
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadTrackPoints(stream);
         private static List<string> extensionsField;
 
         #region API

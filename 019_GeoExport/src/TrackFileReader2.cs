@@ -9,6 +9,10 @@ namespace GeoExport
     internal sealed class TrackFileReader2 :
         IFileParser
     {
+        bool PageSourceBase.IsKnown(string fileName) => SupportsName(fileName);
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => LoadTracks(stream);
+        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => SupportedNames;
+        string PageSourceBase.Label => FormatName;
         private static readonly List<string> _Extensions;
         private static readonly string _Signatur;
 

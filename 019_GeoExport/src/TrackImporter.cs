@@ -12,6 +12,10 @@ namespace GeoExport
 {
     internal sealed class TrackImporter : PageSourceBase
     {
+        bool PageSourceBase.IsKnown(string fileName) => IsAllowedTag(fileName);
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadTracks(stream);
+        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => AllowedTags;
+        string PageSourceBase.Label => SourceName;
         private List<WayPointInfo> recordedActuals;
 
         private static List<string> cachedExtensions;

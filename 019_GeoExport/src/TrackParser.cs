@@ -9,6 +9,9 @@ namespace GeoExport
 {
     internal sealed class TrackParser : PageSourceBase
     {
+        bool PageSourceBase.IsKnown(string fileName) => IsKnownName(fileName);
+        System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadTrack(stream);
+        string PageSourceBase.Label => Title;
         private static readonly List<string> _extensions;
 
         static TrackParser()

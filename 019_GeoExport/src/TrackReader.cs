@@ -11,6 +11,9 @@ namespace GeoExport
 {
 	internal sealed class TrackReader : PageSourceBase
 	{
+		System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadTrack(stream);
+		System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => KnownNames;
+		string PageSourceBase.Label => Title;
 		private static List<string> knownNames;
 
 		static TrackReader()

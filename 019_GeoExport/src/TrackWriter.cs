@@ -4,12 +4,13 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Zalvedor.Core.Geo;
-using Zalvedor.Core.Geo.Speed;
+using static Zalvedor.Core.Geo.Speed;
 
 namespace GeoExport
 {
     internal sealed class TrackWriter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => WriteTrack(track, path, wayPoints);
         public TrackWriter()
         {
         }

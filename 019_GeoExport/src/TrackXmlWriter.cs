@@ -14,6 +14,7 @@ namespace GeoExport
     /// </summary>
     sealed class TrackXmlWriter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => WriteTrack(track, path, wayPoints);
         public void WriteTrack( Track route, string outputPath, List<WayPointInfo> sSMPoints )
         {
             XDocument doc = new XDocument();

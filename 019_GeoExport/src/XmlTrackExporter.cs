@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using Zalvedor.Core.Collections.Microsoft;
 using Zalvedor.Core.Geo;
 
 using Zalvedor.Geo.Routes;
@@ -15,6 +14,7 @@ namespace GeoExport
 {
     internal sealed class XmlTrackExporter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Export(track, path, wayPoints);
         public XmlTrackExporter() { }
 
         /// <summary>

@@ -12,6 +12,10 @@ using Zalvedor.Nautical.FrameworkExt;
 
 namespace GeoExport {
   public sealed class XmlTrackParser : PageSourceBase {
+    bool PageSourceBase.IsKnown(string fileName) => SupportsExtension(fileName);
+    System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ParseStream(stream);
+    System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => Extensions;
+    string PageSourceBase.Label => FormatName;
     public XmlTrackParser(){
       XmlNamespaces.Add(XNamespace.Get("http://europaexpress.com/XML/EuropaPC/Europa1/Transfer/20030826"));
       XmlNamespaces.Add(XNamespace.Get("http://www.europaexpress.com/XML/EuropaPC/Europa1/Transfer/20030826"));

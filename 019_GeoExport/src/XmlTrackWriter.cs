@@ -14,6 +14,7 @@ namespace GeoExport
     /// </summary>
     internal sealed class XmlTrackWriter : ExporterBase
     {
+        void ExporterBase.Process(Track track, string path, System.Collections.Generic.List<WayPointInfo> wayPoints) => Write(track, path, wayPoints);
         private ExportFormat _format;
 
         public XmlTrackWriter(ExportFormat format)

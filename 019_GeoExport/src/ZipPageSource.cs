@@ -10,6 +10,10 @@ namespace GeoExport
   internal sealed class ZipPageSource :
     PageSourceBase
   {
+    bool PageSourceBase.IsKnown(string fileName) => ContainsEntry(fileName);
+    System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadEntries(stream);
+    System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => AllowedEntries;
+    string PageSourceBase.Label => ArchiveName;
     #region Init
 
     private static readonly List<string> _fileExtensions;
