@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Security.AccessControl;
 using System.Threading;
@@ -46,6 +47,7 @@ namespace App
     internal sealed class StaticHolder68
     {
         internal static Guid Invoke(IMetricProvider provider) => provider.Id;
+        internal static Guid Get(IMetricProvider provider) => provider.Id;
     }
 
     internal sealed class Holder013
@@ -652,5 +654,65 @@ namespace App
     internal sealed class InstanceHolder088
     {
         internal static void Invoke(string path, FileSecurity security) => new FileInfo(path).SetAccessControl(security);
+    }
+
+    internal sealed class Holder69
+    {
+        internal static string Get(string name) => name.Trim();
+    }
+
+    internal sealed class EntityResetter
+    {
+        internal static void Reset(ref Revision value) => value = default(Revision);
+    }
+
+    internal sealed class Holder1332
+    {
+        internal static PackageEntry Apply(IPackageInstaller installer) => installer.Download;
+    }
+
+    internal sealed class InstanceHolder140
+    {
+        internal static Stream Apply(IPackageInstaller installer) => installer.PackageData;
+    }
+
+    internal sealed class InstanceHolder043
+    {
+        internal static bool Invoke(string a, string b) => string.Equals(a, b);
+    }
+
+    internal sealed class ExceptionFactory
+    {
+        internal static Exception Invoke(string message) => new InvalidOperationException(message);
+    }
+
+    internal sealed class StreamFactory
+    {
+        /// <summary>
+        /// Hands the package data back, rewound to its start when asked.
+        /// </summary>
+        internal static Stream Open(Stream stream, bool rewind)
+        {
+            if (rewind)
+            {
+                stream.Seek(0L, SeekOrigin.Begin);
+            }
+            return stream;
+        }
+    }
+
+    internal sealed class QueryPlanner
+    {
+        internal static ZipArchive Invoke(Stream stream, ZipArchiveMode mode) => new ZipArchive(stream, mode);
+    }
+
+    internal sealed class LabelStyle
+    {
+        internal static void Invoke(ZipArchive archive, string directory) => archive.ExtractToDirectory(directory);
+    }
+
+    internal sealed class StaticHolder57
+    {
+        internal static void Apply(ZipArchive archive) => archive.Dispose();
     }
 }

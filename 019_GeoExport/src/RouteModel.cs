@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using Zalvedor.Core.Geo;
-
 // The readers and writers name one route model under two vocabularies: Route is Track,
 // TrackPoint is Waypoint, ImportMode is ReadMode, IFileParser is PageSourceBase and
 // ExportFormat is ServiceKind.
@@ -10,6 +6,11 @@ global using TrackPoint = GeoExport.Waypoint;
 global using ImportMode = GeoExport.ReadMode;
 global using IFileParser = GeoExport.PageSourceBase;
 global using ExportFormat = GeoExport.ServiceKind;
+global using Position = Zalvedor.Core.Geo.GeoPoint;
+
+using System.Collections.Generic;
+using System.Linq;
+using Zalvedor.Core.Geo;
 
 namespace GeoExport
 {
