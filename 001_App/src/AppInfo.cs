@@ -40,6 +40,12 @@ namespace App
 
         public static IDocumentStore StatusReports { get; private set; }
 
+        /// <summary>The message log, under the name the cache cleaner uses.</summary>
+        public static IDocumentStore Data
+        {
+            get { return StatusReports; }
+        }
+
         public static IFeedSource Feeds { get; private set; }
 
         /// <summary>The selection state (ShellState); every name below reads the same object.</summary>

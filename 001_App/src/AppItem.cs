@@ -101,6 +101,30 @@ public ModeKind SelectionState
 {get=>
 	selectionState;set{SetProperty(ref selectionState,value,StringTable.ReadString(2688));}
 }
+/// <summary>Raises the change notification of a property whose value derives from another.</summary>
+internal void RaisePropertyChanged(string propertyName)=>
+	OnPropertyChanged(propertyName);
+
+// Other names the views use for the members above.
+public ModeKind Mode
+{get=>
+	SelectionState;set=>SelectionState=value;
+}
+
+public IReadOnlyList<Record>Records
+{get=>
+	VersionsAvailable;set=>VersionsAvailable=value;
+}
+
+public bool Usage=>
+	IsLicensed;
+
+public ModeKind LoadStatus=>
+	SelectionState;
+
+public bool IsAuthentic=>
+	UpdateAvailable;
+
 public override string ToString()=>
 	InvoiceHolder.Invoke(NameReader.Invoke(this),StringTable.ReadString(2717),StateHolder109.Invoke(this));
 }

@@ -17,6 +17,9 @@ namespace App
     public sealed partial class AsyncRefreshViewModel
       : BindableBase
     {
+        /// <summary>The instance the main window made; App2 hands it on.</summary>
+        public static AsyncRefreshViewModel Current { get; set; }
+
         private readonly IEventAggregator eventAggregator;
         private ExportStage currentDisplay;
         private bool visible;

@@ -12,5 +12,15 @@ namespace App {
 		ExportProgress = 6,
 		ExportComplete = 7,
 		ExportFailed = 8,
+		// The names the view models use for the same stages.
+		Downloading = DownloadProgress,
+		Updating = DownloadFinalCheck,
+		Completed = DownloadComplete,
+		Cancelled = DownloadCancelled,
+		NoExportRequired = DownloadBeforeExport,
+		Running = ExportProgress,
+		Exporting = ExportProgress,
+		ExchangeSetComplete = ExportComplete,
+		Failed = ExportFailed,
 	}
 }

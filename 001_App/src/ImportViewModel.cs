@@ -17,6 +17,9 @@ namespace App
 {
 	public sealed class ImportViewModel : BindableBase
 	{
+		/// <summary>The instance the main window made; App2 hands it on.</summary>
+		public static ImportViewModel Current { get; set; }
+
 		private readonly IEventAggregator _eventAggregator;
 		private CancellationTokenSource _cancellationTokenSource;
 		private double _currentProgressPercentage;

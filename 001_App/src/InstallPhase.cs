@@ -11,5 +11,10 @@ namespace App
         Complete = 3,
         Failed = 4,
         Cancelled = 5,
+        // The names the import view model uses for the same phases.
+        DriveNotFound = DiscInsert,
+        ImportCheck = FolderChoice,
+        Processing = Progress,
+        Completed = Complete,
     }
 }

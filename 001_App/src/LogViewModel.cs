@@ -15,6 +15,9 @@ namespace App
 {
 	public sealed class LogViewModel : BindableBase
 	{
+		/// <summary>The instance the main window made; App2 hands it on.</summary>
+		public static LogViewModel Current { get; set; }
+
 		private int _windowWidth;
 		private bool _isVisible;
 		private FlowDocument _loggingEvents;

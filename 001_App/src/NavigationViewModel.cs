@@ -18,6 +18,11 @@ namespace App
     /// </summary>
     public sealed class NavigationViewModel : BindableBase
     {
+        /// <summary>The instance the main window made; Instance is the name the route planner uses.</summary>
+        public static NavigationViewModel Current { get; set; }
+
+        public static NavigationViewModel Instance => Current;
+
         private Action<SpinnerMessage> _onSpinner;
         private Action<RecordReceivedMessage> _onRecordReceived;
         private Action<RedrawRequestMessage> _onRedrawRequested;

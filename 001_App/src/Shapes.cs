@@ -101,22 +101,19 @@ namespace App
             this.points = points.ToList();
         }
 
-        public IReadOnlyList<SPoint> Points
+        public IEnumerable<GeoPoint> Points
         {
-            get { return points; }
+            get { return points.Select(point => point.ToGeoPoint()); }
         }
 
         public CylRect BoundingBox
         {
             get
             {
-                CylRect result = default(CylRect);
-                bool first = true;
+                CylRect result = CylRect.Empty;
                 foreach (SPoint point in points)
                 {
-                    CylRect box = new CylRect(point, point);
-                    result = first ? box : CylRect.Union(ref result, ref box);
-                    first = false;
+                    result = result.Expand(point);
                 }
                 return result;
             }

@@ -69,5 +69,18 @@ namespace App {
                 this.updateReason = value;
             }
         }
+    
+        /// <summary>IsUpdateRequired and UpdateReason under the names the export dialog reads.</summary>
+        public bool UpdateRequired {
+            get {
+                return this.IsUpdateRequired;
+            }
+        }
+
+        public string Justification {
+            get {
+                return this.UpdateReason;
+            }
+        }
     }
 }

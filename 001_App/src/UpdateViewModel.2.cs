@@ -53,5 +53,17 @@ namespace App {
     private void DownloadProgressBarUpdate(long actualSizeDownloaded) {
       this.DownloadProgressValue = actualSizeDownloaded / 1024;
     }
+  
+    private long _FileSize;
+
+    public long FileSize {
+      get => this._FileSize;
+      set => this._FileSize = value;
+    }
+
+    /// <summary>An update download is running while its progress bar is shown.</summary>
+    public bool UpdateIsRunning() {
+      return this.DownloadProgressVisible;
+    }
   }
 }

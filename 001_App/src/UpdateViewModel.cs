@@ -15,6 +15,9 @@ namespace App {
 
   public sealed partial class UpdateViewModel
     : BindableBase {
+    /// <summary>The instance the main window made; App2 hands it on.</summary>
+    public static UpdateViewModel Current { get; set; }
+
 
     private string _UpdateURL;
     private string _FileName;

@@ -66,7 +66,7 @@ namespace Geodesy
             // The ring is shortened by one point only when it is longer than the threshold and
             // IsNearSegment rejects the first and last points as a pair. The closing edge below
             // then joins the new last point to the first.
-            if (count > NumericConstants.GetInt(1336) && !IsNearSegment(InstanceHolder123.Call(points, NumericConstants.GetInt(1340)), InstanceHolder123.Call(points, count - NumericConstants.GetInt(1344)), c8f5dd87ccbf669f50c86182605f2a538))
+            if (count > NumericConstants.GetInt(1336) && !IsNearSegment(InstanceHolder123.Call(points, NumericConstants.GetInt(1340)), InstanceHolder123.Call(points, count - NumericConstants.GetInt(1344)), snapDistance))
             {
                 count -= NumericConstants.GetInt(1348);
             }
@@ -78,8 +78,8 @@ namespace Geodesy
                 // one step. This closes the ring.
                 GeoPoint to = InstanceHolder123.Call(points, (i != count - NumericConstants.GetInt(1356)) ? (i + NumericConstants.GetInt(1360)) : NumericConstants.GetInt(1364));
                 CylRect segmentRect = new CylRect(new SPoint(from), new SPoint(to));
-                c20eb31de80003cfc6943ae3d728e5aef = InstanceHolder26.Invoke(ref c20eb31de80003cfc6943ae3d728e5aef, ref segmentRect);
-                InstanceHolder086.Call(ce06dc66f27498fd6d2bf5b7a6ea393f3, new GeoCorridor(from, to));
+                bounds = InstanceHolder26.Invoke(ref bounds, ref segmentRect);
+                InstanceHolder086.Call(vertices, new GeoCorridor(from, to));
             }
         }
 
@@ -91,7 +91,7 @@ namespace Geodesy
         {
             IndexRange range = new IndexRange();
             range.Limit = Onyx.Call(points);
-            if (range.Limit > NumericConstants.GetInt(1372) && !IsNearSegment(InstanceHolder123.Call(points, NumericConstants.GetInt(1376)), InstanceHolder123.Call(points, range.Limit - NumericConstants.GetInt(1380)), c8f5dd87ccbf669f50c86182605f2a538))
+            if (range.Limit > NumericConstants.GetInt(1372) && !IsNearSegment(InstanceHolder123.Call(points, NumericConstants.GetInt(1376)), InstanceHolder123.Call(points, range.Limit - NumericConstants.GetInt(1380)), snapDistance))
             {
                 int reduced = range.Limit - NumericConstants.GetInt(1384);
                 range.Limit = reduced;
@@ -121,35 +121,35 @@ namespace Geodesy
                     // bounds grow only by the points passed to InstanceHolder45.
                     if (TryComputeIntersection(out var joint, out var isMiter, previous, corner, next))
                     {
-                        InstanceHolder086.Call(ce06dc66f27498fd6d2bf5b7a6ea393f3, new GeoCorridor(joint, previous, next, isMiter));
-                        c20eb31de80003cfc6943ae3d728e5aef = InstanceHolder45.Invoke(ref c20eb31de80003cfc6943ae3d728e5aef, new SPoint(next));
+                        InstanceHolder086.Call(vertices, new GeoCorridor(joint, previous, next, isMiter));
+                        bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(next));
                     }
                     else
                     {
-                        InstanceHolder086.Call(ce06dc66f27498fd6d2bf5b7a6ea393f3, new GeoCorridor(previous, corner));
-                        c20eb31de80003cfc6943ae3d728e5aef = InstanceHolder45.Invoke(ref c20eb31de80003cfc6943ae3d728e5aef, new SPoint(corner));
-                        InstanceHolder086.Call(ce06dc66f27498fd6d2bf5b7a6ea393f3, new GeoCorridor(corner, next));
-                        c20eb31de80003cfc6943ae3d728e5aef = InstanceHolder45.Invoke(ref c20eb31de80003cfc6943ae3d728e5aef, new SPoint(next));
+                        InstanceHolder086.Call(vertices, new GeoCorridor(previous, corner));
+                        bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(corner));
+                        InstanceHolder086.Call(vertices, new GeoCorridor(corner, next));
+                        bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(next));
                     }
                 }
                 else
                 {
                     GeoPoint geoPoint = InstanceHolder123.Call(points, nextIndex);
-                    InstanceHolder086.Call(ce06dc66f27498fd6d2bf5b7a6ea393f3, new GeoCorridor(InstanceHolder123.Call(points, i), geoPoint));
-                    c20eb31de80003cfc6943ae3d728e5aef = InstanceHolder45.Invoke(ref c20eb31de80003cfc6943ae3d728e5aef, new SPoint(geoPoint));
+                    InstanceHolder086.Call(vertices, new GeoCorridor(InstanceHolder123.Call(points, i), geoPoint));
+                    bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(geoPoint));
                 }
             }
         }
 
-        public IEnumerable<GeoPoint> Points => ce06dc66f27498fd6d2bf5b7a6ea393f3.Select(Selectors.Instance.SelectPoint);
+        public IEnumerable<GeoPoint> Points => vertices.Select(Selectors.Instance.SelectPoint);
 
-        public IEnumerable<GeoCorridor> Segments => ce06dc66f27498fd6d2bf5b7a6ea393f3;
+        public IEnumerable<GeoCorridor> Segments => vertices;
 
-        public CylRect Bounds => c20eb31de80003cfc6943ae3d728e5aef;
+        public CylRect Bounds => bounds;
 
-        public bool HasSegments => ce06dc66f27498fd6d2bf5b7a6ea393f3.Any(Selectors.Instance.SelectFlag);
+        public bool HasSegments => vertices.Any(Selectors.Instance.SelectFlag);
 
-        public List<GeodesicLine> Boundaries => InstanceHolder004.Call(ce7ed150e4dc2adb104e62dc4a45203bb);
+        public List<GeodesicLine> Boundaries => InstanceHolder004.Call(lazySegments);
 
         public int Split(out CircleIntersection first, out CircleIntersection second, CylRect clip)
         {
@@ -157,7 +157,7 @@ namespace Geodesy
             second = new CircleIntersection();
             CylRect firstPart = default;
             CylRect secondPart = default;
-            int partCount = InstanceHolder55.Invoke(ref clip, ref firstPart, ref secondPart, ref c20eb31de80003cfc6943ae3d728e5aef);
+            int partCount = InstanceHolder55.Invoke(ref clip, ref firstPart, ref secondPart, ref bounds);
             CylRect k = Bounds;
             SPoint center = Juniper.Invoke(ref k);
             // The centre comes from the whole area's bounds and is computed once. Every part is
@@ -242,17 +242,17 @@ namespace Geodesy
             }
 
             Angle angle2 = Harbor.Invoke(ref total);
-            if (Zeolite.Invoke(ref angle2) > c946c21dd95b9a2424b07148ddfc405cf)
+            if (Zeolite.Invoke(ref angle2) > AngleThreshold)
             {
                 return NumericConstants.GetInt(1488) != 0;
             }
 
-            if (InstanceHolder061.Invoke(ref total) > cf3682652fcb65fc2ee7bcf05fa68cc7c)
+            if (InstanceHolder061.Invoke(ref total) > SmoothingFactor)
             {
                 return NumericConstants.GetInt(1492) != 0;
             }
 
-            if (SingletonHolder27.Invoke(ref total) < -cf3682652fcb65fc2ee7bcf05fa68cc7c)
+            if (SingletonHolder27.Invoke(ref total) < -SmoothingFactor)
             {
                 return NumericConstants.GetInt(1496) != 0;
             }

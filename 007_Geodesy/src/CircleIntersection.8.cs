@@ -200,7 +200,7 @@ namespace Geodesy {
         /// Both crossings are solved along the route, then filtered and ordered the same way.
         /// </summary>
         private int ComputeIntersectionRange(double first, double second, Zalvedor.Core.Geo.GeoPoint start, Zalvedor.Core.Geo.GeoPoint end, Zalvedor.Core.Geo.GeoPoint center, double fixedValue, double limit, double wrapCenter, bool clockwise) {
-            Zalvedor.Core.Geo.Distance radius = new GeodesicLine(start, center).ComputeDistance();
+            Zalvedor.Core.Geo.Distance radius = new GeodesicLine(start, center).ComputeLength();
             double centerSecond;
             double span;
             double margin;

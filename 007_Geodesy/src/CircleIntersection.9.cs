@@ -7,14 +7,20 @@ namespace Geodesy {
     public sealed partial class CircleIntersection {
         public enum PointRole {
             Primary,
-            Secondary
+            Secondary,
+            Exterior,
+            Interior
         }
 
         public enum Containment {
             North,
             East,
             South,
-            West
+            West,
+            Unknown,
+            OutOfBounds,
+            Exterior,
+            Interior
         }
 
         public sealed class SidedPoint : GeoCell.IHasPoint {
@@ -51,7 +57,7 @@ namespace Geodesy {
             double interval
             ) {
             Angle latitude = point.Latitude;
-            double angle = latitude.Angle;
+            double angle = latitude.Degrees;
 
             Distance radiusInM = point.Altitude;
             // The search walks toward the point's latitude angle when interval is below it,

@@ -15,7 +15,7 @@ namespace Geodesy
 
 		public CircleIntersection(IList<GeoPoint> points) : this()
 		{
-			this.ctorHelper(points);
+			this.BuildSegments(points);
 			var center = this.bounds.Center;
 			// centerLatitude is taken from the Lng component of the bounds centre, as written.
 			this.centerLatitude = center.Lng;
@@ -23,7 +23,7 @@ namespace Geodesy
 
 		public CircleIntersection(IList<GeoPoint> points, IList<int> indices) : this()
 		{
-			this.ctorHelper(points, indices);
+			this.BuildMiteredSegments(points, indices);
 			var center = this.bounds.Center;
 			this.centerLatitude = center.Lng;
 		}

@@ -48,8 +48,8 @@ namespace Geodesy
 			if (pointsL.Count > NumericConstants.GetInt32(7884))
 				EmitPolygon(ref output, pointsL);
 			// Result reports only whether anything was written, after reduction.
-			output.Reduce();
-			return (output.HasContent ? 1 : 0) == NumericConstants.GetInt32(7888);
+			output.TrimLastSegment();
+			return (!output.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(7888);
 		}
 
 		public Boolean TryGetBounds(out CustomStruct result, ICylRectCombiner<SPoint> combiner)
@@ -76,25 +76,25 @@ namespace Geodesy
 				while (pEnumerator.MoveNext())
 				{
 					var pNew = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), endSide);
-					AddClippedSegment(ref clipper, ref pOld, ref pNew, ref endSide);
+					GetRectCrossEW(ref clipper, ref pOld, ref pNew, ref endSide);
 					pOld = pNew;
 				}
-				AddClippedSegment(ref clipper, ref pOld, ref first, ref endSide);
+				GetRectCrossEW(ref clipper, ref pOld, ref first, ref endSide);
 			}
 			else
 			{
 				while (pEnumerator.MoveNext())
 				{
 					var pNew = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), endSide);
-					AddOpenSegment(ref clipper, pOld, pNew, endSide);
+					GetRectCrossEW_alt(ref clipper, pOld, pNew, endSide);
 					pOld = pNew;
 				}
-				AddOpenSegment(ref clipper, pOld, first, endSide);
+				GetRectCrossEW_alt(ref clipper, pOld, first, endSide);
 			}
 
 			RecordStructResetter.Reset(ref writer);
 			clipper.Clip(ref result, writer);
-			return (result.HasContent ? 1 : 0) == NumericConstants.GetInt32(7900);
+			return (!result.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(7900);
 		}
 
 		public Boolean TryGetNearest(out CustomStruct result, CircleIntersection circle)
@@ -103,7 +103,7 @@ namespace Geodesy
 			CustomStructResetter.Reset(ref result);
 			// The count of intersection pieces selects the branch: none gives an empty result, one
 			// or two pieces are sampled at the current spacing and appended in order.
-			var iCn = circle.GetItemResult(out var fP, out var lp, horizontalWrap.Cylinder);
+			var iCn = circle.Split(out var fP, out var lp, horizontalWrap.Cylinder);
 
 			switch (iCn)
 			{
@@ -123,7 +123,7 @@ namespace Geodesy
 				default:
 					throw new Exception(ResourceLookup.GetString(108));
 			}
-			return (result.HasContent ? 1 : 0) == NumericConstants.GetInt32(7908);
+			return (!result.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(7908);
 		}
 
 		public CustomStruct ComputeBounds(List<SPoint> points)
@@ -164,12 +164,12 @@ namespace Geodesy
 			while (j < points.Count)
 			{
 				var cPointb = new ProjectedPoint2(points[j], InstanceHolder068.Invoke(ref origin), horizontalWrap);
-				AddClippedSegment(ref clipper, ref cPoint, ref cPointb, ref horizontalWrap);
+				GetRectCrossEW(ref clipper, ref cPoint, ref cPointb, ref horizontalWrap);
 				cPoint = cPointb;
 				j += NumericConstants.GetInt32(7940);
 			}
 			// Closes the shape by joining the last point back to the first.
-			AddClippedSegment(ref clipper, ref cPoint, ref first, ref horizontalWrap);
+			GetRectCrossEW(ref clipper, ref cPoint, ref first, ref horizontalWrap);
 
 			IPathWriter writer = default;
 			RecordStructResetter.Reset(ref writer);

@@ -50,7 +50,7 @@ namespace Geodesy
 
 			// m is the projection of the geographic midpoint. It generally differs from the
 			// midpoint of the pixel chord, and that difference measures the edge's curvature.
-			PixelLocator m = new PixelLocator(clipper.Target.Midpoint(InstanceHolder080.Call(start), InstanceHolder080.Call(end)), this);
+			PixelLocator m = new PixelLocator(clipper.Target.Interpolate(InstanceHolder080.Call(start), InstanceHolder080.Call(end)), this);
 
 			if (g)
 			{
@@ -90,10 +90,10 @@ namespace Geodesy
 				// Each of the four bounds corners is tested against the line from the chord
 				// midpoint through m. The sign bits are ORed into n, which records which sides of
 				// that line the corners fall on.
-				n |= SignBit((t._top - t1Y) * (pmX - t1X) - (t._left - t1X) * (pmY - t1Y));
-				n |= SignBit((t._top - t1Y) * (pmX - t1X) - (t._right - t1X) * (pmY - t1Y));
-				n |= SignBit((t._bottom - t1Y) * (pmX - t1X) - (t._left - t1X) * (pmY - t1Y));
-				n |= SignBit((t._bottom - t1Y) * (pmX - t1X) - (t._right - t1X) * (pmY - t1Y));
+				n |= ExtentProjector.SignOf((t._top - t1Y) * (pmX - t1X) - (t._left - t1X) * (pmY - t1Y));
+				n |= ExtentProjector.SignOf((t._top - t1Y) * (pmX - t1X) - (t._right - t1X) * (pmY - t1Y));
+				n |= ExtentProjector.SignOf((t._bottom - t1Y) * (pmX - t1X) - (t._left - t1X) * (pmY - t1Y));
+				n |= ExtentProjector.SignOf((t._bottom - t1Y) * (pmX - t1X) - (t._right - t1X) * (pmY - t1Y));
 				if (n == NumericConstants.GetInt32(8028))
 				{
 					// The sign of v gives the side of the same line that start lies on. It decides
@@ -222,7 +222,7 @@ namespace Geodesy
 				{
 					if (previous.GetDirection() == 0)
 					{
-						var g = WrapPoint(ref previous, ref current, flags);
+						var g = ClipToCylinder(ref previous, ref current, flags);
 						SharedHolder73.Call(points, g);
 						EmitPolygon(ref writer, points);
 						SharedHolder108.Call(points);
@@ -230,7 +230,7 @@ namespace Geodesy
 
 					if (current.GetDirection() == 0)
 					{
-						var h = WrapPoint(ref current, ref previous, flags);
+						var h = ClipToCylinder(ref current, ref previous, flags);
 						SharedHolder73.Call(points, h);
 						SharedHolder73.Call(points, current.GetPoint());
 					}
@@ -244,7 +244,7 @@ namespace Geodesy
 			{
 				if (previous.GetDirection() != 0)
 				{
-					var i = IntersectEdge(ref current, ref previous, previous.GetDirection(), ref flags);
+					var i = GetAppliableOffset(ref current, ref previous, previous.GetDirection(), ref flags);
 					// An intersection point is kept only if it lies inside, or if the other
 					// endpoint has direction zero.
 					if (current.GetDirection() == 0 || ComputeOutcode(Drift.Invoke(ref i), ComputeTileIndex(InstanceHolder068.Invoke(ref i), InstanceHolder068.Invoke(ref origin)), flags) == 0)
@@ -255,7 +255,7 @@ namespace Geodesy
 
 				if (current.GetDirection() != 0)
 				{
-					var j = IntersectEdge(ref previous, ref current, current.GetDirection(), ref flags);
+					var j = GetAppliableOffset(ref previous, ref current, current.GetDirection(), ref flags);
 					if (previous.GetDirection() == 0 || ComputeOutcode(Drift.Invoke(ref j), ComputeTileIndex(InstanceHolder068.Invoke(ref j), InstanceHolder068.Invoke(ref origin)), flags) == 0)
 					{
 						SharedHolder73.Call(points, j);
@@ -279,7 +279,7 @@ namespace Geodesy
 			{
 				return;
 			}
-			writer.BeginPolygon(SharedHolder15.Call(points));
+			writer.ExtendLast(SharedHolder15.Call(points));
 			PixelPointF p;
 			PixelPointF q;
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using Zalvedor.Core.Geo;
+using GeoPix = Zalvedor.Core.Geo.GeoPix;
 
 namespace Geodesy
 {

@@ -292,7 +292,7 @@ namespace Geodesy
 		private partial struct ClipFlags
 		{
 			internal PixelRect Bounds;
-			internal readonly CylRect Cylinder;
+			internal CylRect Cylinder;
 			internal long MinTileX;
 			internal long MinTileY;
 			internal int Level;

@@ -155,12 +155,12 @@ namespace Geodesy
 			// A single level is taken from the X and Y scales, so the extent fits along both axes
 			// of the viewport.
 			int level = (int)InstanceHolder083.Invoke( scaleX, scaleY ) ;
-			int roundedLevel = LevelRounding.Apply( level, (LevelRounding.Mode)NumericConstants.ReadInt32( 7768 ) ) ;
+			int roundedLevel = ZoomLevels.Round( level, (ZoomLevels.Rounding)NumericConstants.ReadInt32( 7768 ) ) ;
 			// If rounding dropped the level below a fixed fraction of the raw level, a second
 			// rounding mode is applied.
 			if( roundedLevel < NumericConstants.ReadDouble( 7772 ) * level )
 			{
-				roundedLevel = LevelRounding.Apply( roundedLevel, (LevelRounding.Mode)NumericConstants.ReadInt32( 7780 ) ) ;
+				roundedLevel = ZoomLevels.Round( roundedLevel, (ZoomLevels.Rounding)NumericConstants.ReadInt32( 7780 ) ) ;
 			}
 			// The level is applied before the center, so the center is mapped at the new zoom.
 			MapLevel( roundedLevel, InstanceHolder20.Invoke() ) ;
@@ -293,8 +293,8 @@ namespace Geodesy
 				AddItem( ref output, cell ) ;
 			}
 			// Finish must run before HasSegments is read.
-			output.Finish() ;
-			return ( output.HasSegments ? 1 : 0 ) == NumericConstants.ReadInt32( 7820 ) ;
+			output.TrimLastSegment() ;
+			return ( !output.HasSinglePoint ? 1 : 0 ) == NumericConstants.ReadInt32( 7820 ) ;
 		}
 
 		public bool TryLoadItems( out IPathWriter output, GeoCell cell )
@@ -302,8 +302,8 @@ namespace Geodesy
 			output = default( IPathWriter ) ;
 			RecordStructResetter.Reset( ref output ) ;
 			AddItem( ref output, cell ) ;
-			output.Finish() ;
-			return ( output.HasSegments ? 1 : 0 ) == NumericConstants.ReadInt32( 7824 ) ;
+			output.TrimLastSegment() ;
+			return ( !output.HasSinglePoint ? 1 : 0 ) == NumericConstants.ReadInt32( 7824 ) ;
 		}
 
 		private void AddItem( ref IPathWriter output, GeoCell cell )

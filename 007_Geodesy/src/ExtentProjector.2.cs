@@ -65,8 +65,8 @@ namespace Geodesy
                 EmitOutline(ref points, surface2Points);
             // The figure is closed after any outline has been emitted, even when no points were
             // collected.
-            points.BeginClosedFigure();
-            return (points.HasPoints ? 1 : 0) == NumericConstants.GetInt32(9576);
+            points.TrimLastSegment();
+            return (!points.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(9576);
         }
 
         bool TryCollectStreamedPath<T1, TShape>(out CustomStruct points, TShape equiv, Func<T1, ProjectedPoint> getPosition) where TShape : ICylRectCombiner<T1>
@@ -118,7 +118,7 @@ namespace Geodesy
             IPathWriter output = default;
             RecordStructResetter.Reset(ref output);
             clipper.Clip(ref points, output);
-            return (points.HasPoints ? 1 : 0) == NumericConstants.GetInt32(9588);
+            return (!points.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(9588);
         }
 
         public bool TryGetNearest(out CustomStruct points, CircleIntersection circle)
@@ -151,7 +151,7 @@ namespace Geodesy
                 default:
                     throw InstanceHolder64.Invoke(ResourceLookup.GetString(108));
             }
-            return (points.HasPoints ? 1 : 0) == NumericConstants.GetInt32(9596);
+            return (!points.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(9596);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Geodesy
 	{
 		void ScanSegment(ref IPathWriter writer, RectLineClipper clipper, ProjectedMapPoint start, ProjectedMapPoint end, double tolerance, int depth)
 		{
-			bool spansWrap = SpansWrap(SingletonHolder06.Invoke(start), SingletonHolder06.Invoke(end), InstanceHolder068.Apply(ref center));
+			bool spansWrap = IsFarAwayFrom(SingletonHolder06.Invoke(start), SingletonHolder06.Invoke(end), InstanceHolder068.Apply(ref center));
 
 			// When the depth budget is exhausted, the segment is drawn as a straight line, unless
 			// it crosses the wrap boundary, in which case it is dropped.
@@ -43,7 +43,7 @@ namespace Geodesy
 				return;
 			}
 
-			GeoPoint midGeo = clipper.Target.Midpoint(SharedHolder72.Invoke(start), SharedHolder72.Invoke(end));
+			GeoPoint midGeo = clipper.Target.Interpolate(SharedHolder72.Invoke(start), SharedHolder72.Invoke(end));
 
 			var mid = new ProjectedMapPoint(midGeo, projector.Project(midGeo), this);
 
@@ -273,7 +273,7 @@ namespace Geodesy
 			if (SingletonHolder25.Invoke(points) < NumericConstants.GetInt32(9888))
 				return;
 
-			writer.BeginPath(SingletonHolder25.Invoke(points));
+			writer.ExtendLast(SingletonHolder25.Invoke(points));
 			PixelPointF previousPixel, currentPixel;
 			ProjectedPoint point = Hornfels.Invoke(points, NumericConstants.GetInt32(9892));
 			ProjectToPixel(out previousPixel, ref point);
@@ -282,7 +282,7 @@ namespace Geodesy
 			{
 				point = Hornfels.Invoke(points, index);
 				ProjectToPixel(out currentPixel, ref point);
-				writer.AddLine(previousPixel, currentPixel);
+				writer.AddSegment(previousPixel, currentPixel);
 				previousPixel = currentPixel;
 			}
 		}

@@ -352,7 +352,7 @@ namespace Geodesy
             return new ProjectedPoint(iX, WrapLongitudeToInt(cLimitX, InstanceHolder068.Invoke(ref center)));
         }
 
-        private static int SignOf(double value)
+        internal static int SignOf(double value)
         {
             if (value < NumericConstants.GetDouble(9940))
             {

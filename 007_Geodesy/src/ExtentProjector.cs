@@ -269,8 +269,8 @@ namespace Geodesy
             {
                 AppendEdgeSegment(ref writer, cell);
             }
-            writer.Finish();
-            return (writer.IsValid ? 1 : 0) == NumericConstants.GetInt32(9512);
+            writer.TrimLastSegment();
+            return (!writer.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(9512);
         }
 
         /// <summary>
@@ -281,8 +281,8 @@ namespace Geodesy
             writer = default;
             RecordStructResetter.Reset(ref writer);
             AppendEdgeSegment(ref writer, cell);
-            writer.Finish();
-            return (writer.IsValid ? 1 : 0) == NumericConstants.GetInt32(9516);
+            writer.TrimLastSegment();
+            return (!writer.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(9516);
         }
     }
 }

@@ -312,6 +312,17 @@ namespace Geodesy
         }
 
         /// <summary>
+        /// Whether the cell passes within distance of either reference point (the poles); worked
+        /// out once and kept in polesCache.
+        /// </summary>
+        private bool CheckPoles(Distance distance)
+        {
+            if (polesCache == null)
+                polesCache = IsNear(Origin, distance) || IsNear(SecondaryReference, distance);
+            return polesCache.Value;
+        }
+
+        /// <summary>
         /// Two cells of the same kind count as the same line when their ends match within
         /// MatchTolerance in either direction and their reflections agree. Cells of different kinds
         /// never match.
@@ -1157,7 +1168,7 @@ namespace Geodesy
         /// the two endpoint checks returns at once. Otherwise the test narrows through a bounds
         /// check, a reflection check and a path-length comparison.
         /// </summary>
-        private bool IsNear(GeoPoint point, Distance tolerance)
+        internal bool IsNear(GeoPoint point, Distance tolerance)
         {
             if (!InstanceHolder13.Invoke(ref point, MinPoint, tolerance) || !InstanceHolder13.Invoke(ref point, MaxPoint, tolerance))
                 return NumericConstants.GetInt32(3944) != 0;

@@ -79,4 +79,28 @@ namespace Geodesy
         internal static int PFOverAntiMeridian => BitConverter.ToInt32(Data, 8);
         internal static double SimplDist => BitConverter.ToDouble(Data, 12);
     }
+
+    /// <summary>
+    /// Reader of hidden data: tables of ints kept in a manifest resource that is not in the tree,
+    /// each as a 4-byte count followed by its values at the offset its key names, so the first
+    /// read fails.
+    /// </summary>
+    internal static class ArrayTable
+    {
+        /// <summary>The offset of a table; the values are hidden too.</summary>
+        internal enum ArrayKey
+        {
+        }
+
+        private static byte[] s_data;
+
+        internal static int[] GetArray(ArrayKey key)
+        {
+            byte[] data = s_data ??= NumericConstants.ReadAll(typeof(ArrayTable).FullName);
+            int offset = (int)key;
+            var values = new int[BitConverter.ToInt32(data, offset)];
+            Buffer.BlockCopy(data, offset + 4, values, 0, values.Length * 4);
+            return values;
+        }
+    }
 }

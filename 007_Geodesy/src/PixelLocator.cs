@@ -39,7 +39,7 @@ namespace Geodesy
                 return screenPoint;
             }
 
-            private set
+            internal set
             {
                 screenPoint = value;
             }
@@ -52,7 +52,7 @@ namespace Geodesy
                 return geoLocation;
             }
 
-            private set
+            internal set
             {
                 geoLocation = value;
             }
@@ -65,7 +65,7 @@ namespace Geodesy
                 return inExtent;
             }
 
-            private set
+            internal set
             {
                 inExtent = value;
             }

@@ -212,7 +212,7 @@ namespace Geodesy
                         // The outline surrounds the whole area, so the rectangle itself is the
                         // result. Its outline is traced from the top-left corner around to itself.
                         sink.Add(_clipBounds);
-                        if (!writer.IsEmpty)
+                        if (!writer.HasSinglePoint)
                         {
                             var corner = new GeoPix.PixelPointF(_clipBounds._left, _clipBounds._top);
                             var path = new List<GeoPix.PixelPointF>();
@@ -249,7 +249,7 @@ namespace Geodesy
                 if ((_left_inside_unchecked & NumericConstants.GetInt32(11080)) != 0 && (_left_intersect_unchecked & NumericConstants.GetInt32(11084)) != 0)
                 {
                     sink.Add(_clipBounds);
-                    if (!writer.IsEmpty)
+                    if (!writer.HasSinglePoint)
                     {
                         var start = new GeoPix.PixelPointF(_clipBounds._left, _clipBounds._top);
                         var boundary = new List<GeoPix.PixelPointF>();
@@ -325,10 +325,10 @@ namespace Geodesy
                         if (closePolygon ? (startPt._y <= endPt._y ? 0 : 1) == NumericConstants.GetInt32(11112) : startPt._y < endPt._y)
                         {
                             poly.Add (new GeoPix.PixelPointF((float)clipBounds._left, (float)clipBounds._top));
-                            if (!writer.IsEmpty)
+                            if (!writer.HasSinglePoint)
                             {
                                 var addPt = poly[poly.Count - 1];
-                                writer.LineTo(startPt_p1, addPt);
+                                writer.AddSegment(startPt_p1, addPt);
                                 startPt_p1 = addPt;
                             }
                             startPtLoc = EdgeKind.Left;
@@ -338,10 +338,10 @@ namespace Geodesy
                         if (closePolygon ? (startPt._x >= endPt._x ? 0 : 1) == NumericConstants.GetInt32(11120) : startPt._x > endPt._x)
                         {
                             poly.Add(new GeoPix.PixelPointF((float)clipBounds._right, (float)clipBounds._top));
-                            if (!writer.IsEmpty)
+                            if (!writer.HasSinglePoint)
                             {
                                 var addPt = poly[poly.Count - 1];
-                                writer.LineTo(startPt_p1, addPt);
+                                writer.AddSegment(startPt_p1, addPt);
                                 startPt_p1 = addPt;
                             }
                             startPtLoc = EdgeKind.Top;
@@ -351,10 +351,10 @@ namespace Geodesy
                         if (closePolygon ? (startPt._y >= endPt._y ? 0 : 1) == NumericConstants.GetInt32(11128) : startPt._y > endPt._y)
                         {
                             poly.Add(new GeoPix.PixelPointF((float)clipBounds._right, (float)clipBounds._bottom));
-                            if (!writer.IsEmpty)
+                            if (!writer.HasSinglePoint)
                             {
                                 var addPt = poly[poly.Count - 1];
-                                writer.LineTo(startPt_p1, addPt);
+                                writer.AddSegment(startPt_p1, addPt);
                                 startPt_p1 = addPt;
                             }
                             startPtLoc = EdgeKind.Right;
@@ -364,10 +364,10 @@ namespace Geodesy
                         if (closePolygon ? (startPt._x <= endPt._x ? 0 : 1) == NumericConstants.GetInt32(11136) : startPt._x < endPt._x)
                         {
                             poly.Add(new GeoPix.PixelPointF((float)clipBounds._left, (float)clipBounds._bottom));
-                            if (!writer.IsEmpty)
+                            if (!writer.HasSinglePoint)
                             {
                                 var addPt = poly[poly.Count - 1];
-                                writer.LineTo(startPt_p1, addPt);
+                                writer.AddSegment(startPt_p1, addPt);
                                 startPt_p1 = addPt;
                             }
                             startPtLoc = EdgeKind.Bottom;
@@ -405,19 +405,19 @@ namespace Geodesy
                         throw new ArgumentOutOfRangeException(ResourceLookup.GetString(1886));
                 }
 
-                if (!writer.IsEmpty)
+                if (!writer.HasSinglePoint)
                 {
                     var addPt = poly[poly.Count - 1];
-                    writer.LineTo(startPt_p1, addPt);
+                    writer.AddSegment(startPt_p1, addPt);
                     startPt_p1 = addPt;
                 }
             }
 
-            if (!writer.IsEmpty)
+            if (!writer.HasSinglePoint)
             {
                 // The last boundary segment always ends at endPt, which is not added to poly; it
                 // is already the first point of the piece that follows.
-                writer.LineTo(startPt_p1, endPt);
+                writer.AddSegment(startPt_p1, endPt);
             }
         }
 

@@ -189,6 +189,31 @@ namespace Zalvedor.Core.Geo
         public bool Intersects(ref CylRect other) => Intersects(ref this, ref other);
         public bool IsOverlapping(CylRect other) => Intersects(ref this, ref other);
 
+        /// <summary>
+        /// The overlap with <paramref name="other"/>: no rectangle, one, or two where the two
+        /// longitude ranges meet at both of their ends.
+        /// </summary>
+        public List<CylRect> Intersection(CylRect other)
+        {
+            var parts = new List<CylRect>();
+            if (Intersects(ref this, ref other) == false) return parts;
+            int north = Math.Min(_north, other._north), south = Math.Max(_south, other._south);
+            long la = HorizontalLength, lb = other.HorizontalLength;
+            if (la >= WgsPrimitives.Circumference || lb >= WgsPrimitives.Circumference)
+            {
+                CylRect narrower = la <= lb ? this : other;
+                parts.Add(new CylRect(north, south, narrower._east, narrower._west));
+                return parts;
+            }
+            long fromThis = WgsPrimitives.EastwardOffset(_west, other._west);
+            if (fromThis <= la)
+                parts.Add(new CylRect(north, south, (int)WgsPrimitives.NormalizeLon(other._west + Math.Min(lb, la - fromThis)), other._west));
+            long fromOther = WgsPrimitives.EastwardOffset(other._west, _west);
+            if (fromThis != 0 && fromOther <= lb)
+                parts.Add(new CylRect(north, south, (int)WgsPrimitives.NormalizeLon(_west + Math.Min(la, lb - fromOther)), _west));
+            return parts;
+        }
+
         public bool Contains(SPoint p) =>
             IsEmpty == false &&
             p.Latitude >= _south && p.Latitude <= _north &&

@@ -34,6 +34,8 @@ namespace Zalvedor.Core.Geo
         public int LonICU => _lon;
         public int Latitude => _lat;
         public int Longitude => _lon;
+        /// <summary>Longitude in degrees.</summary>
+        public double Lng => WgsPrimitives.ToDegrees(_lon);
         public int X => _lon;
         public int Y => _lat;
 

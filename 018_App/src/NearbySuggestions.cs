@@ -40,7 +40,7 @@ namespace App
 
             // The tree search only narrows the candidates by rectangle. The polygon test then
             // keeps entries whose coverage areas actually contain the point.
-            return criteria.Index.SearchTree(rect).Where(pn => SearchDistance(pn, point));
+            return criteria.Items.Query(rect).Where(pn => SearchDistance(pn, point));
         }
 
         static bool SearchDistance(IMetric pn, SPoint point)
@@ -76,7 +76,7 @@ namespace App
             var options = FindCandidates(point, criteria);
             // Lowest SortKey wins; among ties, the entry with the highest serial wins.
             // FirstOrDefault gives null when no entry contains the point.
-            return options.OrderBy(pn => pn.SortKey).ThenByDescending(pn => SerialValue(pn)).FirstOrDefault();
+            return options.OrderBy(pn => pn.Scale).ThenByDescending(pn => SerialValue(pn)).FirstOrDefault();
         }
 
         private static IEnumerable<IMetric> SearchAreas(Rule rule, CellFactory criteria, Distance maxDistance)

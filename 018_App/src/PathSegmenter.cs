@@ -58,7 +58,7 @@ namespace App
         /// </summary>
         internal static void AddSegment(List<Tuple<SPoint, SPoint>> lines, Tuple<SPoint, SPoint> segment)
         {
-            SPoint? split = GeometryHelper.FindSplitPoint(segment.Item1, segment.Item2);
+            SPoint? split = GeometryHelper.GetAntimeridianCrossing(segment.Item1, segment.Item2);
             if (split.HasValue)
             {
                 lines.Add(new Tuple<SPoint, SPoint>(segment.Item1, split.Value));

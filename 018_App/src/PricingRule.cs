@@ -52,18 +52,18 @@ namespace App
         {
             foreach (var item in items.Where(line => (int)line.Status == Constants.Get(6448)))
             {
-                var product = catalog.Pricing.GetProduct(item.ProductCode);
+                var product = catalog.Pricing.GetProduct(item.Name);
 
                 // A missing quantity takes a fixed default before snapping, so the line always
                 // ends up with a concrete quantity.
-                var quantity = FindNextThreshold(item.Quantity ?? Constants.Get(3576), product);
-                item.Quantity = quantity;
+                var quantity = FindNextThreshold(item.Period ?? Constants.Get(3576), product);
+                item.Period = quantity;
 
                 // Null only when the product has no tiers, since the snapped quantity is otherwise
                 // one of its tier quantities; the line then gets no price and an empty label.
                 var tier = product.FindVariant(quantity);
-                item.Price = tier == null ? (decimal?)null : tier.Value.Price;
-                item.Label = tier == null ? "" : tier.Value.Label;
+                item.RRP = tier == null ? (decimal?)null : tier.Value.Price;
+                item.Currency = tier == null ? "" : tier.Value.Label;
             }
         }
     }

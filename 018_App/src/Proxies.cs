@@ -21,6 +21,7 @@ namespace App
     {
         internal static bool AreEqual(string a, string b) => string.Equals(a, b);
         internal static bool Invoke(string a, string b) => string.Equals(a, b);
+        internal static bool Call(string a, string b) => string.Equals(a, b);
     }
 
     internal sealed class InstanceHolder105
@@ -31,7 +32,8 @@ namespace App
 
     internal sealed class InstanceHolder097
     {
-        internal static string Get(IMetric metric) => metric.Title;
+        internal static string Get(IMetric metric) => metric.Unit;
+        internal static string Invoke(IMetric metric) => metric.Unit;
     }
 
     internal sealed class InstanceHolder005
@@ -63,6 +65,7 @@ namespace App
     internal sealed class ItemLookupCheck
     {
         internal static bool Get(Product product) => product.IsAvailable;
+        internal static bool Invoke(Product product) => product.IsAvailable;
     }
 
     internal sealed class SetHolder
@@ -179,6 +182,7 @@ namespace App
     internal sealed class Holder138
     {
         internal static Revision Get(IPolicyVersion version) => version.VersionNumber;
+        internal static Revision Invoke(IPolicyVersion version) => version.VersionNumber;
     }
 
     internal sealed class StaticHolder10
@@ -188,12 +192,12 @@ namespace App
 
     internal sealed class ContextKind
     {
-        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Key;
+        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Value;
     }
 
     internal sealed class PairValueOf
     {
-        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Value;
+        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Key;
     }
 
     internal sealed class FeeHolder
@@ -604,11 +608,13 @@ namespace App
     internal sealed class ColorPalette
     {
         internal static FileInfo Invoke(string path) => new FileInfo(path);
+        internal static FileInfo Call(string path) => new FileInfo(path);
     }
 
     internal sealed class SignalKind
     {
         internal static bool Call(FileInfo file) => file.Exists;
+        internal static bool Invoke(DirectoryInfo directory) => directory.Exists;
     }
 
     internal sealed class RegistryKind
@@ -679,11 +685,13 @@ namespace App
     internal sealed class InstanceHolder043
     {
         internal static bool Invoke(string a, string b) => string.Equals(a, b);
+        internal static bool Call(string a, string b) => a != b;
     }
 
     internal sealed class ExceptionFactory
     {
         internal static Exception Invoke(string message) => new InvalidOperationException(message);
+        internal static Exception Call(string paramName, string message) => new ArgumentOutOfRangeException(paramName, message);
     }
 
     internal sealed class StreamFactory
@@ -714,5 +722,371 @@ namespace App
     internal sealed class StaticHolder57
     {
         internal static void Apply(ZipArchive archive) => archive.Dispose();
+    }
+
+    internal sealed class EncoderHolder
+    {
+        internal static List<CatalogueItem> Call() => new List<CatalogueItem>();
+    }
+
+    internal sealed class StaticHolder66
+    {
+        internal static List<CatalogueItem> Invoke(CatalogueFeed feed) => feed.Items;
+    }
+
+    internal sealed class ReaderKind
+    {
+        internal static void Invoke(CatalogueFeed feed, List<CatalogueItem> items) => feed.Items = items;
+    }
+
+    internal sealed class StaticHolder39
+    {
+        internal static string Invoke(CatalogueFeed feed) => feed.Provider;
+    }
+
+    internal sealed class RegionHolder
+    {
+        internal static string Invoke(CatalogueFeed feed) => feed.Currency;
+    }
+
+    internal sealed class FormValidator
+    {
+        internal static void Invoke(CatalogueFeed feed, YearWeek week) => feed.CatalogueWeek = week;
+    }
+
+    internal sealed class FeedInfoSetter
+    {
+        internal static void Invoke(CatalogueFeed feed, DateTime date) => feed.CatalogueDate = date;
+    }
+
+    internal sealed class FeedPropertyHolder
+    {
+        internal static void Invoke(CatalogueFeed feed, DateTime date) => feed.CatalogueDate = date;
+    }
+
+    internal sealed class StaticHolder64
+    {
+        internal static YearWeek Invoke(CellFactory catalog) => catalog.WeekNumber;
+    }
+
+    internal sealed class Holder1292
+    {
+        internal static DateTime Invoke(CellFactory catalog) => catalog.UpdateDate;
+    }
+
+    internal sealed class InspectionChecklistHolder
+    {
+        internal static YearWeek Invoke(ChartCatalog catalog) => catalog.WeekNumber;
+    }
+
+    internal sealed class StaticHolder98
+    {
+        internal static DateTime Invoke(ChartCatalog catalog) => catalog.UpdateDate;
+    }
+
+    internal sealed class ExportFormatter
+    {
+        internal static ProductCatalog Invoke(CellFactory catalog) => catalog.Pricing;
+    }
+
+    internal sealed class InstanceHolder115
+    {
+        internal static ProductCatalog Invoke(ChartCatalog catalog) => catalog.Pricing;
+    }
+
+    internal sealed class StackHolder
+    {
+        internal static ProcessingState Invoke(CatalogueItem item) => item.Status;
+    }
+
+    internal sealed class ScaleSetter
+    {
+        internal static void Invoke(CatalogueItem item, ProcessingState state) => item.Status = state;
+    }
+
+    internal sealed class ViewHolder
+    {
+        internal static void Invoke(CatalogueItem item, decimal? price) => item.RRP = price;
+    }
+
+    internal sealed class TokenKind
+    {
+        internal static void Invoke(CatalogueItem item, string currency) => item.Currency = currency;
+    }
+
+    internal sealed class NameOf
+    {
+        internal static string Invoke(CatalogueItem item) => item.Name;
+    }
+
+    internal sealed class StaticHolder46
+    {
+        internal static void Invoke(CatalogueItem item, string name) => item.Name = name;
+    }
+
+    internal sealed class BuilderKind
+    {
+        internal static void Invoke(CatalogueItem item, string description) => item.Description = description;
+    }
+
+    internal sealed class FilterHolder
+    {
+        internal static void Invoke(CatalogueItem item, long? scale) => item.Scale = scale;
+    }
+
+    internal sealed class InstanceHolder096
+    {
+        internal static void Invoke(CatalogueItem item, LevelCode? level) => item.IntendedUsage = level;
+    }
+
+    internal sealed class HotkeyRegistry
+    {
+        internal static int? Invoke(CatalogueItem item) => (int?)item.IntendedUsage;
+    }
+
+    internal sealed class PeriodSetter
+    {
+        internal static void Invoke(CatalogueItem item, int? level) => item.IntendedUsage = (LevelCode?)level;
+    }
+
+    internal sealed class MapHolder
+    {
+        internal static int Call(int first, int second) => Math.Max(first, second);
+    }
+
+    internal sealed class ManifestKind
+    {
+        internal static List<CatalogueItem> Invoke(CatalogueItem item) => item.SubItems;
+    }
+
+    internal sealed class ZoneClock
+    {
+        internal static void Invoke(List<CatalogueItem> items, CatalogueItem item) => items.Add(item);
+    }
+
+    internal sealed class WarehouseBinHolder
+    {
+        internal static string Invoke(IMetric metric) => metric.Title;
+    }
+
+    internal sealed class PlaceSortReader
+    {
+        internal static long? Invoke(IMetric metric) => metric.Scale;
+    }
+
+    internal sealed class XmlExporter
+    {
+        internal static int Invoke(string text) => text.Length;
+    }
+
+    internal sealed class Holder42
+    {
+        internal static string Invoke(string text, int start, int length) => text.Substring(start, length);
+    }
+
+    internal sealed class StatementHolder
+    {
+        internal static bool Call(string text, ref int value) => int.TryParse(text, out value);
+    }
+
+    internal sealed class Holder062
+    {
+        internal static List<CatalogueItem>.Enumerator Invoke(List<CatalogueItem> items) => items.GetEnumerator();
+    }
+
+    internal sealed class StaticHolder114
+    {
+        internal static bool Call(ref List<CatalogueItem>.Enumerator enumerator) => enumerator.MoveNext();
+    }
+
+    internal sealed class Holder025
+    {
+        internal static CatalogueItem Call(ref List<CatalogueItem>.Enumerator enumerator) => enumerator.Current;
+    }
+
+    internal sealed class NullableDecimalResetter
+    {
+        internal static void Reset(ref decimal? value) => value = null;
+    }
+
+    internal sealed class Holder038
+    {
+        internal static string Invoke(ChartEntry entry) => entry.Title;
+    }
+
+    internal sealed class StaticHolder133
+    {
+        internal static ChartStatusCode Invoke(ChartEntry entry) => entry.ChartStatus;
+    }
+
+    internal sealed class CouponBookHolder
+    {
+        internal static DirectoryInfo Invoke(FileInfo file) => file.Directory;
+    }
+
+    internal sealed class ServerKind
+    {
+        internal static Exception Call(string message) => new ArgumentException(message);
+    }
+
+    internal sealed class Holder004
+    {
+        internal static void Invoke(DirectoryInfo directory) => directory.Create();
+    }
+
+    internal sealed class TaxCalculator
+    {
+        internal static StreamWriter Call(string path, bool append) => new StreamWriter(path, append);
+    }
+
+    internal sealed class PromptKind
+    {
+        internal static StreamWriter Call(string path) => File.CreateText(path);
+    }
+
+    internal sealed class InstanceHolder040
+    {
+        internal static void Invoke(StreamWriter writer, string text) => writer.Write(text);
+    }
+
+    internal sealed class StaticHolder113
+    {
+        internal static void Invoke(StreamWriter writer, string line) => writer.WriteLine(line);
+    }
+
+    internal sealed class MessageHolder
+    {
+        internal static void Invoke(StreamWriter writer) => writer.Flush();
+    }
+
+    internal sealed class DateFormatter
+    {
+        internal static string Call(ref DateTime value, string format, IFormatProvider provider) => value.ToString(format, provider);
+    }
+
+    internal sealed class AddonCatalogHolder
+    {
+        internal static DateTime? Invoke(IPolicyVersion version) => version.IssueDate;
+    }
+
+    internal sealed class NullableHolder
+    {
+        internal static bool Call(ref DateTime? value) => value.HasValue;
+    }
+
+    internal sealed class TabController
+    {
+        internal static DateTime Call(ref DateTime? value) => value.Value;
+    }
+
+    internal sealed class InstanceHolder094
+    {
+        internal static bool Invoke(IPolicyVersion version) => version.IsWithdrawal;
+    }
+
+    internal sealed class InstanceHolder012
+    {
+        internal static string Call(ref int value, IFormatProvider provider) => value.ToString(provider);
+    }
+
+    internal sealed class PaymentGatewayHolder
+    {
+        internal static string Call(ref int value) => value.ToString();
+    }
+
+    internal sealed class StaticHolder126
+    {
+        internal static string Call(ref double value, string format, IFormatProvider provider) => value.ToString(format, provider);
+    }
+
+    internal sealed class ExtentAccessor
+    {
+        internal static MetricExtent Invoke(IMetric metric) => metric.Extent;
+    }
+
+    internal sealed class CornerAccessor
+    {
+        internal static SPoint Call(ref CylRect bounds) => bounds.Min;
+    }
+
+    internal sealed class PolicyCache
+    {
+        internal static SPoint Call(ref CylRect bounds) => bounds.Max;
+    }
+
+    internal sealed class InstanceHolder004
+    {
+        internal static GeoPoint Call(ref SPoint point) => point.ToGeoPoint();
+    }
+
+    internal sealed class StaticHolder96
+    {
+        internal static Angle Call(ref GeoPoint point) => point.LatGeodetic;
+    }
+
+    internal sealed class AnvilKind
+    {
+        internal static Angle Call(ref GeoPoint point) => point.Lon;
+    }
+
+    internal sealed class DegreesHolder
+    {
+        internal static double Call(ref Angle angle) => angle.Degrees;
+    }
+
+    internal sealed class InstanceHolder051
+    {
+        internal static bool Invoke(IMetricProvider provider) => provider != null;
+    }
+
+    internal sealed class StringArrayFactory
+    {
+        internal static string[] Create(int length) => new string[length];
+    }
+
+    internal sealed class TextFormatter
+    {
+        internal static string Call(string format, string[] fields) => string.Format(format, fields);
+    }
+
+    internal sealed class StaticHolder76
+    {
+        internal static string Invoke(string text, int width, char fill) => text.PadLeft(width, fill);
+    }
+
+    internal sealed class Holder67
+    {
+        internal static IMetricProvider Invoke(CellFactory cells) => cells.Provider;
+    }
+
+    internal sealed class ExtensionHolder
+    {
+        internal static string Invoke(IMetricProvider provider) => KnownFormats.GetKindName(provider.Id);
+    }
+
+    internal sealed class YearlyReport
+    {
+        internal static Exception Call(string message) => new NotSupportedException(message);
+    }
+
+    internal sealed class StaticHolder69
+    {
+        internal static System.Text.Encoding Call() => System.Text.Encoding.UTF8;
+        internal static System.Text.Encoding Invoke() => System.Text.Encoding.UTF8;
+    }
+
+    internal sealed class StaticHolder122
+    {
+        internal static string Invoke(System.Text.Encoding encoding, byte[] data) => encoding.GetString(data);
+    }
+
+    internal sealed class StaticHolder38
+    {
+        internal static string Call(string[] fields) => string.Concat(fields);
+    }
+
+    internal sealed class PanOffsetHolder
+    {
+        internal static string Call(string text, string suffix) => string.Concat(text, suffix);
     }
 }

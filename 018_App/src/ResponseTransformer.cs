@@ -33,12 +33,12 @@ namespace App
      continue;
     }
 
-    IMetric metric = catalog.Find(NameOf.Invoke(item));
+    IMetric metric = catalog.FindItem(NameOf.Invoke(item));
     // Without a catalogue entry, an item that names a known product keeps its own children, each
     // given one state; anything else is kept with another state.
     if (metric == null)
     {
-     if (ExportFormatter.Invoke(catalog).ContainsProduct(NameOf.Invoke(item)))
+     if (ExportFormatter.Invoke(catalog).ContainsKey(NameOf.Invoke(item)))
      {
       foreach (CatalogueItem child in ManifestKind.Invoke(item))
       {
@@ -65,7 +65,7 @@ namespace App
      ScaleSetter.Invoke(item, (ProcessingState)Constants.GetInt(3432));
      ZoneClock.Invoke(items, item);
     }
-    else if (ExportFormatter.Invoke(catalog).ContainsProduct(InstanceHolder097.Invoke(metric)))
+    else if (ExportFormatter.Invoke(catalog).ContainsKey(InstanceHolder097.Invoke(metric)))
     {
      Product product = ExportFormatter.Invoke(catalog).GetProduct(InstanceHolder097.Invoke(metric));
      IEnumerable<string> pages = productIndex.GetPages(product.Code);

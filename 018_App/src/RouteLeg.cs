@@ -120,9 +120,9 @@ namespace App
             {
                 var newSpan = new PathSegmenter(nextSpan.Item1, nextSpan.Item2, offset);
                 // Spans that yield no corridor segments add no entry.
-                if (newSpan.Segments.Any())
+                if (newSpan.Lines.Any())
                 {
-                    CorridorLines.Add(newSpan.Segments);
+                    CorridorLines.Add(newSpan.Lines);
                 }
             }
         }

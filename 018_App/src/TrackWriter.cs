@@ -42,7 +42,7 @@ namespace App
                 // empty catalogue still yields a header and the closing line.
                 InstanceHolder040.Invoke(writer, CreateHeader(cells));
 
-                foreach (var entry in cells.Entries)
+                foreach (var entry in cells.ItemList)
                 {
                     string line = FormatEntry(entry);
                     // An entry's line is written only if it passes this check against the empty
@@ -73,13 +73,13 @@ namespace App
         {
             // Last throws when an entry has no versions, so every entry needs at least one
             // version.
-            IPolicyVersion last = entry.Versions.Last();
+            IPolicyVersion last = entry.Samples.Last();
             Revision revision = Holder138.Invoke(last);
 
             string name = FunnelKind.Call(InstanceHolder105.Invoke(entry), StringTable.Get(6873));
             // First with a predicate throws when no version matches, so an entry with no version
             // passing this check aborts the whole save.
-            IPolicyVersion dated = Enumerable.Reverse(entry.Versions).First(version => ZipArchiver.Invoke(version));
+            IPolicyVersion dated = Enumerable.Reverse(entry.Samples).First(version => ZipArchiver.Invoke(version));
 
             string issueDate = "";
             if (dated != null)

@@ -64,8 +64,8 @@ namespace GeoExport
 					writer.Write(data12);
 					writer.Write(new byte[6]);
 					// Coordinates are stored in radians as 4-byte floats.
-					writer.Write((float) wp.getGeoPoint().Latitude().rad());
-					writer.Write((float) wp.getGeoPoint().Longitude().rad());
+					writer.Write((float) wp.getGeoPoint().Latitude.rad());
+					writer.Write((float) wp.getGeoPoint().Longitude.rad());
 
 					// A NaN distance is stored as 0. Other distances are truncated to whole
 					// meters.

@@ -40,7 +40,7 @@ namespace GeoExport {
 
 		public static void Execute( RouteResult result, ServiceKind format, string path ) {
 			// The result must not be null; its waypoints are passed on with the track.
-			Execute( result.Track, format, path, result.WayPoints );
+			Execute( result.Route, format, path, result.WayPointsInfo );
 		}
 
 		public static void Execute( Track track, ServiceKind format, string path, List<WayPointInfo> wayPoints = null ) {
@@ -74,7 +74,7 @@ namespace GeoExport {
 				ServiceKind.Kml => new KmlRouteWriter(),
 				ServiceKind.RouteXml => new RouteXmlExporter(),
 				ServiceKind.XmlTrack => new XmlTrackExporter(),
-				ServiceKind.Route => new NamedRouteFileWriter(),
+				ServiceKind.Route => new RouteFileWriter(),
 				ServiceKind.NamedRoute => new NamedRouteFileWriter(),
 				ServiceKind.Track => new TrackExporter(),
 				ServiceKind.Excel97 => new XmlTrackWriter( format ),

@@ -154,7 +154,7 @@ namespace GeoExport
             // was read.
             if (offset1.HasValue && list1.Count > 0)
             {
-                List<WayPointInfo> list2 = list1.First<RouteResult>().GeoPointCategories;
+                List<WayPointInfo> list2 = list1.First<RouteResult>().WayPointsInfo;
                 WayPointInfo info1 = new WayPointInfo();
                 info1.Name = @"0";
                 DateTimeOffset time1 = offset1.Value;

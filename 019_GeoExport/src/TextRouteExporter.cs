@@ -67,9 +67,9 @@ namespace GeoExport
 		{
 			// Degrees are truncated toward zero and the fraction becomes minutes. For example,
 			// -33.5 gives -33 and -30, which are then negated to 33, 30.000 and S.
-			Angle angle= point.Latitude();
+			Angle angle= point.Latitude;
 			int num=(int) angle.deg();
-			angle= point.Latitude();
+			angle= point.Latitude;
 			double num2=(angle.deg() - num)*60.0;
 			bool flag= num > 0;
 			if (!flag)
@@ -85,9 +85,9 @@ namespace GeoExport
 					flag ? "N" : "S"
 				});
 			string str2="";
-			angle= point.Longitude();
+			angle= point.Longitude;
 			num=(int) angle.deg();
-			angle= point.Longitude();
+			angle= point.Longitude;
 			num2=(angle.deg() - num)*60.0;
 			// Zero degrees counts as non-positive, so it is written with W, just as zero latitude
 			// is written with S.

@@ -100,7 +100,7 @@ namespace GeoExport
         {
             var route = new Route(_Serialize(stream), ImportMode.Track);
             var result = new List<RouteResult>();
-            result.Add(new RouteResult(route, 1));
+            result.Add(new RouteResult(route, null));
             return result;
         }
     }
