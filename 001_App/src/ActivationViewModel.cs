@@ -12,6 +12,22 @@ namespace App
 {
     public sealed class ActivationViewModel : BindableBase
     {
+        private bool isShown;
+
+        /// <summary>Whether the activation panel is shown.</summary>
+        public bool IsShown
+        {
+            get { return isShown; }
+            set { SetProperty(ref isShown, value); }
+        }
+
+        /// <summary>LoadingText, under the name the main window uses.</summary>
+        public string Message
+        {
+            get { return LoadingText; }
+            set { LoadingText = value; }
+        }
+
         static string Token;
         private string skyWaveNumber;
         private string error;

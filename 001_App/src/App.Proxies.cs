@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Threading;
 using System.Xml;
 using System.Xml.Linq;
 using log4net;
@@ -585,5 +586,26 @@ namespace App
     internal sealed class SingletonHolder0862
     {
         internal static bool Invoke(string path) { return Directory.Exists(path); }
+    }
+    // Route import view.
+    internal sealed class SingletonHolder0112
+    {
+        internal static void Initialize(ImportView view) { view.InitializeComponent(); }
+    }
+    internal sealed class InstanceHolder071
+    {
+        internal static object GetNewValue(ref DependencyPropertyChangedEventArgs e) { return e.NewValue; }
+    }
+    internal sealed class BoolUnboxer
+    {
+        internal static bool UnboxBool(object value) { return (bool)value; }
+    }
+    internal sealed class VoucherHolder
+    {
+        internal static System.Windows.Threading.Dispatcher GetDispatcher(DispatcherObject element) { return element.Dispatcher; }
+    }
+    internal sealed class StaticInstanceHolder45
+    {
+        internal static System.Windows.Threading.DispatcherOperation BeginInvoke(System.Windows.Threading.Dispatcher dispatcher, System.Windows.Threading.DispatcherPriority priority, Delegate method) { return dispatcher.BeginInvoke(priority, method); }
     }
 }

@@ -131,12 +131,12 @@ namespace App
             {
                 // Failed clears the busy state just as Completed does, so a failed import does not
                 // leave the commands disabled.
-                if (payload.State == ImportState.Completed || payload.State == ImportState.Failed)
+                if (payload.State == ImportStatusPayload.ImportState.Completed || payload.State == ImportStatusPayload.ImportState.Failed)
                 {
                     ExchangeSetBusy = false;
                     refreshCommands();
                 }
-                else if (payload.State == ImportState.Started)
+                else if (payload.State == ImportStatusPayload.ImportState.Started)
                 {
                     ExchangeSetBusy = true;
                     refreshCommands();

@@ -30,7 +30,10 @@ namespace App
         {
             Hide,
             Show,
-            Stopped
+            Stopped,
+            // Other names the view models use for the same states.
+            Started = Show,
+            Shown = Show
         }
 
         public SpinnerKind Kind { get; set; }
@@ -38,6 +41,7 @@ namespace App
         public SpinnerState State
         {
             get { return (SpinnerState)Kind; }
+            set { Kind = (SpinnerKind)value; }
         }
 
         public HandleBusyIndicator Indicator
@@ -46,6 +50,12 @@ namespace App
         }
 
         public bool IsInteractive { get; set; }
+
+        /// <summary>IsInteractive, under the name the chart view reads.</summary>
+        public bool IsActive
+        {
+            get { return IsInteractive; }
+        }
     }
 
     /// <summary>
@@ -81,7 +91,8 @@ namespace App
             Importing,
             Finished,
             Failed,
-            Cancelled
+            Cancelled,
+            Completed = Finished
         }
 
         public enum ImportStage
@@ -115,6 +126,12 @@ namespace App
         {
             get { return (ImportStage)value; }
         }
+
+        /// <summary>State, under the name the route planner reads.</summary>
+        public ImportState Status
+        {
+            get { return State; }
+        }
     }
 
     public sealed class StatusMessage
@@ -131,6 +148,12 @@ namespace App
         }
 
         public StatusKind Kind { get; private set; }
+
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public string Severity { get; set; }
     }
 
     /// <summary>

@@ -17,6 +17,13 @@ namespace App
 {
 	public sealed class ImportViewModel : BindableBase
 	{
+		/// <summary>Visible, under the name the main window uses.</summary>
+		public bool IsOpen
+		{
+			get { return Visible; }
+			set { Visible = value; }
+		}
+
 		/// <summary>The instance the main window made; App2 hands it on.</summary>
 		public static ImportViewModel Current { get; set; }
 

@@ -13,6 +13,13 @@ namespace App
 {
     public sealed class MainViewModel3 : BindableBase
     {
+        /// <summary>ShowMenu, under the name the main window uses.</summary>
+        public bool IsExpanded
+        {
+            get { return ShowMenu; }
+            set { ShowMenu = value; }
+        }
+
         /// <summary>
         /// Control whether or not the menu is displayed
         /// </summary>

@@ -141,6 +141,12 @@ namespace App
 
         public int Total { get; private set; }
 
+        /// <summary>The count done, shown in the waiting and downloading texts.</summary>
+        public int Position
+        {
+            get { return Completed; }
+        }
+
         public bool IsInProgress
         {
             get { return State != BuildState.Built && State != BuildState.Stopped; }

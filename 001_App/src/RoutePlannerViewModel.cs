@@ -15,6 +15,9 @@ namespace App
 {
     internal sealed class RoutePlannerViewModel : BindableBase
     {
+        /// <summary>Width of the port list items; NaN sizes them to their content.</summary>
+        public double ItemWidth { get; set; } = double.NaN;
+
         #region Member Variables
         private bool busy;
         private Port startPort;

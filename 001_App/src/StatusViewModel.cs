@@ -40,6 +40,31 @@ namespace App
 			get { return _visible; }
 			set { var done = SetProperty(ref _visible, value); }
 		}
+
+		// The names the main window uses for the same values.
+		public string Title
+		{
+			get { return Activity; }
+			set { Activity = value; }
+		}
+
+		public string Text
+		{
+			get { return Message; }
+			set { Message = value; }
+		}
+
+		public string Severity
+		{
+			get { return Advice; }
+			set { Advice = value; }
+		}
+
+		public bool IsVisible
+		{
+			get { return Visible; }
+			set { Visible = value; }
+		}
 		#endregion Properties
 
 		#region Construction

@@ -98,6 +98,15 @@ namespace App
         /// <summary>
         /// Gets/sets the test request URL. 
         /// </summary>
+        /// <summary>TestUrl and Results, under the names the test window uses.</summary>
+        public string Url
+        {
+            get => TestUrl;
+            set => TestUrl = value;
+        }
+
+        public string ResultText => Results;
+
         public string TestUrl
         {
             get => _testUrl;

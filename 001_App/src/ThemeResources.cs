@@ -24,6 +24,12 @@ namespace App
 
         }
 
+        /// <summary>The theme dictionary, under the name the import panel uses.</summary>
+        public static ResourceDictionary DefaultContext
+        {
+            get { return lsDictionary.Value; }
+        }
+
         public static ImageSource Icon
         {
             get { return lsImage.Value; }

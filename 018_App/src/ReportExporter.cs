@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Zalvedor.Core.Primitives;
+using Zalvedor.Iso8211;
 
 namespace App
 {

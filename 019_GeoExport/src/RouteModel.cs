@@ -1,6 +1,6 @@
 // The readers and writers name one route model under two vocabularies: Route is Track,
-// TrackPoint is Waypoint, ImportMode is ReadMode, IFileParser is PageSourceBase and
-// ExportFormat is ServiceKind.
+// TrackPoint is Waypoint, ImportMode is ReadMode, IFileParser is PageSourceBase,
+// ExportFormat is ServiceKind and Position is GeoPoint.
 global using Route = GeoExport.Track;
 global using TrackPoint = GeoExport.Waypoint;
 global using ImportMode = GeoExport.ReadMode;
