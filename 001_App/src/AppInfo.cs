@@ -48,6 +48,36 @@ namespace App
 
         public static IFeedSource Feeds { get; private set; }
 
+        /// <summary>The own ship over the location service; OwnShip is the chart view's name for it.</summary>
+        public static OwnShip Ownship { get; private set; }
+
+        public static OwnShip OwnShip
+        {
+            get { return Ownship; }
+        }
+
+        /// <summary>The exchange-set view model, whose IsBusy tells whether a session runs.</summary>
+        public static AsyncRefreshViewModel CurrentSession
+        {
+            get { return AsyncRefreshViewModel.Current; }
+        }
+
+        /// <summary>The chart view model; Views, Shell and ChartDisplay all refresh the chart.</summary>
+        public static NavigationViewModel Views
+        {
+            get { return NavigationViewModel.Current; }
+        }
+
+        public static NavigationViewModel Shell
+        {
+            get { return NavigationViewModel.Current; }
+        }
+
+        public static NavigationViewModel ChartDisplay
+        {
+            get { return NavigationViewModel.Current; }
+        }
+
         /// <summary>The selection state (ShellState); every name below reads the same object.</summary>
         public static Feature ActiveFeature { get; private set; }
 
@@ -86,6 +116,7 @@ namespace App
             StatusReports = container.GetExportedValue<IDocumentStore>();
             Feeds = container.GetExportedValue<IFeedSource>();
             ActiveFeature = container.GetExportedValue<Feature>();
+            Ownship = new OwnShip(container.GetExportedValue<AutoUpdater.ILocationService>());
             CatalogueSyncService = container.GetExportedValue<ICatalogueSyncService>();
         }
 

@@ -731,6 +731,17 @@ namespace App
         /// fixed union of two rectangles from embedded data is used. Otherwise each axis that fails
         /// its comparison is buffered by a negated amount proportional to its own length.
         /// </summary>
+        /// <summary>Redraws the chart.</summary>
+        internal void Refresh()
+        {
+            _chartHost.Refresh();
+        }
+
+        internal void Redraw()
+        {
+            Refresh();
+        }
+
         internal void UpdateViewport()
         {
             CylRect cylrect = _chartHost.RenderOptions.ViewRect;
