@@ -53,7 +53,7 @@ namespace App
             this.Busy = false;
             AppLogger.DefaultCategory.Log(
                 string.Format("Test run finished. Failed tests: {0}",
-                this.Items.SelectMany(x => x.Tests).Count(x => x.Status == TestCase.TestStatus.Failed)),
+                this.Items.SelectMany(x => x.Tests).Count(x => x.Status == TestCase.TestStatus.Failure)),
                 Category.Info, Priority.None);
             AppLogger.DefaultCategory.Log("Test results: " + GetTestResultText(), Category.Info, Priority.None);
         }
