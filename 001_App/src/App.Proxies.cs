@@ -608,4 +608,105 @@ namespace App
     {
         internal static System.Windows.Threading.DispatcherOperation BeginInvoke(System.Windows.Threading.Dispatcher dispatcher, System.Windows.Threading.DispatcherPriority priority, Delegate method) { return dispatcher.BeginInvoke(priority, method); }
     }
+    // Catalogue and permit synchronisation (CatalogueSyncService).
+    internal sealed class StringJoiner
+    {
+        internal static string Invoke(string first, string second) { return string.Concat(first, second); }
+    }
+    internal sealed class MetricHolder
+    {
+        internal static string Invoke(string[] parts) { return string.Concat(parts); }
+    }
+    internal sealed class StringArrayFactory
+    {
+        internal static string[] CreateStringArray(int length) { return new string[length]; }
+    }
+    internal sealed class StateHolder030
+    {
+        internal static DateTime Invoke() { return DateTime.Now; }
+    }
+    internal sealed class ClockSource
+    {
+        internal static DateTimeOffset Invoke() { return DateTimeOffset.Now; }
+    }
+    internal sealed class SharedHolder049
+    {
+        internal static CultureInfo Invoke() { return CultureInfo.CurrentCulture; }
+    }
+    internal sealed class InstanceHolder034
+    {
+        internal static DateTimeOffset Invoke(DateTimeOffset time, TimeSpan span) { return time - span; }
+    }
+    internal sealed class StaticInstanceHolder17
+    {
+        internal static bool Invoke(DateTimeOffset first, DateTimeOffset second) { return first < second; }
+    }
+    internal sealed class StaticHolder142
+    {
+        internal static Assembly Invoke() { return Assembly.GetExecutingAssembly(); }
+    }
+    internal sealed class InstanceHolder086
+    {
+        internal static bool Invoke(Version first, Version second) { return first > second; }
+    }
+    internal sealed class StaticHolder003
+    {
+        internal static System.Threading.Tasks.Task Invoke(Func<System.Threading.Tasks.Task> work) { return System.Threading.Tasks.Task.Run(work); }
+    }
+    internal sealed class SharedHolder078
+    {
+        internal static List<CatalogueItem> Invoke() { return new List<CatalogueItem>(); }
+    }
+    internal sealed class StaticInstanceHolder20
+    {
+        internal static Exception Invoke(string message) { return new Exception(message); }
+    }
+    internal sealed class SingletonHolder0202
+    {
+        internal static bool Invoke(Guid first, Guid second) { return first.Equals(second); }
+    }
+    internal sealed class StaticHolder113
+    {
+        internal static bool Invoke(string product) { return !string.IsNullOrEmpty(product); }
+    }
+    internal sealed class InstanceHolder058
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_RefreshError; }
+    }
+    internal sealed class MessagePrefix
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_UpdateDate; }
+    }
+    internal sealed class InstanceHolder143
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_CheckDate; }
+    }
+    internal sealed class FlintHolder
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_CatDownloadError; }
+    }
+    internal sealed class TemplateEngine
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_CatDownloadErrorHelp; }
+    }
+    internal sealed class SingletonHolder1192
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_CarUpdateError; }
+    }
+    internal sealed class StaticInstanceHolder31
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_CatUpdateErrorHelp; }
+    }
+    internal sealed class SingletonHolder009
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_CatUpdateException; }
+    }
+    internal sealed class JuniperHolder
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_SupDownloadError; }
+    }
+    internal sealed class PermitMessage
+    {
+        internal static string Invoke() { return LocalizedStrings.UcsService_SupUpdateException; }
+    }
 }

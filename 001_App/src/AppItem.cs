@@ -116,6 +116,16 @@ public IReadOnlyList<Record>Records
 	VersionsAvailable;set=>VersionsAvailable=value;
 }
 
+public long Size
+{get=>
+	TotalDownloadSize;set=>TotalDownloadSize=value;
+}
+
+public string Version
+{get=>
+	VersionHeld;set=>VersionHeld=value;
+}
+
 public bool Usage=>
 	IsLicensed;
 

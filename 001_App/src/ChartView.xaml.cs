@@ -68,11 +68,11 @@ namespace App
       portListControl = portList;
 
       var displaySettings = new CvcDisplaySettings();
-      displaySettings.ShowSoundings = EmbeddedDataReader.ReadInt32(3224) != 0;
-      displaySettings.ShowLights = EmbeddedDataReader.ReadInt32(3228) != 0;
-      displaySettings.ShowText = EmbeddedDataReader.ReadInt32(3232) != 0;
-      displaySettings.ShowBoundaries = EmbeddedDataReader.ReadInt32(3236) != 0;
-      displaySettings.ShowIsolatedDangers = EmbeddedDataReader.ReadInt32(3240) != 0;
+      displaySettings.IncludeHazardZones = EmbeddedDataReader.ReadInt32(3224) != 0;
+      displaySettings.IncludeAvalancheZones = EmbeddedDataReader.ReadInt32(3228) != 0;
+      displaySettings.IncludeLocalAreas = EmbeddedDataReader.ReadInt32(3232) != 0;
+      displaySettings.IncludeOutlines = EmbeddedDataReader.ReadInt32(3236) != 0;
+      displaySettings.IncludeNationalBorders = EmbeddedDataReader.ReadInt32(3240) != 0;
 
       var palette = new CvcPalette();
       palette.Background = new Colour((byte)EmbeddedDataReader.ReadInt32(3244), (byte)EmbeddedDataReader.ReadInt32(3248), (byte)EmbeddedDataReader.ReadInt32(3252));

@@ -21,6 +21,15 @@ namespace App
             }
         }
 
+        /// <summary>
+        /// Registers this view model as the one the content downloader reports its redirect and
+        /// error message to.
+        /// </summary>
+        public void Initialize()
+        {
+            ContentDownloader.ViewModel = this;
+        }
+
         public string Message
         {
             get

@@ -61,7 +61,7 @@ namespace App
                         // Each path is combined into the running result. The work grows with the
                         // number of paths, because every step recombines the whole accumulated
                         // outline.
-                        combined = Geometry.Combine(combined, geometry,
+                        combined = System.Windows.Media.Geometry.Combine(combined, geometry,
                             (GeometryCombineMode) EmbeddedDataReader.ReadInt32(3628), null);
                     }
                 }

@@ -45,5 +45,18 @@ namespace App
         }
 
         #endregion
+    
+        // The names the marker code uses for the members above.
+        public string Label
+        {
+            get => Identifier;
+            set => Identifier = value;
+        }
+
+        public Rect Bounds
+        {
+            get => Rectangle;
+            set => Rectangle = value;
+        }
     }
 }

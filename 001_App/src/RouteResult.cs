@@ -172,5 +172,12 @@ namespace App
 
             this.BoundingBox = result;
         }
+    
+        // The names the chart view model uses when it builds a feature from routes.
+        public List<PixelShapePart> Parts => VisibleRouteLegs;
+
+        public List<PixelShapePart> Labels => HitTestRouteLegs;
+
+        public List<ISegment> Segments => Lines;
     }
 }

@@ -223,6 +223,16 @@ namespace App
         {
             get { return Settings; }
         }
+
+        public IEnumerable<string> Excludes
+        {
+            get { return Names; }
+        }
+
+        public IEnumerable<string> Includes
+        {
+            get { return Settings; }
+        }
     }
 }
 

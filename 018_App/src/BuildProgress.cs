@@ -20,7 +20,10 @@ namespace App {
 
         public string LastFile { get; internal set; }
 
-        public enum BuildState { DiscoveringFiles, CopyingFiles, BuildingCatalogs, Cancelling, RemovingOldExchangeSet, Done }
+        public enum BuildState { DiscoveringFiles, CopyingFiles, BuildingCatalogs, Cancelling, RemovingOldExchangeSet, Done,
+            // The package builder's steps under its own names.
+            CopyCells = DiscoveringFiles, Parse = CopyingFiles, Clean = RemovingOldExchangeSet, MetaData = BuildingCatalogs,
+            SpreadMeta = BuildingCatalogs, Final = Done, CleanUp = Cancelling }
 
         #endregion
     }

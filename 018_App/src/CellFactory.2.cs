@@ -15,9 +15,42 @@ namespace App {
 			get; internal set;
 		}
 
+		/// <summary>
+		/// What an exchange set built from this catalogue includes.
+		/// </summary>
+		public CatalogueOptions Options {
+			get; private set;
+		} = new CatalogueOptions();
+
+		/// <summary>
+		/// Edition text of the catalogue, written beside a built exchange set.
+		/// </summary>
+		public string Edition {
+			get; internal set;
+		}
+
+		/// <summary>
+		/// Version text of the catalogue, written beside a built exchange set.
+		/// </summary>
+		public string Version {
+			get; internal set;
+		}
+
 		private static void ReadUpdated(CellFactory c,XmlReader x) {
 			var e=(XElement)XNode.ReadFrom(x);
 			c.UpdateDate=DateTime.Parse(e.Value,CultureInfo.InvariantCulture,DateTimeStyles.AdjustToUniversal|DateTimeStyles.AssumeUniversal);
+		}
+	}
+
+	/// <summary>
+	/// Options of a catalogue for building exchange sets.
+	/// </summary>
+	public sealed class CatalogueOptions {
+		/// <summary>
+		/// Whether a build writes the spreading metadata file and the edition files.
+		/// </summary>
+		public bool IncludeSpreadMeta {
+			get; set;
 		}
 	}
 

@@ -11,7 +11,7 @@ namespace App
     /// <summary>
     /// Utility class to extract extra info from .UCSX files
     /// </summary>
-    public sealed class ChartCell
+    public sealed partial class ChartCell
     {
         /// <summary>
         /// The cell's component files.
@@ -321,7 +321,7 @@ namespace App
         /// <summary>
         /// Class CellFile
         /// </summary>
-        public sealed class CellFile
+        public sealed partial class CellFile
         {
             /// <summary>
             /// Gets the name of the file.

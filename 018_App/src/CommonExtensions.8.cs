@@ -23,5 +23,25 @@ namespace App
         {
             return builder.AppendLine(string.Format(CultureInfo.CurrentCulture, format, args));
         }
+
+        /// <summary>
+        /// The builder's text without trailing white space.
+        /// </summary>
+        public static string TrimEnd(this StringBuilder builder)
+        {
+            return builder.ToString().TrimEnd();
+        }
+
+        /// <summary>
+        /// The path of an address, with forward slashes and no leading slash, so that it can be
+        /// compared with a relative service path.
+        /// </summary>
+        public static string NormalizeAsRelative(this string url)
+        {
+            System.Uri uri;
+            if (System.Uri.TryCreate(url, System.UriKind.Absolute, out uri) && !uri.IsFile)
+                url = uri.AbsolutePath;
+            return url.Replace('\\', '/').TrimStart('/');
+        }
     }
 }

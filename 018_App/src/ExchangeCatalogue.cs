@@ -34,7 +34,20 @@ namespace App
 
         public int ExchangeSetCount { get; private set; }
 
+        public YearWeek Week { get { return WeekNumber; } }
+
+        /// <summary>
+        /// The path the catalogue was read from.
+        /// </summary>
+        public string RootPath { get; private set; }
+
+        /// <summary>
+        /// The name of the catalogue's folder.
+        /// </summary>
+        public string Name { get { return new DirectoryInfo(RootPath).Name; } }
+
         public ExchangeCatalogue(string p) {
+            RootPath = p;
             pathToWeekNumberExchangeSetInfo = DescendPathToExchangeSetInfo(p);
 
             ExchangeSets = new List<ExchangeSet2>();
@@ -47,8 +60,8 @@ namespace App
                 ExchangeSets.Add(readerForConcatenatedMedia);
 
                 this.Provider = readerForConcatenatedMedia.Provider;
-                this.Date = readerForConcatenatedMedia.DateOfUpdateGeneration;
-                this.WeekNumber = readerForConcatenatedMedia.WeekOfYear;
+                this.Date = readerForConcatenatedMedia.Date;
+                this.WeekNumber = readerForConcatenatedMedia.WeekNumber;
                 this.IsBase = readerForConcatenatedMedia.IsBase;
                 this.CurrentMediaSet = 1;
                 this.NumberOfMediaSets = 1;

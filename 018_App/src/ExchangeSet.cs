@@ -49,6 +49,17 @@ namespace App {
     public ChartCell Manifest {
       get { return LazyReader.Apply(_manifest); }
     }
+    /// <summary>
+    /// Set once a package builder has taken the package.
+    /// </summary>
+    public bool IsConsidered { get; set; }
+    /// <summary>
+    /// Called when the package's files are no longer needed; deletes them if the package is to be
+    /// disposed after installation.
+    /// </summary>
+    public void Release() {
+      if (DisposeAfterInstallation) { Dispose(); }
+    }
     private ChartCell CreateManifest() {
       return ChartCell.LoadFromPackage(this);
     }
@@ -104,6 +115,7 @@ namespace App {
       get { return _catCell; }
       set { _catCell = value; }
     }
+    public PackagePolicy Policy { get; set; }
     public System.Collections.Generic.IEnumerable<ChartCell> OrderedCandidates {
       get {
         System.Collections.Generic.List<ChartCell> candidates = _candidates;

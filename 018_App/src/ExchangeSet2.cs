@@ -51,6 +51,18 @@ namespace App
 
         public bool IsAIO { get; private set; }
 
+        /// <summary>
+        /// FormatVersion read as major.minor.
+        /// </summary>
+        public global::Zalvedor.Nautical.Ucsx.ExchangeSet.ExchangeSetVersion Version
+        {
+            get
+            {
+                var parts = FormatVersion.Split('.');
+                return new global::Zalvedor.Nautical.Ucsx.ExchangeSet.ExchangeSetVersion(int.Parse(parts[0], CultureInfo.InvariantCulture), parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 0);
+            }
+        }
+
         private string FindEncRootPath(string xendittempPath)
         {
             var directoryInfo = new DirectoryInfo(xendittempPath);

@@ -79,16 +79,16 @@ namespace App
 				_importLog.AppendLine("started at:");
 				_importLog.Append(DateTimeOffset.Now.ToString("yyyy-MM-dd hh:mm:ss tt", CultureInfo.InvariantCulture));
 				_importLog.AppendLine(" | Format:");
-				_importLog.Append(KnownFormats.GetKindName(catalogue.FormatId));
+				_importLog.Append(KnownFormats.GetKindName(catalogue.Provider));
 				_importLog.AppendLine(" | Name:");
 				_importLog.Append(catalogue.Name);
 				_importLog.AppendLine(" | Issued:");
-				_importLog.Append(catalogue.IssueDate.ToLocalTime().ToString());
+				_importLog.Append(catalogue.Date.ToLocalTime().ToString());
 
 				foreach(var set in catalogue.ExchangeSets)
 				{
 					_importLog.AppendLine(" =>");
-					_importLog.Append(set.Path);
+					_importLog.Append(set.EncRootPath);
 				}
 			}
 		}
@@ -193,7 +193,7 @@ namespace App
 				_importLog.AppendLine("Import Failed:");
 				_importLog.Append(DateTimeOffset.Now.ToString("yyyy-MM-dd hh:mm:ss tt", CultureInfo.InvariantCulture));
 				_importLog.AppendLine(" | Error:");
-				_importLog.AppendLine(ExceptionFormatter.Format(oops, "", ""));
+				_importLog.AppendLine(global::Lanbezo.Core.Exceptions.ExceptionFormatter.FormatLogMessage(oops, "", ""));
 			}
 		}
 
@@ -209,6 +209,10 @@ namespace App
 			Skipped = 3,
 			Failed = 4,
 			Cancelled = 5,
+			// A cell the catalogue does not know is logged as ignored; files left without a cell
+			// as skipped.
+			NotFound = Ignored,
+			Unassigned = Skipped,
 		}
 	}
 }

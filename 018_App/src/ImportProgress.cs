@@ -11,7 +11,12 @@ namespace App
             Pending = 0,
             Active = 1,
             Complete = 2,
-            Cancelled = 3
+            Cancelled = 3,
+            // The import's steps: collecting and importing cells run as Active, a processed
+            // import is Complete.
+            CollectingCells = Active,
+            ImportingCells = Active,
+            ImportProcessed = Complete
         }
 
         private ImportState state;

@@ -20,14 +20,14 @@ namespace App
         private Dictionary<String, List<ChartCell>> discoveredCellPermits;
         private Dictionary<String, List<ChartCell.CellFile>> discoveredCellReferences;
         private IPriceApplier priceApplier;
-        private ImportErrorFactory exceptionFactory;
+        private global::App.CellSources.ExceptionFactory exceptionFactory;
         #endregion Fields
 
         #region Constructors
 
         public LibraryIndexer(ExchangeCatalogue catalogue, CellFactory cellFactory, FileCache2 fileCache, IProgress<ImportProgress> progress, CancellationToken cancellationToken, ImportLogger importLogger, IPriceApplier priceApplier)
         {
-            ExceptionFactory = new ImportErrorFactory();
+            ExceptionFactory = new global::App.CellSources.ExchangeSetExceptionFactory();
             this.cancellationToken = cancellationToken;
             this.progress = progress;
             this.catalogue = catalogue;
@@ -42,7 +42,7 @@ namespace App
 
         #region Properties
 
-        public ImportErrorFactory ExceptionFactory
+        public global::App.CellSources.ExceptionFactory ExceptionFactory
         {
             get
             {
@@ -61,14 +61,14 @@ namespace App
         public void Rebuild()
         {
             if (cellFactory == null)
-                throw ExceptionFactory.CreateImportException();
+                throw ExceptionFactory.CreateMissingCatalogueError();
 
-            var currentWeek = cellFactory.Week;
+            var currentWeek = cellFactory.WeekNumber;
             var catalogueWeek = catalogue.Week;
 
             // Refuses to import a catalogue whose week is later than the factory's week.
             if (currentWeek.IsBefore(catalogueWeek))
-                throw ExceptionFactory.CreateComparisonException(currentWeek, catalogueWeek);
+                throw ExceptionFactory.CreateVersionMismatchError(new global::Zalvedor.Nautical.Ucsx.ExchangeSet.ExchangeSetVersion(currentWeek.Year, currentWeek.Week), new global::Zalvedor.Nautical.Ucsx.ExchangeSet.ExchangeSetVersion(catalogueWeek.Year, catalogueWeek.Week));
 
             try
             {
@@ -91,7 +91,7 @@ namespace App
             {
                 // Reports the count imported before cancellation, then rethrows so the caller
                 // still sees the cancellation.
-                NotifyProgress(ImportProgress.ImportState.ImportProcessed, importLogger.ImportedCount, 0);
+                NotifyProgress(ImportProgress.ImportState.ImportProcessed, importLogger.ImportCount, 0);
                 throw;
             }
         }
@@ -105,7 +105,7 @@ namespace App
             {
                 cancellationToken.ThrowIfCancellationRequested();
 
-                var manifests = LoadIndex(exchangeSet.FolderPath).CreateViews();
+                var manifests = LoadIndex(exchangeSet.EncRootPath).CreateViews();
                 // Manifests whose publisher matches the cell suffix sort first (false orders
                 // before true), so every cell in this set is registered before any extra file
                 // looks for it by directory.
@@ -129,7 +129,7 @@ namespace App
 
         private void AddCell(PackageManifest manifest, ExchangeSet2 exchangeSet)
         {
-            var file = new FileInfo(Path.Combine(exchangeSet.FolderPath, manifest.Identifier));
+            var file = new FileInfo(Path.Combine(exchangeSet.EncRootPath, manifest.Identifier));
             var cellDirectory = file.DirectoryName;
             if (String.IsNullOrEmpty(cellDirectory))
                 return;
@@ -198,7 +198,7 @@ namespace App
 
         private void AddCellFile(PackageManifest manifest, ExchangeSet2 exchangeSet)
         {
-            var file = new FileInfo(Path.Combine(exchangeSet.FolderPath, manifest.Identifier));
+            var file = new FileInfo(Path.Combine(exchangeSet.EncRootPath, manifest.Identifier));
             var cellDirectory = file.DirectoryName;
             if (String.IsNullOrEmpty(cellDirectory))
                 return;
@@ -208,7 +208,7 @@ namespace App
             var cellName = cellDirectory.Split(new[] { '\\' }).LastOrDefault(segment => segment.Length == 8);
             // Files whose folder names no cell the factory knows are dropped silently and are
             // never reported as unassigned.
-            if (cellFactory.Find(cellName) == null)
+            if (cellFactory.FindItem(cellName) == null)
                 return;
 
             var cellFile = new ChartCell.CellFile
@@ -272,7 +272,7 @@ namespace App
             {
                 var indexPath = Path.Combine(folder, StringTable.Get(4746));
                 if (!new FileInfo(indexPath).Exists)
-                    throw ExceptionFactory.CreateFileNotFound(indexPath);
+                    throw ExceptionFactory.CreateFileNotFoundError(indexPath);
 
                 // The cursor and its file stream are disposed on leaving this block, so NodeCache
                 // has to read what it needs while being constructed.
@@ -285,7 +285,7 @@ namespace App
             {
                 // Every failure, a missing index file included, is wrapped with the folder it came
                 // from.
-                throw ExceptionFactory.CreateImportExceptionWithInner(folder, ex);
+                throw ExceptionFactory.CreateImportFailureError(folder, ex);
             }
         }
 
@@ -305,7 +305,7 @@ namespace App
 
             cancellationToken.ThrowIfCancellationRequested();
             if (priceApplier == null)
-                throw ExceptionFactory.CreateUnknownError();
+                throw ExceptionFactory.CreateNoChartHoldingsError();
 
             processedCellInformation = 0;
             // The total counts every cell in every directory, so progress below advances by cells,
@@ -331,7 +331,7 @@ namespace App
                 // logged as not found.
                 Interlocked.Add(ref processedCellInformation, ordered.Count);
 
-                var entry = cellFactory.Find(group.Key);
+                var entry = cellFactory.FindItem(group.Key);
                 if (entry == null)
                 {
                     foreach (var cell in ordered)
@@ -345,7 +345,7 @@ namespace App
                 NotifyProgress(ImportProgress.ImportState.ImportingCells, processedCellInformation, totalCellInformation);
             }
 
-            NotifyProgress(ImportProgress.ImportState.ImportProcessed, importLogger.ImportedCount, 0);
+            NotifyProgress(ImportProgress.ImportState.ImportProcessed, importLogger.ImportCount, 0);
         }
 
         private void CacheCatalogueFiles()
@@ -356,7 +356,7 @@ namespace App
                 // sets with equal versions keep their catalogue order, and Last picks the final
                 // one.
                 var latestExchangeSet = catalogue.ExchangeSets.OrderBy(s => s.Version.Major).ThenBy(s => s.Version.Minor).Last();
-                using (var exchangeSetStream = File.OpenRead(Path.Combine(latestExchangeSet.FolderPath, StringTable.Get(4790))))
+                using (var exchangeSetStream = File.OpenRead(Path.Combine(latestExchangeSet.EncRootPath, StringTable.Get(4790))))
                 {
                     fileCache.Store(StringTable.Get(4790), catalogue.Week, exchangeSetStream);
                 }
@@ -414,8 +414,8 @@ namespace App
             {
                 progress.Report(new ImportProgress
                 {
-                    Current = current,
-                    Total = total,
+                    NumberDone = current,
+                    TotalToDo = total,
                     State = state
                 });
             }

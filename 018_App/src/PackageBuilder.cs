@@ -167,7 +167,7 @@ namespace App
             {
                 // Names are matched with ordinal, case-sensitive comparison, so names differing
                 // only in case create separate nodes.
-                PackageNode node = this.nodes.FirstOrDefault(n => string.Equals(n.Name, cell.Name));
+                PackageNode node = this.nodes.FirstOrDefault(n => string.Equals(n.CellName, cell.Name));
                 if (node != null)
                 {
                     // Edition 0 means the cell carries no edition of its own; it takes the edition
@@ -300,7 +300,7 @@ namespace App
             // contributes no cells.
             int maxDepth = node.OrderedCandidates.Max(c => c.EditionNumber);
             IEnumerable<ChartCell> latest = node.OrderedCandidates.Where(c => c.EditionNumber == maxDepth);
-            IEnumerable<ChartCell> chain = CommonExtensions.ChunkWhile<ChartCell>(latest, (previous, next) => next.Edition.InstanceNumber == previous.Edition.InstanceNumber + 1)
+            IEnumerable<ChartCell> chain = CommonExtensions.ChunkWhile<ChartCell>(latest, (previous, next) => next.Edition.Minor == previous.Edition.Minor + 1)
                 .FirstOrDefault(chunk => chunk.First().HasUpdateApplicationDate);
             return chain ?? Enumerable.Empty<ChartCell>();
         }
@@ -318,7 +318,7 @@ namespace App
         {
             foreach (PackageNode node in this.nodes.Where(n => !n.HasSingleLatestBase))
             {
-                yield return string.Concat(StringTable.Get(11923), node.Name, StringTable.Get(11934));
+                yield return string.Concat(StringTable.Get(11923), node.CellName, StringTable.Get(11934));
             }
         }
 
@@ -338,10 +338,10 @@ namespace App
             {
                 IProgress<BuildProgress> iprogress = this.progress;
                 BuildProgress buildProgress = new BuildProgress();
-                buildProgress.phase = phase;
-                buildProgress.progress = progressValue;
-                buildProgress.state = state;
-                buildProgress.txt = text;
+                buildProgress.NumberDone = phase;
+                buildProgress.TotalToDo = progressValue;
+                buildProgress.State = state;
+                buildProgress.LastFile = text;
                 iprogress.Report(buildProgress);
             }
         }
@@ -529,23 +529,23 @@ namespace App
                     foreach (IPermitInfo permit in this.permits)
                     {
                         // A permit with no content is only logged and no file is written for it.
-                        if (string.IsNullOrEmpty(permit.Content))
+                        if (string.IsNullOrEmpty(permit.PermitTxt))
                         {
-                            this.logWriter.LogKeyValue(permit.FilePath, "UcsxFile");
+                            this.logWriter.LogKeyValue(permit.Name, "UcsxFile");
                         }
                         else
                         {
-                            string path = Path.Combine(this.outputDirectory, "Inf", StringTable.Get(7538), FileNameHelper.MakeSafe(Path.GetFileNameWithoutExtension(permit.FilePath)));
+                            string path = Path.Combine(this.outputDirectory, "Inf", StringTable.Get(7538), FileNameHelper.MakeSafe(Path.GetFileNameWithoutExtension(permit.Name)));
                             Directory.CreateDirectory(path);
-                            File.WriteAllText(Path.Combine(path, StringTable.Get(7547)), permit.Content);
-                            this.logWriter.LogKeyValue(permit.FilePath, StringTable.Get(7568));
+                            File.WriteAllText(Path.Combine(path, StringTable.Get(7547)), permit.PermitTxt);
+                            this.logWriter.LogKeyValue(permit.Name, StringTable.Get(7568));
                             // The partial permit keeps only entries whose cell name belongs to a
                             // node in this build, keeping the original entry count.
                             if (this.ExportPartialPermits)
                             {
-                                IEnumerable<string> nodeNames = this.nodes.Select(n => n.Name).Distinct();
-                                string path2 = Path.Combine(this.outputDirectory, "Inf", StringTable.Get(7625), FileNameHelper.MakeSafe(Path.GetFileNameWithoutExtension(permit.FilePath)));
-                                DocumentPath document = DocumentPath.Parse(permit.Content);
+                                IEnumerable<string> nodeNames = this.nodes.Select(n => n.CellName).Distinct();
+                                string path2 = Path.Combine(this.outputDirectory, "Inf", StringTable.Get(7625), FileNameHelper.MakeSafe(Path.GetFileNameWithoutExtension(permit.Name)));
+                                DocumentPath document = DocumentPath.Parse(permit.PermitTxt);
                                 // nodeNames is lazy and is re-evaluated for every item checked.
                                 IEnumerable<ReportItem> items = document.Items.Where(item => nodeNames.Contains(item.Cell.Name));
                                 DocumentPath partial = new DocumentPath(document.EntryCount, items, false);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Zalvedor.Core.Primitives;
-using Zalvedor.Iso8211;
 
 namespace App
 {
@@ -51,14 +49,14 @@ namespace App
             foreach (var package in packages)
             {
                 // The returned entry is discarded; only the call itself takes place here.
-                cellFactory.GetEntry(package.Code);
+                cellFactory.FindItem(package.CellName);
 
                 var firstCell = package.OrderedCandidates.FirstOrDefault();
                 // A package with no candidate cells writes no entries at all.
                 if (firstCell == null) continue;
 
                 var prefix = firstCell.Prefix;
-                var code = package.Code;
+                var code = package.CellName;
                 // Every cell and file of the package shares one identifier built from the first
                 // cell only. With prefix "A", code "B" and number 3, it is "AB3", and entries
                 // become "AB3." followed by a name.
@@ -129,7 +127,7 @@ namespace App
         {
             foreach (var package in packages)
             {
-                cellFactory.GetEntry(package.Code);
+                cellFactory.FindItem(package.CellName);
 
                 var firstCell = package.OrderedCandidates.FirstOrDefault();
                 if (firstCell == null) continue;
@@ -137,9 +135,9 @@ namespace App
                 foreach (var cell in package.OrderedCandidates)
                 {
                     var prefix = firstCell.Prefix;
-                    var code = package.Code;
+                    var code = package.CellName;
                     var number = firstCell.Number.ToString();
-                    var edition = cell.Edition.Number;
+                    var edition = cell.Edition.Major;
                     // Unlike the combined layout, each edition gets its own identifier, with the
                     // edition number appended to the first cell's prefix and number. Edition 2 of
                     // "AB3" gives "AB32".

@@ -14,6 +14,13 @@ namespace App
         private string productMode;
         private byte[] responseData;
 
+        internal TrackRecord(CellFactory cells, ToggleState2 type)
+        {
+            overwriteSignedPermit = type == ToggleState2.IntegratedUcsx;
+            permitCreationDate = cells.UpdateDate;
+            productMode = ResolveMode(cells);
+        }
+
         private static string FormatWeek(YearWeek week)
         {
             // The week label is passed through with a constant and a constant character, so its

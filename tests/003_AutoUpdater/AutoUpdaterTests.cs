@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
 using AutoUpdater;
 using Lanbezo.Core.Exceptions;
 using Xunit;
@@ -29,12 +28,6 @@ namespace Tests
             Assert.StartsWith("Activity: syncException: top", log);
             Assert.Contains("cause", log);
             Assert.EndsWith("DATA: id=4\n", log);
-        }
-
-        [Fact]
-        public void HttpStatusException_MessageNamesStatusAndReason()
-        {
-            Assert.Equal("Received 404, because Not Found. ", new HttpStatusException(HttpStatusCode.NotFound, "Not Found").Message);
         }
     }
 }

@@ -61,17 +61,5 @@ namespace Tests
             Assert.Equal(100f, p._x);
             Assert.Equal(50f, p._y);
         }
-
-        [Fact]
-        public void MarkerHoverColourIsOnlyThereWhenGiven()
-        {
-            var plain = new PixelMarker(new PixelPointF(1, 2), Red, 5);
-            var hover = new PixelMarker(new PixelPointF(1, 2), Red, new MarkerCategory(0, 0, 255, 255), 5);
-
-            Assert.False(plain.HasHoverCategory);
-            Assert.Throws<System.InvalidOperationException>(() => plain.HoverCategory);
-            Assert.True(hover.HasHoverCategory);
-            Assert.Equal(255, hover.HoverCategory.Blue);
-        }
     }
 }

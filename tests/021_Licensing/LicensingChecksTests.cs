@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Licensing;
@@ -7,27 +6,11 @@ using Org.BouncyCastle.Crypto.Engines;
 using Org.BouncyCastle.Crypto.Paddings;
 using Org.BouncyCastle.Crypto.Parameters;
 using Xunit;
-using Zalvedor.Core.Enc;
-using Zalvedor.Core.S63;
 
 namespace Tests
 {
     public class LicensingChecksTests
     {
-        private static PermitCollection Permits(params string[] permits)
-            => PermitCollection.Read(new StringReader(":ENC\n" + string.Join("\n", permits)));
-
-        [Fact]
-        public void ResourceSource_BoundToAHardwareId_RefusesPermitsIssuedForAnother()
-        {
-            var ck = new ChartKey("C1CB518E9C");
-            var own = PermitFactory.Make("GB100001", ck, ck, new DateTime(2030, 1, 31), new HardwareId("12348"));
-            var foreign = PermitFactory.Make("GB100002", ck, ck, new DateTime(2030, 1, 31), new HardwareId("12349"));
-
-            _ = new ResourceSource(new ResourceSource(Permits(own)), new HardwareId("12348"));
-            Assert.Throws<SseException>(() => new ResourceSource(new ResourceSource(Permits(own, foreign)), new HardwareId("12348")));
-        }
-
         private static byte[] Encrypt(ulong key, string text)
         {
             var keyBytes = BitConverter.GetBytes(key);

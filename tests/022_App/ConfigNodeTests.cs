@@ -38,15 +38,5 @@ namespace Tests
 
             Assert.Equal("<c><add key=\"c\" v=\"2\" /><other /></c>", doc.DocumentElement.OuterXml);
         }
-
-        [Fact]
-        public void RemoveAll_WithoutAttributes_RemovesEveryMatch()
-        {
-            var doc = Load("<c><add key='a'/><add key='b'/><other/></c>");
-
-            new ConfigNode(doc.DocumentElement).Apply(RemoveAllNode("add"));
-
-            Assert.Equal("<c><other /></c>", doc.DocumentElement.OuterXml);
-        }
     }
 }

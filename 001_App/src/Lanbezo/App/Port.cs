@@ -91,5 +91,29 @@ namespace Lanbezo.App
 
             return false;
         }
+    
+        // Other names the port catalogue and route planner use for the members above.
+        public string Locode
+        {
+            get { return Code; }
+            set { Code = value; }
+        }
+
+        public GeoPoint GeoPoint => Position;
+
+        public PixelPointF PixelPoint => Point;
+
+        public CylRect Bounds => BoundingBox;
+
+        /// <summary>Setting the render options recomputes the pixel point.</summary>
+        public RenderOptions RenderOptions
+        {
+            set { RecaculatePixelPoint(value); }
+        }
+
+        public void SetPosition(GeoPoint position)
+        {
+            Position = position;
+        }
     }
 }
