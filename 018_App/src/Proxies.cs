@@ -1089,4 +1089,9 @@ namespace App
     {
         internal static string Call(string text, string suffix) => string.Concat(text, suffix);
     }
+
+    internal sealed class InstanceHolder082
+    {
+        internal static BinaryWriter Invoke(Stream stream, System.Text.Encoding encoding, bool leaveOpen) => new BinaryWriter(stream, encoding, leaveOpen);
+    }
 }
