@@ -25,10 +25,10 @@ namespace Archive
         /// </summary>
         public void SetEntryValue(string name, object value)
         {
-            Field(name).AddValue(value);
+            Named(name).AddValue(value);
         }
 
-        private ArchiveBuilder Field(string name)
+        public ArchiveBuilder Named(string name)
         {
             ArchiveBuilder builder = fields.FirstOrDefault(field => field.Name == name);
             if (builder == null)
