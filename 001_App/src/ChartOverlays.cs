@@ -122,13 +122,14 @@ namespace App
 			return false;
 		}
 
-		public enum OverlayMode { Normal = 0, Selected = 1, Disabled = 2 }
+		public enum OverlayMode { Normal = 0, Selected = 1, Disabled = 2, None = Normal }
 	}
     public sealed class FlattenedArea
     {
         public FlattenedArea(PixelShapePart geoArea)
         {
             GeoArea = geoArea;
+            Part = geoArea;
             Flattened = new List<SPoint>();
             // Flattened starts empty for every part.
             DisplayScale = EmbeddedDataReader.ReadInt32(3508);
@@ -137,6 +138,24 @@ namespace App
         public PixelShapePart GeoArea { get; set; }
         public List<SPoint> Flattened { get; set; }
         public int DisplayScale { get; set; }
+
+        // The names the overlay drawing uses: the part as given, the part drawn (the flattened
+        // points once rebuilt) and the detail level it was flattened at.
+        public PixelShapePart Source => GeoArea;
+
+        public PixelShapePart Part { get; private set; }
+
+        public int DetailLevel
+        {
+            get => DisplayScale;
+            set => DisplayScale = value;
+        }
+
+        public void Rebuild(List<SPoint> flattened)
+        {
+            Flattened = flattened;
+            Part = new PixelShapePart(flattened);
+        }
     }
 
     public sealed class OverlayView
