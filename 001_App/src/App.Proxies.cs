@@ -188,6 +188,7 @@ namespace App
     internal sealed class SingletonHolder0492
     {
         internal static void Invoke(MainViewModel viewModel, string message) { viewModel.Message = message; }
+        internal static void SetLocation(MainViewModel viewModel, string location) { viewModel.Redirect = location; }
     }
     internal sealed class SingletonHolder145
     {
@@ -708,5 +709,236 @@ namespace App
     internal sealed class PermitMessage
     {
         internal static string Invoke() { return LocalizedStrings.UcsService_SupUpdateException; }
+    }
+    // Chart view, port catalogue and selection rectangle (chart).
+    internal sealed class ChartScale
+    {
+        internal static double FromValue(double value) { return value; }
+    }
+    internal sealed class StateHolder117
+    {
+        internal static Tiles.Document Current { get; set; }
+    }
+    internal sealed class Actions
+    {
+        internal static string JoinStringWithNewlines(string heading, IEnumerable<string> lines) { return string.Join(Environment.NewLine, new[] { heading }.Concat(lines)); }
+    }
+    internal sealed class CatRes
+    {
+        internal static string ThisConfigurationRequiresTheFollowingEncFilesAddCommaKeyword3215 { get { return Catenc.Properties.Resources.ThisConfigurationRequiresTheFollowingEncFiles; } }
+    }
+    internal sealed class PatchDataset
+    {
+        internal static string PortsData { get { return App.Properties.Resources.Ports; } }
+        internal static XElement Load(string xml) { return XElement.Parse(xml); }
+    }
+    internal sealed class DegMinDX
+    {
+        internal static Zalvedor.Core.Geo.GeoPoint ToRadians(double north, double east, Zalvedor.Core.Geo.AngleUnits units) { return new Zalvedor.Core.Geo.GeoPoint(north * Math.PI / 180, east * Math.PI / 180, units); }
+    }
+    internal sealed class VecSym
+    {
+        internal static string ExceptionId { get { return null; } }
+    }
+    // Exchange-set refresh and export (AsyncRefreshViewModel).
+    internal sealed class InstanceHolder020
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.IsBusy = value; }
+    }
+    internal sealed class CatalogHolder
+    {
+        internal static ICatalogueSyncService Invoke(AsyncRefreshViewModel vm) { return vm.Catalogue; }
+    }
+    internal sealed class StaticInstanceHolder55
+    {
+        internal static object Invoke() { return App.Properties.Resources.ExchangeSetCheckFailed; }
+    }
+    internal sealed class LaneHolder
+    {
+        internal static bool Call(System.Threading.CancellationTokenSource source) { return source.IsCancellationRequested; }
+        internal static bool Apply(System.Threading.CancellationTokenSource source) { return source.IsCancellationRequested; }
+    }
+    internal sealed class InstanceHolder061
+    {
+        internal static Microsoft.Practices.Prism.Commands.DelegateCommand Invoke(AsyncRefreshViewModel vm) { return vm.CancelCommand; }
+    }
+    internal sealed class SingletonHolder0222
+    {
+        internal static void Call(Microsoft.Practices.Prism.Commands.DelegateCommand command) { command.RaiseCanExecuteChanged(); }
+        internal static void Apply(Microsoft.Practices.Prism.Commands.DelegateCommand command) { command.RaiseCanExecuteChanged(); }
+    }
+    internal sealed class InstanceHolder110
+    {
+        internal static bool Call(UpdateChecker checker) { return checker.UpdateRequired; }
+    }
+    internal sealed class CurrentException
+    {
+        internal static object Invoke() { return new InvalidOperationException(); }
+    }
+    internal sealed class SharedHolder072
+    {
+        internal static string Invoke(AsyncRefreshViewModel vm) { return vm.UpdateJustification; }
+    }
+    internal sealed class StaticHolder061
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, double value) { vm.CurrentProgressPercentage = value; }
+    }
+    internal sealed class StaticInstanceHolder79
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, string value) { vm.DownloadText = value; }
+    }
+    internal sealed class CanvasHolder
+    {
+        internal static string Invoke() { return string.Empty; }
+    }
+    internal sealed class StaticHolder042
+    {
+        internal static string Invoke() { return Strings.CatalogueOffline; }
+    }
+    internal sealed class StateHolder062
+    {
+        internal static System.Threading.CancellationTokenSource Invoke() { return new System.Threading.CancellationTokenSource(); }
+    }
+    internal sealed class StateHolder094
+    {
+        internal static bool Invoke(AsyncRefreshViewModel vm) { return vm.RetryingInternet; }
+    }
+    internal sealed class InstanceHolder003
+    {
+        internal static void Apply<T>(Microsoft.Practices.Prism.PubSubEvents.PubSubEvent<T> e, T payload) { e.Publish(payload); }
+    }
+    internal sealed class StaticHolder012
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.EnableDownloadButtons = value; }
+    }
+    internal sealed class StateHolder047
+    {
+        internal static DateTime Invoke() { return DateTime.Now; }
+    }
+    internal sealed class InstanceHolder066
+    {
+        internal static string Apply(CancelToken token) { return token.Folder; }
+    }
+    internal sealed class SingletonHolder0362
+    {
+        internal static string Invoke() { return App.Properties.Resources.ExchangeSetCheckFailed; }
+    }
+    internal sealed class SharedHolder110
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.RetryingInternet = value; }
+    }
+    internal sealed class StaticHolder037
+    {
+        internal static IEnumerable<Record> Call(ReconciliationSet set) { return set.Records; }
+    }
+    internal sealed class CabinetWriter
+    {
+        internal static ReconciliationSet Call(ICatalogueSyncService service) { return service.ReconciliationAll; }
+    }
+    internal sealed class EventBroker
+    {
+        internal static ReconciliationSet Call(ICatalogueSyncService service) { return service.Reconciliation; }
+    }
+    internal sealed class StaticHolder098
+    {
+        internal static string Invoke() { return App.Properties.Resources.BuildStateStopped; }
+    }
+    internal sealed class SharedHolder136
+    {
+        internal static System.Threading.Tasks.Task Invoke(int milliseconds, System.Threading.CancellationToken token) { return System.Threading.Tasks.Task.Delay(milliseconds, token); }
+    }
+    internal sealed class SingletonHolder0312
+    {
+        internal static System.Threading.CancellationToken Call(System.Threading.CancellationTokenSource source) { return source.Token; }
+    }
+    internal sealed class ChannelHolder
+    {
+        internal static Exception Invoke() { return new OperationCanceledException(); }
+    }
+    internal sealed class BellHolder
+    {
+        internal static AsyncRefreshViewModel.Selectors Invoke() { return new AsyncRefreshViewModel.Selectors(); }
+    }
+    internal sealed class SingletonHolder025
+    {
+        internal static string Get(EntryItem item) { return item.Item; }
+    }
+    internal sealed class InstanceHolder107
+    {
+        internal static string Get(ISeries series) { return series.Path; }
+    }
+    internal sealed class SingletonHolder1372
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, string value) { vm.ProcessDescription = value; }
+    }
+    internal sealed class StateHolder014
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.IsProgressIndeterminate = value; }
+    }
+    internal sealed class SharedHolder021
+    {
+        internal static void Invoke(AsyncRefreshViewModel vm, string value) { vm.ExportETADescription = value; }
+    }
+    internal sealed class SharedHolder068
+    {
+        internal static int Get(PageProgress progress) { return progress.Completed; }
+    }
+    internal sealed class SharedHolder081
+    {
+        internal static int Get(PageProgress progress) { return progress.Total; }
+    }
+    internal sealed class CobaltHolder
+    {
+        internal static bool Invoke(ref TimeSpan? value) { return value.HasValue; }
+    }
+    internal sealed class ImageScaler
+    {
+        internal static TimeSpan Invoke(ref TimeSpan? value) { return value.Value; }
+    }
+    internal sealed class StateHolder026
+    {
+        internal static int Get(List<string> list) { return list.Count; }
+    }
+    internal sealed class AspenHolder
+    {
+        internal static List<Record> Items { get { return AppInfo.CatalogueSyncService.Reconciliation.Records.ToList(); } }
+    }
+    // Catalogue check (CatalogueSyncService) and content download (ContentDownloader).
+    internal sealed class SharedHolder007
+    {
+        internal static TimeSpan Invoke(double hours) { return TimeSpan.FromHours(hours); }
+    }
+    internal sealed class DiskSpaceChecker
+    {
+        internal static TimeSpan Invoke(double minutes) { return TimeSpan.FromMinutes(minutes); }
+    }
+    internal sealed class SingletonHolder0642
+    {
+        internal static AvailableUpdate Invoke() { return AvailableUpdate.Current; }
+    }
+    internal sealed class ValueHolder
+    {
+        /// <summary>No catalogue: 018's report builder leaves a null section out.</summary>
+        internal static CellFactory EmptySource { get { return null; } }
+    }
+    internal sealed class SingletonHolder1312
+    {
+        internal static DownloadResult.ResultKind GetKind(DownloadResult result) { return result.Kind; }
+    }
+    internal sealed class ErrorCodeMap
+    {
+        internal static MainViewModel Current() { return ContentDownloader.ViewModel; }
+    }
+    internal sealed class ErrorMessageSetter
+    {
+        internal static void SetMessage(MainViewModel viewModel, string message) { viewModel.Message = message; }
+    }
+    internal sealed class StaticHolder022
+    {
+        internal static string GetMessage(DownloadResult result) { return result.Message; }
+    }
+    internal sealed class GeoConverter
+    {
+        internal static Version UcsxVersion { get { return typeof(UcsServiceClient).Assembly.GetName().Version; } }
     }
 }

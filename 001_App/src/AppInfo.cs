@@ -106,6 +106,61 @@ namespace App
             get { return ActiveFeature; }
         }
 
+        /// <summary>The activation state and its permit filter (a stand-in that refuses).</summary>
+        public static Activation Current { get; private set; }
+
+        public static Activation Configuration
+        {
+            get { return Current; }
+        }
+
+        public static Licence Licence { get; private set; }
+
+        public static Leasing Leasing { get; private set; }
+
+        /// <summary>The catalogue service under the names its callers use.</summary>
+        public static ICatalogueSyncService Catalog
+        {
+            get { return CatalogueSyncService; }
+        }
+
+        public static ICatalogueSyncService Store
+        {
+            get { return CatalogueSyncService; }
+        }
+
+        public static ICatalogueSyncService Updater
+        {
+            get { return CatalogueSyncService; }
+        }
+
+        public static CatalogueStore ChartStore
+        {
+            get { return CatalogueSyncService.CatalogueStore; }
+        }
+
+        /// <summary>The held editions of the cells (CatalogueSyncService's IEditionLookup).</summary>
+        public static object EditionSource
+        {
+            get { return CatalogueSyncService; }
+        }
+
+        public static ServiceConnection Connection { get; private set; }
+
+        public static ServiceEndpoints Endpoints { get; private set; }
+
+        public static RouteImporter RouteImporter { get; private set; }
+
+        public static UsageReporter UsageReporter { get; private set; }
+
+        public static ChartUpdates Charts { get; private set; }
+
+        /// <summary>How the catalogue reconciliation chooses held cells (ReconciliationMode): its default.</summary>
+        public static int ReconciliationLevel
+        {
+            get { return (int)ReconciliationMode.Default; }
+        }
+
         internal static void Initialize(CompositionContainer container, ILoggerFacade logger, IEventAggregator eventAggregator)
         {
             EventAggregator = eventAggregator;
@@ -118,6 +173,14 @@ namespace App
             ActiveFeature = container.GetExportedValue<Feature>();
             Ownship = new OwnShip(container.GetExportedValue<AutoUpdater.ILocationService>());
             CatalogueSyncService = container.GetExportedValue<ICatalogueSyncService>();
+            Current = new Activation();
+            Licence = new Licence();
+            Leasing = new Leasing();
+            Connection = new ServiceConnection(container.GetExport<App.Services.SyncServiceBase>());
+            Endpoints = new ServiceEndpoints();
+            RouteImporter = new RouteImporter(container.GetExportedValue<App.Services.IRouteProvider>());
+            UsageReporter = new UsageReporter();
+            Charts = new ChartUpdates();
         }
 
         public static void LogException(Exception ex, object context, string title, string details)

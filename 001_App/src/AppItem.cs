@@ -135,6 +135,12 @@ public ModeKind LoadStatus=>
 public bool IsAuthentic=>
 	UpdateAvailable;
 
+public bool IsNotRestricted=>
+	IsLicensed;
+
+public bool IsAvailable=>
+	UpdateAvailable;
+
 public override string ToString()=>
 	InvoiceHolder.Invoke(NameReader.Invoke(this),StringTable.ReadString(2717),StateHolder109.Invoke(this));
 }

@@ -34,6 +34,18 @@ namespace App
             get { return AppInfo.ActiveFeature; }
         }
 
+        public static StatusSink StatusSink { get; } = new StatusSink();
+
+        public static PageCursorFactory CursorFactory { get; } = new PageCursorFactory();
+
+        public static BuildOptions Options { get; } = new BuildOptions();
+
+        /// <summary>The service addresses (the export dialog reads the status address here).</summary>
+        public static ServiceEndpoints Service
+        {
+            get { return AppInfo.Endpoints; }
+        }
+
         internal static void Initialize(ILoggerFacade logger, IEventAggregator eventAggregator)
         {
             DefaultCategory = logger;

@@ -107,7 +107,7 @@ namespace App
 
             // When an update is required, the exchange-set check is skipped and the dialog shows
             // the justification instead.
-            var checker = new UpdateChecker(ExportPath);
+            var checker = new UpdateChecker(UcsService);
             if(checker.UpdateRequired)
             {
                 UpdateJustification = checker.Justification;

@@ -13,7 +13,7 @@ using log4net;
 namespace App
 {
     [Export(typeof(ICatalogueSyncService))]
-	public sealed class CatalogueSyncService : ICatalogueSyncService
+	public sealed partial class CatalogueSyncService : ICatalogueSyncService
 	{
 		readonly IEventAggregator eventAggregator;
 

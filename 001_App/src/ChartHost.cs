@@ -1,3 +1,5 @@
+// Stand-in for the chart library's host control (not in the tree): a plain WPF element that
+// draws its layers with 015's MapRenderer and hands mouse input to the chart view.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -123,6 +123,12 @@ namespace App
         .Subscribe(displayMessageActionMethod, ThreadOption.UIThread);
     }
 
+    /// <summary>Redraws the chart.</summary>
+    public void Refresh()
+    {
+      chart.Refresh();
+    }
+
     #endregion public methods
 
     private void DrawChart(DrawingContext drawingContext)

@@ -31,7 +31,7 @@ namespace App {
         }
         
         public static MainViewModel ViewModel {
-            private get {
+            get {
                 return viewModel;
             }
             set {

@@ -139,6 +139,83 @@ namespace App
         {
             return CheckCatalogueAsync(interactive);
         }
+
+        /// <summary>The rebuild of the reconciliation after the chart view or the route planner changed the selection.</summary>
+        void Synchronize()
+        {
+            SyncCatalogue();
+        }
+
+        void Refresh()
+        {
+            SyncCatalogue();
+        }
+
+        /// <summary>The update check of the main window: the version check runs first in the catalogue check.</summary>
+        Task CheckForUpdatesAsync(bool interactive)
+        {
+            return CheckCatalogueAsync(interactive);
+        }
+
+        /// <summary>After the cache is cleared: forgets when the catalogue was checked and checks it again.</summary>
+        Task ResetAsync(bool interactive)
+        {
+            CatalogueChecked = DateTime.MinValue;
+            return CheckCatalogueAsync(interactive);
+        }
+
+        ReconciliationSet GetHeldSet()
+        {
+            return Reconciliation;
+        }
+
+        ReconciliationSet GetOutOfDateSet()
+        {
+            return ReconciliationAll;
+        }
+
+        void Reload()
+        {
+            SyncCatalogue();
+        }
+
+        /// <summary>The names of the held cells (CatalogueSyncService).</summary>
+        IEnumerable<string> GetExistingCells(string dataSetVersion);
+
+        /// <summary>The names of the cells the permits license (CatalogueSyncService).</summary>
+        IEnumerable<string> GetLicensedCells(string dataSetVersion);
+
+        /// <summary>Rebuilds the reconciliation from the stored catalogues.</summary>
+        void Reset()
+        {
+            SyncCatalogue();
+        }
+
+        Task LoadAsync(bool interactive)
+        {
+            return CheckCatalogueAsync(interactive);
+        }
+
+        /// <summary>The catalogue sources, permits and permit entries under the export dialog's names.</summary>
+        CatalogueStore Sources
+        {
+            get { return CatalogueStore; }
+        }
+
+        PermitHandle GetPermits(Guid catalogueId)
+        {
+            return GetPermit(catalogueId);
+        }
+
+        PermitStore Entries
+        {
+            get { return PermitStore; }
+        }
+
+        DateTime? LastUpdated
+        {
+            get { return CatalogueCheckedOn; }
+        }
     }
 
     /// <summary>
@@ -151,6 +228,12 @@ namespace App
         FeatureShape HighlightBrush { get; set; }
 
         EmptyResult AccentBrush { get; set; }
+
+        /// <summary>Whether the service can be reached (AppInfo.Connection).</summary>
+        bool IsOnline
+        {
+            get { return AppInfo.Connection != null && AppInfo.Connection.IsOnline; }
+        }
 
         FeatureShape Shape
         {
@@ -185,6 +268,12 @@ namespace App
         {
             get { return AccentBrush; }
             set { AccentBrush = value; }
+        }
+
+        /// <summary>The chart service's address, which the test dialog checks.</summary>
+        string ServiceUrl
+        {
+            get { return AppSettings.ServerUrl; }
         }
     }
 }

@@ -23,6 +23,11 @@ namespace App
 
         public string LogFile { get; set; }
 
+        /// <summary>What the run was asked for, and how many entries.</summary>
+        public string Summary { get; set; }
+
+        public int ItemCount { get; set; }
+
         public string FilePath
         {
             get { return LogFile; }

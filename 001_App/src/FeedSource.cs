@@ -1,3 +1,4 @@
+using Lanbezo.Core.Exceptions;
 using log4net;
 using System;
 using System.ComponentModel.Composition;

@@ -40,20 +40,38 @@ namespace App
     }
 
     /// <summary>A catalogue entry: key, title and its edition records.</summary>
-    public sealed class CatalogueEntry
+    public sealed class CatalogueEntry : CvcPoints
     {
         public CatalogueEntry(string key, string title)
+            : base(key, title)
         {
             Key = key;
-            Title = title;
             Records = new List<Record>();
         }
 
         public string Key { get; private set; }
 
-        public string Title { get; private set; }
-
         public List<Record> Records { get; private set; }
+
+        /// <summary>The 018 catalogue cell the entry was made from.</summary>
+        public IMetric Metric { get; set; }
+
+        /// <summary>The entry's kind: the id of the provider (format) of its cell.</summary>
+        public EntryDescriptor Descriptor
+        {
+            get { return new EntryDescriptor(Metric == null || Metric.Provider == null ? Guid.Empty : Metric.Provider.Id); }
+        }
+    }
+
+    /// <summary>The kind of a catalogue entry.</summary>
+    public struct EntryDescriptor
+    {
+        public EntryDescriptor(Guid kind)
+        {
+            Kind = kind;
+        }
+
+        public Guid Kind { get; private set; }
     }
 
     /// <summary>A chart part, named by its cell code.</summary>
@@ -205,6 +223,46 @@ namespace App
         {
             return string.Join(Environment.NewLine, lines);
         }
+
+        /// <summary>The number of entries the run was prepared with.</summary>
+        public int Count { get; private set; }
+
+        public Exception Error { get; private set; }
+
+        public bool IsCompleted { get; private set; }
+
+        /// <summary>Records what the run asks for: the entries' count, the selected files and the region.</summary>
+        public void Prepare(EntryCollection entries, ItemFilter options, string region)
+        {
+            Count = options.Count();
+            Append(region);
+            foreach (FilterItem item in options)
+                Append(item.Name);
+        }
+
+        public string Describe()
+        {
+            return GetSummary();
+        }
+
+        public void SetError(Exception ex)
+        {
+            Error = ex;
+            Append(ex.Message);
+        }
+
+        public void Reset()
+        {
+            lines.Clear();
+            Count = 0;
+            Error = null;
+            IsCompleted = false;
+        }
+
+        public void Complete()
+        {
+            IsCompleted = true;
+        }
     }
 
     /// <summary>A license piece or permit entry.</summary>
@@ -217,6 +275,8 @@ namespace App
         public string Item { get; set; }
 
         public string Description { get; set; }
+
+        public string Title { get; set; }
 
         public DateTime ActivationDate { get; set; }
 
@@ -231,6 +291,15 @@ namespace App
         public ItemFilter(IEnumerable<FilterItem> items)
         {
             this.items = items.ToList();
+        }
+
+        /// <summary>The records whose catalogue entry the filter permits, not yet fetched.</summary>
+        public ItemFilter(IEnumerable<Record> records, IEntryFilter filter)
+        {
+            items = records
+                .Where(record => (object)record.Entry is IMetric metric && filter.Matches(metric))
+                .Select(record => new FilterItem(record.Part.Name, 0, 0.0))
+                .ToList();
         }
 
         public double AverageProgress

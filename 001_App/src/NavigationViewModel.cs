@@ -10,6 +10,7 @@ using Zalvedor.Core.Geo;
 using Zalvedor.Core.Geo.GeoPix;
 using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.PubSubEvents;
+using Geometry;
 
 namespace App
 {

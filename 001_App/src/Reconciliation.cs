@@ -8,9 +8,9 @@ namespace App
     /// <summary>
     /// The catalogue set against the permits and the held cells: 018's <see cref="UpdateSummary"/>
     /// (built by <see cref="ReportBuilder"/>) under the names the view models read. Held entries are
-    /// the cells on disk (up to date or needing an update), available entries the cells that are
-    /// in the catalogue without a licence, licensed entries the cells whose new versions are
-    /// licensed, and records the versions still to fetch.
+    /// the summary's up-to-date cells (held cells and cells with licensed versions to fetch),
+    /// available entries the cells that are in the catalogue without a licence, licensed entries
+    /// the cells whose new versions are licensed, and records the versions still to fetch.
     /// </summary>
     public sealed class ReconciliationSet
     {
@@ -28,7 +28,7 @@ namespace App
 
         public IEnumerable<HeldEntry> HeldEntries
         {
-            get { return summary.UpToDateCells.Concat(summary.CellsRequiringUpdate).Select(cell => new HeldEntry(cell)); }
+            get { return summary.UpToDateCells.Select(cell => new HeldEntry(cell)); }
         }
 
         public IEnumerable<CatalogEntry> AvailableEntries
@@ -154,6 +154,7 @@ namespace App
         {
             var entry = new CatalogueEntry(cell.Name, cell.Title);
             entry.Metric = cell;
+            entry.Shape = ToShape(cell);
             foreach (IPolicyVersion version in cell.Samples)
                 entry.Records.Add(new Record(entry, new Chart(cell.Name), version.VersionNumber.Major));
             return entry;
@@ -163,9 +164,18 @@ namespace App
         {
             var entry = new CatalogueEntry(version.Cell.Name, version.Cell.Title);
             entry.Metric = version.Cell;
+            entry.Shape = ToShape(version.Cell);
             var record = new Record(entry, new Chart(version.Cell.Name), version.VersionNumber.Major);
             entry.Records.Add(record);
             return record;
+        }
+
+        /// <summary>The cell's coverage: one ring per area of its extent.</summary>
+        private static CoverageShape ToShape(IMetric cell)
+        {
+            if (cell.Extent == null)
+                return new CoverageShape();
+            return new CoverageShape(cell.Extent.Areas.Select(area => new CoverageRing(area.Points)));
         }
     }
 
@@ -269,7 +279,7 @@ namespace App
 
         public static Rule FromPart(ShapePart part)
         {
-            return Rule.FromSource(new Cell(new[] { new SPoint(part.Location.Latitude, part.Location.Longitude) }));
+            return Rule.FromSource(new Cell(new[] { new SPoint(part.Location) }));
         }
     }
 

@@ -518,6 +518,18 @@ namespace Catenc.Properties {
             }
         }
 
+        internal static string Ports {
+            get {
+                return ResourceManager.GetString("Ports", resourceCulture);
+            }
+        }
+
+        internal static string ThisConfigurationRequiresTheFollowingEncFiles {
+            get {
+                return ResourceManager.GetString("ThisConfigurationRequiresTheFollowingEncFiles", resourceCulture);
+            }
+        }
+
         internal static string ActivationServerUrl {
             get {
                 return ResourceManager.GetString("ActivationServerUrl", resourceCulture);

@@ -181,6 +181,9 @@ namespace App
         public double ControlWidth => EmbeddedDataReader.ReadDouble(1352);
         public double ComboBoxWidth => ControlWidth - EmbeddedDataReader.ReadDouble(1360);
 
+        /// <summary>Busy, under the name the chart view reads.</summary>
+        public bool IsLoading => Busy;
+
         /// <summary>
         /// Setting this does not notify; callers must call RaiseCanExecuteChanged afterwards.
         /// </summary>

@@ -20,6 +20,16 @@ namespace App
             SetRoute(routepackRoute);
         }
 
+        /// <summary>
+        /// A route read from a route file: each leg is straight (rhumb line) or curved (great
+        /// circle) as its start point says.
+        /// </summary>
+        public RouteResult(GeoExport.Track route)
+            : this(new RouteResponse(route.Legs.Select(leg => new RouteStep(leg.From.Position, leg.To.Position,
+                leg.Type == GeoExport.CoordinateFormats.CoordinateFormat.GreatCircle ? RouteStep.SegmentKind.Open : RouteStep.SegmentKind.Closed))))
+        {
+        }
+
         public List<PixelShapePart> VisibleRouteLegs =>
             _visibleRouteLegs;
 

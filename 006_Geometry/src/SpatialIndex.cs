@@ -24,6 +24,14 @@ namespace Geometry
             }
         }
 
+        /// <summary>
+        /// An index over items that carry their own bounds (<see cref="IBounded"/>).
+        /// </summary>
+        public SpatialIndex(SpatialIndexOptions options)
+            : this(item => ((IBounded)item).BoundingBox, options.BandCount)
+        {
+        }
+
         public void AddRange(IEnumerable<T> items)
         {
             foreach (var item in items)
@@ -75,5 +83,14 @@ namespace Geometry
             int band = (int)(offset * _bands.Length / (2L * WgsPrimitives.MaxLat));
             return Math.Max(0, Math.Min(_bands.Length - 1, band));
         }
+    }
+
+    /// <summary>
+    /// How a <see cref="SpatialIndex{T}"/> is laid out: the number of latitude bands.
+    /// </summary>
+    public sealed class SpatialIndexOptions
+    {
+        /// <summary>The band count of the index, as <see cref="BoundedCollection{T}"/> builds it.</summary>
+        public int BandCount { get; set; } = GeoResourceReader.ReadInt32(492);
     }
 }

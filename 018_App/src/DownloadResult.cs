@@ -18,6 +18,26 @@ namespace App {
         }
 
 		/// <summary>
+		/// How the download ended
+		/// </summary>
+		public ResultKind Kind {
+			get; set;
+		}
+
+		/// <summary>
+		/// The reason of a failed download
+		/// </summary>
+		public string Message {
+			get; set;
+		}
+
+		public enum ResultKind {
+			Succeeded,
+			Failed,
+			Unavailable
+		}
+
+		/// <summary>
 		/// Empty result
 		/// </summary>
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Design","CA1724")]

@@ -1,0 +1,52 @@
+using System;
+using System.Windows;
+
+namespace App
+{
+    /// <summary>
+    /// The newer program version the version check found: its texts and link, announced to the
+    /// update view.
+    /// </summary>
+    internal sealed class AvailableUpdate
+    {
+        private static readonly AvailableUpdate current = new AvailableUpdate();
+
+        public static AvailableUpdate Current
+        {
+            get { return current; }
+        }
+
+        public string Title { get; set; }
+
+        public string Notes { get; set; }
+
+        public string Link { get; set; }
+
+        public Version Version { get; set; }
+
+        public bool IsAvailable { get; set; }
+
+        /// <summary>
+        /// Shows the update in the update view, on the UI thread. The version check gives no file
+        /// size, so none is shown.
+        /// </summary>
+        public void Announce(string title, string fileName, Version version)
+        {
+            UpdateViewModel view = UpdateViewModel.Current;
+            if (view == null)
+                return;
+
+            Action show = () =>
+            {
+                view.UpdateURL = Link;
+                view.VersionNumber = version;
+                view.ShowUpdateStatus(fileName, 0, version);
+            };
+
+            if (Application.Current != null)
+                Application.Current.Dispatcher.Invoke(show);
+            else
+                show();
+        }
+    }
+}
