@@ -727,11 +727,6 @@ namespace App
             }
         }
 
-        /// <summary>
-        /// Chooses the highlight rectangle for the current view. When both axis comparisons hold, a
-        /// fixed union of two rectangles from embedded data is used. Otherwise each axis that fails
-        /// its comparison is buffered by a negated amount proportional to its own length.
-        /// </summary>
         /// <summary>Redraws the chart.</summary>
         internal void Refresh()
         {
@@ -743,6 +738,11 @@ namespace App
             Refresh();
         }
 
+        /// <summary>
+        /// Chooses the highlight rectangle for the current view. When both axis comparisons hold, a
+        /// fixed union of two rectangles from embedded data is used. Otherwise each axis that fails
+        /// its comparison is buffered by a negated amount proportional to its own length.
+        /// </summary>
         internal void UpdateViewport()
         {
             CylRect cylrect = _chartHost.RenderOptions.ViewRect;

@@ -95,9 +95,6 @@ namespace App
             set => _name = value;
         }
 
-        /// <summary>
-        /// Gets/sets the test request URL. 
-        /// </summary>
         /// <summary>TestUrl and Results, under the names the test window uses.</summary>
         public string Url
         {
@@ -107,6 +104,9 @@ namespace App
 
         public string ResultText => Results;
 
+        /// <summary>
+        /// Gets/sets the test request URL. 
+        /// </summary>
         public string TestUrl
         {
             get => _testUrl;

@@ -202,7 +202,7 @@ namespace App
 
     internal sealed class FeeHolder
     {
-        internal static FileLayout ReadLayout(NodeCursor cursor) => cursor.ReadLayout();
+        internal static FileLayout ReadLayout(NodeCursor cursor) => cursor.DataDescriptiveRecord;
     }
 
     internal sealed class ListAdder
