@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
 using System.Text;
 
 namespace App
@@ -11,19 +9,7 @@ namespace App
     /// </summary>
     internal sealed class StringTable
     {
-        internal static readonly byte[] Payload;
-
-        static StringTable()
-        {
-            if (Payload == null)
-            {
-                string text = "Q2F0ZW5jJQ==";
-                byte[] bytes = Convert.FromBase64String(text);
-                text = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
-                Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(text);
-                Payload = PackedResourceReader.ReadPayloadSafe(97L, stream);
-            }
-        }
+        private static byte[] Payload => EmbeddedDataReader.Payload;
 
         /// <summary>
         /// The entry at offset: a 1-, 2- or 4-byte big-endian length prefix (as in
