@@ -308,7 +308,7 @@ namespace App
             if (Document == null || metric == null)
                 return false;
 
-            return Document.Items.Any(item => item.Cell != null && item.Cell.Name == metric.Name && (!item.Cell.ExpiryDate.HasValue || item.Cell.ExpiryDate.Value >= DateTime.Today));
+            return Document.Items.Any(item => item.Cell != null && item.Cell.Name == metric.Name && item.Cell.ExpiryDate.HasValue && item.Cell.ExpiryDate.Value >= DateTime.Today);
         }
     }
 }

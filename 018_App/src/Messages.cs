@@ -4,8 +4,9 @@ using System.Globalization;
 namespace App
 {
     /// <summary>
-    /// Texts of the S-102 metadata update check. They are not in the tree: both are hidden values,
-    /// and the request is the hidden format filled with the check's arguments in order.
+    /// Texts of the S-102 metadata update check. They are not in the tree: both are read from the
+    /// hidden string table at slots of their own (the real slots are unknown), and the request is
+    /// that format filled with the check's arguments in order.
     /// </summary>
     internal static class Messages
     {

@@ -24,7 +24,8 @@ namespace App
         internal const string AttributeDvdWeekNumber = "DvdWeekNumber";
         internal const string AttributeMaxAttachmentSize = "MaxAttachmentSize";
 
-        // The service path and the default are not in the tree; they are hidden values.
+        // The service path and the default are not in the tree; they are read from the hidden tables
+        // at slots of their own (the real slots are unknown), so they fail at first use.
         internal static string ServicePathWithSlash => StringTable.Get(12840);
 
         internal static bool DefaultExpectedToFullyUpdate => Constants.Get(6460) != 0;

@@ -5,8 +5,9 @@ namespace App
     /// <summary>
     /// Names and header layout of an exchange set (read by ExchangeSet2). The file names, field
     /// positions, format codes and media defaults are not in the tree and their names do not give
-    /// them: they are hidden values, read through the hidden tables like the rest of this
-    /// assembly's values, so ExchangeSet2 fails at its first read of one.
+    /// them. Rather than invent them, they are read through this assembly's hidden tables, at
+    /// slots past the last one the first commit uses (the real slots are unknown), so
+    /// ExchangeSet2 fails at its first read of one.
     /// </summary>
     internal static class UcsxConstants
     {

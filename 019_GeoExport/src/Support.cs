@@ -142,9 +142,6 @@ namespace GeoExport
         internal static bool IsNotApproxZero(this Distance distance) => Math.Abs(distance.Meters) > 1e-6;
 
         /// <summary>
-        /// "KMZ", ".kmz" and "kmz" all give "kmz".
-        /// </summary>
-        /// <summary>
         /// A position as a (latitude, longitude) pair: Left is the latitude, Right the longitude.
         /// </summary>
         extension(GeoPoint point)
@@ -159,6 +156,9 @@ namespace GeoExport
             internal double DecimalDegrees => angle.Degrees;
         }
 
+        /// <summary>
+        /// "KMZ", ".kmz" and "kmz" all give "kmz".
+        /// </summary>
         internal static string AsFileExtensionWithoutPeriodLower(this string extension) => extension.TrimStart('.').ToLowerInvariant();
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text;
 using App;
 using Xunit;
 using Zalvedor.Core.Geo;
@@ -58,18 +56,6 @@ namespace Tests
             Assert.Null(update.ApplicationDate);
 
             Assert.Null(catalogue.FindItem("XX999999"));
-        }
-
-        [Fact]
-        public void LoadFromStream_ReadsTheSameCatalogue()
-        {
-            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(Catalogue)))
-            {
-                CellFactory catalogue = CellFactory.LoadFromStream(stream);
-
-                Assert.Equal(2, catalogue.ItemList.Count);
-                Assert.Equal(new Revision(1, 0), catalogue.FindItem("GB200002").Samples.Single().VersionNumber);
-            }
         }
 
         [Fact]

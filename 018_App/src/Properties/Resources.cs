@@ -1,11 +1,15 @@
+using System.Resources;
+
 namespace App.Properties
 {
     /// <summary>
-    /// Settings of this library.
+    /// Strings of the Properties.Resources manifest, which is not in the tree: the first read throws.
     /// </summary>
     internal static class Resources
     {
+        private static readonly ResourceManager Manager = new ResourceManager("App.Properties.Resources", typeof(Resources).Assembly);
+
         /// <summary>The service API version sent with each request.</summary>
-        internal const string DefaultApiVersion = "1.0";
+        internal static string DefaultApiVersion => Manager.GetString("DefaultApiVersion");
     }
 }
