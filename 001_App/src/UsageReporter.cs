@@ -5,11 +5,8 @@ namespace App
     /// <summary>AppInfo.UsageReporter: started once the main window has loaded.</summary>
     internal sealed class UsageReporter
     {
-        public bool IsStarted { get; private set; }
-
         public void Start()
         {
-            IsStarted = true;
         }
     }
 }

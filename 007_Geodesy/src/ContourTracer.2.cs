@@ -47,7 +47,7 @@ namespace Geodesy
 			// dropped.
 			if (pointsL.Count > NumericConstants.GetInt32(7884))
 				EmitPolygon(ref output, pointsL);
-			// Result reports only whether anything was written, after reduction.
+			// A last line too short to draw is dropped; the result tells whether any point remains.
 			output.TrimLastSegment();
 			return (!output.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(7888);
 		}

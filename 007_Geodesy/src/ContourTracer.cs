@@ -292,7 +292,7 @@ namespace Geodesy
 			{
 				AddItem( ref output, cell ) ;
 			}
-			// Finish must run before HasSegments is read.
+			// A last line too short to draw is dropped before the writer is tested for points.
 			output.TrimLastSegment() ;
 			return ( !output.HasSinglePoint ? 1 : 0 ) == NumericConstants.ReadInt32( 7820 ) ;
 		}

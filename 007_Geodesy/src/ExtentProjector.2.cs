@@ -63,8 +63,7 @@ namespace Geodesy
             }
             if (surface2Points.Count > NumericConstants.GetInt32(9572))
                 EmitOutline(ref points, surface2Points);
-            // The figure is closed after any outline has been emitted, even when no points were
-            // collected.
+            // A last line too short to draw is dropped; the result tells whether any point remains.
             points.TrimLastSegment();
             return (!points.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(9576);
         }

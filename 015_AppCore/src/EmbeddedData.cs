@@ -3,11 +3,11 @@ namespace App.Core
     using System;
     using System.IO;
     using System.Reflection;
-    using System.Text;
 
     /// <summary>
-    /// Reads fixed-offset values from a byte block loaded once from a manifest resource, in the
-    /// same way as StringPool reads its strings. BitConverter uses the platform's byte order.
+    /// Reads fixed-offset values from a byte block loaded once from the manifest resource named
+    /// after this class, decompressed as StringPool's strings are. BitConverter uses the platform's
+    /// byte order.
     /// </summary>
     internal sealed class EmbeddedData
     {
@@ -17,10 +17,7 @@ namespace App.Core
         {
             if (Data == null)
             {
-                string resourceName = "Q2hlcnNvZnQuRHJhdy5XcGYl";
-                byte[] bytes = Convert.FromBase64String(resourceName);
-                resourceName = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
-                Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+                Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(EmbeddedData).FullName);
                 Data = ResourceDecompressor.Decompress(97L, stream);
             }
         }

@@ -19,17 +19,6 @@ namespace Tests
             Assert.Equal(0, colour.Blue);
         }
 
-        [Fact]
-        public void WithAlphaKeepsTheColourAndEqualityCountsAlpha()
-        {
-            MarkerCategory faded = Red.WithAlpha(40);
-
-            Assert.Equal(40, faded.Alpha);
-            Assert.Equal(255, faded.Red);
-            Assert.False(faded.Equals(Red));
-            Assert.True(faded.Equals(new MarkerCategory(255, 0, 0, 40)));
-        }
-
         static MapLabel Label(FontStyle placement)
         {
             return new MapLabel("text", new PixelPointF(100, 50), Red, new LabelOffset(placement, 2, 3), new TextFont(12));

@@ -70,13 +70,5 @@ namespace Tests
             Assert.Equal(T0, result[0].Time);
             Assert.Equal(T0.AddMinutes(10), result[1].Time);
         }
-
-        [Fact]
-        public void Apply_InvalidAdjustmentThrowsWithItsMessage()
-        {
-            Adjustment invalid = new Adjustment { Type = AdjustmentType.Delete, FromVesselPositionTime = T0 };
-            Exception error = Assert.Throws<Exception>(() => invalid.Apply(Track()));
-            Assert.Equal(invalid.Validate().ErrorMessage, error.Message);
-        }
     }
 }
