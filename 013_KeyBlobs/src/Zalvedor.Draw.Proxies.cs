@@ -63,24 +63,25 @@ namespace Zalvedor.Draw
         internal static Container ProjectSource(PolygonSource source, Projection projection) { return source.Project(projection); }
     }
     /// <summary>
-    /// Stand-in for the named colours RegionLayer reads; their values are not in the tree. RegionLayer
-    /// reads its hidden data before any of these, so they are never reached.
+    /// The named colours RegionLayer reads. Their values are not in the tree, so each throws;
+    /// RegionLayer reads its hidden data before any of these.
     /// </summary>
     internal sealed class StyleDefaults
     {
-        internal static MarkerCategory FirstFill { get { return default(MarkerCategory); } }
-        internal static MarkerCategory SecondFill { get { return default(MarkerCategory); } }
-        internal static MarkerCategory ThirdFill { get { return default(MarkerCategory); } }
-        internal static MarkerCategory LineColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory BoundsColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory DefaultColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory AreaColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory TitleColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory CaptionColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory PixelMarkerColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory RingColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory PointColor { get { return default(MarkerCategory); } }
-        internal static MarkerCategory OutlineColor { get { return default(MarkerCategory); } }
+        internal static MarkerCategory FirstFill { get { throw NotInTree("FirstFill"); } }
+        internal static MarkerCategory SecondFill { get { throw NotInTree("SecondFill"); } }
+        internal static MarkerCategory ThirdFill { get { throw NotInTree("ThirdFill"); } }
+        internal static MarkerCategory LineColor { get { throw NotInTree("LineColor"); } }
+        internal static MarkerCategory BoundsColor { get { throw NotInTree("BoundsColor"); } }
+        internal static MarkerCategory DefaultColor { get { throw NotInTree("DefaultColor"); } }
+        internal static MarkerCategory AreaColor { get { throw NotInTree("AreaColor"); } }
+        internal static MarkerCategory TitleColor { get { throw NotInTree("TitleColor"); } }
+        internal static MarkerCategory CaptionColor { get { throw NotInTree("CaptionColor"); } }
+        internal static MarkerCategory PixelMarkerColor { get { throw NotInTree("PixelMarkerColor"); } }
+        internal static MarkerCategory RingColor { get { throw NotInTree("RingColor"); } }
+        internal static MarkerCategory PointColor { get { throw NotInTree("PointColor"); } }
+        internal static MarkerCategory OutlineColor { get { throw NotInTree("OutlineColor"); } }
+        private static NotSupportedException NotInTree(string name) { return new NotSupportedException(string.Concat("The colour StyleDefaults.", name, " is not in the tree.")); }
     }
     internal sealed class AssemblyNameReader
     {

@@ -166,17 +166,18 @@ namespace Zalvedor.Draw.Cvc
         internal static void c52b49f988451c74482945978fe9f4100(MapStyle style, double value) { style.RiverStrokeThickness = value; }
     }
     /// <summary>
-    /// Stand-in for the named colours and widths MapStyle starts from; their values are not in the
-    /// tree. MapStyle also reads hidden data in the same constructor, so it is blocked either way.
+    /// The named colours and widths MapStyle starts from. Their values are not in the tree, so each
+    /// throws; MapStyle also reads hidden data in the same constructor.
     /// </summary>
     internal sealed class StyleKeys
     {
-        internal static readonly Colour c5d911bcfb5ac43d5364eb96aa812d2d0 = default(Colour);
-        internal static readonly double c2447508fdb91b067be61aaaae15dee5a = default(double);
-        internal static readonly Colour cb1428261d6afdb35a06d9a3c8df70e33 = default(Colour);
-        internal static readonly Colour c8e7d67685bc0a1b592c347577834d823 = default(Colour);
-        internal static readonly double ce6e2476999c13df28709dc16339308ea = default(double);
-        internal static readonly Colour ce08cfad5a0431f686c6ecd63a72b9269 = default(Colour);
+        internal static Colour c5d911bcfb5ac43d5364eb96aa812d2d0 { get { throw NotInTree(); } }
+        internal static double c2447508fdb91b067be61aaaae15dee5a { get { throw NotInTree(); } }
+        internal static Colour cb1428261d6afdb35a06d9a3c8df70e33 { get { throw NotInTree(); } }
+        internal static Colour c8e7d67685bc0a1b592c347577834d823 { get { throw NotInTree(); } }
+        internal static double ce6e2476999c13df28709dc16339308ea { get { throw NotInTree(); } }
+        internal static Colour ce08cfad5a0431f686c6ecd63a72b9269 { get { throw NotInTree(); } }
+        private static System.NotSupportedException NotInTree() { return new System.NotSupportedException("MapStyle's default colours and widths are not in the tree."); }
     }
     internal sealed class AppDomainProvider
     {
