@@ -66,11 +66,19 @@ namespace App
         }
 
         /// <summary>
-        /// Whether the span from a to b crosses the closed outline or lies inside it.
+        /// Whether the span from a to b crosses the closed outline or lies inside it. A span split
+        /// at the antimeridian has its ±180 end on the side of the start; that end is taken on the
+        /// side of the other end, so the span is tested the short way round.
         /// </summary>
         internal static bool Intersection(ref SPoint a, ref SPoint b, IReadOnlyList<SPoint> outline)
         {
-            return PolygonMath.SegmentTouches(a, b, outline);
+            SPoint p = a, q = b;
+            if (Math.Abs((long)q.Longitude - p.Longitude) > WgsPrimitives.HalfCircumference)
+            {
+                if (Math.Abs(p.Longitude) == WgsPrimitives.MaxLon) p = new SPoint(p.Latitude, -p.Longitude);
+                else if (Math.Abs(q.Longitude) == WgsPrimitives.MaxLon) q = new SPoint(q.Latitude, -q.Longitude);
+            }
+            return PolygonMath.SegmentTouches(p, q, outline);
         }
 
         /// <summary>

@@ -53,5 +53,14 @@ namespace Tests
             Assert.False(Leg(0).Matches(beside));
             Assert.True(Leg(6000).Matches(beside));
         }
+
+        [Fact]
+        public void Matches_LegAcrossTheAntimeridianTakesTheShortWay()
+        {
+            var leg = new RouteLeg("A", "B", SPoint.FromDegs(10.0, 179.5), SPoint.FromDegs(10.0, -179.5), LegKind.Straight, Distance.Zero);
+
+            Assert.True(leg.Matches(Square(9.9, -179.9, 0.1)));
+            Assert.False(leg.Matches(Square(9.9, 0.1, 0.2)));
+        }
     }
 }
