@@ -23,16 +23,17 @@ namespace App {
 		/// Create a new catalog from the specified stream
 		/// </summary>
 		/// <param name="s">stream containing the catalog data</param>
+		/// <param name="provider">provider of every entry, or null when it is not known</param>
 		/// <returns>catalog</returns>
 		[SuppressMessage("Design","CA1807")]
 		[SuppressMessage("Design","CA1056")]
-		public static CellFactory LoadFromStream(Stream s) {
+		public static CellFactory LoadFromStream(Stream s,IMetricProvider provider=null) {
 			// The given encoding applies unless the stream starts with a byte order mark.
 			var sr=new StreamReader(s,XmlOptions.DefaultEncoding);
 			var settings=new XmlReaderSettings();
 			// Whitespace nodes are skipped so the scan loop lands straight on elements.
 			settings.IgnoreWhitespace=true;
-			return LoadFromReader(XmlReader.Create(sr,settings));
+			return LoadFromReader(XmlReader.Create(sr,settings),provider);
 		}
 
 		/// <summary>
@@ -62,9 +63,10 @@ namespace App {
 
 
 		[SuppressMessage("Design","CA1820")]
-		private static CellFactory LoadFromReader(XmlReader x) {
+		private static CellFactory LoadFromReader(XmlReader x,IMetricProvider provider=null) {
 			var nt=x.MoveToContent();
 			var c=new CellFactory();
+			c.Provider=provider;
 			var providers=new List<IMetric>();
 			// Every branch must move the reader forward or the loop never ends. XNode.ReadFrom
 			// consumes a whole element, while Read steps one node, so unknown elements such as the

@@ -65,7 +65,7 @@ namespace App
                     throw new InvalidDataException("Could not find cache file of Dataset \"" + KnownFormats.GetKindName(guId) + "\" in " + fn);
                 }
                 using (FileStream cacheFs = OpenRead(guId)) {
-                    var cacheData = CellFactory.LoadFromStream(cacheFs);
+                    var cacheData = CellFactory.LoadFromStream(cacheFs, new CatalogueProvider(guId));
                     cacheData.CacheSource = new FileInfo(fn);
                     return cacheData;
                 }

@@ -34,4 +34,10 @@ namespace App
     {
         Guid Id { get; }
     }
+
+    /// <summary>
+    /// The provider of a catalogue the file cache loads: its id is the catalogue's kind id (see
+    /// KnownFormats). Providers with the same id are equal.
+    /// </summary>
+    internal sealed record CatalogueProvider(Guid Id) : IMetricProvider;
 }

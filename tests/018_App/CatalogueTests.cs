@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using App;
 using Xunit;
 using Zalvedor.Core.Geo;
@@ -74,6 +76,23 @@ namespace Tests
 
             Assert.Equal(new[] { "GB100001" }, catalogue.Items.Query(area).Select(x => x.Name));
             Assert.Equal(2, catalogue.Items.Count());
+        }
+
+        [Fact]
+        public void FileCache_EntriesCarryTheKindTheCatalogueIsStoredUnder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "be018_" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var cache = new FileCache(folder);
+                cache.Save(KnownFormats.QuinaryId, new MemoryStream(Encoding.UTF8.GetBytes(Catalogue)));
+
+                Assert.Equal(KnownFormats.QuinaryId, cache.Get(KnownFormats.QuinaryId).FindItem("GB100001").Provider.Id);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
