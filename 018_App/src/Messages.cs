@@ -1,20 +1,18 @@
 using System;
-using System.Globalization;
 
 namespace App
 {
     /// <summary>
-    /// Texts of the S-102 metadata update check. They are not in the tree: both are read from the
-    /// hidden string table at slots of their own (the real slots are unknown), and the request is
-    /// that format filled with the check's arguments in order.
+    /// Texts of the S-102 metadata update check: the request address built from the check's
+    /// arguments, and the fixed response. They are not in the tree: both throw.
     /// </summary>
     internal static class Messages
     {
         internal static string UkhoFetchS102MetadataRequest(string version, string productType, Version productVersion, string productId, string issueDate)
         {
-            return string.Format(CultureInfo.InvariantCulture, StringTable.Get(12856), version, productType, productVersion, productId, issueDate);
+            throw new NotSupportedException("Messages.UkhoFetchS102MetadataRequest: not in the tree");
         }
 
-        internal static string UkhoFetchS102MetadataResponse => StringTable.Get(12872);
+        internal static string UkhoFetchS102MetadataResponse => throw new NotSupportedException("Messages.UkhoFetchS102MetadataResponse: not in the tree");
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Linq;
@@ -24,11 +25,10 @@ namespace App
         internal const string AttributeDvdWeekNumber = "DvdWeekNumber";
         internal const string AttributeMaxAttachmentSize = "MaxAttachmentSize";
 
-        // The service path and the default are not in the tree; they are read from the hidden tables
-        // at slots of their own (the real slots are unknown), so they fail at first use.
-        internal static string ServicePathWithSlash => StringTable.Get(12840);
+        // The service path and the default are not in the tree: both throw.
+        internal static string ServicePathWithSlash => throw new NotSupportedException("UcsRest.ServicePathWithSlash: not in the tree");
 
-        internal static bool DefaultExpectedToFullyUpdate => Constants.Get(6460) != 0;
+        internal static bool DefaultExpectedToFullyUpdate => throw new NotSupportedException("UcsRest.DefaultExpectedToFullyUpdate: not in the tree");
     }
 
     internal static class XmlRead

@@ -3,11 +3,11 @@ using System;
 namespace App
 {
     /// <summary>
-    /// Names and header layout of an exchange set (read by ExchangeSet2). The file names, field
-    /// positions, format codes and media defaults are not in the tree and their names do not give
-    /// them. Rather than invent them, they are read through this assembly's hidden tables, at
-    /// slots past the last one the first commit uses (the real slots are unknown), so
-    /// ExchangeSet2 fails at its first read of one.
+    /// Names and header layout of an exchange set, as ExchangeSet2 reads them: the catalogue file
+    /// that marks ENC_ROOT, the header file beside it with its fixed columns, format codes and
+    /// media defaults. The header is not S-63's SERIAL.ENC (its provider column holds a kind name
+    /// and its type reads "Base"), so its name, columns, codes and defaults are not in the tree:
+    /// those members throw.
     /// </summary>
     internal static class UcsxConstants
     {
@@ -24,36 +24,37 @@ namespace App
         internal const string unknown_base_or_update = "The exchange set header is neither a base nor an update.";
         internal const string unknown_format_version = "Unknown format version in the exchange set header.";
 
-        internal static string aio_header_file => StringTable.Get(12888);
-        internal static string header_file => StringTable.Get(12904);
-        internal static string format_code_first => StringTable.Get(12920);
-        internal static string format_version_first => StringTable.Get(12936);
-        internal static string format_code_second => StringTable.Get(12952);
-        internal static string format_version_second => StringTable.Get(12968);
-        internal static string exchange_set_number_pattern => StringTable.Get(12984);
+        internal static string aio_header_file => throw new NotSupportedException("UcsxConstants.aio_header_file: not in the tree");
+        internal static string header_file => throw new NotSupportedException("UcsxConstants.header_file: not in the tree");
+        internal static string format_code_first => throw new NotSupportedException("UcsxConstants.format_code_first: not in the tree");
+        internal static string format_version_first => throw new NotSupportedException("UcsxConstants.format_version_first: not in the tree");
+        internal static string format_code_second => throw new NotSupportedException("UcsxConstants.format_code_second: not in the tree");
+        internal static string format_version_second => throw new NotSupportedException("UcsxConstants.format_version_second: not in the tree");
+        internal static string exchange_set_number_pattern => throw new NotSupportedException("UcsxConstants.exchange_set_number_pattern: not in the tree");
 
-        internal static int provider_start => Constants.Get(6464);
-        internal static int provider_length => Constants.Get(6468);
-        internal static int date_start => Constants.Get(6472);
-        internal static int date_length => Constants.Get(6476);
-        internal static int week_start => Constants.Get(6480);
-        internal static int week_length => Constants.Get(6484);
-        internal static int base_or_update_start => Constants.Get(6488);
-        internal static int base_or_update_length => Constants.Get(6492);
-        internal static int format_version_start => Constants.Get(6496);
-        internal static int format_version_length => Constants.Get(6500);
-        internal static int exchange_set_number_min_length => Constants.Get(6504);
-        internal static int exchange_set_number_start => Constants.Get(6508);
-        internal static int exchange_set_number_length => Constants.Get(6512);
-        internal static int update_media_number => Constants.Get(6516);
-        internal static int default_media_number => Constants.Get(6520);
-        internal static int media_number_min_length => Constants.Get(6524);
-        internal static int media_number_start => Constants.Get(6528);
-        internal static int media_number_length => Constants.Get(6532);
-        internal static int update_media_count => Constants.Get(6536);
-        internal static int default_media_count => Constants.Get(6540);
-        internal static int media_count_min_length => Constants.Get(6544);
-        internal static int media_count_start => Constants.Get(6548);
-        internal static int media_count_length => Constants.Get(6552);
+        internal static int provider_start => throw new NotSupportedException("UcsxConstants.provider_start: not in the tree");
+        internal static int provider_length => throw new NotSupportedException("UcsxConstants.provider_length: not in the tree");
+        internal static int date_start => throw new NotSupportedException("UcsxConstants.date_start: not in the tree");
+        /// <summary>The date is read exactly in the permit date format.</summary>
+        internal static int date_length => permit_date_format.Length;
+        internal static int week_start => throw new NotSupportedException("UcsxConstants.week_start: not in the tree");
+        internal static int week_length => throw new NotSupportedException("UcsxConstants.week_length: not in the tree");
+        internal static int base_or_update_start => throw new NotSupportedException("UcsxConstants.base_or_update_start: not in the tree");
+        internal static int base_or_update_length => throw new NotSupportedException("UcsxConstants.base_or_update_length: not in the tree");
+        internal static int format_version_start => throw new NotSupportedException("UcsxConstants.format_version_start: not in the tree");
+        internal static int format_version_length => throw new NotSupportedException("UcsxConstants.format_version_length: not in the tree");
+        internal static int exchange_set_number_min_length => throw new NotSupportedException("UcsxConstants.exchange_set_number_min_length: not in the tree");
+        internal static int exchange_set_number_start => throw new NotSupportedException("UcsxConstants.exchange_set_number_start: not in the tree");
+        internal static int exchange_set_number_length => throw new NotSupportedException("UcsxConstants.exchange_set_number_length: not in the tree");
+        internal static int update_media_number => throw new NotSupportedException("UcsxConstants.update_media_number: not in the tree");
+        internal static int default_media_number => throw new NotSupportedException("UcsxConstants.default_media_number: not in the tree");
+        internal static int media_number_min_length => throw new NotSupportedException("UcsxConstants.media_number_min_length: not in the tree");
+        internal static int media_number_start => throw new NotSupportedException("UcsxConstants.media_number_start: not in the tree");
+        internal static int media_number_length => throw new NotSupportedException("UcsxConstants.media_number_length: not in the tree");
+        internal static int update_media_count => throw new NotSupportedException("UcsxConstants.update_media_count: not in the tree");
+        internal static int default_media_count => throw new NotSupportedException("UcsxConstants.default_media_count: not in the tree");
+        internal static int media_count_min_length => throw new NotSupportedException("UcsxConstants.media_count_min_length: not in the tree");
+        internal static int media_count_start => throw new NotSupportedException("UcsxConstants.media_count_start: not in the tree");
+        internal static int media_count_length => throw new NotSupportedException("UcsxConstants.media_count_length: not in the tree");
     }
 }
