@@ -190,11 +190,11 @@ namespace App
 
         private bool IsRetainedCell(IMetric cell)
         {
-            // An existing file is retained only when some added chooser accepts it; with no
-            // choosers added, no existing file is retained.
+            // A cell not marked Suppressed is retained only when some added chooser accepts it;
+            // with no choosers added, no such cell is retained.
             if (!cell.Suppressed)
                 return cellChoosers.Any(x => x.Matches(cell));
-            // A missing file's retention is decided by a constant alone, not by the choosers.
+            // A Suppressed cell's retention is decided by a constant alone, not by the choosers.
             return Constants.Get(568) != 0;
         }
 
@@ -289,7 +289,7 @@ namespace App
 
         private static bool IsSuppressedCell(IMetric cell)
         {
-            // A missing cell is suppressed by its last sample; an existing cell by a constant.
+            // A cell marked Suppressed is judged by its last sample; any other cell by a constant.
             if (cell.Suppressed) return MetricExtensions.LastSampleSuppressed(cell);
             return Constants.Get(4984) != 0;
         }
