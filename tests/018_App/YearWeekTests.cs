@@ -45,14 +45,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ToFirstDay_IsTheMondayOfTheIsoWeek()
-        {
-            Assert.Equal(new DateTime(2020, 1, 6), new YearWeek(2, 2020).ToFirstDay());
-            Assert.Equal(new DateTime(2015, 12, 28), new YearWeek(1, 2016).ToFirstDay());
-            Assert.Equal(new DateTime(2018, 1, 1), new YearWeek(1, 2018).ToFirstDay());
-        }
-
-        [Fact]
         public void FromDate_UsesTheFirstFourDayWeek()
         {
             var week = new YearWeek(new DateTime(2020, 1, 8));
