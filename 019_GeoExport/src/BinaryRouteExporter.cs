@@ -78,7 +78,7 @@ namespace GeoExport
 						writer.Write(0);
 					}
 
-					writer.Write(wp.symbol == CoordinateFormats.CoordinateFormat.Flag ? 98 : 64);
+					writer.Write(wp.symbol == SymbolType.Flag ? 98 : 64);
 					writer.Write(0);
 					num += 100;
 				}

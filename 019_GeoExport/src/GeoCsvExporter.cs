@@ -73,7 +73,7 @@ namespace GeoExport
             sheet.Cells[row, 1].SetValue(DegreesToString(prevSeg.Position.Latitude, true));
             sheet.Cells[row, 2].SetValue(DegreesToString(prevSeg.Position.Longitude, false));
             // Any turn type other than Bezier is written as "Circular".
-            sheet.Cells[row, 3].SetValue(prevSeg.TurnType == CoordinateFormats.CoordinateFormat.Bezier ? "Bezier" : "Circular");
+            sheet.Cells[row, 3].SetValue(prevSeg.TurnType == TurnType.Bezier ? "Bezier" : "Circular");
             // The start row shows the course of the first leg. Its distance is 0 and its total
             // cell stays empty.
             sheet.Cells[row, 4].SetValue(prevLeg.TrackTo.Degrees);
@@ -98,7 +98,7 @@ namespace GeoExport
                 sheet.Cells[row, 0].SetValue(seg.Name);
                 sheet.Cells[row, 1].SetValue(DegreesToString(seg.Position.Latitude, true));
                 sheet.Cells[row, 2].SetValue(DegreesToString(seg.Position.Longitude, false));
-                sheet.Cells[row, 3].SetValue(seg.TurnType == CoordinateFormats.CoordinateFormat.Bezier ? "Bezier" : "Circular");
+                sheet.Cells[row, 3].SetValue(seg.TurnType == TurnType.Bezier ? "Bezier" : "Circular");
                 // The last waypoint has no following leg, so its course cell stays empty.
                 if (nextLeg != null)
                 {
@@ -134,7 +134,7 @@ namespace GeoExport
             if (value < 0)
             {
                 degrees = -degrees;
-                minutes = -minutes;
+                minutes = Math.Abs(minutes);
                 // Minutes are pre-formatted with the invariant culture, so the decimal separator
                 // is always a dot. The {1:0.000} format is then applied to a string and has no
                 // effect.

@@ -101,7 +101,7 @@ namespace GeoExport
                     kmlOut.WriteLine($"      </Placemark>");
                     // Each point's coordinate format line follows its placemark block, so readers
                     // pair it with the preceding point.
-                    kmlOut.WriteLine(FormatCoordinateFormat(point.Format));
+                    kmlOut.WriteLine(FormatCoordinateFormat(point.CoordinateFormat));
                     kmlOut.WriteLine();
                     idx++;
                 }
@@ -123,13 +123,13 @@ namespace GeoExport
             return value.ToString("F8", CultureInfo.InvariantCulture).Replace('.', ',');
         }
 
-        private string FormatCoordinateFormat(CoordinateFormats.CoordinateFormat format)
+        private string FormatCoordinateFormat(CoordinateFormat format)
         {
             switch (format)
             {
-                case CoordinateFormats.CoordinateFormat.Decimal:
+                case CoordinateFormat.Decimal:
                     return "    <format>decimal</format>";
-                case CoordinateFormats.CoordinateFormat.DegreesMinutes:
+                case CoordinateFormat.DegreesMinutes:
                     return "    <format>degreesMinutes</format>";
                 default:
                     // Any format other than decimal or degrees-minutes stops the export here. The

@@ -59,6 +59,42 @@ namespace GeoExport
     }
 
     /// <summary>
+    /// A waypoint's turn type; GeoCsvExporter writes Bezier as such and any other as Circular.
+    /// </summary>
+    public enum TurnType
+    {
+        Circular,
+        Bezier
+    }
+
+    /// <summary>
+    /// The hemisphere of a waypoint's latitude; TrackWriter writes N as 1 and S as -1.
+    /// </summary>
+    public enum Hemisphere
+    {
+        N_HEMISPHERE,
+        S_HEMISPHERE
+    }
+
+    /// <summary>
+    /// A waypoint's symbol: FlagtText or Mark1 in the text route, 98 or 64 in the binary route.
+    /// </summary>
+    public enum SymbolType
+    {
+        Flag,
+        Mark
+    }
+
+    /// <summary>
+    /// How a waypoint's coordinates are given: RouteCsvExporter writes decimal or degreesMinutes.
+    /// </summary>
+    public enum CoordinateFormat
+    {
+        Decimal,
+        DegreesMinutes
+    }
+
+    /// <summary>
     /// A route: its waypoints in order, and the legs between consecutive waypoints. The readers
     /// and writers use several names for the waypoint list; all are the same list.
     /// </summary>
@@ -130,9 +166,10 @@ namespace GeoExport
 
     /// <summary>
     /// A route point: name, a second text (description, number or symbol, as each reader has it),
-    /// position and the format of the leg that leaves it. It carries a lower and an upper distance
-    /// limit, which the readers and writers name in several ways, and the distances along its
-    /// route, which the route sets.
+    /// position and the format of the leg that leaves it (its point type). Its turn type, symbol
+    /// and coordinate format are its own, and its hemisphere is its latitude's. It carries a lower
+    /// and an upper distance limit, which the readers and writers name in several ways, and the
+    /// distances along its route, which the route sets.
     /// </summary>
     public sealed class Waypoint
     {
@@ -177,17 +214,17 @@ namespace GeoExport
 
         public CoordinateFormats.CoordinateFormat Format { get; }
 
-        public CoordinateFormats.CoordinateFormat CoordinateFormat => Format;
+        public CoordinateFormat CoordinateFormat { get; set; }
 
         public CoordinateFormats.CoordinateFormat PointType => Format;
 
         public CoordinateFormats.CoordinateFormat LegType => Format;
 
-        public CoordinateFormats.CoordinateFormat TurnType => Format;
+        public TurnType TurnType { get; set; }
 
-        public CoordinateFormats.CoordinateFormat symbol => Format;
+        public SymbolType symbol { get; set; }
 
-        public CoordinateFormats.CoordinateFormat Hemisphere => Format;
+        public Hemisphere Hemisphere => Position.Latitude.Degrees < 0 ? Hemisphere.S_HEMISPHERE : Hemisphere.N_HEMISPHERE;
 
         public WaypointStatusEnum WaypointStatus { get; set; }
 
@@ -261,8 +298,8 @@ namespace GeoExport
     public sealed class CoordinateFormats
     {
         /// <summary>
-        /// The leg kind. It has two values; each reader and writer names them in its own way, so
-        /// every name below is one of the two values.
+        /// The leg kind. It has two values; each reader names them in its own way, so every name
+        /// below is one of the two values.
         /// </summary>
         public enum CoordinateFormat
         {
@@ -276,18 +313,12 @@ namespace GeoExport
             Elapsed = 1,
             Degrees = 0,
             DegreesMinutes = 1,
-            Decimal = 0,
             N = 0,
             S = 1,
-            N_HEMISPHERE = 0,
-            S_HEMISPHERE = 1,
-            Flag = 0,
-            Mark = 1,
             GpxTrack = 0,
             OpenMapTrack = 1,
             East = 0,
             West = 1,
-            Bezier = 1,
             Arrow = 1,
         }
 

@@ -106,13 +106,13 @@ namespace GeoExport
 		/// Any symbol other than Flag or Mark throws and aborts the export. The finally block still
 		/// disposes the writer, so the file is left partly written.
 		/// </summary>
-		private string symbolInfo(CoordinateFormats.CoordinateFormat symbolType)
+		private string symbolInfo(SymbolType symbolType)
 		{
 			switch (symbolType)
 			{
-				case CoordinateFormats.CoordinateFormat.Flag:
+				case SymbolType.Flag:
 					return "FlagtText";
-				case CoordinateFormats.CoordinateFormat.Mark:
+				case SymbolType.Mark:
 					return "Mark1";
 				default:
 					throw new Exception(string.Format("Sign Type undefined : {0}", symbolType));

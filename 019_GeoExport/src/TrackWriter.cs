@@ -86,8 +86,7 @@ namespace GeoExport
             }
             finally
             {
-                // Closing in finally flushes and releases the file even when a row throws, for
-                // example from MapDirectionFrom.
+                // Closing in finally flushes and releases the file even when a row throws.
                 if (textWriter != null)
                 {
                     textWriter.Close();
@@ -105,14 +104,14 @@ namespace GeoExport
             // Minutes are rounded to a whole number before seconds are taken from what is left.
             var minutes = Math.Round((lat.Degrees - newDegrees) * 60);
             var newMinutes = (int)minutes;
-            var newSeconds = (minutes - newMinutes) * 60;
+            var newSeconds = Math.Abs(minutes - newMinutes) * 60;
 
             var lon = position.Longitude;
 
             int newLonDegrees = (int)lon.Degrees;
             var lonMinutes = Math.Round((lon.Degrees - newLonDegrees) * 60);
             var newLonMinutes = (int)lonMinutes;
-            var newLonSeconds = (lonMinutes - newLonMinutes) * 60;
+            var newLonSeconds = Math.Abs(lonMinutes - newLonMinutes) * 60;
 
             var components = new string[8];
             components[0] = "S ";
@@ -131,13 +130,13 @@ namespace GeoExport
         /// Only the N and S hemispheres map to a sign, 1 and -1. Any other value throws and ends
         /// the whole write.
         /// </summary>
-        private static int MapDirectionFrom(CoordinateFormats.CoordinateFormat hemisphere)
+        private static int MapDirectionFrom(Hemisphere hemisphere)
         {
             switch (hemisphere)
             {
-                case CoordinateFormats.CoordinateFormat.N_HEMISPHERE:
+                case Hemisphere.N_HEMISPHERE:
                     return 1;
-                case CoordinateFormats.CoordinateFormat.S_HEMISPHERE:
+                case Hemisphere.S_HEMISPHERE:
                     return -1;
                 default:
                     throw new ApplicationException(string.Format("Unknown DirectionFrom {0}", hemisphere));

@@ -65,11 +65,11 @@ namespace GeoExport
             doc.Save( outputPath );
         }
 
-        private static int GetFormatCode( CoordinateFormats.CoordinateFormat format )
+        private static int GetFormatCode( CoordinateFormat format )
         {
             // Only the default format and one other format have codes; any other format throws,
             // and nothing is saved for the route.
-            if( format == default( CoordinateFormats.CoordinateFormat ) )
+            if( format == default( CoordinateFormat ) )
             {
                 return EmbeddedBlob.ReadInt32( 1996 );
             }

@@ -48,11 +48,13 @@ namespace Tests
         [Fact]
         public void BinaryRouteExporter_WritesFixedRecords()
         {
-            var a = Point("ALPHA", "", 10, 20, CoordinateFormats.CoordinateFormat.Flag);
+            var a = Point("ALPHA", "", 10, 20, CoordinateFormats.CoordinateFormat.GreatCircle);
             a.MinDistance = new Distance(250.7);
+            var b = Point("B", "", -10, -20);
+            b.symbol = SymbolType.Mark;
             ExporterBase exporter = new BinaryRouteExporter();
 
-            exporter.Process(Route(a, Point("B", "", -10, -20, CoordinateFormats.CoordinateFormat.Mark)), PathOf("r.bin"), null);
+            exporter.Process(Route(a, b), PathOf("r.bin"), null);
 
             using var reader = new BinaryReader(File.OpenRead(PathOf("r.bin")));
             reader.ReadBytes(9);
@@ -79,13 +81,16 @@ namespace Tests
             var info = new List<WayPointInfo> { new WayPointInfo { Name = "B", Speed = new Speed(12.5, Speed.Units.KilometersPerHour) } };
             ExporterBase exporter = new RouteCsvExporter();
 
-            exporter.Process(Route(Point("A", "", 52.1, 4.5), Point("B", "", 52.2, 4.6, CoordinateFormats.CoordinateFormat.DegreesMinutes)), PathOf("r.kml"), info);
+            var b = Point("B", "", 52.2, 4.6);
+            b.CoordinateFormat = CoordinateFormat.DegreesMinutes;
+            exporter.Process(Route(Point("A", "", 52.1, 4.5, CoordinateFormats.CoordinateFormat.GreatCircle), b), PathOf("r.kml"), info);
 
             string text = File.ReadAllText(PathOf("r.kml"));
             Assert.Contains("<Folder id=\"PathOf2\">", text);
             Assert.Contains("<value>52,10000000</value>", text);
             Assert.Contains("Speed: 0,00", text);
             Assert.Contains("Speed: 12,50", text);
+            Assert.Contains("</Placemark>\n    <format>decimal</format>", text.Replace("\r", ""));
             Assert.Contains("<format>degreesMinutes</format>", text);
         }
 
@@ -94,7 +99,9 @@ namespace Tests
         {
             ExporterBase exporter = new TextRouteExporter();
 
-            exporter.Process(Route(Point("A", "", 33.5, -70.25), Point("B", "", -33.5, 151.75, CoordinateFormats.CoordinateFormat.Mark)), PathOf("leg.txt"), null);
+            var b = Point("B", "", -33.5, 151.75);
+            b.symbol = SymbolType.Mark;
+            exporter.Process(Route(Point("A", "", 33.5, -70.25, CoordinateFormats.CoordinateFormat.GreatCircle), b), PathOf("leg.txt"), null);
 
             string[] lines = File.ReadAllLines(PathOf("leg.txt"));
             Assert.Equal("1|3|2000|30|2|3000|-1|2|leg|", lines[0]);
@@ -120,6 +127,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TrackWriter_TargetsTheLatitudesHemisphereAndWritesUnsignedZeroSeconds()
+        {
+            ExporterBase exporter = new TrackWriter();
+
+            exporter.Process(Route(Point("A", "", 52, 4, CoordinateFormats.CoordinateFormat.GreatCircle), Point("B", "", -10.001, -20.001)), PathOf("t.csv"), null);
+
+            string text = File.ReadAllText(PathOf("t.csv"));
+            Assert.Contains("Default,A,S 52 00 0 004 00 0,Location =,Distance: 0,Target =,1,", text);
+            Assert.Contains("Default,B,S -10 00 0 -020 00 0,", text);
+            Assert.Contains(",Target =,-1,", text);
+        }
+
+        [Fact]
         public void GeoCsvExporter_WritesLegsAndRunningTotalInNauticalMiles()
         {
             ExporterBase exporter = new GeoCsvExporter();
@@ -135,6 +155,18 @@ namespace Tests
             Assert.Equal(60.04, double.Parse(last[5], System.Globalization.CultureInfo.InvariantCulture), 2);
             Assert.Equal(120.08, double.Parse(last[6], System.Globalization.CultureInfo.InvariantCulture), 2);
             Assert.Equal("", last[4]);
+        }
+
+        [Fact]
+        public void GeoCsvExporter_WritesCircularTurnsAndUnsignedMinutes()
+        {
+            ExporterBase exporter = new GeoCsvExporter();
+
+            exporter.Process(Route(Point("A", "", 0, 0, CoordinateFormats.CoordinateFormat.GreatCircle), Point("B", "", -13, -10)), PathOf("d.csv"), null);
+
+            string[] lines = File.ReadAllLines(PathOf("d.csv"));
+            Assert.StartsWith("A,0° 0.000' N,0° 0.000' E,Circular,", lines[4]);
+            Assert.StartsWith("B,13° 0.000' S,10° 0.000' W,Circular,", lines[5]);
         }
 
         [Fact]
