@@ -104,6 +104,8 @@ namespace Tests
             Assert.Equal(new DateTime(2024, 1, 31), media.Records[0].IssueDate);
             Assert.Equal("SET 1", media.Records[0].SetNumber);
             Assert.Equal("region one", media.Records[0].RegionalInformation);
+            Assert.Equal("reserved", media.Records[0].Reserved);
+            Assert.Equal("first comment", media.Records[0].Comments);
         }
 
         [Fact]
@@ -115,6 +117,8 @@ namespace Tests
                 "1 (B1),20240131,'SET 1','region one',,\r\n" +
                 "1 (B2),20240131,'SET 2','region two',,\r\n");
             Directory.CreateDirectory(Path.Combine(root, "ENC_ROOT"));
+            Write("INFO/PRODUCTS.TXT", Products);
+            Write("B1/ENC_ROOT/CATALOG.031", "catalogue");
 
             Assert.True(LargeMedia.IsLargeMedia(root));
             var media = LargeMedia.Open(root);
@@ -124,6 +128,8 @@ namespace Tests
             Assert.Equal(2, media.Volume.Total);
             Assert.Equal(new[] { 1, 2 }, media.GetExchangeSets().Select(e => e.Location.ExchangeSetNumber));
             Assert.Same(media, media.LocateMedium(new MediaLocation(1)));
+            Assert.Equal(42, media.GetProducts().Version);
+            Assert.True(media.GetExchangeSets().First().Open().HasCatalog);
         }
 
         [Fact]
@@ -204,14 +210,17 @@ namespace Tests
         }
 
         [Fact]
-        public void Catalogue_paths_with_backslashes_resolve_to_files()
+        public void Catalogue_paths_with_backslashes_resolve_to_files_base_first()
         {
             var cell = Write("ENC_ROOT/GB100001/GB100001.000", "base");
+            Write("ENC_ROOT/GB100001/GB100001.001", "update");
+            (string, byte[]) Catd(string id, string file) => ("CATD", EncFileBuilder.Bytes("CD", id, EncFileBuilder.T(file), EncFileBuilder.T(""), EncFileBuilder.T("V01X01"),
+                EncFileBuilder.T("enc-s63"), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), ""));
             var catalog = new EncFileBuilder().Ddr(
                     ("0001", "DDF RECORD IDENTIFIER", "", "(I(5))"),
                     ("CATD", "Catalogue Directory field", "RCNM!RCID!FILE!LFIL!VOLM!IMPL!SLAT!WLON!NLAT!ELON!CRCS!COMT", "(A(2),I(10),4A,4R,2A)"))
-                .AsciiRecord("00001", ("CATD", EncFileBuilder.Bytes("CD", "0000000001", EncFileBuilder.T("GB100001\\GB100001.000"), EncFileBuilder.T(""), EncFileBuilder.T("V01X01"),
-                    EncFileBuilder.T("enc-s63"), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), EncFileBuilder.T(""), "")))
+                .AsciiRecord("00001", Catd("0000000001", "GB100001\\GB100001.001"))
+                .AsciiRecord("00002", Catd("0000000002", "GB100001\\GB100001.000"))
                 .ToArray();
             var catalogPath = Path.Combine(root, "ENC_ROOT", "CATALOG.031");
             File.WriteAllBytes(catalogPath, catalog);
@@ -219,7 +228,7 @@ namespace Tests
             var set = CellsOnDisk.FromCatalog(catalogPath).Single();
 
             Assert.Equal("GB100001", set.CellName);
-            Assert.True(set.Updates[0].File.Exists);
+            Assert.Equal(2, set.Updates.Length);
             Assert.Equal(cell, set.Updates[0].File.PhysicalPath);
         }
 

@@ -1,9 +1,10 @@
 namespace Zalvedor.Core.Enc
 {
     /// <summary>
-    /// The version a file brings: a new base or edition (EN) or an update (ER).
+    /// The version a file brings: a new base or edition (EN) or an update (ER). Files sort by
+    /// their cell version, as CellVersion orders it.
     /// </summary>
-    public readonly struct FileVersion
+    public readonly struct FileVersion : System.IComparable<FileVersion>
     {
         private readonly ApplicationProfile profile;
         private readonly CellVersion version;
@@ -26,6 +27,8 @@ namespace Zalvedor.Core.Enc
         /// An update of the given edition.
         /// </summary>
         public static FileVersion Update(int edition) => new FileVersion(ApplicationProfile.ER, new CellVersion(edition, 0));
+
+        public int CompareTo(FileVersion other) => version.CompareTo(other.version);
 
         public override string ToString() => $"{profile} {version.EditionNumber}.{version.UpdateNumber}";
     }

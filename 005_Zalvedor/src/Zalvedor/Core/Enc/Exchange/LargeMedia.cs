@@ -38,8 +38,8 @@ namespace Zalvedor.Core.Enc.Exchange {
 
 
         /// <summary>
-        /// MEDIA.TXT and the root catalog are both read here, so opening fails early when either
-        /// cannot be read.
+        /// MEDIA.TXT is read here, so opening fails early when it cannot be read; the INFO folder
+        /// beside ENC_ROOT is only listed, and its files are read on first request.
         /// </summary>
         public LargeMedia(string root, IFileProvider fileProvider, string subPath) {
             this.sourcePath = root;
@@ -47,7 +47,7 @@ namespace Zalvedor.Core.Enc.Exchange {
             this.fileProvider = fileProvider;
             var mediaTxtFile = fileProvider.GetFileInfo(subPath + "/MEDIA.TXT");
             this.mediaInfo = MediaTxt.Read(mediaTxtFile.CreateReadStream());
-            this.info = new ExchangeSetInfo(fileProvider, subPath + "/ENC_ROOT/CATALOG.031");
+            this.info = new ExchangeSetInfo(fileProvider, subPath + "/INFO");
 
         }
         public string SourcePath => sourcePath;
@@ -116,7 +116,7 @@ namespace Zalvedor.Core.Enc.Exchange {
         }
 
         private ExchangeSet Create(MediaLocation loc) {
-            return new ExchangeSet(this, loc.GetExchangeSetName() + "/CATALOG.031", Info);
+            return new ExchangeSet(this, loc.GetExchangeSetName() + "/ENC_ROOT", Info);
         }
 
         public IEnumerable<MediaExchangeSet> GetExchangeSets() {

@@ -58,8 +58,9 @@ namespace Zalvedor.Core.Enc.Exchange
             SpanParser.SplitUntil(line, quote, out line);
             var ri = SpanParser.SplitUntil(line, quote, out line).ToString();
 
-            // After the closing quote of the regional information, this takes the text up to the
-            // next comma.
+            // Skips what is left of the regional information field up to the next comma, then
+            // takes the reserved field up to the comma after it.
+            SpanParser.SplitUntil(line, ',', out line);
             var re = SpanParser.SplitUntil(line, ',', out line).ToString();
 
             // The comments field is trimmed, and anything after a further comma is ignored.
