@@ -204,5 +204,25 @@ namespace Tests
             Assert.IsType<NotLicensedException>(s63.Exception);
             Assert.Equal(LicenseState.NotLicensed, s63.License);
         }
+
+        [Fact]
+        public async Task File_source_with_a_data_root_reuses_the_cache_of_an_unchanged_cell()
+        {
+            var encRoot = Path.Combine(root, "ENC_ROOT");
+            var cellPath = Path.Combine(encRoot, "GB100001", "GB100001.000");
+            Directory.CreateDirectory(Path.GetDirectoryName(cellPath));
+            File.WriteAllBytes(cellPath, CoveredCell("GB100001"));
+            await FileSource.Open(encRoot, Path.Combine(root, "DATA"), null).WhenReady;
+            var written = File.GetLastWriteTimeUtc(cellPath);
+            File.WriteAllBytes(cellPath, new byte[] { 1 });
+            File.SetLastWriteTimeUtc(cellPath, written);
+
+            var again = FileSource.Open(encRoot, Path.Combine(root, "DATA"), null);
+            await again.WhenReady;
+
+            var cell = again.GetCellInfo("GB100001");
+            Assert.Null(cell.Exception);
+            Assert.Equal(22000, cell.CompilationScale);
+        }
     }
 }

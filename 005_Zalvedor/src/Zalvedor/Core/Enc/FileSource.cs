@@ -180,7 +180,7 @@ namespace Zalvedor.Core.Enc {
         }
 
         static JsonSerializerOptions GetCacheFileSerializationOptions() {
-            var options = new JsonSerializerOptions();
+            var options = new JsonSerializerOptions { IncludeFields = true };
             options.Converters.AddCoreTypes();
             return options;
         }
