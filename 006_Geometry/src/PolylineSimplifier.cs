@@ -136,14 +136,15 @@ namespace Geometry
                 double x = p1.Item1 - p0.Item1;
                 double y = p1.Item2 - p0.Item2;
                 var denum = x * x + y * y;
-                // When p0 and p1 coincide, the result is the squared distance from q to p0.
+                // When p0 and p1 coincide, the result is the squared distance from q to p0;
+                // otherwise it is the squared distance from q to the line through p0 and p1.
                 if (denum == 0)
                 {
                     x = q.Item1 - p0.Item1;
                     y = q.Item2 - p0.Item2;
                     return x * x + y * y;
                 }
-                return Math.Abs(q.Item1 * (p1.Item2 - p0.Item2) - q.Item2 * (p1.Item1 - p0.Item1) + p1.Item1 * p0.Item2 - p1.Item2 * p0.Item1) / denum;
+                return Math.Pow(q.Item1 * (p1.Item2 - p0.Item2) - q.Item2 * (p1.Item1 - p0.Item1) + p1.Item1 * p0.Item2 - p1.Item2 * p0.Item1, 2) / denum;
             }
 
             public static double SegmentDistance<T>(T q, T p0, T p1) where T : IVector<double>
@@ -155,7 +156,7 @@ namespace Geometry
                 var end = p1.Components;
 
                 var numerateur = end.Zip(start, (a, b) => a - b).ToArray();
-                if (numerateur.Any(Is0))
+                if (!numerateur.All(Is0))
                 {
                     
                     var antecedent = point.Zip(start, (a, b) => a - b)

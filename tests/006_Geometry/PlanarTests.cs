@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Geometry;
 using Xunit;
+using Zalvedor.Core.Geo;
 using Zalvedor.Core.Geo.GeoPix;
 
 namespace Tests
@@ -42,6 +43,15 @@ namespace Tests
             var kept = PolylineSimplifier.Simplify(line, PolylineSimplifier.Distances.PerpendicularDistance, 0.5);
 
             Assert.Equal(new[] { line[0], line[2], line[3], line[6] }, kept);
+        }
+
+        [Fact]
+        public void SegmentDistance_IsASquaredDistance()
+        {
+            var line = new[] { new Vector3D(0, 0, 0), new Vector3D(1, 1.2, 1), new Vector3D(2, 2, 2) };
+
+            Assert.Equal(new[] { line[0], line[2] }, PolylineSimplifier.Simplify(line, 0.5));
+            Assert.Equal(9, PolylineSimplifier.Distances.SegmentDistance((1.0, 3.0), (0.0, 0.0), (2.0, 0.0)), 9);
         }
     }
 }
