@@ -73,6 +73,15 @@ namespace Tests
         }
 
         [Fact]
+        public void Open_RefusesAFileThatIsNoCacheIndex()
+        {
+            string path = Path.Combine(folder, "Other.xml");
+            new XDocument(new XElement("Other")).Save(path);
+
+            Assert.Throws<ArgumentException>(() => PageIndex.Open(path));
+        }
+
+        [Fact]
         public void Refresh_WritesIndexThatOpensAgain()
         {
             PageIndex index = PageIndex.Open(WriteIndex(Chart("US5CA01M", "US"), Chart("GB100001", "GB")));

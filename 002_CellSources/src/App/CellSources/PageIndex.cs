@@ -82,7 +82,7 @@ namespace App.CellSources
 			}
 
 			// Only files matching u_ch*.xml in any subfolder are read. A file that fails to open
-			// is skipped after a debug assertion.
+			// is skipped after a debug message.
 			var countryFiles = Directory.GetFiles(path, "u_ch*.xml", SearchOption.AllDirectories);
 
 			for (int n = 0; n < countryFiles.Length; n += 1)
@@ -96,7 +96,7 @@ namespace App.CellSources
 				}
 				catch (Exception ex)
 				{
-					System.Diagnostics.Debug.Fail(ex.Message, file);
+					System.Diagnostics.Debug.WriteLine(ex.Message, file);
 					continue;
 				}
 
@@ -151,7 +151,7 @@ namespace App.CellSources
 			}
 			catch (Exception e)
 			{
-				System.Diagnostics.Debug.Fail(e.Message);
+				System.Diagnostics.Debug.WriteLine(e.Message);
 				throw;
 			}
 			finally
@@ -175,7 +175,7 @@ namespace App.CellSources
 			}
 			catch (Exception ex)
 			{
-				System.Diagnostics.Debug.Fail(ex.Message);
+				System.Diagnostics.Debug.WriteLine(ex.Message);
 				throw;
 			}
 			finally
@@ -198,7 +198,7 @@ namespace App.CellSources
 			}
 			catch (Exception ex)
 			{
-				System.Diagnostics.Debug.Fail(ex.Message);
+				System.Diagnostics.Debug.WriteLine(ex.Message);
 				throw;
 			}
 			finally
