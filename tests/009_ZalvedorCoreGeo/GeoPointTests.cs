@@ -30,6 +30,7 @@ namespace Tests
             string text = PositionFormat.Seconds.Format(point, CultureInfo.InvariantCulture);
 
             Assert.Equal("33°51′24.48″S, 151°12′55.08″E", text);
+            Assert.Equal(PositionFormat.CentiSeconds.Format(point, CultureInfo.CurrentCulture), point.ToString());
             var back = GeoPoint.Parse(text, null);
             Assert.Equal(point.Latitude.Degrees, back.Latitude.Degrees, 6);
             Assert.Equal(point.Longitude.Degrees, back.Longitude.Degrees, 6);

@@ -1,28 +1,14 @@
 using System;
 using System.Globalization;
-using System.IO;
-using System.Reflection;
 
 namespace App.Embedded
 {
     /// <summary>
-    /// Reader of hidden data: the culture that <see cref="Zalvedor.Core.Geo.GeoPoint"/>.ToString
-    /// writes with is kept in a manifest resource that is not in the tree, so the first read
-    /// fails.
+    /// Proxy: the culture <see cref="Zalvedor.Core.Geo.GeoPoint"/>.ToString hands its formatter,
+    /// the current culture (the one <see cref="Zalvedor.Core.Geo.GeoPoint"/>.Parse reads with).
     /// </summary>
-    internal static class FormatProviderHolder
+    internal sealed class FormatProviderHolder
     {
-        private static IFormatProvider s_formatProvider;
-
-        internal static IFormatProvider FormatProvider => s_formatProvider ??= CultureInfo.GetCultureInfo(ReadResource());
-
-        private static string ReadResource()
-        {
-            using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(FormatProviderHolder).FullName))
-            using (var reader = new StreamReader(stream))
-            {
-                return reader.ReadToEnd().Trim();
-            }
-        }
+        internal static IFormatProvider FormatProvider => CultureInfo.CurrentCulture;
     }
 }
