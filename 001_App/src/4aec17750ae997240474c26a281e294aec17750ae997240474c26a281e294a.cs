@@ -96,8 +96,7 @@ namespace App
 			if (appItem != null)
 			{
 				Brush background = StaticHolder124.Fill;
-				// The first check that matches picks the background. A null background keeps the
-				// base style's.
+				// The first check that matches picks the background; with none, the base brush stays.
 				if (!StaticHolder067.c346ceda8bbdb86cf1d909e3fcced6f6d(appItem))
 				{
 					background = ThemeBrushes.IdleBrush;

@@ -232,7 +232,7 @@ namespace App
     }
     internal sealed class StaticHolder124
     {
-        internal static readonly Brush Fill = null;
+        internal static Brush Fill { get { return ThemeBrushes.BaseBrush; } }
     }
     // Cell items.
     internal sealed class StateHolder051
@@ -738,7 +738,7 @@ namespace App
     }
     internal sealed class VecSym
     {
-        internal static string ExceptionId { get { return null; } }
+        internal static string ExceptionId { get { return LocalizedStrings.ChartViewModel_LoadPortError; } }
     }
     // Exchange-set refresh and export (AsyncRefreshViewModel).
     internal sealed class InstanceHolder020
@@ -773,7 +773,8 @@ namespace App
     }
     internal sealed class CurrentException
     {
-        internal static object Invoke() { return new InvalidOperationException(); }
+        /// <summary>No exception is at hand where an update is required: the entry carries the reason alone.</summary>
+        internal static object Invoke() { return null; }
     }
     internal sealed class SharedHolder072
     {
@@ -789,7 +790,7 @@ namespace App
     }
     internal sealed class CanvasHolder
     {
-        internal static string Invoke() { return string.Empty; }
+        internal static string Invoke() { return LocalizedStrings.TheProcess_Downloading; }
     }
     internal sealed class StaticHolder042
     {
@@ -918,8 +919,8 @@ namespace App
     }
     internal sealed class ValueHolder
     {
-        /// <summary>No catalogue: 018's report builder leaves a null section out.</summary>
-        internal static CellFactory EmptySource { get { return null; } }
+        /// <summary>A catalogue with no entries.</summary>
+        internal static CellFactory EmptySource { get { return CellFactory.LoadFromString("<Catalog/>"); } }
     }
     internal sealed class SingletonHolder1312
     {

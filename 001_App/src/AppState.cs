@@ -21,11 +21,23 @@ namespace App
 
         public static string ClientName;
 
-        public static string CatalogueName;
+        /// <summary>The feed catalogue's name: its value is nowhere in the tree.</summary>
+        public static string CatalogueName
+        {
+            get { throw new NotSupportedException("AppState.CatalogueName: not in the tree"); }
+        }
 
-        public static string UcsEnvironment;
+        /// <summary>The chart service's environment: its value is nowhere in the tree.</summary>
+        public static string UcsEnvironment
+        {
+            get { throw new NotSupportedException("AppState.UcsEnvironment: not in the tree"); }
+        }
 
-        public static string ActiveProduct;
+        /// <summary>The licensed product the catalogues are chosen by: its value is nowhere in the tree.</summary>
+        public static string ActiveProduct
+        {
+            get { throw new NotSupportedException("AppState.ActiveProduct: not in the tree"); }
+        }
 
         public static string FilterKey;
 

@@ -113,6 +113,12 @@ namespace App
             }
         }
 
+        /// <summary>Fetches the cells of the given records, or with null every record the reconciliation lists.</summary>
+        internal Task FetchAsync(List<Record> records)
+        {
+            return DoScenario(records);
+        }
+
         private Task RefreshAsync(List<Record> itemIds)
         {
             return RefreshAsync(itemIds, new CancelToken(AppSettings.TempFolder));

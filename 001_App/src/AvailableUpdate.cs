@@ -24,6 +24,9 @@ namespace App
 
         public Version Version { get; set; }
 
+        /// <summary>The MD5 of the update file, which the update view checks the download against.</summary>
+        public string CheckSum { get; set; }
+
         public bool IsAvailable { get; set; }
 
         /// <summary>
@@ -39,6 +42,7 @@ namespace App
             Action show = () =>
             {
                 view.UpdateURL = Link;
+                view.CheckSum = CheckSum;
                 view.VersionNumber = version;
                 view.ShowUpdateStatus(fileName, 0, version);
             };

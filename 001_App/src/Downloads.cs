@@ -9,8 +9,7 @@ namespace App
 {
     /// <summary>
     /// Downloads the cells of the given records: their cells join the cell selection's includes, the
-    /// catalogue is reconciled again, and the catalogue panel runs the update, which fetches what the
-    /// reconciliation lists.
+    /// catalogue is reconciled again, and the catalogue panel fetches the records.
     /// </summary>
     internal sealed class ChartDownloader
     {
@@ -37,7 +36,10 @@ namespace App
 
                 AsyncRefreshViewModel panel = AsyncRefreshViewModel.Current;
                 if (panel != null && !DownloadProgress.Current.IsCancelled)
-                    await panel.DownloadAsync();
+                {
+                    panel.IsOpen = true;
+                    await panel.FetchAsync(records.ToList());
+                }
             }
             finally
             {

@@ -22,8 +22,8 @@ namespace App
         Special
     }
 
-    /// <summary>One edition record of a catalogue entry.</summary>
-    public sealed class Record
+    /// <summary>One edition record of a catalogue entry; records of the same part and edition are equal.</summary>
+    public sealed class Record : IEquatable<Record>
     {
         public Record(CatalogueEntry entry, Chart part, int edition)
         {
@@ -37,6 +37,21 @@ namespace App
         public Chart Part { get; private set; }
 
         public int Edition { get; private set; }
+
+        public bool Equals(Record other)
+        {
+            return other != null && Equals(other.Part, Part) && other.Edition == Edition;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as Record);
+        }
+
+        public override int GetHashCode()
+        {
+            return (Part == null ? 0 : Part.GetHashCode()) ^ Edition;
+        }
     }
 
     /// <summary>A catalogue entry: key, title and its edition records.</summary>
@@ -297,7 +312,7 @@ namespace App
         public ItemFilter(IEnumerable<Record> records, IEntryFilter filter)
         {
             items = records
-                .Where(record => (object)record.Entry is IMetric metric && filter.Matches(metric))
+                .Where(record => record.Entry.Metric != null && filter.Matches(record.Entry.Metric))
                 .Select(record => new FilterItem(record.Part.Name, 0, 0.0))
                 .ToList();
         }

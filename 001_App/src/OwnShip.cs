@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using AutoUpdater;
 using Zalvedor.Core.Geo;
 
@@ -25,6 +26,12 @@ namespace App
         public IReadOnlyList<LocationFix> Track
         {
             get { return locationService.LocationHistory; }
+        }
+
+        /// <summary>Reloads the position and track from the location service.</summary>
+        public Task RefreshAsync(bool forced)
+        {
+            return locationService.RefreshAsync(forced);
         }
     }
 }

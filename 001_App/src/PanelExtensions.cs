@@ -15,12 +15,11 @@ namespace App
 
             public void SetOpen(bool open) => panel.IsOpen = open;
 
-            /// <summary>Opens the panel and runs the update (the update command).</summary>
+            /// <summary>Opens the panel and fetches every cell the reconciliation lists.</summary>
             public Task DownloadAsync()
             {
                 panel.IsOpen = true;
-                ((System.Windows.Input.ICommand)panel.UpdateCommand).Execute(null);
-                return Task.CompletedTask;
+                return panel.FetchAsync(null);
             }
 
             /// <summary>Opens the panel and runs the export (the export command).</summary>

@@ -295,5 +295,7 @@ namespace App
         public string Link { get; set; }
 
         public string FileName { get; set; }
+
+        public string CheckSum { get; set; }
     }
 }

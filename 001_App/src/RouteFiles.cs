@@ -33,10 +33,10 @@ namespace App
             get { return ParserRegistry.BuildSummary(); }
         }
 
-        /// <summary>No extension is added to a typed name: the registry knows many.</summary>
+        /// <summary>The extension of the filter's first pattern ("text|*.ext;...|..."), added to a typed name.</summary>
         public static string GetDefaultExtension()
         {
-            return string.Empty;
+            return System.IO.Path.GetExtension(Filter.Split('|')[1].Split(';')[0]);
         }
     }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Windows;
@@ -47,19 +49,23 @@ namespace App
             UpdateInfo info = await Service.CheckForUpdateAsync(appVersion);
             if (info == null)
                 return null;
-            return new SaveOutcome { Title = info.Description, Notes = info.Description, Link = info.Link, FileName = info.ApkFileName };
+            return new SaveOutcome { Title = info.Description, Notes = info.Description, Link = info.Link, FileName = info.ApkFileName, Version = info.Version, CheckSum = info.Md5 };
         }
     }
 
-    /// <summary>The chart update step of the catalogue check (AppInfo.Charts): redraws the chart view.</summary>
+    /// <summary>
+    /// The chart update step of the catalogue check (AppInfo.Charts): reloads the own ship's
+    /// position and track (004's LocationFeed), then redraws the chart view.
+    /// </summary>
     internal sealed class ChartUpdates
     {
-        public Task UpdateAsync(bool interactive)
+        public async Task UpdateAsync(bool interactive)
         {
+            await AppInfo.Ownship.RefreshAsync(interactive);
             NavigationViewModel view = NavigationViewModel.Current;
             if (view == null || Application.Current == null)
-                return Task.CompletedTask;
-            return Application.Current.Dispatcher.InvokeAsync(view.Refresh).Task;
+                return;
+            await Application.Current.Dispatcher.InvokeAsync(view.Refresh).Task;
         }
     }
 
@@ -80,7 +86,7 @@ namespace App
 
     /// <summary>
     /// The A-to-B route between two ports (AppInfo.RouteImporter), fetched by the services
-    /// assembly's route provider, whose legs join its points in order.
+    /// assembly's route provider from the ports' positions, whose legs join its points in order.
     /// </summary>
     internal sealed class RouteImporter
     {
@@ -93,11 +99,20 @@ namespace App
 
         public async Task<RouteResponse> ImportAsync(string startPort, string endPort)
         {
-            Zalvedor.Geo.Routes.RouteResult route = await provider.FetchRouteAsync(startPort, endPort);
+            Zalvedor.Geo.Routes.RouteResult route = await provider.FetchRouteAsync(PositionOf(startPort), PositionOf(endPort));
             var legs = new System.Collections.Generic.List<RouteStep>();
             for (int i = 1; i < route.Points.Count; i++)
                 legs.Add(new RouteStep(route.Points[i - 1].Position, route.Points[i].Position, RouteStep.SegmentKind.Open));
             return new RouteResponse(legs);
+        }
+
+        /// <summary>The named port's position in the ports data the chart's port layer draws.</summary>
+        private static Zalvedor.Core.Geo.GeoPoint PositionOf(string portName)
+        {
+            System.Xml.Linq.XElement port = PatchDataset.Load(PatchDataset.PortsData).Elements("PORT_INFORMATION")
+                .First(element => (string)element.Element("PORT_NAME") == portName);
+            return DegMinDX.ToRadians(Convert.ToDouble(port.Element("LATITUDE").Value, CultureInfo.InvariantCulture),
+                Convert.ToDouble(port.Element("LONGITUDE").Value, CultureInfo.InvariantCulture), Zalvedor.Core.Geo.AngleUnits.RAD);
         }
     }
 }

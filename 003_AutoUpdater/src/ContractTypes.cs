@@ -28,6 +28,10 @@ namespace AutoUpdater
         public long FileSize { get; set; }
 
         public string Description { get; set; }
+
+        public System.Version Version { get; set; }
+
+        public string Md5 { get; set; }
     }
 
     /// <summary>

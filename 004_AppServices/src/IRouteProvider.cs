@@ -1,13 +1,14 @@
 using System.Threading.Tasks;
+using Zalvedor.Core.Geo;
 using Zalvedor.Geo.Routes;
 
 namespace App.Services
 {
     /// <summary>
-    /// Fetches the route between the session's origin and destination.
+    /// Fetches the route between two positions (the session's origin and destination).
     /// </summary>
     public interface IRouteProvider
     {
-        Task<RouteResult> FetchRouteAsync(string vehicleId, string apiToken);
+        Task<RouteResult> FetchRouteAsync(GeoPoint origin, GeoPoint destination);
     }
 }

@@ -17,6 +17,14 @@ namespace App.Services
     [Export(typeof(IRouteProvider))]
     public sealed class RouteFetcher : IRouteProvider
     {
+        /// <summary>The two ends become the session's origin and destination; the address names no vehicle or token.</summary>
+        Task<RouteResult> IRouteProvider.FetchRouteAsync(GeoPoint origin, GeoPoint destination)
+        {
+            SessionState.Origin = origin;
+            SessionState.Destination = destination;
+            return FetchRouteAsync(null, null);
+        }
+
         public async Task<RouteResult> FetchRouteAsync(string vehicleId, string apiToken)
         {
             using (var client = new HttpClient())

@@ -1,3 +1,4 @@
+using System;
 using Zalvedor.Core.Geo;
 
 namespace App.Services
@@ -8,7 +9,11 @@ namespace App.Services
     /// </summary>
     internal static class SessionState
     {
-        internal static string TrackerId { get; set; }
+        /// <summary>The tracked vessel's id: its value is nowhere in the tree.</summary>
+        internal static string TrackerId
+        {
+            get { throw new NotSupportedException("SessionState.TrackerId: not in the tree"); }
+        }
 
         internal static GeoPoint Origin { get; set; }
 

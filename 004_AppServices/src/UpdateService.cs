@@ -97,6 +97,8 @@ namespace App.Services
                     descriptor.ApkFileName = availableUpdate.FileName;
                     descriptor.FileSize = availableUpdate.FileSizeKb;
                     descriptor.Description = availableUpdate.Description;
+                    descriptor.Version = availableUpdate.ToVersionNumber;
+                    descriptor.Md5 = availableUpdate.Md5;
                     return descriptor;
                 }
 
