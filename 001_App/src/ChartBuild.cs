@@ -22,6 +22,12 @@ namespace App
 
         public string ServerUrl { get; private set; }
 
+        /// <summary>The chart server at the address, which the cell packages are fetched from.</summary>
+        public ChartServer.PackageServer Server
+        {
+            get { return new ChartServer.PackageServer(ServerUrl); }
+        }
+
         public bool IsCancelled { get; private set; }
 
         public Exception Error { get; private set; }
@@ -56,9 +62,11 @@ namespace App
     }
 
     /// <summary>
-    /// The local page store of the chart cache: a list of the pages fetched, one name a line, in
-    /// the file the session is made for. A build writes the selected pages; an update adds the
-    /// selected pages the store does not hold yet.
+    /// The exchange-set work of the catalogue panel. The selected cells' versions that 018's plan lists
+    /// (the reconciliation's <see cref="UpdateSummary.CreateReport(bool)"/>) are fetched from the chart
+    /// server and unpacked into the page store by 018's <see cref="PackageLoader"/>; a build then makes
+    /// the exchange set of the selected cells, held and fetched, in the session's folder with 018's
+    /// <see cref="PackageBuilder"/> (its metadata written by ReportExporter). An update only fetches.
     /// </summary>
     public sealed class ChartBuildSession
     {
@@ -88,37 +96,50 @@ namespace App
             this.mode = mode;
         }
 
-        public Task BuildAsync(ItemFilter options, CancellationToken token, CancelToken request, IProgress<DownloadProgress> progress)
+        public async Task BuildAsync(ItemFilter options, CancellationToken token, CancelToken request, IProgress<DownloadProgress> progress)
         {
-            return Task.Run(() => Write(options.Select(item => item.Name), token, request, false), token);
+            HashSet<string> names = new HashSet<string>(options.Select(item => item.Name));
+            ICatalogueSyncService service = AppInfo.CatalogueSyncService;
+            var builder = new PackageBuilder(service.CatalogueStore.GetSource(EntryKind.Primary), service.GetPermit(EntryKind.Primary),
+                pageName, ToggleState.Active, null, token, new BuildLogWriter(request.Folder));
+            foreach (ChartCell cell in cursor.Cells.Where(cell => names.Contains(cell.Name)))
+                builder.AddCell(cell);
+            foreach (InstalledPackage package in await FetchAsync(names, token, request, progress))
+                builder.OnNext(package);
+            await builder.RunAsync();
         }
 
         public Task UpdateAsync(ItemFilter options, CancellationToken token, CancelToken request)
         {
-            return Task.Run(() => Write(options.Select(item => item.Name), token, request, true), token);
+            return FetchAsync(new HashSet<string>(options.Select(item => item.Name)), token, request, null);
         }
 
-        private void Write(IEnumerable<string> pages, CancellationToken token, CancelToken request, bool append)
+        /// <summary>Fetches the planned versions of the named cells and unpacks each into the page store.</summary>
+        private async Task<List<InstalledPackage>> FetchAsync(HashSet<string> names, CancellationToken token, CancelToken request, IProgress<DownloadProgress> progress)
         {
-            HashSet<string> held = append && File.Exists(pageName)
-                ? new HashSet<string>(File.ReadAllLines(pageName))
-                : new HashSet<string>();
-            var written = new List<string>();
-            foreach (string page in pages)
+            List<PackageEntry> entries = AppInfo.CatalogueSyncService.Reconciliation.Summary.CreateReport().Where(entry => names.Contains(entry.Name)).ToList();
+            var counts = new DownloadProgress { TotalCells = entries.Count, TotalBytes = entries.Sum(entry => entry.Size) };
+            var operation = new LoadOperation(AppSettings.ServerUrl);
+            var packages = new List<InstalledPackage>();
+            foreach (PackageEntry entry in entries)
             {
                 token.ThrowIfCancellationRequested();
-                if (held.Add(page))
+                string file = await operation.Server.DownloadAsync(entry.Name, entry.Kind.Major, entry.Kind.Minor, request.Folder, token);
+                counts.FileName = entry.Name;
+                counts.CellsDownloaded++;
+                counts.BytesDownloaded += new FileInfo(file).Length;
+                using (var installer = new FilePackage(entry, file))
                 {
-                    written.Add(page);
-                    request.Append(page);
-                    context.Report(page);
+                    packages.Add(new PackageLoader().ResolvePermit(installer, Path.Combine(cursor.Folder, entry.Name, entry.Kind.ToString())));
+                    installer.Install();
                 }
+                counts.CellsInstalled++;
+                request.Append(entry.Name);
+                context.Report(entry.Name);
+                if (progress != null)
+                    progress.Report(counts);
             }
-            Directory.CreateDirectory(Path.GetDirectoryName(pageName));
-            if (append)
-                File.AppendAllLines(pageName, written);
-            else
-                File.WriteAllLines(pageName, written);
+            return packages;
         }
 
         public override string ToString()

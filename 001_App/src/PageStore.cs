@@ -84,20 +84,29 @@ namespace App
         NotFound
     }
 
-    /// <summary>The local page store in the data folder.</summary>
+    /// <summary>The local page store in the data folder: the cells (018's cell files) it holds.</summary>
     public sealed class PageCursor
     {
         public PageCursor(string folder)
         {
             Folder = folder;
+            Cells = new List<ChartCell>();
         }
 
         public string Folder { get; private set; }
 
-        /// <summary>The store can be used when its folder is there.</summary>
+        public IReadOnlyList<ChartCell> Cells { get; private set; }
+
+        /// <summary>Loads every cell file under the folder; a store without its folder is not found.</summary>
         public Task<PageLoadResult> LoadAsync()
         {
-            return Task.Run(() => Directory.Exists(Folder) ? PageLoadResult.Success : PageLoadResult.NotFound);
+            return Task.Run(() =>
+            {
+                if (!Directory.Exists(Folder))
+                    return PageLoadResult.NotFound;
+                Cells = Directory.EnumerateFiles(Folder, "*.ucsx", SearchOption.AllDirectories).Select(ChartCell.Load).ToList();
+                return PageLoadResult.Success;
+            });
         }
     }
 

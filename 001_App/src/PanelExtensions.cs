@@ -60,9 +60,6 @@ namespace App
 
             public int Total => progress.TotalCells;
 
-            /// <summary>018's counters name no file; the summary shows the cell counts only.</summary>
-            public string FileName => string.Empty;
-
             public DownloadPhase State =>
                 progress.BytesDownloaded < progress.TotalBytes ? DownloadPhase.Downloading
                 : progress.CellsInstalled < progress.TotalCells ? DownloadPhase.Installing

@@ -1,7 +1,8 @@
 // Stand-in for the chart-cache library's layer base and drawing names (not in the tree): the
-// layer answers 013's layer query; the glyph and label items are not 013 draw items, so 015's
-// MapRenderer does not draw them (they are found by the hit test).
+// layer answers 013's layer query, handing its glyphs and labels on as 013's draw items (a marker
+// and a label, drawn in black), which 015's MapRenderer draws and the hit test finds.
 using System.Collections.Generic;
+using System.Linq;
 using Zalvedor.Core.Geo;
 using Zalvedor.Core.Geo.GeoPix;
 using Zalvedor.Draw;
@@ -41,7 +42,19 @@ namespace App
         public override EntryResult Query(Projection projection, CylRect bounds)
         {
             var options = projection as RenderOptions;
-            return options == null ? null : SelectPorts(options, bounds);
+            EntryResult symbols = options == null ? null : SelectPorts(options, bounds);
+            return symbols == null ? null : new EntryResult(symbols.Entries.Select(ToDrawItem).ToList());
+        }
+
+        /// <summary>A glyph as a marker of half its font size, a label as a map label; the item's object stays its feature.</summary>
+        private static MarkerBase ToDrawItem(MarkerBase item)
+        {
+            var glyph = item as CacheGlyph;
+            var label = item as CacheLabel;
+            MarkerBase drawn = glyph != null ? new PixelMarker(glyph.Point, glyph.Color, glyph.Font.FontSize / 2)
+                : label != null ? new MapLabel(label.Text, label.Point, label.Color, label.Size) : item;
+            drawn.Feature = item.Feature;
+            return drawn;
         }
     }
 
@@ -114,6 +127,8 @@ namespace App
     public static class CacheColors
     {
         public static readonly MarkerCategory White = new MarkerCategory(255, 255, 255, 255);
+
+        public static readonly MarkerCategory Black = new MarkerCategory(0, 0, 0, 255);
     }
 
     /// <summary>The halo drawn behind a label: colour, width and opacity.</summary>
@@ -137,7 +152,7 @@ namespace App
     public sealed class CacheGlyph : MarkerBase
     {
         public CacheGlyph(PixelPointF point, TextFont font, double height)
-            : base(default(MarkerCategory))
+            : base(CacheColors.Black)
         {
             Point = point;
             Font = font;
@@ -161,7 +176,7 @@ namespace App
     public sealed class CacheLabel : MarkerBase
     {
         public CacheLabel(string text, PixelPointF point, TextFont font, double size, CacheStyle style)
-            : base(default(MarkerCategory))
+            : base(CacheColors.Black)
         {
             Text = text;
             Point = point;

@@ -15,31 +15,31 @@ namespace App
         /// Total number of cells to install
         /// </summary>
         /// <value>The total cells.</value>
-        public int TotalCells { get; internal set; }
+        public int TotalCells { get; set; }
 
         /// <summary>
         /// Total number of bytes to download
         /// </summary>
         /// <value>The total bytes.</value>
-        public long TotalBytes { get; internal set; }
+        public long TotalBytes { get; set; }
 
         /// <summary>
         /// Number of cells already downloaded
         /// </summary>
         /// <value>The cells downloaded.</value>
-        public int CellsDownloaded { get; internal set; }
+        public int CellsDownloaded { get; set; }
 
         /// <summary>
         /// Number of bytes already downloaded
         /// </summary>
         /// <value>The bytes downloaded.</value>
-        public long BytesDownloaded { get; internal set; }
+        public long BytesDownloaded { get; set; }
 
         /// <summary>
         /// Total number of cells installed so far
         /// </summary>
         /// <value>The cells installed.</value>
-        public int CellsInstalled { get; internal set; }
+        public int CellsInstalled { get; set; }
 
         /// <summary>
         /// Number of base cells installed so far
@@ -58,6 +58,11 @@ namespace App
         /// to download over the network in a given second so far
         /// </summary>
         public long BytesDownloadedPerSecond { get; internal set; }
+
+        /// <summary>
+        /// Name of the file downloaded last
+        /// </summary>
+        public string FileName { get; set; }
 
         /// <summary>
         /// Gets the progress.
