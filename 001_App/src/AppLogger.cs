@@ -59,7 +59,7 @@ namespace App
         public static void LogException(Exception ex, object context, string title, string details)
         {
             string where = context is MethodBase method ? method.DeclaringType + "." + method.Name : Convert.ToString(context);
-            string text = Lanbezo.Core.Exceptions.ExceptionFormatter.FormatLogMessage(ex ?? new Exception(title), where, details);
+            string text = ex == null ? string.Concat(where, " ", details) : Lanbezo.Core.Exceptions.ExceptionFormatter.FormatLogMessage(ex, where, details);
             Log.Error(string.IsNullOrEmpty(title) ? text : title + ": " + text, ex);
             IDocumentStore store = AppInfo.StatusReports;
             if (store != null)

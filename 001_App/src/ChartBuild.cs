@@ -100,8 +100,10 @@ namespace App
         {
             HashSet<string> names = new HashSet<string>(options.Select(item => item.Name));
             ICatalogueSyncService service = AppInfo.CatalogueSyncService;
+            // 018 cleans the folder first (Active) only where an exchange set stands; a fresh folder is built into as it is.
+            ToggleState clean = PackageBuilder.HasBlockingContent(pageName) ? ToggleState.Active : ToggleState.Inactive;
             var builder = new PackageBuilder(service.CatalogueStore.GetSource(EntryKind.Primary), service.GetPermit(EntryKind.Primary),
-                pageName, ToggleState.Active, null, token, new BuildLogWriter(request.Folder));
+                pageName, clean, null, token, new BuildLogWriter(request.Folder));
             foreach (ChartCell cell in cursor.Cells.Where(cell => names.Contains(cell.Name)))
                 builder.AddCell(cell);
             foreach (InstalledPackage package in await FetchAsync(names, token, request, progress))
