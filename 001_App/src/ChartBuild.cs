@@ -120,26 +120,24 @@ namespace App
         private async Task<List<InstalledPackage>> FetchAsync(HashSet<string> names, CancellationToken token, CancelToken request, IProgress<DownloadProgress> progress)
         {
             List<PackageEntry> entries = AppInfo.CatalogueSyncService.Reconciliation.Summary.CreateReport().Where(entry => names.Contains(entry.Name)).ToList();
-            var counts = new DownloadProgress { TotalCells = entries.Count, TotalBytes = entries.Sum(entry => entry.Size) };
+            long totalBytes = entries.Sum(entry => entry.Size), bytes = 0;
             var operation = new LoadOperation(AppSettings.ServerUrl);
             var packages = new List<InstalledPackage>();
             foreach (PackageEntry entry in entries)
             {
                 token.ThrowIfCancellationRequested();
                 string file = await operation.Server.DownloadAsync(entry.Name, entry.Kind.Major, entry.Kind.Minor, request.Folder, token);
-                counts.FileName = entry.Name;
-                counts.CellsDownloaded++;
-                counts.BytesDownloaded += new FileInfo(file).Length;
+                bytes += new FileInfo(file).Length;
                 using (var installer = new FilePackage(entry, file))
                 {
                     packages.Add(new PackageLoader().ResolvePermit(installer, Path.Combine(cursor.Folder, entry.Name, entry.Kind.ToString())));
                     installer.Install();
                 }
-                counts.CellsInstalled++;
                 request.Append(entry.Name);
                 context.Report(entry.Name);
                 if (progress != null)
-                    progress.Report(counts);
+                    progress.Report(new DownloadProgress { FileName = entry.Name, TotalCells = entries.Count, CellsDownloaded = packages.Count,
+                        CellsInstalled = packages.Count, TotalBytes = totalBytes, BytesDownloaded = bytes });
             }
             return packages;
         }
