@@ -15,12 +15,11 @@ namespace App
 
             public void SetOpen(bool open) => panel.IsOpen = open;
 
-            /// <summary>Opens the panel and runs the update (the update command).</summary>
+            /// <summary>Opens the panel and fetches every cell the reconciliation lists.</summary>
             public Task DownloadAsync()
             {
                 panel.IsOpen = true;
-                ((System.Windows.Input.ICommand)panel.UpdateCommand).Execute(null);
-                return Task.CompletedTask;
+                return panel.FetchAsync(null);
             }
 
             /// <summary>Opens the panel and runs the export (the export command).</summary>
@@ -60,9 +59,6 @@ namespace App
             public int CurrentCell => progress.CellsDownloaded;
 
             public int Total => progress.TotalCells;
-
-            /// <summary>018's counters name no file; the summary shows the cell counts only.</summary>
-            public string FileName => string.Empty;
 
             public DownloadPhase State =>
                 progress.BytesDownloaded < progress.TotalBytes ? DownloadPhase.Downloading
