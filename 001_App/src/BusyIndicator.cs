@@ -47,7 +47,7 @@ namespace App {
                 return;
             }
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Lanbezo;component/icon.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App;component/src/busyindicator.xaml", System.UriKind.Relative);
             FeatherHolder.LoadComponent(this, resourceLocater);
         }
         

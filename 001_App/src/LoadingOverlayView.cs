@@ -71,7 +71,7 @@ namespace App
                 return;
             }
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/A;component/component/common/uc_catencextensions.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App;component/src/loadingoverlayview.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
 

@@ -27,7 +27,7 @@ namespace App {
             }
 
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/A;component/component/common/uc_busyindicator.xaml", System.UriKind.Relative);
+            System.Uri resourceLocater = new System.Uri("/App;component/src/spinnerview.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
         

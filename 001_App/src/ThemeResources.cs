@@ -44,17 +44,11 @@ namespace App
             ResourceDictionary dPixel = d;
 
 
-            // The version segment in the pack URI ties the resource to AppState.Version.
-            var symbolUri = String.Concat("/App;", "v", AppState.Version, ";component/Routes/Switch_Blue16.png");
-            ResourceDictionary dSymbol = new ResourceDictionary { Source = new Uri(symbolUri, UriKind.RelativeOrAbsolute) };
-
-
             var dPixelSymbol = new ResourceDictionary { Source = new Uri("/App;component/Routes/PortResources.xaml", UriKind.RelativeOrAbsolute) };
 
-            // Clearing first leaves only these two merged dictionaries, in this order. On a key
-            // lookup, the later one takes precedence.
+            // Clearing first leaves only this merged dictionary. The icon is an image, not a
+            // dictionary: it is loaded as the window icon (CreateImage), never merged here.
             dPixel.MergedDictionaries.Clear();
-            dPixel.MergedDictionaries.Add(dSymbol);
             dPixel.MergedDictionaries.Add(dPixelSymbol);
             dictionary.MergedDictionaries.Add(dPixel);
 
