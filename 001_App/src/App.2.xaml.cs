@@ -84,14 +84,20 @@ namespace App
 
                 AppLogger.DefaultCategory.Log("application started: " + version, Category.Debug, Priority.Low);
 
-                // From here the app exits only on an explicit Shutdown, not when its windows
-                // close.
+                // From here the app exits only on an explicit Shutdown (made when the main
+                // window closes), not when its other windows close.
                 this.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
                 // Needs the MainWindow created during InitializeApplication.
                 SetMainWindow();
 
                 this.MainWindow.Closing += MainWindow_Closing;
+                // The shutdown mode is explicit, so closing the main window ends the process here.
+                this.MainWindow.Closed += (sender, args) => Shutdown();
+
+                // A folder given on the command line is assembled once (the one-shot automation).
+                if (e.Args.Length > 0)
+                    TheProcessViewModel.AssembleChartUiV2Cache(e.Args[0]);
             }
         }
 

@@ -7,10 +7,12 @@ namespace App
     public sealed partial class AsyncRefreshViewModel : BindableBase
     {
         /// <summary>
-        /// Async void, so no caller can await this or observe its failures. Load and refresh errors
-        /// are caught and logged below, so the steps after the finally still run.
+        /// The cell download (ChartDownloader): loads the catalogue and fetches the records its
+        /// reconciliation lists. Async void, so no caller can await this or observe its failures.
+        /// Load and refresh errors are caught and logged below, so the steps after the finally
+        /// still run.
         /// </summary>
-        private async void ReloadAndRefresh()
+        internal async void ReloadAndRefresh()
         {
             try
             {

@@ -26,6 +26,8 @@ namespace App
                 // missing from it are dropped without error.
                 ItemFilter filter = new ItemFilter(StaticHolder037.Call(CabinetWriter.Call(CatalogHolder.Invoke(this))).Intersect(itemIds), AppInfo.Current.Filter);
                 await DownloadAsync(query, filter);
+                foreach (Record record in itemIds)
+                    eventAggregator.GetEvent<RecordReceivedEvent>().Publish(new RecordReceivedMessage { Record = record });
                 retry = await CanRefreshAsync(itemIds);
                 attempts += EmbeddedDataReader.ReadInt32(4792);
                 // The count is checked after the download and the retry check, so the final

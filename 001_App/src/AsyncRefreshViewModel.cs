@@ -78,8 +78,8 @@ namespace App
 
             httpClient = new HttpClient(handler);
 
-            // Whether cancel can run depends on IsCancelling.
-            CancelCommand = new DelegateCommand(CancelDownload, IsCancelling);
+            // Cancel can run until a cancellation has been asked for.
+            CancelCommand = new DelegateCommand(CancelDownload, () => !IsCancelling());
             UpdateCommand = new DelegateCommand(RunSafely);
             ExportWithoutUpdateCommand = new DelegateCommand(SetIsBusy);
             HideDialogCommand = new DelegateCommand(RefreshAsync2);

@@ -48,6 +48,10 @@ namespace App
             App2.MessagePaneViewModel = LogViewModel.Current;
 
             shell.Show();
+
+            // Without an activation the window opens on the activation panel (MainWindow2 hears this).
+            if (!AppInfo.Current.IsActivated)
+                eventAggregator.GetEvent<PageLoadedEvent>().Publish(string.Empty);
         }
     }
 }

@@ -26,6 +26,8 @@ namespace App
 
     Action<SpinnerMessage> displayMessageActionMethod;
 
+    Action<RegionChange> regionChangedActionMethod;
+
     PortListControl portListControl;
 
     ToolTip connectorTip;
@@ -84,6 +86,8 @@ namespace App
       layers.Add(chartLayer);
       layers.Add(portCatalog);
       chart.SetLayers(layers);
+      // The chart storage is open: the button bar re-evaluates its commands.
+      eventAggregator.GetEvent<IsChartStorageReady>().Publish(true);
       chart.ZoomLevel = EmbeddedDataReader.ReadInt32(3272);
 
       var ownShip = AppInfo.OwnShip;
@@ -121,6 +125,12 @@ namespace App
       // view directly.
       eventAggregator.GetEvent<SpinnerEvent>()
         .Subscribe(displayMessageActionMethod, ThreadOption.UIThread);
+
+      // A dragged selection rectangle changes the selection, so the catalogue is synchronised
+      // again off the UI thread, as after a drop.
+      regionChangedActionMethod = change => AppInfo.CatalogueSyncService.Synchronize();
+      eventAggregator.GetEvent<RegionChangedEvent>()
+        .Subscribe(regionChangedActionMethod, ThreadOption.BackgroundThread);
     }
 
     /// <summary>Redraws the chart.</summary>

@@ -9,8 +9,8 @@ namespace App
 {
     /// <summary>
     /// Downloads the cells of the given records: their cells join the cell selection's includes, the
-    /// catalogue is reconciled again, and the catalogue panel runs the update, which fetches what the
-    /// reconciliation lists.
+    /// catalogue is reconciled again, and the catalogue panel reloads it and fetches what the
+    /// reconciliation lists (ReloadAndRefresh).
     /// </summary>
     internal sealed class ChartDownloader
     {
@@ -37,7 +37,10 @@ namespace App
 
                 AsyncRefreshViewModel panel = AsyncRefreshViewModel.Current;
                 if (panel != null && !DownloadProgress.Current.IsCancelled)
-                    await panel.DownloadAsync();
+                {
+                    panel.IsOpen = true;
+                    panel.ReloadAndRefresh();
+                }
             }
             finally
             {

@@ -1,6 +1,7 @@
 using log4net.Core;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Mvvm;
+using Microsoft.Practices.Prism.PubSubEvents;
 using System;
 using System.IO;
 using System.Linq;
@@ -32,6 +33,8 @@ namespace App
 			OnExceptionLog = new DelegateCommand(OpenLogFile);
 			_visibilityChanged = OnVisibilityChanged;
 			_logChanged = OnDocumentChanged;
+			AppInfo.EventAggregator.GetEvent<ItemsChangedEvent>().Subscribe(_logChanged, ThreadOption.UIThread);
+			AppInfo.EventAggregator.GetEvent<UserMessagesClicked>().Subscribe(_visibilityChanged, ThreadOption.UIThread);
 			UserMessages_IsVisible = AppSettings.ShowGridLines;
 			_windowWidth = AppSettings.PortNumber;
 		}
@@ -88,7 +91,8 @@ namespace App
 			var logFileName = fileAppender != null ? fileAppender.File : string.Empty;
 			if (!string.IsNullOrEmpty(logFileName))
 			{
-				Process.Start(logFileName);
+				// A log file is no program: the shell opens it with the program it is registered to.
+				Process.Start(new ProcessStartInfo(logFileName) { UseShellExecute = true });
 			}
 		}
 

@@ -448,9 +448,11 @@ namespace App
                 this.Busy = true;
                 UiUpdate();
                 await AppInfo.CatalogueSyncService.RefreshAsync(true);
+                AppInfo.EventAggregator.GetEvent<RefreshAvailableListCompletedEvent>().Publish(true);
             }
             catch (Exception e)
             {
+                AppInfo.EventAggregator.GetEvent<RefreshAvailableListCompletedEvent>().Publish(false);
                 AppInfo.LogException(e, MethodBase.GetCurrentMethod(), "", StringTable.ReadString(27416));
             }
             finally

@@ -27,6 +27,8 @@ namespace App {
 		private Action<StatusMessage> _settingsChangedHandler;
 		private Action<double> _progressHandler;
 		private Action<string> _pageLoadedHandler;
+		private Action<App.Services.PaysReceivedEventArgs> _paysReceivedHandler;
+		private Action<bool> _chartHoldingsHandler;
 		private SystemMenuHelper _systemMenu;
 		#endregion
 
@@ -61,6 +63,7 @@ namespace App {
 				ResetTrigger.DataContext = UpdateViewModel.Current;
 				LogViewModel.Current = new LogViewModel();
 				ProgressBar.ViewModel = LogViewModel.Current;
+				ChartLegend.DataContext = new MainViewModel3();
 				// The navigation model needs the chart and plot canvas, so it must exist before
 				// ChartSurface.Initialize receives it.
 				NavigationViewModel.Current = new NavigationViewModel( eventAggregator, ChartSurface.chart, ChartSurface.plotCanvas );
@@ -76,6 +79,10 @@ namespace App {
 				// ThreadOption.UIThread marshals the handler to the UI thread, so it can set
 				// view-model properties bound to the UI.
 				eventAggregator.GetEvent<SettingsChangedEvent>().Subscribe( _settingsChangedHandler, ThreadOption.UIThread );
+				eventAggregator.GetEvent<RefreshEvent>().Subscribe( _settingsChangedHandler, ThreadOption.UIThread );
+				// A new own-ship position from the fleet-tracking feed redraws the chart.
+				_paysReceivedHandler = pays => eventAggregator.GetEvent<RedrawRequestEvent>().Publish( new RedrawRequestMessage() );
+				eventAggregator.GetEvent<App.Services.PaysReceivedEvent>().Subscribe( _paysReceivedHandler, ThreadOption.UIThread );
 				_progressHandler = new Action<double>( onProgressChanged );
 				eventAggregator.GetEvent<ProgressChangedEvent>().Subscribe( _progressHandler, ThreadOption.UIThread );
 				_pageLoadedHandler += onPageLoaded;
@@ -87,6 +94,9 @@ namespace App {
 				AppInfo.UsageReporter.Start();
 
 				ChartDisplay.ViewModel.CloseRequested += OnResetActivationRequested;
+				// The button bar's holdings button opens the holdings page, as the About view's link does.
+				_chartHoldingsHandler = clicked => ChartDisplay.ViewModel.OpenHoldingsPage();
+				eventAggregator.GetEvent<ChartHoldingsClicked>().Subscribe( _chartHoldingsHandler, ThreadOption.UIThread );
 				eventAggregator.GetEvent<SpinnerEvent>().Subscribe( new Action<SpinnerMessage>( onSpinnerChanged ), ThreadOption.UIThread );
 			}
 			catch( Exception ex ){
