@@ -194,6 +194,7 @@ namespace App
                 if (SetProperty(ref exportPath, value))
                 {
                     this.ExportWithoutUpdateCommand.RaiseCanExecuteChanged();
+                    this.ExportCommand.RaiseCanExecuteChanged();
                     // The button state is recomputed from the current path and provider, so it
                     // stays consistent whichever of the two changed.
                     this.EnableDownloadButtons = this.GetDownloadButtonsEnabled();
