@@ -113,7 +113,7 @@ namespace App
             }
         }
 
-        /// <summary>Fetches the cells of the given records, or with null every record the reconciliation lists.</summary>
+        /// <summary>Fetches the cells of the given records (the cell download).</summary>
         internal Task FetchAsync(List<Record> records)
         {
             return DoScenario(records);

@@ -15,11 +15,12 @@ namespace App
 
             public void SetOpen(bool open) => panel.IsOpen = open;
 
-            /// <summary>Opens the panel and fetches every cell the reconciliation lists.</summary>
+            /// <summary>Opens the panel, reloads the catalogue and fetches every cell the reconciliation lists.</summary>
             public Task DownloadAsync()
             {
                 panel.IsOpen = true;
-                return panel.FetchAsync(null);
+                panel.ReloadAndRefresh();
+                return Task.CompletedTask;
             }
 
             /// <summary>Opens the panel and runs the export (the export command).</summary>
