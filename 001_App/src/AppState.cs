@@ -33,10 +33,10 @@ namespace App
             get { throw new NotSupportedException("AppState.UcsEnvironment: not in the tree"); }
         }
 
-        /// <summary>The licensed product the catalogues are chosen by: its value is nowhere in the tree.</summary>
+        /// <summary>The licensed product the catalogues are chosen by, as the activation gives it.</summary>
         public static string ActiveProduct
         {
-            get { throw new NotSupportedException("AppState.ActiveProduct: not in the tree"); }
+            get { return AppInfo.Current.Product; }
         }
 
         public static string FilterKey;

@@ -1,6 +1,7 @@
 // Stand-in for the activation / licence server side, which is not in the tree: it always refuses.
 // Nothing here grants a licence: IsActivated stays false, ActivateAsync throws, the licence and
-// lease carry no dates (the lease's pieces are the real permit store), and the permit filter matches no entry.
+// lease carry no dates (the lease's pieces are the real permit store), it names no licensed product, and the
+// permit filter matches no entry.
 using System;
 using System.Threading.Tasks;
 
@@ -23,6 +24,12 @@ namespace App
         public IEntryFilter FileFilter
         {
             get { return Filter; }
+        }
+
+        /// <summary>The licensed product (AppState.ActiveProduct): none, since no licence is granted.</summary>
+        public string Product
+        {
+            get { return null; }
         }
 
         public Task ActivateAsync(string number)
