@@ -121,7 +121,7 @@ namespace App
             // Location must contain "Holdings", or IndexOf returns -1 and Substring throws. The
             // part before its first occurrence is handed to the shell, e.g.
             // "C:\Data\Holdings\list" opens "C:\Data\".
-            Process.Start(path.Substring(0, path.IndexOf("Holdings")));
+            Process.Start(new ProcessStartInfo(path.Substring(0, path.IndexOf("Holdings"))) { UseShellExecute = true });
         }
 
         internal void ClearCache()

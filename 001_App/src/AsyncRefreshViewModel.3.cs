@@ -90,7 +90,7 @@ namespace App
             // shell.
             if (Directory.Exists(this.UcsxLocation))
             {
-                Process.Start(this.UcsxLocation);
+                Process.Start(new ProcessStartInfo(this.UcsxLocation) { UseShellExecute = true });
             }
         }
 

@@ -426,7 +426,7 @@ namespace App
 			// exists.
 			if (File.Exists(LogFilePath))
 			{
-				Process.Start(LogFilePath);
+				Process.Start(new ProcessStartInfo(LogFilePath) { UseShellExecute = true });
 			}
 		}
 

@@ -141,7 +141,7 @@ namespace App
 
 		private void LogHyperlink_OnRequestNavigate(object sender, RequestNavigateEventArgs e)
 		{
-			Process.Start(e.Uri.AbsoluteUri);
+			Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
 			// Marked handled so the hyperlink does not try to navigate further itself.
 			e.Handled = true;
 		}

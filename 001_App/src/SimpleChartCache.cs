@@ -31,10 +31,7 @@ namespace App
 
         protected SimpleChartCache(CD layer)
         {
-            Layer = layer;
         }
-
-        public CD Layer { get; private set; }
 
         public abstract EntryResult SelectPorts(RenderOptions options, CylRect boundary);
 
@@ -131,21 +128,12 @@ namespace App
         public static readonly MarkerCategory Black = new MarkerCategory(0, 0, 0, 255);
     }
 
-    /// <summary>The halo drawn behind a label: colour, width and opacity.</summary>
+    /// <summary>The halo drawn behind a label (colour, width and opacity), which 013's label does not draw.</summary>
     public sealed class CacheStyle
     {
         public CacheStyle(MarkerCategory haloColor, double haloWidth, double haloOpacity)
         {
-            HaloColor = haloColor;
-            HaloWidth = haloWidth;
-            HaloOpacity = haloOpacity;
         }
-
-        public MarkerCategory HaloColor { get; private set; }
-
-        public double HaloWidth { get; private set; }
-
-        public double HaloOpacity { get; private set; }
     }
 
     /// <summary>A symbol glyph at a pixel; Tag is the object it stands for.</summary>
@@ -156,14 +144,11 @@ namespace App
         {
             Point = point;
             Font = font;
-            Height = height;
         }
 
         public PixelPointF Point { get; private set; }
 
         public TextFont Font { get; private set; }
-
-        public double Height { get; private set; }
 
         public object Tag
         {
@@ -172,7 +157,7 @@ namespace App
         }
     }
 
-    /// <summary>A text label at a pixel with a halo.</summary>
+    /// <summary>A text label at a pixel.</summary>
     public sealed class CacheLabel : MarkerBase
     {
         public CacheLabel(string text, PixelPointF point, TextFont font, double size, CacheStyle style)
@@ -180,19 +165,13 @@ namespace App
         {
             Text = text;
             Point = point;
-            Font = font;
             Size = size;
-            Style = style;
         }
 
         public string Text { get; private set; }
 
         public PixelPointF Point { get; private set; }
 
-        public TextFont Font { get; private set; }
-
         public double Size { get; private set; }
-
-        public CacheStyle Style { get; private set; }
     }
 }
