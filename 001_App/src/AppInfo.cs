@@ -165,6 +165,8 @@ namespace App
         {
             EventAggregator = eventAggregator;
             Logger = logger;
+            // The catalogue service reads the activation's product while it is made.
+            Current = new Activation();
             SettingsStore = container.GetExportedValue<ISettingsProvider>();
             Lanbezo.Core.CoreServices.Logger = logger;
             Lanbezo.Core.CoreServices.Settings = SettingsStore as AutoUpdater.IKeyValueStore;
@@ -173,7 +175,6 @@ namespace App
             ActiveFeature = container.GetExportedValue<Feature>();
             Ownship = new OwnShip(container.GetExportedValue<AutoUpdater.ILocationService>());
             CatalogueSyncService = container.GetExportedValue<ICatalogueSyncService>();
-            Current = new Activation();
             Licence = new Licence();
             Leasing = new Leasing();
             Connection = new ServiceConnection(container.GetExport<App.Services.SyncServiceBase>());
