@@ -22,12 +22,6 @@ namespace App
 
         public string ServerUrl { get; private set; }
 
-        /// <summary>The chart server at the address, which the cell packages are fetched from.</summary>
-        public ChartServer.PackageServer Server
-        {
-            get { return new ChartServer.PackageServer(ServerUrl); }
-        }
-
         public bool IsCancelled { get; private set; }
 
         public Exception Error { get; private set; }
@@ -121,12 +115,12 @@ namespace App
         {
             List<PackageEntry> entries = AppInfo.CatalogueSyncService.Reconciliation.Summary.CreateReport().Where(entry => names.Contains(entry.Name)).ToList();
             long totalBytes = entries.Sum(entry => entry.Size), bytes = 0;
-            var operation = new LoadOperation(AppSettings.ServerUrl);
+            var server = new ChartServer.PackageServer(AppSettings.ServerUrl);
             var packages = new List<InstalledPackage>();
             foreach (PackageEntry entry in entries)
             {
                 token.ThrowIfCancellationRequested();
-                string file = await operation.Server.DownloadAsync(entry.Name, entry.Kind.Major, entry.Kind.Minor, request.Folder, token);
+                string file = await server.DownloadAsync(entry.Name, entry.Kind.Major, entry.Kind.Minor, request.Folder, token);
                 bytes += new FileInfo(file).Length;
                 using (var installer = new FilePackage(entry, file))
                 {
