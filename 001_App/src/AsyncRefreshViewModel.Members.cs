@@ -6,7 +6,6 @@ namespace App
     public sealed partial class AsyncRefreshViewModel
     {
         private bool isBusy;
-        private bool isOpen;
         private string title;
         private string progressMessage;
         private string summaryMessage;
@@ -17,11 +16,11 @@ namespace App
             set { SetProperty(ref isBusy, value); }
         }
 
-        /// <summary>Whether the exchange-set dialog is shown.</summary>
+        /// <summary>Visible, under the name the button bar and the main window use.</summary>
         public bool IsOpen
         {
-            get { return isOpen; }
-            set { SetProperty(ref isOpen, value); }
+            get { return Visible; }
+            set { Visible = value; }
         }
 
         public string Title
