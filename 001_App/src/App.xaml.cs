@@ -14,6 +14,7 @@ namespace App
         /// </summary>
         internal async void ReloadAndRefresh()
         {
+            cancellationTokenSource = StateHolder062.Invoke();
             try
             {
                 try

@@ -31,7 +31,6 @@ namespace App
             }
 
             var context = new FetchContext(AppLogger.StatusSink.Post);
-            string pageName = Path.Combine(AppDirectories.CacheFolder, StringTable.ReadString(350));
 
             DateTime? lastUpdated = Catalog.LastUpdated;
             if (lastUpdated.HasValue)
@@ -67,7 +66,7 @@ namespace App
             }
             else
             {
-                buildState = new ChartBuildSession(cursor, context, pageName, EmbeddedDataReader.ReadInt32(5092), EmbeddedDataReader.ReadInt32(5096));
+                buildState = new ChartBuildSession(cursor, context, ExportPath, EmbeddedDataReader.ReadInt32(5092), EmbeddedDataReader.ReadInt32(5096));
                 buildState.Configure(StringTable.ReadString(27892), AppLogger.Options.Mode);
 
                 // Progress<T> captures the current SynchronizationContext, so ApplySettings is

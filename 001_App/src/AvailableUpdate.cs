@@ -27,12 +27,12 @@ namespace App
         /// <summary>The MD5 of the update file, which the update view checks the download against.</summary>
         public string CheckSum { get; set; }
 
+        /// <summary>The size of the update file, as the version check gives it.</summary>
+        public long FileSize { get; set; }
+
         public bool IsAvailable { get; set; }
 
-        /// <summary>
-        /// Shows the update in the update view, on the UI thread. The version check gives no file
-        /// size, so none is shown.
-        /// </summary>
+        /// <summary>Shows the update in the update view, on the UI thread.</summary>
         public void Announce(string title, string fileName, Version version)
         {
             UpdateViewModel view = UpdateViewModel.Current;
@@ -44,7 +44,7 @@ namespace App
                 view.UpdateURL = Link;
                 view.CheckSum = CheckSum;
                 view.VersionNumber = version;
-                view.ShowUpdateStatus(fileName, 0, version);
+                view.ShowUpdateStatus(fileName, FileSize, version);
             };
 
             if (Application.Current != null)

@@ -206,6 +206,7 @@ namespace App
 					SingletonHolder0642.Invoke().Link = outcome.Link;
 					SingletonHolder0642.Invoke().Version = outcome.Version;
 					SingletonHolder0642.Invoke().CheckSum = outcome.CheckSum;
+					SingletonHolder0642.Invoke().FileSize = outcome.FileSize;
 					SingletonHolder0642.Invoke().Announce(outcome.Title, outcome.FileName, outcome.Version);
 					SingletonHolder0642.Invoke().IsAvailable = EmbeddedDataReader.ReadInt32(5508) != 0;
 					return;

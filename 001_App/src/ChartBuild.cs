@@ -59,23 +59,23 @@ namespace App
     /// The exchange-set work of the catalogue panel. The selected cells' versions that 018's plan lists
     /// (the reconciliation's <see cref="UpdateSummary.CreateReport(bool)"/>) are fetched from the chart
     /// server and unpacked into the page store by 018's <see cref="PackageLoader"/>; a build then makes
-    /// the exchange set of the selected cells, held and fetched, in the session's folder with 018's
+    /// the exchange set of the selected cells, held and fetched, in the panel's export folder with 018's
     /// <see cref="PackageBuilder"/> (its metadata written by ReportExporter). An update only fetches.
     /// </summary>
     public sealed class ChartBuildSession
     {
         private readonly PageCursor cursor;
         private readonly FetchContext context;
-        private readonly string pageName;
+        private readonly string exportFolder;
         private string name;
         private LoadMode mode;
 
         /// <summary>The last two numbers are the store's first page and page step; they are kept as given.</summary>
-        public ChartBuildSession(PageCursor cursor, FetchContext context, string pageName, int firstPage, int pageStep)
+        public ChartBuildSession(PageCursor cursor, FetchContext context, string exportFolder, int firstPage, int pageStep)
         {
             this.cursor = cursor;
             this.context = context;
-            this.pageName = pageName;
+            this.exportFolder = exportFolder;
             FirstPage = firstPage;
             PageStep = pageStep;
         }
@@ -95,9 +95,9 @@ namespace App
             HashSet<string> names = new HashSet<string>(options.Select(item => item.Name));
             ICatalogueSyncService service = AppInfo.CatalogueSyncService;
             // 018 cleans the folder first (Active) only where an exchange set stands; a fresh folder is built into as it is.
-            ToggleState clean = PackageBuilder.HasBlockingContent(pageName) ? ToggleState.Active : ToggleState.Inactive;
+            ToggleState clean = PackageBuilder.HasBlockingContent(exportFolder) ? ToggleState.Active : ToggleState.Inactive;
             var builder = new PackageBuilder(service.CatalogueStore.GetSource(EntryKind.Primary), service.GetPermit(EntryKind.Primary),
-                pageName, clean, null, token, new BuildLogWriter(request.Folder));
+                exportFolder, clean, null, token, new BuildLogWriter(request.Folder));
             foreach (ChartCell cell in cursor.Cells.Where(cell => names.Contains(cell.Name)))
                 builder.AddCell(cell);
             foreach (InstalledPackage package in await FetchAsync(names, token, request, progress))

@@ -296,6 +296,8 @@ namespace App
 
         public string FileName { get; set; }
 
+        public long FileSize { get; set; }
+
         public string CheckSum { get; set; }
     }
 }

@@ -49,7 +49,7 @@ namespace App
             UpdateInfo info = await Service.CheckForUpdateAsync(appVersion);
             if (info == null)
                 return null;
-            return new SaveOutcome { Title = info.Description, Notes = info.Description, Link = info.Link, FileName = info.ApkFileName, Version = info.Version, CheckSum = info.Md5 };
+            return new SaveOutcome { Title = info.Description, Notes = info.Description, Link = info.Link, FileName = info.ApkFileName, FileSize = info.FileSize, Version = info.Version, CheckSum = info.Md5 };
         }
     }
 

@@ -35,6 +35,9 @@ namespace App {
             }
             downloadExpired = false;
             response.EnsureSuccessStatusCode();
+            // The bar counts kilobytes, as DownloadProgressBarUpdate does: the part held plus the length the answer reports, else the check's size.
+            long? remaining = response.Content.Headers.ContentLength;
+            this.DownloadProgressMax = remaining.HasValue ? (lastBytesRead + remaining.Value) / 1024 : this.FileSize;
             using(Stream contentStream = await response.Content.ReadAsStreamAsync()) {
               using(FileStream stream = File.OpenWrite(fileName)) {
                 long bytesRead = stream.Seek(0, SeekOrigin.End);
