@@ -25,10 +25,11 @@ namespace App
         internal const string AttributeDvdWeekNumber = "DvdWeekNumber";
         internal const string AttributeMaxAttachmentSize = "MaxAttachmentSize";
 
-        // The service path and the default are not in the tree: both throw.
+        // The service path is not in the tree: it throws.
         internal static string ServicePathWithSlash => throw new NotSupportedException("UcsRest.ServicePathWithSlash: not in the tree");
 
-        internal static bool DefaultExpectedToFullyUpdate => throw new NotSupportedException("UcsRest.DefaultExpectedToFullyUpdate: not in the tree");
+        /// <summary>A report expects no full update unless its answer says so.</summary>
+        internal const bool DefaultExpectedToFullyUpdate = false;
     }
 
     internal static class XmlRead
