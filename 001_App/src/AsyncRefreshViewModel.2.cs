@@ -467,10 +467,10 @@ namespace App
             // estimate.
             if (totalTXTDownloaded % minimumBytes == 0)
             {
-                // The division runs first and in whole milliseconds. For example, 2048 ms elapsed
+                // The division runs first and in fractional milliseconds. For example, 2048 ms elapsed
                 // over 1024 bytes gives 2 ms per byte, and 512 bytes then gives 1024 ms. With 1000
-                // ms elapsed over 2048 bytes the rate truncates to 0, so the estimate is zero.
-                return TimeSpan.FromMilliseconds(sw.ElapsedMilliseconds / totalTXTDownloaded * currentTXTBytesDownloaded);
+                // ms elapsed over 2048 bytes the rate is about 0.49 ms per byte.
+                return TimeSpan.FromMilliseconds((double)sw.ElapsedMilliseconds / totalTXTDownloaded * currentTXTBytesDownloaded);
             }
 
             return null;

@@ -464,9 +464,9 @@ namespace App
 
 			if (current % skip == 0)
 			{
-				// Remaining time = ms per item × items left, using integer division. E.g. 8000 ms
+				// Remaining time = ms per item × items left. E.g. 8000 ms
 				// after 40 items with 160 left: 8000 / 40 = 200, × 160 = 32000 ms.
-				return TimeSpan.FromMilliseconds(stopwatch.ElapsedMilliseconds / current * total);
+				return TimeSpan.FromMilliseconds((double)stopwatch.ElapsedMilliseconds / current * total);
 			}
 
 			return null;
