@@ -492,8 +492,18 @@ namespace App
 		/// </summary>
 		private async void OnCatalogueRequested(bool requested)
 		{
-			if(requested)
+			if(!requested)
+				return;
+
+			try
+			{
 				await CheckCatalogueAndPermitsAsync(EmbeddedDataReader.ReadInt32(5684) != 0);
+			}
+			catch(Exception ex)
+			{
+				if(!AppInfo.IsConnectionError(ex))
+					AppInfo.ReportError(ex, InstanceHolder058.Invoke(), "", "");
+			}
 		}
 	}
 }
