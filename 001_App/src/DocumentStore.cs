@@ -36,7 +36,10 @@ namespace App
         {
             get
             {
-                return StaticHolder138.Invoke(items);
+                lock (syncRoot)
+                {
+                    return StaticHolder138.Invoke(new List<DocumentItem>(items));
+                }
             }
         }
 
