@@ -620,8 +620,8 @@ namespace App
 
                 try
                 {
-                    // The records of all selected cells are sent as one batch.
-                    List<Record> records = selectedCells.SelectMany(x => x.Records).ToList();
+                    // The records of the selected unrestricted, available cells are sent as one batch.
+                    List<Record> records = selectedCells.Where(x => x.IsNotRestricted && x.IsAvailable).SelectMany(x => x.Records).ToList();
 
                     // The cancel flag is reset first, so a cancel from an earlier download does
                     // not stop this one.
@@ -648,8 +648,8 @@ namespace App
 
                 try
                 {
-                    // The records of all selected cells are sent as one batch.
-                    List<Record> records = selectedCells.SelectMany(x => x.Records).ToList();
+                    // The records of the selected unrestricted, available cells are sent as one batch.
+                    List<Record> records = selectedCells.Where(x => x.IsNotRestricted && x.IsAvailable).SelectMany(x => x.Records).ToList();
 
                     // The cancel flag is reset first, so a cancel from an earlier download does
                     // not stop this one.
