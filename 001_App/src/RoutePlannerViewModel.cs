@@ -304,10 +304,17 @@ namespace App
             }
             finally
             {
-                // The sync instance is read on the calling thread, so the background task uses
-                // that instance rather than a later value of AppInfo.CatalogueSync.
-                var catalogueSync = AppInfo.CatalogueSync;
-                await Task.Run(() => catalogueSync.Refresh());
+                try
+                {
+                    // The sync instance is read on the calling thread, so the background task uses
+                    // that instance rather than a later value of AppInfo.CatalogueSync.
+                    var catalogueSync = AppInfo.CatalogueSync;
+                    await Task.Run(() => catalogueSync.Refresh());
+                }
+                catch (Exception exception)
+                {
+                    AppInfo.LogError(exception, MethodBase.GetCurrentMethod(), "", "");
+                }
                 Busy = EmbeddedDataReader.ReadInt32(4432) != 0;
             }
         }
