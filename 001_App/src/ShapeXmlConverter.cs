@@ -181,11 +181,11 @@ namespace App
                             // feature enumerates them. The points of each part are materialised
                             // into their own list.
                             IEnumerable<PixelShapePart> primaryParts = SingletonHolder116.Call(root, XmlName(4863))
-                                .SelectMany(group => SingletonHolder116.Call(group, XmlName(27598)), (group, part) => SingletonHolder116.Call(part, XmlName(27630)))
+                                .SelectMany(group => SingletonHolder116.Call(group, XmlName(27598)), (group, part) => SingletonHolder116.Call(part, XmlName(27613)).SelectMany(inner => SingletonHolder116.Call(inner, XmlName(27630))))
                                 .Select(points => points.Select(point => ElementToPoint(point)).ToList())
                                 .Select(points => new PixelShapePart(points));
                             IEnumerable<PixelShapePart> secondaryParts = SingletonHolder116.Call(root, XmlName(4894))
-                                .SelectMany(group => SingletonHolder116.Call(group, XmlName(27598)), (group, part) => SingletonHolder116.Call(part, XmlName(27630)))
+                                .SelectMany(group => SingletonHolder116.Call(group, XmlName(27598)), (group, part) => SingletonHolder116.Call(part, XmlName(27613)).SelectMany(inner => SingletonHolder116.Call(inner, XmlName(27630))))
                                 .Select(points => points.Select(point => ElementToPoint(point)).ToList())
                                 .Select(points => new PixelShapePart(points));
 
