@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using System.Windows;
 
 namespace App;
@@ -10,7 +11,7 @@ internal sealed class TempFileCleaner
 	{
 	}
 
-	public static void Run()
+	public static async void Run()
 	{
 		StringCaster.CastToString(ServiceFinder.Call(ThemeResources.Theme, StringTable.ReadString(5537)));
 		// The cleanup runs only when the dialog result matches the expected answer. Any other
@@ -26,7 +27,7 @@ internal sealed class TempFileCleaner
 				ClearPrimaryDirectory();
 				ClearSecondaryDirectory();
 				ResetAllSettings();
-				ResetStore();
+				await ResetStore();
 				Reload();
 			}
 			finally
@@ -117,11 +118,11 @@ internal sealed class TempFileCleaner
 		}
 	}
 
-	private static void ResetStore()
+	private static async Task ResetStore()
 	{
 		try
 		{
-			AppInfo.Store.ResetAsync(EmbeddedDataReader.ReadInt32(1652) != 0);
+			await AppInfo.Store.ResetAsync(EmbeddedDataReader.ReadInt32(1652) != 0);
 		}
 		catch (Exception exception)
 		{
