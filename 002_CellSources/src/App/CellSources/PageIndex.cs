@@ -53,11 +53,11 @@ namespace App.CellSources
 		/// </summary>
 		public static PageIndex Open(string path)
 		{
-			var collection = new PageIndex(Path.GetFullPath(path));
+			var collection = new PageIndex(Path.GetDirectoryName(Path.GetFullPath(path)));
 
 			if (!string.IsNullOrWhiteSpace(path))
 			{
-				if (Directory.Exists(Path.GetDirectoryName(path)))
+				if (File.Exists(path))
 				{
 					collection.LoadFile(path);
 				}
