@@ -122,7 +122,7 @@ namespace App.Services
             if (null == x)
                 return;
 
-            if (x.Attribute("xmlns:xsi").Value == @"http://www.w3.org/2001/XMLSchema-instance")
+            if ((string)x.Attribute(XNamespace.Xmlns + "xsi") == @"http://www.w3.org/2001/XMLSchema-instance")
             {
                 var lt = x.Element("Latitude");
                 var ln = x.Element("Longitude");
@@ -140,7 +140,7 @@ namespace App.Services
             }
             
             var x = new XElement("Posizione");
-            x.Add(new XAttribute("xmlns:xsi", @"http://www.w3.org/2001/XMLSchema-instance"));
+            x.Add(new XAttribute(XNamespace.Xmlns + "xsi", @"http://www.w3.org/2001/XMLSchema-instance"));
 
             // Invariant culture keeps a decimal point, so the (double) casts on import read the
             // same text under any locale; for example, 45.5 is never written as "45,5".
@@ -164,7 +164,7 @@ namespace App.Services
             var x = XDocument.Parse(s).Root;
             // A stored list with no root or another namespace value throws, which makes the
             // constructor fail; importPos instead just skips such a value.
-            if (null == x || x.Attribute("xmlns:xsi").Value != @"http://www.w3.org/2001/XMLSchema-instance")
+            if (null == x || (string)x.Attribute(XNamespace.Xmlns + "xsi") != @"http://www.w3.org/2001/XMLSchema-instance")
                 throw new InvalidOperationException();
 
             _oldPayons = x.Elements("Posizione")
@@ -195,7 +195,7 @@ namespace App.Services
             if (Enumerable.Any(l))
             {
                 var x = new XElement("Pagamenti");
-                x.Add(new XAttribute("xmlns:xsi", @"http://www.w3.org/2001/XMLSchema-instance"));
+                x.Add(new XAttribute(XNamespace.Xmlns + "xsi", @"http://www.w3.org/2001/XMLSchema-instance"));
 
                 foreach (var p in l)
                 {
