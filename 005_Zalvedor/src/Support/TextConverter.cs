@@ -212,6 +212,7 @@ partial class StringPool : TextConverter
       /// </summary>
       bool TryGetRecent(int length, out WeakText weakText)
       {
+         lock (recentsSync)
          for (int index = recents.Count - 1; index >= 0; index--)
          {
             var recent = recents[index];
@@ -232,9 +233,12 @@ partial class StringPool : TextConverter
       /// </summary>
       void AddRecent(int length, WeakText weakText)
       {
-         if (recents.Count >= 10)
-            recents.RemoveAt(0);
-         recents.Add((length, weakText));
+         lock (recentsSync)
+         {
+            if (recents.Count >= 10)
+               recents.RemoveAt(0);
+            recents.Add((length, weakText));
+         }
       } // AddRecent
 
       void Remember(string text)
