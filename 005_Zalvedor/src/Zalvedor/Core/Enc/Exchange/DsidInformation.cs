@@ -24,7 +24,7 @@ namespace Zalvedor.Core.Enc.Exchange
             // HasInformation stays false otherwise.
             if (!comment.StartsWith("chertool:")) return;
 
-            var info = comment.AsSpan();
+            var info = comment.AsSpan().Slice("chertool:".Length);
             Version = UCP_PRE_1_0;
 
             ReadOnlySpan<char> kv, rem, info1;
