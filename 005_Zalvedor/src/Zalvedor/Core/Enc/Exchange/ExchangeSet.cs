@@ -257,8 +257,8 @@ namespace Zalvedor.Core.Enc.Exchange
 			}
 			if( location.Type == MediaType.BASE )
 			{
-			// Info is null when there is no INFO folder, so this line throws in that case.
-			if (Info.HasStatusLst)
+			// Info is null when there is no INFO folder, so the medium is then referenced by number.
+			if (Info != null && Info.HasStatusLst)
 			{
 				var record = Info.GetStatus().GetRecord( location );
 				if (record.HasValue)
