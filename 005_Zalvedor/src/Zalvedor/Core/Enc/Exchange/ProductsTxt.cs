@@ -73,8 +73,8 @@ namespace Zalvedor.Core.Enc.Exchange
                 var dt = DateTime.ParseExact(rdr.ReadLine().Substring(6, 14), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
                 // The version number starts at character 9 of the second line.
                 var vn = SpanParser.ParseInt(rdr.ReadLine().AsSpan(9));
-                // IsFull is true only when the third line starts with "Full update: N".
-                var fc = rdr.ReadLine().StartsWith("Full update: N");
+                // IsFull is false only when the third line starts with "Full update: N".
+                var fc = !rdr.ReadLine().StartsWith("Full update: N");
 
                 var ecs = new List<ProductsTxtRecord>();
                 var enc = new List<ProductsTxtRecord>();
