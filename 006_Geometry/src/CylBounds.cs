@@ -45,10 +45,9 @@ namespace Geometry
 		/// <param name="Rectangle">Cylindrical  rectangle.</param>
 		public CylBounds( CylRect Rectangle ) : this( Rectangle.X1, Rectangle.Y1, Rectangle.X2, Rectangle.Y2 )
 		{
-			// This rejects any rectangle narrower than it is tall; a square or a wider rectangle
-			// passes.
-			if( Rectangle.Width < Rectangle.Height ) // Switched w/h?
-				throw new ArgumentException( "Specified rectangle is invalid, as x2 is lower than y2." );
+			// This rejects any non-empty rectangle whose right border lies left of its left border.
+			if( !Rectangle.IsEmpty && Rectangle.X2 < Rectangle.X1 ) // Switched borders?
+				throw new ArgumentException( "Specified rectangle is invalid, as x2 is lower than x1." );
 		}
 		/// <summary>
 		/// Initializes this instance.
