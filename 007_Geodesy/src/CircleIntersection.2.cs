@@ -100,14 +100,24 @@ namespace Geodesy
             // Corner indices outside the trimmed range are dropped, and duplicates collapse in the
             // set.
             HashSet<int> hashSet = InstanceHolder120.Invoke(cornerIndices.Where(range.IsInRange));
+            bool previousSkipped = false;
+            for (int j = range.Limit - 1; j >= 0 && InstanceHolder006.Call(hashSet, j); j--)
+            {
+                previousSkipped = !previousSkipped;
+            }
+
             for (int i = NumericConstants.GetInt(1388); i < range.Limit; i += NumericConstants.GetInt(1416))
             {
-                // An edge that starts at a corner is skipped. The previous iteration already
-                // emitted a corridor that runs through that corner to the following point.
-                if (InstanceHolder006.Call(hashSet, i))
+                // An edge that starts at a corner is skipped when the previous iteration ran. That
+                // iteration already emitted a corridor that runs through that corner to the
+                // following point.
+                if (InstanceHolder006.Call(hashSet, i) && !previousSkipped)
                 {
+                    previousSkipped = true;
                     continue;
                 }
+
+                previousSkipped = false;
 
                 int nextIndex = ((i != range.Limit - NumericConstants.GetInt(1392)) ? (i + NumericConstants.GetInt(1396)) : NumericConstants.GetInt(1400));
                 if (InstanceHolder006.Call(hashSet, nextIndex))
