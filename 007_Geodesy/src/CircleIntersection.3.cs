@@ -36,13 +36,13 @@ namespace Geodesy
             {
                 return false;
             }
-            if (cell.ComputeLength() == MinimumDistance)
+            if (cell.ComputeLength() > MinimumDistance)
             {
                 if (!this.ContainsArc(cell.FirstHalf()))
                 {
                     return this.ContainsArc(cell.SecondHalf());
                 }
-                return false;
+                return true;
             }
             return true;
         }
@@ -249,8 +249,8 @@ namespace Geodesy
                 {
                     xx.Add(new SidedPoint(points[i], orientations[i] ? PointRole.Exterior : PointRole.Interior));
                 }
-                // The last point is added a second time after the loop, so the list ends with it
-                // twice.
+                // ComputeVisibility gives at most one flag per pair of neighbouring points, so the
+                // last point is not in the list yet and is added here with the last flag.
                 xx.Add(new SidedPoint(points.Last(), orientations.Last() ? PointRole.Exterior : PointRole.Interior));
                 return xx;
             }
