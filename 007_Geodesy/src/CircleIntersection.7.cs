@@ -293,19 +293,19 @@ namespace Geodesy
                         WrapAngleNear(
                             rect.Max.X, bounds.M33);
             int outcode = 0;
-            if ((maxLatitude > bounds.M22))
+            if ((minLatitude > bounds.M22))
             {
                 outcode = (outcode | 1);
             }
-            else if ((minLatitude > bounds.M22))
+            else if ((maxLatitude > bounds.M22))
             {
                 outcode = (outcode | 2);
             }
-            if ((minLatitude < bounds.M23))
+            if ((maxLatitude < bounds.M23))
             {
                 outcode = (outcode | 4);
             }
-            else if ((maxLatitude < bounds.M23))
+            else if ((minLatitude < bounds.M23))
             {
                 outcode = (outcode | 8);
             }
