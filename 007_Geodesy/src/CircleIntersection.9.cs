@@ -185,13 +185,13 @@ namespace Geodesy {
         private List<GeodesicLine> BuildSegments() {
             List<GeodesicLine> predicate = new List<GeodesicLine>();
 
-            // Pairs vertex j with vertex j+1, stepping by two, so each vertex is used in at most
-            // one segment; the modulo closes the last pair onto vertex 0 when the count is odd.
+            // Pairs vertex j with vertex j+1 for every vertex, so each vertex starts one segment;
+            // the modulo closes the last vertex onto vertex 0.
             for (
                 int i = vertices.Count,
             j = 0;
                 j < i;
-                j += 2
+                j += 1
                 ) {
                 GeoPoint start =
                     vertices[j].End;
@@ -298,9 +298,9 @@ namespace Geodesy {
                 ) {
                 GeoPoint end = vertex.End;
 
-                // Matches vertices whose end lies farther than one distance unit from the target's
+                // Matches vertices whose end lies within one distance unit of the target's
                 // end.
-                return !end.IsNear(Target.End, new Distance(1.0));
+                return end.IsNear(Target.End, new Distance(1.0));
             }
         }
     }
