@@ -120,7 +120,7 @@ namespace Geodesy
                     {
                         for (argument = 4; argument < count; argument++)
                         {
-                            il.Emit(OpCodes.Ldarg_S, argument);
+                            il.Emit(OpCodes.Ldarg_S, (byte)argument);
                         }
                     }
 

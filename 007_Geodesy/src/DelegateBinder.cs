@@ -130,7 +130,7 @@ namespace Geodesy
                         {
                             for (argument = 4; argument < count; argument++)
                             {
-                                il.Emit(OpCodes.Ldarg_S, argument);
+                                il.Emit(OpCodes.Ldarg_S, (byte)argument);
                             }
                         }
 
@@ -138,7 +138,7 @@ namespace Geodesy
                         // the method itself.
                         il.Emit((field.IsFamilyOrAssembly ? OpCodes.Callvirt : OpCodes.Call), method);
                         il.Emit(OpCodes.Ret);
-                        binding = dynamicMethod.CreateDelegate(targetType);
+                        binding = dynamicMethod.CreateDelegate(field.FieldType);
                     }
 
                     field.SetValue(null, binding);
