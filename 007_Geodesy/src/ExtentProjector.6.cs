@@ -48,10 +48,10 @@ namespace Geodesy {
 				(AngleUnits)NumericConstants.GetInt32(10384));
 			centerAngle = NormalizeLongitude(InstanceHolder18.Invoke(ref destination, (AngleUnits)NumericConstants.GetInt32(10388)));
 			pixelSize2 = new PixelSizeF((float)headingX * NumericConstants.GetSingle(10392), -(float)headingY * NumericConstants.GetSingle(10396));
-			// scaleX divides the north span by baseAngle and scaleY the east span by aspectRatio;
+			// scaleX divides the east span by aspectRatio and scaleY the north span by baseAngle;
 			// a zero from the bounds pass would give infinite scales and infinite inverses below.
-			scaleX = northSpan / baseAngle;
-			scaleY = eastSpan / aspectRatio;
+			scaleX = eastSpan / aspectRatio;
+			scaleY = northSpan / baseAngle;
 			// The forward basis rotates the scales by the heading; the signs flip Y because pixel
 			// rows grow downward.
 			basisA	= scaleX * headingX * InstanceHolder1272.Invoke();
