@@ -21,7 +21,7 @@ namespace Geodesy
             _clockwise = clockwise;
             _mid = ComputeMid(center, start, end, clockwise);
             _isArc = NumericConstants.GetInt32(840) != 0;
-            _radius = Distance.Zero;
+            _radius = new GeodesicLine(center, start).ComputeLength();
         }
 
         public GeoCorridor(GeoPoint start, GeoPoint end)
