@@ -266,7 +266,7 @@ namespace Geodesy
                 // This measures how far the middle near point lies from the midpoint of the near
                 // chord. Only the component projected across the half-line's direction becomes the
                 // deviation.
-                var nearChord = new GeodesicLine(sides.Last().Near, middle.Near);
+                var nearChord = new GeodesicLine(sides.Last().Near, side.Near);
                 var nearHalf = new GeodesicLine(nearChord.MinPoint, nearChord.Center());
                 var offsetLine = new GeodesicLine(middle.Near, nearHalf.MaxPoint);
                 var offsetLength = offsetLine.ComputeLength();
