@@ -159,7 +159,7 @@ namespace Geodesy
                     if (candidates != null && candidates.Any())
                     {
                         secondIndex = segments.IndexOf(candidates.First());
-                        InstanceHolder067.Invoke(segments, NumericConstants.GetInt32(7084));
+                        InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7084));
                         return CreateSpan();
                     }
                     // A corridor whose box matches no indexed segment is skipped silently. The
@@ -180,7 +180,7 @@ namespace Geodesy
                         if (candidates.Any())
                         {
                             secondIndex = segments.IndexOf(candidates.First());
-                            InstanceHolder067.Invoke(segments, NumericConstants.GetInt32(7096));
+                            InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7096));
                             return CreateSpan();
                         }
                     }
@@ -190,7 +190,7 @@ namespace Geodesy
                     if (candidates != null && candidates.Any())
                     {
                         firstIndex = segments.IndexOf(candidates.First());
-                        InstanceHolder067.Invoke(segments, NumericConstants.GetInt32(7104));
+                        InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7104));
                         return CreateSpan();
                     }
                     while (true)
@@ -207,7 +207,7 @@ namespace Geodesy
                         if (candidates.Any())
                         {
                             firstIndex = segments.IndexOf(candidates.First());
-                            InstanceHolder067.Invoke(segments, NumericConstants.GetInt32(7116));
+                            InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7116));
                             return CreateSpan();
                         }
                     }
