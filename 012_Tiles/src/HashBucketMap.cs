@@ -72,7 +72,7 @@ namespace Tiles {
             var entry = table[index];
             // The slot holds at most one key, so a different key hashed to the same slot counts as
             // a miss here rather than being searched further.
-            if(entry.Key.Equals(key)){
+            if(entry.Key != null && entry.Key.Equals(key)){
                 value = entry.Value;
                 return true;
             }
