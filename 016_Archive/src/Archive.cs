@@ -239,10 +239,10 @@ namespace Archive
 			// Descriptors without "A" leave index at zero, which ToString then omits.
 			if (value.Contains("A"))
 			{
-				// Drops the structure character and the parentheses, so "0A(12)" parses as 12;
-				// leftover letters such as the "A" make Convert.ToInt32 throw FormatException.
+				// Drops the structure character, the "A" and the parentheses, so "0A(12)" parses as 12;
+				// other leftover letters make Convert.ToInt32 throw FormatException.
 				string delimitValue = value.Substring(1);
-				delimitValue = delimitValue.Trim(new[] { '(', ')' });
+				delimitValue = delimitValue.Trim(new[] { 'A', '(', ')' });
 
 				index = Convert.ToInt32(delimitValue, CultureInfo.InvariantCulture);
 			}
