@@ -49,7 +49,7 @@ namespace Archive
             // Check field terminators
             if (data[data.Length - 1] != 0x1E)
             {
-                if (data[data.Length - 2] != 0x1F || data[data.Length - 1] != 0)
+                if (data[data.Length - 2] != 0x1E || data[data.Length - 1] != 0)
                 {
                     throw new Exception("Malformed sub fields encountered");
                 }
@@ -292,9 +292,9 @@ namespace Archive
             StringBuilder sb = new StringBuilder();
             if (field.index == 0)
             {
-                // When three or fewer bytes remain, an empty string is returned and the cursor
+                // When only the terminator byte remains, an empty string is returned and the cursor
                 // does not move.
-                if (position >= data.Length - 3)
+                if (position >= data.Length - 1)
                 {
                     return sb.ToString();
                 }
@@ -315,7 +315,7 @@ namespace Archive
                             position += 3;
                             return sb.Append(Encoding.Unicode.GetString(data, start, length)).ToString();
                         }
-                        else if (data[position - 1] == 0xD && data[position] == 0xA)
+                        else if (position > 0 && data[position - 1] == 0xD && data[position] == 0xA)
                         {
                             Children.Add(new ErrorInfo("Extra terminator found", string.Format("Unexpected line break at position {0}", position.ToString())));
                             position += 2;
@@ -334,9 +334,9 @@ namespace Archive
                     }
 
                     sb.Append(Encoding.Unicode.GetString(data, start, length));
-                    // The cursor moves four bytes forward from the terminator pair. This also
-                    // skips whatever follows that pair.
-                    position += 4;
+                    // The cursor moves two bytes forward, past the terminator pair, so the next
+                    // entry starts after it.
+                    position += 2;
                 }
                 else
                 {
