@@ -214,6 +214,6 @@ public void Reset() { stream = new System.IO.MemoryStream(); writer = new Prefix
                 stream, encoding); }
 public PrefixedBinaryWriter Writer { get {return writer;} }public
                     void Flush () { if(stream!=null) { if (stream.Length > ResourceBlob.ReadInt32(1652)) { target.Write(stream.ToArray()); } writer.Dispose(); writer = null; stream = null; }}
-public void Dispose () { Flush(); }public long Length { get { return stream.Length;} }}
+public void Dispose () { if(stream!=null) { writer.Dispose(); writer = null; stream = null; } }public long Length { get { return stream.Length;} }}
     }
 }
