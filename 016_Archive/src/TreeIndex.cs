@@ -129,6 +129,11 @@ namespace Archive
         /// </summary>
         private string RecursionToString(TreeNode tree, int indent)
         {
+            if (tree == null)
+            {
+                return string.Empty;
+            }
+
             var buf = new StringBuilder();
 
             buf.Append(PackedStringReader.ReadString(897));
@@ -241,6 +246,8 @@ namespace Archive
         /// <param name="tag">The tag to look for.</param>
         public int CountOf(string tag)
         {
+            foundDepth = 0;
+
             if (rootNode.Key == tag)
             {
                 return foundDepth;
