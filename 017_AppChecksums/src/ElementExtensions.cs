@@ -62,9 +62,9 @@ namespace App.Checksums
             {
                 //Copy what we can
                 XElement Out = new XElement(Element.Name.LocalName);
-                // Value holds the joined text of all descendant text nodes, so only the text of
-                // child elements is copied into Out, not the child elements themselves.
-                Out.Value = Element.Value;
+                // Child elements are copied without namespaces; other nodes are copied as they are.
+                foreach (XNode node in Element.Nodes())
+                    Out.Add(node is XElement child ? child.StripNamespaces() : (object)node);
                 foreach (XAttribute attr in Element.Attributes())
                     Out.Add(new XAttribute(attr.Name.LocalName, attr.Value));
                 return Out;
@@ -97,8 +97,8 @@ namespace App.Checksums
             if (!Element.IsEmpty) //If we have content under this Element, we need to iterate through it
             {
                 //Clone what we can
-                XElement Out = new XElement(Element.Name.LocalName);
-                Out.Value = Element.Value;
+                XElement Out = new XElement(Element.Name);
+                Out.Add(Element.Nodes());
                 foreach (XAttribute attr in Element.Attributes())
                     Out.Add(attr);
                 return Out;
@@ -144,10 +144,10 @@ namespace App.Checksums
         {
             if (!elem.IsEmpty)
             {
-                // This branch renames the passed element in place, changing the caller's tree, and
+                // This branch renames matching elements in place, changing the caller's tree, and
                 // returns the same instance.
-                if (elem.Name == oldName)
-                    elem.Name = newName;
+                foreach (XElement e in elem.DescendantsAndSelf(oldName).ToList())
+                    e.Name = newName;
                 return elem;
             }
             else
