@@ -19,8 +19,8 @@ namespace App.Checksums
             var fileName = string.Format (EmbeddedStrings.ReadPackedString (177), uniqueName);
 
 
-            // Combine with three parts makes the second string a folder level, not a file name.
-            return Path.Combine (directoryPath, fileName, EmbeddedStrings.ReadPackedString (220));
+            // The suffix is appended to the file name so the path stays directly inside the folder.
+            return Path.Combine (directoryPath, fileName + EmbeddedStrings.ReadPackedString (220));
         }
 
         /// <summary>
