@@ -40,6 +40,7 @@ namespace App {
             this.DownloadProgressMax = remaining.HasValue ? (lastBytesRead + remaining.Value) / 1024 : this.FileSize;
             using(Stream contentStream = await response.Content.ReadAsStreamAsync()) {
               using(FileStream stream = File.OpenWrite(fileName)) {
+                if(response.StatusCode != System.Net.HttpStatusCode.PartialContent) stream.SetLength(0);
                 long bytesRead = stream.Seek(0, SeekOrigin.End);
                 await contentStream.CopyToAsync(stream, 4096, token);
               }

@@ -176,7 +176,11 @@ namespace App.Checksums
 
                     if (StringExtensions.IsEmpty(location))
                     {
-                        location = GetLocationFromResponse(headResponse);
+                        location = Path.GetFileName(GetLocationFromResponse(headResponse));
+                        if (StringExtensions.IsEmpty(location))
+                        {
+                            location = Path.GetFileName(remote.LocalPath);
+                        }
                         partFile = new FileInfo(Path.Combine(local, location + ".part"));
                         metadataFile = new FileInfo(Path.ChangeExtension(partFile.FullName, ".meta"));
                     }
@@ -270,7 +274,8 @@ namespace App.Checksums
             var buffer = new byte[81920];
             if (destination.CanSeek)
             {
-                destination.Seek(0, SeekOrigin.End);
+                if (response.StatusCode == HttpStatusCode.PartialContent) destination.Seek(0, SeekOrigin.End);
+                else destination.SetLength(0);
             }
 
             long? length = response.Content.Headers.ContentLength;
