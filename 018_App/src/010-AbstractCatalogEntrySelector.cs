@@ -135,13 +135,12 @@ namespace App
         public override bool IsStatic => Rules.Any(i => i.IsStatic);
 
         /// <summary>
-        /// With no static child this returns the whole source unfiltered; otherwise it is the union
-        /// of what the static children resolve to, and non-static children are left out of the
-        /// union.
+        /// With no static child, or with any non-static child, this returns the whole source
+        /// unfiltered; otherwise it is the union of what the static children resolve to.
         /// </summary>
         public override IEnumerable<IMetric> Resolve(SpatialIndex source)
         {
-            if (!IsStatic)
+            if (!IsStatic || Rules.Any(i => !i.IsStatic))
                 return source;
 
             return ItemSet.UnionAll(Rules
