@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace App
 {
@@ -23,7 +24,7 @@ namespace App
   {
    // The version comes from a resource string, so a value that does not parse as a decimal throws
    // here.
-   ApiVersion = Convert.ToDecimal(Properties.Resources.DefaultApiVersion);
+   ApiVersion = Convert.ToDecimal(Properties.Resources.DefaultApiVersion, CultureInfo.InvariantCulture);
    Headers = new Dictionary<string, string>();
    QueryStringParameters = new Dictionary<string, string>();
   }
