@@ -41,9 +41,9 @@ namespace App
 			: base(accessControl)
 		{
 
-			// The trailing slash is trimmed before the address is stored and used as the client's
-			// base address.
-			this.baseAddress = new Uri(baseAddress.TrimEnd('/'));  // remove tailing slash
+			// Trailing slashes are reduced to a single one before the address is stored and used as
+			// the client's base address.
+			this.baseAddress = new Uri(baseAddress.TrimEnd('/') + "/");  // keep exactly one trailing slash
 			var client = new HttpClient();
 			client.Timeout = TimeSpan.FromSeconds(Constants.GetDouble(3412));
 			client.BaseAddress = this.baseAddress;
