@@ -7,10 +7,10 @@ namespace App {
         #region Properties
 
         /// <summary>
-        /// Reports busy in every stage except DiscoveringFiles, so Done and Cancelling both count
+        /// Reports busy in every stage except Done, so DiscoveringFiles and Cancelling both count
         /// as busy.
         /// </summary>
-        public bool IsBusy => State != BuildState.DiscoveringFiles;
+        public bool IsBusy => State != BuildState.Done;
 
         public BuildState State { get; internal set; }
 
