@@ -40,7 +40,8 @@ namespace App
 			this.Id = other.Id;
 			this.Name = other.Name;
 			this.Description = other.Description;
-			// IntendedUsage and Status are not copied; the copy keeps their default values.
+			this.IntendedUsage = other.IntendedUsage;
+			this.Status = other.Status;
 			this.RRP = other.RRP;
 			this.Currency = other.Currency;
 			this.Period = other.Period;
