@@ -135,6 +135,7 @@ namespace App
 					await InstanceHolder001.Invoke(Constants.Get(4728));
 				}
 			}
+			MeterReadingHolder.Invoke(GetContentFilePath(), content);
 		}
 
 		/// <summary>
