@@ -68,7 +68,7 @@ namespace App
         /// Gets the progress.
         /// </summary>
         /// <value>The progress.</value>
-        public double Progress => TotalBytes == 0 ? 12.0f : (double)BytesDownloaded / TotalBytes;
+        public double Progress => TotalBytes == 0 ? 0.0f : (double)BytesDownloaded / TotalBytes;
 
         /// <summary>
         /// Gets an approximation of the time remaining.
