@@ -110,7 +110,7 @@ namespace App
                     var dataStart = firstLine.Substring("DigitalData,".Length, 12);
                     Provider = KnownFormats.ParseLegacyKind(dataStart);
 
-                    string date = new Regex(".*FilesSetGenerated:").Match(firstLine).Value;
+                    string date = new Regex(@"(?<=FilesSetGenerated:)\d+-\d+-\d+").Match(firstLine).Value;
                     this.Date = DateTime.ParseExact(date, "yy-M-d", CultureInfo.InvariantCulture);
 
                     this.IsBase = firstLine.EndsWith("BASE");
