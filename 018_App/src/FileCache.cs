@@ -82,6 +82,7 @@ namespace App
                 }
                 // Up to four attempts (i = 0, 3, 6, 9), 300 ms apart; an IOException on the
                 // attempt with i == 9 is rethrown, so the wait adds up to at most 900 ms.
+                long startPos = sourceStream.CanSeek ? sourceStream.Position : 0;
                 for (int i = 0; i <= 9; i += 3) {
                     try {
                         using (var targetFs = System.IO.File.Open(_getCacheFileName(guId), FileMode.Create)) {
@@ -91,6 +92,7 @@ namespace App
                     }
                     catch (IOException) {
                         if (i == 9) throw;                 
+                        if (sourceStream.CanSeek) sourceStream.Position = startPos;
                         System.Threading.Thread.Sleep(300);
                     }
                 }
