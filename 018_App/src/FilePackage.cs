@@ -28,9 +28,10 @@ namespace App
         public string PackageName
         {
             get {
-                // Hashing reads PackageData to its end and leaves the cached stream there, so a
-                // second call hashes from the current position.
+                // Hashing reads PackageData to its end and leaves the cached stream there, so the
+                // stream is rewound first and every call hashes the whole file.
                 using (System.Security.Cryptography.MD5 x = System.Security.Cryptography.MD5.Create()) {
+                    this.PackageData.Position = 0;
                     return BitConverter.ToString(x.ComputeHash(this.PackageData)).Replace("-", string.Empty);
                 }
             }

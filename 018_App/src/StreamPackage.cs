@@ -22,9 +22,9 @@ namespace App
 
         public string PackageName {
             get {
-                // Reads from the stream's current position, so the name depends on how much was
-                // already consumed.
+                // A seekable stream is rewound first, so every call hashes the whole stream.
                 using (System.Security.Cryptography.MD5 x = System.Security.Cryptography.MD5.Create()) {
+                    if (this.PackageData.CanSeek) this.PackageData.Position = 0;
                     return System.BitConverter.ToString(x.ComputeHash(this.PackageData)).Replace("-", string.Empty);
                 }
             }
