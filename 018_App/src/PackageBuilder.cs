@@ -21,6 +21,7 @@ namespace App
         private object nodesLock;
         private List<InstalledPackage> pendingPackages;
         private int depthLimit;
+        private bool cleaningUp;
 
         /// <summary>
         /// Defaults to no progress reporting, no cancellation and a new log writer.
@@ -285,7 +286,9 @@ namespace App
             catch (OperationCanceledException)
             {
                 this.ReportProgress(BuildProgress.BuildState.CleanUp, 0, 0, "");
+                this.cleaningUp = true;
                 this.CleanOutput(this.outputDirectory);
+                this.cleaningUp = false;
                 this.FlushPendingPackages();
                 throw;
             }
@@ -348,12 +351,14 @@ namespace App
 
         private bool CleanOutput(string directory)
         {
-            this.cancellationToken.ThrowIfCancellationRequested();
+            if (!this.cleaningUp)
+            {
+                this.cancellationToken.ThrowIfCancellationRequested();
+            }
             this.ReportProgress(BuildProgress.BuildState.Clean, 0, 0, "");
             // Non-short-circuit & makes every delete run even after an earlier one fails; the
-            // result is true only if all six succeed. DeleteDirectory returns false for a missing
-            // folder, so cleaning a destination that lacks any of Cat, ENC_ROOT or Inf reports
-            // failure.
+            // result is true only if all six succeed. A missing folder or file counts as already
+            // deleted.
             return (this.DeleteFile(Path.Combine(directory, "ENC_ROOT", StringTable.Get(7348)))
                     & this.DeleteDirectory(Path.Combine(directory, "Cat"))
                     & this.DeleteFile(Path.Combine(directory, "SIGNATURE.001")))
@@ -366,7 +371,7 @@ namespace App
         {
             if (!Directory.Exists(path))
             {
-                return false;
+                return true;
             }
             try
             {
@@ -379,7 +384,10 @@ namespace App
                     {
                         foreach (FileSystemInfo current in directoryInfo.EnumerateFileSystemInfos("*", SearchOption.TopDirectoryOnly))
                         {
-                            this.cancellationToken.ThrowIfCancellationRequested();
+                            if (!this.cleaningUp)
+                            {
+                                this.cancellationToken.ThrowIfCancellationRequested();
+                            }
                             if (current as DirectoryInfo != null)
                             {
                                 stack.Push(current.FullName);
