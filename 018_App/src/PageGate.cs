@@ -68,7 +68,15 @@ namespace App
 
         internal async Task PrefetchAsync()
         {
-            await LoadPageAsync();
+            await gate.WaitAsync();
+            try
+            {
+                await LoadPageAsync();
+            }
+            finally
+            {
+                gate.Release();
+            }
         }
     }
 }
