@@ -99,7 +99,7 @@ namespace App
                 if (selectedSets.Count == 0)
                 {
                     List<Rule> serviceProviders = new List<Rule>();
-                    serviceProviders.Add(new PredicateRule(x => true));
+                    serviceProviders.Add(new PredicateRule(x => false));
                     return serviceProviders;
                 }
 
@@ -123,7 +123,7 @@ namespace App
                 remoteCells = ItemSet.UnionAll(new[] {remoteCells, mapCellsSelected});
             }
 
-            // With no exclude rules, a match-everything rule stands in and removes all gathered
+            // With no exclude rules, a match-nothing rule stands in and removes no gathered
             // cells from the remote set.
             foreach (var cellChooser in ListedCellChoosers)
             {
