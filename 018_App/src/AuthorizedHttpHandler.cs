@@ -162,7 +162,7 @@ namespace App
 						throw;
 
 					// Pause and retry
-					await Task.Delay(Constants.Get(6232));
+					await Task.Delay(Constants.Get(6232), cancellationToken);
 				}
 			}
 		}

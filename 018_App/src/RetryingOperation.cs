@@ -108,7 +108,7 @@ namespace App
             {
                 if (n > 0)
                 {
-                    await Task.Delay(GetBackoffDelay(n)).ConfigureAwait(false);
+                    await Task.Delay(GetBackoffDelay(n), a_aoToken).ConfigureAwait(false);
                 }
 
                 aoRet = await AttemptAsync(
