@@ -57,15 +57,16 @@ namespace App
                 return HoldingGroup.Empty;
             Revision baseVersion = new Revision();
             List<Revision> currentVersions = new List<Revision>();
-            // Walks the entries in ascending order and stops at the first base entry. Only entries
-            // below that base are collected. If there is no base entry, every entry is collected
+            // Walks the entries in ascending order; each base entry restarts the collection. Only entries
+            // above the last base are collected. If there is no base entry, every entry is collected
             // and baseVersion stays at the default Revision.
             foreach (VersionEntry edition in editions)
             {
                 if (edition.IsBase)
                 {
                     baseVersion = edition.VersionNumber;
-                    break;
+                    currentVersions.Clear();
+                    continue;
                 }
                 currentVersions.Add(edition.VersionNumber);
             }
