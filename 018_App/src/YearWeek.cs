@@ -29,7 +29,7 @@ namespace App
             // read. The year is the second token, split on space or newline.
             if (value.StartsWith(" ", true, CultureInfo.InvariantCulture))
             {
-                var parts = value.Split(new char[] { ' ', '\n' });
+                var parts = value.Split(new char[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 var week = int.Parse(parts[0].Substring(1), CultureInfo.InvariantCulture);
                 var year = int.Parse(parts[1], CultureInfo.InvariantCulture);
                 // Two-digit years are taken as 2000 onward, so "99" gives 2099.
@@ -133,13 +133,13 @@ namespace App
 
             switch (jan_1_this_year.DayOfWeek)
             {
-                case DayOfWeek.Sunday: return -5;
+                case DayOfWeek.Sunday: return 2;
                 case DayOfWeek.Monday: return 1; // 1. Jan
                 case DayOfWeek.Tuesday: return 0;
                 case DayOfWeek.Wednesday: return -1;
                 case DayOfWeek.Thursday: return -2;
-                case DayOfWeek.Friday: return -3;
-                case DayOfWeek.Saturday: return -4;
+                case DayOfWeek.Friday: return 4;
+                case DayOfWeek.Saturday: return 3;
                 default:
                     throw new NotSupportedException("Day of Week NOT recognized");
             }
