@@ -38,13 +38,23 @@ namespace GeoExport
 
             // Pack the folder and remove the temporary files
             string sourceFolder = folderPath;
-            // This throws if the archive already exists. In that case the temporary file and
-            // folder are not removed.
-            ZipFile.CreateFromDirectory(sourceFolder, sourceFolder + StringTable.ReadString(415));
-            File.Delete(innerFilePath);
-            // The delete is non-recursive, so it fails when the folder holds anything besides the
-            // written file.
-            Directory.Delete(folderPath);
+            // An archive left from an earlier export is replaced. The temporary file and folder
+            // are removed even if packing fails.
+            string archivePath = sourceFolder + StringTable.ReadString(415);
+            File.Delete(archivePath);
+            try
+            {
+                ZipFile.CreateFromDirectory(sourceFolder, archivePath);
+            }
+            finally
+            {
+                File.Delete(innerFilePath);
+                // The folder is only removed when it holds nothing besides the written file.
+                if (Directory.GetFileSystemEntries(folderPath).Length == 0)
+                {
+                    Directory.Delete(folderPath);
+                }
+            }
         }
     }
 }
