@@ -35,9 +35,12 @@ namespace GeoExport
         /// <param name="possibleForks">List of forks a route can be taken to (only needed for multi-routes).</param>
         public void ExportDistanceReport(Track route, string fileName, List<WayPointInfo> possibleForks)
         {
-            // This sets the culture of the calling thread and leaves it set after the method
-            // returns. Numeric cells written below depend on it.
+            // This sets the culture of the calling thread until the method returns. Numeric
+            // cells written below depend on it.
+            CultureInfo previousCulture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
 
             // Create a workbook
             Workbook wb = new Workbook();
@@ -119,6 +122,11 @@ namespace GeoExport
             using (var stream = outFileStream)
             {
                 rprov.Export(wb, stream);
+            }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previousCulture;
             }
         }
 
