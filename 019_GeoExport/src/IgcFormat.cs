@@ -83,8 +83,8 @@ namespace
 						name
 							= "";
 				
-					// The name stays empty unless some byte exceeds 128.
-					if (stringBytes.Any(b => b > 128))
+					// The name stays empty when every name byte is zero.
+					if (stringBytes.Any(b => b != 0))
 					{
 						var
 							encoding
@@ -96,7 +96,7 @@ namespace
 							
 						var
 							result
-								= loadString.Trim();
+								= loadString.TrimEnd('\0').Trim();
 								
 						name = result;
 					}
