@@ -51,9 +51,6 @@ namespace GeoExport
 				// The header must be read first: it leaves the reader at the first record and
 				// supplies the point type that records with an unrecognised symbol fall back to.
 				var header = CheckVersion(br);
-				// One builder is reused for every record, so fields set for an earlier waypoint
-				// carry over unless a later record overwrites them.
-				var routePoint = new WayPointBuilder(header);
 				var list = new List<Waypoint>();
 				// Records are read back to back until the stream position equals its length, so
 				// the stream must be seekable and a trailing partial record ends in an
@@ -61,6 +58,9 @@ namespace GeoExport
 				while (br.BaseStream.Position != br.BaseStream.Length)
 				{
 					ushort id = br.ReadUInt16();
+					// A fresh builder is made for each record, so fields set for an earlier waypoint
+					// do not carry over to a later one.
+					var routePoint = new WayPointBuilder(header);
 					routePoint.description = id.ToString();
 					Check(br.ReadUInt16() == EmbeddedBlob.ReadInt32(496));
 					// The length byte is read only to stay aligned; the name always takes a fixed
