@@ -105,6 +105,9 @@ namespace GeoExport
                     kmlOut.WriteLine();
                     idx++;
                 }
+                kmlOut.WriteLine("    </Folder>");
+                kmlOut.WriteLine("  </Document>");
+                kmlOut.WriteLine("</kml>");
             }
             finally
             {
