@@ -16,8 +16,11 @@ namespace GeoExport
         public void ExportToXlsx(Track mRoute, string sPath, List<WayPointInfo> mEndNotes)
         {
             // Formatting that uses no explicit culture, such as leg.Course, follows this thread
-            // culture. The setting stays on the calling thread after the method returns.
+            // culture. The previous setting is restored on the calling thread when the method returns.
+            CultureInfo previousCulture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
             Workbook workbook = new Workbook();
             Worksheet worksheet = workbook.Worksheets.Add();
 
@@ -89,6 +92,11 @@ namespace GeoExport
             using (var stream = File.Open(sPath, FileMode.Create))
             {
                 provider.Export(workbook, stream);
+            }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previousCulture;
             }
         }
 
