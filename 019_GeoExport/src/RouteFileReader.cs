@@ -139,7 +139,7 @@ namespace GeoExport
 
             if (route != null)
             {
-                var item = route.Element("distance");
+                var item = route.Element(_ns + "distance");
 
                 if (item != null)
                 {
