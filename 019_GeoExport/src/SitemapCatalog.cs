@@ -72,6 +72,7 @@ namespace GeoExport
                     Waypoint point1;
                     XElement element4 = enumerator1.Current;
                     point1 = SitemapCatalog._LoadGpxPoint(element4, out text1);
+                    text1 = text1 ?? string.Empty;
                     // Points are grouped by their name, and NumberInRoute is the point's index
                     // within its group, kept as a string. For example, the third point named "A"
                     // gets "2".
@@ -122,8 +123,8 @@ namespace GeoExport
             string text3 = text2;
             // The explicit double cast on XElement throws if lat or lon is missing or is not a
             // number, so one bad point stops the whole load.
-            angle1 = new Angle((double)element.Element(XName.Get(@"lat")), Angle.Radian);
-            Angle angle2 = new Angle((double)element.Element(XName.Get(@"lon")), Angle.Radian);
+            angle1 = new Angle((double)element.Element(XName.Get(@"lat")), Angle.Degree);
+            Angle angle2 = new Angle((double)element.Element(XName.Get(@"lon")), Angle.Degree);
             string text4 = element.Element(XName.Get(@"sym"))?.Value;
             string text5 = text3;
             GeoPoint? position = null;
