@@ -140,11 +140,12 @@ namespace GeoExport
                         builder.name = fields[EmbeddedBlob.ReadInt32(4168)];
                         builder.pointType = (CoordinateFormats.CoordinateFormat)(fields.Last() == StringTable.ReadString(6494) ? EmbeddedBlob.ReadInt32(4176) : EmbeddedBlob.ReadInt32(4172));
                     }
-                    // The builder is never reset, so name and coordinates carry over from earlier
-                    // lines until they are overwritten.
+                    // Name and coordinates carry over from earlier lines until a point is emitted,
+                    // after which the builder starts fresh.
                     Waypoint waypoint = BuildWaypoint(builder);
                     if (waypoint != null)
                     {
+                        builder = new WayPointBuilder();
                         yield return waypoint;
                     }
                 }
