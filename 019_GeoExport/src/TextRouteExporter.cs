@@ -28,7 +28,7 @@ namespace GeoExport
 				while (num <= route.getRouteEffective().Count)
 				{
 					points+= string.Format("{0}", num);
-					if (num != route.getRouteEffective().Count)
+					if (num + 5000 <= route.getRouteEffective().Count)
 					{
 						points+="|";
 					}
@@ -71,7 +71,7 @@ namespace GeoExport
 			int num=(int) angle.deg();
 			angle= point.Latitude;
 			double num2=(angle.deg() - num)*60.0;
-			bool flag= num > 0;
+			bool flag= angle.deg() > 0;
 			if (!flag)
 			{
 				num=(-num);
@@ -91,7 +91,7 @@ namespace GeoExport
 			num2=(angle.deg() - num)*60.0;
 			// Zero degrees counts as non-positive, so it is written with W, just as zero latitude
 			// is written with S.
-			bool flag2= num > 0;
+			bool flag2= angle.deg() > 0;
 			if (!flag2)
 			{
 				num=(-num);
