@@ -181,8 +181,8 @@ namespace GeoExport
 			// come out negative and are negated together below.
 			int degrees = (int)angle.Degrees;
 			double minutes = (angle.Degrees - degrees) * EmbeddedBlob.ReadDouble(2772);
-			// The hemisphere decision tests the truncated degrees, not the full angle.
-			if (degrees > EmbeddedBlob.ReadInt32(2780)) return string.Format(StringTable.ReadString(9341), degrees, minutes.ToString(CultureInfo.InvariantCulture), isLatitude ? StringTable.ReadString(6483) : StringTable.ReadString(5442));
+			// The hemisphere decision tests the full angle, not the truncated degrees.
+			if (angle.Degrees > EmbeddedBlob.ReadInt32(2780)) return string.Format(StringTable.ReadString(9341), degrees, minutes.ToString(CultureInfo.InvariantCulture), isLatitude ? StringTable.ReadString(6483) : StringTable.ReadString(5442));
 			string format = StringTable.ReadString(9341);
 			int absDegrees = -degrees;
 			double absMinutes = -minutes;
