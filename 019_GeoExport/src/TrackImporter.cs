@@ -53,9 +53,9 @@ namespace GeoExport
             // The list is reset on each call, so a returned result only holds speeds from this
             // stream.
             recordedActuals = new List<WayPointInfo>();
-            // Descendants().Descendants() only matches WAYPOINT elements below the root's
-            // children, so a WAYPOINT sitting directly under the root is not read.
-            IEnumerable<XElement> nodes = XDocument.Load(stream).Descendants().Descendants("WAYPOINT");
+            // Root.Descendants() matches each WAYPOINT element below the root once, at any
+            // depth; the root element itself is not read.
+            IEnumerable<XElement> nodes = XDocument.Load(stream).Root.Descendants("WAYPOINT");
 
             List<Waypoint> points = new List<Waypoint>();
             foreach (XElement element in nodes)
