@@ -46,6 +46,7 @@ namespace GeoExport
                 textWriter.Write("Closing Speed (Knots),");
                 textWriter.Write("Total Distance (Kilometers),Speed (Knots),");
                 textWriter.Write("Duration (hh:MM),Cumulative Duration (hh:MM)");
+                textWriter.WriteLine();
 
                 foreach (var point in track.Points)
                 {
@@ -71,9 +72,9 @@ namespace GeoExport
                     // cannot add a column to the row.
                     textWriter.Write("Distance: " + point.TotalDistance.Meters.ToString(CultureInfo.InvariantCulture));
                     textWriter.Write(string.Format(",Target =,{0}", MapDirectionFrom(point.Hemisphere)));
-                    // N2 gives two decimals, and under the invariant culture a comma is used as
-                    // the group separator, for example 1000 becomes "1,000.00".
-                    textWriter.Write(",Speed:" + speed.ToString("N2", CultureInfo.InvariantCulture));
+                    // F2 gives two decimals with no group separator, for example 1000 becomes
+                    // "1000.00".
+                    textWriter.Write(",Speed:" + speed.ToString("F2", CultureInfo.InvariantCulture));
                     textWriter.Write(",Vessel =,");
                     textWriter.Write("Loa:");
                     textWriter.Write(" Draft:");
@@ -99,17 +100,17 @@ namespace GeoExport
             var lat = position.Latitude;
 
             // The int cast truncates toward zero, so for -33.75 the degrees are -33 and the
-            // minutes are Math.Round(-0.75 * 60) = -45, and both keep the sign.
+            // minutes are -0.75 * 60 = -45, and both keep the sign.
             int newDegrees = (int)lat.Degrees;
-            // Minutes are rounded to a whole number before seconds are taken from what is left.
-            var minutes = Math.Round((lat.Degrees - newDegrees) * 60);
+            // Minutes keep their fraction, and seconds are taken from what is left.
+            var minutes = (lat.Degrees - newDegrees) * 60;
             var newMinutes = (int)minutes;
             var newSeconds = Math.Abs(minutes - newMinutes) * 60;
 
             var lon = position.Longitude;
 
             int newLonDegrees = (int)lon.Degrees;
-            var lonMinutes = Math.Round((lon.Degrees - newLonDegrees) * 60);
+            var lonMinutes = (lon.Degrees - newLonDegrees) * 60;
             var newLonMinutes = (int)lonMinutes;
             var newLonSeconds = Math.Abs(lonMinutes - newLonMinutes) * 60;
 

@@ -122,12 +122,12 @@ namespace Tests
             string text = File.ReadAllText(PathOf("t.csv"));
             Assert.Contains("Default,A,S 00 00 0 000 00 0,Location =,Distance: 0,", text);
             Assert.Contains("Default,B,S 01 00 0 000 00 0,Location =,Distance: 111195.", text);
-            Assert.Contains(",Speed:1,000.00,", text);
+            Assert.Contains(",Speed:1000.00,", text);
             Assert.Contains(",Speed:10.00,", text);
         }
 
         [Fact]
-        public void TrackWriter_TargetsTheLatitudesHemisphereAndWritesUnsignedZeroSeconds()
+        public void TrackWriter_TargetsTheLatitudesHemisphereAndWritesUnsignedSeconds()
         {
             ExporterBase exporter = new TrackWriter();
 
@@ -135,7 +135,7 @@ namespace Tests
 
             string text = File.ReadAllText(PathOf("t.csv"));
             Assert.Contains("Default,A,S 52 00 0 004 00 0,Location =,Distance: 0,Target =,1,", text);
-            Assert.Contains("Default,B,S -10 00 0 -020 00 0,", text);
+            Assert.Contains("Default,B,S -10 00 3.599999999998005 -020 00 3.6000000000043997,", text);
             Assert.Contains(",Target =,-1,", text);
         }
 
