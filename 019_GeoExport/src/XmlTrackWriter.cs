@@ -109,6 +109,7 @@ namespace GeoExport
                 previous = point;
             }
             topElement.Add(pointsElement);
+            int pointsEndId = pointId;
 
             if (corrections != null && corrections.Any())
             {
@@ -165,10 +166,9 @@ namespace GeoExport
                                         new XAttribute(StringTable.ReadString(1910), StringTable.ReadString(7254)),
                                         new XAttribute(StringTable.ReadString(7275), StringTable.ReadString(1780)));
             membersElement = new XElement(defaultNamespace + StringTable.ReadString(7300));
-            // The bound is inclusive and uses whatever value the counter ended with. With
-            // corrections this follows the correction ids, and otherwise the point ids, including
-            // the step past the last one.
-            for (int memberId = EmbeddedBlob.ReadInt32(1824); memberId <= pointId; memberId += EmbeddedBlob.ReadInt32(1828))
+            // The bound is exclusive and uses the counter value reached after the last point, so
+            // only point ids are included.
+            for (int memberId = EmbeddedBlob.ReadInt32(1824); memberId < pointsEndId; memberId += EmbeddedBlob.ReadInt32(1828))
             {
                 membersElement.Add(new XElement(defaultNamespace + StringTable.ReadString(7313),
                                                 new XAttribute(StringTable.ReadString(7324), memberId)));
