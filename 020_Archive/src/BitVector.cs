@@ -51,7 +51,7 @@ namespace Archive
             int numberOfNewBits = NumberOfBits + 1;
             NumberOfBits = numberOfNewBits;
 
-            int index = m_content.Count - 1;
+            int index = (numberOfNewBits - 1) / 8;
             // For 3 bits the offset is 5, so the third bit lands at position 5; for 8 bits it is
             // 8, wrapped to 0 below.
             int offset = 8 - (numberOfNewBits % 8);
@@ -92,7 +92,7 @@ namespace Archive
             // Reads the partial byte only when NumberOfBits is not a multiple of 8.
             for (int i = 0; i < BitsInLastByte; i++)
             {
-                yield return (m_content[m_content.Count - 1] & (1 << (7 - i))) > 0;
+                yield return (m_content[NumberOfBits / 8] & (1 << (7 - i))) > 0;
             }
         }
 
