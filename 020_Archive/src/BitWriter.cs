@@ -281,6 +281,7 @@ namespace Archive {
 				// Every byte but the last is full; the last holds only BitsInLastByte bits, stored
 				// at the top of the byte.
 				int nBits = i < InstanceHolder172.Call(bytes) - IntConstants.Get(8404) ? IntConstants.Get(8408) : buffer.BitsInLastByte;
+				if (nBits == 0) { nBits = IntConstants.Get(8408); }
 				int squeeze = IntConstants.Get(8412) - nBits;
 				// Shifting down moves the top-aligned bits to the low end, where WriteBits takes
 				// its input.
