@@ -64,9 +64,9 @@ namespace Archive
             try
             {
                 long value = long.Parse(text, CultureInfo.InvariantCulture);
-                if(value >= this.max || value < this.min)
+                if(value >= this.max || value < this.min || value.ToString() != text)
                 {
-                    throw new Exception("Value is outside the codec range.");
+                    throw new Exception("Value is outside the codec range or not in plain decimal form.");
                 }
                 long offset = value - this.min;
                 writer.WriteIntBits((int)offset, this.bitCount);
