@@ -113,8 +113,8 @@ namespace App
                 return item.GetElement(keySpec.KeyValue);
             }
 
-            // Without a key, the predicate is searched at any depth below the first match of name.
-            var statement = String.Format(CultureInfo.InvariantCulture, "{0}.//{1}", name, keySpec.XPredicate);
+            // Without a key, the predicate filters the elements of that name, e.g. add[2] or add[@key='a'].
+            var statement = String.Format(CultureInfo.InvariantCulture, "{0}[{1}]", name, keySpec.XPredicate);
 
             return this[statement];
         }
