@@ -107,6 +107,9 @@ namespace App
                 List<string> distinctNodes = transformNodeTupleList.Concat(targetNodeTupleList).Select(lookupNode => lookupNode.Key).Distinct().ToList();
                 if (distinctNodes.Count == 1)
                 {
+                    foreach (MergeOperation operation in MergeAttributes(patchSet, transformElement, targetElement))
+                        yield return operation;
+
                     foreach (MergeOperation operation in MergeKeyedGroup(patchSet, transformNodeList, targetNodeList, targetElement))
                         yield return operation;
                     yield break;
@@ -146,6 +149,14 @@ namespace App
                     // are paired by position.
                     XmlElement transformChild = transformElement.SelectSingleNode(node.XPath) as XmlElement;
                     XmlElement targetChild = targetElement.SelectSingleNode(node.XPath) as XmlElement;
+
+                    if (targetChild == null)
+                    {
+                        // Later positions go first so earlier positions stay valid.
+                        removeOperations.Insert(0, new RemoveOperation(patchSet.ToSequence()));
+                        patchSet.RemoveLast();
+                        continue;
+                    }
 
                     foreach (MergeOperation operation in MergeElements(patchSet, transformChild, targetChild))
                         mergeOperations.Add(operation);
