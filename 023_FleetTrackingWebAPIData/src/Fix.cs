@@ -42,9 +42,8 @@ namespace FleetTracking.Web.APIData
                     Key = d.Element(global::System.Xml.Linq.XName.Get("key", "secom.org/2007/V1.0")).Value
                 };
 
-                // XElement.Value concatenates all descendant text, so this value also contains the
-                // key's text.
-                i.Value = d.Value;
+                // extract value
+                i.Value = d.Element(global::System.Xml.Linq.XName.Get("value", "secom.org/2007/V1.0")).Value;
                 return i;
             });
         }
