@@ -73,6 +73,14 @@ namespace Tests
         }
 
         [Fact]
+        public void Open_GivesAnEmptyIndexBeforeTheFileIsWritten()
+        {
+            PageIndex index = PageIndex.Open(Path.Combine(folder, "Cache.xml"));
+
+            Assert.Empty(index.GetEntries());
+        }
+
+        [Fact]
         public void Open_RefusesAFileThatIsNoCacheIndex()
         {
             string path = Path.Combine(folder, "Other.xml");

@@ -43,6 +43,7 @@ namespace Tests
 
             Assert.Equal(new DateTime(2024, 1, 31, 12, 0, 0), products.Date);
             Assert.Equal(42, products.Version);
+            Assert.False(products.IsFull);
             Assert.Equal(2, products.EncRecords.Count);
             Assert.Single(products.EcsRecords);
             Assert.True(products.TryGetRecord("GB100001", out var rec));
@@ -268,6 +269,29 @@ namespace Tests
             Assert.Equal(ProductUpdateState.Ignored, report.GetUpdateState("GB900001"));
             Assert.Equal(1, report.NumberUpToDate);
             Assert.True(report.IsFullyUpdated);
+        }
+
+        [Fact]
+        public void Exchange_set_without_info_folder_refers_to_base_media_by_number()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "ENC_ROOT"));
+            Write("S57ENC.TXT", "GBWK05-24   20240131UPDATE    02.00V01X02");
+
+            var set = ExchangeSet.Open(root);
+            var medium = set.LocateMedium(new MediaLocation(MediaType.BASE, 2));
+
+            Assert.Null(set.Info);
+            Assert.Equal(2, Assert.IsType<MediaReference>(medium).Number);
+        }
+
+        [Fact]
+        public void Dsid_comment_is_read_from_its_first_key()
+        {
+            var info = new DsidInformation("chertool:EDTN=3,UPDN=2,UADT=20240115");
+
+            Assert.True(info.HasInformation);
+            Assert.Equal(3, info.Edtn);
+            Assert.Equal(2, info.Updn);
         }
     }
 }

@@ -84,6 +84,19 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public async Task DownloadFileAsync_ReplacesStalePartFile()
+        {
+            string md5 = Md5(content);
+            using (var server = new FileServer(content, md5))
+            {
+                File.WriteAllBytes(Path.Combine(folder, md5 + ".part"), new byte[] { 9, 9, 9 });
+                await new ResumableDownloader().DownloadFileAsync(server.Uri, folder, CancellationToken.None);
+
+                Assert.Equal(content, File.ReadAllBytes(Path.Combine(folder, md5)));
+            }
+        }
+
         /// <summary>
         /// Serves one file on 127.0.0.1: HEAD names its MD5 in Content-Disposition, GET honours
         /// "bytes=N-" ranges.

@@ -27,6 +27,13 @@ namespace Tests
         }
 
         [Fact]
+        public void ToFirstDay_GivesTheMondayOfWeekOneAfterAFridayNewYear()
+        {
+            // 1 January 2021 is a Friday, so ISO week 1 starts on Monday 4 January.
+            Assert.Equal(new DateTime(2021, 1, 4), new YearWeek(1, 2021).ToFirstDay());
+        }
+
+        [Fact]
         public void TryParse_BadTextGivesFalseAndNull()
         {
             Assert.False(YearWeek.TryParse("2014", out YearWeek result));

@@ -92,6 +92,7 @@ namespace Tests
             Assert.Contains("Speed: 12,50", text);
             Assert.Contains("</Placemark>\n    <format>decimal</format>", text.Replace("\r", ""));
             Assert.Contains("<format>degreesMinutes</format>", text);
+            Assert.Equal("kml", XDocument.Parse(text).Root.Name.LocalName);
         }
 
         [Fact]
@@ -112,6 +113,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TextRouteExporter_WritesNorthAndEastBelowOneDegree()
+        {
+            ExporterBase exporter = new TextRouteExporter();
+
+            exporter.Process(Route(Point("A", "", 0.5, 0.25), Point("B", "", -0.5, -0.25)), PathOf("leg.txt"), null);
+
+            string[] lines = File.ReadAllLines(PathOf("leg.txt"));
+            Assert.Equal("+000030.000|N|+000015.000|E|5000", lines[3]);
+            Assert.Equal("+000030.000|S|+000015.000|W|10000", lines[5]);
+        }
+
+        [Fact]
         public void TrackWriter_WritesDistanceFromStartAndSpeedByPointText()
         {
             var info = new List<WayPointInfo> { new WayPointInfo { Name = "7", Speed = new Speed(10, Speed.Units.Knots) } };
@@ -124,6 +137,7 @@ namespace Tests
             Assert.Contains("Default,B,S 01 00 0 000 00 0,Location =,Distance: 111195.", text);
             Assert.Contains(",Speed:1000.00,", text);
             Assert.Contains(",Speed:10.00,", text);
+            Assert.Contains(File.ReadAllLines(PathOf("t.csv")), line => line.StartsWith("Default,A,"));
         }
 
         [Fact]
@@ -155,6 +169,24 @@ namespace Tests
             Assert.Equal(60.04, double.Parse(last[5], System.Globalization.CultureInfo.InvariantCulture), 2);
             Assert.Equal(120.08, double.Parse(last[6], System.Globalization.CultureInfo.InvariantCulture), 2);
             Assert.Equal("", last[4]);
+        }
+
+        [Fact]
+        public void GeoCsvExporter_LeavesTheCallersCulture()
+        {
+            var before = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                ExporterBase exporter = new GeoCsvExporter();
+                exporter.Process(Route(Point("A", "", 0, 0), Point("B", "", 1, 0)), PathOf("d.csv"), null);
+
+                Assert.Equal("de-DE", System.Globalization.CultureInfo.CurrentCulture.Name);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = before;
+            }
         }
 
         [Fact]

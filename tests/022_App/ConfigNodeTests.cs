@@ -38,5 +38,17 @@ namespace Tests
 
             Assert.Equal("<c><add key=\"c\" v=\"2\" /><other /></c>", doc.DocumentElement.OuterXml);
         }
+
+        [Fact]
+        public void Child_WithPlainLocatorSelectsTheNamedElement()
+        {
+            var doc = Load("<c><add key='a'/><add key='b'/></c>");
+
+            new ConfigNode(doc.DocumentElement)
+                .Child(new DocumentLoader.NamedNode("add", "comment.text:/@key='b')"))
+                .Apply(RemoveAllNode("."));
+
+            Assert.Equal("<c><add key=\"a\" /></c>", doc.DocumentElement.OuterXml);
+        }
     }
 }

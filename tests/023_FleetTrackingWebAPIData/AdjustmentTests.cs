@@ -70,5 +70,15 @@ namespace Tests
             Assert.Equal(T0, result[0].Time);
             Assert.Equal(T0.AddMinutes(10), result[1].Time);
         }
+
+        [Fact]
+        public void GetAdditionalInfoItems_ValueHoldsOnlyTheValueChild()
+        {
+            var items = new List<AdditionalInfoItem>(Fix.GetAdditionalInfoItems(
+                "<info xmlns='secom.org/2007/V1.0'><item><key>speed</key><value>12</value></item></info>"));
+
+            Assert.Equal("speed", Assert.Single(items).Key);
+            Assert.Equal("12", items[0].Value);
+        }
     }
 }
