@@ -7,13 +7,13 @@ public static class CellFactory{
 public static IGeoPixelTransform Create(RenderMode mode)
 {
 // Uses a default rectangle supplied by a helper.
-return Create(mode, InstanceHolder34.Invoke());
+return Create(mode, WholeWorldRect.Get());
 }
 public static IGeoPixelTransform Create(RenderMode mode,CylRect rect
 ){switch(mode){case RenderMode.Default:return new ContourTracer(IGeoConverter.Standard,rect
 );case RenderMode.Extended:return new ExtentProjector(IGeoConverter.Extended,rect
 );case RenderMode.Reduced:return new ExtentProjector(IGeoConverter.Reduced,rect
-);default:throw SingletonHolder12.Invoke(InstanceHolder61.Invoke(ResourceLookup.GetString(1484),mode
+);default:throw InvalidArgumentFactory.Create(ValueFormatter.Format(ResourceLookup.GetString(1484),mode
 ));}}
 }
 }

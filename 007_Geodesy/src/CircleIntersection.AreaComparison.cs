@@ -12,13 +12,13 @@ namespace Geodesy
         /// </summary>
         private List<bool> ComputeVisibility(GeoCell origin, List<GeoPoint> samples)
         {
-            List<bool> result = InstanceHolder005.Invoke();
-            for (int sample = NumericConstants.GetInt(1800); sample < SharedHolder120.Call(samples); sample += NumericConstants.GetInt(1892))
+            List<bool> result = BoolListFactory.Create();
+            for (int sample = NumericConstants.GetInt(1800); sample < GeoPointListCounter.Count(samples); sample += NumericConstants.GetInt(1892))
             {
                 // The midpoint between two consecutive samples is classified rather than the
                 // samples themselves, which can lie on an edge.
                 GeoPoint midpoint = origin.Interpolate(
-                    InstanceHolder124.Call(samples, sample - NumericConstants.GetInt(1804)), InstanceHolder124.Call(samples, sample));
+                    GeoPointListItem.Get(samples, sample - NumericConstants.GetInt(1804)), GeoPointListItem.Get(samples, sample));
                 Containment containment = ClassifyPoint(midpoint);
 
                 // When the midpoint is decided, a second probe at the centre of the cell between
@@ -26,7 +26,7 @@ namespace Geodesy
                 if (IsDecided(containment))
                 {
                     GeoPoint center = origin.CellBetween(
-                        InstanceHolder124.Call(samples, sample - NumericConstants.GetInt(1808)), midpoint).Center();
+                        GeoPointListItem.Get(samples, sample - NumericConstants.GetInt(1808)), midpoint).Center();
 
                     if (IsDecided(ClassifyPoint(center)))
                     {
@@ -36,20 +36,20 @@ namespace Geodesy
                         // Searches for the first edge whose two ends snap to this pair of samples;
                         // the search stops at the first match, so with duplicate edges the lowest
                         // index wins.
-                        while (index < SharedHolder125.Call(vertices))
+                        while (index < CorridorListCounter.Count(vertices))
                         {
-                            GeoPoint start = SharedHolder51.Call(vertices, index).End;
+                            GeoPoint start = CorridorListItem.Get(vertices, index).End;
                             // The modulo wraps the last vertex back to the first, so the closing
                             // edge of the ring is included.
-                            GeoPoint end = SharedHolder51.Call(vertices, (index + NumericConstants.GetInt(1820)) % SharedHolder125.Call(vertices)).End;
+                            GeoPoint end = CorridorListItem.Get(vertices, (index + NumericConstants.GetInt(1820)) % CorridorListCounter.Count(vertices)).End;
 
                             // Compares the edge ends against both samples of the pair, once in
                             // each order, so an edge is found whichever way it runs relative to
                             // the path.
                             bool forward;
-                            if (!InstanceHolder13.Invoke(ref start, InstanceHolder124.Call(samples, sample - NumericConstants.GetInt(1824)), snapDistance))
+                            if (!GeoPointsClose.Test(ref start, GeoPointListItem.Get(samples, sample - NumericConstants.GetInt(1824)), snapDistance))
                             {
-                                forward = (InstanceHolder13.Invoke(ref end, InstanceHolder124.Call(samples, sample), snapDistance) ? 1 : 0)
+                                forward = (GeoPointsClose.Test(ref end, GeoPointListItem.Get(samples, sample), snapDistance) ? 1 : 0)
                                     == NumericConstants.GetInt(1828);
                             }
                             else
@@ -58,13 +58,13 @@ namespace Geodesy
                             }
 
                             bool backward;
-                            if (InstanceHolder13.Invoke(ref start, InstanceHolder124.Call(samples, sample), snapDistance))
+                            if (GeoPointsClose.Test(ref start, GeoPointListItem.Get(samples, sample), snapDistance))
                             {
                                 backward = NumericConstants.GetInt(1844) != 0;
                             }
                             else
                             {
-                                backward = (InstanceHolder13.Invoke(ref end, InstanceHolder124.Call(samples, sample - NumericConstants.GetInt(1836)), snapDistance) ? 1 : 0)
+                                backward = (GeoPointsClose.Test(ref end, GeoPointListItem.Get(samples, sample - NumericConstants.GetInt(1836)), snapDistance) ? 1 : 0)
                                     == NumericConstants.GetInt(1840);
                             }
 
@@ -82,34 +82,34 @@ namespace Geodesy
                         // entry is added.
                         if (hit == NumericConstants.GetInt(1852))
                         {
-                            SharedHolder67.Call(result, NumericConstants.GetInt(1856) != 0);
+                            BoolListAdder.Add(result, NumericConstants.GetInt(1856) != 0);
                         }
                         else
                         {
-                            GeoPoint edgeStart = SharedHolder51.Call(vertices, hit).End;
-                            GeoPoint edgeEnd = SharedHolder51.Call(vertices, (hit + NumericConstants.GetInt(1860)) % SharedHolder125.Call(vertices)).End;
+                            GeoPoint edgeStart = CorridorListItem.Get(vertices, hit).End;
+                            GeoPoint edgeEnd = CorridorListItem.Get(vertices, (hit + NumericConstants.GetInt(1860)) % CorridorListCounter.Count(vertices)).End;
 
                             // With a matching edge, its north bearing decides the entry for this
                             // sample.
-                            if (Dahlia.Invoke(new GeodesicLine(edgeStart, edgeEnd).NorthBearing,
-                                    InstanceHolder077.Invoke(NumericConstants.GetDouble(1864))))
+                            if (BearingDegreesLess.Test(new GeodesicLine(edgeStart, edgeEnd).NorthBearing,
+                                    BearingFromDegrees.Create(NumericConstants.GetDouble(1864))))
                             {
-                                SharedHolder67.Call(result, NumericConstants.GetInt(1872) != 0);
+                                BoolListAdder.Add(result, NumericConstants.GetInt(1872) != 0);
                             }
                             else
                             {
-                                SharedHolder67.Call(result, NumericConstants.GetInt(1876) != 0);
+                                BoolListAdder.Add(result, NumericConstants.GetInt(1876) != 0);
                             }
                         }
                     }
                 }
                 else if ((int)containment == NumericConstants.GetInt(1880))
                 {
-                    SharedHolder67.Call(result, NumericConstants.GetInt(1884) != 0);
+                    BoolListAdder.Add(result, NumericConstants.GetInt(1884) != 0);
                 }
                 else
                 {
-                    SharedHolder67.Call(result, NumericConstants.GetInt(1888) != 0);
+                    BoolListAdder.Add(result, NumericConstants.GetInt(1888) != 0);
                 }
             }
             return result;
@@ -132,7 +132,7 @@ namespace Geodesy
             {
                 return NumericConstants.GetInt(1908) != 0;
             }
-            throw InstanceHolder29.Invoke(InstanceHolder61.Invoke(ResourceLookup.GetString(221), containment));
+            throw InvalidOperationExceptionFactory.Create(ValueFormatter.Format(ResourceLookup.GetString(221), containment));
         }
 
         /// <summary>
@@ -143,25 +143,25 @@ namespace Geodesy
             List<GeoCorridor> own = vertices;
             List<GeoCorridor> others = other.vertices;
             // Rings with different vertex counts are settled at once, before any point comparison.
-            if (SharedHolder125.Call(others) != SharedHolder125.Call(own))
+            if (CorridorListCounter.Count(others) != CorridorListCounter.Count(own))
             {
                 return NumericConstants.GetInt(1916) != 0;
             }
 
             // Each offset is a candidate rotation; the other ring is read starting at that offset.
-            for (int count = SharedHolder125.Call(own), offset = NumericConstants.GetInt(1920); offset < count; offset += NumericConstants.GetInt(1944))
+            for (int count = CorridorListCounter.Count(own), offset = NumericConstants.GetInt(1920); offset < count; offset += NumericConstants.GetInt(1944))
             {
-                GeoPoint candidate = SharedHolder51.Call(others, offset).End;
-                GeoCorridor anchor = SharedHolder51.Call(own, NumericConstants.GetInt(1924));
+                GeoPoint candidate = CorridorListItem.Get(others, offset).End;
+                GeoCorridor anchor = CorridorListItem.Get(own, NumericConstants.GetInt(1924));
 
-                if (!InstanceHolder13.Invoke(ref candidate, anchor.End, tolerance))
+                if (!GeoPointsClose.Test(ref candidate, anchor.End, tolerance))
                 {
                     for (int index = NumericConstants.GetInt(1928); index < count; index += NumericConstants.GetInt(1936))
                     {
-                        GeoCorridor ownCorridor = SharedHolder51.Call(own, index);
+                        GeoCorridor ownCorridor = CorridorListItem.Get(own, index);
                         // The modulo wraps the rotated index so every vertex of the other ring is
                         // paired exactly once.
-                        GeoCorridor otherCorridor = SharedHolder51.Call(others, (offset + index) % count);
+                        GeoCorridor otherCorridor = CorridorListItem.Get(others, (offset + index) % count);
                         if (ownCorridor.AlmostEquals(otherCorridor, tolerance))
                         {
                             return NumericConstants.GetInt(1932) != 0;
@@ -180,20 +180,20 @@ namespace Geodesy
         public bool IntersectsArea(CircleIntersection other)
         {
             CylRect rect = Bounds;
-            if (InstanceHolder061.Invoke(ref rect) == NumericConstants.GetDouble(1952))
+            if (CylRectNorthDegrees.Get(ref rect) == NumericConstants.GetDouble(1952))
             {
                 rect = other.Bounds;
-                if (InstanceHolder061.Invoke(ref rect) == NumericConstants.GetDouble(1960))
+                if (CylRectNorthDegrees.Get(ref rect) == NumericConstants.GetDouble(1960))
                 {
                     return NumericConstants.GetInt(1984) != 0;
                 }
             }
 
             rect = Bounds;
-            if (SingletonHolder27.Invoke(ref rect) == NumericConstants.GetDouble(1968))
+            if (CylRectSouthDegrees.Get(ref rect) == NumericConstants.GetDouble(1968))
             {
                 rect = other.Bounds;
-                if (SingletonHolder27.Invoke(ref rect) == NumericConstants.GetDouble(1976))
+                if (CylRectSouthDegrees.Get(ref rect) == NumericConstants.GetDouble(1976))
                 {
                     return NumericConstants.GetInt(1984) != 0;
                 }
@@ -202,7 +202,7 @@ namespace Geodesy
             rect = Bounds;
             CylRect otherRect = other.Bounds;
             // Disjoint bounding rectangles settle the result without looking at any vertex.
-            if (!InstanceHolder1072.Invoke(ref rect, ref otherRect))
+            if (!CylRectsIntersect.Test(ref rect, ref otherRect))
             {
                 return NumericConstants.GetInt(1988) != 0;
             }
@@ -213,8 +213,8 @@ namespace Geodesy
 
             CircleIntersection first = this;
             CircleIntersection second = other;
-            int firstCount = SharedHolder125.Call(first.vertices);
-            int secondCount = SharedHolder125.Call(second.vertices);
+            int firstCount = CorridorListCounter.Count(first.vertices);
+            int secondCount = CorridorListCounter.Count(second.vertices);
 
             // Walks each ring with a large stride first so vertices far apart are tested early and
             // an interior hit can end the search quickly.
@@ -240,7 +240,7 @@ namespace Geodesy
                 {
                     // A vertex of one ring is classified against the other ring; one outcome ends
                     // the method immediately.
-                    Containment containment = second.ClassifyPoint(SharedHolder51.Call(first.vertices, firstIndex).End);
+                    Containment containment = second.ClassifyPoint(CorridorListItem.Get(first.vertices, firstIndex).End);
                     if ((int)containment == NumericConstants.GetInt(2036))
                     {
                         return NumericConstants.GetInt(2044) != 0;
@@ -261,7 +261,7 @@ namespace Geodesy
 
                 if (!secondVisited[secondIndex])
                 {
-                    Containment containment = first.ClassifyPoint(SharedHolder51.Call(second.vertices, secondIndex).End);
+                    Containment containment = first.ClassifyPoint(CorridorListItem.Get(second.vertices, secondIndex).End);
                     if ((int)containment == NumericConstants.GetInt(2064))
                     {
                         return NumericConstants.GetInt(2072) != 0;
@@ -309,7 +309,7 @@ namespace Geodesy
         /// </summary>
         private bool IsWithinTolerance(CircleIntersection first, CircleIntersection other)
         {
-            Distance tolerance = InstanceHolder42.Invoke(NumericConstants.GetDouble(2120));
+            Distance tolerance = DistanceFromMeters.Create(NumericConstants.GetDouble(2120));
             var splitter = new SegmentSplitter(
                 first.vertices, first.vertices.First().End,
                 other.vertices, other.vertices.First().End);
@@ -323,16 +323,16 @@ namespace Geodesy
                     // All four pairings of the segment ends must lie within tolerance, checked in
                     // turn, before the result is decided.
                     GeoPoint point = span.StartVertex.End;
-                    if (InstanceHolder13.Invoke(ref point, span.EndVertex.End, tolerance))
+                    if (GeoPointsClose.Test(ref point, span.EndVertex.End, tolerance))
                     {
                         point = span.StartPoint;
-                        if (InstanceHolder13.Invoke(ref point, span.EndVertex.End, tolerance))
+                        if (GeoPointsClose.Test(ref point, span.EndVertex.End, tolerance))
                         {
                             point = span.StartVertex.End;
-                            if (InstanceHolder13.Invoke(ref point, span.EndPoint, tolerance))
+                            if (GeoPointsClose.Test(ref point, span.EndPoint, tolerance))
                             {
                                 point = span.StartPoint;
-                                if (InstanceHolder13.Invoke(ref point, span.EndPoint, tolerance))
+                                if (GeoPointsClose.Test(ref point, span.EndPoint, tolerance))
                                 {
                                     return NumericConstants.GetInt(2128) != 0;
                                 }

@@ -11,7 +11,7 @@ public sealed partial class CircleIntersection
 /// Each pass reads corridors and outcodes and writes the two output lists, which must stay
 /// index-aligned: every segment added to _outputList is followed by exactly one code added to
 /// _outputList2. corridors is replaced through ref. If no vertex survives, it becomes the result of
-/// Quince.Invoke().
+/// CorridorListFactory.Create().
 /// </summary>
 private void ClipPolylineToBounds(ref List<GeoCorridor> corridors, List<int> outcodes, int combinedOutcode, CircleIntersection.ClipBounds bounds)
 {
@@ -21,8 +21,8 @@ if (combinedOutcode == 0)
 
 // Capacity is scaled from the input count because cuts can add up to two extra segments per input
 // segment.
-List<GeoCorridor> _outputList = InstanceHolder66.Invoke(NumericConstants.GetInt(2484) * SharedHolder125.Call(corridors));
-List<int> _outputList2 = InstanceHolder064.Invoke(NumericConstants.GetInt(2488) * SharedHolder125.Call(corridors));
+List<GeoCorridor> _outputList = SizedCorridorListFactory.Create(NumericConstants.GetInt(2484) * CorridorListCounter.Count(corridors));
+List<int> _outputList2 = IntListFactory.Create(NumericConstants.GetInt(2488) * CorridorListCounter.Count(corridors));
 
 // One pass per window edge. clipPointCode selects that edge's bit in the outcodes.
 for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n += NumericConstants.GetInt(2704))
@@ -35,29 +35,29 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
     if ((combinedOutcode & clipPointCode) == 0)
         continue;
 
-    SharedHolder31.Call(_outputList);
-    InstanceHolder030.Call(_outputList2);
+    CorridorListClearer.Clear(_outputList);
+    IntListClearer.Clear(_outputList2);
 
     bool closed = (byte)NumericConstants.GetInt(2504) != 0;
 
-    for (int count = SharedHolder125.Call(corridors), i = NumericConstants.GetInt(2508); i < count; i += NumericConstants.GetInt(2696))
+    for (int count = CorridorListCounter.Count(corridors), i = NumericConstants.GetInt(2508); i < count; i += NumericConstants.GetInt(2696))
     {
         // The last segment pairs with the first, so the chain is treated as a closed ring.
         int indexOfNextPoint = i == count - NumericConstants.GetInt(2512) ? NumericConstants.GetInt(2520) : i + NumericConstants.GetInt(2516);
 
-        GeoCorridor currentPointOfPolygon = SharedHolder51.Call(corridors, i);
-        int currentPointCodeOfTwoPointCodes = SharedHolder21.Call(outcodes, i);
+        GeoCorridor currentPointOfPolygon = CorridorListItem.Get(corridors, i);
+        int currentPointCodeOfTwoPointCodes = IntListItem.Get(outcodes, i);
 
         // A point not beyond this edge is copied through unchanged, together with its existing
         // code.
         if ((currentPointCodeOfTwoPointCodes & clipPointCode) == NumericConstants.GetInt(2524))
         {
-            InstanceHolder086.Call(_outputList, currentPointOfPolygon);
-            InstanceHolder018.Call(_outputList2, currentPointCodeOfTwoPointCodes);
+            CorridorListAdder.Add(_outputList, currentPointOfPolygon);
+            IntListAdder.Add(_outputList2, currentPointCodeOfTwoPointCodes);
             continue;
         }
 
-        GeoPoint nextPointOfPolygon = SharedHolder51.Call(corridors, indexOfNextPoint).End;
+        GeoPoint nextPointOfPolygon = CorridorListItem.Get(corridors, indexOfNextPoint).End;
 
         double currentX, nextX, currentY, nextY;
         // Points whose code has the masked bit are skipped for this edge and contribute nothing to
@@ -68,17 +68,17 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
             continue;
 
         GeoPoint currentGeoPoint = currentPointOfPolygon.End;
-        Angle angle = Dolomite.Invoke(ref currentGeoPoint);
+        Angle angle = GeoLongitude.Get(ref currentGeoPoint);
         // Both longitudes are unwrapped near bounds.M33 so that interpolation does not jump across
         // the ±180° seam. Latitudes need no unwrapping.
-        currentX = WrapAngleNear(Zeolite.Invoke(ref angle), bounds.M33);
-        angle = Dolomite.Invoke(ref nextPointOfPolygon);
-        nextX = WrapAngleNear(Zeolite.Invoke(ref angle), bounds.M33);
+        currentX = WrapAngleNear(AngleDegrees.Get(ref angle), bounds.M33);
+        angle = GeoLongitude.Get(ref nextPointOfPolygon);
+        nextX = WrapAngleNear(AngleDegrees.Get(ref angle), bounds.M33);
         currentGeoPoint = currentPointOfPolygon.End;
-        angle = InstanceHolder053.Invoke(ref currentGeoPoint);
-        currentY = Zeolite.Invoke(ref angle);
-        angle = InstanceHolder053.Invoke(ref nextPointOfPolygon);
-        nextY = Zeolite.Invoke(ref angle);
+        angle = GeoLatitude.Get(ref currentGeoPoint);
+        currentY = AngleDegrees.Get(ref angle);
+        angle = GeoLatitude.Get(ref nextPointOfPolygon);
+        nextY = AngleDegrees.Get(ref angle);
 
         if (currentPointOfPolygon.HasMidPoint)
         {
@@ -104,19 +104,19 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                     // A latitude-edge crossing has its latitude fixed at edgeLimit. Its longitude
                     // is mapped back from the unwrapped value by NormalizeLongitudeOffset against
                     // bounds.M33.
-                    GeoPoint newPoint1 = InstanceHolder118.Invoke(edgeLimit,
+                    GeoPoint newPoint1 = GeoPointFromValues.Create(edgeLimit,
                         NormalizeLongitudeOffset(firstCrossing, bounds.M33), (AngleUnits)NumericConstants.GetInt(2576));
 
                     if (polyGPGreaterThanEdgeLimit)
                     {
-                        InstanceHolder086.Call(_outputList,
+                        CorridorListAdder.Add(_outputList,
                             new GeoCorridor(currentPointOfPolygon.Start, currentPointOfPolygon.End, newPoint1,
                                 currentPointOfPolygon.IsClockwise));
                         // Code convention for every split: a piece that ends at a crossing or on
                         // the kept side has this edge's bit cleared. A piece that runs on beyond
                         // the edge has the bit set, so later passes and the close-up step can
                         // still tell the two apart.
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        IntListAdder.Add(_outputList2, ComputeOutcode(
                             bounds, _outputList.Last(), newPoint1) & ~clipPointCode);
 
                         // Here result holds the number of crossings found. One crossing leaves the
@@ -124,25 +124,25 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                         // arc leaves and re-enters, producing three pieces.
                         if (result == NumericConstants.GetInt(2580))
                         {
-                            InstanceHolder086.Call(_outputList,
+                            CorridorListAdder.Add(_outputList,
                                 new GeoCorridor(newPoint1, nextPointOfPolygon));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                             continue;
                         }
 
-                        GeoPoint newPoint2 = InstanceHolder118.Invoke(edgeLimit,
+                        GeoPoint newPoint2 = GeoPointFromValues.Create(edgeLimit,
                             NormalizeLongitudeOffset(secondCrossing, bounds.M33), (AngleUnits)NumericConstants.GetInt(2584));
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(newPoint1, newPoint2));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(newPoint1, newPoint2));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(
                             bounds, _outputList.Last(), newPoint2) | clipPointCode);
                         // Arc pieces reuse the original Start and IsClockwise. Each cut piece
                         // therefore stays on the same arc as the uncut segment.
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(
                             currentPointOfPolygon.Start, newPoint2, nextPointOfPolygon,
                             currentPointOfPolygon.IsClockwise));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        IntListAdder.Add(_outputList2, ComputeOutcode(
                             bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                         continue;
                     }
@@ -154,24 +154,24 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
 
                     if (result == NumericConstants.GetInt(2592))
                     {
-                        InstanceHolder086.Call(_outputList,
+                        CorridorListAdder.Add(_outputList,
                             new GeoCorridor(currentPointOfPolygon.Start, newPoint1, nextPointOfPolygon,
                                 currentPointOfPolygon.IsClockwise));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        IntListAdder.Add(_outputList2, ComputeOutcode(
                             bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                         continue;
                     }
 
-                    GeoPoint newCurrent = InstanceHolder118.Invoke(edgeLimit,
+                    GeoPoint newCurrent = GeoPointFromValues.Create(edgeLimit,
                         NormalizeLongitudeOffset(secondCrossing, bounds.M33), (AngleUnits)NumericConstants.GetInt(2596));
 
-                    InstanceHolder086.Call(_outputList,
+                    CorridorListAdder.Add(_outputList,
                         new GeoCorridor(currentPointOfPolygon.Start, newPoint1, newCurrent, currentPointOfPolygon.IsClockwise));
-                    InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                    IntListAdder.Add(_outputList2, ComputeOutcode(
                         bounds, _outputList.Last(), newCurrent) & ~clipPointCode);
-                    InstanceHolder086.Call(_outputList,
+                    CorridorListAdder.Add(_outputList,
                         new GeoCorridor(newCurrent, nextPointOfPolygon));
-                    InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                    IntListAdder.Add(_outputList2, ComputeOutcode(
                         bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                     continue;
                 }
@@ -181,8 +181,8 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                 if (!polyGPGreaterThanEdgeLimit)
                     continue;
 
-                InstanceHolder086.Call(_outputList, currentPointOfPolygon);
-                InstanceHolder018.Call(_outputList2, currentPointCodeOfTwoPointCodes);
+                CorridorListAdder.Add(_outputList, currentPointOfPolygon);
+                IntListAdder.Add(_outputList2, currentPointCodeOfTwoPointCodes);
                 continue;
             }
 
@@ -204,38 +204,38 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                 {
                     // A longitude-edge crossing takes its latitude from the crossing value and its
                     // longitude from edgeBound.
-                    GeoPoint newPoint3 = InstanceHolder118.Invoke(firstCrossing,
+                    GeoPoint newPoint3 = GeoPointFromValues.Create(firstCrossing,
                         edgeBound,
                         (AngleUnits)NumericConstants.GetInt(2624));
 
                     if (polyGPGreaterThanEdgeLimit)
                     {
-                        InstanceHolder086.Call(_outputList,
+                        CorridorListAdder.Add(_outputList,
                             new GeoCorridor(currentPointOfPolygon.Start, currentPointOfPolygon.End, newPoint3,
                                 currentPointOfPolygon.IsClockwise));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                        IntListAdder.Add(_outputList2, ComputeOutcode(
                             bounds, _outputList.Last(), newPoint3) & ~clipPointCode);
 
                         if (result == NumericConstants.GetInt(2628))
                         {
-                            InstanceHolder086.Call(_outputList,
+                            CorridorListAdder.Add(_outputList,
                                 new GeoCorridor(newPoint3, nextPointOfPolygon));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                         }
                         else
                         {
-                            GeoPoint newPoint4 = InstanceHolder118.Invoke(secondCrossing,
+                            GeoPoint newPoint4 = GeoPointFromValues.Create(secondCrossing,
                                 edgeBound,
                                 (AngleUnits)NumericConstants.GetInt(2632));
 
-                            InstanceHolder086.Call(_outputList, new GeoCorridor(newPoint3, newPoint4));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            CorridorListAdder.Add(_outputList, new GeoCorridor(newPoint3, newPoint4));
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), newPoint4) | clipPointCode);
-                            InstanceHolder086.Call(_outputList,
+                            CorridorListAdder.Add(_outputList,
                                 new GeoCorridor(currentPointOfPolygon.Start, newPoint4, nextPointOfPolygon,
                                     currentPointOfPolygon.IsClockwise));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                         }
                     }
@@ -246,34 +246,34 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
 
                         if (result == NumericConstants.GetInt(2640))
                         {
-                            InstanceHolder086.Call(_outputList,
+                            CorridorListAdder.Add(_outputList,
                                 new GeoCorridor(currentPointOfPolygon.Start, newPoint3, nextPointOfPolygon,
                                     currentPointOfPolygon.IsClockwise));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                         }
                         else
                         {
-                            GeoPoint newPoint4 = InstanceHolder118.Invoke(secondCrossing,
+                            GeoPoint newPoint4 = GeoPointFromValues.Create(secondCrossing,
                                 edgeBound,
                                 (AngleUnits)NumericConstants.GetInt(2644));
 
-                            InstanceHolder086.Call(_outputList,
+                            CorridorListAdder.Add(_outputList,
                                 new GeoCorridor(currentPointOfPolygon.Start, newPoint3, newPoint4,
                                     currentPointOfPolygon.IsClockwise));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), newPoint4) & ~clipPointCode);
-                            InstanceHolder086.Call(_outputList,
+                            CorridorListAdder.Add(_outputList,
                                 new GeoCorridor(newPoint4, nextPointOfPolygon));
-                            InstanceHolder018.Call(_outputList2, ComputeOutcode(
+                            IntListAdder.Add(_outputList2, ComputeOutcode(
                                 bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                         }
                     }
                 }
                 else if (polyGPGreaterThanEdgeLimit)
                 {
-                    InstanceHolder086.Call(_outputList, currentPointOfPolygon);
-                    InstanceHolder018.Call(_outputList2, currentPointCodeOfTwoPointCodes);
+                    CorridorListAdder.Add(_outputList, currentPointOfPolygon);
+                    IntListAdder.Add(_outputList2, currentPointCodeOfTwoPointCodes);
                 }
             }
             continue;
@@ -294,7 +294,7 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                     double iy = nextX + (currentX - nextX) *
                                 (bounds.M22 - nextY) /
                                 (currentY - nextY);
-                    GeoPoint interP = InstanceHolder118.Invoke(bounds.M22, NormalizeLongitudeOffset(iy, bounds.M33),
+                    GeoPoint interP = GeoPointFromValues.Create(bounds.M22, NormalizeLongitudeOffset(iy, bounds.M33),
                         (AngleUnits)NumericConstants.GetInt(2648));
 
                     // This branch runs when the current point is above bounds.M22. The segment is
@@ -302,19 +302,19 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                     // second half keeps it.
                     if ((!(currentY <= bounds.M22) ? 1 : 0) == NumericConstants.GetInt(2652))
                     {
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                     }
                     else
                     {
                         if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interP, bounds))
                             closed = (byte)NumericConstants.GetInt(2656) != 0;
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                     }
                 }
                 continue;
@@ -324,23 +324,23 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                         continue;
 
                     double iy = nextX + (currentX - nextX) * (bounds.M23 - nextY) / (currentY - nextY);
-                    GeoPoint interP = InstanceHolder118.Invoke(bounds.M23, NormalizeLongitudeOffset(iy, bounds.M33), (AngleUnits)NumericConstants.GetInt(2660));
+                    GeoPoint interP = GeoPointFromValues.Create(bounds.M23, NormalizeLongitudeOffset(iy, bounds.M33), (AngleUnits)NumericConstants.GetInt(2660));
 
                     if ((!(currentY >= bounds.M23) ? 1 : 0) == NumericConstants.GetInt(2664))
                     {
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                     }
                     else
                     {
                         if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interP, bounds))
                             closed = (byte)NumericConstants.GetInt(2668) != 0;
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                     }
                 }
                 continue;
@@ -354,24 +354,24 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                     // Latitude is interpolated at longitude bounds.M21, and the new point takes
                     // bounds.M12 as its longitude. Example: x 0→10, y 0→20, edge 5 gives a
                     // latitude of 10.
-                    GeoPoint interP = InstanceHolder118.Invoke(nextY + (currentY - nextY) * (bounds.M21 - nextX) / (currentX - nextX), bounds.M12,
+                    GeoPoint interP = GeoPointFromValues.Create(nextY + (currentY - nextY) * (bounds.M21 - nextX) / (currentX - nextX), bounds.M12,
                         (AngleUnits)NumericConstants.GetInt(2672));
 
                     if ((!(currentX <= bounds.M21) ? 1 : 0) == NumericConstants.GetInt(2676))
                     {
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(currentPointOfPolygon.End, interP));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interP) & ~clipPointCode);
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                     }
                     else
                     {
                         if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interP, bounds))
                             closed = (byte)NumericConstants.GetInt(2680) != 0;
 
-                        InstanceHolder086.Call(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
-                        InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                        CorridorListAdder.Add(_outputList, new GeoCorridor(interP, nextPointOfPolygon));
+                        IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                     }
                 }
                 continue;
@@ -379,24 +379,24 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                 if (currentX == nextX)
                     continue;
 
-                GeoPoint interpol = InstanceHolder118.Invoke(nextY + (currentY - nextY) * (bounds.M13 - nextX) / (currentX - nextX), bounds.M11,
+                GeoPoint interpol = GeoPointFromValues.Create(nextY + (currentY - nextY) * (bounds.M13 - nextX) / (currentX - nextX), bounds.M11,
                     (AngleUnits)NumericConstants.GetInt(2684));
 
                 if ((!(currentX >= bounds.M13) ? 1 : 0) == NumericConstants.GetInt(2688))
                 {
-                    InstanceHolder086.Call(_outputList, new GeoCorridor(currentPointOfPolygon.End, interpol));
-                    InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interpol) & ~clipPointCode);
+                    CorridorListAdder.Add(_outputList, new GeoCorridor(currentPointOfPolygon.End, interpol));
+                    IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), interpol) & ~clipPointCode);
 
-                    InstanceHolder086.Call(_outputList, new GeoCorridor(interpol, nextPointOfPolygon));
-                    InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
+                    CorridorListAdder.Add(_outputList, new GeoCorridor(interpol, nextPointOfPolygon));
+                    IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) | clipPointCode);
                 }
                 else
                 {
                     if (AppendClippedVertices(_outputList, _outputList2, clipPointCode, interpol, bounds))
                         closed = (byte)NumericConstants.GetInt(2692) != 0;
 
-                    InstanceHolder086.Call(_outputList, new GeoCorridor(interpol, nextPointOfPolygon));
-                    InstanceHolder018.Call(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
+                    CorridorListAdder.Add(_outputList, new GeoCorridor(interpol, nextPointOfPolygon));
+                    IntListAdder.Add(_outputList2, ComputeOutcode(bounds, _outputList.Last(), nextPointOfPolygon) & ~clipPointCode);
                 }
                 continue;
             // Edge indices outside 0–3 produce no output.
@@ -408,7 +408,7 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
     // The border is closed only when the output reaches the size threshold and some crossing set
     // closed. Closing runs from the last output point back to the first segment's End, so the
     // clipped shape ends where it began.
-    if (SharedHolder125.Call(_outputList) >= NumericConstants.GetInt(2700))
+    if (CorridorListCounter.Count(_outputList) >= NumericConstants.GetInt(2700))
     {
         if (closed)
             AppendClippedVertices(_outputList, _outputList2, clipPointCode, _outputList.First().End, bounds);
@@ -418,7 +418,7 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
     // not yet processed are not visited.
     if (!HasFlaggedVertex(_outputList))
     {
-        corridors = Quince.Invoke();
+        corridors = CorridorListFactory.Create();
         return;
     }
 

@@ -123,7 +123,7 @@ namespace Geodesy {
                 // Clamps the next position between the two bounds so a large step cannot leave the
                 // search window.
                 start =
-                    Clipping.Both(
+                    UpperLowerClamp.Of(
                         start,
                         upperBound,
                         lowerBound

@@ -10,49 +10,49 @@ namespace Geodesy
         {
             // Invalid points or an invalid or zero tolerance end the test before any angle
             // arithmetic.
-            if (!InstanceHolder085.Invoke(ref start) || !InstanceHolder085.Invoke(ref end))
+            if (!GeoPointValid.Test(ref start) || !GeoPointValid.Test(ref end))
             {
-                return (InstanceHolder085.Invoke(ref start) == InstanceHolder085.Invoke(ref end) ? 1 : 0) == NumericConstants.GetInt(1276);
+                return (GeoPointValid.Test(ref start) == GeoPointValid.Test(ref end) ? 1 : 0) == NumericConstants.GetInt(1276);
             }
 
-            if (!Jasperoid.Invoke(ref tolerance))
+            if (!DistanceValid.Test(ref tolerance))
             {
-                return (SharedHolder02.Call(this, end) ? 1 : 0) == NumericConstants.GetInt(1280);
+                return (CircleIntersectionContains.Test(this, end) ? 1 : 0) == NumericConstants.GetInt(1280);
             }
 
-            if (InstanceHolder113.Invoke(tolerance, Distance.Zero))
+            if (DistanceEqual.Test(tolerance, Distance.Zero))
             {
-                return (SharedHolder02.Call(this, end) ? 1 : 0) == NumericConstants.GetInt(1284);
+                return (CircleIntersectionContains.Test(this, end) ? 1 : 0) == NumericConstants.GetInt(1284);
             }
 
             // The tolerance is converted to one fixed unit and scaled, so reach is on the same
             // scale as the angle differences.
-            double reach = InstanceHolder062.Invoke(InstanceHolder003.Invoke(ref tolerance, (Distance.Units)NumericConstants.GetInt(1288)) / NumericConstants.GetDouble(1292));
+            double reach = AbsoluteValue.Of(DistanceInUnits.Get(ref tolerance, (Distance.Units)NumericConstants.GetInt(1288)) / NumericConstants.GetDouble(1292));
             double cross;
             double dot;
-            Angle angle = Velvet.Invoke(ref start);
-            double lonA0 = Zeolite.Invoke(ref angle);
-            angle = Velvet.Invoke(ref end);
-            dot = InstanceHolder062.Invoke(lonA0 - Zeolite.Invoke(ref angle));
-            angle = Dolomite.Invoke(ref start);
-            double latA2 = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref end);
-            cross = InstanceHolder062.Invoke(latA2 - Zeolite.Invoke(ref angle));
-            // Large Dolomite differences are reflected against a constant, so a pair far apart in
+            Angle angle = GeoPointLatitude.Get(ref start);
+            double lonA0 = AngleDegrees.Get(ref angle);
+            angle = GeoPointLatitude.Get(ref end);
+            dot = AbsoluteValue.Of(lonA0 - AngleDegrees.Get(ref angle));
+            angle = GeoLongitude.Get(ref start);
+            double latA2 = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref end);
+            cross = AbsoluteValue.Of(latA2 - AngleDegrees.Get(ref angle));
+            // Large GeoLongitude differences are reflected against a constant, so a pair far apart in
             // this coordinate measures as the smaller complement.
             if (cross > NumericConstants.GetDouble(1300))
             {
                 cross = NumericConstants.GetDouble(1308) - cross;
             }
 
-            // The Velvet difference alone can rule a pair out before the combined test.
+            // The GeoPointLatitude difference alone can rule a pair out before the combined test.
             if (dot - reach > NumericConstants.GetDouble(1316))
             {
                 return NumericConstants.GetInt(1324) != 0;
             }
 
-            // The combined test sums Hazel of both differences against Hazel of reach.
-            if (Hazel.Invoke(dot) + Hazel.Invoke(cross) <= Hazel.Invoke(reach))
+            // The combined test sums Magnitude of both differences against Magnitude of reach.
+            if (Magnitude.Of(dot) + Magnitude.Of(cross) <= Magnitude.Of(reach))
             {
                 return NumericConstants.GetInt(1328) != 0;
             }
@@ -62,24 +62,24 @@ namespace Geodesy
 
         private void BuildSegments(IList<GeoPoint> points)
         {
-            int count = Onyx.Call(points);
+            int count = GeoPointIListCounter.Count(points);
             // The ring is shortened by one point only when it is longer than the threshold and
             // IsNearSegment rejects the first and last points as a pair. The closing edge below
             // then joins the new last point to the first.
-            if (count > NumericConstants.GetInt(1336) && !IsNearSegment(InstanceHolder123.Call(points, NumericConstants.GetInt(1340)), InstanceHolder123.Call(points, count - NumericConstants.GetInt(1344)), snapDistance))
+            if (count > NumericConstants.GetInt(1336) && !IsNearSegment(GeoPointIListItem.Get(points, NumericConstants.GetInt(1340)), GeoPointIListItem.Get(points, count - NumericConstants.GetInt(1344)), snapDistance))
             {
                 count -= NumericConstants.GetInt(1348);
             }
 
             for (int i = NumericConstants.GetInt(1352); i < count; i += NumericConstants.GetInt(1368))
             {
-                GeoPoint from = InstanceHolder123.Call(points, i);
+                GeoPoint from = GeoPointIListItem.Get(points, i);
                 // For the last index the end point is a fixed constant index rather than i plus
                 // one step. This closes the ring.
-                GeoPoint to = InstanceHolder123.Call(points, (i != count - NumericConstants.GetInt(1356)) ? (i + NumericConstants.GetInt(1360)) : NumericConstants.GetInt(1364));
+                GeoPoint to = GeoPointIListItem.Get(points, (i != count - NumericConstants.GetInt(1356)) ? (i + NumericConstants.GetInt(1360)) : NumericConstants.GetInt(1364));
                 CylRect segmentRect = new CylRect(new SPoint(from), new SPoint(to));
-                bounds = InstanceHolder26.Invoke(ref bounds, ref segmentRect);
-                InstanceHolder086.Call(vertices, new GeoCorridor(from, to));
+                bounds = CylRectUnion.Of(ref bounds, ref segmentRect);
+                CorridorListAdder.Add(vertices, new GeoCorridor(from, to));
             }
         }
 
@@ -90,8 +90,8 @@ namespace Geodesy
         private void BuildMiteredSegments(IList<GeoPoint> points, IList<int> cornerIndices)
         {
             IndexRange range = new IndexRange();
-            range.Limit = Onyx.Call(points);
-            if (range.Limit > NumericConstants.GetInt(1372) && !IsNearSegment(InstanceHolder123.Call(points, NumericConstants.GetInt(1376)), InstanceHolder123.Call(points, range.Limit - NumericConstants.GetInt(1380)), snapDistance))
+            range.Limit = GeoPointIListCounter.Count(points);
+            if (range.Limit > NumericConstants.GetInt(1372) && !IsNearSegment(GeoPointIListItem.Get(points, NumericConstants.GetInt(1376)), GeoPointIListItem.Get(points, range.Limit - NumericConstants.GetInt(1380)), snapDistance))
             {
                 int reduced = range.Limit - NumericConstants.GetInt(1384);
                 range.Limit = reduced;
@@ -99,9 +99,9 @@ namespace Geodesy
 
             // Corner indices outside the trimmed range are dropped, and duplicates collapse in the
             // set.
-            HashSet<int> hashSet = InstanceHolder120.Invoke(cornerIndices.Where(range.IsInRange));
+            HashSet<int> hashSet = IntSetFactory.Create(cornerIndices.Where(range.IsInRange));
             bool previousSkipped = false;
-            for (int j = range.Limit - 1; j >= 0 && InstanceHolder006.Call(hashSet, j); j--)
+            for (int j = range.Limit - 1; j >= 0 && IntSetContains.Test(hashSet, j); j--)
             {
                 previousSkipped = !previousSkipped;
             }
@@ -111,7 +111,7 @@ namespace Geodesy
                 // An edge that starts at a corner is skipped when the previous iteration ran. That
                 // iteration already emitted a corridor that runs through that corner to the
                 // following point.
-                if (InstanceHolder006.Call(hashSet, i) && !previousSkipped)
+                if (IntSetContains.Test(hashSet, i) && !previousSkipped)
                 {
                     previousSkipped = true;
                     continue;
@@ -120,33 +120,33 @@ namespace Geodesy
                 previousSkipped = false;
 
                 int nextIndex = ((i != range.Limit - NumericConstants.GetInt(1392)) ? (i + NumericConstants.GetInt(1396)) : NumericConstants.GetInt(1400));
-                if (InstanceHolder006.Call(hashSet, nextIndex))
+                if (IntSetContains.Test(hashSet, nextIndex))
                 {
                     int pIdx = ((nextIndex != range.Limit - NumericConstants.GetInt(1404)) ? (nextIndex + NumericConstants.GetInt(1408)) : NumericConstants.GetInt(1412));
-                    GeoPoint previous = InstanceHolder123.Call(points, i);
-                    GeoPoint corner = InstanceHolder123.Call(points, nextIndex);
-                    GeoPoint next = InstanceHolder123.Call(points, pIdx);
+                    GeoPoint previous = GeoPointIListItem.Get(points, i);
+                    GeoPoint corner = GeoPointIListItem.Get(points, nextIndex);
+                    GeoPoint next = GeoPointIListItem.Get(points, pIdx);
                     // On success a single mitred corridor spans previous to next through the
                     // joint. On failure two plain corridors meet at the corner. Either way the
-                    // bounds grow only by the points passed to InstanceHolder45.
+                    // bounds grow only by the points passed to CylRectPointUnion.
                     if (TryComputeIntersection(out var joint, out var isMiter, previous, corner, next))
                     {
-                        InstanceHolder086.Call(vertices, new GeoCorridor(joint, previous, next, isMiter));
-                        bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(next));
+                        CorridorListAdder.Add(vertices, new GeoCorridor(joint, previous, next, isMiter));
+                        bounds = CylRectPointUnion.Of(ref bounds, new SPoint(next));
                     }
                     else
                     {
-                        InstanceHolder086.Call(vertices, new GeoCorridor(previous, corner));
-                        bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(corner));
-                        InstanceHolder086.Call(vertices, new GeoCorridor(corner, next));
-                        bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(next));
+                        CorridorListAdder.Add(vertices, new GeoCorridor(previous, corner));
+                        bounds = CylRectPointUnion.Of(ref bounds, new SPoint(corner));
+                        CorridorListAdder.Add(vertices, new GeoCorridor(corner, next));
+                        bounds = CylRectPointUnion.Of(ref bounds, new SPoint(next));
                     }
                 }
                 else
                 {
-                    GeoPoint geoPoint = InstanceHolder123.Call(points, nextIndex);
-                    InstanceHolder086.Call(vertices, new GeoCorridor(InstanceHolder123.Call(points, i), geoPoint));
-                    bounds = InstanceHolder45.Invoke(ref bounds, new SPoint(geoPoint));
+                    GeoPoint geoPoint = GeoPointIListItem.Get(points, nextIndex);
+                    CorridorListAdder.Add(vertices, new GeoCorridor(GeoPointIListItem.Get(points, i), geoPoint));
+                    bounds = CylRectPointUnion.Of(ref bounds, new SPoint(geoPoint));
                 }
             }
         }
@@ -159,7 +159,7 @@ namespace Geodesy
 
         public bool HasSegments => vertices.Any(Selectors.Instance.SelectFlag);
 
-        public List<GeodesicLine> Boundaries => InstanceHolder004.Call(lazySegments);
+        public List<GeodesicLine> Boundaries => LazyGeodesicLines.Get(lazySegments);
 
         public int Split(out CircleIntersection first, out CircleIntersection second, CylRect clip)
         {
@@ -167,19 +167,19 @@ namespace Geodesy
             second = new CircleIntersection();
             CylRect firstPart = default;
             CylRect secondPart = default;
-            int partCount = InstanceHolder55.Invoke(ref clip, ref firstPart, ref secondPart, ref bounds);
+            int partCount = CylRectOverlap.Split(ref clip, ref firstPart, ref secondPart, ref bounds);
             CylRect k = Bounds;
-            SPoint center = Juniper.Invoke(ref k);
+            SPoint center = CylRectCenter.Get(ref k);
             // The centre comes from the whole area's bounds and is computed once. Every part is
             // covered against the same reference.
-            double centerCoordinate = InstanceHolder081.Invoke(ref center);
+            double centerCoordinate = SPointLongitudeDegrees.Get(ref center);
             switch (partCount)
             {
                 case 0:
                     return NumericConstants.GetInt(1420);
                 case 1:
                     k = Bounds;
-                    if (InstanceHolder088.Invoke(ref clip, ref k))
+                    if (CylRectCovers.Test(ref clip, ref k))
                     {
                         // The clip covers the whole area, so the result is this same instance
                         // rather than a copy.
@@ -214,7 +214,7 @@ namespace Geodesy
                     return NumericConstants.GetInt(1448);
                 default:
                     // More than two parts from the rectangle split is treated as an error.
-                    throw InstanceHolder64.Invoke(ResourceLookup.GetString(108));
+                    throw InvalidOperationErrorFactory.Create(ResourceLookup.GetString(108));
             }
         }
 
@@ -224,7 +224,7 @@ namespace Geodesy
         /// </summary>
         public static bool IsWithinLimits(List<GeoPoint> points)
         {
-            int count = SharedHolder120.Call(points);
+            int count = GeoPointListCounter.Count(points);
             if (count < NumericConstants.GetInt(1452))
             {
                 return NumericConstants.GetInt(1456) != 0;
@@ -240,35 +240,35 @@ namespace Geodesy
                 // For the first index the previous point wraps to the last one, so the closing
                 // edge is checked as well.
                 int previous = ((i > NumericConstants.GetInt(1464)) ? i : count) - NumericConstants.GetInt(1468);
-                InstanceHolder10.Invoke(ref edgeRect, InstanceHolder124.Call(points, previous), InstanceHolder124.Call(points, i));
-                Angle angle = Harbor.Invoke(ref edgeRect);
-                if (Zeolite.Invoke(ref angle) >= NumericConstants.GetDouble(1472))
+                CylRectFromGeoCorners.Assign(ref edgeRect, GeoPointListItem.Get(points, previous), GeoPointListItem.Get(points, i));
+                Angle angle = CylRectVerticalAngle.Get(ref edgeRect);
+                if (AngleDegrees.Get(ref angle) >= NumericConstants.GetDouble(1472))
                 {
                     return NumericConstants.GetInt(1480) != 0;
                 }
 
                 // An edge joins the running total only after its own angle has passed the check.
-                total = InstanceHolder26.Invoke(ref total, ref edgeRect);
+                total = CylRectUnion.Of(ref total, ref edgeRect);
             }
 
-            Angle angle2 = Harbor.Invoke(ref total);
-            if (Zeolite.Invoke(ref angle2) > AngleThreshold)
+            Angle angle2 = CylRectVerticalAngle.Get(ref total);
+            if (AngleDegrees.Get(ref angle2) > AngleThreshold)
             {
                 return NumericConstants.GetInt(1488) != 0;
             }
 
-            if (InstanceHolder061.Invoke(ref total) > SmoothingFactor)
+            if (CylRectNorthDegrees.Get(ref total) > SmoothingFactor)
             {
                 return NumericConstants.GetInt(1492) != 0;
             }
 
-            if (SingletonHolder27.Invoke(ref total) < -SmoothingFactor)
+            if (CylRectSouthDegrees.Get(ref total) < -SmoothingFactor)
             {
                 return NumericConstants.GetInt(1496) != 0;
             }
 
-            SPoint center = Juniper.Invoke(ref total);
-            double centerCoordinate = InstanceHolder081.Invoke(ref center);
+            SPoint center = CylRectCenter.Get(ref total);
+            double centerCoordinate = SPointLongitudeDegrees.Get(ref center);
             // The centre coordinate is moved by one of two constants, depending on which side of
             // the threshold it lies, before the orientation test.
             double shifted = centerCoordinate + ((centerCoordinate >= NumericConstants.GetDouble(1500)) ? NumericConstants.GetDouble(1516) : NumericConstants.GetDouble(1508));

@@ -14,7 +14,7 @@ namespace Geodesy
 
         static ConstructorDelegateBinder()
         {
-            if ((object)System.Type.GetTypeFromHandle(TypeHandleProvider.GetHandle()) != null)
+            if ((object)System.Type.GetTypeFromHandle(DelegateBinderTypeHandleProvider.GetHandle()) != null)
             {
                 module = Assembly.GetExecutingAssembly().GetModules()[0].ModuleHandle;
             }
@@ -66,7 +66,7 @@ namespace Geodesy
                     resolved = MethodBase.GetMethodFromHandle(methodHandle, declaringModule.ResolveTypeHandle(declaringTypeToken));
                 }
 
-                constructor = MethodInfoResolver.AsConstructorInfo(resolved);
+                constructor = ConstructorInfoCaster.AsConstructorInfo(resolved);
             }
             catch (Exception)
             {

@@ -9,13 +9,13 @@ namespace Geodesy {
         /// </summary>
         private static int WrapPixelColumn(long value, int limit) {
             if (limit > NumericConstants.GetInt32(8296)) {
-                if (value > InstanceHolder055.Invoke()) {
-                    return (int)(value - Nettle.Invoke() - NumericConstants.GetInt32(8300));
+                if (value > HalfCircumferenceUnits.Get()) {
+                    return (int)(value - CircumferenceUnits.Get() - NumericConstants.GetInt32(8300));
                 }
             }
             else if (limit < NumericConstants.GetInt32(8304)) {
-                if (value < -InstanceHolder055.Invoke()) {
-                    return (int)(value + Nettle.Invoke() + NumericConstants.GetInt32(8308));
+                if (value < -HalfCircumferenceUnits.Get()) {
+                    return (int)(value + CircumferenceUnits.Get() + NumericConstants.GetInt32(8308));
                 }
             }
             return (int)value;
@@ -26,11 +26,11 @@ namespace Geodesy {
         /// range in one direction cannot push the result beyond the accepted range.
         /// </summary>
         private double ComputeCentralAngle(Angle first, Angle second) {
-            double sumTerm = InstanceHolder30.Invoke(InstanceHolder18.Invoke(ref first, (AngleUnits)NumericConstants.GetInt32(8312)) + InstanceHolder18.Invoke(ref second, (AngleUnits)NumericConstants.GetInt32(8316)), NumericConstants.GetDouble(8320));
-            double diffTerm = InstanceHolder083.Invoke(InstanceHolder18.Invoke(ref first, (AngleUnits)NumericConstants.GetInt32(8328)) - InstanceHolder18.Invoke(ref second, (AngleUnits)NumericConstants.GetInt32(8332)), NumericConstants.GetDouble(8336));
-            double low = InstanceHolder083.Invoke(sumTerm, diffTerm);
-            double high = InstanceHolder30.Invoke(sumTerm, diffTerm);
-            return Garnet.Invoke(Maple.Invoke((low + high) * NumericConstants.GetDouble(8344)));
+            double sumTerm = Maximum.Of(AngleInUnits.Get(ref first, (AngleUnits)NumericConstants.GetInt32(8312)) + AngleInUnits.Get(ref second, (AngleUnits)NumericConstants.GetInt32(8316)), NumericConstants.GetDouble(8320));
+            double diffTerm = DoubleMinMax.Min(AngleInUnits.Get(ref first, (AngleUnits)NumericConstants.GetInt32(8328)) - AngleInUnits.Get(ref second, (AngleUnits)NumericConstants.GetInt32(8332)), NumericConstants.GetDouble(8336));
+            double low = DoubleMinMax.Min(sumTerm, diffTerm);
+            double high = Maximum.Of(sumTerm, diffTerm);
+            return Cosine.Of(DegreesToRadians.Of((low + high) * NumericConstants.GetDouble(8344)));
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Geodesy {
                 // angle toward a fixed value as step grows.
                 return ((NumericConstants.GetDouble(8380) - central) * step - NumericConstants.GetDouble(8388) + central * NumericConstants.GetDouble(8396)) / NumericConstants.GetDouble(8404);
             }
-            throw Yew.Invoke(ResourceLookup.GetString(1547));
+            throw InvalidStateErrorFactory.Create(ResourceLookup.GetString(1547));
         }
 
         private void ResolveSegment(out double first, out double second, ProcessingStage stage, Angle firstAngle, Angle secondAngle, int step) {
@@ -63,14 +63,14 @@ namespace Geodesy {
         /// view turns.
         /// </summary>
         private Angle PixelToAngle(Angle angle, Angle headingAngle, CylRect rect) {
-            double top = (double)Uraninite.Invoke(ref rect) / (double)InstanceHolder1272.Invoke();
-            double bottom = (double)InstanceHolder128.Invoke(ref rect) / (double)InstanceHolder1272.Invoke();
-            double offset = InstanceHolder30.Invoke((top - bottom) * NumericConstants.GetDouble(8412), InstanceHolder18.Invoke(ref headingAngle, (AngleUnits)NumericConstants.GetInt32(8420))) * NumericConstants.GetDouble(8424);
+            double top = (double)CylRectNorth.Get(ref rect) / (double)UnitsPerDegree.Get();
+            double bottom = (double)CylRectSouth.Get(ref rect) / (double)UnitsPerDegree.Get();
+            double offset = Maximum.Of((top - bottom) * NumericConstants.GetDouble(8412), AngleInUnits.Get(ref headingAngle, (AngleUnits)NumericConstants.GetInt32(8420))) * NumericConstants.GetDouble(8424);
             // The top and bottom limits are each clamped to fixed bounds, so a large margin cannot
             // push them past those bounds.
-            double upper = InstanceHolder30.Invoke(top - offset, NumericConstants.GetDouble(8432));
-            double lower = InstanceHolder083.Invoke(bottom + offset, NumericConstants.GetDouble(8440));
-            return InstanceHolder051.Invoke(SingletonHolder16.Invoke(InstanceHolder18.Invoke(ref angle, (AngleUnits)NumericConstants.GetInt32(8448)), lower, upper));
+            double upper = Maximum.Of(top - offset, NumericConstants.GetDouble(8432));
+            double lower = DoubleMinMax.Min(bottom + offset, NumericConstants.GetDouble(8440));
+            return AngleFromDegrees.Create(RangeClamp.Of(AngleInUnits.Get(ref angle, (AngleUnits)NumericConstants.GetInt32(8448)), lower, upper));
         }
 
         /// <summary>
@@ -78,9 +78,9 @@ namespace Geodesy {
         /// otherwise it is returned unchanged.
         /// </summary>
         private Angle ProjectAngleOnRect(Angle angle, Angle headingAngle, CylRect rect) {
-            if (Wacke.Invoke(ref rect) < Nettle.Invoke()) {
-                double left = (double)SingletonHolder32.Invoke(ref rect) / (double)InstanceHolder1272.Invoke();
-                double right = (double)InstanceHolder115.Invoke(ref rect) / (double)InstanceHolder1272.Invoke();
+            if (CylRectHorizontalLength.Get(ref rect) < CircumferenceUnits.Get()) {
+                double left = (double)CylRectWest.Get(ref rect) / (double)UnitsPerDegree.Get();
+                double right = (double)CylRectEast.Get(ref rect) / (double)UnitsPerDegree.Get();
                 double width = left - right;
                 double bias;
                 // The bias corrects the width when the rectangle straddles the wrap point, which
@@ -91,15 +91,15 @@ namespace Geodesy {
                 else {
                     bias = NumericConstants.GetDouble(8452);
                 }
-                double margin = InstanceHolder30.Invoke((width + bias) * NumericConstants.GetDouble(8468), InstanceHolder30.Invoke(InstanceHolder18.Invoke(ref headingAngle, (AngleUnits)NumericConstants.GetInt32(8476)), NumericConstants.GetDouble(8480))) * NumericConstants.GetDouble(8488);
+                double margin = Maximum.Of((width + bias) * NumericConstants.GetDouble(8468), Maximum.Of(AngleInUnits.Get(ref headingAngle, (AngleUnits)NumericConstants.GetInt32(8476)), NumericConstants.GetDouble(8480))) * NumericConstants.GetDouble(8488);
                 double upper = left - margin;
                 double lower = right + margin;
-                double value = InstanceHolder18.Invoke(ref angle, (AngleUnits)NumericConstants.GetInt32(8496));
-                SPoint center = Juniper.Invoke(ref rect);
+                double value = AngleInUnits.Get(ref angle, (AngleUnits)NumericConstants.GetInt32(8496));
+                SPoint center = CylRectCenter.Get(ref rect);
                 // If the angle lies more than the threshold away from the rectangle's centre, it
                 // is shifted by one period toward the centre before it is clamped, so clamping
                 // acts on the nearer copy of the angle.
-                if (InstanceHolder062.Invoke(value - InstanceHolder081.Invoke(ref center)) > NumericConstants.GetDouble(8500)) {
+                if (AbsoluteValue.Of(value - SPointLongitudeDegrees.Get(ref center)) > NumericConstants.GetDouble(8500)) {
                     if (value > NumericConstants.GetDouble(8508)) {
                         value -= NumericConstants.GetDouble(8516);
                     }
@@ -107,7 +107,7 @@ namespace Geodesy {
                         value += NumericConstants.GetDouble(8524);
                     }
                 }
-                value = SingletonHolder16.Invoke(value, lower, upper);
+                value = RangeClamp.Of(value, lower, upper);
                 // After clamping, the value is brought back into the canonical range.
                 if (value > NumericConstants.GetDouble(8532)) {
                     value -= NumericConstants.GetDouble(8540);
@@ -115,7 +115,7 @@ namespace Geodesy {
                 else if (value < NumericConstants.GetDouble(8548)) {
                     value += NumericConstants.GetDouble(8556);
                 }
-                return InstanceHolder051.Invoke(value);
+                return AngleFromDegrees.Create(value);
             }
             return angle;
         }
@@ -135,13 +135,13 @@ namespace Geodesy {
         private void ConvertPixelToTile(ref long row, ref long column, in PixelPointF point) {
             double deltaX = point._x - pixelOrigin._x;
             double deltaY = point._y - pixelOrigin._y;
-            double rawColumn = InstanceHolder068.Invoke(ref origin) + cosLat * deltaX + northX * deltaY;
-            double latitude = baseLatitude + (cosLon * deltaX + northY * deltaY) / InstanceHolder1272.Invoke();
-            double rawRow = ComputeMercatorY(latitude) * InstanceHolder1272.Invoke();
+            double rawColumn = SPointLongitude.Get(ref origin) + cosLat * deltaX + northX * deltaY;
+            double latitude = baseLatitude + (cosLon * deltaX + northY * deltaY) / UnitsPerDegree.Get();
+            double rawRow = ComputeMercatorY(latitude) * UnitsPerDegree.Get();
             // Both raw values are clamped before the long casts, so the conversion cannot overflow
             // on extreme input.
-            double clampedColumn = SingletonHolder16.Invoke(rawColumn, NumericConstants.GetDouble(8564), NumericConstants.GetDouble(8572));
-            double clampedRow = SingletonHolder16.Invoke(rawRow, NumericConstants.GetDouble(8580), NumericConstants.GetDouble(8588));
+            double clampedColumn = RangeClamp.Of(rawColumn, NumericConstants.GetDouble(8564), NumericConstants.GetDouble(8572));
+            double clampedRow = RangeClamp.Of(rawRow, NumericConstants.GetDouble(8580), NumericConstants.GetDouble(8588));
             // Negative values are negated, offset and cast, then negated back, so rounding behaves
             // the same on both sides of zero instead of truncating toward zero.
             if (clampedColumn < NumericConstants.GetDouble(8596)) {
@@ -175,13 +175,13 @@ namespace Geodesy {
             PixelRect merged = default;
             // The rectangle is initialised first and then replaced by the union of the moved
             // inputs, so the initial values only matter if that union call reads its target.
-            InstanceHolder03.Invoke(ref merged, NumericConstants.GetInt32(8644), NumericConstants.GetInt32(8648), NumericConstants.GetInt32(8652), NumericConstants.GetInt32(8656));
+            PixelRectFromEdges.Assign(ref merged, NumericConstants.GetInt32(8644), NumericConstants.GetInt32(8648), NumericConstants.GetInt32(8652), NumericConstants.GetInt32(8656));
             // The caller's boundaries and the image's own pixel bounds are both shifted by the
             // same move before they are merged.
-            PixelRect movedBounds = Beacon.Invoke(boundaries, recentMove);
-            PixelRect movedImage = Beacon.Invoke(pixelBounds, recentMove);
-            merged = SingletonHolder31.Invoke(movedBounds, movedImage);
-            PixelPointF[] corners = PixelPointArrayFactory.Create(NumericConstants.GetInt32(8660));
+            PixelRect movedBounds = PixelRectShift.Of(boundaries, recentMove);
+            PixelRect movedImage = PixelRectShift.Of(pixelBounds, recentMove);
+            merged = PixelRectUnion.Of(movedBounds, movedImage);
+            PixelPointF[] corners = PixelPointFArrayFactory.Create(NumericConstants.GetInt32(8660));
             corners[NumericConstants.GetInt32(8664)] = new PixelPointF((float)merged._left, (float)merged._top);
             corners[NumericConstants.GetInt32(8668)] = new PixelPointF((float)merged._right, (float)merged._top);
             corners[NumericConstants.GetInt32(8672)] = new PixelPointF((float)merged._right, (float)merged._bottom);
@@ -195,7 +195,7 @@ namespace Geodesy {
             }
             // The starting corner comes from the heading, so a rotated view takes its limits from
             // the corners that actually lie at each side after rotation.
-            int index = NumericConstants.GetInt32(8700) - (int)(InstanceHolder079.Invoke(ref heading, (AngleUnits)NumericConstants.GetInt32(8704)) / NumericConstants.GetDouble(8708));
+            int index = NumericConstants.GetInt32(8700) - (int)(BearingInUnits.Get(ref heading, (AngleUnits)NumericConstants.GetInt32(8704)) / NumericConstants.GetDouble(8708));
             // The heading quotient can land one past the last corner, so this case is folded back
             // into range before the arrays are indexed.
             if (index == NumericConstants.GetInt32(8716)) {
@@ -213,8 +213,8 @@ namespace Geodesy {
             long fourth = columns[index];
             // The column limits are measured from the origin column, so the merged rectangle
             // cannot spread beyond a fixed half-span on either side of the view centre.
-            long upperLimit = InstanceHolder068.Invoke(ref origin) + InstanceHolder103.Invoke() - NumericConstants.GetInt32(8760);
-            long lowerLimit = InstanceHolder068.Invoke(ref origin) - InstanceHolder103.Invoke() + NumericConstants.GetInt32(8764);
+            long upperLimit = SPointLongitude.Get(ref origin) + HalfCircleUnits.Get() - NumericConstants.GetInt32(8760);
+            long lowerLimit = SPointLongitude.Get(ref origin) - HalfCircleUnits.Get() + NumericConstants.GetInt32(8764);
             if (second > upperLimit) {
                 second = upperLimit;
             }
@@ -223,25 +223,25 @@ namespace Geodesy {
             }
             // Rows are clamped rather than wrapped, because the vertical axis has hard ends and
             // does not repeat.
-            first = Yarrow.Invoke(first, -Ivory.Invoke(), Ivory.Invoke());
-            third = Yarrow.Invoke(third, -Ivory.Invoke(), Ivory.Invoke());
-            // Columns wrap by whole periods of Nettle until they lie within plus or minus
-            // InstanceHolder103, so a value several periods out is still brought back in range.
-            while (second > InstanceHolder103.Invoke()) {
-                second -= Nettle.Invoke();
+            first = LongRangeClamp.Of(first, -MaxLatitudeLong.Get(), MaxLatitudeLong.Get());
+            third = LongRangeClamp.Of(third, -MaxLatitudeLong.Get(), MaxLatitudeLong.Get());
+            // Columns wrap by whole periods of CircumferenceUnits until they lie within plus or minus
+            // HalfCircleUnits, so a value several periods out is still brought back in range.
+            while (second > HalfCircleUnits.Get()) {
+                second -= CircumferenceUnits.Get();
             }
-            while (second < -InstanceHolder103.Invoke()) {
-                second += Nettle.Invoke();
+            while (second < -HalfCircleUnits.Get()) {
+                second += CircumferenceUnits.Get();
             }
-            while (fourth > InstanceHolder103.Invoke()) {
-                fourth -= Nettle.Invoke();
+            while (fourth > HalfCircleUnits.Get()) {
+                fourth -= CircumferenceUnits.Get();
             }
-            while (fourth < -InstanceHolder103.Invoke()) {
-                fourth += Nettle.Invoke();
+            while (fourth < -HalfCircleUnits.Get()) {
+                fourth += CircumferenceUnits.Get();
             }
             // The casts to int assume that clamping and wrapping have already brought every limit
             // into int range.
-            return Topaz.Invoke((int)first, (int)third, (int)second, (int)fourth);
+            return CylRectFromUnits.Create((int)first, (int)third, (int)second, (int)fourth);
         }
     }
 }

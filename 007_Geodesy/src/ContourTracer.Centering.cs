@@ -32,11 +32,11 @@ namespace Geodesy
 			for (zoom = NumericConstants.GetInt32(9164); zoom < NumericConstants.GetInt32(9272); zoom += NumericConstants.GetInt32(9268))
 			{
 				TryToPixel(out pixel, in anchor);
-				InstanceHolder57.Invoke(ref blockSize, mapOrigin, new PixelPoint(pixel));
+				PixelSizeFromPoints.Assign(ref blockSize, mapOrigin, new PixelPoint(pixel));
 
 				if (blockSize._width == 0 && blockSize._height == 0) break;
 
-				w = SingletonHolder21.Invoke(blockSize._width, NumericConstants.GetDouble(9168)) + SingletonHolder21.Invoke(blockSize._height, NumericConstants.GetDouble(9176));
+				w = Power.Of(blockSize._width, NumericConstants.GetDouble(9168)) + Power.Of(blockSize._height, NumericConstants.GetDouble(9176));
 
 				// Stops when this pass leaves a larger gap than the last one by more than the
 				// given factor, so a diverging search cannot run for the whole loop.
@@ -56,16 +56,16 @@ namespace Geodesy
 					TryFromPixel(out pivotPoint, in seek);
 
 					double latp = NumericConstants.GetDouble(9200);
-					c = InstanceHolder1092.Invoke(ref pivotPoint);
-					lat = Velvet.Invoke(ref c);
-					double latScale = InstanceHolder062.Invoke(latp / Garnet.Invoke(InstanceHolder01.Invoke(ref lat)));
+					c = SPointGeoPoint.Get(ref pivotPoint);
+					lat = GeoPointLatitude.Get(ref c);
+					double latScale = AbsoluteValue.Of(latp / Cosine.Of(AngleRadians.Get(ref lat)));
 
 					double latb = NumericConstants.GetDouble(9208);
-					c = InstanceHolder1092.Invoke(ref anchor);
-					lat = Velvet.Invoke(ref c);
+					c = SPointGeoPoint.Get(ref anchor);
+					lat = GeoPointLatitude.Get(ref c);
 					// The step divisor depends on how far apart the pivot and anchor latitudes
 					// lie. A wider spread uses a different divisor for each band below.
-					distPerScale = InstanceHolder062.Invoke(latScale - InstanceHolder062.Invoke(latb / Garnet.Invoke(InstanceHolder01.Invoke(ref lat))));
+					distPerScale = AbsoluteValue.Of(latScale - AbsoluteValue.Of(latb / Cosine.Of(AngleRadians.Get(ref lat))));
 
 					zoomOffset = NumericConstants.GetInt32(9216);
 					if (distPerScale > NumericConstants.GetDouble(9220))
@@ -87,7 +87,7 @@ namespace Geodesy
 					seekPos._width = (blockSize._width + zoomOffset - NumericConstants.GetInt32(9256)) / zoomOffset;
 					seekPos._height = (blockSize._height + zoomOffset - NumericConstants.GetInt32(9260)) / zoomOffset;
 
-					SingletonHolder19.Invoke(ref shift, -seekPos._width, -seekPos._height);
+					PixelSizeFromDimensions.Assign(ref shift, -seekPos._width, -seekPos._height);
 
 					// A zero shift means no more progress is possible, so the loop ends.
 					if (shift._height == 0 && shift._width == 0) break;
@@ -102,31 +102,31 @@ namespace Geodesy
 			TryFromPixel(out anchor1, in seek);
 			// The latitude difference stays unscaled. The longitude difference is scaled from the
 			// anchor's latitude to the origin's latitude on the next lines.
-			dLat = (long)Drift.Invoke(ref anchor1) - (long)Drift.Invoke(ref anchor);
-			double dLong = (double)InstanceHolder068.Invoke(ref anchor1) - (double)InstanceHolder068.Invoke(ref anchor);
+			dLat = (long)SPointLatitude.Get(ref anchor1) - (long)SPointLatitude.Get(ref anchor);
+			double dLong = (double)SPointLongitude.Get(ref anchor1) - (double)SPointLongitude.Get(ref anchor);
 
-			c = InstanceHolder1092.Invoke(ref anchor);
-			lat = Velvet.Invoke(ref c);
-			double dLongScaled = dLong * Garnet.Invoke(InstanceHolder01.Invoke(ref lat));
+			c = SPointGeoPoint.Get(ref anchor);
+			lat = GeoPointLatitude.Get(ref c);
+			double dLongScaled = dLong * Cosine.Of(AngleRadians.Get(ref lat));
 
-			c = InstanceHolder1092.Invoke(ref origin);
-			lat = Velvet.Invoke(ref c);
-			dLongPixels = (long)(dLongScaled / Garnet.Invoke(InstanceHolder01.Invoke(ref lat)));
+			c = SPointGeoPoint.Get(ref origin);
+			lat = GeoPointLatitude.Get(ref c);
+			dLongPixels = (long)(dLongScaled / Cosine.Of(AngleRadians.Get(ref lat)));
 
-			newLat = Drift.Invoke(ref origin) - dLat;
+			newLat = SPointLatitude.Get(ref origin) - dLat;
 			// Latitude is clamped to its valid range and never wrapped.
-			newLat = Yarrow.Invoke(newLat, -InstanceHolder99.Invoke(), InstanceHolder99.Invoke());
-			newLong = InstanceHolder068.Invoke(ref origin) - dLongPixels;
+			newLat = LongRangeClamp.Of(newLat, -MaxLatitudeUnits.Get(), MaxLatitudeUnits.Get());
+			newLong = SPointLongitude.Get(ref origin) - dLongPixels;
 
 			// Longitude wraps by one full turn instead of clamping, so moving across the
 			// antimeridian keeps a valid origin.
-			if (newLong > InstanceHolder055.Invoke())
+			if (newLong > HalfCircumferenceUnits.Get())
 			{
-				newLong -= Nettle.Invoke();
+				newLong -= CircumferenceUnits.Get();
 			}
-			else if (newLong < -InstanceHolder055.Invoke())
+			else if (newLong < -HalfCircumferenceUnits.Get())
 			{
-				newLong += Nettle.Invoke();
+				newLong += CircumferenceUnits.Get();
 			}
 
 			origin = new SPoint((int)newLat, (int)newLong);
@@ -138,7 +138,7 @@ namespace Geodesy
 		{
 			get
 			{
-				return InstanceHolder1092.Invoke(ref origin);
+				return SPointGeoPoint.Get(ref origin);
 			}
 		}
 
@@ -152,7 +152,7 @@ namespace Geodesy
 
 		public void MapBearing(Bearing bearing, PixelPoint mapOrigin)
 		{
-			if (Lapis.Invoke(heading, bearing))
+			if (BearingUnequal.Test(heading, bearing))
 			{
 				// A mapOrigin with a sentinel coordinate means there is no pivot pixel. The
 				// heading then turns around the current origin with no re-anchoring.
@@ -176,16 +176,16 @@ namespace Geodesy
 		public void MapPoint(GeoPoint point, PixelPoint mapOrigin)
 		{
 			// Invalid points are ignored and leave the view unchanged.
-			if (!InstanceHolder085.Invoke(ref point)) return;
+			if (!GeoPointValid.Test(ref point)) return;
 			SPoint p = default;
-			Glimmer.Invoke(ref p, point);
-			Distance met = InstanceHolder043.Invoke(distance, scale);
+			SPointFromGeoPoint.Assign(ref p, point);
+			Distance met = DistanceTimesFactor.Of(distance, scale);
 
 			if (mapOrigin._x == NumericConstants.GetInt32(9284) || mapOrigin._y == NumericConstants.GetInt32(9288))
 			{
 				// With no pivot, the origin jumps to the point only when the two lie within the
 				// scaled distance. Otherwise nothing changes.
-				if (InstanceHolder114.Invoke(ref origin, p, InstanceHolder043.Invoke(met, NumericConstants.GetDouble(9292))))
+				if (SPointsApart.Test(ref origin, p, DistanceTimesFactor.Of(met, NumericConstants.GetDouble(9292))))
 				{
 					origin = p;
 					UpdateBounds();
@@ -200,7 +200,7 @@ namespace Geodesy
 
 				// Re-anchors only when the point under the pivot pixel is within the scaled
 				// distance of the target.
-				if (InstanceHolder114.Invoke(ref seek, p, InstanceHolder043.Invoke(met, NumericConstants.GetDouble(9300))))
+				if (SPointsApart.Test(ref seek, p, DistanceTimesFactor.Of(met, NumericConstants.GetDouble(9300))))
 				{
 					TraceBoundary(p, mapOrigin);
 				}
@@ -255,8 +255,8 @@ namespace Geodesy
 			public ProjectedPoint2(SPoint point, int level, ClipFlags flags)
 			{
 				this.point = point;
-				offset = ComputeTileIndex(InstanceHolder068.Invoke(ref point), level);
-				direction = ComputeOutcode(Drift.Invoke(ref point), offset, flags);
+				offset = ComputeTileIndex(SPointLongitude.Get(ref point), level);
+				direction = ComputeOutcode(SPointLatitude.Get(ref point), offset, flags);
 			}
 
 			public ProjectedPoint2(int x, long offset, int level, ClipFlags flags)

@@ -17,8 +17,8 @@ namespace Geodesy
 			PixelRectF t = default;
 			PixelRectF aa = default;
 
-			var g = IsSameTile(SingletonHolder10.Call(start), SingletonHolder10.Call(end),
-				InstanceHolder068.Invoke(ref origin));
+			var g = IsSameTile(LocatorScreenPoint.Get(start), LocatorScreenPoint.Get(end),
+				SPointLongitude.Get(ref origin));
 
 			// At the depth floor the chord is drawn as it is, with no further subdivision.
 			if (depth <= NumericConstants.GetInt32(7944))
@@ -35,7 +35,7 @@ namespace Geodesy
 			var p1Y = start.PixelPosition._y;
 			var p2X = end.PixelPosition._x;
 			var p2Y = end.PixelPosition._y;
-			var d = SingletonHolder21.Invoke(p2X - p1X, NumericConstants.GetDouble(7948)) + SingletonHolder21.Invoke(p2Y - p1Y, NumericConstants.GetDouble(7956));
+			var d = Power.Of(p2X - p1X, NumericConstants.GetDouble(7948)) + Power.Of(p2Y - p1Y, NumericConstants.GetDouble(7956));
 
 			// The endpoints are close enough in pixels and there is enough depth left, so a
 			// straight chord is accepted.
@@ -50,21 +50,21 @@ namespace Geodesy
 
 			// m is the projection of the geographic midpoint. It generally differs from the
 			// midpoint of the pixel chord, and that difference measures the edge's curvature.
-			PixelLocator m = new PixelLocator(clipper.Target.Interpolate(InstanceHolder080.Call(start), InstanceHolder080.Call(end)), this);
+			PixelLocator m = new PixelLocator(clipper.Target.Interpolate(LocatorGeoLocation.Get(start), LocatorGeoLocation.Get(end)), this);
 
 			if (g)
 			{
 				if (depth < NumericConstants.GetInt32(7976))
 				{
 					int h, i;
-					SPoint t28 = SingletonHolder10.Call(start);
-					h = InstanceHolder068.Invoke(ref t28);
-					t28 = SingletonHolder10.Call(end);
-					i = InstanceHolder068.Invoke(ref t28);
+					SPoint t28 = LocatorScreenPoint.Get(start);
+					h = SPointLongitude.Get(ref t28);
+					t28 = LocatorScreenPoint.Get(end);
+					i = SPointLongitude.Get(ref t28);
 					// When the two indices are too close together or too far apart, the edge is
 					// dropped instead of being split.
 					var j = AbsDelta(h, i);
-					if (j < (uint)NumericConstants.GetInt32(7980) || j > (uint)(NumericConstants.GetInt32(7984) * InstanceHolder1272.Invoke() - NumericConstants.GetInt32(7988)))
+					if (j < (uint)NumericConstants.GetInt32(7980) || j > (uint)(NumericConstants.GetInt32(7984) * UnitsPerDegree.Get() - NumericConstants.GetInt32(7988)))
 					{
 						return;
 					}
@@ -83,7 +83,7 @@ namespace Geodesy
 			// skipped.
 			var pcl = NumericConstants.GetInt32(8016) != 0;
 			var pcr = NumericConstants.GetInt32(8020) != 0;
-			InstanceHolder49.Invoke(ref t, clipMode.Bounds);
+			PixelRectFFromPixelRect.Assign(ref t, clipMode.Bounds);
 			if (pmX != t1X || pmY != t1Y)
 			{
 				var n = NumericConstants.GetInt32(8024);
@@ -123,16 +123,16 @@ namespace Geodesy
 			}
 
 			// a is the deviation of m from the chord, normalised by d.
-			var a = SingletonHolder21.Invoke((pmX - t1X) * (p1Y - p2Y) - (pmY - t1Y) * (p1X - p2X), NumericConstants.GetDouble(8084)) / InstanceHolder083.Invoke(d, NumericConstants.GetDouble(8092));
+			var a = Power.Of((pmX - t1X) * (p1Y - p2Y) - (pmY - t1Y) * (p1X - p2X), NumericConstants.GetDouble(8084)) / DoubleMinMax.Min(d, NumericConstants.GetDouble(8092));
 
 			if (depth < NumericConstants.GetInt32(8100) && a < tolerance)
 			{
 				// The bounds are grown by a margin derived from a. A half whose two endpoints both
 				// lie beyond the same side of this enlarged box cannot reach the visible area, so
 				// it is switched off.
-				Kohl.Invoke(ref aa, t);
-				var r = (float)(SingletonHolder14.Invoke(a) * NumericConstants.GetDouble(8104));
-				aa = InstanceHolder28.Invoke(aa, new PixelRectF(r, r, r, r));
+				PixelRectFCopy.Assign(ref aa, t);
+				var r = (float)(SquareRoot.Of(a) * NumericConstants.GetDouble(8104));
+				aa = PixelRectFWiden.Of(aa, new PixelRectF(r, r, r, r));
 				if (pcl)
 				{
 					var t16 = start.PixelPosition;
@@ -177,7 +177,7 @@ namespace Geodesy
 				{
 					// The half nearer to m in pixels gets its depth divided, which stops it
 					// sooner. The other half only loses a fixed step.
-					if (SingletonHolder21.Invoke(pmX - p1X, NumericConstants.GetDouble(8144)) + SingletonHolder21.Invoke(pmY - p1Y, NumericConstants.GetDouble(8152)) < SingletonHolder21.Invoke(pmX - p2X, NumericConstants.GetDouble(8160)) + SingletonHolder21.Invoke(pmY - p2Y, NumericConstants.GetDouble(8168)))
+					if (Power.Of(pmX - p1X, NumericConstants.GetDouble(8144)) + Power.Of(pmY - p1Y, NumericConstants.GetDouble(8152)) < Power.Of(pmX - p2X, NumericConstants.GetDouble(8160)) + Power.Of(pmY - p2Y, NumericConstants.GetDouble(8168)))
 					{
 						// From here on the deviation a replaces the tolerance for the child calls.
 						ClipEdge(ref writer, clipper, start, m, a, depth / NumericConstants.GetInt32(8176));
@@ -216,23 +216,23 @@ namespace Geodesy
 			// A large offset jump between consecutive points is handled by wrapping instead of by
 			// intersecting. Each endpoint with direction zero gets a wrapped point. The ring is
 			// closed at the previous point and a new ring is started at the current point.
-			if (Nacre.Invoke(current.GetOffset() - previous.GetOffset()) > InstanceHolder055.Invoke())
+			if (LongMagnitude.Of(current.GetOffset() - previous.GetOffset()) > HalfCircumferenceUnits.Get())
 			{
 				if (current.GetDirection() == 0 || previous.GetDirection() == 0)
 				{
 					if (previous.GetDirection() == 0)
 					{
 						var g = ClipToCylinder(ref previous, ref current, flags);
-						SharedHolder73.Call(points, g);
+						SPointListAdder.Add(points, g);
 						EmitPolygon(ref writer, points);
-						SharedHolder108.Call(points);
+						SPointListClearer.Clear(points);
 					}
 
 					if (current.GetDirection() == 0)
 					{
 						var h = ClipToCylinder(ref current, ref previous, flags);
-						SharedHolder73.Call(points, h);
-						SharedHolder73.Call(points, current.GetPoint());
+						SPointListAdder.Add(points, h);
+						SPointListAdder.Add(points, current.GetPoint());
 					}
 				}
 				return;
@@ -247,50 +247,50 @@ namespace Geodesy
 					var i = GetAppliableOffset(ref current, ref previous, previous.GetDirection(), ref flags);
 					// An intersection point is kept only if it lies inside, or if the other
 					// endpoint has direction zero.
-					if (current.GetDirection() == 0 || ComputeOutcode(Drift.Invoke(ref i), ComputeTileIndex(InstanceHolder068.Invoke(ref i), InstanceHolder068.Invoke(ref origin)), flags) == 0)
+					if (current.GetDirection() == 0 || ComputeOutcode(SPointLatitude.Get(ref i), ComputeTileIndex(SPointLongitude.Get(ref i), SPointLongitude.Get(ref origin)), flags) == 0)
 					{
-						SharedHolder73.Call(points, i);
+						SPointListAdder.Add(points, i);
 					}
 				}
 
 				if (current.GetDirection() != 0)
 				{
 					var j = GetAppliableOffset(ref previous, ref current, current.GetDirection(), ref flags);
-					if (previous.GetDirection() == 0 || ComputeOutcode(Drift.Invoke(ref j), ComputeTileIndex(InstanceHolder068.Invoke(ref j), InstanceHolder068.Invoke(ref origin)), flags) == 0)
+					if (previous.GetDirection() == 0 || ComputeOutcode(SPointLatitude.Get(ref j), ComputeTileIndex(SPointLongitude.Get(ref j), SPointLongitude.Get(ref origin)), flags) == 0)
 					{
-						SharedHolder73.Call(points, j);
+						SPointListAdder.Add(points, j);
 					}
 
 					// The current point is outside, so the ring ends here. It is written out and
 					// the list is cleared for the next ring.
 					EmitPolygon(ref writer, points);
-					SharedHolder108.Call(points);
+					SPointListClearer.Clear(points);
 					return;
 				}
 
-				SharedHolder73.Call(points, current.GetPoint());
+				SPointListAdder.Add(points, current.GetPoint());
 			}
 		}
 
 		private void EmitPolygon(ref IPathWriter writer, List<SPoint> points)
 		{
 			// Rings with too few points are skipped and no polygon is started.
-			if (SharedHolder15.Call(points) < NumericConstants.GetInt32(8200))
+			if (SPointListCounter.Count(points) < NumericConstants.GetInt32(8200))
 			{
 				return;
 			}
-			writer.ExtendLast(SharedHolder15.Call(points));
+			writer.ExtendLast(SPointListCounter.Count(points));
 			PixelPointF p;
 			PixelPointF q;
 
-			var sp = Zephyr.Call(points, NumericConstants.GetInt32(8204));
+			var sp = SPointListItem.Get(points, NumericConstants.GetInt32(8204));
 			ProjectPoint(out p, ref sp);
 			var j = NumericConstants.GetInt32(8208);
 			// Each point is joined to the one before it. No segment back to the first point is
 			// added in this loop.
-			while (j < SharedHolder15.Call(points))
+			while (j < SPointListCounter.Count(points))
 			{
-				sp = Zephyr.Call(points, j);
+				sp = SPointListItem.Get(points, j);
 				ProjectPoint(out q, ref sp);
 				writer.AddSegment(p, q);
 				p = q;

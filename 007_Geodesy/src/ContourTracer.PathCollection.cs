@@ -12,7 +12,7 @@ namespace Geodesy
 		{
 			get
 			{
-				return InstanceHolder043.Invoke(InstanceHolder42.Invoke(NumericConstants.GetDouble(7868)), scale);
+				return DistanceTimesFactor.Of(DistanceFromMeters.Create(NumericConstants.GetDouble(7868)), scale);
 			}
 		}
 
@@ -23,7 +23,7 @@ namespace Geodesy
 		public Boolean TryGetRange(out IPathWriter output, IRectEnumerable<SPoint> source)
 		{
 			output = default;
-			RecordStructResetter.Reset(ref output);
+			PathWriterResetter.Reset(ref output);
 			var pEnumerator = source.EnumerateInRect(clipMode.Cylinder);
 			if (pEnumerator == null)
 				return NumericConstants.GetInt32(7876) != 0;
@@ -33,12 +33,12 @@ namespace Geodesy
 			var pointsL = new List<SPoint>();
 			// The previous point is kept so each later point can be clipped as a segment from it;
 			// a lone in-view start point is added directly, since no segment will add it.
-			var pOld = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), clipMode);
+			var pOld = new ProjectedPoint2(pEnumerator.Current, SPointLongitude.Get(ref origin), clipMode);
 			if (pOld.GetDirection() == 0)
 				pointsL.Add(pOld.GetPoint());
 			while (pEnumerator.MoveNext())
 			{
-				var pNew = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), clipMode);
+				var pNew = new ProjectedPoint2(pEnumerator.Current, SPointLongitude.Get(ref origin), clipMode);
 				AppendClipped(ref output, pointsL, pOld, pNew, clipMode);
 				pOld = pNew;
 			}
@@ -64,7 +64,7 @@ namespace Geodesy
 			if (!pEnumerator.MoveNext())
 				return NumericConstants.GetInt32(7896) != 0;
 
-			var first = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), endSide);
+			var first = new ProjectedPoint2(pEnumerator.Current, SPointLongitude.Get(ref origin), endSide);
 			var clipper = new PolylineClipper(endSide.Bounds, pixelSize);
 			clipper.MoveTo(ProjectPoint(ref first));
 			var pOld = first;
@@ -75,7 +75,7 @@ namespace Geodesy
 			{
 				while (pEnumerator.MoveNext())
 				{
-					var pNew = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), endSide);
+					var pNew = new ProjectedPoint2(pEnumerator.Current, SPointLongitude.Get(ref origin), endSide);
 					GetRectCrossEW(ref clipper, ref pOld, ref pNew, ref endSide);
 					pOld = pNew;
 				}
@@ -85,14 +85,14 @@ namespace Geodesy
 			{
 				while (pEnumerator.MoveNext())
 				{
-					var pNew = new ProjectedPoint2(pEnumerator.Current, InstanceHolder068.Invoke(ref origin), endSide);
+					var pNew = new ProjectedPoint2(pEnumerator.Current, SPointLongitude.Get(ref origin), endSide);
 					GetRectCrossEW_alt(ref clipper, pOld, pNew, endSide);
 					pOld = pNew;
 				}
 				GetRectCrossEW_alt(ref clipper, pOld, first, endSide);
 			}
 
-			RecordStructResetter.Reset(ref writer);
+			PathWriterResetter.Reset(ref writer);
 			clipper.Clip(ref result, writer);
 			return (!result.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(7900);
 		}
@@ -141,9 +141,9 @@ namespace Geodesy
 		private static int ComputeOutcode(int x, long tile, ClipFlags flags)
 		{
 			int code = NumericConstants.GetInt32(7912);
-			if (x > Uraninite.Invoke(ref flags.Cylinder))
+			if (x > CylRectNorth.Get(ref flags.Cylinder))
 				code |= NumericConstants.GetInt32(7916);
-			if (x < InstanceHolder128.Invoke(ref flags.Cylinder))
+			if (x < CylRectSouth.Get(ref flags.Cylinder))
 				code |= NumericConstants.GetInt32(7920);
 			if (tile > flags.MinTileX)
 				code |= NumericConstants.GetInt32(7924);
@@ -156,14 +156,14 @@ namespace Geodesy
 		{
 			// Lists below the minimum count produce nothing and leave the result as reset.
 			if (points.Count < NumericConstants.GetInt32(7932)) return;
-			var first = new ProjectedPoint2(points.First(), InstanceHolder068.Invoke(ref origin), horizontalWrap);
+			var first = new ProjectedPoint2(points.First(), SPointLongitude.Get(ref origin), horizontalWrap);
 			var cPoint = new ProjectedPoint2(first);
 			var clipper = new PolylineClipper(horizontalWrap.Bounds, pixelSize, ProjectPoint(ref first));
 
 			var j = NumericConstants.GetInt32(7936);
 			while (j < points.Count)
 			{
-				var cPointb = new ProjectedPoint2(points[j], InstanceHolder068.Invoke(ref origin), horizontalWrap);
+				var cPointb = new ProjectedPoint2(points[j], SPointLongitude.Get(ref origin), horizontalWrap);
 				GetRectCrossEW(ref clipper, ref cPoint, ref cPointb, ref horizontalWrap);
 				cPoint = cPointb;
 				j += NumericConstants.GetInt32(7940);
@@ -172,7 +172,7 @@ namespace Geodesy
 			GetRectCrossEW(ref clipper, ref cPoint, ref first, ref horizontalWrap);
 
 			IPathWriter writer = default;
-			RecordStructResetter.Reset(ref writer);
+			PathWriterResetter.Reset(ref writer);
 			clipper.Clip(ref result, writer);
 		}
 
@@ -182,9 +182,9 @@ namespace Geodesy
 		/// </summary>
 		private Boolean IsSameTile(SPoint first, SPoint second, int tileSize)
 		{
-			long firstIndex = ComputeTileIndex(InstanceHolder068.Invoke(ref first), tileSize);
-			long secondIndex = ComputeTileIndex(InstanceHolder068.Invoke(ref second), tileSize);
-			return Nacre.Invoke(firstIndex - secondIndex) > InstanceHolder055.Invoke();
+			long firstIndex = ComputeTileIndex(SPointLongitude.Get(ref first), tileSize);
+			long secondIndex = ComputeTileIndex(SPointLongitude.Get(ref second), tileSize);
+			return LongMagnitude.Of(firstIndex - secondIndex) > HalfCircumferenceUnits.Get();
 		}
 	}
 }

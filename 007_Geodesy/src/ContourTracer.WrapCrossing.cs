@@ -15,22 +15,22 @@ namespace Geodesy
             if ((renderingState & NumericConstants.GetInt(8216)) != 0)
             {
                 point = from.GetPoint();
-                int rectCenX = Drift.Invoke(ref point);
+                int rectCenX = SPointLatitude.Get(ref point);
                 point = anchor.GetPoint();
                 // A zero xinc means the segment is vertical in this axis. The clip is skipped so
                 // there is no division by zero.
-                long xinc = rectCenX - Drift.Invoke(ref point);
+                long xinc = rectCenX - SPointLatitude.Get(ref point);
                 if (xinc != 0)
                 {
                     long fromOffset = from.GetOffset();
                     long anchorOffset = anchor.GetOffset();
                     var cylinder = clipFlags.Cylinder;
-                    int rw = (renderingState & NumericConstants.GetInt(8220)) != 0 ? Uraninite.Invoke(ref cylinder) : InstanceHolder128.Invoke(ref cylinder);
+                    int rw = (renderingState & NumericConstants.GetInt(8220)) != 0 ? CylRectNorth.Get(ref cylinder) : CylRectSouth.Get(ref cylinder);
                     point = anchor.GetPoint();
                     // For example, anchor offset 0, target offset 100, anchor x 10, target x 30
                     // and rw 20 give tmp = 0 + 100 * 10 / 20 = 50.
-                    long tmp = anchorOffset + (fromOffset - anchorOffset) * (rw - Drift.Invoke(ref point)) / xinc;
-                    from = new ProjectedPoint2(rw, tmp, InstanceHolder068.Invoke(ref origin), clipFlags);
+                    long tmp = anchorOffset + (fromOffset - anchorOffset) * (rw - SPointLatitude.Get(ref point)) / xinc;
+                    from = new ProjectedPoint2(rw, tmp, SPointLongitude.Get(ref origin), clipFlags);
                     // renderingState is refreshed from the clipped point so that stage two tests
                     // the new direction, not the original one.
                     renderingState = from.GetDirection();
@@ -47,14 +47,14 @@ namespace Geodesy
                 {
                     long n = (renderingState & NumericConstants.GetInt(8228)) != 0 ? clipFlags.MinTileX : clipFlags.MinTileY;
                     point = anchor.GetPoint();
-                    long s = Drift.Invoke(ref point);
+                    long s = SPointLatitude.Get(ref point);
                     point = from.GetPoint();
-                    int fromY = Drift.Invoke(ref point);
+                    int fromY = SPointLatitude.Get(ref point);
                     point = anchor.GetPoint();
-                    long tmp = s + (fromY - Drift.Invoke(ref point)) * (n - xdif) / x;
+                    long tmp = s + (fromY - SPointLatitude.Get(ref point)) * (n - xdif) / x;
                     // The cast to int assumes the interpolated value stays within int range, since
                     // it lies between the two ends.
-                    from = new ProjectedPoint2((int)tmp, n, InstanceHolder068.Invoke(ref origin), clipFlags);
+                    from = new ProjectedPoint2((int)tmp, n, SPointLongitude.Get(ref origin), clipFlags);
                 }
             }
             return from.GetPoint();
@@ -66,7 +66,7 @@ namespace Geodesy
             SPoint cp1b;
             // An offset jump larger than the threshold means the segment wraps around the seam
             // instead of running straight across the map.
-            if (Nacre.Invoke(end.GetOffset() - start.GetOffset()) > InstanceHolder055.Invoke())
+            if (LongMagnitude.Of(end.GetOffset() - start.GetOffset()) > HalfCircumferenceUnits.Get())
             { // Special case - near the equator 
                 if (end.GetDirection() == 0 || start.GetDirection() == 0)
                 { // There could be only one rectangle to the south
@@ -125,9 +125,9 @@ namespace Geodesy
                 if ((end.GetOffset() > clipFlags.Limit) != (start.GetOffset() > clipFlags.Limit))
                 {
                     cp1b = end.GetPoint();
-                    bool endAbove = Drift.Invoke(ref cp1b) > clipFlags.Level;
+                    bool endAbove = SPointLatitude.Get(ref cp1b) > clipFlags.Level;
                     cp1b = start.GetPoint();
-                    bool startAbove = Drift.Invoke(ref cp1b) > clipFlags.Level;
+                    bool startAbove = SPointLatitude.Get(ref cp1b) > clipFlags.Level;
                     // When both ends lie on the same side of Level, that side alone picks the X or
                     // Y counter. Otherwise the exact crossing point decides.
                     if (endAbove == startAbove)
@@ -191,7 +191,7 @@ namespace Geodesy
         /// </summary>
         private void GetRectCrossEW_alt(ref PolylineClipper clipper, ProjectedPoint2 start, ProjectedPoint2 end, ClipFlags clipFlags)
         {
-            if (Nacre.Invoke(end.GetOffset() - start.GetOffset()) > InstanceHolder055.Invoke())
+            if (LongMagnitude.Of(end.GetOffset() - start.GetOffset()) > HalfCircumferenceUnits.Get())
             { // Special case - near the equator 
                 if (end.GetDirection() == 0 || start.GetDirection() == 0)
                 {
@@ -241,13 +241,13 @@ namespace Geodesy
         {
             long offsetDif = second.GetOffset() - first.GetOffset();
             SPoint point = second.GetPoint();
-            int secondY = Drift.Invoke(ref point);
+            int secondY = SPointLatitude.Get(ref point);
             point = first.GetPoint();
             // This is a cross-product style sign test of the segment against the point (limit,
             // level), done in long arithmetic so that the products do not overflow int.
-            long cross = (secondY - Drift.Invoke(ref point)) * (limit - first.GetOffset());
+            long cross = (secondY - SPointLatitude.Get(ref point)) * (limit - first.GetOffset());
             point = first.GetPoint();
-            cross += (Drift.Invoke(ref point) - level) * offsetDif;
+            cross += (SPointLatitude.Get(ref point) - level) * offsetDif;
             // Multiplying by a negative offsetDif flips the sign of the test, so each direction of
             // travel uses its own comparison.
             if (offsetDif <= NumericConstants.GetInt(8232))
@@ -260,23 +260,23 @@ namespace Geodesy
         private SPoint ClipToCylinder(in ProjectedPoint2 anchor, in ProjectedPoint2 target, ClipFlags clipFlags)
         {
             // The target offset is first moved onto the anchor's side of the centre by adding or
-            // subtracting one Nettle width, so the interpolation below runs along the short path
+            // subtracting one CircumferenceUnits width, so the interpolation below runs along the short path
             // across the seam rather than across the whole map.
             long yCoordinate = target.GetOffset();
             SPoint point = target.GetPoint();
-            int xCoordinate = Drift.Invoke(ref point);
+            int xCoordinate = SPointLatitude.Get(ref point);
             long yDif = anchor.GetOffset();
-            long lonCenter = InstanceHolder068.Invoke(ref origin);
+            long lonCenter = SPointLongitude.Get(ref origin);
             if (yDif < lonCenter)
             {
                 if (yCoordinate > lonCenter)
                 {
-                    yCoordinate -= Nettle.Invoke();
+                    yCoordinate -= CircumferenceUnits.Get();
                 }
             }
             else if (yCoordinate < lonCenter)
             {
-                yCoordinate += Nettle.Invoke();
+                yCoordinate += CircumferenceUnits.Get();
             }
             // After unwrapping, a zero difference means both ends share an offset. Interpolation
             // is then skipped, which also avoids dividing by zero.
@@ -285,7 +285,7 @@ namespace Geodesy
             {
                 yCoordinate = (yDif < lonCenter) ? clipFlags.MinTileY : clipFlags.MinTileX;
                 point = anchor.GetPoint();
-                int anchorX = Drift.Invoke(ref point);
+                int anchorX = SPointLatitude.Get(ref point);
                 // Linear interpolation in integer arithmetic that truncates toward zero. For
                 // example, anchorX 10, target x 30, yDif 0, unwrapped offset 100 and edge 50 give
                 // 10 + 20 * 50 / 100 = 20.
@@ -294,36 +294,36 @@ namespace Geodesy
             // The point already lies on the tile edge, and here it is pulled back inside the
             // cylinder's x range. Its offset is re-interpolated along the same anchor line so the
             // point stays on the segment.
-            if (xCoordinate > Uraninite.Invoke(ref clipFlags.Cylinder))
+            if (xCoordinate > CylRectNorth.Get(ref clipFlags.Cylinder))
             {
                 point = anchor.GetPoint();
-                long xIncrement = xCoordinate - Drift.Invoke(ref point);
+                long xIncrement = xCoordinate - SPointLatitude.Get(ref point);
                 if (xIncrement != 0L)
                 {
-                    xCoordinate = Uraninite.Invoke(ref clipFlags.Cylinder);
+                    xCoordinate = CylRectNorth.Get(ref clipFlags.Cylinder);
                     point = anchor.GetPoint();
-                    long yDiff = yDif + (yCoordinate - yDif) * (xCoordinate - Drift.Invoke(ref point)) / xIncrement;
+                    long yDiff = yDif + (yCoordinate - yDif) * (xCoordinate - SPointLatitude.Get(ref point)) / xIncrement;
                     yCoordinate = yDiff;
                 }
             }
             else
             {
-                if (xCoordinate < InstanceHolder128.Invoke(ref clipFlags.Cylinder))
+                if (xCoordinate < CylRectSouth.Get(ref clipFlags.Cylinder))
                 {
                     point = anchor.GetPoint();
-                    long xIncrement = xCoordinate - Drift.Invoke(ref point);
+                    long xIncrement = xCoordinate - SPointLatitude.Get(ref point);
                     if (xIncrement != 0L)
                     {
-                        xCoordinate = InstanceHolder128.Invoke(ref clipFlags.Cylinder);
+                        xCoordinate = CylRectSouth.Get(ref clipFlags.Cylinder);
                         point = anchor.GetPoint();
-                        long yDiff = yDif + (yCoordinate - yDif) * (xCoordinate - Drift.Invoke(ref point)) / xIncrement;
+                        long yDiff = yDif + (yCoordinate - yDif) * (xCoordinate - SPointLatitude.Get(ref point)) / xIncrement;
                         yCoordinate = yDiff;
                     }
                 }
             }
             // The offset may still lie outside the map after unwrapping and clipping, so it is
             // wrapped back around the origin's centre.
-            return new SPoint(xCoordinate, WrapPixelColumn(yCoordinate, InstanceHolder068.Invoke(ref origin)));
+            return new SPoint(xCoordinate, WrapPixelColumn(yCoordinate, SPointLongitude.Get(ref origin)));
         }
 
         /// <summary>
@@ -351,16 +351,16 @@ namespace Geodesy
         {
             if (reference > NumericConstants.GetInt(8280))
             {
-                if (value < (long)reference - InstanceHolder055.Invoke())
+                if (value < (long)reference - HalfCircumferenceUnits.Get())
                 {
-                    return value + Nettle.Invoke() + NumericConstants.GetInt(8284);
+                    return value + CircumferenceUnits.Get() + NumericConstants.GetInt(8284);
                 }
             }
             else if (reference < NumericConstants.GetInt(8288))
             {
-                if (value > (long)reference + InstanceHolder055.Invoke())
+                if (value > (long)reference + HalfCircumferenceUnits.Get())
                 {
-                    return value - Nettle.Invoke() - NumericConstants.GetInt(8292);
+                    return value - CircumferenceUnits.Get() - NumericConstants.GetInt(8292);
                 }
             }
             return value;

@@ -56,16 +56,16 @@ namespace Geodesy
 		internal ContourTracer( IGeoConverter projection, CylRect bounds )
 		{
 			baseProjection = projection ;
-			distance = InstanceHolder42.Invoke( NumericConstants.ReadDouble( 9308 ) ) ;
+			distance = DistanceFromMeters.Create( NumericConstants.ReadDouble( 9308 ) ) ;
 			CylRect initialBounds ;
 			// If the check on the supplied bounds returns true, a default extent replaces it.
-			if( !Cedar.Invoke( ref bounds ) )
+			if( !CylRectEmpty.Test( ref bounds ) )
 			{
 				initialBounds = bounds ;
 			}
 			else
 			{
-				initialBounds = InstanceHolder34.Invoke() ;
+				initialBounds = WholeWorldRect.Get() ;
 			}
 			cylBounds = initialBounds ;
 			tileLevel = (ProcessingStage)NumericConstants.ReadInt32( 9316 ) ;
@@ -78,7 +78,7 @@ namespace Geodesy
 			viewSize = new PixelSize( NumericConstants.ReadInt32( 9376 ), NumericConstants.ReadInt32( 9380 ) ) ;
 			zoom = NumericConstants.ReadInt32( 9384 ) ;
 			validPixelRect = new PixelRect( NumericConstants.ReadInt32( 9388 ), NumericConstants.ReadInt32( 9392 ), NumericConstants.ReadInt32( 9396 ), NumericConstants.ReadInt32( 9400 ) ) ;
-			heading = InstanceHolder077.Invoke( NumericConstants.ReadDouble( 9404 ) ) ;
+			heading = BearingFromDegrees.Create( NumericConstants.ReadDouble( 9404 ) ) ;
 			// Every derived field is filled in before UpdateBounds runs, because it reads them.
 			UpdateBounds() ;
 		}
@@ -136,25 +136,25 @@ namespace Geodesy
 		/// </summary>
 		public void SetBounds( CylRect bounds )
 		{
-			double lonSpan = InstanceHolder062.Invoke( baseProjection.WrapValue( InstanceHolder061.Invoke( ref bounds ) ) - baseProjection.WrapValue( SingletonHolder27.Invoke( ref bounds ) ) ) ;
+			double lonSpan = AbsoluteValue.Of( baseProjection.WrapValue( CylRectNorthDegrees.Get( ref bounds ) ) - baseProjection.WrapValue( CylRectSouthDegrees.Get( ref bounds ) ) ) ;
 			// The midpoint of the two wrapped values is converted with ComputeMercatorY to give
 			// the Y of the center.
-			double midValue = ( baseProjection.WrapValue( InstanceHolder061.Invoke( ref bounds ) ) + baseProjection.WrapValue( SingletonHolder27.Invoke( ref bounds ) ) ) / NumericConstants.ReadDouble( 7728 ) ;
+			double midValue = ( baseProjection.WrapValue( CylRectNorthDegrees.Get( ref bounds ) ) + baseProjection.WrapValue( CylRectSouthDegrees.Get( ref bounds ) ) ) / NumericConstants.ReadDouble( 7728 ) ;
 			double centerY = baseProjection.ComputeMercatorY( midValue ) ;
 			double spanX = lonSpan * NumericConstants.ReadDouble( 7736 ) * NumericConstants.ReadDouble( 7744 ) ;
 			PixelRect viewport = PixelViewport ;
-			double viewWidth = InstanceHolder097.Invoke( ref viewport ) ;
+			double viewWidth = PixelRectWidth.Get( ref viewport ) ;
 			Distance radius = Radius ;
-			double scaleX = spanX / ( viewWidth * InstanceHolder16.Invoke( ref radius ) ) ;
-			Angle latSpan = Harbor.Invoke( ref bounds ) ;
-			double spanY = Zeolite.Invoke( ref latSpan ) * NumericConstants.ReadDouble( 7752 ) * NumericConstants.ReadDouble( 7760 ) ;
+			double scaleX = spanX / ( viewWidth * DistanceMeters.Get( ref radius ) ) ;
+			Angle latSpan = CylRectVerticalAngle.Get( ref bounds ) ;
+			double spanY = AngleDegrees.Get( ref latSpan ) * NumericConstants.ReadDouble( 7752 ) * NumericConstants.ReadDouble( 7760 ) ;
 			viewport = PixelViewport ;
-			double viewHeight = InstanceHolder044.Invoke( ref viewport ) ;
+			double viewHeight = PixelRectHeight.Get( ref viewport ) ;
 			radius = Radius ;
-			double scaleY = spanY / ( viewHeight * InstanceHolder16.Invoke( ref radius ) ) ;
+			double scaleY = spanY / ( viewHeight * DistanceMeters.Get( ref radius ) ) ;
 			// A single level is taken from the X and Y scales, so the extent fits along both axes
 			// of the viewport.
-			int level = (int)InstanceHolder083.Invoke( scaleX, scaleY ) ;
+			int level = (int)DoubleMinMax.Min( scaleX, scaleY ) ;
 			int roundedLevel = ZoomLevels.Round( level, (ZoomLevels.Rounding)NumericConstants.ReadInt32( 7768 ) ) ;
 			// If rounding dropped the level below a fixed fraction of the raw level, a second
 			// rounding mode is applied.
@@ -163,12 +163,12 @@ namespace Geodesy
 				roundedLevel = ZoomLevels.Round( roundedLevel, (ZoomLevels.Rounding)NumericConstants.ReadInt32( 7780 ) ) ;
 			}
 			// The level is applied before the center, so the center is mapped at the new zoom.
-			MapLevel( roundedLevel, InstanceHolder20.Invoke() ) ;
-			SPoint center = Juniper.Invoke( ref bounds ) ;
-			MapPoint( InstanceHolder1192.Invoke( centerY, InstanceHolder081.Invoke( ref center ), (AngleUnits)NumericConstants.ReadInt32( 7784 ) ), InstanceHolder20.Invoke() ) ;
+			MapLevel( roundedLevel, DefaultPixelPoint.Create() ) ;
+			SPoint center = CylRectCenter.Get( ref bounds ) ;
+			MapPoint( GeoPointFromNumbers.Create( centerY, SPointLongitudeDegrees.Get( ref center ), (AngleUnits)NumericConstants.ReadInt32( 7784 ) ), DefaultPixelPoint.Create() ) ;
 			// bounds2 is updated last. It is the extent that TryToPixel and TryFromPixel test
 			// points against.
-			InstanceHolder088.Invoke( ref bounds2, ref bounds ) ;
+			CylRectCovers.Test( ref bounds2, ref bounds ) ;
 		}
 
 		private void ProjectPoint( out PixelPointF pixel, in SPoint point )
@@ -177,8 +177,8 @@ namespace Geodesy
 			// The X offset is measured from the origin's tile index, and Y from baseLatitude. Both
 			// then go through the same 2x2 matrix and are shifted by pixelOrigin, so the two
 			// ProjectPoint overloads must stay in step.
-			double dx = ComputeTileIndex( InstanceHolder068.Invoke( ref source ), InstanceHolder068.Invoke( ref origin ) ) - InstanceHolder068.Invoke( ref origin ) ;
-			double dy = ( WrapValue( InstanceHolder034.Invoke( ref source ) ) - baseLatitude ) * InstanceHolder1272.Invoke() ;
+			double dx = ComputeTileIndex( SPointLongitude.Get( ref source ), SPointLongitude.Get( ref origin ) ) - SPointLongitude.Get( ref origin ) ;
+			double dy = ( WrapValue( SPointLatitudeDegrees.Get( ref source ) ) - baseLatitude ) * UnitsPerDegree.Get() ;
 			pixel = new PixelPointF
 			(
 				(float)( matrixA * dx + matrixB * dy + pixelOrigin._x ),
@@ -190,10 +190,10 @@ namespace Geodesy
 		{
 			// This overload takes the X offset already computed by the projected point, instead of
 			// deriving it through ComputeTileIndex.
-			double dx = projected.GetOffset() - InstanceHolder068.Invoke( ref origin ) ;
+			double dx = projected.GetOffset() - SPointLongitude.Get( ref origin ) ;
 			double dy ;
 			SPoint point = projected.GetPoint() ;
-			dy = ( WrapValue( InstanceHolder034.Invoke( ref point ) ) - baseLatitude ) * InstanceHolder1272.Invoke() ;
+			dy = ( WrapValue( SPointLatitudeDegrees.Get( ref point ) ) - baseLatitude ) * UnitsPerDegree.Get() ;
 			return new PixelPointF
 			(
 				(float)( matrixA * dx + matrixB * dy + pixelOrigin._x ),
@@ -215,12 +215,12 @@ namespace Geodesy
 			PixelPoint pixelPoint = default( PixelPoint ) ;
 			// There are three containment tests, in this order: the world extent bounds2, then
 			// pixelBounds, then validPixelRect. Failing an outer test skips the inner ones.
-			if( InstanceHolder102.Invoke( ref bounds2, point ) )
+			if( CylRectContains.Test( ref bounds2, point ) )
 			{
-				Indigo.Invoke( ref pixelPoint, (int)pixel._x, (int)pixel._y ) ;
-				if( InstanceHolder40.Invoke( ref pixelBounds, pixelPoint ) )
+				PixelPointFromXY.Assign( ref pixelPoint, (int)pixel._x, (int)pixel._y ) ;
+				if( PixelRectContains.Test( ref pixelBounds, pixelPoint ) )
 				{
-					if( !InstanceHolder40.Invoke( ref validPixelRect, pixelPoint ) )
+					if( !PixelRectContains.Test( ref validPixelRect, pixelPoint ) )
 					{
 						return NumericConstants.ReadInt32( 7788 ) != 0 ;
 					}
@@ -243,39 +243,39 @@ namespace Geodesy
 			ConvertPixelToTile( ref tileX, ref tileY, in pixel ) ;
 			// A single wrap step first handles a Y index that is just one period outside the
 			// range, so the common case never reaches the loop below.
-			if( tileY > InstanceHolder055.Invoke() )
+			if( tileY > HalfCircumferenceUnits.Get() )
 			{
-				tileY -= Nettle.Invoke() ;
+				tileY -= CircumferenceUnits.Get() ;
 			}
-			else if( tileY < -InstanceHolder055.Invoke() )
+			else if( tileY < -HalfCircumferenceUnits.Get() )
 			{
-				tileY += Nettle.Invoke() ;
+				tileY += CircumferenceUnits.Get() ;
 			}
 			// When the tile position is out of range, the X index is clamped but the Y index is
 			// wrapped repeatedly until it is in range. A point is still produced, but the method
 			// returns early without the view checks below.
-			if( tileX < -InstanceHolder99.Invoke() || tileX > InstanceHolder99.Invoke() || ( tileY < -InstanceHolder055.Invoke() || tileY > InstanceHolder055.Invoke() ) )
+			if( tileX < -MaxLatitudeUnits.Get() || tileX > MaxLatitudeUnits.Get() || ( tileY < -HalfCircumferenceUnits.Get() || tileY > HalfCircumferenceUnits.Get() ) )
 			{
-				tileX = Yarrow.Invoke( tileX, -InstanceHolder99.Invoke(), InstanceHolder99.Invoke() ) ;
-				while( tileY > InstanceHolder055.Invoke() )
+				tileX = LongRangeClamp.Of( tileX, -MaxLatitudeUnits.Get(), MaxLatitudeUnits.Get() ) ;
+				while( tileY > HalfCircumferenceUnits.Get() )
 				{
-					tileY -= Nettle.Invoke() ;
+					tileY -= CircumferenceUnits.Get() ;
 				}
-				while( tileY < -InstanceHolder055.Invoke() )
+				while( tileY < -HalfCircumferenceUnits.Get() )
 				{
-					tileY += Nettle.Invoke() ;
+					tileY += CircumferenceUnits.Get() ;
 				}
 				point = new SPoint( (int)tileX, (int)tileY ) ;
 				return NumericConstants.ReadInt32( 7804 ) != 0 ;
 			}
 			point = new SPoint( (int)tileX, (int)tileY ) ;
 			PixelPoint pixelPoint = default( PixelPoint ) ;
-			if( InstanceHolder102.Invoke( ref bounds2, point ) )
+			if( CylRectContains.Test( ref bounds2, point ) )
 			{
-				Indigo.Invoke( ref pixelPoint, (int)pixel._x, (int)pixel._y ) ;
-				if( InstanceHolder40.Invoke( ref pixelBounds, pixelPoint ) )
+				PixelPointFromXY.Assign( ref pixelPoint, (int)pixel._x, (int)pixel._y ) ;
+				if( PixelRectContains.Test( ref pixelBounds, pixelPoint ) )
 				{
-					return ( InstanceHolder40.Invoke( ref validPixelRect, pixelPoint ) ? 1 : 0 ) == NumericConstants.ReadInt32( 7808 ) ;
+					return ( PixelRectContains.Test( ref validPixelRect, pixelPoint ) ? 1 : 0 ) == NumericConstants.ReadInt32( 7808 ) ;
 				}
 				return NumericConstants.ReadInt32( 7812 ) != 0 ;
 			}
@@ -287,7 +287,7 @@ namespace Geodesy
 			output = default( IPathWriter ) ;
 			// The writer is reset before any cell is added, so nothing is carried over from an
 			// earlier call.
-			RecordStructResetter.Reset( ref output ) ;
+			PathWriterResetter.Reset( ref output ) ;
 			foreach( GeoCell cell in cells )
 			{
 				AddItem( ref output, cell ) ;
@@ -300,7 +300,7 @@ namespace Geodesy
 		public bool TryLoadItems( out IPathWriter output, GeoCell cell )
 		{
 			output = default( IPathWriter ) ;
-			RecordStructResetter.Reset( ref output ) ;
+			PathWriterResetter.Reset( ref output ) ;
 			AddItem( ref output, cell ) ;
 			output.TrimLastSegment() ;
 			return ( !output.HasSinglePoint ? 1 : 0 ) == NumericConstants.ReadInt32( 7824 ) ;

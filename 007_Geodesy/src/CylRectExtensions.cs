@@ -16,7 +16,7 @@ public static void ExpandToCover(this IGeoPixelTransform transform,CylRect rect)
 								level=levels[mid];
 				if(CoversAt(transform,rect,level))
 								{
-									best=SingletonHolder01.Invoke(best,level);
+									best=IntMaximum.Of(best,level);
 									low=mid+NumericConstants.GetInt(7708);
 								}
 				else 
@@ -26,15 +26,15 @@ public static void ExpandToCover(this IGeoPixelTransform transform,CylRect rect)
 							}while(low<high);
 // CoversAt leaves the transform at whichever level was probed last, so the transform is recentred
 // and set to best here.
-var s=transform;var m = Juniper.Invoke(ref rect);s.MapPoint(InstanceHolder1092.Invoke(ref m),InstanceHolder20.Invoke());
-							transform.MapLevel(best,InstanceHolder20.Invoke());
+var s=transform;var m = CylRectCenter.Get(ref rect);s.MapPoint(SPointGeoPoint.Get(ref m),DefaultPixelPoint.Create());
+							transform.MapLevel(best,DefaultPixelPoint.Create());
 }
 private static bool CoversAt(IGeoPixelTransform transform,CylRect rect,int level){
 // This changes the transform itself, so each probe leaves it moved and zoomed.
-var i=transform;var g = Juniper.Invoke(ref rect);i.MapPoint(InstanceHolder1092.Invoke(ref g),InstanceHolder20.Invoke());
-							transform.MapLevel(level,InstanceHolder20.Invoke());
+var i=transform;var g = CylRectCenter.Get(ref rect);i.MapPoint(SPointGeoPoint.Get(ref g),DefaultPixelPoint.Create());
+							transform.MapLevel(level,DefaultPixelPoint.Create());
 var h=transform.ViewBounds;
-return InstanceHolder088.Invoke(ref h,ref rect);
+return CylRectCovers.Test(ref h,ref rect);
 						}
 public static CylRect GetCellBounds(this IGeoPixelTransform transform,PixelPointF center,int radius
 ){PixelPointF corner;CylRect result;SPoint first;bool firstOk;bool secondOk;SPoint second;corner=new PixelPointF(center._x-radius,center._y-radius
@@ -42,7 +42,7 @@ public static CylRect GetCellBounds(this IGeoPixelTransform transform,PixelPoint
 out first,ref corner
 );corner=new PixelPointF(center._x+radius,center._y+radius
 );secondOk=transform.TryFromPixel(out second,ref corner
-);if(firstOk&secondOk){CylRect bounds=InstanceHolder05.Invoke();bounds=InstanceHolder45.Invoke(ref bounds,first);result=InstanceHolder45.Invoke(ref bounds,second);}else{result=transform.InnerBounds;}return result;
+);if(firstOk&secondOk){CylRect bounds=EmptyCylRectFactory.Create();bounds=CylRectPointUnion.Of(ref bounds,first);result=CylRectPointUnion.Of(ref bounds,second);}else{result=transform.InnerBounds;}return result;
 }
 }
 }

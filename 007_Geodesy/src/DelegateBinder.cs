@@ -18,7 +18,7 @@ namespace Geodesy
         /// </summary>
         static DelegateBinder()
         {
-            if ((object)System.Type.GetTypeFromHandle(TypeHandleProvider.GetHandle()) != null)
+            if ((object)System.Type.GetTypeFromHandle(DelegateBinderTypeHandleProvider.GetHandle()) != null)
             {
                 module = Assembly.GetExecutingAssembly().GetModules()[0].ModuleHandle;
             }

@@ -9,41 +9,41 @@ namespace Geodesy {
 		}
 
 		private static Angle ComputeDestinationAngle(Angle angle, Angle offset, CylRect bounds) {
-			double upper = (double)Uraninite.Invoke(ref bounds) / (double)InstanceHolder1272.Invoke();
-			double lower = (double)InstanceHolder128.Invoke(ref bounds) / (double)InstanceHolder1272.Invoke();
+			double upper = (double)CylRectNorth.Get(ref bounds) / (double)UnitsPerDegree.Get();
+			double lower = (double)CylRectSouth.Get(ref bounds) / (double)UnitsPerDegree.Get();
 			// The margin grows with the span and with the offset, whichever the helper picks. The
 			// result is then scaled, and it is taken off both ends before the clamp.
-			double span = InstanceHolder30.Invoke((upper - lower) * NumericConstants.GetDouble(10000), InstanceHolder18.Invoke(ref offset, (AngleUnits)NumericConstants.GetInt32(10008))) * NumericConstants.GetDouble(10012);
-			double maxVal = InstanceHolder30.Invoke(upper - span, NumericConstants.GetDouble(10020));
-			double minVal = InstanceHolder083.Invoke(lower + span, NumericConstants.GetDouble(10028));
-			return InstanceHolder051.Invoke(SingletonHolder16.Invoke(InstanceHolder18.Invoke(ref angle, (AngleUnits)NumericConstants.GetInt32(10036)), minVal, maxVal));
+			double span = Maximum.Of((upper - lower) * NumericConstants.GetDouble(10000), AngleInUnits.Get(ref offset, (AngleUnits)NumericConstants.GetInt32(10008))) * NumericConstants.GetDouble(10012);
+			double maxVal = Maximum.Of(upper - span, NumericConstants.GetDouble(10020));
+			double minVal = DoubleMinMax.Min(lower + span, NumericConstants.GetDouble(10028));
+			return AngleFromDegrees.Create(RangeClamp.Of(AngleInUnits.Get(ref angle, (AngleUnits)NumericConstants.GetInt32(10036)), minVal, maxVal));
 		}
 
 		private static Angle NormalizeAngleInBounds(Angle angle, Angle offset, CylRect bounds) {
-			// Bounds as wide as or wider than Nettle already take in every longitude, so the angle
+			// Bounds as wide as or wider than CircumferenceUnits already take in every longitude, so the angle
 			// is returned as it is.
-			if (Wacke.Invoke(ref bounds) < Nettle.Invoke()) {
-				double divisor = (double)SingletonHolder32.Invoke(ref bounds) / (double)InstanceHolder1272.Invoke();
-				double lat3 = (double)InstanceHolder115.Invoke(ref bounds) / (double)InstanceHolder1272.Invoke();
+			if (CylRectHorizontalLength.Get(ref bounds) < CircumferenceUnits.Get()) {
+				double divisor = (double)CylRectWest.Get(ref bounds) / (double)UnitsPerDegree.Get();
+				double lat3 = (double)CylRectEast.Get(ref bounds) / (double)UnitsPerDegree.Get();
 				// When the bounds cross the seam, the first term of the sum is lower than the
 				// second. A fixed amount is then added so that the span still comes out as a
 				// positive width.
-				double r2 = InstanceHolder30.Invoke((divisor - lat3 + (divisor < lat3 ? NumericConstants.GetDouble(10048) : NumericConstants.GetDouble(10040))) * NumericConstants.GetDouble(10056), InstanceHolder30.Invoke(InstanceHolder18.Invoke(ref offset, (AngleUnits)NumericConstants.GetInt32(10064)), NumericConstants.GetDouble(10068))) * NumericConstants.GetDouble(10076);
+				double r2 = Maximum.Of((divisor - lat3 + (divisor < lat3 ? NumericConstants.GetDouble(10048) : NumericConstants.GetDouble(10040))) * NumericConstants.GetDouble(10056), Maximum.Of(AngleInUnits.Get(ref offset, (AngleUnits)NumericConstants.GetInt32(10064)), NumericConstants.GetDouble(10068))) * NumericConstants.GetDouble(10076);
 				double r3 = divisor - r2;
 				double r4 = lat3 + r2;
-				double r9 = InstanceHolder18.Invoke(ref angle, (AngleUnits)NumericConstants.GetInt32(10084));
-				SPoint mid = Juniper.Invoke(ref bounds);
+				double r9 = AngleInUnits.Get(ref angle, (AngleUnits)NumericConstants.GetInt32(10084));
+				SPoint mid = CylRectCenter.Get(ref bounds);
 				// If the angle is farther than the threshold from the middle of the bounds, it is
 				// shifted by one whole turn first. This way the clamp below works on the side of
 				// the seam that is nearest the bounds.
-				if (InstanceHolder062.Invoke(r9 - InstanceHolder081.Invoke(ref mid)) > NumericConstants.GetDouble(10088)) {
+				if (AbsoluteValue.Of(r9 - SPointLongitudeDegrees.Get(ref mid)) > NumericConstants.GetDouble(10088)) {
 					if (r9 > NumericConstants.GetDouble(10096)) {
 						r9 -= NumericConstants.GetDouble(10104);
 					} else {
 						r9 += NumericConstants.GetDouble(10112);
 					}
 				}
-				r9 = SingletonHolder16.Invoke(r9, r4, r3);
+				r9 = RangeClamp.Of(r9, r4, r3);
 				// The clamp may leave the value just past the seam, so it is wrapped once more
 				// into the valid range.
 				if (r9 > NumericConstants.GetDouble(10120)) {
@@ -51,7 +51,7 @@ namespace Geodesy {
 				} else if (r9 < NumericConstants.GetDouble(10136)) {
 					r9 += NumericConstants.GetDouble(10144);
 				}
-				return InstanceHolder051.Invoke(r9);
+				return AngleFromDegrees.Create(r9);
 			}
 			return angle;
 		}
@@ -70,11 +70,11 @@ namespace Geodesy {
 		private void ConvertPixelToTile(out long xMax, out long yMax, GPPF pix) {
 			double diff_x = pix._x - origin._x,
 				   diff_y = pix._y - origin._y;
-			double dbl_xa = InstanceHolder068.Invoke(ref center) + basisA * diff_x + basisB * diff_y;
-			double dbl_x = centerAngle + (basisC * diff_x + basisD * diff_y) / InstanceHolder1272.Invoke();
+			double dbl_xa = SPointLongitude.Get(ref center) + basisA * diff_x + basisB * diff_y;
+			double dbl_x = centerAngle + (basisC * diff_x + basisD * diff_y) / UnitsPerDegree.Get();
 			// The row is taken through the latitude scale, so rows are not linear in latitude.
-			double dbl_x10 = ComputeLatitudeScale(dbl_x) * InstanceHolder1272.Invoke();
-			double num_xc = SingletonHolder16.Invoke(dbl_xa, NumericConstants.GetDouble(10152), NumericConstants.GetDouble(10160)), num_x10 = SingletonHolder16.Invoke(dbl_x10, NumericConstants.GetDouble(10168), NumericConstants.GetDouble(10176));
+			double dbl_x10 = ComputeLatitudeScale(dbl_x) * UnitsPerDegree.Get();
+			double num_xc = RangeClamp.Of(dbl_xa, NumericConstants.GetDouble(10152), NumericConstants.GetDouble(10160)), num_x10 = RangeClamp.Of(dbl_x10, NumericConstants.GetDouble(10168), NumericConstants.GetDouble(10176));
 			// Rounding is done away from zero on each side of the threshold, so negative values
 			// are not truncated toward zero.
 			yMax = num_xc < NumericConstants.GetDouble(10184) ? -(long)(-num_xc + NumericConstants.GetDouble(10200)) : (long)(num_xc + NumericConstants.GetDouble(10192));
@@ -93,10 +93,10 @@ namespace Geodesy {
 			get { return rightTiles.cylBounds; }
 		}
 		public CylRect MergeRects(GPR wnd, GPR rasterSize) {
-			GPR iExt = Beacon.Invoke(wnd, rasterSize);
-			GPR b3 = Beacon.Invoke(pixelBounds, rasterSize);
-			GPR ext = SingletonHolder31.Invoke(iExt, b3);
-			GPPF[] fc = PixelPointArrayFactory.Create(NumericConstants.GetInt32(10232));
+			GPR iExt = PixelRectShift.Of(wnd, rasterSize);
+			GPR b3 = PixelRectShift.Of(pixelBounds, rasterSize);
+			GPR ext = PixelRectUnion.Of(iExt, b3);
+			GPPF[] fc = PixelPointFArrayFactory.Create(NumericConstants.GetInt32(10232));
 			fc[NumericConstants.GetInt32(10236)] = new GPPF((float)ext._left, (float)ext._top);
 			fc[NumericConstants.GetInt32(10240)] = new GPPF((float)ext._right, (float)ext._top);
 			fc[NumericConstants.GetInt32(10244)] = new GPPF((float)ext._right, (float)ext._bottom);
@@ -111,7 +111,7 @@ namespace Geodesy {
 			// The corner to read first is picked from the heading, so the four tile corners are
 			// read in a rotated order and the left, top, right and bottom stay tied to the screen
 			// after rotation.
-			int sec = NumericConstants.GetInt32(10272) - (int)(InstanceHolder079.Invoke(ref heading, (AngleUnits)NumericConstants.GetInt32(10276)) / NumericConstants.GetDouble(10280));
+			int sec = NumericConstants.GetInt32(10272) - (int)(BearingInUnits.Get(ref heading, (AngleUnits)NumericConstants.GetInt32(10276)) / NumericConstants.GetDouble(10280));
 			if (sec == NumericConstants.GetInt32(10288)) {
 				sec = NumericConstants.GetInt32(10292);
 			}
@@ -137,9 +137,9 @@ namespace Geodesy {
 			}
 			long bottom = fa_yOut[sec];
 
-			// The top is held below center plus the value from InstanceHolder103, and the bottom
+			// The top is held below center plus the value from HalfCircleUnits, and the bottom
 			// above center minus it, each brought inward by a fixed margin.
-			long num1 = InstanceHolder068.Invoke(ref center) + InstanceHolder103.Invoke() - NumericConstants.GetInt32(10332), num2 = InstanceHolder068.Invoke(ref center) - InstanceHolder103.Invoke() + NumericConstants.GetInt32(10336);
+			long num1 = SPointLongitude.Get(ref center) + HalfCircleUnits.Get() - NumericConstants.GetInt32(10332), num2 = SPointLongitude.Get(ref center) - HalfCircleUnits.Get() + NumericConstants.GetInt32(10336);
 			if (top > num1) {
 				top = num1;
 			}
@@ -147,25 +147,25 @@ namespace Geodesy {
 				bottom = num2;
 			}
 			// Left and right are clamped rather than wrapped, so a window past the edge is cut at
-			// the Ivory limit and does not fold round.
-			left = Yarrow.Invoke(left, -Ivory.Invoke(), Ivory.Invoke());
-			right = Yarrow.Invoke(right, -Ivory.Invoke(), Ivory.Invoke());
-			// The top and bottom are shifted by Nettle steps until they fall within plus or minus
-			// the InstanceHolder103 value. These are while loops, so a value several steps out of
+			// the MaxLatitudeLong limit and does not fold round.
+			left = LongRangeClamp.Of(left, -MaxLatitudeLong.Get(), MaxLatitudeLong.Get());
+			right = LongRangeClamp.Of(right, -MaxLatitudeLong.Get(), MaxLatitudeLong.Get());
+			// The top and bottom are shifted by CircumferenceUnits steps until they fall within plus or minus
+			// the HalfCircleUnits value. These are while loops, so a value several steps out of
 			// range is still brought back.
-			while (top > InstanceHolder103.Invoke()) {
-				top -= Nettle.Invoke();
+			while (top > HalfCircleUnits.Get()) {
+				top -= CircumferenceUnits.Get();
 			}
-			while (top < -InstanceHolder103.Invoke()) {
-				top += Nettle.Invoke();
+			while (top < -HalfCircleUnits.Get()) {
+				top += CircumferenceUnits.Get();
 			}
-			while (bottom > InstanceHolder103.Invoke()) {
-				bottom -= Nettle.Invoke();
+			while (bottom > HalfCircleUnits.Get()) {
+				bottom -= CircumferenceUnits.Get();
 			}
-			while (bottom < -InstanceHolder103.Invoke()) {
-				bottom += Nettle.Invoke();
+			while (bottom < -HalfCircleUnits.Get()) {
+				bottom += CircumferenceUnits.Get();
 			}
-			return Topaz.Invoke((int)left, (int)right, (int)top, (int)bottom);
+			return CylRectFromUnits.Create((int)left, (int)right, (int)top, (int)bottom);
 		}
 		#endregion
 	}

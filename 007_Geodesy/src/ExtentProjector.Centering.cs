@@ -25,10 +25,10 @@ namespace Geodesy {
       // through to the final correction below.
       for (fevals = NumericConstants.GetInt32(10612); fevals < NumericConstants.GetInt32(10720); fevals += NumericConstants.GetInt32(10716)) {
         TryToPixel(out PixelPointF scPixel, in center);
-        InstanceHolder57.Invoke(ref size, mapCenter, new PixelPoint(scPixel));
+        PixelSizeFromPoints.Assign(ref size, mapCenter, new PixelPoint(scPixel));
         // A zero offset means center already sits on mapCenter, so no further step is needed.
         if (size._width == 0 && size._height == 0) break;
-        var thisValue = SingletonHolder21.Invoke(size._width, NumericConstants.GetDouble(10616)) + SingletonHolder21.Invoke(size._height, NumericConstants.GetDouble(10624));
+        var thisValue = Power.Of(size._width, NumericConstants.GetDouble(10616)) + Power.Of(size._height, NumericConstants.GetDouble(10624));
         // Stops once the offset grows past a multiple of the best offset seen so far, so a
         // diverging step ends the loop instead of being repeated.
         if (thisValue > NumericConstants.GetDouble(10632) * minPixVal) break;
@@ -41,15 +41,15 @@ namespace Geodesy {
           PixelPointF mpPixel = new PixelPointF(mapCenter);
           TryFromPixel(out SPoint mapPoint, in mpPixel);
           double mapScale = NumericConstants.GetDouble(10648);
-          GeoPoint geo = InstanceHolder1092.Invoke(ref mapPoint);
-          Angle lat = Velvet.Invoke(ref geo);
-          double mapReach = InstanceHolder062.Invoke(mapScale / Garnet.Invoke(InstanceHolder01.Invoke(ref lat)));
+          GeoPoint geo = SPointGeoPoint.Get(ref mapPoint);
+          Angle lat = GeoPointLatitude.Get(ref geo);
+          double mapReach = AbsoluteValue.Of(mapScale / Cosine.Of(AngleRadians.Get(ref lat)));
           double centerScale = NumericConstants.GetDouble(10656);
-          geo = InstanceHolder1092.Invoke(ref center);
-          lat = Velvet.Invoke(ref geo);
+          geo = SPointGeoPoint.Get(ref center);
+          lat = GeoPointLatitude.Get(ref geo);
           // dLength compares the scaled reach at the current map point with that at center; the
           // larger the gap, the smaller the divisor chosen below.
-          double dLength = InstanceHolder062.Invoke(mapReach - InstanceHolder062.Invoke(centerScale / Garnet.Invoke(InstanceHolder01.Invoke(ref lat))));
+          double dLength = AbsoluteValue.Of(mapReach - AbsoluteValue.Of(centerScale / Cosine.Of(AngleRadians.Get(ref lat))));
           int factor = NumericConstants.GetInt32(10664);
           if (dLength > NumericConstants.GetDouble(10668)) factor = NumericConstants.GetInt32(10676);
           else if (dLength > NumericConstants.GetDouble(10680)) factor = NumericConstants.GetInt32(10688);
@@ -59,7 +59,7 @@ namespace Geodesy {
           // at least one pixel of step in its sign.
           newPad._width = (size._width + factor - NumericConstants.GetInt32(10704)) / factor;
           newPad._height = (size._height + factor - NumericConstants.GetInt32(10708)) / factor;
-          SingletonHolder19.Invoke(ref scalarDrop, -newPad._width, -newPad._height);
+          PixelSizeFromDimensions.Assign(ref scalarDrop, -newPad._width, -newPad._height);
           // An empty step would leave the view unchanged on every later pass, so the loop ends
           // here.
           if (scalarDrop._height == 0 && scalarDrop._width == 0) break;
@@ -71,24 +71,24 @@ namespace Geodesy {
       TryFromPixel(out SPoint topLeft, in mcPixel);
       // The leftover offset in the unprojected units: latitude taken directly, longitude scaled by
       // the latitude factor at center and rescaled below at the new centre's latitude.
-      var latPx = (long)Drift.Invoke(ref topLeft) - (long)Drift.Invoke(ref center);
-      var lngPx = (double)InstanceHolder068.Invoke(ref topLeft) - (double)InstanceHolder068.Invoke(ref center);
-      GeoPoint fromGeo = InstanceHolder1092.Invoke(ref center);
-      Angle fromLat = Velvet.Invoke(ref fromGeo);
-      var lngDist = lngPx * Garnet.Invoke(InstanceHolder01.Invoke(ref fromLat));
-      GeoPoint toGeo = InstanceHolder1092.Invoke(ref this.center);
-      Angle toLat = Velvet.Invoke(ref toGeo);
-      var newSC_X = (long)(lngDist / Garnet.Invoke(InstanceHolder01.Invoke(ref toLat)));
-      long newSC_Y = Drift.Invoke(ref this.center) - latPx;
-      // Latitude is clamped to the symmetric range given by InstanceHolder99.
-      newSC_Y = Yarrow.Invoke(newSC_Y, -InstanceHolder99.Invoke(), InstanceHolder99.Invoke());
-      long newSC_Z = InstanceHolder068.Invoke(ref this.center) - newSC_X;
-      // Longitude is wrapped by one full span when it leaves the range given by InstanceHolder055,
+      var latPx = (long)SPointLatitude.Get(ref topLeft) - (long)SPointLatitude.Get(ref center);
+      var lngPx = (double)SPointLongitude.Get(ref topLeft) - (double)SPointLongitude.Get(ref center);
+      GeoPoint fromGeo = SPointGeoPoint.Get(ref center);
+      Angle fromLat = GeoPointLatitude.Get(ref fromGeo);
+      var lngDist = lngPx * Cosine.Of(AngleRadians.Get(ref fromLat));
+      GeoPoint toGeo = SPointGeoPoint.Get(ref this.center);
+      Angle toLat = GeoPointLatitude.Get(ref toGeo);
+      var newSC_X = (long)(lngDist / Cosine.Of(AngleRadians.Get(ref toLat)));
+      long newSC_Y = SPointLatitude.Get(ref this.center) - latPx;
+      // Latitude is clamped to the symmetric range given by MaxLatitudeUnits.
+      newSC_Y = LongRangeClamp.Of(newSC_Y, -MaxLatitudeUnits.Get(), MaxLatitudeUnits.Get());
+      long newSC_Z = SPointLongitude.Get(ref this.center) - newSC_X;
+      // Longitude is wrapped by one full span when it leaves the range given by HalfCircumferenceUnits,
       // so the centre stays on the same side of the date line.
-      if (newSC_Z > InstanceHolder055.Invoke()) {
-        newSC_Z -= Nettle.Invoke();
-      } else if (newSC_Z < -InstanceHolder055.Invoke()) {
-        newSC_Z += Nettle.Invoke();
+      if (newSC_Z > HalfCircumferenceUnits.Get()) {
+        newSC_Z -= CircumferenceUnits.Get();
+      } else if (newSC_Z < -HalfCircumferenceUnits.Get()) {
+        newSC_Z += CircumferenceUnits.Get();
       }
       // SPoint takes latitude first, then longitude.
       this.center = new SPoint((int)newSC_Y, (int)newSC_Z);
@@ -98,21 +98,21 @@ namespace Geodesy {
 
     #region utilities
     public GeoPoint Origin {
-      get { return InstanceHolder1092.Invoke(ref center); }
+      get { return SPointGeoPoint.Get(ref center); }
     }
 
     public void MapPoint(GeoPoint newCenter, PixelPoint mapCenter) {
-      // Positions rejected by InstanceHolder085 leave the view unchanged.
-      if (!InstanceHolder085.Invoke(ref newCenter)) return;
+      // Positions rejected by GeoPointValid leave the view unchanged.
+      if (!GeoPointValid.Test(ref newCenter)) return;
       SPoint oldCenter = new SPoint();
-      Glimmer.Invoke(ref oldCenter, newCenter);
-      Distance scale = InstanceHolder043.Invoke(distance, stepCount);
+      SPointFromGeoPoint.Assign(ref oldCenter, newCenter);
+      Distance scale = DistanceTimesFactor.Of(distance, stepCount);
       // If either coordinate of mapCenter equals the marker value, no screen anchor applies and
       // the centre is set directly.
       if (mapCenter._x == NumericConstants.GetInt32(10724) || mapCenter._y == NumericConstants.GetInt32(10728)) {
         // The view is only moved when the new point differs from the current centre by more than a
         // fraction of the scale; smaller changes are ignored.
-        if (InstanceHolder114.Invoke(ref center, oldCenter, InstanceHolder043.Invoke(scale, NumericConstants.GetDouble(10732)))) {
+        if (SPointsApart.Test(ref center, oldCenter, DistanceTimesFactor.Of(scale, NumericConstants.GetDouble(10732)))) {
           center = oldCenter;
           RecalculateBounds();
         }
@@ -121,7 +121,7 @@ namespace Geodesy {
         TryFromPixel(out SPoint latestCenter, in calcCenter);
         // With an anchor, the comparison is against the point currently under mapCenter, so the
         // pixel under the anchor is what stays fixed.
-        if (InstanceHolder114.Invoke(ref latestCenter, oldCenter, InstanceHolder043.Invoke(scale, NumericConstants.GetDouble(10740)))) {
+        if (SPointsApart.Test(ref latestCenter, oldCenter, DistanceTimesFactor.Of(scale, NumericConstants.GetDouble(10740)))) {
           TraceBoundary(oldCenter, mapCenter);
         }
       }
@@ -133,7 +133,7 @@ namespace Geodesy {
 
     public void MapBearing(Bearing newBearing, PixelPoint mapCenter) {
       // An unchanged bearing returns early without recalculating.
-      if (!Lapis.Invoke(heading, newBearing)) return;
+      if (!BearingUnequal.Test(heading, newBearing)) return;
       else if (mapCenter._x == NumericConstants.GetInt32(10748) || mapCenter._y == NumericConstants.GetInt32(10752)) {
         heading = newBearing;
         RecalculateBounds();
@@ -159,7 +159,7 @@ namespace Geodesy {
       var retVal = TryFromPixel(out unprojectedPoint, in screenPoint);
       // The EdgeRecord is built even when the conversion fails; callers must check the returned
       // flag.
-      geoPoint = new EdgeRecord(InstanceHolder1092.Invoke(ref unprojectedPoint));
+      geoPoint = new EdgeRecord(SPointGeoPoint.Get(ref unprojectedPoint));
       return retVal;
     }
 
@@ -237,8 +237,8 @@ namespace Geodesy {
       public ClipPosition(ProjectedPoint point, int level, ref ClipContext context) {
         position = point;
         // The wrapped longitude is what the outcode below is computed from.
-        timestamp = ExtentProjector.WrapLongitude(Wolfram.Invoke(ref point), level);
-        zoom = ExtentProjector.ComputeOutcode(InstanceHolder117.Invoke(ref point), timestamp, ref context);
+        timestamp = ExtentProjector.WrapLongitude(ProjectedPointX.Get(ref point), level);
+        zoom = ExtentProjector.ComputeOutcode(ProjectedPointY.Get(ref point), timestamp, ref context);
       }
     }
   }

@@ -71,26 +71,26 @@ namespace Geodesy
                 cylBounds = owner.MergeRects(rect, new PixelRect(margin + NumericConstants.Get(12204), margin + NumericConstants.Get(12208), margin + NumericConstants.Get(12212), margin + NumericConstants.Get(12216)));
                 // Start columns are wrapped against the same width as ClipPosition uses, so they
                 // can be compared with wrapped positions.
-                startColumn = ExtentProjector.WrapLongitude(SingletonHolder32.Invoke(ref cylBounds), wrapWidth);
-                startRow = ExtentProjector.WrapLongitude(InstanceHolder115.Invoke(ref cylBounds), wrapWidth);
+                startColumn = ExtentProjector.WrapLongitude(CylRectWest.Get(ref cylBounds), wrapWidth);
+                startRow = ExtentProjector.WrapLongitude(CylRectEast.Get(ref cylBounds), wrapWidth);
                 PixelPointF firstCorner, secondCorner, thirdCorner, fourthCorner;
                 long leftLimit, rightLimit, topLimit, bottomLimit;
-                ProjectedPoint origin = owner.projector.Project(Juniper.Invoke(ref cylBounds));
-                projectedIndex = InstanceHolder117.Invoke(ref origin);
-                SPoint corner = Juniper.Invoke(ref cylBounds);
-                endRow = ExtentProjector.WrapLongitude(InstanceHolder068.Invoke(ref corner), wrapWidth);
+                ProjectedPoint origin = owner.projector.Project(CylRectCenter.Get(ref cylBounds));
+                projectedIndex = ProjectedPointY.Get(ref origin);
+                SPoint corner = CylRectCenter.Get(ref cylBounds);
+                endRow = ExtentProjector.WrapLongitude(SPointLongitude.Get(ref corner), wrapWidth);
                 // The projected bounds come from the merged rectangle, not from the original rect,
                 // so they include the margin.
                 projectedBounds = owner.projector.Project(cylBounds);
-                corner = InstanceHolder75.Invoke(ref cylBounds);
+                corner = CylRectNorthWest.Get(ref cylBounds);
                 // All four corners are converted because after projection any one of them can be
                 // the extreme on either axis.
                 owner.TryToPixel(out firstCorner, ref corner);
-                corner = Ulexite.Invoke(ref cylBounds);
+                corner = CylRectSouthWest.Get(ref cylBounds);
                 owner.TryToPixel(out secondCorner, ref corner);
-                corner = InstanceHolder22.Invoke(ref cylBounds);
+                corner = CylRectNorthEast.Get(ref cylBounds);
                 owner.TryToPixel(out thirdCorner, ref corner);
-                corner = InstanceHolder025.Invoke(ref cylBounds);
+                corner = CylRectSouthEast.Get(ref cylBounds);
                 owner.TryToPixel(out fourthCorner, ref corner);
                 // Each axis limit is a reduction over the four corner values; left and top use one
                 // reduction and right and bottom the other.
@@ -99,32 +99,32 @@ namespace Geodesy
                 leftValues[NumericConstants.Get(12228)] = secondCorner._x;
                 leftValues[NumericConstants.Get(12232)] = thirdCorner._x;
                 leftValues[NumericConstants.Get(12236)] = fourthCorner._x;
-                leftLimit = (long)InstanceHolder136.Invoke(InstanceHolder066.Invoke(leftValues));
+                leftLimit = (long)Floor.Of(FloatArrayMin.Of(leftValues));
                 float[] rightValues = FloatArrayFactory.Create(NumericConstants.Get(12240));
                 rightValues[NumericConstants.Get(12244)] = firstCorner._x;
                 rightValues[NumericConstants.Get(12248)] = secondCorner._x;
                 rightValues[NumericConstants.Get(12252)] = thirdCorner._x;
                 rightValues[NumericConstants.Get(12256)] = fourthCorner._x;
-                rightLimit = (long)Pearl.Invoke(SingletonHolder30.Invoke(rightValues));
+                rightLimit = (long)Ceiling.Of(FloatArrayMax.Of(rightValues));
                 float[] topValues = FloatArrayFactory.Create(NumericConstants.Get(12260));
                 topValues[NumericConstants.Get(12264)] = firstCorner._y;
                 topValues[NumericConstants.Get(12268)] = secondCorner._y;
                 topValues[NumericConstants.Get(12272)] = thirdCorner._y;
                 topValues[NumericConstants.Get(12276)] = fourthCorner._y;
-                topLimit = (long)InstanceHolder136.Invoke(InstanceHolder066.Invoke(topValues));
+                topLimit = (long)Floor.Of(FloatArrayMin.Of(topValues));
                 float[] bottomValues = FloatArrayFactory.Create(NumericConstants.Get(12280));
                 bottomValues[NumericConstants.Get(12284)] = firstCorner._y;
                 bottomValues[NumericConstants.Get(12288)] = secondCorner._y;
                 bottomValues[NumericConstants.Get(12292)] = thirdCorner._y;
                 bottomValues[NumericConstants.Get(12296)] = fourthCorner._y;
-                bottomLimit = (long)Pearl.Invoke(SingletonHolder30.Invoke(bottomValues));
+                bottomLimit = (long)Ceiling.Of(FloatArrayMax.Of(bottomValues));
                 // Each final edge is the padded pixel edge combined with the projected corner
                 // limit, so the clip area cannot reach past what the projected region covers on
                 // either side.
-                pixelBounds._left = (int)InstanceHolder09.Invoke(rect._left - margin, leftLimit);
-                pixelBounds._right = (int)InstanceHolder1292.Invoke(rect._right + margin, rightLimit);
-                pixelBounds._top = (int)InstanceHolder09.Invoke(rect._top - margin, topLimit);
-                pixelBounds._bottom = (int)InstanceHolder1292.Invoke(rect._bottom + margin, bottomLimit);
+                pixelBounds._left = (int)LongMaximum.Of(rect._left - margin, leftLimit);
+                pixelBounds._right = (int)LongMinimum.Of(rect._right + margin, rightLimit);
+                pixelBounds._top = (int)LongMaximum.Of(rect._top - margin, topLimit);
+                pixelBounds._bottom = (int)LongMinimum.Of(rect._bottom + margin, bottomLimit);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Geodesy
             /// One shared instance whose SelectPoint serves as the cached delegate target for
             /// pointSelector.
             /// </summary>
-            public static readonly ExtentProjector.SelectorCache Instance = Ignimbrite.Invoke();
+            public static readonly ExtentProjector.SelectorCache Instance = SelectorCacheFactory.Create();
 
             public SelectorCache()
             {

@@ -35,19 +35,19 @@ namespace Geodesy
         /// <summary>
         /// Spacing scales with stepCount and sets the sampling distance for circle arcs.
         /// </summary>
-        public Distance Spacing => InstanceHolder043.Invoke(InstanceHolder42.Invoke(NumericConstants.GetDouble(9560)), stepCount);
+        public Distance Spacing => DistanceTimesFactor.Of(DistanceFromMeters.Create(NumericConstants.GetDouble(9560)), stepCount);
 
         bool TryCollectPath<T1, TShape>(out IPathWriter points, TShape equiv, Func<T1, ProjectedPoint> project) where TShape : IRectEnumerable<T1>
         {
             points = default;
-            RecordStructResetter.Reset(ref points);
+            PathWriterResetter.Reset(ref points);
             // Only elements inside cylBounds are enumerated. If there are none, the method returns
             // early with points already reset.
             IEnumerator<T1> equivEnumerator = equiv.EnumerateInRect(boundsCursor.cylBounds);
             if (!equivEnumerator.MoveNext())
                 return NumericConstants.GetInt32(9568) != 0;
             List<ProjectedPoint> surface2Points = new();
-            ClipPosition pos1 = new(project(equivEnumerator.Current), InstanceHolder068.Invoke(ref center), ref boundsCursor);
+            ClipPosition pos1 = new(project(equivEnumerator.Current), SPointLongitude.Get(ref center), ref boundsCursor);
             // The first point is kept only when GetZoom returns zero. Later points reach
             // surface2Points through AddIntersectionPoints.
             if (pos1.GetZoom() == 0)
@@ -58,7 +58,7 @@ namespace Geodesy
                 // The previous position is saved before pos1 is overwritten, so each consecutive
                 // pair of points is clipped as one segment.
                 previousPos = pos1;
-                pos1 = new(project(equivEnumerator.Current), InstanceHolder068.Invoke(ref center), ref boundsCursor);
+                pos1 = new(project(equivEnumerator.Current), SPointLongitude.Get(ref center), ref boundsCursor);
                 AddIntersectionPoints(ref points, surface2Points, previousPos, pos1, ref boundsCursor);
             }
             if (surface2Points.Count > NumericConstants.GetInt32(9572))
@@ -88,7 +88,7 @@ namespace Geodesy
                 {
                     // The first point only positions the clipper. Segments start with the second
                     // point.
-                    shapePos2 = new(position, InstanceHolder068.Invoke(ref center), ref rightTiles);
+                    shapePos2 = new(position, SPointLongitude.Get(ref center), ref rightTiles);
                     clipper.MoveTo(ProjectToPixel(ref shapePos2));
                     shapePos = shapePos2;
                     isFirst = NumericConstants.GetInt32(9584) != 0;
@@ -96,12 +96,12 @@ namespace Geodesy
                 }
                 if (closedShape)
                 {
-                    ClipPosition shapePos3 = new(position, InstanceHolder068.Invoke(ref center), ref rightTiles);
+                    ClipPosition shapePos3 = new(position, SPointLongitude.Get(ref center), ref rightTiles);
                     EmitSegmentsWithEdges(ref clipper, shapePos, shapePos3, ref rightTiles);
                     shapePos = shapePos3;
                     continue;
                 }
-                ClipPosition shapePos4 = new(position, InstanceHolder068.Invoke(ref center), ref rightTiles);
+                ClipPosition shapePos4 = new(position, SPointLongitude.Get(ref center), ref rightTiles);
                 EmitSegmentsEarlyExit(ref clipper, shapePos, shapePos4, ref rightTiles);
                 shapePos = shapePos4;
             }
@@ -115,7 +115,7 @@ namespace Geodesy
                     EmitSegmentsEarlyExit(ref clipper, shapePos, shapePos2, ref rightTiles);
             }
             IPathWriter output = default;
-            RecordStructResetter.Reset(ref output);
+            PathWriterResetter.Reset(ref output);
             clipper.Clip(ref points, output);
             return (!points.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(9588);
         }
@@ -148,7 +148,7 @@ namespace Geodesy
                         break;
                     }
                 default:
-                    throw InstanceHolder64.Invoke(ResourceLookup.GetString(108));
+                    throw InvalidOperationErrorFactory.Create(ResourceLookup.GetString(108));
             }
             return (!points.IsSingleton ? 1 : 0) == NumericConstants.GetInt32(9596);
         }
@@ -173,9 +173,9 @@ namespace Geodesy
         static int ComputeOutcode(int y, long x, ref ClipContext context)
         {
             int code = NumericConstants.GetInt32(9600);
-            if (y > InstanceHolder88.Invoke(ref context.projectedBounds))
+            if (y > ProjectedRectBottom.Get(ref context.projectedBounds))
                 code |= NumericConstants.GetInt32(9604);
-            if (y < Upas.Invoke(ref context.projectedBounds))
+            if (y < ProjectedRectTop.Get(ref context.projectedBounds))
                 code |= NumericConstants.GetInt32(9608);
             if (x > context.startColumn)
                 code |= NumericConstants.GetInt32(9612);
@@ -191,7 +191,7 @@ namespace Geodesy
             if (pointList.Count < NumericConstants.GetInt32(9620))
                 return;
             SPoint point = pointList.First();
-            ClipPosition startPos = new(projector.Project(point), InstanceHolder068.Invoke(ref center), ref clipCursor);
+            ClipPosition startPos = new(projector.Project(point), SPointLongitude.Get(ref center), ref clipCursor);
             // previousPos starts as a copy, so startPos still holds the first point when the
             // closing segment is emitted.
             ClipPosition previousPos = new(startPos);
@@ -201,7 +201,7 @@ namespace Geodesy
             while (index < pointList.Count)
             {
                 point = pointList[index];
-                currentPos = new(projector.Project(point), InstanceHolder068.Invoke(ref center), ref clipCursor);
+                currentPos = new(projector.Project(point), SPointLongitude.Get(ref center), ref clipCursor);
                 EmitSegmentsWithEdges(ref clipper, previousPos, currentPos, ref clipCursor);
                 previousPos = currentPos;
                 index += NumericConstants.GetInt32(9628);
@@ -210,7 +210,7 @@ namespace Geodesy
             // is drawn as a closed ring. Without it the final edge would be missing.
             EmitSegmentsWithEdges(ref clipper, previousPos, startPos, ref clipCursor);
             IPathWriter output = default;
-            RecordStructResetter.Reset(ref output);
+            PathWriterResetter.Reset(ref output);
             clipper.Clip(ref points, output);
         }
 
@@ -219,7 +219,7 @@ namespace Geodesy
         /// side of the wrap seam are compared by their wrapped values.
         /// </summary>
         static bool IsFarAwayFrom(ProjectedPoint p1, ProjectedPoint p2, int rowWidth) =>
-            Math.Abs(WrapLongitude(Wolfram.Invoke(ref p1), rowWidth) - WrapLongitude(Wolfram.Invoke(ref p2), rowWidth)) > InstanceHolder055.Invoke();
+            Math.Abs(WrapLongitude(ProjectedPointX.Get(ref p1), rowWidth) - WrapLongitude(ProjectedPointX.Get(ref p2), rowWidth)) > HalfCircumferenceUnits.Get();
 
     }
 }

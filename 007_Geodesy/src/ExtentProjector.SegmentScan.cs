@@ -8,7 +8,7 @@ namespace Geodesy
 	{
 		void ScanSegment(ref IPathWriter writer, RectLineClipper clipper, ProjectedMapPoint start, ProjectedMapPoint end, double tolerance, int depth)
 		{
-			bool spansWrap = IsFarAwayFrom(SingletonHolder06.Invoke(start), SingletonHolder06.Invoke(end), InstanceHolder068.Apply(ref center));
+			bool spansWrap = IsFarAwayFrom(MapPointProjected.Get(start), MapPointProjected.Get(end), SPointLongitude.Read(ref center));
 
 			// When the depth budget is exhausted, the segment is drawn as a straight line, unless
 			// it crosses the wrap boundary, in which case it is dropped.
@@ -31,7 +31,7 @@ namespace Geodesy
 			PixelPointF endPixelForY = end.PixelPoint;
 			double endY = endPixelForY._y;
 
-			double distance = SingletonHolder21.Apply(endX - startX, NumericConstants.GetDouble(9636)) + SingletonHolder21.Apply(endY - startY, NumericConstants.GetDouble(9644));
+			double distance = Power.Compute(endX - startX, NumericConstants.GetDouble(9636)) + Power.Compute(endY - startY, NumericConstants.GetDouble(9644));
 
 			// Short segments with remaining depth below the limit are drawn directly without
 			// splitting.
@@ -43,7 +43,7 @@ namespace Geodesy
 				return;
 			}
 
-			GeoPoint midGeo = clipper.Target.Interpolate(SharedHolder72.Invoke(start), SharedHolder72.Invoke(end));
+			GeoPoint midGeo = clipper.Target.Interpolate(MapPointGeo.Get(start), MapPointGeo.Get(end));
 
 			var mid = new ProjectedMapPoint(midGeo, projector.Project(midGeo), this);
 
@@ -60,12 +60,12 @@ namespace Geodesy
 				// too far apart, is abandoned instead of being split further.
 				if (depth < NumericConstants.GetInt32(9664))
 				{
-					ProjectedPoint projected = SingletonHolder06.Invoke(start);
-					int startWrap = Wolfram.Apply(ref projected);
-					projected = SingletonHolder06.Invoke(end);
+					ProjectedPoint projected = MapPointProjected.Get(start);
+					int startWrap = ProjectedPointX.Read(ref projected);
+					projected = MapPointProjected.Get(end);
 
-					uint wrapDistance = AbsoluteDifference(startWrap, Wolfram.Apply(ref projected));
-					if (wrapDistance < (uint)NumericConstants.GetInt32(9668) || wrapDistance > (uint)(NumericConstants.GetInt32(9672) * InstanceHolder1272.Apply() - NumericConstants.GetInt32(9676)))
+					uint wrapDistance = AbsoluteDifference(startWrap, ProjectedPointX.Read(ref projected));
+					if (wrapDistance < (uint)NumericConstants.GetInt32(9668) || wrapDistance > (uint)(NumericConstants.GetInt32(9672) * UnitsPerDegree.Read() - NumericConstants.GetInt32(9676)))
 						return;
 				}
 
@@ -86,7 +86,7 @@ namespace Geodesy
 			bool drawSecond = (byte)NumericConstants.GetInt32(9708) != 0;
 
 			PixelRectF bounds = default(PixelRectF);
-			InstanceHolder49.Apply(ref bounds, boundsCursor.pixelBounds);
+			PixelRectFFromPixelRect.Set(ref bounds, boundsCursor.pixelBounds);
 
 			// The sign tests need a chord-to-midpoint direction, so they are skipped when the
 			// midpoint lies exactly on the chord.
@@ -125,17 +125,17 @@ namespace Geodesy
 
 			// Perpendicular distance of the curve midpoint from the chord, normalized by the chord
 			// length computed above; this is the flatness measure compared against the tolerance.
-			double deviation = SingletonHolder21.Apply((midX - chordMidX) * (startY - endY) - (midY - chordMidY) * (startX - endX), NumericConstants.GetDouble(9772)) / InstanceHolder083.Apply(distance, NumericConstants.GetDouble(9780));
+			double deviation = Power.Compute((midX - chordMidX) * (startY - endY) - (midY - chordMidY) * (startX - endX), NumericConstants.GetDouble(9772)) / DoubleMinMax.Max(distance, NumericConstants.GetDouble(9780));
 
 			if (depth < NumericConstants.GetInt32(9788) && deviation < tolerance)
 			{
 				PixelRectF inflatedBounds = default(PixelRectF);
-				Kohl.Apply(ref inflatedBounds, bounds);
+				PixelRectFCopy.Set(ref inflatedBounds, bounds);
 				// The bounds are widened by a margin derived from the deviation so that a curved
 				// half whose chord lies just outside can still be kept when its bulge reaches back
 				// inside.
-				float margin = (float)(SingletonHolder14.Apply(deviation) * NumericConstants.GetDouble(9792));
-				inflatedBounds = InstanceHolder28.Apply(inflatedBounds, new PixelRectF(margin, margin, margin, margin));
+				float margin = (float)(SquareRoot.Compute(deviation) * NumericConstants.GetDouble(9792));
+				inflatedBounds = PixelRectFWiden.Compute(inflatedBounds, new PixelRectF(margin, margin, margin, margin));
 
 				if (drawFirst)
 				{
@@ -176,7 +176,7 @@ namespace Geodesy
 			// pixels.
 			if (drawFirst && drawSecond)
 			{
-				if (SingletonHolder21.Apply(midX - startX, NumericConstants.GetDouble(9832)) + SingletonHolder21.Apply(midY - startY, NumericConstants.GetDouble(9840)) < SingletonHolder21.Apply(midX - endX, NumericConstants.GetDouble(9848)) + SingletonHolder21.Apply(midY - endY, NumericConstants.GetDouble(9856)))
+				if (Power.Compute(midX - startX, NumericConstants.GetDouble(9832)) + Power.Compute(midY - startY, NumericConstants.GetDouble(9840)) < Power.Compute(midX - endX, NumericConstants.GetDouble(9848)) + Power.Compute(midY - endY, NumericConstants.GetDouble(9856)))
 					{
 						// The measured deviation becomes the tolerance for the next level, so each
 						// level compares against its parent's flatness.
@@ -211,23 +211,23 @@ namespace Geodesy
 		{
 			// A large jump in timestamp between two clip positions is handled as a break: the
 			// outline is closed at the exit point and a new one begins at the entry point.
-			if (Nacre.Apply(current.GetTimestamp() - previous.GetTimestamp()) > InstanceHolder055.Apply())
+			if (LongMagnitude.Compute(current.GetTimestamp() - previous.GetTimestamp()) > HalfCircumferenceUnits.Read())
 			{
 				if (current.GetZoom() == 0 || previous.GetZoom() == 0)
 				{
 					if (previous.GetZoom() == 0)
 					{
 						ProjectedPoint exitPoint = IntersectWithBoundary(previous, current, ref context);
-						SingletonHolder18.Invoke(points, exitPoint);
+						ProjectedPointListAdder.Add(points, exitPoint);
 						EmitOutline(ref writer, points);
-						InstanceHolder047.Invoke(points);
+						ProjectedPointListClearer.Clear(points);
 					}
 
 					if (current.GetZoom() == 0)
 					{
 						ProjectedPoint entryPoint = IntersectWithBoundary(current, previous, ref context);
-						SingletonHolder18.Invoke(points, entryPoint);
-						SingletonHolder18.Invoke(points, current.GetPosition());
+						ProjectedPointListAdder.Add(points, entryPoint);
+						ProjectedPointListAdder.Add(points, current.GetPosition());
 					}
 				}
 
@@ -247,40 +247,40 @@ namespace Geodesy
 
 				// An exit crossing is kept only if the new point is inside or the crossing itself
 				// falls inside the clip region after wrapping.
-				if (current.GetZoom() == 0 || ComputeOutcode(InstanceHolder117.Apply(ref crossing), WrapLongitude(Wolfram.Apply(ref crossing), InstanceHolder068.Apply(ref center)), ref context) == 0)
-					SingletonHolder18.Invoke(points, crossing);
+				if (current.GetZoom() == 0 || ComputeOutcode(ProjectedPointY.Read(ref crossing), WrapLongitude(ProjectedPointX.Read(ref crossing), SPointLongitude.Read(ref center)), ref context) == 0)
+					ProjectedPointListAdder.Add(points, crossing);
 			}
 
 			if (current.GetZoom() != 0)
 			{
 				crossing = ComputeCrossingPoint(previous, current, current.GetZoom(), ref context);
 
-				if (previous.GetZoom() == 0 || ComputeOutcode(InstanceHolder117.Apply(ref crossing), WrapLongitude(Wolfram.Apply(ref crossing), InstanceHolder068.Apply(ref center)), ref context) == 0)
-					SingletonHolder18.Invoke(points, crossing);
+				if (previous.GetZoom() == 0 || ComputeOutcode(ProjectedPointY.Read(ref crossing), WrapLongitude(ProjectedPointX.Read(ref crossing), SPointLongitude.Read(ref center)), ref context) == 0)
+					ProjectedPointListAdder.Add(points, crossing);
 
 				// Leaving the region ends the current outline; the buffer is then emptied for the
 				// next run of points.
 				EmitOutline(ref writer, points);
-				InstanceHolder047.Invoke(points);
+				ProjectedPointListClearer.Clear(points);
 			}
 			else
-				SingletonHolder18.Invoke(points, current.GetPosition());
+				ProjectedPointListAdder.Add(points, current.GetPosition());
 		}
 
 		void EmitOutline(ref IPathWriter writer, List<ProjectedPoint> points)
 		{
 			// Outlines with too few points are not emitted.
-			if (SingletonHolder25.Invoke(points) < NumericConstants.GetInt32(9888))
+			if (ProjectedPointListCounter.Count(points) < NumericConstants.GetInt32(9888))
 				return;
 
-			writer.ExtendLast(SingletonHolder25.Invoke(points));
+			writer.ExtendLast(ProjectedPointListCounter.Count(points));
 			PixelPointF previousPixel, currentPixel;
-			ProjectedPoint point = Hornfels.Invoke(points, NumericConstants.GetInt32(9892));
+			ProjectedPoint point = ProjectedPointListItem.Get(points, NumericConstants.GetInt32(9892));
 			ProjectToPixel(out previousPixel, ref point);
 
-			for (int index = NumericConstants.GetInt32(9896); index < SingletonHolder25.Invoke(points); index += NumericConstants.GetInt32(9900))
+			for (int index = NumericConstants.GetInt32(9896); index < ProjectedPointListCounter.Count(points); index += NumericConstants.GetInt32(9900))
 			{
-				point = Hornfels.Invoke(points, index);
+				point = ProjectedPointListItem.Get(points, index);
 				ProjectToPixel(out currentPixel, ref point);
 				writer.AddSegment(previousPixel, currentPixel);
 				previousPixel = currentPixel;

@@ -15,9 +15,9 @@ namespace Geodesy
             {
                 // bounds crossing check 
                 cPointCopy = crossing.GetPosition();
-                int lX = InstanceHolder117.Invoke(ref cPointCopy);
+                int lX = ProjectedPointY.Get(ref cPointCopy);
                 cPointCopy = origin.GetPosition();
-                test = lX - InstanceHolder117.Invoke(ref cPointCopy);
+                test = lX - ProjectedPointY.Get(ref cPointCopy);
 
                 // A zero difference means both points share this coordinate, and dividing by it
                 // would throw, so the target is kept.
@@ -27,7 +27,7 @@ namespace Geodesy
                     // interpolation variables
                     long iY1 = crossing.GetTimestamp();
                     long iY2 = origin.GetTimestamp();
-                    int test_delta = (flags & NumericConstants.GetInt32(9908)) != 0 ? InstanceHolder88.Invoke(ref mapping.projectedBounds) : Upas.Invoke(ref mapping.projectedBounds);
+                    int test_delta = (flags & NumericConstants.GetInt32(9908)) != 0 ? ProjectedRectBottom.Get(ref mapping.projectedBounds) : ProjectedRectTop.Get(ref mapping.projectedBounds);
 
                     cPointCopy = origin.GetPosition();
                     // Linear interpolation along the segment: the result's timestamp value is
@@ -35,8 +35,8 @@ namespace Geodesy
                     // axis. The difference is taken as long before multiplying, so the product
                     // cannot overflow int. Example: origin at 0 with timestamp 100, crossing at 10
                     // with timestamp 200, and test_delta 4 give 100 + 100 * 4 / 10 = 140.
-                    long newY = iY2 + (iY1 - iY2) * (test_delta - InstanceHolder117.Invoke(ref cPointCopy)) / test;
-                    crossing = new ClipPosition(test_delta, newY, InstanceHolder068.Invoke(ref center), ref mapping);
+                    long newY = iY2 + (iY1 - iY2) * (test_delta - ProjectedPointY.Get(ref cPointCopy)) / test;
+                    crossing = new ClipPosition(test_delta, newY, SPointLongitude.Get(ref center), ref mapping);
                     // The flags are reloaded from the new crossing point, so the second check
                     // below tests the clipped point and not the raw target.
                     flags = crossing.GetZoom();
@@ -56,15 +56,15 @@ namespace Geodesy
 
                     // interpolation variables
                     cPointCopy = origin.GetPosition();
-                    long iX2 = InstanceHolder117.Invoke(ref cPointCopy);
+                    long iX2 = ProjectedPointY.Get(ref cPointCopy);
                     cPointCopy = crossing.GetPosition();
-                    int iX1 = InstanceHolder117.Invoke(ref cPointCopy);
+                    int iX1 = ProjectedPointY.Get(ref cPointCopy);
 
                     cPointCopy = origin.GetPosition();
                     // Same interpolation on the other axis: the position where the segment reaches
                     // cutY. The result is narrowed to int only after the long division.
-                    long newX = iX2 + (iX1 - InstanceHolder117.Invoke(ref cPointCopy)) * (cutY - iY2) / dY;
-                    crossing = new ClipPosition((int)newX, cutY, InstanceHolder068.Invoke(ref center), ref mapping);
+                    long newX = iX2 + (iX1 - ProjectedPointY.Get(ref cPointCopy)) * (cutY - iY2) / dY;
+                    crossing = new ClipPosition((int)newX, cutY, SPointLongitude.Get(ref center), ref mapping);
                 }
             }
             return crossing.GetPosition();
@@ -78,7 +78,7 @@ namespace Geodesy
             // A timestamp span larger than the threshold is treated as a jump across the wrap
             // line. In that case only the boundary crossings are drawn, never a straight line
             // between the two points.
-            if (Nacre.Invoke(end.GetTimestamp() - start.GetTimestamp()) > InstanceHolder055.Invoke())
+            if (LongMagnitude.Of(end.GetTimestamp() - start.GetTimestamp()) > HalfCircumferenceUnits.Get())
             {
                 if (end.GetZoom() == 0 || start.GetZoom() == 0)
                 {
@@ -135,9 +135,9 @@ namespace Geodesy
                 if (end.GetTimestamp() > mapping.endRow != start.GetTimestamp() > mapping.endRow)
                 {
                     crossing = end.GetPosition();
-                    bool endBeyond = InstanceHolder117.Invoke(ref crossing) > mapping.projectedIndex;
+                    bool endBeyond = ProjectedPointY.Get(ref crossing) > mapping.projectedIndex;
                     crossing = start.GetPosition();
-                    bool startBeyond = InstanceHolder117.Invoke(ref crossing) > mapping.projectedIndex;
+                    bool startBeyond = ProjectedPointY.Get(ref crossing) > mapping.projectedIndex;
                     // If both ends are on the same side of projectedIndex, that side decides which
                     // counter is changed without further maths. Mixed sides need the exact
                     // crossing test below.
@@ -196,7 +196,7 @@ namespace Geodesy
         /// </summary>
         private void EmitSegmentsEarlyExit(ref PolylineClipper builder, ClipPosition start, ClipPosition end, ref ClipContext mapping)
         {
-            if (Nacre.Invoke(end.GetTimestamp() - start.GetTimestamp()) > InstanceHolder055.Invoke())
+            if (LongMagnitude.Of(end.GetTimestamp() - start.GetTimestamp()) > HalfCircumferenceUnits.Get())
             {
                 if (end.GetZoom() == 0 || start.GetZoom() == 0)
                 {
@@ -251,14 +251,14 @@ namespace Geodesy
             long dX = end.GetTimestamp() - start.GetTimestamp();
             long test;
             ProjectedPoint t = end.GetPosition();
-            int endX = InstanceHolder117.Invoke(ref t);
+            int endX = ProjectedPointY.Get(ref t);
             t = start.GetPosition();
             // Cross-product style test. span plus the offset term gives the sign of the point
             // (index, row) relative to the line from start to end. The values are carried in long
             // so the products cannot overflow int.
-            long span = (endX - InstanceHolder117.Invoke(ref t)) * (row - start.GetTimestamp());
+            long span = (endX - ProjectedPointY.Get(ref t)) * (row - start.GetTimestamp());
             t = start.GetPosition();
-            test = span + (InstanceHolder117.Invoke(ref t) - index) * dX;
+            test = span + (ProjectedPointY.Get(ref t) - index) * dX;
             // Which sign counts as crossing depends on the direction of dX, so the same side is
             // reported whichever way the segment runs.
             if (dX <= NumericConstants.GetInt32(9920))
@@ -278,9 +278,9 @@ namespace Geodesy
             long iPointX, centerLongitude, iDX;
 
             ProjectedPoint t = outside.GetPosition();
-            iX = InstanceHolder117.Invoke(ref t);
+            iX = ProjectedPointY.Get(ref t);
             iPointX = inside.GetTimestamp();
-            centerLongitude = InstanceHolder068.Invoke(ref center);
+            centerLongitude = SPointLongitude.Get(ref center);
 
             // The outside timestamp is shifted by one wrap period onto the same side of the view
             // centre as the inside point, so the interpolation does not go the long way round.
@@ -289,13 +289,13 @@ namespace Geodesy
                 if (cLimitX > centerLongitude)
                 {
 
-                    cLimitX = cLimitX - Nettle.Invoke();
+                    cLimitX = cLimitX - CircumferenceUnits.Get();
                 }
             }
             else if (cLimitX < centerLongitude)
             {
 
-                cLimitX = cLimitX + Nettle.Invoke();
+                cLimitX = cLimitX + CircumferenceUnits.Get();
             }
 
             iDX = cLimitX - iPointX;
@@ -308,48 +308,48 @@ namespace Geodesy
                 cLimitX = iPointX >= centerLongitude ? mapping.startColumn : mapping.startRow;
 
                 t = inside.GetPosition();
-                long insideX = InstanceHolder117.Invoke(ref t);
+                long insideX = ProjectedPointY.Get(ref t);
                 int outsideX = iX;
                 t = inside.GetPosition();
-                iX = (int)(insideX + (outsideX - InstanceHolder117.Invoke(ref t)) * (cLimitX - iPointX) / iDX);
+                iX = (int)(insideX + (outsideX - ProjectedPointY.Get(ref t)) * (cLimitX - iPointX) / iDX);
             }
 
             // If the interpolated position lands beyond the projected bounds, it is clamped to the
             // bound and the timestamp is interpolated again to match. The point then lies on the
             // corner edge.
-            if (iX > InstanceHolder88.Invoke(ref mapping.projectedBounds))
+            if (iX > ProjectedRectBottom.Get(ref mapping.projectedBounds))
             {
                 int oldX = iX;
                 t = inside.GetPosition();
-                long dY = oldX - InstanceHolder117.Invoke(ref t);
+                long dY = oldX - ProjectedPointY.Get(ref t);
                 if (dY != 0)
                 {
-                    iX = InstanceHolder88.Invoke(ref mapping.projectedBounds);
+                    iX = ProjectedRectBottom.Get(ref mapping.projectedBounds);
                     long startX = iPointX;
                     long deltaX = cLimitX - iPointX;
                     int limitX = iX;
                     t = inside.GetPosition();
-                    cLimitX = startX + deltaX * (limitX - InstanceHolder117.Invoke(ref t)) / dY;
+                    cLimitX = startX + deltaX * (limitX - ProjectedPointY.Get(ref t)) / dY;
                 }
             }
-            else if (iX < Upas.Invoke(ref mapping.projectedBounds))
+            else if (iX < ProjectedRectTop.Get(ref mapping.projectedBounds))
             {
                 int oldX = iX;
                 t = inside.GetPosition();
-                long dY = oldX - InstanceHolder117.Invoke(ref t);
+                long dY = oldX - ProjectedPointY.Get(ref t);
                 if (dY != 0)
                 {
-                    iX = Upas.Invoke(ref mapping.projectedBounds);
+                    iX = ProjectedRectTop.Get(ref mapping.projectedBounds);
                     long startX = iPointX;
                     long deltaX = cLimitX - iPointX;
                     int limitX = iX;
                     t = inside.GetPosition();
-                    cLimitX = startX + deltaX * (limitX - InstanceHolder117.Invoke(ref t)) / dY;
+                    cLimitX = startX + deltaX * (limitX - ProjectedPointY.Get(ref t)) / dY;
                 }
             }
             // The clipped timestamp may have been shifted by a wrap period above, so it is folded
             // back relative to the centre before it is stored.
-            return new ProjectedPoint(iX, WrapLongitudeToInt(cLimitX, InstanceHolder068.Invoke(ref center)));
+            return new ProjectedPoint(iX, WrapLongitudeToInt(cLimitX, SPointLongitude.Get(ref center)));
         }
 
         internal static int SignOf(double value)
@@ -380,17 +380,17 @@ namespace Geodesy
 
             if (cLimitX > NumericConstants.GetInt32(9968))
             {
-                if (cPointX < (long)cLimitX - (long)InstanceHolder055.Invoke())
+                if (cPointX < (long)cLimitX - (long)HalfCircumferenceUnits.Get())
                 {
-                    return cPointX + Nettle.Invoke() + NumericConstants.GetInt32(9972);
+                    return cPointX + CircumferenceUnits.Get() + NumericConstants.GetInt32(9972);
                 }
 
             }
             else if (cLimitX < NumericConstants.GetInt32(9976))
             {
-                if (cPointX > (long)cLimitX + (long)InstanceHolder055.Invoke())
+                if (cPointX > (long)cLimitX + (long)HalfCircumferenceUnits.Get())
                 {
-                    return cPointX - Nettle.Invoke() - NumericConstants.GetInt32(9980);
+                    return cPointX - CircumferenceUnits.Get() - NumericConstants.GetInt32(9980);
                 }
             }
 
@@ -407,16 +407,16 @@ namespace Geodesy
 
             if (cLimitX > NumericConstants.GetInt32(9984))
             {
-                if (cPointX > InstanceHolder055.Invoke())
+                if (cPointX > HalfCircumferenceUnits.Get())
                 {
-                    return (int)(cPointX - Nettle.Invoke() - NumericConstants.GetInt32(9988));
+                    return (int)(cPointX - CircumferenceUnits.Get() - NumericConstants.GetInt32(9988));
                 }
             }
             else if (cLimitX < NumericConstants.GetInt32(9992))
             {
-                if (cPointX < -InstanceHolder055.Invoke())
+                if (cPointX < -HalfCircumferenceUnits.Get())
                 {
-                    return (int)(cPointX + Nettle.Invoke() + NumericConstants.GetInt32(9996));
+                    return (int)(cPointX + CircumferenceUnits.Get() + NumericConstants.GetInt32(9996));
                 }
             }
 

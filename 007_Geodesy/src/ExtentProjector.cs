@@ -44,12 +44,12 @@ namespace Geodesy
             this.projector = projector;
             pointToPixel = new Func<SPoint, ProjectedPoint>(this.projector.Project);
             entryToPixel = new Func<EdgeRecord, ProjectedPoint>(this.projector.Project);
-            distance = InstanceHolder42.Invoke(NumericConstants.GetDouble(10756));
+            distance = DistanceFromMeters.Create(NumericConstants.GetDouble(10756));
             extent = new CylRect(
-                SingletonHolder16.Invoke(InstanceHolder061.Invoke(ref bounds), NumericConstants.GetDouble(10764), NumericConstants.GetDouble(10772)),
-                SingletonHolder16.Invoke(SingletonHolder27.Invoke(ref bounds), NumericConstants.GetDouble(10780), NumericConstants.GetDouble(10788)),
-                InstanceHolder027.Invoke(ref bounds),
-                InstanceHolder052.Invoke(ref bounds),
+                RangeClamp.Of(CylRectNorthDegrees.Get(ref bounds), NumericConstants.GetDouble(10764), NumericConstants.GetDouble(10772)),
+                RangeClamp.Of(CylRectSouthDegrees.Get(ref bounds), NumericConstants.GetDouble(10780), NumericConstants.GetDouble(10788)),
+                CylRectEastDegrees.Get(ref bounds),
+                CylRectWestDegrees.Get(ref bounds),
                 (AngleUnits)NumericConstants.GetInt32(10796));
             ellipsoid = (ProcessingStage)NumericConstants.GetInt32(10800);
             stepCount = NumericConstants.GetInt32(10804);
@@ -61,7 +61,7 @@ namespace Geodesy
             pixelSize = new PixelSize(NumericConstants.GetInt32(10860), NumericConstants.GetInt32(10864));
             primaryLevel = NumericConstants.GetInt32(10868);
             pixelExtent = new PixelRect(NumericConstants.GetInt32(10872), NumericConstants.GetInt32(10876), NumericConstants.GetInt32(10880), NumericConstants.GetInt32(10884));
-            heading = InstanceHolder077.Invoke(NumericConstants.GetDouble(10888));
+            heading = BearingFromDegrees.Create(NumericConstants.GetDouble(10888));
             RecalculateBounds();
         }
 
@@ -69,26 +69,26 @@ namespace Geodesy
         {
             // The longitude span is taken from normalized edges, so an area crossing the wrap line
             // still gives a span rather than a jump of a full turn.
-            double lonSpan = InstanceHolder062.Invoke(projector.NormalizeLongitude(InstanceHolder061.Invoke(ref bounds)) - projector.NormalizeLongitude(SingletonHolder27.Invoke(ref bounds)));
-            double midValue = (projector.NormalizeLongitude(InstanceHolder061.Invoke(ref bounds)) + projector.NormalizeLongitude(SingletonHolder27.Invoke(ref bounds))) / NumericConstants.GetDouble(9412);
+            double lonSpan = AbsoluteValue.Of(projector.NormalizeLongitude(CylRectNorthDegrees.Get(ref bounds)) - projector.NormalizeLongitude(CylRectSouthDegrees.Get(ref bounds)));
+            double midValue = (projector.NormalizeLongitude(CylRectNorthDegrees.Get(ref bounds)) + projector.NormalizeLongitude(CylRectSouthDegrees.Get(ref bounds))) / NumericConstants.GetDouble(9412);
             double latScale = projector.ComputeLatitudeScale(midValue);
             double horizontal = lonSpan * NumericConstants.GetDouble(9420) * NumericConstants.GetDouble(9428);
             PixelRect viewport = PixelViewport;
-            double viewWidth = InstanceHolder097.Invoke(ref viewport);
+            double viewWidth = PixelRectWidth.Get(ref viewport);
             Distance radius = Radius;
             // The ratio compares the area's horizontal extent with what the viewport covers at the
             // current radius; a zero-width viewport or zero radius gives an infinite or undefined
             // ratio here.
-            double horizontalRatio = horizontal / (viewWidth * InstanceHolder16.Invoke(ref radius));
-            Angle height = Harbor.Invoke(ref bounds);
-            double vertical = Zeolite.Invoke(ref height) * NumericConstants.GetDouble(9436) * NumericConstants.GetDouble(9444);
+            double horizontalRatio = horizontal / (viewWidth * DistanceMeters.Get(ref radius));
+            Angle height = CylRectVerticalAngle.Get(ref bounds);
+            double vertical = AngleDegrees.Get(ref height) * NumericConstants.GetDouble(9436) * NumericConstants.GetDouble(9444);
             viewport = PixelViewport;
-            double viewHeight = InstanceHolder044.Invoke(ref viewport);
+            double viewHeight = PixelRectHeight.Get(ref viewport);
             radius = Radius;
-            double verticalRatio = vertical / (viewHeight * InstanceHolder16.Invoke(ref radius));
+            double verticalRatio = vertical / (viewHeight * DistanceMeters.Get(ref radius));
             // The level is chosen from the two ratios together, so the fit follows whichever axis
             // needs it, and the cast to int truncates any fraction.
-            int level = (int)InstanceHolder083.Invoke(horizontalRatio, verticalRatio);
+            int level = (int)DoubleMinMax.Min(horizontalRatio, verticalRatio);
             int rounded = ZoomLevels.Round(level, (ZoomLevels.Rounding)NumericConstants.GetInt32(9452));
             // Only when rounding lands below a set fraction of the computed level is the level
             // rounded again the other way, so the fitted view is never zoomed too far out relative
@@ -99,9 +99,9 @@ namespace Geodesy
             }
             // The level must be applied before the point is mapped, because mapping the corner
             // uses the scale that the new level sets.
-            MapLevel(rounded, InstanceHolder20.Invoke());
-            SPoint corner = Juniper.Invoke(ref bounds);
-            MapPoint(InstanceHolder1192.Invoke(latScale, InstanceHolder081.Invoke(ref corner), (AngleUnits)NumericConstants.GetInt32(9468)), InstanceHolder20.Invoke());
+            MapLevel(rounded, DefaultPixelPoint.Create());
+            SPoint corner = CylRectCenter.Get(ref bounds);
+            MapPoint(GeoPointFromNumbers.Create(latScale, SPointLongitudeDegrees.Get(ref corner), (AngleUnits)NumericConstants.GetInt32(9468)), DefaultPixelPoint.Create());
         }
 
         public Distance Radius
@@ -148,12 +148,12 @@ namespace Geodesy
             ProjectedPoint copy = point;
             // The longitude is wrapped around the center before the difference is taken, so points
             // just across the wrap line land beside the center and not a full turn away.
-            dx = WrapLongitude(Wolfram.Invoke(ref copy), InstanceHolder068.Invoke(ref center)) - InstanceHolder068.Invoke(ref center);
+            dx = WrapLongitude(ProjectedPointX.Get(ref copy), SPointLongitude.Get(ref center)) - SPointLongitude.Get(ref center);
             copy = point;
             // The vertical offset is measured from the center angle and scaled, then both offsets
             // pass through the same two-by-two matrix plus the origin as the other overloads use,
             // so all three give matching pixels.
-            dy = (SingletonHolder04.Invoke(ref copy) - centerAngle) * InstanceHolder1272.Invoke();
+            dy = (ProjectedPointYAsDouble.Get(ref copy) - centerAngle) * UnitsPerDegree.Get();
             x = (float)(jacobianXx * dx + jacobianXy * dy + origin._x);
             y = (float)(jacobianYx * dx + jacobianYy * dy + origin._y);
             result = new PixelPointF(x, y);
@@ -162,8 +162,8 @@ namespace Geodesy
         private void ProjectToPixel(out PixelPointF result, in SPoint point)
         {
             SPoint copy = point;
-            double dx = WrapLongitude(InstanceHolder068.Invoke(ref copy), InstanceHolder068.Invoke(ref center)) - InstanceHolder068.Invoke(ref center);
-            double dy = (MeasurePoint(point) - centerAngle) * InstanceHolder1272.Invoke();
+            double dx = WrapLongitude(SPointLongitude.Get(ref copy), SPointLongitude.Get(ref center)) - SPointLongitude.Get(ref center);
+            double dy = (MeasurePoint(point) - centerAngle) * UnitsPerDegree.Get();
             float x = (float)(jacobianXx * dx + jacobianXy * dy + origin._x);
             float y = (float)(jacobianYx * dx + jacobianYy * dy + origin._y);
             result = new PixelPointF(x, y);
@@ -174,9 +174,9 @@ namespace Geodesy
             double dx, dy;
             // This overload takes the horizontal offset straight from the position with no
             // wrapping, so it relies on the value already lying near the center.
-            dx = position.GetTimestamp() - InstanceHolder068.Invoke(ref center);
+            dx = position.GetTimestamp() - SPointLongitude.Get(ref center);
             ProjectedPoint projected = position.GetPosition();
-            dy = (SingletonHolder04.Invoke(ref projected) - centerAngle) * InstanceHolder1272.Invoke();
+            dy = (ProjectedPointYAsDouble.Get(ref projected) - centerAngle) * UnitsPerDegree.Get();
             return new PixelPointF(
                 (float)(jacobianXx * dx + jacobianXy * dy + origin._x),
                 (float)(jacobianYx * dx + jacobianYy * dy + origin._y));
@@ -189,14 +189,14 @@ namespace Geodesy
             // A point counts as visible only if it is inside the geographic bounds, inside the
             // pixel bounds and outside the pixel extent; the pixel is filled in even when the
             // answer is false.
-            if (InstanceHolder102.Invoke(ref bounds3, point))
+            if (CylRectContains.Test(ref bounds3, point))
             {
                 // The pixel cell is made by truncating the float coordinates to int, so fractional
                 // positions fall into the cell toward zero.
-                Indigo.Invoke(ref cell, (int)pixel._x, (int)pixel._y);
-                if (InstanceHolder40.Invoke(ref pixelBounds, cell))
+                PixelPointFromXY.Assign(ref cell, (int)pixel._x, (int)pixel._y);
+                if (PixelRectContains.Test(ref pixelBounds, cell))
                 {
-                    if (!InstanceHolder40.Invoke(ref pixelExtent, cell))
+                    if (!PixelRectContains.Test(ref pixelExtent, cell))
                     {
                         return NumericConstants.GetInt32(9488) != 0;
                     }
@@ -218,26 +218,26 @@ namespace Geodesy
             ConvertPixelToTile(out x, out y, pixel);
             // The vertical value is first wrapped once into range, which covers the usual case of
             // a single overshoot.
-            if (y > InstanceHolder055.Invoke())
+            if (y > HalfCircumferenceUnits.Get())
             {
-                y -= Nettle.Invoke();
+                y -= CircumferenceUnits.Get();
             }
-            else if (y < -InstanceHolder055.Invoke())
+            else if (y < -HalfCircumferenceUnits.Get())
             {
-                y += Nettle.Invoke();
+                y += CircumferenceUnits.Get();
             }
             // Values still out of range are clamped horizontally and wrapped vertically as many
             // times as needed, and the call then reports failure while still returning a point.
-            if (x < -InstanceHolder99.Invoke() || x > InstanceHolder99.Invoke() || y < -InstanceHolder055.Invoke() || y > InstanceHolder055.Invoke())
+            if (x < -MaxLatitudeUnits.Get() || x > MaxLatitudeUnits.Get() || y < -HalfCircumferenceUnits.Get() || y > HalfCircumferenceUnits.Get())
             {
-                x = Yarrow.Invoke(x, -InstanceHolder99.Invoke(), InstanceHolder99.Invoke());
-                while (y > InstanceHolder055.Invoke())
+                x = LongRangeClamp.Of(x, -MaxLatitudeUnits.Get(), MaxLatitudeUnits.Get());
+                while (y > HalfCircumferenceUnits.Get())
                 {
-                    y -= Nettle.Invoke();
+                    y -= CircumferenceUnits.Get();
                 }
-                while (y < -InstanceHolder055.Invoke())
+                while (y < -HalfCircumferenceUnits.Get())
                 {
-                    y += Nettle.Invoke();
+                    y += CircumferenceUnits.Get();
                 }
                 point = new SPoint((int)x, (int)y);
                 return NumericConstants.GetInt32(9496) != 0;
@@ -245,12 +245,12 @@ namespace Geodesy
             point = new SPoint((int)x, (int)y);
             PixelPoint cell = default;
             // In range, the same visibility rule as in TryToPixel decides the result.
-            if (InstanceHolder102.Invoke(ref bounds3, point))
+            if (CylRectContains.Test(ref bounds3, point))
             {
-                Indigo.Invoke(ref cell, (int)pixel._x, (int)pixel._y);
-                if (InstanceHolder40.Invoke(ref pixelBounds, cell))
+                PixelPointFromXY.Assign(ref cell, (int)pixel._x, (int)pixel._y);
+                if (PixelRectContains.Test(ref pixelBounds, cell))
                 {
-                    return (InstanceHolder40.Invoke(ref pixelExtent, cell) ? 1 : 0) == NumericConstants.GetInt32(9500);
+                    return (PixelRectContains.Test(ref pixelExtent, cell) ? 1 : 0) == NumericConstants.GetInt32(9500);
                 }
                 return NumericConstants.GetInt32(9504) != 0;
             }
@@ -264,7 +264,7 @@ namespace Geodesy
         public bool TryLoadItems(out IPathWriter writer, IEnumerable<GeoCell> cells)
         {
             writer = default;
-            RecordStructResetter.Reset(ref writer);
+            PathWriterResetter.Reset(ref writer);
             foreach (GeoCell cell in cells)
             {
                 AppendEdgeSegment(ref writer, cell);
@@ -279,7 +279,7 @@ namespace Geodesy
         public bool TryLoadItems(out IPathWriter writer, GeoCell cell)
         {
             writer = default;
-            RecordStructResetter.Reset(ref writer);
+            PathWriterResetter.Reset(ref writer);
             AppendEdgeSegment(ref writer, cell);
             writer.TrimLastSegment();
             return (!writer.HasSinglePoint ? 1 : 0) == NumericConstants.GetInt32(9516);

@@ -48,31 +48,31 @@ namespace Geodesy
 
         protected abstract bool CrossesPole { get; }
 
-        private CylRect boundsCache = InstanceHolder05.Invoke();
+        private CylRect boundsCache = EmptyCylRectFactory.Create();
         private Distance lengthCache = Distance.Invalid;
-        private GeoPoint centerCache = InstanceHolder070.Invoke();
-        private CylRect wideBoundsCache = InstanceHolder05.Invoke();
+        private GeoPoint centerCache = InvalidGeoPoint.Get();
+        private CylRect wideBoundsCache = EmptyCylRectFactory.Create();
 
         protected GeoCell()
         {
         }
 
-        internal static readonly Distance Tolerance = InstanceHolder42.Invoke(NumericConstants.GetDouble(4220));
-        internal static readonly Distance DefaultRange = InstanceHolder42.Invoke(NumericConstants.GetDouble(4228));
-        private static readonly Distance PoleDistance = InstanceHolder42.Invoke(NumericConstants.GetDouble(4236));
-        protected static readonly GeoPoint Origin = Vermeil.Invoke(InstanceHolder051.Invoke(NumericConstants.GetDouble(4244)), Angle.Zero);
-        protected static readonly GeoPoint SecondaryReference = Vermeil.Invoke(InstanceHolder051.Invoke(NumericConstants.GetDouble(4252)), Angle.Zero);
-        private static readonly Distance MatchTolerance = InstanceHolder42.Invoke(NumericConstants.GetDouble(4260));
-        protected static readonly Angle RightAngle = InstanceHolder051.Invoke(NumericConstants.GetDouble(4268));
-        private static readonly Angle PoleLatitude = InstanceHolder051.Invoke(NumericConstants.GetDouble(4276));
-        private static readonly Angle SplitLatitude = InstanceHolder051.Invoke(NumericConstants.GetDouble(4284));
-        private static readonly Angle LongitudeShift = InstanceHolder051.Invoke(NumericConstants.GetDouble(4292));
-        private static readonly Angle LongitudeWrap = InstanceHolder051.Invoke(NumericConstants.GetDouble(4300));
-        private static readonly Angle MaxCellHeight = InstanceHolder36.Invoke(NumericConstants.GetDouble(4308), PoleLatitude);
-        private static readonly Bearing NorthWestLimit = InstanceHolder077.Invoke(NumericConstants.GetDouble(4316));
-        private static readonly Bearing SouthWestLimit = InstanceHolder077.Invoke(NumericConstants.GetDouble(4324));
-        private static readonly Bearing NorthEastLimit = InstanceHolder077.Invoke(NumericConstants.GetDouble(4332));
-        private static readonly Bearing NorthLimit = InstanceHolder077.Invoke(NumericConstants.GetDouble(4340));
+        internal static readonly Distance Tolerance = DistanceFromMeters.Create(NumericConstants.GetDouble(4220));
+        internal static readonly Distance DefaultRange = DistanceFromMeters.Create(NumericConstants.GetDouble(4228));
+        private static readonly Distance PoleDistance = DistanceFromMeters.Create(NumericConstants.GetDouble(4236));
+        protected static readonly GeoPoint Origin = GeoPointFromAngles.Create(AngleFromDegrees.Create(NumericConstants.GetDouble(4244)), Angle.Zero);
+        protected static readonly GeoPoint SecondaryReference = GeoPointFromAngles.Create(AngleFromDegrees.Create(NumericConstants.GetDouble(4252)), Angle.Zero);
+        private static readonly Distance MatchTolerance = DistanceFromMeters.Create(NumericConstants.GetDouble(4260));
+        protected static readonly Angle RightAngle = AngleFromDegrees.Create(NumericConstants.GetDouble(4268));
+        private static readonly Angle PoleLatitude = AngleFromDegrees.Create(NumericConstants.GetDouble(4276));
+        private static readonly Angle SplitLatitude = AngleFromDegrees.Create(NumericConstants.GetDouble(4284));
+        private static readonly Angle LongitudeShift = AngleFromDegrees.Create(NumericConstants.GetDouble(4292));
+        private static readonly Angle LongitudeWrap = AngleFromDegrees.Create(NumericConstants.GetDouble(4300));
+        private static readonly Angle MaxCellHeight = FactorTimesAngle.Of(NumericConstants.GetDouble(4308), PoleLatitude);
+        private static readonly Bearing NorthWestLimit = BearingFromDegrees.Create(NumericConstants.GetDouble(4316));
+        private static readonly Bearing SouthWestLimit = BearingFromDegrees.Create(NumericConstants.GetDouble(4324));
+        private static readonly Bearing NorthEastLimit = BearingFromDegrees.Create(NumericConstants.GetDouble(4332));
+        private static readonly Bearing NorthLimit = BearingFromDegrees.Create(NumericConstants.GetDouble(4340));
 
         /// <summary>
         /// The cache is filled on first use, and the field starts as the empty rectangle. The shape
@@ -83,7 +83,7 @@ namespace Geodesy
         {
             get
             {
-                if (Cedar.Invoke(ref boundsCache))
+                if (CylRectEmpty.Test(ref boundsCache))
                     return boundsCache = ComputeBounds();
 
                 return boundsCache;
@@ -92,7 +92,7 @@ namespace Geodesy
 
         public Distance ComputeLength()
         {
-            if (!Jasperoid.Invoke(ref lengthCache))
+            if (!DistanceValid.Test(ref lengthCache))
                 return lengthCache = ComputeDistance(MinPoint, MaxPoint);
 
             return lengthCache;
@@ -100,7 +100,7 @@ namespace Geodesy
 
         public GeoPoint Center()
         {
-            if (!InstanceHolder085.Invoke(ref centerCache))
+            if (!GeoPointValid.Test(ref centerCache))
                 return centerCache = Interpolate(MinPoint, MaxPoint);
 
             return centerCache;
@@ -145,12 +145,12 @@ namespace Geodesy
         internal bool Overlaps(GeoCell other, Distance tolerance)
         {
             if (!CanCompareWith(other))
-                throw InstanceHolder101.Invoke("Points must be of the same type.");
+                throw ArgumentErrorFactory.Create("Points must be of the same type.");
 
             CylRect ownBounds = ExpandedBounds(tolerance);
             CylRect otherBounds = other.ExpandedBounds(tolerance);
 
-            if (!InstanceHolder1072.Invoke(ref ownBounds, ref otherBounds))
+            if (!CylRectsIntersect.Test(ref ownBounds, ref otherBounds))
                 return NumericConstants.GetInt32(3528) != 0;
 
             if (!TouchesEnds(other, tolerance))
@@ -165,7 +165,7 @@ namespace Geodesy
         internal bool Within(GeoCell other)
         {
             if (!CanCompareWith(other))
-                throw InstanceHolder101.Invoke("Points must be of the same type.");
+                throw ArgumentErrorFactory.Create("Points must be of the same type.");
 
             return Within(other, NumericConstants.GetInt32(3536), NumericConstants.GetInt32(3540));
         }
@@ -183,12 +183,12 @@ namespace Geodesy
         internal IEnumerable<GeoPoint> FindPoints(GeoCell other, Distance range, Distance tolerance)
         {
             if (!CanCompareWith(other))
-                throw InstanceHolder101.Invoke("Points must be of the same type.");
+                throw ArgumentErrorFactory.Create("Points must be of the same type.");
 
             CylRect ownBounds = ExpandedBounds(tolerance);
             CylRect otherBounds = other.ExpandedBounds(tolerance);
 
-            if (!InstanceHolder1072.Invoke(ref ownBounds, ref otherBounds))
+            if (!CylRectsIntersect.Test(ref ownBounds, ref otherBounds))
                 return Enumerable.Empty<GeoPoint>();
 
             List<GeoPoint> points = FindClosest(other, range).ToList();
@@ -201,7 +201,7 @@ namespace Geodesy
             {
                 GeoPoint startTarget = SnapToEnd(Reflect(other.MinPoint));
 
-                if (points.All(point => InstanceHolder13.Invoke(ref point, startTarget, range)))
+                if (points.All(point => GeoPointsClose.Test(ref point, startTarget, range)))
                 {
                     points.Add(startTarget);
                     added = NumericConstants.GetInt32(3548) != 0;
@@ -212,7 +212,7 @@ namespace Geodesy
             {
                 GeoPoint endTarget = SnapToEnd(Reflect(other.MaxPoint));
 
-                if (points.All(point => InstanceHolder13.Invoke(ref point, endTarget, range)))
+                if (points.All(point => GeoPointsClose.Test(ref point, endTarget, range)))
                 {
                     points.Add(endTarget);
                     added = NumericConstants.GetInt32(3552) != 0;
@@ -233,7 +233,7 @@ namespace Geodesy
                 if (points.Any())
                 {
                     candidate = points.First();
-                    insert = InstanceHolder13.Invoke(ref candidate, MinPoint, range);
+                    insert = GeoPointsClose.Test(ref candidate, MinPoint, range);
                 }
 
                 if (insert)
@@ -247,7 +247,7 @@ namespace Geodesy
                 if (points.Any())
                 {
                     candidate = points.Last();
-                    append = InstanceHolder13.Invoke(ref candidate, MaxPoint, range);
+                    append = GeoPointsClose.Test(ref candidate, MaxPoint, range);
                 }
 
                 if (append)
@@ -270,9 +270,9 @@ namespace Geodesy
         internal IEnumerable<GeoPoint> FindClosest(GeoCell other, Distance range)
         {
             if (!CanCompareWith(other))
-                throw InstanceHolder101.Invoke("Points must be of the same type.");
+                throw ArgumentErrorFactory.Create("Points must be of the same type.");
 
-            if (InstanceHolder113.Invoke(ComputeLength(), Distance.Zero) || (InstanceHolder113.Invoke(other.ComputeLength(), Distance.Zero) || IsSameLine(other)))
+            if (DistanceEqual.Test(ComputeLength(), Distance.Zero) || (DistanceEqual.Test(other.ComputeLength(), Distance.Zero) || IsSameLine(other)))
                 return Enumerable.Empty<GeoPoint>();
 
             GeoCell first, second;
@@ -336,10 +336,10 @@ namespace Geodesy
             GeoPoint point = MinPoint;
             int result;
 
-            if (InstanceHolder13.Invoke(ref point, other.MinPoint, MatchTolerance))
+            if (GeoPointsClose.Test(ref point, other.MinPoint, MatchTolerance))
             {
                 point = MinPoint;
-                result = (InstanceHolder13.Invoke(ref point, other.MaxPoint, MatchTolerance) ? 1 : 0) == NumericConstants.GetInt32(3580) ? 1 : 0;
+                result = (GeoPointsClose.Test(ref point, other.MaxPoint, MatchTolerance) ? 1 : 0) == NumericConstants.GetInt32(3580) ? 1 : 0;
             }
             else
             {
@@ -353,7 +353,7 @@ namespace Geodesy
             else
             {
                 GeoPoint reflected = other.Reflect(MinPoint);
-                startMatches = SingletonHolder13.Invoke(new GeodesicLine(MinPoint, reflected).ComputeLength(), MatchTolerance);
+                startMatches = DistanceLess.Test(new GeodesicLine(MinPoint, reflected).ComputeLength(), MatchTolerance);
             }
 
             if (!startMatches)
@@ -361,14 +361,14 @@ namespace Geodesy
 
             point = MaxPoint;
 
-            if (InstanceHolder13.Invoke(ref point, other.MinPoint, MatchTolerance))
+            if (GeoPointsClose.Test(ref point, other.MinPoint, MatchTolerance))
             {
                 point = MaxPoint;
 
-                if (InstanceHolder13.Invoke(ref point, other.MaxPoint, MatchTolerance))
+                if (GeoPointsClose.Test(ref point, other.MaxPoint, MatchTolerance))
                 {
                     GeoPoint mirrored = other.Reflect(MinPoint);
-                    return SingletonHolder13.Invoke(new GeodesicLine(MinPoint, mirrored).ComputeLength(), MatchTolerance);
+                    return DistanceLess.Test(new GeodesicLine(MinPoint, mirrored).ComputeLength(), MatchTolerance);
                 }
             }
 
@@ -402,26 +402,26 @@ namespace Geodesy
             var spans = new List<long>();
             long smallest, highGap;
             CylRect rect = Bounds;
-            spans.Add(Wacke.Invoke(ref rect));
+            spans.Add(CylRectHorizontalLength.Get(ref rect));
             rect = other.Bounds;
-            spans.Add(Wacke.Invoke(ref rect));
+            spans.Add(CylRectHorizontalLength.Get(ref rect));
             rect = Bounds;
-            int ownUpper = SingletonHolder32.Invoke(ref rect);
+            int ownUpper = CylRectWest.Get(ref rect);
             rect = other.Bounds;
-            spans.Add(InstanceHolder1022.Invoke(ownUpper - InstanceHolder115.Invoke(ref rect)));
+            spans.Add(LongAbsoluteValue.Of(ownUpper - CylRectEast.Get(ref rect)));
             rect = Bounds;
-            int ownLower = InstanceHolder115.Invoke(ref rect);
+            int ownLower = CylRectEast.Get(ref rect);
             rect = other.Bounds;
-            spans.Add(InstanceHolder1022.Invoke(ownLower - SingletonHolder32.Invoke(ref rect)));
-            smallest = Gorse.Invoke(spans);
+            spans.Add(LongAbsoluteValue.Of(ownLower - CylRectWest.Get(ref rect)));
+            smallest = LongListMin.Of(spans);
             rect = Bounds;
-            int lowerEdge = InstanceHolder115.Invoke(ref rect);
+            int lowerEdge = CylRectEast.Get(ref rect);
             rect = other.Bounds;
-            long lowGap = InstanceHolder1022.Invoke(lowerEdge - InstanceHolder115.Invoke(ref rect));
+            long lowGap = LongAbsoluteValue.Of(lowerEdge - CylRectEast.Get(ref rect));
             rect = Bounds;
-            int upperEdge = SingletonHolder32.Invoke(ref rect);
+            int upperEdge = CylRectWest.Get(ref rect);
             rect = other.Bounds;
-            highGap = InstanceHolder1022.Invoke(upperEdge - SingletonHolder32.Invoke(ref rect));
+            highGap = LongAbsoluteValue.Of(upperEdge - CylRectWest.Get(ref rect));
 
             if (lowGap <= smallest / NumericConstants.GetInt32(3600))
                 return highGap > smallest / NumericConstants.GetInt32(3604);
@@ -443,7 +443,7 @@ namespace Geodesy
             List<(Angle, bool)> edges;
             bool ownTall, otherTall;
             CylRect rect = Bounds;
-            overlaps = InstanceHolder1232.Invoke(ref rect, other.Bounds);
+            overlaps = CylRectIntersection.Of(ref rect, other.Bounds);
 
             // If the bounds do not intersect, there is nothing to split. The outputs still have to
             // be assigned because they are out parameters, so they receive the unmodified pair.
@@ -459,11 +459,11 @@ namespace Geodesy
             // When both cells are taller than MaxCellHeight, longitude clipping cannot narrow them
             // in any useful way. The pair is returned unchanged, and the false result tells the
             // caller no split was made.
-            if (SingletonHolder29.Invoke(Harbor.Invoke(ref rect), MaxCellHeight))
+            if (AngleLess.Test(CylRectVerticalAngle.Get(ref rect), MaxCellHeight))
             {
                 rect = other.Bounds;
 
-                if (SingletonHolder29.Invoke(Harbor.Invoke(ref rect), MaxCellHeight))
+                if (AngleLess.Test(CylRectVerticalAngle.Get(ref rect), MaxCellHeight))
                 {
                     first = this;
                     second = other;
@@ -472,16 +472,16 @@ namespace Geodesy
             }
 
             overlap = overlaps.First();
-            midpoint = SingletonHolder26.Invoke(InstanceHolder051.Invoke((InstanceHolder052.Invoke(ref overlap) + InstanceHolder027.Invoke(ref overlap)) / NumericConstants.GetDouble(3620)), LongitudeShift);
+            midpoint = AngleSum.Of(AngleFromDegrees.Create((CylRectWestDegrees.Get(ref overlap) + CylRectEastDegrees.Get(ref overlap)) / NumericConstants.GetDouble(3620)), LongitudeShift);
             edges = new List<(Angle, bool)>();
             rect = Bounds;
-            edges.Add((InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)), NumericConstants.GetInt32(3628) != 0));
+            edges.Add((AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)), NumericConstants.GetInt32(3628) != 0));
             rect = Bounds;
-            edges.Add((InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)), NumericConstants.GetInt32(3632) != 0));
+            edges.Add((AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)), NumericConstants.GetInt32(3632) != 0));
             rect = other.Bounds;
-            edges.Add((InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)), NumericConstants.GetInt32(3636) != 0));
+            edges.Add((AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)), NumericConstants.GetInt32(3636) != 0));
             rect = other.Bounds;
-            edges.Add((InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)), NumericConstants.GetInt32(3640) != 0));
+            edges.Add((AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)), NumericConstants.GetInt32(3640) != 0));
 
             // Every edge longitude is shifted by whole wraps until it no longer lies past the
             // midpoint of the first bounds overlap. This puts all four edges on one continuous
@@ -489,15 +489,15 @@ namespace Geodesy
             // even when a cell crosses the wrap-around longitude.
             for (int index = NumericConstants.GetInt32(3644); index < NumericConstants.GetInt32(3652); index += NumericConstants.GetInt32(3648))
             {
-                while (SingletonHolder29.Invoke(edges[index].Item1, midpoint))
-                    edges[index] = (SingletonHolder26.Invoke(edges[index].Item1, LongitudeWrap), edges[index].Item2);
+                while (AngleLess.Test(edges[index].Item1, midpoint))
+                    edges[index] = (AngleSum.Of(edges[index].Item1, LongitudeWrap), edges[index].Item2);
             }
 
             edges.Sort((x, y) =>
             {
-                if (!InstanceHolder92.Invoke(x.Item1, y.Item1))
+                if (!AngleEqual.Test(x.Item1, y.Item1))
                 {
-                    if (!SingletonHolder29.Invoke(x.Item1, y.Item1))
+                    if (!AngleLess.Test(x.Item1, y.Item1))
                         return NumericConstants.GetInt32(11908);
 
                     return NumericConstants.GetInt32(11912);
@@ -511,14 +511,14 @@ namespace Geodesy
             // they were.
             for (int index = NumericConstants.GetInt32(3656); index < NumericConstants.GetInt32(3664); index += NumericConstants.GetInt32(3660))
             {
-                while (InstanceHolder122.Invoke(edges[index].Item1, LongitudeWrap))
-                    edges[index] = (SingletonHolder03.Invoke(edges[index].Item1, LongitudeWrap), edges[index].Item2);
+                while (AngleGreater.Test(edges[index].Item1, LongitudeWrap))
+                    edges[index] = (AngleSubtraction.Of(edges[index].Item1, LongitudeWrap), edges[index].Item2);
             }
 
             rect = Bounds;
-            ownTall = SingletonHolder29.Invoke(Harbor.Invoke(ref rect), PoleLatitude);
+            ownTall = AngleLess.Test(CylRectVerticalAngle.Get(ref rect), PoleLatitude);
             rect = other.Bounds;
-            otherTall = SingletonHolder29.Invoke(Harbor.Invoke(ref rect), PoleLatitude);
+            otherTall = AngleLess.Test(CylRectVerticalAngle.Get(ref rect), PoleLatitude);
 
             // Each edge carries a flag that is true only for this cell's own bounds. If the two
             // outermost sorted edges belong to the same cell, that cell spans the other one. Only
@@ -529,7 +529,7 @@ namespace Geodesy
                 {
                     rect = other.Bounds;
 
-                    if (SingletonHolder29.Invoke(Harbor.Invoke(ref rect), MaxCellHeight))
+                    if (AngleLess.Test(CylRectVerticalAngle.Get(ref rect), MaxCellHeight))
                     {
                         first = this;
                         second = other;
@@ -549,20 +549,20 @@ namespace Geodesy
                     else
                     {
                         rect = Bounds;
-                        Angle minLatitude = InstanceHolder051.Invoke(InstanceHolder061.Invoke(ref rect));
+                        Angle minLatitude = AngleFromDegrees.Create(CylRectNorthDegrees.Get(ref rect));
                         rect = Bounds;
-                        GeoPoint lower = Vermeil.Invoke(minLatitude, NormalizeAngle(SingletonHolder03.Invoke(InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)), PoleLatitude)));
+                        GeoPoint lower = GeoPointFromAngles.Create(minLatitude, NormalizeAngle(AngleSubtraction.Of(AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)), PoleLatitude)));
                         rect = Bounds;
-                        Angle maxLatitude = InstanceHolder051.Invoke(SingletonHolder27.Invoke(ref rect));
+                        Angle maxLatitude = AngleFromDegrees.Create(CylRectSouthDegrees.Get(ref rect));
                         rect = Bounds;
-                        clipped = new CylRect(lower, Vermeil.Invoke(maxLatitude, NormalizeAngle(SingletonHolder26.Invoke(InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)), PoleLatitude))));
+                        clipped = new CylRect(lower, GeoPointFromAngles.Create(maxLatitude, NormalizeAngle(AngleSum.Of(AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)), PoleLatitude))));
                     }
 
                     CylRect source = clipped;
                     // The bounds are known to overlap at this point, so First() is expected to
                     // find an element. If the clipped rectangle and the other bounds yield no
                     // overlap, it throws.
-                    CylRect part = InstanceHolder1232.Invoke(ref source, other.Bounds).First();
+                    CylRect part = CylRectIntersection.Of(ref source, other.Bounds).First();
                     first = this;
                     second = other.ClipToBounds(ref part);
                 }
@@ -570,7 +570,7 @@ namespace Geodesy
                 {
                     rect = Bounds;
 
-                    if (SingletonHolder29.Invoke(Harbor.Invoke(ref rect), MaxCellHeight))
+                    if (AngleLess.Test(CylRectVerticalAngle.Get(ref rect), MaxCellHeight))
                     {
                         first = this;
                         second = other;
@@ -586,17 +586,17 @@ namespace Geodesy
                     else
                     {
                         rect = other.Bounds;
-                        Angle minLatitude = InstanceHolder051.Invoke(InstanceHolder061.Invoke(ref rect));
+                        Angle minLatitude = AngleFromDegrees.Create(CylRectNorthDegrees.Get(ref rect));
                         rect = other.Bounds;
-                        GeoPoint lower = Vermeil.Invoke(minLatitude, NormalizeAngle(SingletonHolder03.Invoke(InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)), PoleLatitude)));
+                        GeoPoint lower = GeoPointFromAngles.Create(minLatitude, NormalizeAngle(AngleSubtraction.Of(AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)), PoleLatitude)));
                         rect = other.Bounds;
-                        Angle maxLatitude = InstanceHolder051.Invoke(SingletonHolder27.Invoke(ref rect));
+                        Angle maxLatitude = AngleFromDegrees.Create(CylRectSouthDegrees.Get(ref rect));
                         rect = other.Bounds;
-                        clipped = new CylRect(lower, Vermeil.Invoke(maxLatitude, NormalizeAngle(SingletonHolder26.Invoke(InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)), PoleLatitude))));
+                        clipped = new CylRect(lower, GeoPointFromAngles.Create(maxLatitude, NormalizeAngle(AngleSum.Of(AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)), PoleLatitude))));
                     }
 
                     CylRect source = clipped;
-                    CylRect part = InstanceHolder1232.Invoke(ref source, Bounds).First();
+                    CylRect part = CylRectIntersection.Of(ref source, Bounds).First();
                     first = ClipToBounds(ref part);
                     second = other;
                 }
@@ -611,10 +611,10 @@ namespace Geodesy
                 {
                     Angle southLatitude = SplitLatitude;
                     (Angle, bool) lowEdge = edges[NumericConstants.GetInt32(3696)];
-                    GeoPoint corner = Vermeil.Invoke(southLatitude, NormalizeAngle(SingletonHolder03.Invoke(lowEdge.Item1, PoleLatitude)));
-                    Angle northLatitude = InstanceHolder54.Invoke(SplitLatitude);
+                    GeoPoint corner = GeoPointFromAngles.Create(southLatitude, NormalizeAngle(AngleSubtraction.Of(lowEdge.Item1, PoleLatitude)));
+                    Angle northLatitude = AngleNegation.Of(SplitLatitude);
                     (Angle, bool) highEdge = edges[NumericConstants.GetInt32(3700)];
-                    InstanceHolder10.Invoke(ref splitRect, corner, Vermeil.Invoke(northLatitude, NormalizeAngle(SingletonHolder26.Invoke(highEdge.Item1, PoleLatitude))));
+                    CylRectFromGeoCorners.Assign(ref splitRect, corner, GeoPointFromAngles.Create(northLatitude, NormalizeAngle(AngleSum.Of(highEdge.Item1, PoleLatitude))));
 
                     if (ownTall)
                     {
@@ -622,7 +622,7 @@ namespace Geodesy
                     }
                     else
                     {
-                        CylRect part = InstanceHolder1232.Invoke(ref splitRect, Bounds).First();
+                        CylRect part = CylRectIntersection.Of(ref splitRect, Bounds).First();
                         first = ClipToBounds(ref part);
                     }
 
@@ -632,7 +632,7 @@ namespace Geodesy
                     }
                     else
                     {
-                        CylRect part = InstanceHolder1232.Invoke(ref splitRect, other.Bounds).First();
+                        CylRect part = CylRectIntersection.Of(ref splitRect, other.Bounds).First();
                         second = other.ClipToBounds(ref part);
                     }
                 }
@@ -705,9 +705,9 @@ namespace Geodesy
         /// </summary>
         private GeoCell ClipToBounds([In] ref CylRect rect)
         {
-            GeoPoint low = PointAt(InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)));
-            GeoPoint high = PointAt(InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)));
-            bool lowFirst = SingletonHolder13.Invoke(CellBetween(MinPoint, low).ComputeLength(), CellBetween(MinPoint, high).ComputeLength());
+            GeoPoint low = PointAt(AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)));
+            GeoPoint high = PointAt(AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)));
+            bool lowFirst = DistanceLess.Test(CellBetween(MinPoint, low).ComputeLength(), CellBetween(MinPoint, high).ComputeLength());
             return CellBetween(lowFirst ? low : high, lowFirst ? high : low);
         }
 
@@ -717,12 +717,12 @@ namespace Geodesy
         /// </summary>
         private GeoCell ClipLower([In] ref CylRect rect)
         {
-            GeoPoint edge = PointAt(InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)));
+            GeoPoint edge = PointAt(AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)));
             bool keepEnd;
             GeoPoint point = MinPoint;
-            Angle startDifference = AngleDifference(Dolomite.Invoke(ref point), InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)));
+            Angle startDifference = AngleDifference(GeoLongitude.Get(ref point), AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)));
             point = MaxPoint;
-            keepEnd = InstanceHolder122.Invoke(startDifference, AngleDifference(Dolomite.Invoke(ref point), InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect))));
+            keepEnd = AngleGreater.Test(startDifference, AngleDifference(GeoLongitude.Get(ref point), AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect))));
             return CellBetween(keepEnd ? edge : MinPoint, keepEnd ? MaxPoint : edge);
         }
 
@@ -732,18 +732,18 @@ namespace Geodesy
         /// </summary>
         private GeoCell ClipUpper([In] ref CylRect rect)
         {
-            GeoPoint edge = PointAt(InstanceHolder051.Invoke(InstanceHolder027.Invoke(ref rect)));
+            GeoPoint edge = PointAt(AngleFromDegrees.Create(CylRectEastDegrees.Get(ref rect)));
             bool keepEnd;
             GeoPoint point = MinPoint;
-            Angle startDifference = AngleDifference(Dolomite.Invoke(ref point), InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect)));
+            Angle startDifference = AngleDifference(GeoLongitude.Get(ref point), AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect)));
             point = MaxPoint;
-            keepEnd = InstanceHolder122.Invoke(startDifference, AngleDifference(Dolomite.Invoke(ref point), InstanceHolder051.Invoke(InstanceHolder052.Invoke(ref rect))));
+            keepEnd = AngleGreater.Test(startDifference, AngleDifference(GeoLongitude.Get(ref point), AngleFromDegrees.Create(CylRectWestDegrees.Get(ref rect))));
             return CellBetween(keepEnd ? edge : MinPoint, keepEnd ? MaxPoint : edge);
         }
 
         private static Angle NormalizeAngle(Angle angle)
         {
-            return InstanceHolder040.Invoke(InstanceHolder008.Invoke(angle));
+            return AngleFromBearing.Create(BearingFromAngle.Create(angle));
         }
 
         /// <summary>
@@ -752,18 +752,18 @@ namespace Geodesy
         /// </summary>
         protected static Angle AddAngles(Angle first, Angle second)
         {
-            Angle sum = InstanceHolder040.Invoke(InstanceHolder008.Invoke(SingletonHolder03.Invoke(first, second)));
+            Angle sum = AngleFromBearing.Create(BearingFromAngle.Create(AngleSubtraction.Of(first, second)));
 
-            if (InstanceHolder122.Invoke(sum, LongitudeShift))
-                sum = SingletonHolder03.Invoke(sum, LongitudeWrap);
+            if (AngleGreater.Test(sum, LongitudeShift))
+                sum = AngleSubtraction.Of(sum, LongitudeWrap);
 
             return sum;
         }
 
         protected static Angle AngleDifference(Angle first, Angle second)
         {
-            Bearing bearing = InstanceHolder008.Invoke(SingletonHolder03.Invoke(first, second));
-            return InstanceHolder040.Invoke(InstanceHolder022.Invoke(ref bearing));
+            Bearing bearing = BearingFromAngle.Create(AngleSubtraction.Of(first, second));
+            return AngleFromBearing.Create(AbsoluteBearing.Of(ref bearing));
         }
 
         /// <summary>
@@ -772,14 +772,14 @@ namespace Geodesy
         /// </summary>
         private CylRect ExpandedBounds(Distance margin)
         {
-            if (InstanceHolder84.Invoke(ref margin, Tolerance))
+            if (DistanceAtMost.Test(ref margin, Tolerance))
                 return WideBounds;
 
             CylRect bounds = Bounds;
             CylRect startRect = new CylRect(new SPoint(MinPoint), margin);
-            bounds = InstanceHolder26.Invoke(ref bounds, ref startRect);
+            bounds = CylRectUnion.Of(ref bounds, ref startRect);
             CylRect endRect = new CylRect(new SPoint(MaxPoint), margin);
-            return InstanceHolder26.Invoke(ref bounds, ref endRect);
+            return CylRectUnion.Of(ref bounds, ref endRect);
         }
 
         /// <summary>
@@ -790,13 +790,13 @@ namespace Geodesy
         {
             get
             {
-                if (Cedar.Invoke(ref wideBoundsCache))
+                if (CylRectEmpty.Test(ref wideBoundsCache))
                 {
                     CylRect bounds = Bounds;
                     CylRect startRect = new CylRect(new SPoint(MinPoint), Tolerance);
-                    bounds = InstanceHolder26.Invoke(ref bounds, ref startRect);
+                    bounds = CylRectUnion.Of(ref bounds, ref startRect);
                     CylRect endRect = new CylRect(new SPoint(MaxPoint), Tolerance);
-                    wideBoundsCache = InstanceHolder26.Invoke(ref bounds, ref endRect);
+                    wideBoundsCache = CylRectUnion.Of(ref bounds, ref endRect);
                 }
 
                 return wideBoundsCache;
@@ -818,7 +818,7 @@ namespace Geodesy
 
             // A bounds miss rules out any contact. This cheap check runs before every split, which
             // prunes most branches of the recursion.
-            if (!InstanceHolder1072.Invoke(ref ownBounds, ref otherBounds))
+            if (!CylRectsIntersect.Test(ref ownBounds, ref otherBounds))
                 return NumericConstants.GetInt32(3712) != 0;
 
             Arrange(other, out first, out second);
@@ -863,8 +863,8 @@ namespace Geodesy
         /// </summary>
         private GeodesicLine AsLine()
         {
-            if (ObjectHandleCaster.AsObjectHandle(this) != null)
-                return ObjectHandleCaster.AsObjectHandle(this);
+            if (GeodesicLineCaster.AsGeodesicLine(this) != null)
+                return GeodesicLineCaster.AsGeodesicLine(this);
 
             return new GeodesicLine(MinPoint, MaxPoint);
         }
@@ -899,12 +899,12 @@ namespace Geodesy
                 if (otherDepth < other.Depth)
                 {
                     point = other.MinPoint;
-                    latitude = Velvet.Invoke(ref point);
-                    bool startNorth = Zeolite.Invoke(ref latitude) > NumericConstants.GetDouble(3748);
+                    latitude = GeoPointLatitude.Get(ref point);
+                    bool startNorth = AngleDegrees.Get(ref latitude) > NumericConstants.GetDouble(3748);
                     point = other.MaxPoint;
-                    latitude = Velvet.Invoke(ref point);
+                    latitude = GeoPointLatitude.Get(ref point);
 
-                    if (startNorth != Zeolite.Invoke(ref latitude) > NumericConstants.GetDouble(3756))
+                    if (startNorth != AngleDegrees.Get(ref latitude) > NumericConstants.GetDouble(3756))
                     {
                         center = other.Center();
                         step = NumericConstants.GetInt32(3764);
@@ -934,12 +934,12 @@ namespace Geodesy
                 if (depth < Depth)
                 {
                     point = MinPoint;
-                    latitude = Velvet.Invoke(ref point);
-                    bool startNorth = Zeolite.Invoke(ref latitude) > NumericConstants.GetDouble(3784);
+                    latitude = GeoPointLatitude.Get(ref point);
+                    bool startNorth = AngleDegrees.Get(ref latitude) > NumericConstants.GetDouble(3784);
                     point = MaxPoint;
-                    latitude = Velvet.Invoke(ref point);
+                    latitude = GeoPointLatitude.Get(ref point);
 
-                    if (startNorth != Zeolite.Invoke(ref latitude) > NumericConstants.GetDouble(3792))
+                    if (startNorth != AngleDegrees.Get(ref latitude) > NumericConstants.GetDouble(3792))
                     {
                         center = Center();
                         step = NumericConstants.GetInt32(3800);
@@ -973,8 +973,8 @@ namespace Geodesy
             // NorthBearing from MinPoint. The first piece starts at MinPoint and the second ends
             // at MaxPoint. Testing the pieces separately separates hits near each end from hits in
             // the middle.
-            startCell = other.CellBetween(other.MinPoint, other.Destination(other.MinPoint, other.NorthBearing, InstanceHolder96.Invoke(NumericConstants.GetDouble(3812), other.ComputeLength())));
-            endCell = other.CellBetween(other.Destination(other.MinPoint, other.NorthBearing, InstanceHolder96.Invoke(NumericConstants.GetDouble(3820), other.ComputeLength())), other.MaxPoint);
+            startCell = other.CellBetween(other.MinPoint, other.Destination(other.MinPoint, other.NorthBearing, FactorTimesDistance.Of(NumericConstants.GetDouble(3812), other.ComputeLength())));
+            endCell = other.CellBetween(other.Destination(other.MinPoint, other.NorthBearing, FactorTimesDistance.Of(NumericConstants.GetDouble(3820), other.ComputeLength())), other.MaxPoint);
             startHit = startCell.Within(this, otherDepth, depth);
             endHit = endCell.Within(this, otherDepth, depth);
             List<GeoPoint> combined;
@@ -995,8 +995,8 @@ namespace Geodesy
             // The middle piece is built with two more fractions of the length. It is tested before
             // the single end pieces, so a hit that runs from one end into the middle is searched
             // as one continuous piece rather than twice.
-            forward = other.Destination(other.MinPoint, other.NorthBearing, InstanceHolder96.Invoke(NumericConstants.GetDouble(3836), other.ComputeLength()));
-            backward = other.Destination(other.MinPoint, other.NorthBearing, InstanceHolder96.Invoke(NumericConstants.GetDouble(3844), other.ComputeLength()));
+            forward = other.Destination(other.MinPoint, other.NorthBearing, FactorTimesDistance.Of(NumericConstants.GetDouble(3836), other.ComputeLength()));
+            backward = other.Destination(other.MinPoint, other.NorthBearing, FactorTimesDistance.Of(NumericConstants.GetDouble(3844), other.ComputeLength()));
             span = other.CellBetween(forward, backward);
 
             if (span.Within(this, otherDepth, depth))
@@ -1038,7 +1038,7 @@ namespace Geodesy
 
             while (index < nearby.Count)
             {
-                if (SingletonHolder13.Invoke(CellBetween(nearby[index - NumericConstants.GetInt32(3876)], nearby[index]).ComputeLength(), range))
+                if (DistanceLess.Test(CellBetween(nearby[index - NumericConstants.GetInt32(3876)], nearby[index]).ComputeLength(), range))
                     nearby.RemoveAt(index);
 
                 index += NumericConstants.GetInt32(3880);
@@ -1055,7 +1055,7 @@ namespace Geodesy
         {
             GeoPoint first = FindFirstIntersection(other, range, depth, otherDepth, NumericConstants.GetInt32(3884) != 0, swapped);
 
-            if (InstanceHolder085.Invoke(ref first))
+            if (GeoPointValid.Test(ref first))
                 return first;
 
             return FindNearestIntersection(other, range, depth, otherDepth, swapped);
@@ -1070,12 +1070,12 @@ namespace Geodesy
         {
             if (!swapped)
             {
-                if (SingletonHolder13.Invoke(ComputeLength(), range))
+                if (DistanceLess.Test(ComputeLength(), range))
                 {
                     if (accept || Within(other, depth, otherDepth))
                         return MinPoint;
 
-                    return InstanceHolder070.Invoke();
+                    return InvalidGeoPoint.Get();
                 }
             }
 
@@ -1096,7 +1096,7 @@ namespace Geodesy
         {
             if (!swapped)
             {
-                if (SingletonHolder13.Invoke(ComputeLength(), range))
+                if (DistanceLess.Test(ComputeLength(), range))
                     return MinPoint;
             }
 
@@ -1151,7 +1151,7 @@ namespace Geodesy
                     return other.MaxPoint;
 
                 default:
-                    throw InstanceHolder29.Invoke("Unexpected index");
+                    throw InvalidOperationExceptionFactory.Create("Unexpected index");
             }
         }
 
@@ -1170,33 +1170,33 @@ namespace Geodesy
         /// </summary>
         internal bool IsNear(GeoPoint point, Distance tolerance)
         {
-            if (!InstanceHolder13.Invoke(ref point, MinPoint, tolerance) || !InstanceHolder13.Invoke(ref point, MaxPoint, tolerance))
+            if (!GeoPointsClose.Test(ref point, MinPoint, tolerance) || !GeoPointsClose.Test(ref point, MaxPoint, tolerance))
                 return NumericConstants.GetInt32(3944) != 0;
 
             // The tolerance is converted to a cell count for growing a rectangle around the point.
             // The conversion truncates, so a small tolerance can produce zero cells.
-            int cells = (int)(InstanceHolder003.Invoke(ref tolerance, (Distance.Units)NumericConstants.GetInt32(3948)) / NumericConstants.GetDouble(3952) * NumericConstants.GetDouble(3960));
+            int cells = (int)(DistanceInUnits.Get(ref tolerance, (Distance.Units)NumericConstants.GetInt32(3948)) / NumericConstants.GetDouble(3952) * NumericConstants.GetDouble(3960));
             CylRect area;
             GeoPoint reflected;
             Distance toStart, toEnd;
             GeoPoint center;
             Distance reflectedToCenter, startToCenter, centerToEnd;
             CylRect pointRect = new CylRect(point);
-            area = Kestrel.Invoke(ref pointRect, cells, cells);
+            area = BufferedCylRect.Of(ref pointRect, cells, cells);
 
             // A grown rectangle that hits the northern or southern limit is reset to the full
             // range in the other axis. Near a pole, every longitude lies close to the point.
-            if (Uraninite.Invoke(ref area) == InstanceHolder99.Invoke() || InstanceHolder128.Invoke(ref area) == -InstanceHolder99.Invoke())
-                Agate.Invoke(ref area, InstanceHolder061.Invoke(ref area), SingletonHolder27.Invoke(ref area), NumericConstants.GetDouble(3968), NumericConstants.GetDouble(3976), (AngleUnits)NumericConstants.GetInt32(3984));
+            if (CylRectNorth.Get(ref area) == MaxLatitudeUnits.Get() || CylRectSouth.Get(ref area) == -MaxLatitudeUnits.Get())
+                CylRectFromEdges.Assign(ref area, CylRectNorthDegrees.Get(ref area), CylRectSouthDegrees.Get(ref area), NumericConstants.GetDouble(3968), NumericConstants.GetDouble(3976), (AngleUnits)NumericConstants.GetInt32(3984));
 
             pointRect = Bounds;
 
-            if (!InstanceHolder1072.Invoke(ref pointRect, ref area))
+            if (!CylRectsIntersect.Test(ref pointRect, ref area))
                 return NumericConstants.GetInt32(3988) != 0;
 
             reflected = Reflect(point);
 
-            if (InstanceHolder13.Invoke(ref point, reflected, tolerance))
+            if (GeoPointsClose.Test(ref point, reflected, tolerance))
                 return NumericConstants.GetInt32(3992) != 0;
 
             toStart = CellBetween(reflected, MinPoint).ComputeLength();
@@ -1206,7 +1206,7 @@ namespace Geodesy
             // more than a small constant to the cell's length. Cells that do not cross a pole stop
             // here. Cells that do are checked again for each half around Center, with a margin of
             // one metre.
-            if (InstanceHolder1052.Invoke(Willow.Invoke(toStart, toEnd), Willow.Invoke(ComputeLength(), InstanceHolder42.Invoke(NumericConstants.GetDouble(3996)))))
+            if (DistanceGreater.Test(DistanceSum.Of(toStart, toEnd), DistanceSum.Of(ComputeLength(), DistanceFromMeters.Create(NumericConstants.GetDouble(3996)))))
                 return NumericConstants.GetInt32(4004) != 0;
 
             if (!CrossesPole)
@@ -1215,12 +1215,12 @@ namespace Geodesy
             center = Center();
             reflectedToCenter = CellBetween(reflected, center).ComputeLength();
             startToCenter = CellBetween(MinPoint, center).ComputeLength();
-            centerToEnd = InstanceHolder98.Invoke(ComputeLength(), startToCenter);
+            centerToEnd = DistanceDifference.Of(ComputeLength(), startToCenter);
 
-            if (InstanceHolder1052.Invoke(Willow.Invoke(toStart, reflectedToCenter), Willow.Invoke(startToCenter, Distance.Metre)))
+            if (DistanceGreater.Test(DistanceSum.Of(toStart, reflectedToCenter), DistanceSum.Of(startToCenter, Distance.Metre)))
                 return NumericConstants.GetInt32(4012) != 0;
 
-            if (InstanceHolder1052.Invoke(Willow.Invoke(reflectedToCenter, toEnd), Willow.Invoke(centerToEnd, Distance.Metre)))
+            if (DistanceGreater.Test(DistanceSum.Of(reflectedToCenter, toEnd), DistanceSum.Of(centerToEnd, Distance.Metre)))
                 return NumericConstants.GetInt32(4016) != 0;
 
             return NumericConstants.GetInt32(4020) != 0;
@@ -1238,7 +1238,7 @@ namespace Geodesy
             Distance toStart = CellBetween(MinPoint, point).ComputeLength();
             Distance toEnd = CellBetween(MaxPoint, point).ComputeLength();
 
-            if (!InstanceHolder1172.Invoke(toStart, toEnd))
+            if (!DistanceShorter.Test(toStart, toEnd))
                 return MaxPoint;
 
             return MinPoint;
@@ -1250,20 +1250,20 @@ namespace Geodesy
         /// </summary>
         private bool IsBetween(GeoPoint point)
         {
-            if (InstanceHolder091.Invoke(ref point, MinPoint) || InstanceHolder091.Invoke(ref point, MaxPoint))
+            if (GeoPointEquals.Test(ref point, MinPoint) || GeoPointEquals.Test(ref point, MaxPoint))
                 return NumericConstants.GetInt32(4024) != 0;
 
             Bearing fromStart = BearingBetween(MinPoint, point);
             Bearing fromEnd = BearingBetween(MaxPoint, point);
             Bearing endOffset;
-            Bearing offset = InstanceHolder046.Invoke(fromStart, NorthBearing);
-            Bearing startOffset = InstanceHolder022.Invoke(ref offset);
+            Bearing offset = BearingDifference.Of(fromStart, NorthBearing);
+            Bearing startOffset = AbsoluteBearing.Of(ref offset);
             offset = SouthBearing;
-            offset = InstanceHolder046.Invoke(fromEnd, InstanceHolder104.Invoke(ref offset));
-            endOffset = InstanceHolder022.Invoke(ref offset);
+            offset = BearingDifference.Of(fromEnd, OppositeBearing.Of(ref offset));
+            endOffset = AbsoluteBearing.Of(ref offset);
 
-            if (InstanceHolder1102.Invoke(startOffset, NorthWestLimit))
-                return InstanceHolder1102.Invoke(endOffset, NorthWestLimit);
+            if (BearingBelow.Test(startOffset, NorthWestLimit))
+                return BearingBelow.Test(endOffset, NorthWestLimit);
 
             return NumericConstants.GetInt32(4028) != 0;
         }
@@ -1309,7 +1309,7 @@ namespace Geodesy
                         return NumericConstants.GetInt32(4076) != 0;
 
                     bool ignored;
-                    return other.CheckCrossing(this, InstanceHolder014.Invoke(ref flag), NumericConstants.GetInt32(4080) != 0, NumericConstants.GetInt32(4084) != 0, out ignored);
+                    return other.CheckCrossing(this, NullableBoolValue.Get(ref flag), NumericConstants.GetInt32(4080) != 0, NumericConstants.GetInt32(4084) != 0, out ignored);
 
                 case Outcome.Contained:
                     return NumericConstants.GetInt32(4088) != 0;
@@ -1321,7 +1321,7 @@ namespace Geodesy
                     return CheckCrossing(other, (fromEnd ? 1 : 0) == NumericConstants.GetInt32(4096), NumericConstants.GetInt32(4100) != 0, allowSwap, out partial);
 
                 default:
-                    throw InstanceHolder29.Invoke(string.Format("Enumeration {0} not supported", outcome));
+                    throw InvalidOperationExceptionFactory.Create(string.Format("Enumeration {0} not supported", outcome));
             }
         }
 
@@ -1381,21 +1381,21 @@ namespace Geodesy
             {
                 end = MaxPoint;
 
-                if (!InstanceHolder13.Invoke(ref end, point, Distance.Millimetre))
+                if (!GeoPointsClose.Test(ref end, point, Distance.Millimetre))
                     return (Side)NumericConstants.GetInt32(4172);
 
                 Bearing toPoint = BearingBetween(MaxPoint, point);
                 Bearing south = SouthBearing;
-                bearing = InstanceHolder046.Invoke(toPoint, InstanceHolder104.Invoke(ref south));
+                bearing = BearingDifference.Of(toPoint, OppositeBearing.Of(ref south));
             }
             else
             {
                 end = MinPoint;
 
-                if (!InstanceHolder13.Invoke(ref end, point, Distance.Millimetre))
+                if (!GeoPointsClose.Test(ref end, point, Distance.Millimetre))
                     return (Side)NumericConstants.GetInt32(4176);
 
-                bearing = InstanceHolder046.Invoke(BearingBetween(MinPoint, point), NorthBearing);
+                bearing = BearingDifference.Of(BearingBetween(MinPoint, point), NorthBearing);
             }
 
             return SideFromBearing(bearing);
@@ -1407,19 +1407,19 @@ namespace Geodesy
         /// </summary>
         private static Side SideFromBearing(Bearing bearing)
         {
-            if (Jade.Invoke(InstanceHolder022.Invoke(ref bearing), SouthWestLimit))
+            if (BearingDegreesAtLeast.Test(AbsoluteBearing.Of(ref bearing), SouthWestLimit))
                 return (Side)NumericConstants.GetInt32(4180);
 
-            if (InstanceHolder1102.Invoke(bearing, NorthWestLimit))
+            if (BearingBelow.Test(bearing, NorthWestLimit))
                 return (Side)NumericConstants.GetInt32(4184);
 
-            if (InstanceHolder1102.Invoke(bearing, NorthEastLimit))
+            if (BearingBelow.Test(bearing, NorthEastLimit))
                 return (Side)NumericConstants.GetInt32(4188);
 
-            if (InstanceHolder013.Invoke(bearing, NorthEastLimit))
+            if (BearingDegreesAtMost.Test(bearing, NorthEastLimit))
                 return (Side)NumericConstants.GetInt32(4192);
 
-            if (Jade.Invoke(bearing, NorthLimit))
+            if (BearingDegreesAtLeast.Test(bearing, NorthLimit))
                 return (Side)NumericConstants.GetInt32(4196);
 
             return (Side)NumericConstants.GetInt32(4200);
@@ -1452,14 +1452,14 @@ namespace Geodesy
         /// </summary>
         private Distance DistanceKey(GeoPoint point)
         {
-            Bearing bearing = InstanceHolder046.Invoke(NorthBearing, BearingBetween(MinPoint, point));
-            return InstanceHolder96.Invoke(Vesicle.Invoke(ref bearing), ComputeDistance(MinPoint, point));
+            Bearing bearing = BearingDifference.Of(NorthBearing, BearingBetween(MinPoint, point));
+            return FactorTimesDistance.Of(BearingSine.Of(ref bearing), ComputeDistance(MinPoint, point));
         }
 
         private Distance ItemDistanceKey<TItem>(TItem item) where TItem : IHasPoint
         {
-            Bearing bearing = InstanceHolder046.Invoke(NorthBearing, BearingBetween(MinPoint, item.Point));
-            return InstanceHolder96.Invoke(Vesicle.Invoke(ref bearing), ComputeDistance(MinPoint, item.Point));
+            Bearing bearing = BearingDifference.Of(NorthBearing, BearingBetween(MinPoint, item.Point));
+            return FactorTimesDistance.Of(BearingSine.Of(ref bearing), ComputeDistance(MinPoint, item.Point));
         }
 
         private Distance CenterDistance(GeoPoint point)

@@ -28,8 +28,8 @@ namespace Geodesy
         {
             _start = start;
             _clockwise = NumericConstants.GetInt32(844) != 0;
-            _center = InstanceHolder070.Invoke();
-            _mid = InstanceHolder070.Invoke();
+            _center = InvalidGeoPoint.Get();
+            _mid = InvalidGeoPoint.Get();
             _isArc = NumericConstants.GetInt32(848) != 0;
             _radius = Distance.Zero;
         }
@@ -42,33 +42,33 @@ namespace Geodesy
             CylRect secondRect = second.ToCylRect(secondEnd);
             // Legs whose bounding rectangles do not overlap are rejected before any per-point
             // work.
-            if (!InstanceHolder1072.Invoke(ref secondRect, ref firstRect))
+            if (!CylRectsIntersect.Test(ref secondRect, ref firstRect))
                 return NumericConstants.GetInt32(304) != 0;
             GeoPoint firstOrigin = first.End;
             GeoPoint secondOrigin = second.End;
             // The rectangle centre sets the reference longitude. All four end points are aligned
             // to it, so segments across the antimeridian are compared in one continuous range.
-            secondRect = InstanceHolder26.Invoke(ref secondRect, ref firstRect);
+            secondRect = CylRectUnion.Of(ref secondRect, ref firstRect);
             double referenceLon;
             LatLon firstTo, secondFrom, secondTo;
-            SPoint center = Juniper.Invoke(ref secondRect);
-            referenceLon = InstanceHolder081.Invoke(ref center);
-            Angle angle = InstanceHolder053.Invoke(ref firstOrigin);
-            double firstFromLat = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref firstOrigin);
-            LatLon firstFrom = new LatLon(firstFromLat, AlignLongitude(Zeolite.Invoke(ref angle), referenceLon));
-            angle = InstanceHolder053.Invoke(ref firstEnd);
-            double firstToLat = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref firstEnd);
-            firstTo = new LatLon(firstToLat, AlignLongitude(Zeolite.Invoke(ref angle), referenceLon));
-            angle = InstanceHolder053.Invoke(ref secondOrigin);
-            double secondFromLat = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref secondOrigin);
-            secondFrom = new LatLon(secondFromLat, AlignLongitude(Zeolite.Invoke(ref angle), referenceLon));
-            angle = InstanceHolder053.Invoke(ref secondEnd);
-            double secondToLat = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref secondEnd);
-            secondTo = new LatLon(secondToLat, AlignLongitude(Zeolite.Invoke(ref angle), referenceLon));
+            SPoint center = CylRectCenter.Get(ref secondRect);
+            referenceLon = SPointLongitudeDegrees.Get(ref center);
+            Angle angle = GeoLatitude.Get(ref firstOrigin);
+            double firstFromLat = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref firstOrigin);
+            LatLon firstFrom = new LatLon(firstFromLat, AlignLongitude(AngleDegrees.Get(ref angle), referenceLon));
+            angle = GeoLatitude.Get(ref firstEnd);
+            double firstToLat = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref firstEnd);
+            firstTo = new LatLon(firstToLat, AlignLongitude(AngleDegrees.Get(ref angle), referenceLon));
+            angle = GeoLatitude.Get(ref secondOrigin);
+            double secondFromLat = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref secondOrigin);
+            secondFrom = new LatLon(secondFromLat, AlignLongitude(AngleDegrees.Get(ref angle), referenceLon));
+            angle = GeoLatitude.Get(ref secondEnd);
+            double secondToLat = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref secondEnd);
+            secondTo = new LatLon(secondToLat, AlignLongitude(AngleDegrees.Get(ref angle), referenceLon));
             return LatLon.SegmentsIntersect(firstFrom, firstTo, secondFrom, secondTo);
         }
 
@@ -107,14 +107,14 @@ namespace Geodesy
         internal bool AlmostEquals(GeoCorridor other, Distance tolerance)
         {
             GeoPoint point = End;
-            if (InstanceHolder13.Invoke(ref point, other.End, tolerance))
+            if (GeoPointsClose.Test(ref point, other.End, tolerance))
                 return NumericConstants.GetInt32(312) != 0;
             if (HasMidPoint != other.HasMidPoint)
                 return NumericConstants.GetInt32(316) != 0;
             if (HasMidPoint)
             {
                 point = Mid;
-                if (InstanceHolder13.Invoke(ref point, other.Mid, tolerance))
+                if (GeoPointsClose.Test(ref point, other.Mid, tolerance))
                     return NumericConstants.GetInt32(320) != 0;
             }
             return NumericConstants.GetInt32(324) != 0;
@@ -133,7 +133,7 @@ namespace Geodesy
             CylRect cylinder = default(CylRect);
             // The box starts as the rectangle spanned by the two end points. Straight legs, and
             // arcs whose sweep stays off every quadrant extreme, need nothing more.
-            InstanceHolder10.Invoke(ref cylinder, End, point);
+            CylRectFromGeoCorners.Assign(ref cylinder, End, point);
             if (HasMidPoint)
             {
                 int startQuadrant = GetQuadrant(_center, _start);
@@ -148,7 +148,7 @@ namespace Geodesy
                         Distance radius = _radius;
                         for (int quadrant = NumericConstants.GetInt32(332); quadrant < NumericConstants.GetInt32(340); quadrant += NumericConstants.GetInt32(336))
                         {
-                            cylinder = InstanceHolder45.Invoke(ref cylinder, new SPoint(GetQuadrantPoint(_center, radius, quadrant)));
+                            cylinder = CylRectPointUnion.Of(ref cylinder, new SPoint(GetQuadrantPoint(_center, radius, quadrant)));
                         }
                     }
                 }
@@ -162,7 +162,7 @@ namespace Geodesy
                         // own extreme is not added.
                         for (int quadrant = startQuadrant; quadrant != endQuadrant; quadrant = (quadrant + NumericConstants.GetInt32(344)) & NumericConstants.GetInt32(348))
                         {
-                            cylinder = InstanceHolder45.Invoke(ref cylinder, new SPoint(GetQuadrantPoint(_center, radius, quadrant)));
+                            cylinder = CylRectPointUnion.Of(ref cylinder, new SPoint(GetQuadrantPoint(_center, radius, quadrant)));
                         }
                     }
                     else
@@ -172,7 +172,7 @@ namespace Geodesy
                         // the side it is met on.
                         for (int quadrant = startQuadrant; quadrant != endQuadrant; quadrant = (quadrant - NumericConstants.GetInt32(360)) & NumericConstants.GetInt32(364))
                         {
-                            cylinder = InstanceHolder45.Invoke(ref cylinder, new SPoint(GetQuadrantPoint(_center, radius, (quadrant + NumericConstants.GetInt32(352)) & NumericConstants.GetInt32(356))));
+                            cylinder = CylRectPointUnion.Of(ref cylinder, new SPoint(GetQuadrantPoint(_center, radius, (quadrant + NumericConstants.GetInt32(352)) & NumericConstants.GetInt32(356))));
                         }
                     }
                 }
@@ -184,7 +184,7 @@ namespace Geodesy
         {
             if (points == null)
             {
-                points = InstanceHolder14.Invoke();
+                points = SPointListFactory.Create();
             }
             Distance radius;
             double step;
@@ -203,16 +203,16 @@ namespace Geodesy
                 GeodesicLine endLine = new GeodesicLine(_center, point);
                 startBearing = startLine.NorthBearing;
                 endBearing = endLine.NorthBearing;
-                sweep = _clockwise ? InstanceHolder046.Invoke(endBearing, startBearing) : InstanceHolder046.Invoke(startBearing, endBearing);
-                sweepAngle = InstanceHolder131.Invoke(ref sweep);
+                sweep = _clockwise ? BearingDifference.Of(endBearing, startBearing) : BearingDifference.Of(startBearing, endBearing);
+                sweepAngle = BearingDegrees.Get(ref sweep);
                 // When start and end fall within the set distance of each other and the mid point
                 // is apart from both, the sweep is replaced by a fixed angle. This keeps a closed
                 // or near-closed arc from being drawn as a zero sweep.
-                if (!InstanceHolder13.Invoke(ref _start, point, new Distance(NumericConstants.GetDouble(368), (Distance.Units)NumericConstants.GetInt32(376))))
+                if (!GeoPointsClose.Test(ref _start, point, new Distance(NumericConstants.GetDouble(368), (Distance.Units)NumericConstants.GetInt32(376))))
                 {
-                    if (InstanceHolder13.Invoke(ref _mid, _start, new Distance(NumericConstants.GetDouble(380), (Distance.Units)NumericConstants.GetInt32(388))))
+                    if (GeoPointsClose.Test(ref _mid, _start, new Distance(NumericConstants.GetDouble(380), (Distance.Units)NumericConstants.GetInt32(388))))
                     {
-                        if (InstanceHolder13.Invoke(ref _mid, point, new Distance(NumericConstants.GetDouble(392), (Distance.Units)NumericConstants.GetInt32(400))))
+                        if (GeoPointsClose.Test(ref _mid, point, new Distance(NumericConstants.GetDouble(392), (Distance.Units)NumericConstants.GetInt32(400))))
                         {
                             sweepAngle = NumericConstants.GetDouble(404);
                         }
@@ -221,26 +221,26 @@ namespace Geodesy
                 // A step below the threshold gives a fixed count instead of a division. This
                 // avoids a huge or infinite point count for very small steps.
                 count = (int)(step < NumericConstants.GetDouble(412) ? NumericConstants.GetDouble(420) : sweepAngle / step);
-                SingletonHolder07.Invoke(ref stepBearing, step, (AngleUnits)NumericConstants.GetInt32(428));
+                BearingFromValue.Assign(ref stepBearing, step, (AngleUnits)NumericConstants.GetInt32(428));
 
                 // The step bearing is only negated for counter-clockwise arcs, so the same loop
                 // walks either way from the start bearing.
                 if (!IsClockwise)
                 {
-                    stepBearing = InstanceHolder056.Invoke(stepBearing);
+                    stepBearing = BearingNegation.Of(stepBearing);
                 }
                 // Intermediate points lie on the radius around the centre at start bearing plus
                 // index times step. The exact end point is appended last, so the list always ends
                 // on the given point, even when count is zero.
                 for (int index = NumericConstants.GetInt32(432); index < count; index += NumericConstants.GetInt32(436))
                 {
-                    Bearing bearing = InstanceHolder130.Invoke(startBearing, Basalt.Invoke(stepBearing, index));
+                    Bearing bearing = BearingSum.Of(startBearing, BearingMultiple.Of(stepBearing, index));
                     GeodesicLine line = new GeodesicLine(_center, bearing, radius);
-                    SharedHolder73.Append(points, new SPoint(line.MaxPoint));
+                    SPointListAdder.Append(points, new SPoint(line.MaxPoint));
                 }
                 // Appending the given point instead of the last computed one avoids a gap caused
                 // by rounding the count down.
-                SharedHolder73.Append(points, new SPoint(point));
+                SPointListAdder.Append(points, new SPoint(point));
                 return;
             }
             // Straight legs are split recursively by SubdivideLine instead of being stepped by
@@ -256,30 +256,30 @@ namespace Geodesy
             GeodesicLine line;
             double angle;
             double ratio;
-            Angle value = Dolomite.Invoke(ref from);
-            double fromLon = Zeolite.Invoke(ref value);
-            value = Dolomite.Invoke(ref to);
+            Angle value = GeoLongitude.Get(ref from);
+            double fromLon = AngleDegrees.Get(ref value);
+            value = GeoLongitude.Get(ref to);
             // The longitude difference is taken as an absolute value. Above the threshold it is
             // replaced by its complement, so a leg crossing the antimeridian is measured the short
             // way.
-            lonDelta = InstanceHolder062.Invoke(fromLon - Zeolite.Invoke(ref value));
+            lonDelta = AbsoluteValue.Of(fromLon - AngleDegrees.Get(ref value));
             if (lonDelta > NumericConstants.GetDouble(440))
             {
                 lonDelta = NumericConstants.GetDouble(448) - lonDelta;
             }
-            value = Velvet.Invoke(ref from);
-            double fromLat = Zeolite.Invoke(ref value);
-            value = Velvet.Invoke(ref to);
-            latDelta = InstanceHolder062.Invoke(fromLat - Zeolite.Invoke(ref value));
-            value = Velvet.Invoke(ref from);
-            double fromAbsLat = InstanceHolder062.Invoke(Zeolite.Invoke(ref value));
-            value = Velvet.Invoke(ref to);
-            maxLat = InstanceHolder083.Invoke(fromAbsLat, InstanceHolder062.Invoke(Zeolite.Invoke(ref value)));
+            value = GeoPointLatitude.Get(ref from);
+            double fromLat = AngleDegrees.Get(ref value);
+            value = GeoPointLatitude.Get(ref to);
+            latDelta = AbsoluteValue.Of(fromLat - AngleDegrees.Get(ref value));
+            value = GeoPointLatitude.Get(ref from);
+            double fromAbsLat = AbsoluteValue.Of(AngleDegrees.Get(ref value));
+            value = GeoPointLatitude.Get(ref to);
+            maxLat = DoubleMinMax.Min(fromAbsLat, AbsoluteValue.Of(AngleDegrees.Get(ref value)));
             line = new GeodesicLine(from, to);
             // The slope angle comes from the latitude difference over the longitude difference. A
             // purely north-south leg has a zero longitude difference, so the division gives
             // infinity rather than throwing.
-            angle = InstanceHolder062.Invoke(Epidote.Invoke(latDelta / lonDelta));
+            angle = AbsoluteValue.Of(ArcSine.Of(latDelta / lonDelta));
             if (angle > NumericConstants.GetDouble(456))
             {
                 angle = NumericConstants.GetDouble(464) - angle;
@@ -290,7 +290,7 @@ namespace Geodesy
             // When the weighted length exceeds the scaled tolerance, the leg is halved at its
             // geodesic centre and each half is handled again. Halving always shortens the length,
             // so the recursion ends.
-            if (InstanceHolder1052.Invoke(InstanceHolder043.Invoke(line.ComputeLength(), ratio), InstanceHolder043.Invoke(tolerance, NumericConstants.GetDouble(488))))
+            if (DistanceGreater.Test(DistanceTimesFactor.Of(line.ComputeLength(), ratio), DistanceTimesFactor.Of(tolerance, NumericConstants.GetDouble(488))))
             {
                 SubdivideLine(ref points, from, line.Center(), tolerance);
                 SubdivideLine(ref points, line.Center(), to, tolerance);
@@ -311,11 +311,11 @@ namespace Geodesy
             // end point. Shallow legs append only the end point.
             if (angle > NumericConstants.GetDouble(512))
             {
-                SharedHolder73.Append(points, new SPoint(line.Center()));
-                SharedHolder73.Append(points, new SPoint(to));
+                SPointListAdder.Append(points, new SPoint(line.Center()));
+                SPointListAdder.Append(points, new SPoint(to));
                 return;
             }
-            SharedHolder73.Append(points, new SPoint(to));
+            SPointListAdder.Append(points, new SPoint(to));
         }
 
         private double GetStepAngle(Distance radius, Distance tolerance)
@@ -326,16 +326,16 @@ namespace Geodesy
             if (_isArc)
             {
                 _isArc = NumericConstants.GetInt32(520) != 0;
-                Tuff.Invoke(NumericConstants.GetDouble(524));
+                DebugValueWriter.Write(NumericConstants.GetDouble(524));
             }
-            double ratio = InstanceHolder135.Invoke() * InstanceHolder129.Invoke(tolerance, radius);
+            double ratio = Pi.Get() * DistanceRatio.Of(tolerance, radius);
             // A tolerance that is large compared to the radius gives a fixed step instead of
             // passing an out-of-range ratio on.
             if (ratio >= NumericConstants.GetDouble(532))
             {
                 return NumericConstants.GetDouble(540);
             }
-            double angle = SingletonHolder14.Invoke(ratio);
+            double angle = SquareRoot.Of(ratio);
             return NumericConstants.GetDouble(548) * LookupTable(angle);
         }
 
@@ -343,7 +343,7 @@ namespace Geodesy
         {
             // The table index comes from the absolute value of the scaled value plus an offset,
             // and is clamped to the last allowed index. Out-of-range inputs reuse the last entry.
-            int index = (int)InstanceHolder062.Invoke(value * NumericConstants.GetDouble(556) + NumericConstants.GetDouble(564));
+            int index = (int)AbsoluteValue.Of(value * NumericConstants.GetDouble(556) + NumericConstants.GetDouble(564));
             if (index >= NumericConstants.GetInt32(572))
             {
                 index = NumericConstants.GetInt32(576);
@@ -355,18 +355,18 @@ namespace Geodesy
         private int GetQuadrant(GeoPoint center, GeoPoint point)
         {
             double lonDelta;
-            Angle angle = InstanceHolder053.Invoke(ref point);
-            double pointLat = Zeolite.Invoke(ref angle);
-            angle = InstanceHolder053.Invoke(ref center);
-            double latDelta = pointLat - Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref point);
-            double pointLon = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref center);
+            Angle angle = GeoLatitude.Get(ref point);
+            double pointLat = AngleDegrees.Get(ref angle);
+            angle = GeoLatitude.Get(ref center);
+            double latDelta = pointLat - AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref point);
+            double pointLon = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref center);
             // Longitudes are aligned to the centre first, so a point just across the antimeridian
             // lands in the right east-west half.
-            double alignedLon = AlignLongitude(pointLon, Zeolite.Invoke(ref angle));
-            angle = Dolomite.Invoke(ref center);
-            lonDelta = alignedLon - Zeolite.Invoke(ref angle);
+            double alignedLon = AlignLongitude(pointLon, AngleDegrees.Get(ref angle));
+            angle = GeoLongitude.Get(ref center);
+            lonDelta = alignedLon - AngleDegrees.Get(ref angle);
 
             // Ties go to the same side: a zero delta counts as not greater, so points due north,
             // south, east or west of the centre get a fixed quadrant.
@@ -387,17 +387,17 @@ namespace Geodesy
 
         private GeoPoint GetQuadrantPoint(GeoPoint center, Distance radius, int quadrant)
         {
-            Bearing bearing = InstanceHolder077.Invoke(NumericConstants.GetDouble(620) * (quadrant + NumericConstants.GetInt32(628)));
+            Bearing bearing = BearingFromDegrees.Create(NumericConstants.GetDouble(620) * (quadrant + NumericConstants.GetInt32(628)));
             // For quadrants whose index bits match the mask, the radius is corrected by an offset
             // that grows with the centre's absolute latitude. The offset is clamped by
-            // SingletonHolder16 before it scales the radius.
+            // RangeClamp before it scales the radius.
             if ((quadrant & NumericConstants.GetInt32(632)) == 0)
             {
-                double ratio = InstanceHolder129.Invoke(radius, new Distance(NumericConstants.GetDouble(636), (Distance.Units)NumericConstants.GetInt32(644)));
+                double ratio = DistanceRatio.Of(radius, new Distance(NumericConstants.GetDouble(636), (Distance.Units)NumericConstants.GetInt32(644)));
                 double offset;
-                Angle latitude = Velvet.Invoke(ref center);
-                offset = ratio * InstanceHolder062.Invoke(Zeolite.Invoke(ref latitude)) / NumericConstants.GetDouble(648);
-                radius = Willow.Invoke(radius, InstanceHolder043.Invoke(radius, SingletonHolder16.Invoke(offset, NumericConstants.GetDouble(656), NumericConstants.GetDouble(664))));
+                Angle latitude = GeoPointLatitude.Get(ref center);
+                offset = ratio * AbsoluteValue.Of(AngleDegrees.Get(ref latitude)) / NumericConstants.GetDouble(648);
+                radius = DistanceSum.Of(radius, DistanceTimesFactor.Of(radius, RangeClamp.Of(offset, NumericConstants.GetDouble(656), NumericConstants.GetDouble(664))));
             }
             return new GeodesicLine(center, bearing, radius).MaxPoint;
         }
@@ -430,22 +430,22 @@ namespace Geodesy
             double lonDelta2;
             double latDelta2;
             double cross;
-            Angle angle = Dolomite.Invoke(ref first);
-            double firstLon = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref pivot);
-            double lonDelta1 = firstLon - Zeolite.Invoke(ref angle);
-            angle = InstanceHolder053.Invoke(ref first);
-            double firstLat = Zeolite.Invoke(ref angle);
-            angle = InstanceHolder053.Invoke(ref pivot);
-            latDelta1 = firstLat - Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref second);
-            double secondLon = Zeolite.Invoke(ref angle);
-            angle = Dolomite.Invoke(ref pivot);
-            lonDelta2 = secondLon - Zeolite.Invoke(ref angle);
-            angle = InstanceHolder053.Invoke(ref second);
-            double secondLat = Zeolite.Invoke(ref angle);
-            angle = InstanceHolder053.Invoke(ref pivot);
-            latDelta2 = secondLat - Zeolite.Invoke(ref angle);
+            Angle angle = GeoLongitude.Get(ref first);
+            double firstLon = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref pivot);
+            double lonDelta1 = firstLon - AngleDegrees.Get(ref angle);
+            angle = GeoLatitude.Get(ref first);
+            double firstLat = AngleDegrees.Get(ref angle);
+            angle = GeoLatitude.Get(ref pivot);
+            latDelta1 = firstLat - AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref second);
+            double secondLon = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref pivot);
+            lonDelta2 = secondLon - AngleDegrees.Get(ref angle);
+            angle = GeoLatitude.Get(ref second);
+            double secondLat = AngleDegrees.Get(ref angle);
+            angle = GeoLatitude.Get(ref pivot);
+            latDelta2 = secondLat - AngleDegrees.Get(ref angle);
             // This is the planar cross product of two vectors from pivot in longitude and latitude
             // degrees, with no antimeridian alignment. Only its sign is returned.
             cross = lonDelta1 * latDelta2 - lonDelta2 * latDelta1;
@@ -466,8 +466,8 @@ namespace Geodesy
             GeodesicLine endLine = new GeodesicLine(center, end);
             Bearing startBearing = startLine.NorthBearing;
             Bearing endBearing = endLine.NorthBearing;
-            double startAngle = InstanceHolder131.Invoke(ref startBearing);
-            double endAngle = InstanceHolder131.Invoke(ref endBearing);
+            double startAngle = BearingDegrees.Get(ref startBearing);
+            double endAngle = BearingDegrees.Get(ref endBearing);
             // The mean of the two bearings bisects the arc only when the arc does not pass the
             // zero bearing in its direction of travel. Otherwise half a turn is added, and the
             // result is wrapped back below a full turn.
@@ -488,7 +488,7 @@ namespace Geodesy
                 midAngle -= NumericConstants.GetDouble(828);
             }
             Bearing midBearing = default(Bearing);
-            SingletonHolder07.Invoke(ref midBearing, midAngle, (AngleUnits)NumericConstants.GetInt32(836));
+            BearingFromValue.Assign(ref midBearing, midAngle, (AngleUnits)NumericConstants.GetInt32(836));
             // The radius comes from the start point only, so the mid point lies on the start
             // radius even when the end point's distance from the centre differs.
             GeodesicLine radiusLine = new GeodesicLine(center, start);
@@ -537,31 +537,31 @@ namespace Geodesy
                 // Squared latitude and longitude differences are compared with the squared
                 // distance in degrees. Note the comparison returns true when the points are
                 // farther apart than the distance.
-                return SingletonHolder21.Invoke(Lat - other.Lat, NumericConstants.GetDouble(11728))
-                    + SingletonHolder21.Invoke(Lon - other.Lon, NumericConstants.GetDouble(11736))
-                    > SingletonHolder21.Invoke(InstanceHolder003.Invoke(ref distance, (Distance.Units)NumericConstants.GetInt32(11744)) / NumericConstants.GetDouble(11748), NumericConstants.GetDouble(11756));
+                return Power.Of(Lat - other.Lat, NumericConstants.GetDouble(11728))
+                    + Power.Of(Lon - other.Lon, NumericConstants.GetDouble(11736))
+                    > Power.Of(DistanceInUnits.Get(ref distance, (Distance.Units)NumericConstants.GetInt32(11744)) / NumericConstants.GetDouble(11748), NumericConstants.GetDouble(11756));
             }
 
             public static bool SegmentsIntersect(LatLon first, LatLon second, LatLon third, LatLon fourth)
             {
                 Distance threshold = default(Distance);
-                Xenotime.Invoke(ref threshold, NumericConstants.GetDouble(11764), (Distance.Units)NumericConstants.GetInt32(11772));
+                DistanceFromValue.Assign(ref threshold, NumericConstants.GetDouble(11764), (Distance.Units)NumericConstants.GetInt32(11772));
                 // Segments whose end points are all close together, by the IsWithinDistance test,
                 // skip the orientation checks.
                 if (!first.IsWithinDistance(third, threshold) || (!first.IsWithinDistance(fourth, threshold) || (!second.IsWithinDistance(third, threshold) || !second.IsWithinDistance(fourth, threshold))))
                 {
                     return NumericConstants.GetInt32(11776) != 0;
                 }
-                double firstMaxLat = InstanceHolder083.Invoke(first.Lat, second.Lat);
+                double firstMaxLat = DoubleMinMax.Min(first.Lat, second.Lat);
                 int orientation1;
-                double secondMinLat = InstanceHolder30.Invoke(third.Lat, fourth.Lat);
+                double secondMinLat = Maximum.Of(third.Lat, fourth.Lat);
                 // When the latitude ranges do not overlap, the segments cannot meet.
                 if (firstMaxLat < secondMinLat)
                 {
                     return NumericConstants.GetInt32(11780) != 0;
                 }
-                double firstMinLat = InstanceHolder30.Invoke(first.Lat, second.Lat);
-                if (InstanceHolder083.Invoke(third.Lat, fourth.Lat) < firstMinLat)
+                double firstMinLat = Maximum.Of(first.Lat, second.Lat);
+                if (DoubleMinMax.Min(third.Lat, fourth.Lat) < firstMinLat)
                 {
                     return NumericConstants.GetInt32(11784) != 0;
                 }
@@ -639,7 +639,7 @@ namespace Geodesy
             {
                 // Near-horizontal segments are tested along longitude, all others along latitude.
                 // The range is half-open at the second end point.
-                if (InstanceHolder062.Invoke(first.Lat - second.Lat) < NumericConstants.GetDouble(11856))
+                if (AbsoluteValue.Of(first.Lat - second.Lat) < NumericConstants.GetDouble(11856))
                 {
                     if (!(first.Lon <= point.Lon) || !(point.Lon < second.Lon))
                     {

@@ -45,13 +45,13 @@ namespace Geodesy
 
             // A source line of zero length has no direction to follow, so the end is taken as the
             // source's start point and the search loop is never entered.
-            if(InstanceHolder113.Invoke(bP.ComputeLength(), Distance.Zero))
+            if(DistanceEqual.Test(bP.ComputeLength(), Distance.Zero))
             {
                 _end = bP.MinPoint;
             }
             else
             {
-                Distance dist = InstanceHolder42.Invoke(NumericConstants.GetDouble(6764));
+                Distance dist = DistanceFromMeters.Create(NumericConstants.GetDouble(6764));
 
 
                 GeoPoint actPosition = bP.MinPoint;
@@ -70,10 +70,10 @@ namespace Geodesy
                     // Unlike the azimuth above, this one uses this line's own azimuth formula,
                     // because it points at _start, which may lie off the source line.
                     Bearing azimuthToDest = BearingBetween(actPosition, _start);
-                    Bearing diffAzimuth = InstanceHolder046.Invoke(azimuthActualToPrevioust, azimuthToDest);
+                    Bearing diffAzimuth = BearingDifference.Of(azimuthActualToPrevioust, azimuthToDest);
                     // The sign taken from the azimuth difference sets which way the correction
                     // moves along the source line, toward or away from the previous point.
-                    double sign = Vesicle.Invoke(ref diffAzimuth);
+                    double sign = BearingSine.Of(ref diffAzimuth);
                     Distance distToDest = new GeodesicLine(actPosition, _start).ComputeLength();
 
                     Distance corr;
@@ -81,10 +81,10 @@ namespace Geodesy
                     // Two ways of computing the correction are chosen by the distance to _start.
                     // One goes through an arc angle and a fixed radius. The other scales that
                     // distance by the sign.
-                    if(InstanceHolder1052.Invoke(distToDest, InstanceHolder42.Invoke(NumericConstants.GetDouble(6780))))
+                    if(DistanceGreater.Test(distToDest, DistanceFromMeters.Create(NumericConstants.GetDouble(6780))))
                     {
-                        Angle arc = InstanceHolder051.Invoke(InstanceHolder003.Invoke(ref distToDest, (Distance.Units)NumericConstants.GetInt32(6788)) / NumericConstants.GetDouble(6792));
-                        double value = Epidote.Invoke(InstanceHolder015.Invoke(InstanceHolder01.Invoke(ref arc)) * sign);
+                        Angle arc = AngleFromDegrees.Create(DistanceInUnits.Get(ref distToDest, (Distance.Units)NumericConstants.GetInt32(6788)) / NumericConstants.GetDouble(6792));
+                        double value = ArcSine.Of(Sine.Of(AngleRadians.Get(ref arc)) * sign);
                         // This compares the sign of "sign" with the sign of "value" and rescales
                         // "value" only when they differ. The intent is that the correction keeps
                         // the direction chosen from the azimuth difference.
@@ -93,12 +93,12 @@ namespace Geodesy
                             value *= NumericConstants.GetDouble(6824);
                         }
                         double radius = NumericConstants.GetDouble(6832);
-                        arc = Fluorite.Invoke(value);
-                        corr = new Distance(radius * Zeolite.Invoke(ref arc), (Distance.Units)NumericConstants.GetInt32(6840));
+                        arc = AngleFromRadians.Create(value);
+                        corr = new Distance(radius * AngleDegrees.Get(ref arc), (Distance.Units)NumericConstants.GetInt32(6840));
                     }
                     else
                     {
-                        corr = InstanceHolder96.Invoke(sign, distToDest);
+                        corr = FactorTimesDistance.Of(sign, distToDest);
                     }
 
                     // The tolerance is built from two parts: the fixed distance set before the
@@ -106,48 +106,48 @@ namespace Geodesy
                     // the distance to _start passes the threshold tested below.
                     Distance[] newDist = DistanceArrayFactory.Create(NumericConstants.GetInt32(6844));
                     newDist[NumericConstants.GetInt32(6848)] = dist;
-                    newDist[NumericConstants.GetInt32(6852)] = InstanceHolder96.Invoke(NumericConstants.GetDouble(6856), distToDest);
+                    newDist[NumericConstants.GetInt32(6852)] = FactorTimesDistance.Of(NumericConstants.GetDouble(6856), distToDest);
 
-                    Distance combineDist = InstanceHolder137.Invoke(newDist);
-                    if(InstanceHolder1052.Invoke(distToDest, InstanceHolder42.Invoke(NumericConstants.GetDouble(6864))))
+                    Distance combineDist = DistanceArrayMin.Of(newDist);
+                    if(DistanceGreater.Test(distToDest, DistanceFromMeters.Create(NumericConstants.GetDouble(6864))))
                     {
-                        combineDist = InstanceHolder42.Invoke(NumericConstants.GetDouble(6872));
+                        combineDist = DistanceFromMeters.Create(NumericConstants.GetDouble(6872));
                     }
 
                     // The search stops here when the size of the correction is within the combined
                     // tolerance. The current point then becomes this line's end point.
-                    if(SingletonHolder13.Invoke(InstanceHolder24.Invoke(ref corr), combineDist))
+                    if(DistanceLess.Test(DistanceAbsolute.Of(ref corr), combineDist))
                     {
                         _end = actPosition;
                         return;
                     }
 
-                    Angle lat = Velvet.Invoke(ref actPosition);
+                    Angle lat = GeoPointLatitude.Get(ref actPosition);
 
                     // If both the current and the previous point lie past the same latitude limit,
                     // the search is stopped. The end is set at a fixed latitude on _start's
                     // longitude instead.
-                    if(Zeolite.Invoke(ref lat) > NumericConstants.GetDouble(6880))
+                    if(AngleDegrees.Get(ref lat) > NumericConstants.GetDouble(6880))
                     {
-                        lat = Velvet.Invoke(ref previousPosition);
+                        lat = GeoPointLatitude.Get(ref previousPosition);
 
-                        if(Zeolite.Invoke(ref lat) > NumericConstants.GetDouble(6888))
+                        if(AngleDegrees.Get(ref lat) > NumericConstants.GetDouble(6888))
                         {
-                            _end = Vermeil.Invoke(InstanceHolder051.Invoke(NumericConstants.GetDouble(6896)), Dolomite.Invoke(ref _start));
+                            _end = GeoPointFromAngles.Create(AngleFromDegrees.Create(NumericConstants.GetDouble(6896)), GeoLongitude.Get(ref _start));
                             return;
                         }
                     }
 
-                    lat = Velvet.Invoke(ref actPosition);
+                    lat = GeoPointLatitude.Get(ref actPosition);
 
                     // This is the same cut-off as above, applied at the opposite latitude limit.
-                    if(Zeolite.Invoke(ref lat) < NumericConstants.GetDouble(6904))
+                    if(AngleDegrees.Get(ref lat) < NumericConstants.GetDouble(6904))
                     {
-                        lat = Velvet.Invoke(ref previousPosition);
+                        lat = GeoPointLatitude.Get(ref previousPosition);
 
-                        if(Zeolite.Invoke(ref lat) < NumericConstants.GetDouble(6912))
+                        if(AngleDegrees.Get(ref lat) < NumericConstants.GetDouble(6912))
                         {
-                            _end = Vermeil.Invoke(InstanceHolder051.Invoke(NumericConstants.GetDouble(6920)), Dolomite.Invoke(ref _start));
+                            _end = GeoPointFromAngles.Create(AngleFromDegrees.Create(NumericConstants.GetDouble(6920)), GeoLongitude.Get(ref _start));
                             return;
                         }
                     }
@@ -155,7 +155,7 @@ namespace Geodesy
                     // The damping factor oldDist changes only within its bounds. It is rescaled
                     // one way when the correction passes the threshold and the other way
                     // otherwise, which keeps the step size from running away.
-                    if(InstanceHolder1052.Invoke(corr, Distance.Zero))
+                    if(DistanceGreater.Test(corr, Distance.Zero))
                     {
                         if(oldDist > NumericConstants.GetDouble(6928))
                         {
@@ -169,15 +169,15 @@ namespace Geodesy
 
                     // The correction is damped before it is used as a step. newDist2 is derived
                     // from the damped step and places the new "previous" point.
-                    corr = InstanceHolder043.Invoke(corr, oldDist);
-                    Distance newDist2 = InstanceHolder96.Invoke(NumericConstants.GetDouble(6960), corr);
+                    corr = DistanceTimesFactor.Of(corr, oldDist);
+                    Distance newDist2 = FactorTimesDistance.Of(NumericConstants.GetDouble(6960), corr);
 
                     // When the damped step falls under a fixed minimum, newDist2 is adjusted by a
                     // fixed amount whose choice depends on the sign of newDist2, so the two
                     // tracked points do not coincide.
-                    if(SingletonHolder13.Invoke(InstanceHolder24.Invoke(ref corr), new Distance(NumericConstants.GetDouble(6968), (Distance.Units)NumericConstants.GetInt32(6976))))
+                    if(DistanceLess.Test(DistanceAbsolute.Of(ref corr), new Distance(NumericConstants.GetDouble(6968), (Distance.Units)NumericConstants.GetInt32(6976))))
                     {
-                        newDist2 = Willow.Invoke(newDist2, InstanceHolder42.Invoke(InstanceHolder1052.Invoke(newDist2, Distance.Zero) ? NumericConstants.GetDouble(6988) : NumericConstants.GetDouble(6980)));
+                        newDist2 = DistanceSum.Of(newDist2, DistanceFromMeters.Create(DistanceGreater.Test(newDist2, Distance.Zero) ? NumericConstants.GetDouble(6988) : NumericConstants.GetDouble(6980)));
                     }
 
                     GeoPoint prev = actPosition;
@@ -187,19 +187,19 @@ namespace Geodesy
 
                     // When the stepped point fails the check, the step is shrunk and retried from
                     // prev. These loops end only once a step yields a point that passes.
-                    while(!InstanceHolder085.Invoke(ref actPosition))
+                    while(!GeoPointValid.Test(ref actPosition))
                     {
-                        corr = InstanceHolder043.Invoke(corr, NumericConstants.GetDouble(6996));
-                        newDist2 = InstanceHolder043.Invoke(newDist2, NumericConstants.GetDouble(7004));
+                        corr = DistanceTimesFactor.Of(corr, NumericConstants.GetDouble(6996));
+                        newDist2 = DistanceTimesFactor.Of(newDist2, NumericConstants.GetDouble(7004));
                         actPosition = bP.Destination(prev, azimuthActualToPrevioust, corr);
                     }
                     // This point becomes previousPosition for the next pass, so the next azimuth
                     // is taken between the two new points.
                     previousPosition = bP.Destination(prev, azimuthActualToPrevioust, newDist2);
 
-                    while(!InstanceHolder085.Invoke(ref previousPosition))
+                    while(!GeoPointValid.Test(ref previousPosition))
                     {
-                        newDist2 = InstanceHolder043.Invoke(newDist2, NumericConstants.GetDouble(7012));
+                        newDist2 = DistanceTimesFactor.Of(newDist2, NumericConstants.GetDouble(7012));
                         previousPosition = bP.Destination(prev, azimuthActualToPrevioust, newDist2);
                     }
                 } while(true);
@@ -213,14 +213,14 @@ namespace Geodesy
 
         private static Bearing CalculateAzimuth(GeoPoint a, GeoPoint b)
         {
-            Angle l = InstanceHolder053.Invoke(ref a);
-            double laA = InstanceHolder01.Invoke(ref l);
-            l = Dolomite.Invoke(ref a);
-            double lonA = InstanceHolder01.Invoke(ref l);
-            l = InstanceHolder053.Invoke(ref b);
-            double laB = InstanceHolder01.Invoke(ref l);
-            l = Dolomite.Invoke(ref b);
-            double lonB = InstanceHolder01.Invoke(ref l);
+            Angle l = GeoLatitude.Get(ref a);
+            double laA = AngleRadians.Get(ref l);
+            l = GeoLongitude.Get(ref a);
+            double lonA = AngleRadians.Get(ref l);
+            l = GeoLatitude.Get(ref b);
+            double laB = AngleRadians.Get(ref l);
+            l = GeoLongitude.Get(ref b);
+            double lonB = AngleRadians.Get(ref l);
 
             double deltaLat = laB - laA;
             double deltaLon = lonB - lonA;
@@ -238,7 +238,7 @@ namespace Geodesy
 
             // The first argument is the longitude difference and the second is the latitude
             // difference, so the argument order fixes which axis the bearing is measured from.
-            return new Bearing((InstanceHolder25.Invoke(deltaLon, deltaLat)), (AngleUnits)NumericConstants.GetInt32(6664));
+            return new Bearing((ArcTangent2.Of(deltaLon, deltaLat)), (AngleUnits)NumericConstants.GetInt32(6664));
         } //CalculateAzimuth
 
         /// <summary>
@@ -252,54 +252,54 @@ namespace Geodesy
         {
             // An input point that fails the check gives either an exception or a fallback point,
             // depending on throwException. The same choice applies to the range check below.
-            if(!InstanceHolder085.Invoke(ref a))
+            if(!GeoPointValid.Test(ref a))
             {
                 if(throwException)
                 {
-                    throw InstanceHolder101.Invoke(ResourceLookup.GetString(945));
+                    throw ArgumentErrorFactory.Create(ResourceLookup.GetString(945));
                 }
-                return InstanceHolder070.Invoke();
+                return InvalidGeoPoint.Get();
             }
-            Angle o = Velvet.Invoke(ref a);
-            double lonA = InstanceHolder01.Invoke(ref o);
-            o = Dolomite.Invoke(ref a);
-            double laA = InstanceHolder01.Invoke(ref o);
-            Distance RadiusEarthForLine = InstanceHolder043.Invoke(dist, Vesicle.Invoke(ref azimuth));
-            Distance PRadiusEarththLine = Willow.Invoke(InstanceHolder60.Invoke(ref a), RadiusEarthForLine);
-            double RadEarthForLine = Vine.Invoke((AngleUnits)NumericConstants.GetInt32(6668), PRadiusEarththLine);
-            Distance Dist = InstanceHolder043.Invoke(dist, InstanceHolder090.Invoke(ref azimuth));
+            Angle o = GeoPointLatitude.Get(ref a);
+            double lonA = AngleRadians.Get(ref o);
+            o = GeoLongitude.Get(ref a);
+            double laA = AngleRadians.Get(ref o);
+            Distance RadiusEarthForLine = DistanceTimesFactor.Of(dist, BearingSine.Of(ref azimuth));
+            Distance PRadiusEarththLine = DistanceSum.Of(MeridionalArc.Of(ref a), RadiusEarthForLine);
+            double RadEarthForLine = InverseMeridionalArc.Of((AngleUnits)NumericConstants.GetInt32(6668), PRadiusEarththLine);
+            Distance Dist = DistanceTimesFactor.Of(dist, BearingCosine.Of(ref azimuth));
 
-            Distance ft = InstanceHolder24.Invoke(ref RadiusEarthForLine);
+            Distance ft = DistanceAbsolute.Of(ref RadiusEarthForLine);
             double l0A;
             GeoPoint qA;
             // One branch is used when the lateral part of the distance is large enough. For
             // smaller values the other branch uses an averaged position, which avoids dividing by
             // a near-zero difference.
-            if(InstanceHolder16.Invoke(ref ft) > NumericConstants.GetDouble(6672))
+            if(DistanceMeters.Get(ref ft) > NumericConstants.GetDouble(6672))
             {
-                qA = InstanceHolder1192.Invoke(RadEarthForLine, NumericConstants.GetDouble(6680), (AngleUnits)NumericConstants.GetInt32(6688));
-                o = InstanceHolder053.Invoke(ref qA);
-                double laB = InstanceHolder01.Invoke(ref o);
-                o = InstanceHolder053.Invoke(ref a);
-                double lonB = InstanceHolder01.Invoke(ref o);
+                qA = GeoPointFromNumbers.Create(RadEarthForLine, NumericConstants.GetDouble(6680), (AngleUnits)NumericConstants.GetInt32(6688));
+                o = GeoLatitude.Get(ref qA);
+                double laB = AngleRadians.Get(ref o);
+                o = GeoLatitude.Get(ref a);
+                double lonB = AngleRadians.Get(ref o);
                 l0A = laB - lonB;
-                l0A = InstanceHolder129.Invoke(InstanceHolder043.Invoke(Dist, l0A), RadiusEarthForLine);
+                l0A = DistanceRatio.Of(DistanceTimesFactor.Of(Dist, l0A), RadiusEarthForLine);
             }
             else
             {
                 double lonC = (lonA + RadEarthForLine) / NumericConstants.GetDouble(6692);
                 Distance Distt = Dist;
-                qA = InstanceHolder1192.Invoke(lonC, NumericConstants.GetDouble(6700), (AngleUnits)NumericConstants.GetInt32(6708));
-                l0A = InstanceHolder129.Invoke(Distt, InstanceHolder078.Invoke(ref qA, (AngleUnits)NumericConstants.GetInt32(6712)));
+                qA = GeoPointFromNumbers.Create(lonC, NumericConstants.GetDouble(6700), (AngleUnits)NumericConstants.GetInt32(6708));
+                l0A = DistanceRatio.Of(Distt, MeridionalArcPerPart.Of(ref qA, (AngleUnits)NumericConstants.GetInt32(6712)));
             }
             // A longitude step that is too large is treated as a failure, not wrapped.
-            if(InstanceHolder062.Invoke(l0A) > NumericConstants.GetDouble(6716))
+            if(AbsoluteValue.Of(l0A) > NumericConstants.GetDouble(6716))
             {
                 if(throwException)
                 {
-                    throw InstanceHolder101.Invoke(ResourceLookup.GetString(1018));
+                    throw ArgumentErrorFactory.Create(ResourceLookup.GetString(1018));
                 }
-                return InstanceHolder070.Invoke();
+                return InvalidGeoPoint.Get();
             }
 
             // The result longitude is wrapped back into range once. A step that overshoots by more
@@ -315,7 +315,7 @@ namespace Geodesy
                 min -= (NumericConstants.GetDouble(6748));
             }
 
-            return InstanceHolder1192.Invoke(RadEarthForLine, min, (AngleUnits)NumericConstants.GetInt32(6756));
+            return GeoPointFromNumbers.Create(RadEarthForLine, min, (AngleUnits)NumericConstants.GetInt32(6756));
         }
 
         #endregion
@@ -332,20 +332,20 @@ namespace Geodesy
         {
             double xa, ya, xb, yb;
 
-            Angle aa = Velvet.Invoke(ref a);
-            xa = InstanceHolder01.Invoke(ref aa);
+            Angle aa = GeoPointLatitude.Get(ref a);
+            xa = AngleRadians.Get(ref aa);
 
-            aa = Dolomite.Invoke(ref a);
-            ya = InstanceHolder01.Invoke(ref aa);
+            aa = GeoLongitude.Get(ref a);
+            ya = AngleRadians.Get(ref aa);
 
-            aa = Velvet.Invoke(ref b);
-            xb = InstanceHolder01.Invoke(ref aa);
+            aa = GeoPointLatitude.Get(ref b);
+            xb = AngleRadians.Get(ref aa);
 
-            aa = Dolomite.Invoke(ref b);
-            yb = InstanceHolder01.Invoke(ref aa);
+            aa = GeoLongitude.Get(ref b);
+            yb = AngleRadians.Get(ref aa);
 
-            Distance aC = InstanceHolder60.Invoke(ref a);
-            Distance bC = InstanceHolder98.Invoke(InstanceHolder60.Invoke(ref b), aC);
+            Distance aC = MeridionalArc.Of(ref a);
+            Distance bC = DistanceDifference.Of(MeridionalArc.Of(ref b), aC);
 
             // Compute longitude difference.
             double xDelt = yb - ya;
@@ -365,27 +365,27 @@ namespace Geodesy
             // When the two latitudes are nearly equal, the first branch would divide by a
             // near-zero difference. The second branch scales the longitude difference at the mean
             // latitude instead.
-            if(InstanceHolder062.Invoke(xb - xa) > NumericConstants.GetDouble(6372))
+            if(AbsoluteValue.Of(xb - xa) > NumericConstants.GetDouble(6372))
             {
-                aa = InstanceHolder053.Invoke(ref b);
-                double yB = InstanceHolder01.Invoke(ref aa);
+                aa = GeoLatitude.Get(ref b);
+                double yB = AngleRadians.Get(ref aa);
 
-                aa = InstanceHolder053.Invoke(ref a);
-                double xA = InstanceHolder01.Invoke(ref aa);
+                aa = GeoLatitude.Get(ref a);
+                double xA = AngleRadians.Get(ref aa);
 
                 double dy = (yB - xA);
 
-                r = InstanceHolder78.Invoke(InstanceHolder96.Invoke(xDelt, bC), dy);
+                r = DistanceDividedBy.Of(FactorTimesDistance.Of(xDelt, bC), dy);
             }
             else
             {
-                GeoPoint GDS = InstanceHolder1192.Invoke((xa + xb) / NumericConstants.GetDouble(6380), NumericConstants.GetDouble(6388), (AngleUnits)NumericConstants.GetInt32(6396));
-                r = InstanceHolder043.Invoke(InstanceHolder078.Invoke(ref GDS, (AngleUnits)NumericConstants.GetInt32(6400)), xDelt);
+                GeoPoint GDS = GeoPointFromNumbers.Create((xa + xb) / NumericConstants.GetDouble(6380), NumericConstants.GetDouble(6388), (AngleUnits)NumericConstants.GetInt32(6396));
+                r = DistanceTimesFactor.Of(MeridionalArcPerPart.Of(ref GDS, (AngleUnits)NumericConstants.GetInt32(6400)), xDelt);
             }
 
             // The result combines the two components, the distance difference (bC) and r, into a
             // single length.
-            return new Distance(SingletonHolder14.Invoke(SingletonHolder21.Invoke(InstanceHolder16.Invoke(ref bC), NumericConstants.GetDouble(6404)) + SingletonHolder21.Invoke(InstanceHolder16.Invoke(ref r), NumericConstants.GetDouble(6412))), (Distance.Units)NumericConstants.GetInt32(6420));
+            return new Distance(SquareRoot.Of(Power.Of(DistanceMeters.Get(ref bC), NumericConstants.GetDouble(6404)) + Power.Of(DistanceMeters.Get(ref r), NumericConstants.GetDouble(6412))), (Distance.Units)NumericConstants.GetInt32(6420));
         }
 
         #endregion
@@ -398,9 +398,9 @@ namespace Geodesy
             {
                 // The line counts as empty only when both end points pass the check. If _start
                 // fails, _end is not examined.
-                if(InstanceHolder085.Invoke(ref _start))
+                if(GeoPointValid.Test(ref _start))
                 {
-                    return InstanceHolder085.Invoke(ref _end);
+                    return GeoPointValid.Test(ref _end);
                 }
                 return NumericConstants.GetInt32(6336) != 0;
             }
@@ -448,7 +448,7 @@ namespace Geodesy
                 Bearing b = BearingBetween(_end, _start);
                 // The south bearing is derived from the reverse azimuth, from _end to _start, and
                 // then adjusted, rather than from NorthBearing.
-                return InstanceHolder104.Invoke(ref b);
+                return OppositeBearing.Of(ref b);
             }
         }
 
@@ -481,11 +481,11 @@ namespace Geodesy
         {
             double xa = 0, ya = 0, za = 0, xb = 0, yb = 0, zb = 0;
 
-            CartesianParametricCoordinate c = InstanceHolder38.Invoke(ref a);
-            InstanceHolder1042.Invoke(ref c, ref xa, ref ya, ref za, (LatitudeType)NumericConstants.GetInt32(6428), (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(6432));
+            CartesianParametricCoordinate c = GeoPointCartesian.Get(ref a);
+            CartesianComponents.Extract(ref c, ref xa, ref ya, ref za, (LatitudeType)NumericConstants.GetInt32(6428), (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(6432));
 
-            c = InstanceHolder38.Invoke(ref b);
-            InstanceHolder1042.Invoke(ref c, ref xb, ref yb, ref zb, (LatitudeType)NumericConstants.GetInt32(6436), (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(6440));
+            c = GeoPointCartesian.Get(ref b);
+            CartesianComponents.Extract(ref c, ref xb, ref yb, ref zb, (LatitudeType)NumericConstants.GetInt32(6436), (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(6440));
 
             double zdif = za - zb;
             double xdif = xa * yb - ya * xb;
@@ -495,16 +495,16 @@ namespace Geodesy
             // so try another test to see if we should instead use the simple
             // average of two spherical lat-lon points to calculate the target
 
-            if(InstanceHolder062.Invoke(zdif) < NumericConstants.GetDouble(6444) || InstanceHolder062.Invoke(xdif) < NumericConstants.GetDouble(6452))
+            if(AbsoluteValue.Of(zdif) < NumericConstants.GetDouble(6444) || AbsoluteValue.Of(xdif) < NumericConstants.GetDouble(6452))
             {
                 // Sphere formulas assume a spherical earth, so we will
                 // calculate the Z value as a simple average
                 double zp = (za + zb) / NumericConstants.GetDouble(6460);
-                if(InstanceHolder062.Invoke(zp) < NumericConstants.GetDouble(6468))
+                if(AbsoluteValue.Of(zp) < NumericConstants.GetDouble(6468))
                 {
                     // normalize the xy values
-                    xp = SingletonHolder14.Invoke(SingletonHolder21.Invoke(xa, NumericConstants.GetDouble(6476)) + SingletonHolder21.Invoke(ya, NumericConstants.GetDouble(6484)));
-                    yp = SingletonHolder14.Invoke(SingletonHolder21.Invoke(xb, NumericConstants.GetDouble(6492)) + SingletonHolder21.Invoke(yb, NumericConstants.GetDouble(6500)));
+                    xp = SquareRoot.Of(Power.Of(xa, NumericConstants.GetDouble(6476)) + Power.Of(ya, NumericConstants.GetDouble(6484)));
+                    yp = SquareRoot.Of(Power.Of(xb, NumericConstants.GetDouble(6492)) + Power.Of(yb, NumericConstants.GetDouble(6500)));
 
                     // using a spherical coordinate system, solve for x and y
                     // assuming those components are pointing in the right direction.
@@ -513,44 +513,44 @@ namespace Geodesy
 
                     // f rescales the combined x,y components so that, together with zp, the point
                     // comes back to unit length.
-                    double f = SingletonHolder14.Invoke((NumericConstants.GetDouble(6508) - SingletonHolder21.Invoke(zp, NumericConstants.GetDouble(6516))) / (SingletonHolder21.Invoke(xq, NumericConstants.GetDouble(6524)) + SingletonHolder21.Invoke(yq, NumericConstants.GetDouble(6532))));
+                    double f = SquareRoot.Of((NumericConstants.GetDouble(6508) - Power.Of(zp, NumericConstants.GetDouble(6516))) / (Power.Of(xq, NumericConstants.GetDouble(6524)) + Power.Of(yq, NumericConstants.GetDouble(6532))));
 
                     xq *= f;
                     yq *= f;
 
-                    return InstanceHolder007.Invoke(xq, yq, zp);
+                    return GeoPointFromCartesian.Create(xq, yq, zp);
                 }
             }
 
-            Angle latToRad = InstanceHolder053.Invoke(ref a);
-            double lonA = InstanceHolder01.Invoke(ref latToRad);
+            Angle latToRad = GeoLatitude.Get(ref a);
+            double lonA = AngleRadians.Get(ref latToRad);
 
-            latToRad = Dolomite.Invoke(ref a);
-            double laA = InstanceHolder01.Invoke(ref latToRad);
+            latToRad = GeoLongitude.Get(ref a);
+            double laA = AngleRadians.Get(ref latToRad);
 
-            latToRad = InstanceHolder053.Invoke(ref b);
-            double lonB = InstanceHolder01.Invoke(ref latToRad);
+            latToRad = GeoLatitude.Get(ref b);
+            double lonB = AngleRadians.Get(ref latToRad);
 
-            latToRad = Dolomite.Invoke(ref b);
-            double laB = InstanceHolder01.Invoke(ref latToRad);
+            latToRad = GeoLongitude.Get(ref b);
+            double laB = AngleRadians.Get(ref latToRad);
 
             // using normalized spherical coordinates on the earth's surface,
             // find the Lat-Lon that is on a plane crossing the earth through
             // the two normalized x,y,z points
-            GeoPoint mGDS = InstanceHolder118.Invoke((lonA + lonB) / NumericConstants.GetDouble(6540), NumericConstants.GetDouble(6548), (AngleUnits)NumericConstants.GetInt32(6556));
+            GeoPoint mGDS = GeoPointFromValues.Create((lonA + lonB) / NumericConstants.GetDouble(6540), NumericConstants.GetDouble(6548), (AngleUnits)NumericConstants.GetInt32(6556));
 
-            latToRad = Velvet.Invoke(ref mGDS);
-            double latMid = InstanceHolder01.Invoke(ref latToRad);
+            latToRad = GeoPointLatitude.Get(ref mGDS);
+            double latMid = AngleRadians.Get(ref latToRad);
 
             double mLat = (laA + laB) / NumericConstants.GetDouble(6560);
 
             // If clat is closer to 180 than to 0, use that as the resulting mean.
-            if(InstanceHolder062.Invoke(laA - laB) > NumericConstants.GetDouble(6568))
+            if(AbsoluteValue.Of(laA - laB) > NumericConstants.GetDouble(6568))
             {
                 mLat += mLat < NumericConstants.GetDouble(6576) ? NumericConstants.GetDouble(6592) : NumericConstants.GetDouble(6584);
             }
 
-            return InstanceHolder1192.Invoke(latMid, mLat, (AngleUnits)NumericConstants.GetInt32(6600));
+            return GeoPointFromNumbers.Create(latMid, mLat, (AngleUnits)NumericConstants.GetInt32(6600));
         }
 
         /// <summary>
@@ -592,12 +592,12 @@ namespace Geodesy
             get
             {
                 GeoPoint st = MinPoint;
-                Angle p1 = Dolomite.Invoke(ref st);
+                Angle p1 = GeoLongitude.Get(ref st);
                 st = MaxPoint;
 
                 // The line is treated as crossing the pole when the angular difference between its
                 // end points, compared with a right angle, passes this test.
-                return (InstanceHolder122.Invoke(GeoCell.AngleDifference(p1, Dolomite.Invoke(ref st)), GeoCell.RightAngle));
+                return (AngleGreater.Test(GeoCell.AngleDifference(p1, GeoLongitude.Get(ref st)), GeoCell.RightAngle));
             }
         }
 
@@ -622,20 +622,20 @@ namespace Geodesy
             // example, a difference of 30 out of 120 gives p = 0.25, so the start's value is
             // weighted 0.75 and the end's 0.25. If the two end points give a zero difference, the
             // division has no finite result.
-            Angle az = GeoCell.AngleDifference(Dolomite.Invoke(ref st), angle);
-            double a = Zeolite.Invoke(ref az);
+            Angle az = GeoCell.AngleDifference(GeoLongitude.Get(ref st), angle);
+            double a = AngleDegrees.Get(ref az);
             st = MinPoint;
-            Angle la1 = Dolomite.Invoke(ref st);
+            Angle la1 = GeoLongitude.Get(ref st);
             st = MaxPoint;
-            az = GeoCell.AngleDifference(la1, Dolomite.Invoke(ref st));
-            double p = a / Zeolite.Invoke(ref az);
+            az = GeoCell.AngleDifference(la1, GeoLongitude.Get(ref st));
+            double p = a / AngleDegrees.Get(ref az);
             double q = (NumericConstants.GetDouble(6620) - p);
             st = MinPoint;
-            Angle lo1 = InstanceHolder36.Invoke(q, InstanceHolder053.Invoke(ref st));
+            Angle lo1 = FactorTimesAngle.Of(q, GeoLatitude.Get(ref st));
             double t = p;
             st = MaxPoint;
-            Angle lo2 = InstanceHolder36.Invoke(t, InstanceHolder053.Invoke(ref st));
-            return Diorite.Invoke(SingletonHolder26.Invoke(lo1, lo2), angle);
+            Angle lo2 = FactorTimesAngle.Of(t, GeoLatitude.Get(ref st));
+            return GeoPointFromLatLon.Create(AngleSum.Of(lo1, lo2), angle);
         }
 
         protected override bool IsLeaf()
@@ -647,7 +647,7 @@ namespace Geodesy
 
         public override string ToString()
         {
-            return InstanceHolder009.Invoke(ResourceLookup.GetString(1194), _start, _end);
+            return PointPairFormatter.Format(ResourceLookup.GetString(1194), _start, _end);
         }
 
 

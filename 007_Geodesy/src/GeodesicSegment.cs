@@ -11,8 +11,8 @@ namespace Geodesy
     {
         #region Constants
 
-        private static readonly Angle VincentyEpsilon = InstanceHolder051.Invoke(NumericConstants.GetDouble(6300));
-        private static readonly Angle RectangleEpsilon = InstanceHolder051.Invoke(NumericConstants.GetDouble(6308) / (NumericConstants.GetDouble(6316) * Math.Sqrt(NumericConstants.GetDouble(6324))));
+        private static readonly Angle VincentyEpsilon = AngleFromDegrees.Create(NumericConstants.GetDouble(6300));
+        private static readonly Angle RectangleEpsilon = AngleFromDegrees.Create(NumericConstants.GetDouble(6308) / (NumericConstants.GetDouble(6316) * Math.Sqrt(NumericConstants.GetDouble(6324))));
         private static readonly bool log = NumericConstants.GetInt32(6332) != 0;
 
         #endregion
@@ -47,13 +47,13 @@ namespace Geodesy
 
             // A zero-length path has nowhere to search, so its MinPoint becomes the end and the
             // iteration is skipped.
-            if (InstanceHolder113.Invoke(pathTo.ComputeLength(), Distance.Zero))
+            if (DistanceEqual.Test(pathTo.ComputeLength(), Distance.Zero))
             {
                 mEnd = pathTo.MinPoint;
                 return;
             }
 
-            Distance delta = InstanceHolder42.Invoke(NumericConstants.GetDouble(6044));
+            Distance delta = DistanceFromMeters.Create(NumericConstants.GetDouble(6044));
             GeoPoint pathStart = pathTo.MinPoint;
             GeoPoint oldPath = pathTo.MaxPoint;
             double iters = NumericConstants.GetDouble(6052);
@@ -65,8 +65,8 @@ namespace Geodesy
             {
                 Bearing startB = pathTo.BearingBetween(pathStart, oldPath);
                 Bearing endB = BearingBetween(pathStart, mStart);
-                Bearing difference = InstanceHolder046.Invoke(startB, endB);
-                double dB = Vesicle.Invoke(ref difference);
+                Bearing difference = BearingDifference.Of(startB, endB);
+                double dB = BearingSine.Of(ref difference);
                 Distance dBLength = ComputeEllipsoidalDistance(pathStart, mStart);
                 Distance hypo;
                 Distance maxDist;
@@ -76,10 +76,10 @@ namespace Geodesy
                 // Beyond the length threshold, the step comes from an angular formula on the arc
                 // length rather than the plain product used in the else branch. The two branches
                 // must keep giving steps with the same sign convention.
-                if (InstanceHolder1052.Invoke(dBLength, InstanceHolder42.Invoke(NumericConstants.GetDouble(6060))))
+                if (DistanceGreater.Test(dBLength, DistanceFromMeters.Create(NumericConstants.GetDouble(6060))))
                 {
-                    tmp = InstanceHolder051.Invoke(InstanceHolder003.Invoke(ref dBLength, (Distance.Units)NumericConstants.GetInt32(6068)) / NumericConstants.GetDouble(6072));
-                    double correction = Epidote.Invoke(InstanceHolder015.Invoke(InstanceHolder01.Invoke(ref tmp)) * dB);
+                    tmp = AngleFromDegrees.Create(DistanceInUnits.Get(ref dBLength, (Distance.Units)NumericConstants.GetInt32(6068)) / NumericConstants.GetDouble(6072));
+                    double correction = ArcSine.Of(Sine.Of(AngleRadians.Get(ref tmp)) * dB);
                     bool bearingSide = (!(dB >= NumericConstants.GetDouble(6080)) ? 1 : 0) == NumericConstants.GetInt32(6088);
                     bool correctionSide = (!(correction >= NumericConstants.GetDouble(6092)) ? 1 : 0) == NumericConstants.GetInt32(6100);
                     // Forces the correction to take the same sign as the bearing difference.
@@ -90,12 +90,12 @@ namespace Geodesy
                     }
 
                     double radius = NumericConstants.GetDouble(6112);
-                    tmp = Fluorite.Invoke(correction);
-                    hypo = new Distance(radius * Zeolite.Invoke(ref tmp), (Distance.Units)NumericConstants.GetInt32(6120));
+                    tmp = AngleFromRadians.Create(correction);
+                    hypo = new Distance(radius * AngleDegrees.Get(ref tmp), (Distance.Units)NumericConstants.GetInt32(6120));
                 }
                 else
                 {
-                    hypo = InstanceHolder96.Invoke(dB, dBLength);
+                    hypo = FactorTimesDistance.Of(dB, dBLength);
                 }
 
                 // minDist is the smaller of the fixed delta and a fraction of the current distance
@@ -103,19 +103,19 @@ namespace Geodesy
                 // distance.
                 Distance[] distances = new Distance[NumericConstants.GetInt32(6124)];
                 distances[NumericConstants.GetInt32(6128)] = delta;
-                distances[NumericConstants.GetInt32(6132)] = InstanceHolder96.Invoke(NumericConstants.GetDouble(6136), dBLength);
-                Distance minDist = InstanceHolder137.Invoke(distances);
+                distances[NumericConstants.GetInt32(6132)] = FactorTimesDistance.Of(NumericConstants.GetDouble(6136), dBLength);
+                Distance minDist = DistanceArrayMin.Of(distances);
 
                 // When pathStart is far from start, a fixed tolerance replaces the proportional
                 // one.
-                if (InstanceHolder1052.Invoke(dBLength, InstanceHolder42.Invoke(NumericConstants.GetDouble(6144))))
+                if (DistanceGreater.Test(dBLength, DistanceFromMeters.Create(NumericConstants.GetDouble(6144))))
                 {
-                    minDist = InstanceHolder42.Invoke(NumericConstants.GetDouble(6152));
+                    minDist = DistanceFromMeters.Create(NumericConstants.GetDouble(6152));
                 }
 
                 // Stops once the step is smaller than the tolerance, and takes the current path
                 // point as the answer.
-                if (SingletonHolder13.Invoke(InstanceHolder24.Invoke(ref hypo), minDist))
+                if (DistanceLess.Test(DistanceAbsolute.Of(ref hypo), minDist))
                 {
                     mEnd = pathStart;
                     return;
@@ -124,25 +124,25 @@ namespace Geodesy
                 // Handles the case where both tracked path points lie past the same latitude
                 // limit. The end is then placed at a fixed latitude on start's longitude, because
                 // the search cannot make progress there.
-                tmp = Velvet.Invoke(ref pathStart);
-                if (Zeolite.Invoke(ref tmp) > NumericConstants.GetDouble(6160))
+                tmp = GeoPointLatitude.Get(ref pathStart);
+                if (AngleDegrees.Get(ref tmp) > NumericConstants.GetDouble(6160))
                 {
-                    tmp = Velvet.Invoke(ref oldPath);
-                    if (Zeolite.Invoke(ref tmp) > NumericConstants.GetDouble(6168))
+                    tmp = GeoPointLatitude.Get(ref oldPath);
+                    if (AngleDegrees.Get(ref tmp) > NumericConstants.GetDouble(6168))
                     {
-                        mEnd = Vermeil.Invoke(InstanceHolder051.Invoke(NumericConstants.GetDouble(6176)), Dolomite.Invoke(ref mStart));
+                        mEnd = GeoPointFromAngles.Create(AngleFromDegrees.Create(NumericConstants.GetDouble(6176)), GeoLongitude.Get(ref mStart));
                         return;
                     }
                 }
 
                 // Same rule as above, for the opposite latitude limit.
-                tmp = Velvet.Invoke(ref pathStart);
-                if (Zeolite.Invoke(ref tmp) < NumericConstants.GetDouble(6184))
+                tmp = GeoPointLatitude.Get(ref pathStart);
+                if (AngleDegrees.Get(ref tmp) < NumericConstants.GetDouble(6184))
                 {
-                    tmp = Velvet.Invoke(ref oldPath);
-                    if (Zeolite.Invoke(ref tmp) < NumericConstants.GetDouble(6192))
+                    tmp = GeoPointLatitude.Get(ref oldPath);
+                    if (AngleDegrees.Get(ref tmp) < NumericConstants.GetDouble(6192))
                     {
-                        mEnd = Vermeil.Invoke(InstanceHolder051.Invoke(NumericConstants.GetDouble(6200)), Dolomite.Invoke(ref mStart));
+                        mEnd = GeoPointFromAngles.Create(AngleFromDegrees.Create(NumericConstants.GetDouble(6200)), GeoLongitude.Get(ref mStart));
                         return;
                     }
                 }
@@ -150,7 +150,7 @@ namespace Geodesy
                 // iters is a damping factor applied to every step. It is reduced when the step is
                 // positive and raised when it is not, but only within the bounds tested here, so
                 // the factor stays inside a fixed range.
-                if (InstanceHolder1052.Invoke(hypo, Distance.Zero))
+                if (DistanceGreater.Test(hypo, Distance.Zero))
                 {
                     if (iters > NumericConstants.GetDouble(6208))
                     {
@@ -162,27 +162,27 @@ namespace Geodesy
                     iters *= NumericConstants.GetDouble(6232);
                 }
 
-                hypo = InstanceHolder043.Invoke(hypo, iters);
+                hypo = DistanceTimesFactor.Of(hypo, iters);
                 // maxDist is a second probe further along the path. It becomes the new oldPath, so
                 // the next bearing is measured over a span rather than at a single point.
-                maxDist = InstanceHolder96.Invoke(NumericConstants.GetDouble(6240), hypo);
+                maxDist = FactorTimesDistance.Of(NumericConstants.GetDouble(6240), hypo);
                 // Very short steps get a minimum lookahead added, with the sign chosen from
                 // maxDist. This keeps oldPath apart from pathStart.
-                if (SingletonHolder13.Invoke(InstanceHolder24.Invoke(ref hypo), new Distance(NumericConstants.GetDouble(6248), (Distance.Units)NumericConstants.GetInt32(6256))))
+                if (DistanceLess.Test(DistanceAbsolute.Of(ref hypo), new Distance(NumericConstants.GetDouble(6248), (Distance.Units)NumericConstants.GetInt32(6256))))
                 {
-                    maxDist = Willow.Invoke(maxDist, InstanceHolder42.Invoke(InstanceHolder1052.Invoke(maxDist, Distance.Zero) ? NumericConstants.GetDouble(6268) : NumericConstants.GetDouble(6260)));
+                    maxDist = DistanceSum.Of(maxDist, DistanceFromMeters.Create(DistanceGreater.Test(maxDist, Distance.Zero) ? NumericConstants.GetDouble(6268) : NumericConstants.GetDouble(6260)));
                 }
 
                 oldStart = pathStart;
                 pathStart = pathTo.Destination(oldStart, startB, hypo);
 
-                // If the new point fails the InstanceHolder085 test, the step is scaled and
+                // If the new point fails the GeoPointValid test, the step is scaled and
                 // retried from the same oldStart. Both distances are scaled so the lookahead keeps
                 // its proportion to the step.
-                while (!InstanceHolder085.Invoke(ref pathStart))
+                while (!GeoPointValid.Test(ref pathStart))
                 {
-                    hypo = InstanceHolder043.Invoke(hypo, NumericConstants.GetDouble(6276));
-                    maxDist = InstanceHolder043.Invoke(maxDist, NumericConstants.GetDouble(6284));
+                    hypo = DistanceTimesFactor.Of(hypo, NumericConstants.GetDouble(6276));
+                    maxDist = DistanceTimesFactor.Of(maxDist, NumericConstants.GetDouble(6284));
                     pathStart = pathTo.Destination(oldStart, startB, hypo);
                 }
 
@@ -190,25 +190,25 @@ namespace Geodesy
 
                 // The lookahead point is retried on its own in the same way, without changing
                 // pathStart.
-                while (!InstanceHolder085.Invoke(ref oldPath))
+                while (!GeoPointValid.Test(ref oldPath))
                 {
-                    maxDist = InstanceHolder043.Invoke(maxDist, NumericConstants.GetDouble(6292));
+                    maxDist = DistanceTimesFactor.Of(maxDist, NumericConstants.GetDouble(6292));
                     oldPath = pathTo.Destination(oldStart, startB, maxDist);
                 }
             }
         }
 
         /// <summary>
-        /// Empty only when both ends pass the InstanceHolder085 test. Otherwise the result is the
+        /// Empty only when both ends pass the GeoPointValid test. Otherwise the result is the
         /// fixed table value.
         /// </summary>
         public override bool IsEmpty
         {
             get
             {
-                if (InstanceHolder085.Invoke(ref mStart))
+                if (GeoPointValid.Test(ref mStart))
                 {
-                    return InstanceHolder085.Invoke(ref mEnd);
+                    return GeoPointValid.Test(ref mEnd);
                 }
 
                 return NumericConstants.GetInt32(4348) != 0;
@@ -223,14 +223,14 @@ namespace Geodesy
         /// <returns></returns>
         public static Distance ComputeEllipsoidalDistance(GeoPoint startPoint, GeoPoint endPoint)
         {
-            CartesianParametricCoordinate coord1 = InstanceHolder38.Invoke(ref startPoint);
-            CartesianParametricCoordinate coord2 = InstanceHolder38.Invoke(ref endPoint);
+            CartesianParametricCoordinate coord1 = GeoPointCartesian.Get(ref startPoint);
+            CartesianParametricCoordinate coord2 = GeoPointCartesian.Get(ref endPoint);
 
             double b1x = 0.0;
             double b1y = 0.0;
             double b1z = 0.0;
 
-            InstanceHolder1042.Invoke(
+            CartesianComponents.Extract(
                 ref coord1,
                 ref b1x,
                 ref b1y,
@@ -242,7 +242,7 @@ namespace Geodesy
             double b2y = 0.0;
             double b2z = 0.0;
 
-            InstanceHolder1042.Invoke(
+            CartesianComponents.Extract(
                 ref coord2,
                 ref b2x,
                 ref b2y,
@@ -252,8 +252,8 @@ namespace Geodesy
 
             double lon1 = Math.Atan2(b1y, b1x);
             double lon2 = Math.Atan2(b2y, b2x);
-            double semiMajorAxis = InstanceHolder1152.Invoke();
-            double f = (InstanceHolder1152.Invoke() - Feldspar.Invoke()) / InstanceHolder1152.Invoke();
+            double semiMajorAxis = WgsMajorAxis.Get();
+            double f = (WgsMajorAxis.Get() - WgsMinorAxis.Get()) / WgsMajorAxis.Get();
             double tolerance = NumericConstants.GetDouble(4368);
             double oneMinusF = NumericConstants.GetDouble(4376) - f;
             double cosU1 = Math.Sqrt(Math.Pow(b1x, NumericConstants.GetDouble(4384)) + Math.Pow(b1y, NumericConstants.GetDouble(4392)));
@@ -369,18 +369,18 @@ namespace Geodesy
             CylRect rect = default(CylRect);
 
             GeoPoint point = MinPoint;
-            Angle angle = Velvet.Invoke(ref point);
-            startLatitude = Zeolite.Invoke(ref angle);
+            Angle angle = GeoPointLatitude.Get(ref point);
+            startLatitude = AngleDegrees.Get(ref angle);
             point = MinPoint;
-            angle = Dolomite.Invoke(ref point);
-            startLongitude = Zeolite.Invoke(ref angle);
+            angle = GeoLongitude.Get(ref point);
+            startLongitude = AngleDegrees.Get(ref angle);
 
             point = MaxPoint;
-            angle = Velvet.Invoke(ref point);
-            endLatitude = Zeolite.Invoke(ref angle);
+            angle = GeoPointLatitude.Get(ref point);
+            endLatitude = AngleDegrees.Get(ref angle);
             point = MaxPoint;
-            angle = Dolomite.Invoke(ref point);
-            endLongitude = Zeolite.Invoke(ref angle);
+            angle = GeoLongitude.Get(ref point);
+            endLongitude = AngleDegrees.Get(ref angle);
 
             dLongMinMax = Math.Abs(startLongitude - endLongitude);
             // Takes the longitude span the short way round, so a pair straddling the antimeridian
@@ -392,7 +392,7 @@ namespace Geodesy
 
             dLatMinMax = Math.Abs(startLatitude - endLatitude);
 
-            InstanceHolder10.Invoke(ref rect, MinPoint, MaxPoint);
+            CylRectFromGeoCorners.Assign(ref rect, MinPoint, MaxPoint);
 
             // Segments that are mainly north-south, or narrow in longitude, do not bulge
             // noticeably, so the endpoint rectangle is kept.
@@ -421,10 +421,10 @@ namespace Geodesy
                             // the length sqrt(1 - startZ^2). The latitude gain of the probe over
                             // maxZ, weighted by the table factor, then raises the top edge.
                             GeoPoint startPt = startLatitude > endLatitude ? MinPoint : MaxPoint;
-                            CartesianParametricCoordinate startPtCart = InstanceHolder38.Invoke(ref startPt);
+                            CartesianParametricCoordinate startPtCart = GeoPointCartesian.Get(ref startPt);
 
                             GeoPoint oldEnd = startLatitude > endLatitude ? MaxPoint : MinPoint;
-                            CartesianParametricCoordinate oldEndCart = InstanceHolder38.Invoke(ref oldEnd);
+                            CartesianParametricCoordinate oldEndCart = GeoPointCartesian.Get(ref oldEnd);
 
                             double startX = 0.0;
                             double startY = 0.0;
@@ -433,7 +433,7 @@ namespace Geodesy
                             double oldEndY = 0.0;
                             double oldEndZ = 0.0;
 
-                            InstanceHolder1042.Invoke(
+                            CartesianComponents.Extract(
                                 ref startPtCart,
                                 ref startX,
                                 ref startY,
@@ -441,7 +441,7 @@ namespace Geodesy
                                 (LatitudeType)NumericConstants.GetInt32(4784),
                                 (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(4788));
 
-                            InstanceHolder1042.Invoke(
+                            CartesianComponents.Extract(
                                 ref oldEndCart,
                                 ref oldEndX,
                                 ref oldEndY,
@@ -451,10 +451,10 @@ namespace Geodesy
 
                             double scale = Math.Sqrt((NumericConstants.GetDouble(4800) - Square(startZ)) / (Square(oldEndX) + Square(oldEndY)));
                             Vector3D offset = default(Vector3D);
-                            InstanceHolder50.Invoke(ref offset, oldEndX * scale, oldEndY * scale, startZ);
-                            GeoPoint probe = InstanceHolder007.Invoke(startX + InstanceHolder045.Invoke(ref offset), startY + Meadow.Invoke(ref offset), startZ + InstanceHolder023.Invoke(ref offset));
-                            angle = Velvet.Invoke(ref probe);
-                            double excess = Zeolite.Invoke(ref angle) - maxZ;
+                            Vector3DFromXYZ.Assign(ref offset, oldEndX * scale, oldEndY * scale, startZ);
+                            GeoPoint probe = GeoPointFromCartesian.Create(startX + VectorX.Get(ref offset), startY + VectorY.Get(ref offset), startZ + VectorZ.Get(ref offset));
+                            angle = GeoPointLatitude.Get(ref probe);
+                            double excess = AngleDegrees.Get(ref angle) - maxZ;
                             maxZ += excess * NumericConstants.GetDouble(4808);
                             // The estimated top edge is clamped so it never passes the fixed
                             // limit.
@@ -478,10 +478,10 @@ namespace Geodesy
                         else
                         {
                             GeoPoint startPt = startLatitude < endLatitude ? MinPoint : MaxPoint;
-                            CartesianParametricCoordinate startPtCart = InstanceHolder38.Invoke(ref startPt);
+                            CartesianParametricCoordinate startPtCart = GeoPointCartesian.Get(ref startPt);
 
                             GeoPoint oldEnd = startLatitude < endLatitude ? MaxPoint : MinPoint;
-                            CartesianParametricCoordinate oldEndCart = InstanceHolder38.Invoke(ref oldEnd);
+                            CartesianParametricCoordinate oldEndCart = GeoPointCartesian.Get(ref oldEnd);
 
                             double startX = 0.0;
                             double startY = 0.0;
@@ -490,7 +490,7 @@ namespace Geodesy
                             double oldEndY = 0.0;
                             double oldEndZ = 0.0;
 
-                            InstanceHolder1042.Invoke(
+                            CartesianComponents.Extract(
                                 ref startPtCart,
                                 ref startX,
                                 ref startY,
@@ -498,7 +498,7 @@ namespace Geodesy
                                 (LatitudeType)NumericConstants.GetInt32(4856),
                                 (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(4860));
 
-                            InstanceHolder1042.Invoke(
+                            CartesianComponents.Extract(
                                 ref oldEndCart,
                                 ref oldEndX,
                                 ref oldEndY,
@@ -508,10 +508,10 @@ namespace Geodesy
 
                             double scale = Math.Sqrt((NumericConstants.GetDouble(4872) - Square(startZ)) / (Square(oldEndX) + Square(oldEndY)));
                             Vector3D offset = default(Vector3D);
-                            InstanceHolder50.Invoke(ref offset, oldEndX * scale, oldEndY * scale, startZ);
-                            GeoPoint probe = InstanceHolder007.Invoke(startX + InstanceHolder045.Invoke(ref offset), startY + Meadow.Invoke(ref offset), startZ + InstanceHolder023.Invoke(ref offset));
-                            angle = Velvet.Invoke(ref probe);
-                            double excess = Zeolite.Invoke(ref angle) - minZ;
+                            Vector3DFromXYZ.Assign(ref offset, oldEndX * scale, oldEndY * scale, startZ);
+                            GeoPoint probe = GeoPointFromCartesian.Create(startX + VectorX.Get(ref offset), startY + VectorY.Get(ref offset), startZ + VectorZ.Get(ref offset));
+                            angle = GeoPointLatitude.Get(ref probe);
+                            double excess = AngleDegrees.Get(ref angle) - minZ;
                             minZ += excess * NumericConstants.GetDouble(4880);
                             if (minZ < NumericConstants.GetDouble(4888))
                             {
@@ -521,8 +521,8 @@ namespace Geodesy
                     }
 
                     return new CylRect(
-                        Vermeil.Invoke(InstanceHolder051.Invoke(maxZ), InstanceHolder051.Invoke(startLongitude)),
-                        Vermeil.Invoke(InstanceHolder051.Invoke(minZ), InstanceHolder051.Invoke(endLongitude)));
+                        GeoPointFromAngles.Create(AngleFromDegrees.Create(maxZ), AngleFromDegrees.Create(startLongitude)),
+                        GeoPointFromAngles.Create(AngleFromDegrees.Create(minZ), AngleFromDegrees.Create(endLongitude)));
                 }
             }
 
@@ -530,17 +530,17 @@ namespace Geodesy
             // sized from a fraction of the length plus a fixed margin. The longitude limits still
             // come from the endpoint rectangle.
             GeoPoint closest = Center();
-            Distance distance = Willow.Invoke(
-                InstanceHolder043.Invoke(ComputeLength(), NumericConstants.GetDouble(4904)),
+            Distance distance = DistanceSum.Of(
+                DistanceTimesFactor.Of(ComputeLength(), NumericConstants.GetDouble(4904)),
                 new Distance(NumericConstants.GetDouble(4912), (Distance.Units)NumericConstants.GetInt32(4920)));
             CylRect closestRect = default(CylRect);
-            Erythrite.Invoke(ref closestRect, new SPoint(closest), distance);
+            CylRectFromCenter.Assign(ref closestRect, new SPoint(closest), distance);
 
             return new CylRect(
-                InstanceHolder061.Invoke(ref closestRect),
-                SingletonHolder27.Invoke(ref closestRect),
-                InstanceHolder027.Invoke(ref rect),
-                InstanceHolder052.Invoke(ref rect),
+                CylRectNorthDegrees.Get(ref closestRect),
+                CylRectSouthDegrees.Get(ref closestRect),
+                CylRectEastDegrees.Get(ref rect),
+                CylRectWestDegrees.Get(ref rect),
                 (AngleUnits)NumericConstants.GetInt32(4924));
         }
 
@@ -557,9 +557,9 @@ namespace Geodesy
             get
             {
                 Bearing outBearing = BearingBetween(mEnd, mStart);
-                // The reverse bearing from end to start is passed through InstanceHolder104 before
+                // The reverse bearing from end to start is passed through OppositeBearing before
                 // it is returned.
-                return InstanceHolder104.Invoke(ref outBearing);
+                return OppositeBearing.Of(ref outBearing);
             }
         }
 
@@ -587,8 +587,8 @@ namespace Geodesy
             double endY = 0.0;
             double endZ = 0.0;
 
-            CartesianParametricCoordinate coordinate = InstanceHolder38.Invoke(ref start);
-            InstanceHolder1042.Invoke(
+            CartesianParametricCoordinate coordinate = GeoPointCartesian.Get(ref start);
+            CartesianComponents.Extract(
                 ref coordinate,
                 ref startX,
                 ref startY,
@@ -596,8 +596,8 @@ namespace Geodesy
                 (LatitudeType)NumericConstants.GetInt32(4928),
                 (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(4932));
 
-            coordinate = InstanceHolder38.Invoke(ref end);
-            InstanceHolder1042.Invoke(
+            coordinate = GeoPointCartesian.Get(ref end);
+            CartesianComponents.Extract(
                 ref coordinate,
                 ref endX,
                 ref endY,
@@ -608,7 +608,7 @@ namespace Geodesy
             // The squared chord length is compared, so the threshold is on the squared value.
             if (Square(startX - endX) + Square(startY - endY) + Square(startZ - endZ) > NumericConstants.GetDouble(4944))
             {
-                return GetEndPt(start, GetCurrentBearing(start, end), InstanceHolder96.Invoke(NumericConstants.GetDouble(4952), ComputeEllipsoidalDistance(start, end)));
+                return GetEndPt(start, GetCurrentBearing(start, end), FactorTimesDistance.Of(NumericConstants.GetDouble(4952), ComputeEllipsoidalDistance(start, end)));
             }
 
             double midX = (startX + endX) / NumericConstants.GetDouble(4960);
@@ -616,10 +616,10 @@ namespace Geodesy
             double midZ = (startZ + endZ) / NumericConstants.GetDouble(4976);
             double length = Math.Sqrt(Square(midX) + Square(midY) + Square(midZ));
 
-            // When the chord midpoint fails the Anchor test, the midpoint direction is replaced by
+            // When the chord midpoint fails the DoubleIsNaN test, the midpoint direction is replaced by
             // a cross product of start with an adjusted start-to-end difference. The offsets added
             // to dx and dy keep that vector from being zero for nearly identical coordinates.
-            if (Anchor.Invoke(midZ / length))
+            if (DoubleIsNaN.Test(midZ / length))
             {
                 double dy = endY - startY;
                 double dx = startX - endX;
@@ -735,7 +735,7 @@ namespace Geodesy
                 ApplyOffset(ref midX, ref midY, ref midZ, dirX, dirY, dirZ, probe);
             }
 
-            return InstanceHolder007.Invoke(midX, midY, midZ);
+            return GeoPointFromCartesian.Create(midX, midY, midZ);
         }
 
         internal override GeoPoint Interpolate(GeoPoint a, GeoPoint b)
@@ -758,7 +758,7 @@ namespace Geodesy
         /// Counts as crossing a pole when the length exceeds the fixed distance threshold, whatever
         /// the actual path.
         /// </summary>
-        protected override bool CrossesPole => InstanceHolder1052.Invoke(ComputeLength(), InstanceHolder42.Invoke(NumericConstants.GetDouble(5140)));
+        protected override bool CrossesPole => DistanceGreater.Test(ComputeLength(), DistanceFromMeters.Create(NumericConstants.GetDouble(5140)));
 
         protected override GeoPoint Reflect(GeoPoint point)
         {
@@ -780,13 +780,13 @@ namespace Geodesy
         protected override GeoPoint PointAt(Angle longitude)
         {
             GeoPoint point = MinPoint;
-            if (SingletonHolder29.Invoke(GeoCell.AngleDifference(Dolomite.Invoke(ref point), longitude), VincentyEpsilon))
+            if (AngleLess.Test(GeoCell.AngleDifference(GeoLongitude.Get(ref point), longitude), VincentyEpsilon))
             {
                 return MinPoint;
             }
 
             point = MaxPoint;
-            if (SingletonHolder29.Invoke(GeoCell.AngleDifference(Dolomite.Invoke(ref point), longitude), VincentyEpsilon))
+            if (AngleLess.Test(GeoCell.AngleDifference(GeoLongitude.Get(ref point), longitude), VincentyEpsilon))
             {
                 return MaxPoint;
             }
@@ -794,25 +794,25 @@ namespace Geodesy
             int iters = NumericConstants.GetInt32(5152);
             // heading records the direction of travel. It makes the "past the longitude" test move
             // the distance back towards the target from either side.
-            bool heading = InstanceHolder1102.Invoke(NorthBearing, InstanceHolder077.Invoke(NumericConstants.GetDouble(5156)));
-            Distance distance = InstanceHolder96.Invoke(NumericConstants.GetDouble(5164), ComputeLength());
-            Distance step = InstanceHolder96.Invoke(NumericConstants.GetDouble(5172), ComputeLength());
+            bool heading = BearingBelow.Test(NorthBearing, BearingFromDegrees.Create(NumericConstants.GetDouble(5156)));
+            Distance distance = FactorTimesDistance.Of(NumericConstants.GetDouble(5164), ComputeLength());
+            Distance step = FactorTimesDistance.Of(NumericConstants.GetDouble(5172), ComputeLength());
             GeoPoint current;
 
             do
             {
                 current = Destination(MinPoint, NorthBearing, distance);
-                bool past = SingletonHolder29.Invoke(GeoCell.AddAngles(Dolomite.Invoke(ref current), longitude), Angle.Zero);
+                bool past = AngleLess.Test(GeoCell.AddAngles(GeoLongitude.Get(ref current), longitude), Angle.Zero);
                 // Bisection-style step: each pass moves by step in the chosen direction, then
                 // scales step by the table factor.
-                distance = Willow.Invoke(distance, InstanceHolder96.Invoke(past == heading ? NumericConstants.GetInt32(5184) : NumericConstants.GetInt32(5180), step));
-                step = InstanceHolder78.Invoke(step, NumericConstants.GetDouble(5188));
+                distance = DistanceSum.Of(distance, FactorTimesDistance.Of(past == heading ? NumericConstants.GetInt32(5184) : NumericConstants.GetInt32(5180), step));
+                step = DistanceDividedBy.Of(step, NumericConstants.GetDouble(5188));
                 iters += NumericConstants.GetInt32(5196);
             }
             // The pass count is capped. When the cap is hit, the last point is returned even if it
             // is not within VincentyEpsilon of the longitude.
             while (iters <= NumericConstants.GetInt32(5200)
-                && InstanceHolder122.Invoke(GeoCell.AngleDifference(Dolomite.Invoke(ref current), longitude), VincentyEpsilon));
+                && AngleGreater.Test(GeoCell.AngleDifference(GeoLongitude.Get(ref current), longitude), VincentyEpsilon));
 
             return current;
         }
@@ -821,10 +821,10 @@ namespace Geodesy
         {
             CylRect bounds = Bounds;
             // A leaf only when both bounds measures are within RectangleEpsilon.
-            if (SingletonHolder29.Invoke(InstanceHolder058.Invoke(ref bounds), RectangleEpsilon))
+            if (AngleLess.Test(CylRectHorizontalAngle.Get(ref bounds), RectangleEpsilon))
             {
                 bounds = Bounds;
-                return SingletonHolder29.Invoke(Harbor.Invoke(ref bounds), RectangleEpsilon);
+                return AngleLess.Test(CylRectVerticalAngle.Get(ref bounds), RectangleEpsilon);
             }
 
             return NumericConstants.GetInt32(5204) != 0;
@@ -846,12 +846,12 @@ namespace Geodesy
             double z1 = 0.0;
 
             // Zero distance returns start unchanged and skips the trigonometry.
-            if (InstanceHolder113.Invoke(distance, Distance.Zero))
+            if (DistanceEqual.Test(distance, Distance.Zero))
             {
                 return start;
             }
 
-            double dst = InstanceHolder16.Invoke(ref distance);
+            double dst = DistanceMeters.Get(ref distance);
             double rad;
 
             // A negative distance is turned into travel on the adjusted bearing over the absolute
@@ -859,17 +859,17 @@ namespace Geodesy
             if (dst < NumericConstants.GetDouble(5208))
             {
                 dst = -dst;
-                Bearing travelBy = InstanceHolder130.Invoke(fwdAzimuth, new Bearing(NumericConstants.GetDouble(5216), (AngleUnits)NumericConstants.GetInt32(5224)));
-                rad = InstanceHolder079.Invoke(ref travelBy, (AngleUnits)NumericConstants.GetInt32(5228));
+                Bearing travelBy = BearingSum.Of(fwdAzimuth, new Bearing(NumericConstants.GetDouble(5216), (AngleUnits)NumericConstants.GetInt32(5224)));
+                rad = BearingInUnits.Get(ref travelBy, (AngleUnits)NumericConstants.GetInt32(5228));
             }
             else
             {
-                rad = InstanceHolder079.Invoke(ref fwdAzimuth, (AngleUnits)NumericConstants.GetInt32(5232));
+                rad = BearingInUnits.Get(ref fwdAzimuth, (AngleUnits)NumericConstants.GetInt32(5232));
             }
 
-            CartesianParametricCoordinate coord1 = InstanceHolder38.Invoke(ref start);
+            CartesianParametricCoordinate coord1 = GeoPointCartesian.Get(ref start);
 
-            InstanceHolder1042.Invoke(
+            CartesianComponents.Extract(
                 ref coord1,
                 ref x1,
                 ref y1,
@@ -878,8 +878,8 @@ namespace Geodesy
                 (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(5240));
 
             double lon1 = Math.Atan2(y1, x1);
-            double semiMajorAxis = InstanceHolder1152.Invoke();
-            double f = (InstanceHolder1152.Invoke() - Feldspar.Invoke()) / InstanceHolder1152.Invoke();
+            double semiMajorAxis = WgsMajorAxis.Get();
+            double f = (WgsMajorAxis.Get() - WgsMinorAxis.Get()) / WgsMajorAxis.Get();
             double oneMinusF = NumericConstants.GetDouble(5244) - f;
             double cosU1 = Math.Sqrt(Square(x1) + Square(y1));
             double tanU1 = z1 / cosU1;
@@ -938,8 +938,8 @@ namespace Geodesy
                         args[NumericConstants.GetInt32(5452)] = z1;
                         args[NumericConstants.GetInt32(5456)] = rad;
                         args[NumericConstants.GetInt32(5460)] = dst;
-                        string message = string.Format(InstanceHolder62.Invoke(), format, args);
-                        Kimberlite.Invoke(ResourceLookup.GetString(748), message);
+                        string message = string.Format(InvariantFormat.Get(), format, args);
+                        DebugCategoryWriter.Write(ResourceLookup.GetString(748), message);
                     }
 
                     break;
@@ -964,7 +964,7 @@ namespace Geodesy
             double lon2 = lon1 + lambda - (NumericConstants.GetDouble(5496) - cc) * lambdaTerm * f;
             double cosLat2 = Math.Cos(lat2);
 
-            return InstanceHolder007.Invoke(cosLat2 * Math.Cos(lon2), cosLat2 * Math.Sin(lon2), Math.Sin(lat2));
+            return GeoPointFromCartesian.Create(cosLat2 * Math.Cos(lon2), cosLat2 * Math.Sin(lon2), Math.Sin(lat2));
         }
 
         private static double Square(double value)
@@ -986,8 +986,8 @@ namespace Geodesy
             double y2 = 0.0;
             double z2 = 0.0;
 
-            CartesianParametricCoordinate coordinate = InstanceHolder38.Invoke(ref a);
-            InstanceHolder1042.Invoke(
+            CartesianParametricCoordinate coordinate = GeoPointCartesian.Get(ref a);
+            CartesianComponents.Extract(
                 ref coordinate,
                 ref x1,
                 ref y1,
@@ -995,8 +995,8 @@ namespace Geodesy
                 (LatitudeType)NumericConstants.GetInt32(5504),
                 (CartesianParametricCoordinate.NormalisationType)NumericConstants.GetInt32(5508));
 
-            coordinate = InstanceHolder38.Invoke(ref b);
-            InstanceHolder1042.Invoke(
+            coordinate = GeoPointCartesian.Get(ref b);
+            CartesianComponents.Extract(
                 ref coordinate,
                 ref x2,
                 ref y2,
@@ -1006,8 +1006,8 @@ namespace Geodesy
 
             double lon1 = Math.Atan2(y1, x1);
             double lon2 = Math.Atan2(y2, x2);
-            double semiMajorAxis = InstanceHolder1152.Invoke();
-            double f = (InstanceHolder1152.Invoke() - Feldspar.Invoke()) / InstanceHolder1152.Invoke();
+            double semiMajorAxis = WgsMajorAxis.Get();
+            double f = (WgsMajorAxis.Get() - WgsMinorAxis.Get()) / WgsMajorAxis.Get();
             double tolerance = NumericConstants.GetDouble(5520);
             double oneMinusF = NumericConstants.GetDouble(5528) - f;
             double cosU1 = Math.Sqrt(Square(x1) + Square(y1));
@@ -1122,7 +1122,7 @@ namespace Geodesy
             double scale = (-dot + Math.Sqrt(discriminant)) / (NumericConstants.GetDouble(5940) * magv);
             vX *= scale;
             vY *= scale;
-            vZ *= scale * InstanceHolder76.Invoke();
+            vZ *= scale * WgsAxisRatioSquared.Get();
             return Math.Sqrt(Square(vX) + Square(vY) + Square(vZ));
         }
 
@@ -1149,7 +1149,7 @@ namespace Geodesy
             double scale = (-dot + Math.Sqrt(discriminant)) / (NumericConstants.GetDouble(6036) * magv);
             vX *= scale;
             vY *= scale;
-            vZ *= scale * InstanceHolder76.Invoke();
+            vZ *= scale * WgsAxisRatioSquared.Get();
             a = a + vX;
             b = b + vY;
             c = c + vZ;

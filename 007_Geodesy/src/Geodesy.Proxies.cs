@@ -12,42 +12,42 @@ namespace Geodesy
     // Call-site helpers of this assembly: each does the one plain operation its callers imply
     // (a member read or write, a constructor, a framework call).
 
-    internal sealed class Agate
+    internal sealed class CylRectFromEdges
     {
-        internal static void Invoke(ref CylRect rect, double north, double south, double east, double west, AngleUnits units)
+        internal static void Assign(ref CylRect rect, double north, double south, double east, double west, AngleUnits units)
         {
             rect = new CylRect(north, south, east, west, units);
         }
     }
-    internal sealed class Anchor
+    internal sealed class DoubleIsNaN
     {
-        internal static bool Invoke(double value) => double.IsNaN(value);
+        internal static bool Test(double value) => double.IsNaN(value);
     }
-    internal sealed class Basalt
+    internal sealed class BearingMultiple
     {
-        internal static Bearing Invoke(Bearing step, int count) => new Bearing(step.Degrees * count, AngleUnits.Degs);
+        internal static Bearing Of(Bearing step, int count) => new Bearing(step.Degrees * count, AngleUnits.Degs);
     }
-    internal sealed class Beacon
+    internal sealed class PixelRectShift
     {
         /// <summary>Shifts each edge of the rectangle by the matching edge of the move.</summary>
-        internal static PixelRect Invoke(PixelRect rect, PixelRect move) =>
+        internal static PixelRect Of(PixelRect rect, PixelRect move) =>
             new PixelRect(rect._left + move._left, rect._top + move._top, rect._right + move._right, rect._bottom + move._bottom);
     }
     internal sealed class BoolArrayFactory
     {
         internal static bool[] Create(int length) => new bool[length];
     }
-    internal sealed class Cedar
+    internal sealed class CylRectEmpty
     {
-        internal static bool Invoke(ref CylRect rect) => rect.IsEmpty;
+        internal static bool Test(ref CylRect rect) => rect.IsEmpty;
     }
-    internal sealed class Clipping
+    internal sealed class UpperLowerClamp
     {
-        internal static double Both(double value, double upper, double lower) => Math.Min(Math.Max(value, lower), upper);
+        internal static double Of(double value, double upper, double lower) => Math.Min(Math.Max(value, lower), upper);
     }
-    internal sealed class Cobaltite
+    internal sealed class NullableDoubleValue
     {
-        internal static double Invoke(ref double? value) => value.Value;
+        internal static double Get(ref double? value) => value.Value;
     }
     internal sealed class CustomStructResetter
     {
@@ -57,45 +57,45 @@ namespace Geodesy
     {
         internal static void Reset(ref CylRect rect) => rect = CylRect.NewEmpty();
     }
-    internal sealed class Dahlia
+    internal sealed class BearingDegreesLess
     {
-        internal static bool Invoke(Bearing first, Bearing second) => first.Degrees < second.Degrees;
+        internal static bool Test(Bearing first, Bearing second) => first.Degrees < second.Degrees;
     }
-    internal sealed class Diorite
+    internal sealed class GeoPointFromLatLon
     {
-        internal static GeoPoint Invoke(Angle latitude, Angle longitude) => new GeoPoint(latitude, longitude);
+        internal static GeoPoint Create(Angle latitude, Angle longitude) => new GeoPoint(latitude, longitude);
     }
     internal sealed class DistanceArrayFactory
     {
         internal static Distance[] Create(int length) => new Distance[length];
     }
-    internal sealed class Dolomite
+    internal sealed class GeoLongitude
     {
-        internal static Angle Invoke(ref GeoPoint point) => point.Longitude;
+        internal static Angle Get(ref GeoPoint point) => point.Longitude;
     }
     internal sealed class DoubleArrayFactory
     {
         internal static double[] Create(int length) => new double[length];
     }
-    internal sealed class Drift
+    internal sealed class SPointLatitude
     {
-        internal static int Invoke(ref SPoint point) => point.Latitude;
+        internal static int Get(ref SPoint point) => point.Latitude;
     }
-    internal sealed class Elm
+    internal sealed class FloorToInt
     {
-        internal static int Invoke(double value) => (int)Math.Floor(value);
+        internal static int Of(double value) => (int)Math.Floor(value);
     }
-    internal sealed class Epidote
+    internal sealed class ArcSine
     {
-        internal static double Invoke(double value) => Math.Asin(value);
+        internal static double Of(double value) => Math.Asin(value);
     }
-    internal sealed class Erythrite
+    internal sealed class CylRectFromCenter
     {
-        internal static void Invoke(ref CylRect rect, SPoint center, Distance margin) => rect = new CylRect(center, margin);
+        internal static void Assign(ref CylRect rect, SPoint center, Distance margin) => rect = new CylRect(center, margin);
     }
-    internal sealed class Feldspar
+    internal sealed class WgsMinorAxis
     {
-        internal static double Invoke() => GeoPoint.EllipsoidMinorWGS84;
+        internal static double Get() => GeoPoint.EllipsoidMinorWGS84;
     }
     internal sealed class FieldInfoArrayLength
     {
@@ -105,299 +105,299 @@ namespace Geodesy
     {
         internal static float[] Create(int length) => new float[length];
     }
-    internal sealed class Fluorite
+    internal sealed class AngleFromRadians
     {
-        internal static Angle Invoke(double radians) => new Angle(radians, AngleUnits.Rads);
+        internal static Angle Create(double radians) => new Angle(radians, AngleUnits.Rads);
     }
-    internal sealed class Garnet
+    internal sealed class Cosine
     {
-        internal static double Invoke(double radians) => Math.Cos(radians);
+        internal static double Of(double radians) => Math.Cos(radians);
     }
-    internal sealed class Glimmer
+    internal sealed class SPointFromGeoPoint
     {
-        internal static void Invoke(ref SPoint point, GeoPoint value) => point = new SPoint(value);
+        internal static void Assign(ref SPoint point, GeoPoint value) => point = new SPoint(value);
     }
-    internal sealed class Gorse
+    internal sealed class LongListMin
     {
-        internal static long Invoke(List<long> values) => values.Min();
+        internal static long Of(List<long> values) => values.Min();
     }
-    internal sealed class Harbor
+    internal sealed class CylRectVerticalAngle
     {
         /// <summary>The rectangle's north-south extent.</summary>
-        internal static Angle Invoke(ref CylRect rect) => new Angle(WgsPrimitives.ToDegrees(rect.VerticalLength));
+        internal static Angle Get(ref CylRect rect) => new Angle(WgsPrimitives.ToDegrees(rect.VerticalLength));
     }
-    internal sealed class Hazel
+    internal sealed class Magnitude
     {
-        internal static double Invoke(double value) => Math.Abs(value);
+        internal static double Of(double value) => Math.Abs(value);
     }
-    internal sealed class Hornfels
+    internal sealed class ProjectedPointListItem
     {
-        internal static ProjectedPoint Invoke(List<ProjectedPoint> points, int index) => points[index];
+        internal static ProjectedPoint Get(List<ProjectedPoint> points, int index) => points[index];
     }
-    internal sealed class Ignimbrite
+    internal sealed class SelectorCacheFactory
     {
-        internal static ExtentProjector.SelectorCache Invoke() => new ExtentProjector.SelectorCache();
+        internal static ExtentProjector.SelectorCache Create() => new ExtentProjector.SelectorCache();
     }
-    internal sealed class Indigo
+    internal sealed class PixelPointFromXY
     {
-        internal static void Invoke(ref PixelPoint point, int x, int y) => point = new PixelPoint(x, y);
+        internal static void Assign(ref PixelPoint point, int x, int y) => point = new PixelPoint(x, y);
     }
-    internal sealed class InstanceHolder003
+    internal sealed class DistanceInUnits
     {
-        internal static double Invoke(ref Distance distance, Distance.Units units) => distance.Convert(units);
+        internal static double Get(ref Distance distance, Distance.Units units) => distance.Convert(units);
     }
-    internal sealed class InstanceHolder004
+    internal sealed class LazyGeodesicLines
     {
-        internal static List<GeodesicLine> Call(Lazy<List<GeodesicLine>> lazy) => lazy.Value;
+        internal static List<GeodesicLine> Get(Lazy<List<GeodesicLine>> lazy) => lazy.Value;
     }
-    internal sealed class InstanceHolder005
+    internal sealed class BoolListFactory
     {
-        internal static List<bool> Invoke() => new List<bool>();
+        internal static List<bool> Create() => new List<bool>();
     }
-    internal sealed class InstanceHolder006
+    internal sealed class IntSetContains
     {
-        internal static bool Call(HashSet<int> set, int value) => set.Contains(value);
+        internal static bool Test(HashSet<int> set, int value) => set.Contains(value);
     }
-    internal sealed class InstanceHolder007
+    internal sealed class GeoPointFromCartesian
     {
-        internal static GeoPoint Invoke(double x, double y, double z) => GeoPoint.FromCartesianParametric(x, y, z);
+        internal static GeoPoint Create(double x, double y, double z) => GeoPoint.FromCartesianParametric(x, y, z);
     }
-    internal sealed class InstanceHolder008
+    internal sealed class BearingFromAngle
     {
-        internal static Bearing Invoke(Angle angle) => new Bearing(angle.Degrees, AngleUnits.Degs);
+        internal static Bearing Create(Angle angle) => new Bearing(angle.Degrees, AngleUnits.Degs);
     }
-    internal sealed class InstanceHolder009
+    internal sealed class PointPairFormatter
     {
-        internal static string Invoke(string format, GeoPoint first, GeoPoint second) => string.Format(format, first, second);
+        internal static string Format(string format, GeoPoint first, GeoPoint second) => string.Format(format, first, second);
     }
-    internal sealed class InstanceHolder01
+    internal sealed class AngleRadians
     {
-        internal static double Invoke(ref Angle angle) => angle.Rad;
+        internal static double Get(ref Angle angle) => angle.Rad;
     }
-    internal sealed class InstanceHolder013
+    internal sealed class BearingDegreesAtMost
     {
-        internal static bool Invoke(Bearing first, Bearing second) => first.Degrees <= second.Degrees;
+        internal static bool Test(Bearing first, Bearing second) => first.Degrees <= second.Degrees;
     }
-    internal sealed class InstanceHolder014
+    internal sealed class NullableBoolValue
     {
-        internal static bool Invoke(ref bool? value) => value.Value;
+        internal static bool Get(ref bool? value) => value.Value;
     }
-    internal sealed class InstanceHolder015
+    internal sealed class Sine
     {
-        internal static double Invoke(double radians) => Math.Sin(radians);
+        internal static double Of(double radians) => Math.Sin(radians);
     }
-    internal sealed class InstanceHolder016
+    internal sealed class LocatorGeoLocationSetter
     {
-        internal static void Invoke(PixelLocator locator, GeoPoint location) => locator.GeoLocation = location;
+        internal static void Set(PixelLocator locator, GeoPoint location) => locator.GeoLocation = location;
     }
-    internal sealed class InstanceHolder018
+    internal sealed class IntListAdder
     {
-        internal static void Call(List<int> list, int value) => list.Add(value);
+        internal static void Add(List<int> list, int value) => list.Add(value);
     }
-    internal sealed class InstanceHolder022
+    internal sealed class AbsoluteBearing
     {
-        internal static Bearing Invoke(ref Bearing bearing) => new Bearing(Math.Abs(bearing.Degrees), AngleUnits.Degs);
+        internal static Bearing Of(ref Bearing bearing) => new Bearing(Math.Abs(bearing.Degrees), AngleUnits.Degs);
     }
-    internal sealed class InstanceHolder023
+    internal sealed class VectorZ
     {
-        internal static double Invoke(ref Vector3D vector) => vector.Z;
+        internal static double Get(ref Vector3D vector) => vector.Z;
     }
-    internal sealed class InstanceHolder025
+    internal sealed class CylRectSouthEast
     {
         /// <summary>South-east corner.</summary>
-        internal static SPoint Invoke(ref CylRect rect) => new SPoint(rect.South, rect.East);
+        internal static SPoint Get(ref CylRect rect) => new SPoint(rect.South, rect.East);
     }
-    internal sealed class InstanceHolder027
+    internal sealed class CylRectEastDegrees
     {
         /// <summary>East edge in degrees.</summary>
-        internal static double Invoke(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.East);
+        internal static double Get(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.East);
     }
-    internal sealed class InstanceHolder03
+    internal sealed class PixelRectFromEdges
     {
-        internal static void Invoke(ref PixelRect rect, int left, int top, int right, int bottom) => rect = new PixelRect(left, top, right, bottom);
+        internal static void Assign(ref PixelRect rect, int left, int top, int right, int bottom) => rect = new PixelRect(left, top, right, bottom);
     }
-    internal sealed class InstanceHolder030
+    internal sealed class IntListClearer
     {
-        internal static void Call(List<int> list) => list.Clear();
+        internal static void Clear(List<int> list) => list.Clear();
     }
-    internal sealed class InstanceHolder034
+    internal sealed class SPointLatitudeDegrees
     {
         /// <summary>Latitude in degrees.</summary>
-        internal static double Invoke(ref SPoint point) => WgsPrimitives.ToDegrees(point.Latitude);
+        internal static double Get(ref SPoint point) => WgsPrimitives.ToDegrees(point.Latitude);
     }
-    internal sealed class InstanceHolder040
+    internal sealed class AngleFromBearing
     {
-        internal static Angle Invoke(Bearing bearing) => new Angle(bearing.Degrees);
+        internal static Angle Create(Bearing bearing) => new Angle(bearing.Degrees);
     }
-    internal sealed class InstanceHolder043
+    internal sealed class DistanceTimesFactor
     {
-        internal static Distance Invoke(Distance distance, double factor) => distance * factor;
+        internal static Distance Of(Distance distance, double factor) => distance * factor;
     }
-    internal sealed class InstanceHolder044
+    internal sealed class PixelRectHeight
     {
-        internal static double Invoke(ref PixelRect rect) => rect._bottom - rect._top;
+        internal static double Get(ref PixelRect rect) => rect._bottom - rect._top;
     }
-    internal sealed class InstanceHolder045
+    internal sealed class VectorX
     {
-        internal static double Invoke(ref Vector3D vector) => vector.X;
+        internal static double Get(ref Vector3D vector) => vector.X;
     }
-    internal sealed class InstanceHolder046
+    internal sealed class BearingDifference
     {
-        internal static Bearing Invoke(Bearing first, Bearing second) => first - second;
+        internal static Bearing Of(Bearing first, Bearing second) => first - second;
     }
-    internal sealed class InstanceHolder047
+    internal sealed class ProjectedPointListClearer
     {
-        internal static void Invoke(List<ProjectedPoint> points) => points.Clear();
+        internal static void Clear(List<ProjectedPoint> points) => points.Clear();
     }
-    internal sealed class InstanceHolder05
+    internal sealed class EmptyCylRectFactory
     {
-        internal static CylRect Invoke() => CylRect.NewEmpty();
+        internal static CylRect Create() => CylRect.NewEmpty();
     }
-    internal sealed class InstanceHolder051
+    internal sealed class AngleFromDegrees
     {
-        internal static Angle Invoke(double degrees) => new Angle(degrees);
+        internal static Angle Create(double degrees) => new Angle(degrees);
     }
-    internal sealed class InstanceHolder052
+    internal sealed class CylRectWestDegrees
     {
         /// <summary>West edge in degrees.</summary>
-        internal static double Invoke(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.West);
+        internal static double Get(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.West);
     }
-    internal sealed class InstanceHolder053
+    internal sealed class GeoLatitude
     {
-        internal static Angle Invoke(ref GeoPoint point) => point.Latitude;
+        internal static Angle Get(ref GeoPoint point) => point.Latitude;
     }
-    internal sealed class InstanceHolder054
+    internal sealed class NullableDoubleHasValue
     {
-        internal static bool Invoke(ref double? value) => value.HasValue;
+        internal static bool Test(ref double? value) => value.HasValue;
     }
-    internal sealed class InstanceHolder055
+    internal sealed class HalfCircumferenceUnits
     {
         /// <summary>Half the circumference in integer units (180 degrees).</summary>
-        internal static long Invoke() => WgsPrimitives.HalfCircumference;
-        internal static long Apply() => WgsPrimitives.HalfCircumference;
+        internal static long Get() => WgsPrimitives.HalfCircumference;
+        internal static long Read() => WgsPrimitives.HalfCircumference;
     }
-    internal sealed class InstanceHolder056
+    internal sealed class BearingNegation
     {
-        internal static Bearing Invoke(Bearing bearing) => Bearing.Zero - bearing;
+        internal static Bearing Of(Bearing bearing) => Bearing.Zero - bearing;
     }
-    internal sealed class InstanceHolder058
+    internal sealed class CylRectHorizontalAngle
     {
         /// <summary>The rectangle's east-west extent.</summary>
-        internal static Angle Invoke(ref CylRect rect) => new Angle(WgsPrimitives.ToDegrees(rect.HorizontalLength));
+        internal static Angle Get(ref CylRect rect) => new Angle(WgsPrimitives.ToDegrees(rect.HorizontalLength));
     }
-    internal sealed class InstanceHolder061
+    internal sealed class CylRectNorthDegrees
     {
         /// <summary>North edge in degrees.</summary>
-        internal static double Invoke(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.North);
+        internal static double Get(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.North);
     }
-    internal sealed class InstanceHolder062
+    internal sealed class AbsoluteValue
     {
-        internal static double Invoke(double value) => Math.Abs(value);
+        internal static double Of(double value) => Math.Abs(value);
     }
-    internal sealed class InstanceHolder064
+    internal sealed class IntListFactory
     {
-        internal static List<int> Invoke(int capacity) => new List<int>(capacity);
+        internal static List<int> Create(int capacity) => new List<int>(capacity);
     }
-    internal sealed class InstanceHolder066
+    internal sealed class FloatArrayMin
     {
-        internal static float Invoke(float[] values) => values.Min();
+        internal static float Of(float[] values) => values.Min();
     }
-    internal sealed class InstanceHolder067
+    internal sealed class ListItemRemover
     {
-        internal static void Invoke<T>(List<T> list, int index) => list.RemoveAt(index);
+        internal static void RemoveAt<T>(List<T> list, int index) => list.RemoveAt(index);
     }
-    internal sealed class InstanceHolder068
+    internal sealed class SPointLongitude
     {
-        internal static int Invoke(ref SPoint point) => point.Longitude;
-        internal static int Apply(ref SPoint point) => point.Longitude;
+        internal static int Get(ref SPoint point) => point.Longitude;
+        internal static int Read(ref SPoint point) => point.Longitude;
     }
-    internal sealed class InstanceHolder070
+    internal sealed class InvalidGeoPoint
     {
-        internal static GeoPoint Invoke() => GeoPoint.Invalid;
+        internal static GeoPoint Get() => GeoPoint.Invalid;
     }
-    internal sealed class InstanceHolder077
+    internal sealed class BearingFromDegrees
     {
-        internal static Bearing Invoke(double degrees) => new Bearing(degrees, AngleUnits.Degs);
+        internal static Bearing Create(double degrees) => new Bearing(degrees, AngleUnits.Degs);
     }
-    internal sealed class InstanceHolder078
+    internal sealed class MeridionalArcPerPart
     {
-        internal static Distance Invoke(ref GeoPoint point, AngleUnits units) => point.MeridionalArcLengthPerMeridionalPart(units);
+        internal static Distance Of(ref GeoPoint point, AngleUnits units) => point.MeridionalArcLengthPerMeridionalPart(units);
     }
-    internal sealed class InstanceHolder079
+    internal sealed class BearingInUnits
     {
-        internal static double Invoke(ref Bearing bearing, AngleUnits units) => new Angle(bearing.Degrees).Convert(units);
+        internal static double Get(ref Bearing bearing, AngleUnits units) => new Angle(bearing.Degrees).Convert(units);
     }
-    internal sealed class InstanceHolder080
+    internal sealed class LocatorGeoLocation
     {
-        internal static GeoPoint Call(PixelLocator locator) => locator.GeoLocation;
+        internal static GeoPoint Get(PixelLocator locator) => locator.GeoLocation;
     }
-    internal sealed class InstanceHolder081
+    internal sealed class SPointLongitudeDegrees
     {
         /// <summary>Longitude in degrees.</summary>
-        internal static double Invoke(ref SPoint point) => WgsPrimitives.ToDegrees(point.Longitude);
+        internal static double Get(ref SPoint point) => WgsPrimitives.ToDegrees(point.Longitude);
     }
-    internal sealed class InstanceHolder083
+    internal sealed class DoubleMinMax
     {
-        internal static double Invoke(double first, double second) => Math.Min(first, second);
-        internal static double Apply(double first, double second) => Math.Max(first, second);
+        internal static double Min(double first, double second) => Math.Min(first, second);
+        internal static double Max(double first, double second) => Math.Max(first, second);
     }
-    internal sealed class InstanceHolder085
+    internal sealed class GeoPointValid
     {
-        internal static bool Invoke(ref GeoPoint point) => point.IsValid;
+        internal static bool Test(ref GeoPoint point) => point.IsValid;
     }
-    internal sealed class InstanceHolder086
+    internal sealed class CorridorListAdder
     {
-        internal static void Call(List<GeoCorridor> list, GeoCorridor item) => list.Add(item);
+        internal static void Add(List<GeoCorridor> list, GeoCorridor item) => list.Add(item);
     }
-    internal sealed class InstanceHolder088
+    internal sealed class CylRectCovers
     {
         /// <summary>Whether outer covers all of inner.</summary>
-        internal static bool Invoke(ref CylRect outer, ref CylRect inner) => outer.Union(inner).Equals(outer);
+        internal static bool Test(ref CylRect outer, ref CylRect inner) => outer.Union(inner).Equals(outer);
     }
-    internal sealed class InstanceHolder09
+    internal sealed class LongMaximum
     {
-        internal static long Invoke(int first, long second) => Math.Max(first, second);
+        internal static long Of(int first, long second) => Math.Max(first, second);
     }
-    internal sealed class InstanceHolder090
+    internal sealed class BearingCosine
     {
-        internal static double Invoke(ref Bearing bearing) => Math.Cos(new Angle(bearing.Degrees).Rad);
+        internal static double Of(ref Bearing bearing) => Math.Cos(new Angle(bearing.Degrees).Rad);
     }
-    internal sealed class InstanceHolder091
+    internal sealed class GeoPointEquals
     {
-        internal static bool Invoke(ref GeoPoint point, GeoPoint other) => point.Equals(other);
+        internal static bool Test(ref GeoPoint point, GeoPoint other) => point.Equals(other);
     }
-    internal sealed class InstanceHolder097
+    internal sealed class PixelRectWidth
     {
-        internal static double Invoke(ref PixelRect rect) => rect._right - rect._left;
+        internal static double Get(ref PixelRect rect) => rect._right - rect._left;
     }
-    internal sealed class InstanceHolder10
+    internal sealed class CylRectFromGeoCorners
     {
-        internal static void Invoke(ref CylRect rect, GeoPoint first, GeoPoint second) => rect = new CylRect(first, second);
+        internal static void Assign(ref CylRect rect, GeoPoint first, GeoPoint second) => rect = new CylRect(first, second);
     }
-    internal sealed class InstanceHolder101
+    internal sealed class ArgumentErrorFactory
     {
-        internal static ArgumentException Invoke(string message) => new ArgumentException(message);
+        internal static ArgumentException Create(string message) => new ArgumentException(message);
     }
-    internal sealed class InstanceHolder102
+    internal sealed class CylRectContains
     {
-        internal static bool Invoke(ref CylRect rect, SPoint point) => rect.Contains(point);
+        internal static bool Test(ref CylRect rect, SPoint point) => rect.Contains(point);
     }
-    internal sealed class InstanceHolder1022
+    internal sealed class LongAbsoluteValue
     {
-        internal static long Invoke(long value) => Math.Abs(value);
+        internal static long Of(long value) => Math.Abs(value);
     }
-    internal sealed class InstanceHolder103
+    internal sealed class HalfCircleUnits
     {
-        internal static long Invoke() => WgsPrimitives.HalfCircumference;
+        internal static long Get() => WgsPrimitives.HalfCircumference;
     }
-    internal sealed class InstanceHolder104
+    internal sealed class OppositeBearing
     {
         /// <summary>The opposite direction.</summary>
-        internal static Bearing Invoke(ref Bearing bearing) => bearing + new Bearing(180.0, AngleUnits.Degs);
+        internal static Bearing Of(ref Bearing bearing) => bearing + new Bearing(180.0, AngleUnits.Degs);
     }
-    internal sealed class InstanceHolder1042
+    internal sealed class CartesianComponents
     {
-        internal static void Invoke(ref CartesianParametricCoordinate coordinate, ref double x, ref double y, ref double z,
+        internal static void Extract(ref CartesianParametricCoordinate coordinate, ref double x, ref double y, ref double z,
             LatitudeType latitudeType, CartesianParametricCoordinate.NormalisationType normalisation)
         {
             double length = normalisation == CartesianParametricCoordinate.NormalisationType.Unit ? coordinate.Length : 1.0;
@@ -406,230 +406,230 @@ namespace Geodesy
             z = coordinate.Z / length;
         }
     }
-    internal sealed class InstanceHolder1052
+    internal sealed class DistanceGreater
     {
-        internal static bool Invoke(Distance first, Distance second) => first > second;
+        internal static bool Test(Distance first, Distance second) => first > second;
     }
-    internal sealed class InstanceHolder106
+    internal sealed class DoubleArrayMax
     {
-        internal static double Invoke(double[] values) => values.Max();
+        internal static double Of(double[] values) => values.Max();
     }
-    internal sealed class InstanceHolder1072
+    internal sealed class CylRectsIntersect
     {
-        internal static bool Invoke(ref CylRect first, ref CylRect second) => CylRect.Intersects(ref first, ref second);
+        internal static bool Test(ref CylRect first, ref CylRect second) => CylRect.Intersects(ref first, ref second);
     }
-    internal sealed class InstanceHolder1092
+    internal sealed class SPointGeoPoint
     {
-        internal static GeoPoint Invoke(ref SPoint point) => point.GeoPoint;
+        internal static GeoPoint Get(ref SPoint point) => point.GeoPoint;
     }
-    internal sealed class InstanceHolder110
+    internal sealed class LatitudeOfGeoPoint
     {
-        internal static Angle Invoke(ref GeoPoint point) => point.Latitude;
+        internal static Angle Get(ref GeoPoint point) => point.Latitude;
     }
-    internal sealed class InstanceHolder1102
+    internal sealed class BearingBelow
     {
-        internal static bool Invoke(Bearing first, Bearing second) => first.Degrees < second.Degrees;
+        internal static bool Test(Bearing first, Bearing second) => first.Degrees < second.Degrees;
     }
-    internal sealed class InstanceHolder113
+    internal sealed class DistanceEqual
     {
-        internal static bool Invoke(Distance first, Distance second) => first == second;
+        internal static bool Test(Distance first, Distance second) => first == second;
     }
-    internal sealed class InstanceHolder1132
+    internal sealed class IntegerFloor
     {
-        internal static int Invoke(double value) => (int)Math.Floor(value);
+        internal static int Of(double value) => (int)Math.Floor(value);
     }
-    internal sealed class InstanceHolder114
+    internal sealed class SPointsApart
     {
         /// <summary>Whether the two points lie farther apart than the tolerance.</summary>
-        internal static bool Invoke(ref SPoint point, SPoint other, Distance tolerance) => point.GeoPoint.Distinct(other.GeoPoint, tolerance);
+        internal static bool Test(ref SPoint point, SPoint other, Distance tolerance) => point.GeoPoint.Distinct(other.GeoPoint, tolerance);
     }
-    internal sealed class InstanceHolder115
+    internal sealed class CylRectEast
     {
-        internal static int Invoke(ref CylRect rect) => rect.East;
+        internal static int Get(ref CylRect rect) => rect.East;
     }
-    internal sealed class InstanceHolder1152
+    internal sealed class WgsMajorAxis
     {
-        internal static double Invoke() => GeoPoint.EllipsoidMajorWGS84;
+        internal static double Get() => GeoPoint.EllipsoidMajorWGS84;
     }
-    internal sealed class InstanceHolder116
+    internal sealed class LocatorScreenPointSetter
     {
-        internal static void Invoke(PixelLocator locator, SPoint point) => locator.ScreenPoint = point;
+        internal static void Set(PixelLocator locator, SPoint point) => locator.ScreenPoint = point;
     }
-    internal sealed class InstanceHolder117
+    internal sealed class ProjectedPointY
     {
-        internal static int Invoke(ref ProjectedPoint point) => point._y;
-        internal static int Apply(ref ProjectedPoint point) => point._y;
+        internal static int Get(ref ProjectedPoint point) => point._y;
+        internal static int Read(ref ProjectedPoint point) => point._y;
     }
-    internal sealed class InstanceHolder1172
+    internal sealed class DistanceShorter
     {
-        internal static bool Invoke(Distance first, Distance second) => first < second;
+        internal static bool Test(Distance first, Distance second) => first < second;
     }
-    internal sealed class InstanceHolder118
+    internal sealed class GeoPointFromValues
     {
-        internal static GeoPoint Invoke(double latitude, double longitude, AngleUnits units) => new GeoPoint(latitude, longitude, units);
+        internal static GeoPoint Create(double latitude, double longitude, AngleUnits units) => new GeoPoint(latitude, longitude, units);
     }
-    internal sealed class InstanceHolder1192
+    internal sealed class GeoPointFromNumbers
     {
-        internal static GeoPoint Invoke(double latitude, double longitude, AngleUnits units) => new GeoPoint(latitude, longitude, units);
+        internal static GeoPoint Create(double latitude, double longitude, AngleUnits units) => new GeoPoint(latitude, longitude, units);
     }
-    internal sealed class InstanceHolder120
+    internal sealed class IntSetFactory
     {
-        internal static HashSet<int> Invoke(IEnumerable<int> values) => new HashSet<int>(values);
+        internal static HashSet<int> Create(IEnumerable<int> values) => new HashSet<int>(values);
     }
-    internal sealed class InstanceHolder122
+    internal sealed class AngleGreater
     {
-        internal static bool Invoke(Angle first, Angle second) => first > second;
+        internal static bool Test(Angle first, Angle second) => first > second;
     }
-    internal sealed class InstanceHolder123
+    internal sealed class GeoPointIListItem
     {
-        internal static GeoPoint Call(IList<GeoPoint> list, int index) => list[index];
+        internal static GeoPoint Get(IList<GeoPoint> list, int index) => list[index];
     }
-    internal sealed class InstanceHolder1232
+    internal sealed class CylRectIntersection
     {
         /// <summary>The overlap of the two rectangles, in one or two pieces.</summary>
-        internal static IEnumerable<CylRect> Invoke(ref CylRect rect, CylRect other) => rect.Intersection(other);
+        internal static IEnumerable<CylRect> Of(ref CylRect rect, CylRect other) => rect.Intersection(other);
     }
-    internal sealed class InstanceHolder124
+    internal sealed class GeoPointListItem
     {
-        internal static GeoPoint Call(List<GeoPoint> list, int index) => list[index];
+        internal static GeoPoint Get(List<GeoPoint> list, int index) => list[index];
     }
-    internal sealed class InstanceHolder1272
+    internal sealed class UnitsPerDegree
     {
-        internal static int Invoke() => WgsPrimitives.UnitsPerDegree;
-        internal static int Apply() => WgsPrimitives.UnitsPerDegree;
+        internal static int Get() => WgsPrimitives.UnitsPerDegree;
+        internal static int Read() => WgsPrimitives.UnitsPerDegree;
     }
-    internal sealed class InstanceHolder128
+    internal sealed class CylRectSouth
     {
-        internal static int Invoke(ref CylRect rect) => rect.South;
+        internal static int Get(ref CylRect rect) => rect.South;
     }
-    internal sealed class InstanceHolder129
+    internal sealed class DistanceRatio
     {
-        internal static double Invoke(Distance first, Distance second) => first / second;
+        internal static double Of(Distance first, Distance second) => first / second;
     }
-    internal sealed class InstanceHolder1292
+    internal sealed class LongMinimum
     {
-        internal static long Invoke(int first, long second) => Math.Min(first, second);
+        internal static long Of(int first, long second) => Math.Min(first, second);
     }
-    internal sealed class InstanceHolder13
+    internal sealed class GeoPointsClose
     {
         /// <summary>Whether the two points lie within the tolerance of each other.</summary>
-        internal static bool Invoke(ref GeoPoint point, GeoPoint other, Distance tolerance) => !point.Distinct(other, tolerance);
+        internal static bool Test(ref GeoPoint point, GeoPoint other, Distance tolerance) => !point.Distinct(other, tolerance);
     }
-    internal sealed class InstanceHolder130
+    internal sealed class BearingSum
     {
-        internal static Bearing Invoke(Bearing first, Bearing second) => first + second;
+        internal static Bearing Of(Bearing first, Bearing second) => first + second;
     }
-    internal sealed class InstanceHolder131
+    internal sealed class BearingDegrees
     {
-        internal static double Invoke(ref Bearing bearing) => bearing.Degrees;
+        internal static double Get(ref Bearing bearing) => bearing.Degrees;
     }
-    internal sealed class InstanceHolder135
+    internal sealed class Pi
     {
-        internal static double Invoke() => Math.PI;
+        internal static double Get() => Math.PI;
     }
-    internal sealed class InstanceHolder136
+    internal sealed class Floor
     {
-        internal static double Invoke(double value) => Math.Floor(value);
+        internal static double Of(double value) => Math.Floor(value);
     }
-    internal sealed class InstanceHolder137
+    internal sealed class DistanceArrayMin
     {
-        internal static Distance Invoke(Distance[] values) => values.Min();
+        internal static Distance Of(Distance[] values) => values.Min();
     }
-    internal sealed class InstanceHolder14
+    internal sealed class SPointListFactory
     {
-        internal static List<SPoint> Invoke() => new List<SPoint>();
+        internal static List<SPoint> Create() => new List<SPoint>();
     }
-    internal sealed class InstanceHolder16
+    internal sealed class DistanceMeters
     {
-        internal static double Invoke(ref Distance distance) => distance.Meters;
+        internal static double Get(ref Distance distance) => distance.Meters;
     }
-    internal sealed class InstanceHolder18
+    internal sealed class AngleInUnits
     {
-        internal static double Invoke(ref Angle angle, AngleUnits units) => angle.Convert(units);
+        internal static double Get(ref Angle angle, AngleUnits units) => angle.Convert(units);
     }
-    internal sealed class InstanceHolder20
+    internal sealed class DefaultPixelPoint
     {
-        internal static PixelPoint Invoke() => new PixelPoint();
+        internal static PixelPoint Create() => new PixelPoint();
     }
-    internal sealed class InstanceHolder22
+    internal sealed class CylRectNorthEast
     {
         /// <summary>North-east corner.</summary>
-        internal static SPoint Invoke(ref CylRect rect) => new SPoint(rect.North, rect.East);
+        internal static SPoint Get(ref CylRect rect) => new SPoint(rect.North, rect.East);
     }
-    internal sealed class InstanceHolder24
+    internal sealed class DistanceAbsolute
     {
-        internal static Distance Invoke(ref Distance distance) => distance.Abs();
+        internal static Distance Of(ref Distance distance) => distance.Abs();
     }
-    internal sealed class InstanceHolder25
+    internal sealed class ArcTangent2
     {
-        internal static double Invoke(double y, double x) => Math.Atan2(y, x);
+        internal static double Of(double y, double x) => Math.Atan2(y, x);
     }
-    internal sealed class InstanceHolder26
+    internal sealed class CylRectUnion
     {
-        internal static CylRect Invoke(ref CylRect first, ref CylRect second) => CylRect.Union(ref first, ref second);
+        internal static CylRect Of(ref CylRect first, ref CylRect second) => CylRect.Union(ref first, ref second);
     }
-    internal sealed class InstanceHolder28
+    internal sealed class PixelRectFWiden
     {
         /// <summary>Widens each edge of the rectangle outward by the matching margin.</summary>
-        internal static PixelRectF Invoke(PixelRectF rect, PixelRectF margin) =>
+        internal static PixelRectF Of(PixelRectF rect, PixelRectF margin) =>
             new PixelRectF(rect._left - margin._left, rect._top - margin._top, rect._right + margin._right, rect._bottom + margin._bottom);
-        internal static PixelRectF Apply(PixelRectF rect, PixelRectF margin) => Invoke(rect, margin);
+        internal static PixelRectF Compute(PixelRectF rect, PixelRectF margin) => Of(rect, margin);
     }
-    internal sealed class InstanceHolder29
+    internal sealed class InvalidOperationExceptionFactory
     {
-        internal static InvalidOperationException Invoke(string message) => new InvalidOperationException(message);
+        internal static InvalidOperationException Create(string message) => new InvalidOperationException(message);
     }
-    internal sealed class InstanceHolder30
+    internal sealed class Maximum
     {
-        internal static double Invoke(double first, double second) => Math.Max(first, second);
+        internal static double Of(double first, double second) => Math.Max(first, second);
     }
-    internal sealed class InstanceHolder34
+    internal sealed class WholeWorldRect
     {
-        internal static CylRect Invoke() => CylRect.WholeWorld;
+        internal static CylRect Get() => CylRect.WholeWorld;
     }
-    internal sealed class InstanceHolder36
+    internal sealed class FactorTimesAngle
     {
-        internal static Angle Invoke(double factor, Angle angle) => factor * angle;
+        internal static Angle Of(double factor, Angle angle) => factor * angle;
     }
-    internal sealed class InstanceHolder38
+    internal sealed class GeoPointCartesian
     {
-        internal static CartesianParametricCoordinate Invoke(ref GeoPoint point) => point.CartesianParametric();
+        internal static CartesianParametricCoordinate Get(ref GeoPoint point) => point.CartesianParametric();
     }
-    internal sealed class InstanceHolder39
+    internal sealed class SquareRootValue
     {
-        internal static double Invoke(double value) => Math.Sqrt(value);
+        internal static double Of(double value) => Math.Sqrt(value);
     }
-    internal sealed class InstanceHolder40
+    internal sealed class PixelRectContains
     {
-        internal static bool Invoke(ref PixelRect rect, PixelPoint point) =>
+        internal static bool Test(ref PixelRect rect, PixelPoint point) =>
             point._x >= rect._left && point._x < rect._right && point._y >= rect._top && point._y < rect._bottom;
     }
-    internal sealed class InstanceHolder42
+    internal sealed class DistanceFromMeters
     {
-        internal static Distance Invoke(double metres) => new Distance(metres);
+        internal static Distance Create(double metres) => new Distance(metres);
     }
-    internal sealed class InstanceHolder45
+    internal sealed class CylRectPointUnion
     {
-        internal static CylRect Invoke(ref CylRect rect, SPoint point) => rect.Union(point);
+        internal static CylRect Of(ref CylRect rect, SPoint point) => rect.Union(point);
     }
-    internal sealed class InstanceHolder49
+    internal sealed class PixelRectFFromPixelRect
     {
-        internal static void Invoke(ref PixelRectF target, PixelRect source) => target = new PixelRectF(source);
-        internal static void Apply(ref PixelRectF target, PixelRect source) => target = new PixelRectF(source);
+        internal static void Assign(ref PixelRectF target, PixelRect source) => target = new PixelRectF(source);
+        internal static void Set(ref PixelRectF target, PixelRect source) => target = new PixelRectF(source);
     }
-    internal sealed class InstanceHolder50
+    internal sealed class Vector3DFromXYZ
     {
-        internal static void Invoke(ref Vector3D vector, double x, double y, double z) => vector = new Vector3D(x, y, z);
+        internal static void Assign(ref Vector3D vector, double x, double y, double z) => vector = new Vector3D(x, y, z);
     }
-    internal sealed class InstanceHolder54
+    internal sealed class AngleNegation
     {
-        internal static Angle Invoke(Angle angle) => -angle;
+        internal static Angle Of(Angle angle) => -angle;
     }
-    internal sealed class InstanceHolder55
+    internal sealed class CylRectOverlap
     {
         /// <summary>Cuts the overlap of clip and bounds into its (at most two) pieces; returns how
         /// many there are.</summary>
-        internal static int Invoke(ref CylRect clip, ref CylRect first, ref CylRect second, ref CylRect bounds)
+        internal static int Split(ref CylRect clip, ref CylRect first, ref CylRect second, ref CylRect bounds)
         {
             List<CylRect> parts = clip.Intersection(bounds).ToList();
             first = parts.Count > 0 ? parts[0] : CylRect.NewEmpty();
@@ -637,171 +637,171 @@ namespace Geodesy
             return parts.Count;
         }
     }
-    internal sealed class InstanceHolder57
+    internal sealed class PixelSizeFromPoints
     {
-        internal static void Invoke(ref PixelSize size, PixelPoint from, PixelPoint to) => size = new PixelSize(from, to);
+        internal static void Assign(ref PixelSize size, PixelPoint from, PixelPoint to) => size = new PixelSize(from, to);
     }
-    internal sealed class InstanceHolder60
+    internal sealed class MeridionalArc
     {
-        internal static Distance Invoke(ref GeoPoint point) => point.MeridionalArcLength();
+        internal static Distance Of(ref GeoPoint point) => point.MeridionalArcLength();
     }
-    internal sealed class InstanceHolder61
+    internal sealed class ValueFormatter
     {
-        internal static string Invoke(string format, object value) => string.Format(format, value);
+        internal static string Format(string format, object value) => string.Format(format, value);
     }
-    internal sealed class InstanceHolder62
+    internal sealed class InvariantFormat
     {
-        internal static IFormatProvider Invoke() => CultureInfo.InvariantCulture;
+        internal static IFormatProvider Get() => CultureInfo.InvariantCulture;
     }
-    internal sealed class InstanceHolder64
+    internal sealed class InvalidOperationErrorFactory
     {
-        internal static InvalidOperationException Invoke(string message) => new InvalidOperationException(message);
+        internal static InvalidOperationException Create(string message) => new InvalidOperationException(message);
     }
-    internal sealed class InstanceHolder66
+    internal sealed class SizedCorridorListFactory
     {
-        internal static List<GeoCorridor> Invoke(int capacity) => new List<GeoCorridor>(capacity);
+        internal static List<GeoCorridor> Create(int capacity) => new List<GeoCorridor>(capacity);
     }
-    internal sealed class InstanceHolder70
+    internal sealed class CylRectFromSPointCorners
     {
-        internal static void Invoke(ref CylRect rect, SPoint first, SPoint second) => rect = new CylRect(first, second);
+        internal static void Assign(ref CylRect rect, SPoint first, SPoint second) => rect = new CylRect(first, second);
     }
-    internal sealed class InstanceHolder75
+    internal sealed class CylRectNorthWest
     {
         /// <summary>North-west corner.</summary>
-        internal static SPoint Invoke(ref CylRect rect) => new SPoint(rect.North, rect.West);
+        internal static SPoint Get(ref CylRect rect) => new SPoint(rect.North, rect.West);
     }
-    internal sealed class InstanceHolder76
+    internal sealed class WgsAxisRatioSquared
     {
         /// <summary>Square of the WGS84 minor-to-major axis ratio, 1 - e².</summary>
-        internal static double Invoke() => 1.0 - GeoPoint.EllipsoidFirstEccentricitySquaredWGS84;
+        internal static double Get() => 1.0 - GeoPoint.EllipsoidFirstEccentricitySquaredWGS84;
     }
-    internal sealed class InstanceHolder78
+    internal sealed class DistanceDividedBy
     {
-        internal static Distance Invoke(Distance distance, double divisor) => distance / divisor;
+        internal static Distance Of(Distance distance, double divisor) => distance / divisor;
     }
-    internal sealed class InstanceHolder84
+    internal sealed class DistanceAtMost
     {
-        internal static bool Invoke(ref Distance distance, Distance limit) => distance <= limit;
+        internal static bool Test(ref Distance distance, Distance limit) => distance <= limit;
     }
-    internal sealed class InstanceHolder88
+    internal sealed class ProjectedRectBottom
     {
-        internal static int Invoke(ref ProjectedRect rect) => rect._bottom;
+        internal static int Get(ref ProjectedRect rect) => rect._bottom;
     }
-    internal sealed class InstanceHolder92
+    internal sealed class AngleEqual
     {
-        internal static bool Invoke(Angle first, Angle second) => first == second;
+        internal static bool Test(Angle first, Angle second) => first == second;
     }
-    internal sealed class InstanceHolder96
+    internal sealed class FactorTimesDistance
     {
-        internal static Distance Invoke(double factor, Distance distance) => factor * distance;
+        internal static Distance Of(double factor, Distance distance) => factor * distance;
     }
-    internal sealed class InstanceHolder98
+    internal sealed class DistanceDifference
     {
-        internal static Distance Invoke(Distance first, Distance second) => first - second;
+        internal static Distance Of(Distance first, Distance second) => first - second;
     }
-    internal sealed class InstanceHolder99
+    internal sealed class MaxLatitudeUnits
     {
         /// <summary>90 degrees in integer units.</summary>
-        internal static int Invoke() => WgsPrimitives.MaxLat;
+        internal static int Get() => WgsPrimitives.MaxLat;
     }
     internal sealed class IntArrayLength
     {
         internal static int GetLength(int[] array) => array.Length;
     }
-    internal sealed class Ivory
+    internal sealed class MaxLatitudeLong
     {
         /// <summary>90 degrees in integer units.</summary>
-        internal static long Invoke() => WgsPrimitives.MaxLat;
+        internal static long Get() => WgsPrimitives.MaxLat;
     }
-    internal sealed class Jade
+    internal sealed class BearingDegreesAtLeast
     {
-        internal static bool Invoke(Bearing first, Bearing second) => first.Degrees >= second.Degrees;
+        internal static bool Test(Bearing first, Bearing second) => first.Degrees >= second.Degrees;
     }
-    internal sealed class Jasperoid
+    internal sealed class DistanceValid
     {
-        internal static bool Invoke(ref Distance distance) => distance.IsValid;
+        internal static bool Test(ref Distance distance) => distance.IsValid;
     }
-    internal sealed class Juniper
+    internal sealed class CylRectCenter
     {
-        internal static SPoint Invoke(ref CylRect rect) => rect.Center;
+        internal static SPoint Get(ref CylRect rect) => rect.Center;
     }
-    internal sealed class Kestrel
+    internal sealed class BufferedCylRect
     {
-        internal static CylRect Invoke(ref CylRect rect, int horizontal, int vertical) => rect.BufferedRect(horizontal, vertical);
+        internal static CylRect Of(ref CylRect rect, int horizontal, int vertical) => rect.BufferedRect(horizontal, vertical);
     }
-    internal sealed class Kimberlite
+    internal sealed class DebugCategoryWriter
     {
-        internal static void Invoke(string category, string message) => Debug.WriteLine(message, category);
+        internal static void Write(string category, string message) => Debug.WriteLine(message, category);
     }
-    internal sealed class Kohl
+    internal sealed class PixelRectFCopy
     {
-        internal static void Invoke(ref PixelRectF target, PixelRectF source) => target = source;
-        internal static void Apply(ref PixelRectF target, PixelRectF source) => target = source;
+        internal static void Assign(ref PixelRectF target, PixelRectF source) => target = source;
+        internal static void Set(ref PixelRectF target, PixelRectF source) => target = source;
     }
-    internal sealed class Lapis
+    internal sealed class BearingUnequal
     {
-        internal static bool Invoke(Bearing first, Bearing second) => first != second;
+        internal static bool Test(Bearing first, Bearing second) => first != second;
     }
     internal sealed class LongArrayFactory
     {
         internal static long[] Create(int length) => new long[length];
     }
-    internal sealed class Maple
+    internal sealed class DegreesToRadians
     {
         /// <summary>Degrees to radians.</summary>
-        internal static double Invoke(double degrees) => new Angle(degrees).Rad;
+        internal static double Of(double degrees) => new Angle(degrees).Rad;
     }
     internal sealed class MathEx
     {
         internal static double Clamp(double value, double min, double max) => Math.Clamp(value, min, max);
     }
-    internal sealed class Meadow
+    internal sealed class VectorY
     {
-        internal static double Invoke(ref Vector3D vector) => vector.Y;
+        internal static double Get(ref Vector3D vector) => vector.Y;
     }
     internal sealed class MethodInfoCaster
     {
         internal static MethodInfo AsMethodInfo(object value) => value as MethodInfo;
     }
-    internal sealed class MethodInfoResolver
+    internal sealed class ConstructorInfoCaster
     {
         internal static ConstructorInfo AsConstructorInfo(object value) => value as ConstructorInfo;
     }
-    internal sealed class Nacre
+    internal sealed class LongMagnitude
     {
-        internal static long Invoke(long value) => Math.Abs(value);
-        internal static long Apply(long value) => Math.Abs(value);
+        internal static long Of(long value) => Math.Abs(value);
+        internal static long Compute(long value) => Math.Abs(value);
     }
-    internal sealed class Nettle
+    internal sealed class CircumferenceUnits
     {
         /// <summary>The full circumference in integer units (360 degrees).</summary>
-        internal static long Invoke() => WgsPrimitives.Circumference;
+        internal static long Get() => WgsPrimitives.Circumference;
     }
     internal sealed class NullableDoubleResetter
     {
         internal static void Reset(ref double? value) => value = null;
     }
-    internal sealed class ObjectHandleCaster
+    internal sealed class GeodesicLineCaster
     {
-        internal static GeodesicLine AsObjectHandle(GeoCell cell) => cell as GeodesicLine;
+        internal static GeodesicLine AsGeodesicLine(GeoCell cell) => cell as GeodesicLine;
     }
     internal sealed class ObjectTypeHandleProvider
     {
         internal static RuntimeTypeHandle GetHandle() => typeof(object).TypeHandle;
     }
-    internal sealed class Onyx
+    internal sealed class GeoPointIListCounter
     {
-        internal static int Call(IList<GeoPoint> list) => list.Count;
+        internal static int Count(IList<GeoPoint> list) => list.Count;
     }
     internal sealed class ParameterInfoArrayLength
     {
         internal static int GetLength(ParameterInfo[] array) => array.Length;
     }
-    internal sealed class Pearl
+    internal sealed class Ceiling
     {
-        internal static double Invoke(double value) => Math.Ceiling(value);
+        internal static double Of(double value) => Math.Ceiling(value);
     }
-    internal sealed class PixelPointArrayFactory
+    internal sealed class PixelPointFArrayFactory
     {
         internal static PixelPointF[] Create(int length) => new PixelPointF[length];
     }
@@ -809,225 +809,225 @@ namespace Geodesy
     {
         internal static void Reset(ref PixelSize size) => size = default(PixelSize);
     }
-    internal sealed class Quince
+    internal sealed class CorridorListFactory
     {
-        internal static List<GeoCorridor> Invoke() => new List<GeoCorridor>();
+        internal static List<GeoCorridor> Create() => new List<GeoCorridor>();
     }
-    internal sealed class RecordStructResetter
+    internal sealed class PathWriterResetter
     {
         internal static void Reset(ref IPathWriter writer) => writer = new IPathWriter(new List<PixelPointF>(), new List<int>());
     }
-    internal sealed class Rhyolite
+    internal sealed class LocatorInExtentSetter
     {
-        internal static void Invoke(PixelLocator locator, bool inExtent) => locator.bInExtent = inExtent;
+        internal static void Set(PixelLocator locator, bool inExtent) => locator.bInExtent = inExtent;
     }
-    internal sealed class SharedHolder02
+    internal sealed class CircleIntersectionContains
     {
-        internal static bool Call(CircleIntersection polygon, GeoPoint point) => polygon.Contains(point);
+        internal static bool Test(CircleIntersection polygon, GeoPoint point) => polygon.Contains(point);
     }
-    internal sealed class SharedHolder108
+    internal sealed class SPointListClearer
     {
-        internal static void Call(List<SPoint> list) => list.Clear();
+        internal static void Clear(List<SPoint> list) => list.Clear();
     }
-    internal sealed class SharedHolder120
+    internal sealed class GeoPointListCounter
     {
-        internal static int Call(List<GeoPoint> list) => list.Count;
+        internal static int Count(List<GeoPoint> list) => list.Count;
     }
-    internal sealed class SharedHolder125
+    internal sealed class CorridorListCounter
     {
-        internal static int Call(List<GeoCorridor> list) => list.Count;
+        internal static int Count(List<GeoCorridor> list) => list.Count;
     }
-    internal sealed class SharedHolder15
+    internal sealed class SPointListCounter
     {
-        internal static int Call(List<SPoint> list) => list.Count;
+        internal static int Count(List<SPoint> list) => list.Count;
     }
-    internal sealed class SharedHolder21
+    internal sealed class IntListItem
     {
-        internal static int Call(List<int> list, int index) => list[index];
+        internal static int Get(List<int> list, int index) => list[index];
     }
-    internal sealed class SharedHolder31
+    internal sealed class CorridorListClearer
     {
-        internal static void Call(List<GeoCorridor> list) => list.Clear();
+        internal static void Clear(List<GeoCorridor> list) => list.Clear();
     }
-    internal sealed class SharedHolder51
+    internal sealed class CorridorListItem
     {
-        internal static GeoCorridor Call(List<GeoCorridor> list, int index) => list[index];
+        internal static GeoCorridor Get(List<GeoCorridor> list, int index) => list[index];
     }
-    internal sealed class SharedHolder67
+    internal sealed class BoolListAdder
     {
-        internal static void Call(List<bool> list, bool value) => list.Add(value);
+        internal static void Add(List<bool> list, bool value) => list.Add(value);
     }
-    internal sealed class SharedHolder72
+    internal sealed class MapPointGeo
     {
-        internal static GeoPoint Invoke(ProjectedMapPoint point) => point.Geo;
+        internal static GeoPoint Get(ProjectedMapPoint point) => point.Geo;
     }
-    internal sealed class SharedHolder73
+    internal sealed class SPointListAdder
     {
-        internal static void Call(List<SPoint> list, SPoint point) => list.Add(point);
+        internal static void Add(List<SPoint> list, SPoint point) => list.Add(point);
         internal static void Append(List<SPoint> list, SPoint point) => list.Add(point);
     }
-    internal sealed class SingletonHolder01
+    internal sealed class IntMaximum
     {
-        internal static int Invoke(int first, int second) => Math.Max(first, second);
+        internal static int Of(int first, int second) => Math.Max(first, second);
     }
-    internal sealed class SingletonHolder03
+    internal sealed class AngleSubtraction
     {
-        internal static Angle Invoke(Angle first, Angle second) => first - second;
+        internal static Angle Of(Angle first, Angle second) => first - second;
     }
-    internal sealed class SingletonHolder04
+    internal sealed class ProjectedPointYAsDouble
     {
-        internal static double Invoke(ref ProjectedPoint point) => point._y;
+        internal static double Get(ref ProjectedPoint point) => point._y;
     }
-    internal sealed class SingletonHolder06
+    internal sealed class MapPointProjected
     {
-        internal static ProjectedPoint Invoke(ProjectedMapPoint point) => point.Projected;
+        internal static ProjectedPoint Get(ProjectedMapPoint point) => point.Projected;
     }
-    internal sealed class SingletonHolder07
+    internal sealed class BearingFromValue
     {
-        internal static void Invoke(ref Bearing bearing, double value, AngleUnits units) => bearing = new Bearing(value, units);
+        internal static void Assign(ref Bearing bearing, double value, AngleUnits units) => bearing = new Bearing(value, units);
     }
-    internal sealed class SingletonHolder10
+    internal sealed class LocatorScreenPoint
     {
-        internal static SPoint Call(PixelLocator locator) => locator.ScreenPoint;
-        internal static SPoint Invoke(PixelLocator locator) => locator.ScreenPoint;
+        internal static SPoint Get(PixelLocator locator) => locator.ScreenPoint;
+        internal static SPoint Read(PixelLocator locator) => locator.ScreenPoint;
     }
-    internal sealed class SingletonHolder12
+    internal sealed class InvalidArgumentFactory
     {
-        internal static ArgumentException Invoke(string message) => new ArgumentException(message);
+        internal static ArgumentException Create(string message) => new ArgumentException(message);
     }
-    internal sealed class SingletonHolder13
+    internal sealed class DistanceLess
     {
-        internal static bool Invoke(Distance first, Distance second) => first < second;
+        internal static bool Test(Distance first, Distance second) => first < second;
     }
-    internal sealed class SingletonHolder14
+    internal sealed class SquareRoot
     {
-        internal static double Invoke(double value) => Math.Sqrt(value);
-        internal static double Apply(double value) => Math.Sqrt(value);
+        internal static double Of(double value) => Math.Sqrt(value);
+        internal static double Compute(double value) => Math.Sqrt(value);
     }
-    internal sealed class SingletonHolder16
+    internal sealed class RangeClamp
     {
-        internal static double Invoke(double value, double min, double max) => Math.Clamp(value, min, max);
+        internal static double Of(double value, double min, double max) => Math.Clamp(value, min, max);
     }
-    internal sealed class SingletonHolder18
+    internal sealed class ProjectedPointListAdder
     {
-        internal static void Invoke(List<ProjectedPoint> list, ProjectedPoint point) => list.Add(point);
+        internal static void Add(List<ProjectedPoint> list, ProjectedPoint point) => list.Add(point);
     }
-    internal sealed class SingletonHolder19
+    internal sealed class PixelSizeFromDimensions
     {
-        internal static void Invoke(ref PixelSize size, int width, int height) => size = new PixelSize(width, height);
+        internal static void Assign(ref PixelSize size, int width, int height) => size = new PixelSize(width, height);
     }
-    internal sealed class SingletonHolder21
+    internal sealed class Power
     {
-        internal static double Invoke(double value, double power) => Math.Pow(value, power);
-        internal static double Apply(double value, double power) => Math.Pow(value, power);
+        internal static double Of(double value, double power) => Math.Pow(value, power);
+        internal static double Compute(double value, double power) => Math.Pow(value, power);
     }
-    internal sealed class SingletonHolder25
+    internal sealed class ProjectedPointListCounter
     {
-        internal static int Invoke(List<ProjectedPoint> list) => list.Count;
+        internal static int Count(List<ProjectedPoint> list) => list.Count;
     }
-    internal sealed class SingletonHolder26
+    internal sealed class AngleSum
     {
-        internal static Angle Invoke(Angle first, Angle second) => first + second;
+        internal static Angle Of(Angle first, Angle second) => first + second;
     }
-    internal sealed class SingletonHolder27
+    internal sealed class CylRectSouthDegrees
     {
         /// <summary>South edge in degrees.</summary>
-        internal static double Invoke(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.South);
+        internal static double Get(ref CylRect rect) => WgsPrimitives.ToDegrees(rect.South);
     }
-    internal sealed class SingletonHolder29
+    internal sealed class AngleLess
     {
-        internal static bool Invoke(Angle first, Angle second) => first < second;
+        internal static bool Test(Angle first, Angle second) => first < second;
     }
-    internal sealed class SingletonHolder30
+    internal sealed class FloatArrayMax
     {
-        internal static float Invoke(float[] values) => values.Max();
+        internal static float Of(float[] values) => values.Max();
     }
-    internal sealed class SingletonHolder31
+    internal sealed class PixelRectUnion
     {
-        internal static PixelRect Invoke(PixelRect first, PixelRect second) =>
+        internal static PixelRect Of(PixelRect first, PixelRect second) =>
             new PixelRect(Math.Min(first._left, second._left), Math.Min(first._top, second._top),
                 Math.Max(first._right, second._right), Math.Max(first._bottom, second._bottom));
     }
-    internal sealed class SingletonHolder32
+    internal sealed class CylRectWest
     {
-        internal static int Invoke(ref CylRect rect) => rect.West;
+        internal static int Get(ref CylRect rect) => rect.West;
     }
-    internal sealed class Topaz
+    internal sealed class CylRectFromUnits
     {
-        internal static CylRect Invoke(int north, int south, int east, int west) => new CylRect(north, south, east, west);
+        internal static CylRect Create(int north, int south, int east, int west) => new CylRect(north, south, east, west);
     }
-    internal sealed class Tuff
+    internal sealed class DebugValueWriter
     {
-        internal static void Invoke(double value) => Debug.WriteLine(value);
+        internal static void Write(double value) => Debug.WriteLine(value);
     }
     internal sealed class TypeArrayFactory
     {
         internal static Type[] Create(int length) => new Type[length];
     }
-    internal sealed class TypeHandleProvider
+    internal sealed class DelegateBinderTypeHandleProvider
     {
         internal static RuntimeTypeHandle GetHandle() => typeof(DelegateBinder).TypeHandle;
     }
-    internal sealed class Ulexite
+    internal sealed class CylRectSouthWest
     {
         /// <summary>South-west corner.</summary>
-        internal static SPoint Invoke(ref CylRect rect) => new SPoint(rect.South, rect.West);
+        internal static SPoint Get(ref CylRect rect) => new SPoint(rect.South, rect.West);
     }
-    internal sealed class Upas
+    internal sealed class ProjectedRectTop
     {
-        internal static int Invoke(ref ProjectedRect rect) => rect._top;
+        internal static int Get(ref ProjectedRect rect) => rect._top;
     }
-    internal sealed class Uraninite
+    internal sealed class CylRectNorth
     {
-        internal static int Invoke(ref CylRect rect) => rect.North;
+        internal static int Get(ref CylRect rect) => rect.North;
     }
-    internal sealed class Velvet
+    internal sealed class GeoPointLatitude
     {
-        internal static Angle Invoke(ref GeoPoint point) => point.Latitude;
+        internal static Angle Get(ref GeoPoint point) => point.Latitude;
     }
-    internal sealed class Vermeil
+    internal sealed class GeoPointFromAngles
     {
-        internal static GeoPoint Invoke(Angle latitude, Angle longitude) => new GeoPoint(latitude, longitude);
+        internal static GeoPoint Create(Angle latitude, Angle longitude) => new GeoPoint(latitude, longitude);
     }
-    internal sealed class Vesicle
+    internal sealed class BearingSine
     {
-        internal static double Invoke(ref Bearing bearing) => Math.Sin(new Angle(bearing.Degrees).Rad);
+        internal static double Of(ref Bearing bearing) => Math.Sin(new Angle(bearing.Degrees).Rad);
     }
-    internal sealed class Vine
+    internal sealed class InverseMeridionalArc
     {
-        internal static double Invoke(AngleUnits units, Distance arcLength) => GeoPoint.InverseMeridionalArcLength(units, arcLength);
+        internal static double Of(AngleUnits units, Distance arcLength) => GeoPoint.InverseMeridionalArcLength(units, arcLength);
     }
-    internal sealed class Wacke
+    internal sealed class CylRectHorizontalLength
     {
-        internal static long Invoke(ref CylRect rect) => rect.HorizontalLength;
+        internal static long Get(ref CylRect rect) => rect.HorizontalLength;
     }
-    internal sealed class Willow
+    internal sealed class DistanceSum
     {
-        internal static Distance Invoke(Distance first, Distance second) => first + second;
+        internal static Distance Of(Distance first, Distance second) => first + second;
     }
-    internal sealed class Wolfram
+    internal sealed class ProjectedPointX
     {
-        internal static int Invoke(ref ProjectedPoint point) => point._x;
-        internal static int Apply(ref ProjectedPoint point) => point._x;
+        internal static int Get(ref ProjectedPoint point) => point._x;
+        internal static int Read(ref ProjectedPoint point) => point._x;
     }
-    internal sealed class Xenotime
+    internal sealed class DistanceFromValue
     {
-        internal static void Invoke(ref Distance distance, double value, Distance.Units units) => distance.Set(value, units);
+        internal static void Assign(ref Distance distance, double value, Distance.Units units) => distance.Set(value, units);
     }
-    internal sealed class Yarrow
+    internal sealed class LongRangeClamp
     {
-        internal static long Invoke(long value, long min, long max) => Math.Clamp(value, min, max);
+        internal static long Of(long value, long min, long max) => Math.Clamp(value, min, max);
     }
-    internal sealed class Yew
+    internal sealed class InvalidStateErrorFactory
     {
-        internal static InvalidOperationException Invoke(string message) => new InvalidOperationException(message);
+        internal static InvalidOperationException Create(string message) => new InvalidOperationException(message);
     }
-    internal sealed class Zeolite
+    internal sealed class AngleDegrees
     {
-        internal static double Invoke(ref Angle angle) => angle.Degrees;
+        internal static double Get(ref Angle angle) => angle.Degrees;
     }
-    internal sealed class Zephyr
+    internal sealed class SPointListItem
     {
-        internal static SPoint Call(List<SPoint> list, int index) => list[index];
+        internal static SPoint Get(List<SPoint> list, int index) => list[index];
     }
 }

@@ -22,14 +22,14 @@ namespace Geodesy
         {
             // The geographic location and screen point have to be stored before conversion,
             // because the point passed to TryToPixel is read back from this instance.
-            InstanceHolder016.Invoke(this, location);
-            InstanceHolder116.Invoke(this, new SPoint(location));
+            LocatorGeoLocationSetter.Set(this, location);
+            LocatorScreenPointSetter.Set(this, new SPoint(location));
             PixelLocator locator = this;
             IGeoPixelTransform converter = transform;
-            SPoint point = SingletonHolder10.Invoke(this);
+            SPoint point = LocatorScreenPoint.Read(this);
             // The result of TryToPixel becomes the in-extent flag, and the pixel position is
             // written through the out argument even when the point lies outside.
-            Rhyolite.Invoke(locator, ((IPixelConverter) converter).TryToPixel(out pixelPosition, ref point));
+            LocatorInExtentSetter.Set(locator, ((IPixelConverter) converter).TryToPixel(out pixelPosition, ref point));
         }
 
         public SPoint ScreenPoint

@@ -12,7 +12,7 @@ namespace Geodesy
 
         public static CircleIntersection BuildBuffer(GeodesicLine line, Distance width, LoadState state)
         {
-            var offset = InstanceHolder78.Invoke(width, NumericConstants.GetDouble(0));
+            var offset = DistanceDividedBy.Of(width, NumericConstants.GetDouble(0));
             GeodesicLine axis;
             List<SidePoints> sides;
             List<GeoPoint> points;
@@ -25,11 +25,11 @@ namespace Geodesy
             {
                 var start = line.MinPoint;
                 bearing = line.NorthBearing;
-                var extendedStart = new GeodesicLine(start, InstanceHolder104.Invoke(ref bearing), offset).MaxPoint;
+                var extendedStart = new GeodesicLine(start, OppositeBearing.Of(ref bearing), offset).MaxPoint;
                 end = new GeodesicLine(line.MaxPoint, line.SouthBearing, offset).MaxPoint;
                 axis = new GeodesicLine(extendedStart, end);
                 length = axis.ComputeLength();
-                if (InstanceHolder16.Invoke(ref length) == NumericConstants.GetDouble(12))
+                if (DistanceMeters.Get(ref length) == NumericConstants.GetDouble(12))
                 {
                     // When the extended axis fails the length check, a bounding shape around the
                     // start point is returned instead of a corridor.
@@ -44,11 +44,11 @@ namespace Geodesy
             // The start side is stored first; Subdivide measures each new side against
             // sides.Last(), so this entry must be in place before it runs.
             var first = ComputeStartSide(axis, offset);
-            if (InstanceHolder085.Invoke(ref first.Near))
+            if (GeoPointValid.Test(ref first.Near))
             {
                 sides.Add(first);
                 var last = ComputeEndSide(axis, offset);
-                if (InstanceHolder085.Invoke(ref last.Near))
+                if (GeoPointValid.Test(ref last.Near))
                 {
                     // Subdivide appends every intermediate side and then the end side, so the list
                     // always runs in order from the start of the route to its end.
@@ -98,7 +98,7 @@ namespace Geodesy
 
             for (int index = NumericConstants.GetInt32(11632); index < ArcSegments; index += NumericConstants.GetInt32(11648))
             {
-                bearing = InstanceHolder130.Invoke(bearing, step);
+                bearing = BearingSum.Of(bearing, step);
                 var spoke = new GeodesicLine(center, bearing, radius);
                 yield return spoke.MaxPoint;
             }
@@ -118,49 +118,49 @@ namespace Geodesy
             Bearing leftBearing;
             GeodesicLine left;
             var point = line.MaxPoint;
-            var angle = Velvet.Invoke(ref point);
-            double poleLatitude = Zeolite.Invoke(ref angle) > NumericConstants.GetDouble(52) ? NumericConstants.GetDouble(68) : NumericConstants.GetDouble(60);
+            var angle = GeoPointLatitude.Get(ref point);
+            double poleLatitude = AngleDegrees.Get(ref angle) > NumericConstants.GetDouble(52) ? NumericConstants.GetDouble(68) : NumericConstants.GetDouble(60);
             point = line.MaxPoint;
-            angle = Dolomite.Invoke(ref point);
-            pole = InstanceHolder1192.Invoke(poleLatitude, Zeolite.Invoke(ref angle), (AngleUnits)NumericConstants.GetInt32(76));
+            angle = GeoLongitude.Get(ref point);
+            pole = GeoPointFromNumbers.Create(poleLatitude, AngleDegrees.Get(ref angle), (AngleUnits)NumericConstants.GetInt32(76));
             point = line.MaxPoint;
-            if (!InstanceHolder13.Invoke(ref point, pole, width))
+            if (!GeoPointsClose.Test(ref point, pole, width))
             {
                 point = line.MinPoint;
-                if (InstanceHolder13.Invoke(ref point, pole, width))
+                if (GeoPointsClose.Test(ref point, pole, width))
                 {
                     point = line.MaxPoint;
                     // This shortens the line step by step from its start while the end point fails
                     // the pole check and the length check still holds.
-                    while (!InstanceHolder13.Invoke(ref point, pole, width) && InstanceHolder1052.Invoke(line.ComputeLength(), Willow.Invoke(width, InstanceHolder42.Invoke(NumericConstants.GetDouble(80)))))
+                    while (!GeoPointsClose.Test(ref point, pole, width) && DistanceGreater.Test(line.ComputeLength(), DistanceSum.Of(width, DistanceFromMeters.Create(NumericConstants.GetDouble(80)))))
                     {
-                        line = new GeodesicLine(line.MinPoint, line.NorthBearing, InstanceHolder98.Invoke(line.ComputeLength(), width));
+                        line = new GeodesicLine(line.MinPoint, line.NorthBearing, DistanceDifference.Of(line.ComputeLength(), width));
                         point = line.MaxPoint;
                     }
                 }
             }
             point = line.MaxPoint;
-            if (!InstanceHolder13.Invoke(ref point, pole, width))
+            if (!GeoPointsClose.Test(ref point, pole, width))
             {
-                angle = Velvet.Invoke(ref pole);
-                var poleDegrees = Zeolite.Invoke(ref angle);
+                angle = GeoPointLatitude.Get(ref pole);
+                var poleDegrees = AngleDegrees.Get(ref angle);
                 point = line.MaxPoint;
-                angle = Velvet.Invoke(ref point);
-                var difference = InstanceHolder062.Invoke(poleDegrees - Zeolite.Invoke(ref angle));
-                Xenotime.Invoke(ref halfChord, difference * NumericConstants.GetDouble(88), (Distance.Units)NumericConstants.GetInt32(96));
+                angle = GeoPointLatitude.Get(ref point);
+                var difference = AbsoluteValue.Of(poleDegrees - AngleDegrees.Get(ref angle));
+                DistanceFromValue.Assign(ref halfChord, difference * NumericConstants.GetDouble(88), (Distance.Units)NumericConstants.GetInt32(96));
                 // This caps the width by a limit derived from the end point's angular distance to
                 // the pole.
-                var limit = InstanceHolder043.Invoke(InstanceHolder96.Invoke(NumericConstants.GetDouble(100), halfChord), NumericConstants.GetDouble(108));
-                if (InstanceHolder1052.Invoke(width, limit))
+                var limit = DistanceTimesFactor.Of(FactorTimesDistance.Of(NumericConstants.GetDouble(100), halfChord), NumericConstants.GetDouble(108));
+                if (DistanceGreater.Test(width, limit))
                 {
                     width = limit;
                 }
             }
-            rightBearing = InstanceHolder046.Invoke(line.SouthBearing, InstanceHolder077.Invoke(NumericConstants.GetDouble(116)));
+            rightBearing = BearingDifference.Of(line.SouthBearing, BearingFromDegrees.Create(NumericConstants.GetDouble(116)));
             right = new GeodesicLine(line.MaxPoint, rightBearing, width);
             if (!right.IsEmpty)
             {
-                var rightDistance = InstanceHolder78.Invoke(width, NumericConstants.GetDouble(124));
+                var rightDistance = DistanceDividedBy.Of(width, NumericConstants.GetDouble(124));
                 // This loop is entered only when the full-width line is non-empty. It repeats with
                 // a rescaled distance until the line comes out empty or the distance check passes.
                 while (true)
@@ -170,18 +170,18 @@ namespace Geodesy
                     {
                         break;
                     }
-                    if (SingletonHolder13.Invoke(rightDistance, InstanceHolder42.Invoke(NumericConstants.GetDouble(132))))
+                    if (DistanceLess.Test(rightDistance, DistanceFromMeters.Create(NumericConstants.GetDouble(132))))
                     {
                         break;
                     }
-                    rightDistance = InstanceHolder78.Invoke(rightDistance, NumericConstants.GetDouble(140));
+                    rightDistance = DistanceDividedBy.Of(rightDistance, NumericConstants.GetDouble(140));
                 }
             }
-            leftBearing = InstanceHolder130.Invoke(line.SouthBearing, new Bearing(NumericConstants.GetDouble(148), (AngleUnits)NumericConstants.GetInt32(156)));
+            leftBearing = BearingSum.Of(line.SouthBearing, new Bearing(NumericConstants.GetDouble(148), (AngleUnits)NumericConstants.GetInt32(156)));
             left = new GeodesicLine(line.MaxPoint, leftBearing, width);
             if (!left.IsEmpty)
             {
-                var leftDistance = InstanceHolder78.Invoke(width, NumericConstants.GetDouble(160));
+                var leftDistance = DistanceDividedBy.Of(width, NumericConstants.GetDouble(160));
                 while (true)
                 {
                     left = new GeodesicLine(line.MaxPoint, leftBearing, leftDistance);
@@ -189,11 +189,11 @@ namespace Geodesy
                     {
                         break;
                     }
-                    if (SingletonHolder13.Invoke(leftDistance, InstanceHolder42.Invoke(NumericConstants.GetDouble(168))))
+                    if (DistanceLess.Test(leftDistance, DistanceFromMeters.Create(NumericConstants.GetDouble(168))))
                     {
                         break;
                     }
-                    leftDistance = InstanceHolder78.Invoke(leftDistance, NumericConstants.GetDouble(176));
+                    leftDistance = DistanceDividedBy.Of(leftDistance, NumericConstants.GetDouble(176));
                 }
             }
             if (right.IsEmpty || left.IsEmpty)
@@ -253,11 +253,11 @@ namespace Geodesy
             var middle = ComputeEndSide(half, width);
 
             Distance deviation;
-            if (InstanceHolder1052.Invoke(chord.ComputeLength(), new Distance(NumericConstants.GetDouble(184), (Distance.Units)NumericConstants.GetInt32(192))))
+            if (DistanceGreater.Test(chord.ComputeLength(), new Distance(NumericConstants.GetDouble(184), (Distance.Units)NumericConstants.GetInt32(192))))
             {
                 deviation = width;
             }
-            else if (SingletonHolder13.Invoke(chord.ComputeLength(), new Distance(NumericConstants.GetDouble(196), (Distance.Units)NumericConstants.GetInt32(204))))
+            else if (DistanceLess.Test(chord.ComputeLength(), new Distance(NumericConstants.GetDouble(196), (Distance.Units)NumericConstants.GetInt32(204))))
             {
                 deviation = Distance.Zero;
             }
@@ -270,13 +270,13 @@ namespace Geodesy
                 var nearHalf = new GeodesicLine(nearChord.MinPoint, nearChord.Center());
                 var offsetLine = new GeodesicLine(middle.Near, nearHalf.MaxPoint);
                 var offsetLength = offsetLine.ComputeLength();
-                var turn = InstanceHolder046.Invoke(offsetLine.NorthBearing, half.SouthBearing);
-                var projected = InstanceHolder043.Invoke(offsetLength, InstanceHolder090.Invoke(ref turn));
-                deviation = InstanceHolder24.Invoke(ref projected);
+                var turn = BearingDifference.Of(offsetLine.NorthBearing, half.SouthBearing);
+                var projected = DistanceTimesFactor.Of(offsetLength, BearingCosine.Of(ref turn));
+                deviation = DistanceAbsolute.Of(ref projected);
             }
 
-            var latitude = Velvet.Invoke(ref middle.Start);
-            var degrees = InstanceHolder062.Invoke(Zeolite.Invoke(ref latitude));
+            var latitude = GeoPointLatitude.Get(ref middle.Start);
+            var degrees = AbsoluteValue.Of(AngleDegrees.Get(ref latitude));
             // The tolerance depends on the midpoint's latitude. It is constant below the lower
             // bound and above the upper bound, and varies linearly between them.
             double tolerance
@@ -284,12 +284,12 @@ namespace Geodesy
                 : degrees > NumericConstants.GetDouble(216) ? NumericConstants.GetDouble(256)
                 : (degrees - NumericConstants.GetDouble(224)) * NumericConstants.GetDouble(232) / NumericConstants.GetDouble(240) + NumericConstants.GetDouble(248);
 
-            if (SingletonHolder13.Invoke(deviation, InstanceHolder043.Invoke(width, tolerance))
-                || SingletonHolder13.Invoke(deviation, InstanceHolder42.Invoke(NumericConstants.GetDouble(272))))
+            if (DistanceLess.Test(deviation, DistanceTimesFactor.Of(width, tolerance))
+                || DistanceLess.Test(deviation, DistanceFromMeters.Create(NumericConstants.GetDouble(272))))
             {
-                if (InstanceHolder1052.Invoke(deviation, InstanceHolder043.Invoke(InstanceHolder043.Invoke(width, tolerance), NumericConstants.GetDouble(280))))
+                if (DistanceGreater.Test(deviation, DistanceTimesFactor.Of(DistanceTimesFactor.Of(width, tolerance), NumericConstants.GetDouble(280))))
                 {
-                    if (InstanceHolder1052.Invoke(deviation, InstanceHolder42.Invoke(NumericConstants.GetDouble(288))))
+                    if (DistanceGreater.Test(deviation, DistanceFromMeters.Create(NumericConstants.GetDouble(288))))
                     {
                         // The middle side is kept only when the deviation exceeds both thresholds.
                         // Otherwise only the given side is appended.

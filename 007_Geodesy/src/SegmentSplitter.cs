@@ -137,7 +137,7 @@ namespace Geodesy
                         {
                             CylRect firstRect = firstRanges[firstRangeIndex].Rect;
                             CylRect secondRect = secondRanges[secondRangeIndex].Rect;
-                            if (InstanceHolder1072.Invoke(ref firstRect, ref secondRect))
+                            if (CylRectsIntersect.Test(ref firstRect, ref secondRect))
                             {
                                 firstIndex = firstRanges[firstRangeIndex].Begin;
                                 secondIndex = secondRanges[secondRangeIndex].Begin;
@@ -159,7 +159,7 @@ namespace Geodesy
                     if (candidates != null && candidates.Any())
                     {
                         secondIndex = segments.IndexOf(candidates.First());
-                        InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7084));
+                        ListItemRemover.RemoveAt(candidates, NumericConstants.GetInt32(7084));
                         return CreateSpan();
                     }
                     // A corridor whose box matches no indexed segment is skipped silently. The
@@ -180,7 +180,7 @@ namespace Geodesy
                         if (candidates.Any())
                         {
                             secondIndex = segments.IndexOf(candidates.First());
-                            InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7096));
+                            ListItemRemover.RemoveAt(candidates, NumericConstants.GetInt32(7096));
                             return CreateSpan();
                         }
                     }
@@ -190,7 +190,7 @@ namespace Geodesy
                     if (candidates != null && candidates.Any())
                     {
                         firstIndex = segments.IndexOf(candidates.First());
-                        InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7104));
+                        ListItemRemover.RemoveAt(candidates, NumericConstants.GetInt32(7104));
                         return CreateSpan();
                     }
                     while (true)
@@ -207,13 +207,13 @@ namespace Geodesy
                         if (candidates.Any())
                         {
                             firstIndex = segments.IndexOf(candidates.First());
-                            InstanceHolder067.Invoke(candidates, NumericConstants.GetInt32(7116));
+                            ListItemRemover.RemoveAt(candidates, NumericConstants.GetInt32(7116));
                             return CreateSpan();
                         }
                     }
 
                 default:
-                    throw SingletonHolder12.Invoke(ResourceLookup.GetString(1263));
+                    throw InvalidArgumentFactory.Create(ResourceLookup.GetString(1263));
             }
         }
 
@@ -255,7 +255,7 @@ namespace Geodesy
         private void BuildRanges(ref List<SegmentRange> ranges, List<GeoCorridor> corridors, GeoPoint end)
         {
             int count = corridors.Count;
-            int rangeSize = (int)SingletonHolder14.Invoke(count) + NumericConstants.GetInt32(7164);
+            int rangeSize = (int)SquareRoot.Of(count) + NumericConstants.GetInt32(7164);
             ranges = new List<SegmentRange>();
             int filled = NumericConstants.GetInt32(7168);
             SegmentRange range = new SegmentRange(NumericConstants.GetInt32(7172));
@@ -275,7 +275,7 @@ namespace Geodesy
                 CylRect corridorRect = corridor.ToCylRect(k == count - NumericConstants.GetInt32(7184)
                     ? end
                     : corridors[k + NumericConstants.GetInt32(7188)].End);
-                range.Rect = InstanceHolder26.Invoke(ref rangeRect, ref corridorRect);
+                range.Rect = CylRectUnion.Of(ref rangeRect, ref corridorRect);
                 // End is kept one past the last corridor added, making it exclusive as NextSegment
                 // expects.
                 range.End = k + NumericConstants.GetInt32(7192);
@@ -311,7 +311,7 @@ namespace Geodesy
 
                 GeoSegment last = segments.Last();
                 CylRect lastRect = last.BoundingBox;
-                bounds = InstanceHolder26.Invoke(ref bounds, ref lastRect);
+                bounds = CylRectUnion.Of(ref bounds, ref lastRect);
             }
             segmentIndex = new Geometry.BoundedCollection<GeoSegment>(bounds);
         }
@@ -410,7 +410,7 @@ namespace Geodesy
             {
                 if (corridor.AlmostEquals(other.corridor, Distance.Zero))
                     return NumericConstants.GetInt32(11920) != 0;
-                if (InstanceHolder13.Invoke(ref next, other.next, Distance.Zero))
+                if (GeoPointsClose.Test(ref next, other.next, Distance.Zero))
                     return NumericConstants.GetInt32(11924) != 0;
                 return NumericConstants.GetInt32(11928) != 0;
             }
