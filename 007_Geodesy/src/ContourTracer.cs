@@ -308,9 +308,9 @@ namespace Geodesy
 
 		private void AddItem( ref IPathWriter output, GeoCell cell )
 		{
-			// Only cells reporting IsEmpty get edges clipped. Any other cell adds nothing to the
+			// Only cells reporting HasValidEnds get edges clipped. Any other cell adds nothing to the
 			// output.
-			if( cell.IsEmpty )
+			if( cell.HasValidEnds )
 			{
 				PixelLocator minLocator = new PixelLocator( cell.MinPoint, this ) ;
 				PixelLocator maxLocator = new PixelLocator( cell.MaxPoint, this ) ;

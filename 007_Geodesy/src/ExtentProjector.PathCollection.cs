@@ -14,7 +14,7 @@ namespace Geodesy
         /// </summary>
         void AppendEdgeSegment(ref IPathWriter points, GeoCell intersect)
         {
-            if (intersect.IsEmpty)
+            if (intersect.HasValidEnds)
             {
                 ProjectedMapPoint xpoint1 = new(intersect.MinPoint, projector.Project(intersect.MinPoint), this);
                 ProjectedMapPoint xpoint2 = new(intersect.MaxPoint, projector.Project(intersect.MaxPoint), this);

@@ -10,7 +10,7 @@ namespace Geodesy
     {
         private bool? polesCache;
 
-        public abstract bool IsEmpty { get; }
+        public abstract bool HasValidEnds { get; }
 
         public abstract GeoPoint MinPoint { get; }
 

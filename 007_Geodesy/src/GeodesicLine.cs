@@ -392,11 +392,11 @@ namespace Geodesy
 
         #region Overrides
 
-        public override bool IsEmpty
+        public override bool HasValidEnds
         {
             get
             {
-                // The line counts as empty only when both end points pass the check. If _start
+                // The line has valid ends only when both end points pass the check. If _start
                 // fails, _end is not examined.
                 if(GeoPointValid.Test(ref _start))
                 {

@@ -199,10 +199,10 @@ namespace Geodesy
         }
 
         /// <summary>
-        /// Empty only when both ends pass the GeoPointValid test. Otherwise the result is the
+        /// True only when both ends pass the GeoPointValid test. Otherwise the result is the
         /// fixed table value.
         /// </summary>
-        public override bool IsEmpty
+        public override bool HasValidEnds
         {
             get
             {

@@ -158,15 +158,15 @@ namespace Geodesy
             }
             rightBearing = BearingDifference.Of(line.SouthBearing, BearingFromDegrees.Create(NumericConstants.GetDouble(116)));
             right = new GeodesicLine(line.MaxPoint, rightBearing, width);
-            if (!right.IsEmpty)
+            if (!right.HasValidEnds)
             {
                 var rightDistance = DistanceDividedBy.Of(width, NumericConstants.GetDouble(124));
-                // This loop is entered only when the full-width line is non-empty. It repeats with
-                // a rescaled distance until the line comes out empty or the distance check passes.
+                // This loop is entered only when the full-width line lacks valid ends. It repeats with
+                // a rescaled distance until the line has valid ends or the distance check passes.
                 while (true)
                 {
                     right = new GeodesicLine(line.MaxPoint, rightBearing, rightDistance);
-                    if (right.IsEmpty)
+                    if (right.HasValidEnds)
                     {
                         break;
                     }
@@ -179,13 +179,13 @@ namespace Geodesy
             }
             leftBearing = BearingSum.Of(line.SouthBearing, new Bearing(NumericConstants.GetDouble(148), (AngleUnits)NumericConstants.GetInt32(156)));
             left = new GeodesicLine(line.MaxPoint, leftBearing, width);
-            if (!left.IsEmpty)
+            if (!left.HasValidEnds)
             {
                 var leftDistance = DistanceDividedBy.Of(width, NumericConstants.GetDouble(160));
                 while (true)
                 {
                     left = new GeodesicLine(line.MaxPoint, leftBearing, leftDistance);
-                    if (left.IsEmpty)
+                    if (left.HasValidEnds)
                     {
                         break;
                     }
@@ -196,9 +196,9 @@ namespace Geodesy
                     leftDistance = DistanceDividedBy.Of(leftDistance, NumericConstants.GetDouble(176));
                 }
             }
-            if (right.IsEmpty || left.IsEmpty)
+            if (right.HasValidEnds || left.HasValidEnds)
             {
-                return new SidePoints(line.MaxPoint, right.IsEmpty ? right.MaxPoint : line.MaxPoint, left.IsEmpty ? left.MaxPoint : line.MaxPoint);
+                return new SidePoints(line.MaxPoint, right.HasValidEnds ? right.MaxPoint : line.MaxPoint, left.HasValidEnds ? left.MaxPoint : line.MaxPoint);
             }
             // A SidePoints built with the parameterless constructor leaves Start, Near and Far at
             // their default values.
