@@ -747,17 +747,17 @@ namespace Geodesy
         }
 
         /// <summary>
-        /// The sum is normalised, then moved down by a full wrap when it exceeds LongitudeShift.
+        /// The difference is normalised, then moved down by a full wrap when it exceeds LongitudeShift.
         /// The result then stays on the shifted side of the wrap seam.
         /// </summary>
-        protected static Angle AddAngles(Angle first, Angle second)
+        protected static Angle SubtractAngles(Angle first, Angle second)
         {
-            Angle sum = AngleFromBearing.Create(BearingFromAngle.Create(AngleSubtraction.Of(first, second)));
+            Angle difference = AngleFromBearing.Create(BearingFromAngle.Create(AngleSubtraction.Of(first, second)));
 
-            if (AngleGreater.Test(sum, LongitudeShift))
-                sum = AngleSubtraction.Of(sum, LongitudeWrap);
+            if (AngleGreater.Test(difference, LongitudeShift))
+                difference = AngleSubtraction.Of(difference, LongitudeWrap);
 
-            return sum;
+            return difference;
         }
 
         protected static Angle AngleDifference(Angle first, Angle second)

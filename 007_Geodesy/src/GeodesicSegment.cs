@@ -802,7 +802,7 @@ namespace Geodesy
             do
             {
                 current = Destination(MinPoint, NorthBearing, distance);
-                bool past = AngleLess.Test(GeoCell.AddAngles(GeoLongitude.Get(ref current), longitude), Angle.Zero);
+                bool past = AngleLess.Test(GeoCell.SubtractAngles(GeoLongitude.Get(ref current), longitude), Angle.Zero);
                 // Bisection-style step: each pass moves by step in the chosen direction, then
                 // scales step by the table factor.
                 distance = DistanceSum.Of(distance, FactorTimesDistance.Of(past == heading ? NumericConstants.GetInt32(5184) : NumericConstants.GetInt32(5180), step));
