@@ -59,62 +59,62 @@ namespace Geodesy
             }
             // Latitude is taken both geodetic and geocentric: the vertex-closeness check uses the
             // geodetic value, the crossing tests use the geocentric one.
-            double num = point.Latitude.Degrees, num2 = point.GeocentricLatitude.Degrees, num3 = WrapAngleNear(point.Longitude.Degrees, this.centerLatitude);
-            int num6 = 0, num15 = 0;
+            double latitude = point.Latitude.Degrees, geocentricLatitude = point.GeocentricLatitude.Degrees, longitude = WrapAngleNear(point.Longitude.Degrees, this.centerLongitude);
+            int leftCrossings = 0, rightCrossings = 0;
             for (int i = 0, count = this.vertices.Count; i < count; i += 1)
             {
                 GeoPoint thePoint = this.vertices[i].End;
-                double num4 = num;
+                double pointLatitude = latitude;
                 // A vertex within 0.0001 degrees of latitude and under 1 degree of longitude from
                 // the point is treated as lying on the vertex, so the result is Unknown.
-                if (Math.Abs(num4 - thePoint.Latitude.Degrees) < 0.0001)
+                if (Math.Abs(pointLatitude - thePoint.Latitude.Degrees) < 0.0001)
                 {
-                    double num5 = num3;
+                    double pointLongitude = longitude;
                     thePoint = this.vertices[i].End;
-                    double num7 = Math.Abs(num5 - thePoint.Longitude.Degrees);
+                    double longitudeGap = Math.Abs(pointLongitude - thePoint.Longitude.Degrees);
                     // A longitude gap over 30 degrees is folded as 360 minus the gap, so 355 apart
                     // becomes 5.
-                    if (num7 > 30.0)
+                    if (longitudeGap > 30.0)
                     {
-                        num7 = 360.0 - num7;
+                        longitudeGap = 360.0 - longitudeGap;
                     }
-                    if (num7 < 1.0)
+                    if (longitudeGap < 1.0)
                     {
                         return Containment.Unknown;
                     }
                 }
                 // The edge ending at this vertex starts at the previous one; for i = 0 it wraps to
                 // the last edge.
-                int num8 = ((i > 0) ? i : count) - 1;   //prev index
-                GeoCorridor prevEdge = this.vertices[num8];
+                int previousIndex = ((i > 0) ? i : count) - 1;   //prev index
+                GeoCorridor prevEdge = this.vertices[previousIndex];
                 if (prevEdge.HasMidPoint)
                 {
                     // An arc edge can meet the latitude line up to twice; the returned count says
                     // how many of the two longitudes are filled.
-                    int i2 = this.ComputeIntersections(out double num9, out double num10, prevEdge.End, thePoint, prevEdge.Start, num, num2, this.centerLatitude, prevEdge.IsClockwise);
-                    if (i2 > 0)
+                    int crossingCount = this.ComputeIntersections(out double firstLongitude, out double secondLongitude, prevEdge.End, thePoint, prevEdge.Start, latitude, geocentricLatitude, this.centerLongitude, prevEdge.IsClockwise);
+                    if (crossingCount > 0)
                     {
-                        if (i2 >= 1)
+                        if (crossingCount >= 1)
                         {
-                            if (num9 < num3)
+                            if (firstLongitude < longitude)
                             {
-                                num6++;
+                                leftCrossings++;
                             }
                             else
                             {
-                                num15++;
+                                rightCrossings++;
                             }
                         }
                         // The second longitude is read only when both crossings exist.
-                        if (i2 == 2)
+                        if (crossingCount == 2)
                         {
-                            if (num10 < num3)
+                            if (secondLongitude < longitude)
                             {
-                                num6++;
+                                leftCrossings++;
                             }
                             else
                             {
-                                num15++;
+                                rightCrossings++;
                             }
                         }
                     }
@@ -126,45 +126,45 @@ namespace Geodesy
                     double thisLat = thePoint.GeocentricLatitude.Degrees;
                     // Two flags, so an end lying exactly on the latitude counts on one side only
                     // and is not counted twice.
-                    bool crossesAbove = ((prevLat > num2) != (thisLat > num2));
-                    bool crossesBelow = ((prevLat < num2) != (thisLat < num2));
+                    bool crossesAbove = ((prevLat > geocentricLatitude) != (thisLat > geocentricLatitude));
+                    bool crossesBelow = ((prevLat < geocentricLatitude) != (thisLat < geocentricLatitude));
                     if (crossesAbove || crossesBelow)
                     {
                         prevPoint = prevEdge.End;
                         double plon = prevPoint.Longitude.Degrees;
-                        plon = WrapAngleNear(plon, this.centerLatitude);
+                        plon = WrapAngleNear(plon, this.centerLongitude);
                         double prevLon = plon;
                         prevPoint = thePoint;
                         plon = prevPoint.Longitude.Degrees;
-                        plon = WrapAngleNear(plon, this.centerLatitude);
+                        plon = WrapAngleNear(plon, this.centerLongitude);
                         double thisLon = plon;
                         double dif = thisLat - prevLat;
                         // cf1 against cf2 compares the crossing longitude with the point longitude
                         // without dividing by the latitude difference, which can be near zero.
-                        double cf1 = (num2 - prevLat) * (thisLon - prevLon);
-                        double cf2 = (num3 - prevLon) * dif;
+                        double cf1 = (geocentricLatitude - prevLat) * (thisLon - prevLon);
+                        double cf2 = (longitude - prevLon) * dif;
                         // Multiplying through by dif flips the comparison when dif is negative, so
                         // the tests swap below 0.0001.
                         if (dif >= 0.0001)
                         {
                             if (crossesAbove && cf1 > cf2)
                             {
-                                num15++;
+                                rightCrossings++;
                             }
                             if (crossesBelow && cf1 < cf2)
                             {
-                                num6++;
+                                leftCrossings++;
                             }
                         }
                         else
                         {
                             if (crossesAbove && cf1 < cf2)
                             {
-                                num15++;
+                                rightCrossings++;
                             }
                             if (crossesBelow && cf1 > cf2)
                             {
-                                num6++;
+                                leftCrossings++;
                             }
                         }
                     }
@@ -172,12 +172,12 @@ namespace Geodesy
             }
             // Differing parities mean the crossing counts are inconsistent, reported as
             // OutOfBounds.
-            if ((num6 & 1) != (num15 & 1))
+            if ((leftCrossings & 1) != (rightCrossings & 1))
             {
                 return Containment.OutOfBounds;
             }
             // An odd count to the right is treated as Exterior in this classification.
-            if ((num15 & 1) == 1)
+            if ((rightCrossings & 1) == 1)
             {
                 return Containment.Exterior;
             }

@@ -183,7 +183,7 @@ namespace Geodesy {
         }
 
         private List<GeodesicLine> BuildSegments() {
-            List<GeodesicLine> predicate = new List<GeodesicLine>();
+            List<GeodesicLine> segments = new List<GeodesicLine>();
 
             // Pairs vertex j with vertex j+1 for every vertex, so each vertex starts one segment;
             // the modulo closes the last vertex onto vertex 0.
@@ -199,10 +199,10 @@ namespace Geodesy {
                 GeoPoint end =
                     vertices[(j + 1) % i].End;
 
-                predicate.Add(new GeodesicLine(start, end));
+                segments.Add(new GeodesicLine(start, end));
             }
 
-            return predicate;
+            return segments;
         }
 
         [Serializable]

@@ -28,31 +28,31 @@ namespace Geodesy
             // The tolerance is converted to one fixed unit and scaled, so reach is on the same
             // scale as the angle differences.
             double reach = AbsoluteValue.Of(DistanceInUnits.Get(ref tolerance, (Distance.Units)NumericConstants.GetInt(1288)) / NumericConstants.GetDouble(1292));
-            double cross;
-            double dot;
+            double longitudeGap;
+            double latitudeGap;
             Angle angle = GeoPointLatitude.Get(ref start);
-            double lonA0 = AngleDegrees.Get(ref angle);
+            double startLatitude = AngleDegrees.Get(ref angle);
             angle = GeoPointLatitude.Get(ref end);
-            dot = AbsoluteValue.Of(lonA0 - AngleDegrees.Get(ref angle));
+            latitudeGap = AbsoluteValue.Of(startLatitude - AngleDegrees.Get(ref angle));
             angle = GeoLongitude.Get(ref start);
-            double latA2 = AngleDegrees.Get(ref angle);
+            double startLongitude = AngleDegrees.Get(ref angle);
             angle = GeoLongitude.Get(ref end);
-            cross = AbsoluteValue.Of(latA2 - AngleDegrees.Get(ref angle));
-            // Large GeoLongitude differences are reflected against a constant, so a pair far apart in
+            longitudeGap = AbsoluteValue.Of(startLongitude - AngleDegrees.Get(ref angle));
+            // Large longitude differences are reflected against a constant, so a pair far apart in
             // this coordinate measures as the smaller complement.
-            if (cross > NumericConstants.GetDouble(1300))
+            if (longitudeGap > NumericConstants.GetDouble(1300))
             {
-                cross = NumericConstants.GetDouble(1308) - cross;
+                longitudeGap = NumericConstants.GetDouble(1308) - longitudeGap;
             }
 
-            // The GeoPointLatitude difference alone can rule a pair out before the combined test.
-            if (dot - reach > NumericConstants.GetDouble(1316))
+            // The latitude difference alone can rule a pair out before the combined test.
+            if (latitudeGap - reach > NumericConstants.GetDouble(1316))
             {
                 return NumericConstants.GetInt(1324) != 0;
             }
 
-            // The combined test sums Magnitude of both differences against Magnitude of reach.
-            if (Magnitude.Of(dot) + Magnitude.Of(cross) <= Magnitude.Of(reach))
+            // The combined test sums the magnitudes of both differences against that of reach.
+            if (Magnitude.Of(latitudeGap) + Magnitude.Of(longitudeGap) <= Magnitude.Of(reach))
             {
                 return NumericConstants.GetInt(1328) != 0;
             }

@@ -11,28 +11,28 @@ namespace Geodesy
 		readonly List<GeoCorridor> vertices;
 		CylRect bounds;
 
-		readonly double centerLatitude;
+		readonly double centerLongitude;
 
 		public CircleIntersection(IList<GeoPoint> points) : this()
 		{
 			this.BuildSegments(points);
 			var center = this.bounds.Center;
-			// centerLatitude is taken from the Lng component of the bounds centre, as written.
-			this.centerLatitude = center.Lng;
+			// centerLongitude is taken from the Lng component of the bounds centre, as written.
+			this.centerLongitude = center.Lng;
 		}
 
 		public CircleIntersection(IList<GeoPoint> points, IList<int> indices) : this()
 		{
 			this.BuildMiteredSegments(points, indices);
 			var center = this.bounds.Center;
-			this.centerLatitude = center.Lng;
+			this.centerLongitude = center.Lng;
 		}
 
 		public CircleIntersection(List<GeoCorridor> vertices) : this()
 		{
 			this.vertices = vertices;
 			// When no vertex is flagged, bounds stays empty from the private constructor and
-			// centerLatitude keeps its default value.
+			// centerLongitude keeps its default value.
 			if (!HasFlaggedVertex(this.vertices)) return;
 			for (int count = this.vertices.Count, i = NumericConstants.GetInt32(3436); i < count; i += NumericConstants.GetInt32(3452))
 			{
@@ -42,7 +42,7 @@ namespace Geodesy
 				this.bounds = this.bounds.Union(this.vertices[i].ToCylRect(next));
 			}
 			var center = this.bounds.Center;
-			this.centerLatitude = center.Lng;
+			this.centerLongitude = center.Lng;
 		}
 
 		readonly Distance defaultDistance = Distance.Metre;
@@ -50,7 +50,7 @@ namespace Geodesy
 
 		CircleIntersection()
 		{
-			centerLatitude = NumericConstants.GetDouble(3464);
+			centerLongitude = NumericConstants.GetDouble(3464);
 			vertices = new List<GeoCorridor>();
 			bounds = CylRect.NewEmpty();
 			// Segments are built lazily on first use, so the constructors that fill vertices and
