@@ -54,12 +54,12 @@ namespace Geodesy
                 GeoCorridor p = vertices[i];
                 GeoPoint ll = vertices[j].End;
 
-                int flag = ComputeOutcode(flags, p, ll);
+                int outcode = ComputeOutcode(flags, p, ll);
 
                 // Two consecutive edges sharing the PFTop bit, with a bearing change under
                 // SimplDist, are merged: the previous edge is extended to ll and re-flagged
                 // instead of adding a new one.
-                if (allPoints.Count > GeoConstants.IntOne && (flag & allFlags.Last() & GeoConstants.PFTop) != GeoConstants.IntZero)
+                if (allPoints.Count > GeoConstants.IntOne && (outcode & allFlags.Last() & GeoConstants.PFTop) != GeoConstants.IntZero)
                 {
                     if (BearingDelta(allPoints.Last().End, ll, mid) < GeoConstants.SimplDist)
                     {
@@ -70,7 +70,7 @@ namespace Geodesy
 
                 // Edges with a PFEqualUpper bit are rebuilt from p.End to ll before flagging, so
                 // the stored edge and its flag match.
-                if ((flag & GeoConstants.PFEqualUpper) > GeoConstants.IntZero)
+                if ((outcode & GeoConstants.PFEqualUpper) > GeoConstants.IntZero)
                 {
                     allPoints.Add(new GeoCorridor(p.End, ll));
                     allFlags.Add(ComputeOutcode(flags, allPoints.Last(), ll));
@@ -78,7 +78,7 @@ namespace Geodesy
                 else
                 {
                     allPoints.Add(p);
-                    allFlags.Add(flag);
+                    allFlags.Add(outcode);
                 }
             }
 

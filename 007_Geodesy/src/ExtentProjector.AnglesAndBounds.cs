@@ -139,12 +139,12 @@ namespace Geodesy {
 
 			// The top is held below center plus the value from HalfCircleUnits, and the bottom
 			// above center minus it, each brought inward by a fixed margin.
-			long num1 = SPointLongitude.Get(ref center) + HalfCircleUnits.Get() - NumericConstants.GetInt32(10332), num2 = SPointLongitude.Get(ref center) - HalfCircleUnits.Get() + NumericConstants.GetInt32(10336);
-			if (top > num1) {
-				top = num1;
+			long upperLimit = SPointLongitude.Get(ref center) + HalfCircleUnits.Get() - NumericConstants.GetInt32(10332), lowerLimit = SPointLongitude.Get(ref center) - HalfCircleUnits.Get() + NumericConstants.GetInt32(10336);
+			if (top > upperLimit) {
+				top = upperLimit;
 			}
-			if (bottom < num2) {
-				bottom = num2;
+			if (bottom < lowerLimit) {
+				bottom = lowerLimit;
 			}
 			// Left and right are clamped rather than wrapped, so a window past the edge is cut at
 			// the MaxLatitudeLong limit and does not fold round.

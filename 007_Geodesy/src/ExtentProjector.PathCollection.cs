@@ -19,13 +19,13 @@ namespace Geodesy
                 ProjectedMapPoint xpoint1 = new(intersect.MinPoint, projector.Project(intersect.MinPoint), this);
                 ProjectedMapPoint xpoint2 = new(intersect.MaxPoint, projector.Project(intersect.MaxPoint), this);
                 RectLineClipper r = new(intersect, new PixelRectF(boundsCursor.pixelBounds));
-                var inSerialize2 = intersect.Depth;
+                var depth = intersect.Depth;
                 // The cell depth picks one of three sampling parameter sets. Depths other than the
                 // two tested ones share the last set.
-                if (inSerialize2 == 0)
+                if (depth == 0)
                     ScanSegment(ref points, r, xpoint1, xpoint2, NumericConstants.GetDouble(9524), NumericConstants.GetInt32(9532));
                 else
-                if (inSerialize2 == NumericConstants.GetInt32(9520))
+                if (depth == NumericConstants.GetInt32(9520))
                     ScanSegment(ref points, r, xpoint1, xpoint2, NumericConstants.GetDouble(9536), NumericConstants.GetInt32(9544));
                 else
                     ScanSegment(ref points, r, xpoint1, xpoint2, NumericConstants.GetDouble(9548), NumericConstants.GetInt32(9556));

@@ -1082,19 +1082,19 @@ namespace Geodesy
 
                 internal bool Advance()
                 {
-                    var num = intersections.Count;
+                    var count = intersections.Count;
                     while (true)
                     {
                         current = current + NumericConstants.GetInt32(12544);
-                        if (current >= num)
+                        if (current >= count)
                         {
-                            if (num == 0)
+                            if (count == 0)
                             {
                                 return NumericConstants.GetInt32(12548) != 0;
                             }
                             // A whole pass without removals raises i0. Past its limit Advance
                             // stops, and any nodes left are not joined.
-                            if (startC == num)
+                            if (startC == count)
                             {
                                 if (i0 > NumericConstants.GetInt32(12552))
                                 {
@@ -1102,14 +1102,14 @@ namespace Geodesy
                                 }
                                 i0 = i0 + NumericConstants.GetInt32(12560);
                             }
-                            startC = num;
+                            startC = count;
                             current = NumericConstants.GetInt32(12564);
                             endpoint = NumericConstants.GetInt32(12568);
                             continue;
                         }
                         if (!intersections[current].isEntering)
                         {
-                            endpoint = (current == num - NumericConstants.GetInt32(12572) ? NumericConstants.GetInt32(12580) : current + NumericConstants.GetInt32(12576));
+                            endpoint = (current == count - NumericConstants.GetInt32(12572) ? NumericConstants.GetInt32(12580) : current + NumericConstants.GetInt32(12576));
                             if (intersections[endpoint].isEntering)
                             {
                                 return NumericConstants.GetInt32(12584) != 0;
@@ -1118,7 +1118,7 @@ namespace Geodesy
                             // as its partner.
                             if (i0 >= NumericConstants.GetInt32(12588))
                             {
-                                endpoint = (current == 0 ? num - NumericConstants.GetInt32(12596) : current - NumericConstants.GetInt32(12592));
+                                endpoint = (current == 0 ? count - NumericConstants.GetInt32(12596) : current - NumericConstants.GetInt32(12592));
                                 if (intersections[endpoint].isEntering)
                                 {
                                     break;
