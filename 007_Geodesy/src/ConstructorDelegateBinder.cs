@@ -75,7 +75,7 @@ namespace Geodesy
 
             FieldInfo[] fields = targetType.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.GetField);
             int x = 0;
-            while (x < (int)FieldInfoArrayLength.GetLength(fields))
+            while (x < FieldInfoArrayLength.GetLength(fields))
             {
                 field = fields[x];
                 try
@@ -83,7 +83,7 @@ namespace Geodesy
                     // The stub parameters match the constructor's exactly, with no receiver slot,
                     // since Newobj creates the instance itself.
                     parameters = constructor.GetParameters();
-                    count = (int)ParameterInfoArrayLength.GetLength(parameters);
+                    count = ParameterInfoArrayLength.GetLength(parameters);
                     types = TypeArrayFactory.Create(count);
                     for (index = 0; index < count; index++)
                     {

@@ -6,7 +6,7 @@ public static class CylRectExtensions{
 public static void ExpandToCover(this IGeoPixelTransform transform,CylRect rect){
 							var levels=ArrayTable.GetArray((ArrayTable.ArrayKey)NumericConstants.GetInt(7696));
 							var low=NumericConstants.GetInt(7700);
-							var high=(int)IntArrayLength.GetLength(levels);
+							var high=IntArrayLength.GetLength(levels);
 							var best=levels.First();
 							// Binary search over the level table: a level that covers rect moves
 							// the lower bound past mid, and one that does not moves the upper

@@ -71,7 +71,7 @@ namespace Geodesy
             FieldInfo[] fields = targetType.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.GetField);
             // A field whose delegate type does not match the method is skipped silently by the
             // empty catch, so other fields still get bound.
-            for (int x = 0; x < (int)FieldInfoArrayLength.GetLength(fields); x++)
+            for (int x = 0; x < FieldInfoArrayLength.GetLength(fields); x++)
             {
                 field = fields[x];
                 try
@@ -83,7 +83,7 @@ namespace Geodesy
                     else
                     {
                         parameters = method.GetParameters();
-                        int count = (int)ParameterInfoArrayLength.GetLength(parameters) + 1;
+                        int count = ParameterInfoArrayLength.GetLength(parameters) + 1;
                         Type[] types = TypeArrayFactory.Create(count);
                         // For an instance method, the first stub argument is the receiver: passed
                         // by reference for a value type so the call acts on the caller's copy,

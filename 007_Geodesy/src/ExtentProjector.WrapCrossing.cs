@@ -380,7 +380,7 @@ namespace Geodesy
 
             if (cLimitX > NumericConstants.GetInt32(9968))
             {
-                if (cPointX < (long)cLimitX - (long)HalfCircumferenceUnits.Get())
+                if (cPointX < cLimitX - HalfCircumferenceUnits.Get())
                 {
                     return cPointX + CircumferenceUnits.Get() + NumericConstants.GetInt32(9972);
                 }
@@ -388,7 +388,7 @@ namespace Geodesy
             }
             else if (cLimitX < NumericConstants.GetInt32(9976))
             {
-                if (cPointX > (long)cLimitX + (long)HalfCircumferenceUnits.Get())
+                if (cPointX > cLimitX + HalfCircumferenceUnits.Get())
                 {
                     return cPointX - CircumferenceUnits.Get() - NumericConstants.GetInt32(9980);
                 }
