@@ -14,7 +14,7 @@ namespace Geodesy
 
         static ConstructorDelegateBinder()
         {
-            if ((object)System.Type.GetTypeFromHandle(TypeHandleProvider.GetHandle()) != null)
+            if ((object)System.Type.GetTypeFromHandle(DelegateBinderTypeHandleProvider.GetHandle()) != null)
             {
                 module = Assembly.GetExecutingAssembly().GetModules()[0].ModuleHandle;
             }
@@ -66,7 +66,7 @@ namespace Geodesy
                     resolved = MethodBase.GetMethodFromHandle(methodHandle, declaringModule.ResolveTypeHandle(declaringTypeToken));
                 }
 
-                constructor = MethodInfoResolver.AsConstructorInfo(resolved);
+                constructor = ConstructorInfoCaster.AsConstructorInfo(resolved);
             }
             catch (Exception)
             {
@@ -75,7 +75,7 @@ namespace Geodesy
 
             FieldInfo[] fields = targetType.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.GetField);
             int x = 0;
-            while (x < (int)FieldInfoArrayLength.GetLength(fields))
+            while (x < FieldInfoArrayLength.GetLength(fields))
             {
                 field = fields[x];
                 try
@@ -83,7 +83,7 @@ namespace Geodesy
                     // The stub parameters match the constructor's exactly, with no receiver slot,
                     // since Newobj creates the instance itself.
                     parameters = constructor.GetParameters();
-                    count = (int)ParameterInfoArrayLength.GetLength(parameters);
+                    count = ParameterInfoArrayLength.GetLength(parameters);
                     types = TypeArrayFactory.Create(count);
                     for (index = 0; index < count; index++)
                     {
