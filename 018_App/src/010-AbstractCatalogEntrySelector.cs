@@ -39,7 +39,7 @@ namespace App
             // gets the same constant-driven result.
             return new PredicateRule(
                 item => CommonExtensions.HasDelimitedValue(item, StringTable.Get(11503))
-                    ? GuidComparer.AreEqual(StaticHolder68.Invoke(Holder013.Invoke(item)), KnownFormats.TertiaryId)
+                    ? GuidComparer.AreEqual(StaticHolder68.Invoke(MetricProvider.Get(item)), KnownFormats.TertiaryId)
                     : Constants.Get(5008) != 0);
         }
 
@@ -65,7 +65,7 @@ namespace App
         public static Rule FromPredicate(IItemCollection predicate)
         {
             // The collection is captured, so later changes to it change what this rule matches.
-            return new PredicateRule(item => predicate.Find(InstanceHolder105.Invoke(item)).HasPrimary);
+            return new PredicateRule(item => predicate.Find(MetricName.Read(item)).HasPrimary);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace App
         /// </summary>
         public static Rule WhenNothing()
         {
-            return new PredicateRule(item => (ClockHolder.Invoke(item) ? 1 : 0) == Constants.Get(5016));
+            return new PredicateRule(item => (MetricSuppressed.Get(item) ? 1 : 0) == Constants.Get(5016));
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace App
         {
             // The name is captured when the rule is built and compared with each item's name at
             // match time.
-            return new PredicateRule(item => RefundHolder.AreEqual(name, InstanceHolder105.Invoke(item)));
+            return new PredicateRule(item => TextEquality.AreEqual(name, MetricName.Read(item)));
         }
     }
 
@@ -114,7 +114,7 @@ namespace App
             _predicate = predicate ?? throw new ArgumentNullException(nameof(predicate));
         }
 
-        public override bool Matches(IMetric item) => InstanceHolder005.Invoke(_predicate, item);
+        public override bool Matches(IMetric item) => PredicateCheck.Test(_predicate, item);
         public override bool IsStatic => true;
         /// <summary>
         /// Resolving gives back the whole source, because a predicate cannot pick entries by

@@ -28,7 +28,7 @@ namespace App
 		{
 			get
 			{
-				return ItemLookupCheck.Get(this.lookup);
+				return ProductAvailability.Get(this.lookup);
 			}
 		}
 

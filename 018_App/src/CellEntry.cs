@@ -18,7 +18,7 @@ namespace App
         {
             this.chartCell = chartCell;
             // The metric is made once here, so later changes to the chart cell do not rebuild it.
-            this.cell = factory.FindItem(SetHolder.c346ceda8bbdb86cf1d909e3fcced6f6d(chartCell));
+            this.cell = factory.FindItem(ChartCellName.Get(chartCell));
         }
 
         public IMetric Cell
@@ -72,7 +72,7 @@ namespace App
             get
             {
                 // Always wraps a value, so this never returns null, unlike ApplicationDate.
-                return new DateTime?(MouseCaptureHolder.c346ceda8bbdb86cf1d909e3fcced6f6d(this.chartCell));
+                return new DateTime?(ChartCellIssueDate.Get(this.chartCell));
             }
         }
 
@@ -80,7 +80,7 @@ namespace App
         {
             get
             {
-                return InstanceHolder114.c346ceda8bbdb86cf1d909e3fcced6f6d(this.chartCell);
+                return ChartCellUpdateDate.Get(this.chartCell);
             }
         }
     }

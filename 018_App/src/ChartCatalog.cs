@@ -59,15 +59,15 @@ namespace App {
         }
         
         public static ChartCatalog Load(sz.Stream stream) {
-            return Load(InternalSingletonHolderOne.Call(stream));
+            return Load(XDocumentFromStream.Load(stream));
         }
         
         public static ChartCatalog Load(string path) {
-            return Load(SearchIndex.Call(path));
+            return Load(XDocumentFromPath.Load(path));
         }
         
         public static ChartCatalog Load(System.Uri uri) {
-            return Load(NetworkProfile.Call(ApprovalChainHolder.Invoke(uri)));
+            return Load(XDocumentFromUri.Load(UriText.From(uri)));
         }
         
         /// <summary>
@@ -76,14 +76,14 @@ namespace App {
         /// </summary>
         private static ChartCatalog Load(dbu.XDocument document) {
             ChartCatalog catalog = new ChartCatalog();
-            ReadHeader(catalog, ElementSelector.Invoke(DiffKind.Invoke(document), BundleKind.Call(StringTable.Get(6439))));
-            catalog.entries = SensorKind.Invoke(ElementSelector.Invoke(DiffKind.Invoke(document), BundleKind.Call(StringTable.Get(10467))), BundleKind.Call(StringTable.Get(10492)))
+            ReadHeader(catalog, ChildElement.Get(DocumentRoot.Get(document), XNameFactory.Get(StringTable.Get(6439))));
+            catalog.entries = ChildElements.Get(ChildElement.Get(DocumentRoot.Get(document), XNameFactory.Get(StringTable.Get(10467))), XNameFactory.Get(StringTable.Get(10492)))
                 .Select(element => ChartEntry.FromXml(element))
                 .ToList();
             // ToDictionary throws on a repeated catalogue number, so a file with duplicate charts
             // fails to load instead of keeping one of them.
-            catalog.entriesByNumber = catalog.entries.ToDictionary(entry => StaticHolder79.Invoke(entry));
-            PricingHolder.Invoke(catalog, ReadPricing(ElementSelector.Invoke(DiffKind.Invoke(document), BundleKind.Call(StringTable.Get(9710)))));
+            catalog.entriesByNumber = catalog.entries.ToDictionary(entry => ChartEntryCatalogNumber.Get(entry));
+            ChartCatalogPricingSetter.Set(catalog, ReadPricing(ChildElement.Get(DocumentRoot.Get(document), XNameFactory.Get(StringTable.Get(9710)))));
             return catalog;
         }
         
@@ -105,8 +105,8 @@ namespace App {
         /// Returns null for a number not in the catalogue; callers treat null as an unknown chart.
         /// </summary>
         public ChartEntry FindEntry(string catalogNumber) {
-            if (TimerHolder.Invoke(entriesByNumber, catalogNumber)) {
-                return StaticHolder93.Invoke(entriesByNumber, catalogNumber);
+            if (EntryMapKey.Contains(entriesByNumber, catalogNumber)) {
+                return EntryMapItem.Get(entriesByNumber, catalogNumber);
             }
             return null;
         }

@@ -116,21 +116,21 @@ namespace App {
         /// </summary>
         internal static ChartEntry FromXml(dbu.XElement element) {
             ChartEntry entry = new ChartEntry();
-            AccessRule.Invoke(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10515)));
-            IconHolder.Invoke(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10546)));
-            InstanceHolder098.Invoke(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10571)));
-            FieldHolder4.Invoke(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10610)));
-            FieldHolder5.Invoke(entry, Holder016.Call(ElementSelector.Invoke(element, BundleKind.Call(StringTable.Get(10641)))));
+            ChartEntryCatalogNumberSetter.Set(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10515)));
+            ChartEntryTitleSetter.Set(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10546)));
+            ChartEntryFileNameSetter.Set(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10571)));
+            ChartEntryFileHashSetter.Set(entry, CommonExtensions.GetElementValue(element, StringTable.Get(10610)));
+            ChartEntryFileSizeSetter.Set(entry, ElementLong.From(ChildElement.Get(element, XNameFactory.Get(StringTable.Get(10641)))));
             // The status text and its date are read from the same element, the date from an
             // attribute in a fixed format with the given culture.
-            TariffScheduleHolder.Invoke(entry, EnumParser<ChartStatusCode>.Parse(CommonExtensions.GetElementValue(element, StringTable.Get(10684)), Constants.Get(3696) != 0));
-            Holder1232.Invoke(entry, DownloadKind.Call(MeterKind.Invoke(SyncKind.Invoke(ElementSelector.Invoke(element, BundleKind.Call(StringTable.Get(10684))), BundleKind.Call(StringTable.Get(10707)))), StringTable.Get(10716), CultureProvider.Call()));
-            FieldHolder8.Invoke(entry, Holder25.Invoke(ElementSelector.Invoke(element, BundleKind.Call(StringTable.Get(10737)))));
+            ChartEntryStatusSetter.Set(entry, EnumParser<ChartStatusCode>.Parse(CommonExtensions.GetElementValue(element, StringTable.Get(10684)), Constants.Get(3696) != 0));
+            ChartEntryStatusDateSetter.Set(entry, ExactDate.Parse(AttributeValue.Get(ElementAttribute.Get(ChildElement.Get(element, XNameFactory.Get(StringTable.Get(10684))), XNameFactory.Get(StringTable.Get(10707)))), StringTable.Get(10716), CultureProvider.Invariant()));
+            ChartEntryUsageSetter.Set(entry, ElementString.From(ChildElement.Get(element, XNameFactory.Get(StringTable.Get(10737)))));
             // Points keep document order, so the coverage area follows the outline exactly as
             // listed.
-            sg.IEnumerable<z.SPoint> points = SensorKind.Invoke(ElementSelector.Invoke(ElementSelector.Invoke(element, BundleKind.Call(StringTable.Get(10748))), BundleKind.Call(StringTable.Get(10779))), BundleKind.Call(StringTable.Get(10794)))
+            sg.IEnumerable<z.SPoint> points = ChildElements.Get(ChildElement.Get(ChildElement.Get(element, XNameFactory.Get(StringTable.Get(10748))), XNameFactory.Get(StringTable.Get(10779))), XNameFactory.Get(StringTable.Get(10794)))
                 .Select(new System.Func<dbu.XElement, z.SPoint>(ReadPoint));
-            Holder1372.Invoke(entry, new LimitArea(points));
+            ChartEntryLimitSetter.Set(entry, new LimitArea(points));
             return entry;
         }
         
@@ -139,9 +139,9 @@ namespace App {
         /// conversion fail.
         /// </summary>
         private static z.SPoint ReadPoint(dbu.XElement element) {
-            double latitude = ((double)(TicketQueueHolder.Call(SyncKind.Invoke(element, BundleKind.Call(StringTable.Get(10811))))));
-            double longitude = ((double)(TicketQueueHolder.Call(SyncKind.Invoke(element, BundleKind.Call(StringTable.Get(10828))))));
-            return InstanceHolder061.Call(latitude, longitude);
+            double latitude = ((double)(AttributeDouble.From(ElementAttribute.Get(element, XNameFactory.Get(StringTable.Get(10811))))));
+            double longitude = ((double)(AttributeDouble.From(ElementAttribute.Get(element, XNameFactory.Get(StringTable.Get(10828))))));
+            return SPointFactory.FromDegs(latitude, longitude);
         }
     }
 }

@@ -14,47 +14,47 @@ namespace App {
         }
         
         public override CatalogueFeed Transform(CatalogueFeed feed) {
-            System.Collections.Generic.List<CatalogueItem> items = EncoderHolder.Call();
-            System.Collections.Generic.List<CatalogueItem>.Enumerator enumerator = Holder062.Invoke(StaticHolder66.Invoke(feed));
+            System.Collections.Generic.List<CatalogueItem> items = ItemListFactory.Create();
+            System.Collections.Generic.List<CatalogueItem>.Enumerator enumerator = CatalogueItemEnumerator.Get(FeedItems.Get(feed));
             CatalogueItem item;
             ChartEntry entry;
             System.Nullable<decimal> price = default(System.Nullable<decimal>);
             try {
                     // Each item is copied into a new CatalogueItem and added before any check, so
                     // every input item appears in the output list, even unknown or withdrawn ones.
-                    while (StaticHolder114.Call(ref enumerator)) {
-                        item = new CatalogueItem(Holder025.Call(ref enumerator));
-                        ZoneClock.Invoke(items, item);
-                        if (((int)(StackHolder.Invoke(item)) 
+                    while (CatalogueItemEnumeratorMove.Next(ref enumerator)) {
+                        item = new CatalogueItem(CatalogueItemEnumeratorCurrent.Get(ref enumerator));
+                        ItemListAdder.Add(items, item);
+                        if (((int)(ItemStatus.Get(item)) 
                                     == Constants.Get(3664))) {
                             // Items of this kind skip the catalogue lookup; their price is cleared
                             // to null rather than left at an earlier value.
                             NullableDecimalResetter.Reset(ref price);
-                            ViewHolder.Invoke(item, price);
-                            TokenKind.Invoke(item, ResourceNames.Default);
+                            ItemPriceSetter.Set(item, price);
+                            ItemCurrencySetter.Set(item, ResourceNames.Default);
                         }
                         else {
-                            entry = catalog.FindEntry(NameOf.Invoke(item));
+                            entry = catalog.FindEntry(ItemName.Get(item));
                             if ((entry == null)) {
                                 // No entry under this catalogue number, so the item gets the
                                 // unknown state and no further details.
-                                ScaleSetter.Invoke(item, ((ProcessingState)(Constants.Get(3668))));
+                                ItemStatusSetter.Set(item, ((ProcessingState)(Constants.Get(3668))));
                             }
                             else {
-                                BuilderKind.Invoke(item, Holder038.Invoke(entry));
+                                ItemDescriptionSetter.Set(item, ChartEntryTitle.Get(entry));
                                 // Any nonzero status code takes priority over pricing, so a
                                 // withdrawn chart is never checked for a product.
-                                if (((int)(StaticHolder133.Invoke(entry)) != 0)) {
-                                    ScaleSetter.Invoke(item, ((ProcessingState)(Constants.Get(3672))));
+                                if (((int)(ChartEntryStatus.Get(entry)) != 0)) {
+                                    ItemStatusSetter.Set(item, ((ProcessingState)(Constants.Get(3672))));
                                 }
-                                else if (InstanceHolder115.Invoke(catalog).ContainsKey(StaticHolder79.Invoke(entry))) {
-                                    Product product = InstanceHolder115.Invoke(catalog).GetProduct(StaticHolder79.Invoke(entry));
-                                    ScaleSetter.Invoke(item, ((ProcessingState)(ItemLookupCheck.Invoke(product) ? Constants.Get(3680) : Constants.Get(3676))));
+                                else if (ChartCatalogPricing.Get(catalog).ContainsKey(ChartEntryCatalogNumber.Get(entry))) {
+                                    Product product = ChartCatalogPricing.Get(catalog).GetProduct(ChartEntryCatalogNumber.Get(entry));
+                                    ItemStatusSetter.Set(item, ((ProcessingState)(ProductAvailability.Read(product) ? Constants.Get(3680) : Constants.Get(3676))));
                                 }
                                 else {
                                     // The chart exists but has no priced product, so it cannot be
                                     // sold.
-                                    ScaleSetter.Invoke(item, ((ProcessingState)(Constants.Get(3684))));
+                                    ItemStatusSetter.Set(item, ((ProcessingState)(Constants.Get(3684))));
                                 }
                             }
                         }
@@ -68,9 +68,9 @@ namespace App {
             // Pricing runs only after every item has its state, since it works on the finished
             // list.
             ApplyPricing(items);
-            ReaderKind.Invoke(feed, items);
-            FormValidator.Invoke(feed, InspectionChecklistHolder.Invoke(catalog));
-            FeedPropertyHolder.Invoke(feed, StaticHolder98.Invoke(catalog));
+            FeedItemsSetter.Set(feed, items);
+            FeedWeekSetter.Set(feed, ChartCatalogWeek.Get(catalog));
+            FeedDateSetter.Set(feed, ChartCatalogUpdateDate.Get(catalog));
             return feed;
         }
     }

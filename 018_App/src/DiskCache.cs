@@ -22,10 +22,10 @@ namespace App
 		/// </summary>
 		public DiskCache(string path)
 		{
-			RootPathSetter.Invoke(this, path);
-			if (!ExistenceChecker.Invoke(path))
+			CacheRootPathSetter.Set(this, path);
+			if (!DirectoryPresence.Exists(path))
 			{
-				CouponHolder.Invoke(path);
+				DirectoryCreation.CreateDirectory(path);
 			}
 		}
 
@@ -47,31 +47,31 @@ namespace App
 		/// </summary>
 		private string GetContentFilePath()
 		{
-			string text = TunnelKind.Invoke(Holder43.Invoke(this), StringTable.Get(889), StringTable.Get(904));
-			CouponHolder.Invoke(Holder1272.Invoke(text));
+			string text = PathJoin.Combine(CacheRootPath.Get(this), StringTable.Get(889), StringTable.Get(904));
+			DirectoryCreation.CreateDirectory(PathParent.GetDirectoryName(text));
 			return text;
 		}
 
 		private string GetTimestampFilePath()
 		{
-			string text = TunnelKind.Invoke(Holder43.Invoke(this), StringTable.Get(889), StringTable.Get(937));
-			CouponHolder.Invoke(Holder1272.Invoke(text));
+			string text = PathJoin.Combine(CacheRootPath.Get(this), StringTable.Get(889), StringTable.Get(937));
+			DirectoryCreation.CreateDirectory(PathParent.GetDirectoryName(text));
 			return text;
 		}
 
 		public bool CurrentFileExists()
 		{
-			return ClientKind.Invoke(GetContentFilePath());
+			return FilePresence.Exists(GetContentFilePath());
 		}
 
 		public string ReadCurrentContent()
 		{
 			string text = GetContentFilePath();
-			if (!ClientKind.Invoke(text))
+			if (!FilePresence.Exists(text))
 			{
 				return null;
 			}
-			return TextFileReader.Invoke(text);
+			return TextFileReader.ReadAllText(text);
 		}
 
 		/// <summary>
@@ -85,11 +85,11 @@ namespace App
 				return null;
 			}
 			string text = GetTimestampFilePath();
-			if (!ClientKind.Invoke(text))
+			if (!FilePresence.Exists(text))
 			{
 				return null;
 			}
-			return WidgetPool.Invoke(SyncKind.Call(Holder012.Invoke(text), BundleKind.Invoke(StringTable.Get(970))));
+			return AttributeNullableDate.From(ElementAttribute.Read(XElementFromPath.Load(text), XNameFactory.Create(StringTable.Get(970))));
 		}
 
 		internal void Write(string content, DateTime timestamp)
@@ -100,12 +100,12 @@ namespace App
 			{
 				string text = GetContentFilePath();
 				BackupFile(text);
-				MeterReadingHolder.Invoke(text, content);
+				TextFileWriter.WriteAllText(text, content);
 				string text2 = GetTimestampFilePath();
 				BackupFile(text2);
-				XElement root = InstanceHolder135.Invoke(BundleKind.Invoke(StringTable.Get(993)));
-				Holder091.Call(root, Holder16.Invoke(BundleKind.Invoke(StringTable.Get(970)), (object)timestamp));
-				QueueKind.Call(root, text2);
+				XElement root = XElementFactory.Create(XNameFactory.Create(StringTable.Get(993)));
+				XElementAdder.Add(root, XAttributeFactory.Create(XNameFactory.Create(StringTable.Get(970)), (object)timestamp));
+				XElementSaver.Save(root, text2);
 			}
 		}
 
@@ -115,27 +115,27 @@ namespace App
 		/// </summary>
 		internal async Task WriteAsync(Guid id, string content)
 		{
-			FileInfo contentFile = ColorPalette.Invoke(GetContentFilePath());
-			if (SignalKind.Call(contentFile))
+			FileInfo contentFile = FileInfoFactory.Create(GetContentFilePath());
+			if (InfoPresence.FileExists(contentFile))
 			{
-				BackupFile(RegistryKind.Call(contentFile));
-				GestureTracker.Call(contentFile);
-				while (ClientKind.Invoke(RegistryKind.Call(contentFile)))
+				BackupFile(FileFullName.Get(contentFile));
+				FileInfoRemoval.Delete(contentFile);
+				while (FilePresence.Exists(FileFullName.Get(contentFile)))
 				{
-					await InstanceHolder001.Invoke(Constants.Get(4716));
+					await AsyncPause.Delay(Constants.Get(4716));
 				}
 			}
-			FileInfo timestampFile = ColorPalette.Invoke(GetTimestampFilePath());
-			if (SignalKind.Call(timestampFile))
+			FileInfo timestampFile = FileInfoFactory.Create(GetTimestampFilePath());
+			if (InfoPresence.FileExists(timestampFile))
 			{
-				BackupFile(RegistryKind.Call(timestampFile));
-				GestureTracker.Call(timestampFile);
-				while (ClientKind.Invoke(RegistryKind.Call(timestampFile)))
+				BackupFile(FileFullName.Get(timestampFile));
+				FileInfoRemoval.Delete(timestampFile);
+				while (FilePresence.Exists(FileFullName.Get(timestampFile)))
 				{
-					await InstanceHolder001.Invoke(Constants.Get(4728));
+					await AsyncPause.Delay(Constants.Get(4728));
 				}
 			}
-			MeterReadingHolder.Invoke(GetContentFilePath(), content);
+			TextFileWriter.WriteAllText(GetContentFilePath(), content);
 		}
 
 		/// <summary>
@@ -144,18 +144,18 @@ namespace App
 		/// </summary>
 		private void BackupFile(string path)
 		{
-			string text = FunnelKind.Invoke(path, StringTable.Get(1018));
-			if (ClientKind.Invoke(path))
+			string text = TextJoin.Append(path, StringTable.Get(1018));
+			if (FilePresence.Exists(path))
 			{
-				Holder139.Invoke(text);
-				while (ClientKind.Invoke(text))
+				FileRemoval.Delete(text);
+				while (FilePresence.Exists(text))
 				{
-					Holder61.Invoke(Constants.Get(196));
+					ThreadPause.Sleep(Constants.Get(196));
 				}
-				Holder78.Invoke(path, text);
-				FileSecurity security = InputQueueHolder.Invoke(text);
-				FenceKind.Call(security, Constants.Get(200) != 0, Constants.Get(204) != 0);
-				InstanceHolder088.Invoke(text, security);
+				FileCopy.Copy(path, text);
+				FileSecurity security = FileAccessControl.Get(text);
+				AccessRuleProtection.Set(security, Constants.Get(200) != 0, Constants.Get(204) != 0);
+				FileAccessControlSetter.Set(text, security);
 			}
 		}
 	}

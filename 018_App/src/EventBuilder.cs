@@ -27,7 +27,7 @@ namespace App
         }
 
         /// <summary>
-        /// Timed requests pass timestamp to TokenBucket after the request is built, so any headers
+        /// Timed requests pass timestamp to RequestIfModifiedSinceSetter after the request is built, so any headers
         /// or fields it sets sit alongside the standard ones. A null timestamp is passed through as
         /// is.
         /// </summary>
@@ -40,14 +40,14 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(2772));
             args[Constants.Get(2776)] = id.ToString();
             ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            TokenBucket.Invoke(temp, timestamp);
-            // A new options dictionary is made for each request. The key at 9032 takes Holder14's
+            RequestIfModifiedSinceSetter.Set(temp, timestamp);
+            // A new options dictionary is made for each request. The key at 9032 takes GuidFactory's
             // value at call time, so two requests built at different moments may differ.
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
             // The merge happens after BuildRequest, so merged options come after the standard
             // headers.
-            PropertyMerger.Invoke(temp, CustomOptions);
+            RequestQueryParametersSetter.Set(temp, CustomOptions);
             return temp;
         }
 
@@ -61,9 +61,9 @@ namespace App
             args[Constants.Get(2808)] = id.ToString();
             args[Constants.Get(2812)] = name;
             ApiRequest first = BuildRequest(method, path, version, mode, args);
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(first, CustomOptions);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(first, CustomOptions);
             return first;
         }
 
@@ -76,10 +76,10 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(2840));
             args[Constants.Get(2844)] = id.ToString();
             ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            TokenBucket.Invoke(temp, timestamp);
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(temp, CustomOptions);
+            RequestIfModifiedSinceSetter.Set(temp, timestamp);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(temp, CustomOptions);
             return temp;
         }
 
@@ -125,12 +125,12 @@ namespace App
                 object[] args = ObjectArrayFactory.Create(Constants.Get(2908));
                 args[Constants.Get(2912)] = id.ToString();
                 args[Constants.Get(2916)] = key;
-                args[Constants.Get(2920)] = BadgeKind.Invoke(StaticHolder45.Invoke(week), Constants.Get(2924), Constants.Get(2928));
+                args[Constants.Get(2920)] = TextPart.Substring(ObjectText.From(week), Constants.Get(2924), Constants.Get(2928));
                 temp = BuildRequest(verb, path, version, mode, args);
             }
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(temp, CustomOptions);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(temp, CustomOptions);
             return temp;
         }
 
@@ -161,10 +161,10 @@ namespace App
             }
             temp[val] = flagText;
             ApiRequest temp_2 = BuildRequest(method, path, version, mode, args);
-            TokenBucket.Invoke(temp_2, timestamp);
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(temp_2, CustomOptions);
+            RequestIfModifiedSinceSetter.Set(temp_2, timestamp);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(temp_2, CustomOptions);
             return temp_2;
         }
 
@@ -178,9 +178,9 @@ namespace App
             args[Constants.Get(2996)] = id.ToString();
             args[Constants.Get(3000)] = text;
             ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(temp, CustomOptions);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(temp, CustomOptions);
             return temp;
         }
 
@@ -198,19 +198,19 @@ namespace App
             args[Constants.Get(3032)] = id.ToString();
             args[Constants.Get(3036)] = text;
             ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(temp, CustomOptions);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(temp, CustomOptions);
             // end stays empty, so any range added below has no upper bound.
             System.Nullable<long> end = default(System.Nullable<long>);
             // A range is added only when size has a value and is above the threshold. A null or
             // small size leaves the request without range headers.
-            if (StaticHolder85.Call(ref size))
+            if (NullableLongCheck.HasValue(ref size))
             {
-                if (ChannelRouteHolder.Call(ref size) > Constants.Get(3040))
+                if (NullableLongValue.Get(ref size) > Constants.Get(3040))
                 {
                     ApiRequest temp_2 = temp;
-                    long start = ChannelRouteHolder.Call(ref size);
+                    long start = NullableLongValue.Get(ref size);
                     NullableLongResetter.Reset(ref end);
                     // ApplyRange runs after the custom options are merged, so the range headers
                     // are added on top of the finished request.
@@ -233,10 +233,10 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(3068));
             args[Constants.Get(3072)] = text;
             ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            TokenBucket.Invoke(temp, timestamp);
-            System.Collections.Generic.Dictionary<string, string> CustomOptions = Holder34.Call();
-            InstanceHolder035.Invoke(CustomOptions, StringTable.Get(9032), Holder14.Call().ToString());
-            PropertyMerger.Invoke(temp, CustomOptions);
+            RequestIfModifiedSinceSetter.Set(temp, timestamp);
+            System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
+            StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
+            RequestQueryParametersSetter.Set(temp, CustomOptions);
             return temp;
         }
 
@@ -259,7 +259,7 @@ namespace App
             // The flag argument takes one of two constants, depending on the entry test. The slot
             // it fills is at Constants.Get(3120), which is set after the branch rather than in
             // argument order.
-            if (!ZipArchiver.Invoke(PaymentHolder.Invoke(entry)))
+            if (!PolicyVersionIsBase.Get(PackageEntryVersion.Get(entry)))
             {
                 flagValue = Constants.Get(3124);
             }
@@ -268,15 +268,15 @@ namespace App
                 flagValue = Constants.Get(3128);
             }
             args[Constants.Get(3120)] = flagValue;
-            args[Constants.Get(3132)] = JsonSerializerCache.Invoke(entry);
+            args[Constants.Get(3132)] = PackageEntryFormat.Get(entry);
             ApiRequest temp = BuildRequest(method, path, version, mode, args);
             System.Nullable<long> end = default(System.Nullable<long>);
-            if (StaticHolder85.Call(ref size))
+            if (NullableLongCheck.HasValue(ref size))
             {
-                if (ChannelRouteHolder.Call(ref size) > Constants.Get(3136))
+                if (NullableLongValue.Get(ref size) > Constants.Get(3136))
                 {
                     ApiRequest temp_2 = temp;
-                    long start = ChannelRouteHolder.Call(ref size);
+                    long start = NullableLongValue.Get(ref size);
                     NullableLongResetter.Reset(ref end);
                     ApplyRange(temp_2, start, end);
                 }
@@ -300,7 +300,7 @@ namespace App
             args[Constants.Get(3176)] = entry.Kind.Major;
             args[Constants.Get(3180)] = entry.Kind.Minor;
             int flagValue;
-            if (!ZipArchiver.Invoke(PaymentHolder.Invoke(entry)))
+            if (!PolicyVersionIsBase.Get(PackageEntryVersion.Get(entry)))
             {
                 flagValue = Constants.Get(3188);
             }
@@ -309,7 +309,7 @@ namespace App
                 flagValue = Constants.Get(3192);
             }
             args[Constants.Get(3184)] = flagValue;
-            args[Constants.Get(3196)] = JsonSerializerCache.Invoke(entry);
+            args[Constants.Get(3196)] = PackageEntryFormat.Get(entry);
             return BuildRequest(method, path, version, mode, args);
         }
 
@@ -323,15 +323,15 @@ namespace App
         {
             System.Collections.Generic.List<PackageEntry> L = System.Linq.Enumerable.ToList<PackageEntry>(entries);
             System.Guid BaseMd5 = System.Linq.Enumerable.First<PackageEntry>(entries).Identifier;
-            System.Text.StringBuilder builder = InstanceHolder073.Call();
+            System.Text.StringBuilder builder = StringBuilderFactory.Create();
             // List<T>.Enumerator is a struct, so it is passed by ref to advance and to read
             // Current. A copy would not move the loop forward, and the loop would not end.
-            System.Collections.Generic.List<PackageEntry>.Enumerator E = GridLayout.Invoke(L);
+            System.Collections.Generic.List<PackageEntry>.Enumerator E = PackageEntryEnumerator.Get(L);
             try
             {
-                while (Holder094.Call(ref E))
+                while (PackageEntryEnumeratorMove.Next(ref E))
                 {
-                    PackageEntry feature = EnumeratorCurrent2.Call(ref E);
+                    PackageEntry feature = PackageEntryEnumeratorCurrent.Get(ref E);
                     string format = StringTable.Get(6518);
                     object[] args = ObjectArrayFactory.Create(Constants.Get(3200));
                     args[Constants.Get(3204)] = feature.Name;
@@ -340,10 +340,10 @@ namespace App
                     // The flag value for each entry comes from the same test as in
                     // CreateSampleItem, so the per-entry request and the summary report each entry
                     // the same way.
-                    args[Constants.Get(3216)] = ZipArchiver.Invoke(PaymentHolder.Invoke(feature)) ? Constants.Get(3224) : Constants.Get(3220);
-                    args[Constants.Get(3228)] = JsonSerializerCache.Invoke(feature);
-                    string andAppend = InputHolder.Call(format, args);
-                    System.Text.StringBuilder temp = BuilderAppender.Invoke(builder, andAppend);
+                    args[Constants.Get(3216)] = PolicyVersionIsBase.Get(PackageEntryVersion.Get(feature)) ? Constants.Get(3224) : Constants.Get(3220);
+                    args[Constants.Get(3228)] = PackageEntryFormat.Get(feature);
+                    string andAppend = ArgsFormat.Format(format, args);
+                    System.Text.StringBuilder temp = BuilderAppender.Append(builder, andAppend);
                 }
             }
             finally
@@ -353,7 +353,7 @@ namespace App
             string path = StringTable.Get(9278);
             decimal version = new decimal(Constants.Get(3232), Constants.Get(3236), Constants.Get(3240), Constants.Get(3244) != 0, (byte)Constants.Get(3248));
             Mode mode = (Mode)Constants.Get(3252);
-            string val = StaticHolder45.Invoke(builder);
+            string val = ObjectText.From(builder);
             object[] pathArgs = ObjectArrayFactory.Create(Constants.Get(3256));
             pathArgs[Constants.Get(3260)] = BaseMd5;
             return BuildRequestWithBody(path, version, mode, val, pathArgs);
@@ -367,7 +367,7 @@ namespace App
         /// <summary>
         /// Common builder for requests with no body. Each argument is turned into a string before
         /// it is stored, so callers may pass Guids, ints or serialised objects. The standard header
-        /// is added to every request. The second header is added only while NoticeKind.Call()
+        /// is added to every request. The second header is added only while BlobCdnDisabled.Get()
         /// returns true, and that is checked each time a request is built.
         /// </summary>
         private static ApiRequest BuildRequest(string method, string path, decimal version, Mode mode, params object[] args)
@@ -375,23 +375,23 @@ namespace App
             string temp = path;
             char[] temp_2 = CharArrayFactory.Create(Constants.Get(3288));
             temp_2[Constants.Get(3292)] = (char)Constants.Get(3296);
-            path = StaticHolder24.Invoke(temp, temp_2);
+            path = TextTrim.Trim(temp, temp_2);
             ApiRequest Return = new ApiRequest();
-            Holder085.Invoke(Return, path);
+            RequestActionPathSetter.Set(Return, path);
             // The string conversion runs eagerly through ToArray. A later change to the args array
             // does not alter the stored arguments.
-            IconSetHolder.Invoke(Return, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
+            RequestParametersSetter.Set(Return, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
                         {
-                            return StaticHolder45.Invoke(x);
+                            return ObjectText.From(x);
                         })));
-            DescriptionWriter.Invoke(Return, method);
-            InstanceHolder007.Invoke(Return, version);
-            Holder078.Invoke(Return, mode);
+            RequestMethodSetter.Set(Return, method);
+            RequestApiVersionSetter.Set(Return, version);
+            RequestUseTokenSetter.Set(Return, mode);
             ApiRequest temp_3 = Return;
-            InstanceHolder035.Invoke(HeaderKind.Invoke(temp_3), StringTable.Get(9340), StringTable.Get(9369));
-            if (NoticeKind.Call())
+            StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9340), StringTable.Get(9369));
+            if (BlobCdnDisabled.Get())
             {
-                InstanceHolder035.Invoke(HeaderKind.Invoke(temp_3), StringTable.Get(9382), StringTable.Get(9178));
+                StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9382), StringTable.Get(9178));
             }
             return Return;
         }
@@ -406,22 +406,22 @@ namespace App
             string temp = path;
             char[] temp_2 = CharArrayFactory.Create(Constants.Get(3300));
             temp_2[Constants.Get(3304)] = (char)Constants.Get(3308);
-            path = StaticHolder24.Invoke(temp, temp_2);
+            path = TextTrim.Trim(temp, temp_2);
             ApiRequest Return = new ApiRequest();
-            Holder085.Invoke(Return, path);
-            IconSetHolder.Invoke(Return, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
+            RequestActionPathSetter.Set(Return, path);
+            RequestParametersSetter.Set(Return, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
                         {
-                            return StaticHolder45.Invoke(x);
+                            return ObjectText.From(x);
                         })));
-            DescriptionWriter.Invoke(Return, StringTable.Get(9413));
-            Holder093.Invoke(Return, body);
-            InstanceHolder007.Invoke(Return, version);
-            Holder078.Invoke(Return, mode);
+            RequestMethodSetter.Set(Return, StringTable.Get(9413));
+            RequestPostDataSetter.Set(Return, body);
+            RequestApiVersionSetter.Set(Return, version);
+            RequestUseTokenSetter.Set(Return, mode);
             ApiRequest temp_3 = Return;
-            InstanceHolder035.Invoke(HeaderKind.Invoke(temp_3), StringTable.Get(9340), StringTable.Get(9369));
-            if (NoticeKind.Call())
+            StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9340), StringTable.Get(9369));
+            if (BlobCdnDisabled.Get())
             {
-                InstanceHolder035.Invoke(HeaderKind.Invoke(temp_3), StringTable.Get(9382), StringTable.Get(9178));
+                StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9382), StringTable.Get(9178));
             }
             return Return;
         }
@@ -434,14 +434,14 @@ namespace App
         /// </summary>
         private static void ApplyRange(ApiRequest request, long start, System.Nullable<long> end = null)
         {
-            string range = Holder1242.Call(StringTable.Get(9422), start);
-            if (StaticHolder85.Call(ref end))
+            string range = LongFormat.Format(StringTable.Get(9422), start);
+            if (NullableLongCheck.HasValue(ref end))
             {
-                range = FunnelKind.Call(range, end.ToString());
+                range = TextJoin.Concat(range, end.ToString());
             }
-            InstanceHolder035.Invoke(HeaderKind.Invoke(request), StringTable.Get(9443), range);
-            InstanceHolder035.Invoke(HeaderKind.Invoke(request), StringTable.Get(9454), range);
-            InstanceHolder035.Invoke(HeaderKind.Invoke(request), StringTable.Get(9475), StringTable.Get(9500));
+            StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9443), range);
+            StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9454), range);
+            StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9475), StringTable.Get(9500));
         }
     }
 }

@@ -13,9 +13,9 @@ namespace App {
     private bool _disposeAfterInstallation;
     private System.Lazy<ChartCell> _manifest;
     public InstalledPackage(IPolicyVersion version, string rootPath) : this() {
-      Holder002.Invoke(this, version);
-      InstanceHolder081.Invoke(this, rootPath);
-      DisposalFlagHolder.Invoke(this, Constants.Get(1208) != 0);
+      PackageVersionSetter.Set(this, version);
+      PackageRootPathSetter.Set(this, rootPath);
+      PackageDisposalSetter.Set(this, Constants.Get(1208) != 0);
     }
     private InstalledPackage() {
       // The manifest is built on first read of Manifest and reused after that, so a package that
@@ -39,7 +39,7 @@ namespace App {
     /// explicit delete, does nothing more.
     /// </summary>
     public void DeleteRootDirectory() {
-      if (ExistenceChecker.Invoke(FeatureFlagHolder.Invoke(this))) { InstanceHolder026.Invoke(FeatureFlagHolder.Invoke(this), Constants.Get(1204) != 0); }
+      if (DirectoryPresence.Exists(PackageRootPath.Get(this))) { DirectoryRemoval.Delete(PackageRootPath.Get(this), Constants.Get(1204) != 0); }
     }
     public void Dispose() {
       DeleteRootDirectory();
@@ -47,7 +47,7 @@ namespace App {
     ///<summary> Created on first access; may be accessed multiple times.
     ///</summary>
     public ChartCell Manifest {
-      get { return LazyReader.Apply(_manifest); }
+      get { return LazyReader.Get(_manifest); }
     }
     /// <summary>
     /// Set once a package builder has taken the package.
@@ -104,8 +104,8 @@ namespace App {
     private Revision _versionOfLatestBase;
     private System.Collections.Generic.List<ChartCell> _candidates = new System.Collections.Generic.List<ChartCell>();
     public PackageNode(string cellName, CellFactory factory) {
-      Holder84.Invoke(this, cellName);
-      StaticHolder117.Invoke(this, factory.FindItem(RecordCache.Invoke(this)));
+      NodeCellNameSetter.Set(this, cellName);
+      NodeCatCellSetter.Set(this, factory.FindItem(NodeCellName.Get(this)));
     }
     public string CellName {
       get { return _cellName; }
@@ -129,10 +129,10 @@ namespace App {
       // A candidate is accepted only if it belongs to this cell and either matches the latest base
       // edition or passes the second check. Accepted candidates that carry an update application
       // date replace the recorded latest base.
-      if (RefundHolder.Invoke(SetHolder.Apply(candidate), RecordCache.Invoke(this))) {
-        if (PairEqualityChecker.AreEqual(candidate.Edition, LatestBaseReader.Invoke(this)) || StaticHolder104.Apply(candidate) == 0) {
-          if (candidate.HasUpdateApplicationDate) { GoodsReceiptHolder.Invoke(this, candidate.Edition); }
-          CandidateListAppender.Apply(_candidates, candidate);
+      if (TextEquality.Same(ChartCellName.Read(candidate), NodeCellName.Get(this))) {
+        if (RevisionEquality.AreEqual(candidate.Edition, NodeLatestBase.Get(this)) || ChartCellUpdateNumber.Get(candidate) == 0) {
+          if (candidate.HasUpdateApplicationDate) { NodeLatestBaseSetter.Set(this, candidate.Edition); }
+          CandidateListAppender.Add(_candidates, candidate);
           return Constants.Get(1212) != 0;
         }
       }
@@ -152,13 +152,13 @@ namespace App {
       Revision first = System.Linq.Enumerable.First<Revision>(editions);
       // The series counts only when the first remaining edition matches the latest base, and then
       // only if it forms one chunk.
-      if (StaticHolder137.Invoke(ref first, LatestBaseReader.Invoke(this))) { return System.Linq.Enumerable.Count<System.Collections.Generic.IList<Revision>>(series) == Constants.Get(1220); }
+      if (RevisionRefEquality.AreEqual(ref first, NodeLatestBase.Get(this))) { return System.Linq.Enumerable.Count<System.Collections.Generic.IList<Revision>>(series) == Constants.Get(1220); }
       return Constants.Get(1224) != 0;
     }
     private bool ShouldSkip(ChartCell candidate) {
-      if (OrderedEqualityChecker.AreEqual(candidate.Edition, LatestBaseReader.Invoke(this))) {
-        System.Nullable<bool> edge = EdgeDetector.Apply(candidate);
-        return (InstanceHolder047.Invoke(ref edge, Constants.Get(1228) != 0) ? 1 : 0) == Constants.Get(1232);
+      if (EditionEquality.AreEqual(candidate.Edition, NodeLatestBase.Get(this))) {
+        System.Nullable<bool> edge = ChartCellWithdrawal.Get(candidate);
+        return (NullableBoolValue.GetOrDefault(ref edge, Constants.Get(1228) != 0) ? 1 : 0) == Constants.Get(1232);
       }
       return Constants.Get(1236) != 0;
     }

@@ -31,7 +31,7 @@ namespace App
             // enumerates the sequence once and snapshots it, so later changes to the source do not
             // reorder or change Children. A null sequence throws before any field other than
             // metric is set.
-            this.children = children.OrderBy(version => Holder138.Get(version)).ToList();
+            this.children = children.OrderBy(version => PolicyVersionNumber.Get(version)).ToList();
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace App
         {
             // The layout header is read first, before any record, so the loop below starts reading
             // at the first record in the cursor.
-            layout = FeeHolder.ReadLayout(cursor);
+            layout = CursorLayout.Get(cursor);
             // Reads until ReadNext returns null; all records are loaded in the constructor.
             for (Node node = cursor.ReadNext(); node != null; node = cursor.ReadNext())
             {
@@ -33,10 +33,10 @@ namespace App
         /// </summary>
         internal System.Collections.Generic.List<PackageManifest> CreateViews()
         {
-            var views = HotkeyBindingHolder.Create();
+            var views = ManifestListFactory.Create();
             foreach (var node in nodes)
             {
-                StaticHolder71.Add(views, new PackageManifest(node));
+                ManifestListAdder.Add(views, new PackageManifest(node));
             }
             return views;
         }

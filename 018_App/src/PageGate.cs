@@ -51,7 +51,7 @@ namespace App
         {
             // A failed fetch leaves this value in the cache, so if it is non-null, later calls
             // return it without fetching again.
-            cached = StaticHolder10.Reader;
+            cached = UnsetCacheKey.Value;
             try
             {
                 cached = await source.CheckForUpdateAsync();

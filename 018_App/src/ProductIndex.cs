@@ -17,8 +17,8 @@ namespace App
 		{
 			IList<IMetric> entries = source.ItemList;
 			// ToDictionary throws on a repeated code, so every entry must have a distinct key.
-			this.namesByCode = Enumerable.ToDictionary<IMetric, string, string>(entries, (IMetric entry) => InstanceHolder105.Get(entry), (IMetric entry) => InstanceHolder097.Get(entry));
-			this.lookup = Enumerable.ToLookup<KeyValuePair<string, string>, string, string>(this.namesByCode, (KeyValuePair<string, string> pair) => ContextKind.Invoke(ref pair), (KeyValuePair<string, string> pair) => PairValueOf.Invoke(ref pair));
+			this.namesByCode = Enumerable.ToDictionary<IMetric, string, string>(entries, (IMetric entry) => MetricName.Get(entry), (IMetric entry) => MetricUnit.Get(entry));
+			this.lookup = Enumerable.ToLookup<KeyValuePair<string, string>, string, string>(this.namesByCode, (KeyValuePair<string, string> pair) => PairValue.Get(ref pair), (KeyValuePair<string, string> pair) => PairKey.Get(ref pair));
 		}
 
 		public string Resolve(string key)

@@ -17,28 +17,28 @@ namespace App
     {
     }
 
-    internal sealed class RefundHolder
+    internal sealed class TextEquality
     {
         internal static bool AreEqual(string a, string b) => string.Equals(a, b);
-        internal static bool Invoke(string a, string b) => string.Equals(a, b);
-        internal static bool Call(string a, string b) => string.Equals(a, b);
+        internal static bool Same(string a, string b) => string.Equals(a, b);
+        internal static bool Matches(string a, string b) => string.Equals(a, b);
     }
 
-    internal sealed class InstanceHolder105
+    internal sealed class MetricName
     {
-        internal static string Invoke(IMetric metric) => metric.Name;
+        internal static string Read(IMetric metric) => metric.Name;
         internal static string Get(IMetric metric) => metric.Name;
     }
 
-    internal sealed class InstanceHolder097
+    internal sealed class MetricUnit
     {
         internal static string Get(IMetric metric) => metric.Unit;
-        internal static string Invoke(IMetric metric) => metric.Unit;
+        internal static string Read(IMetric metric) => metric.Unit;
     }
 
-    internal sealed class InstanceHolder005
+    internal sealed class PredicateCheck
     {
-        internal static bool Invoke(Predicate<IMetric> predicate, IMetric item) => predicate(item);
+        internal static bool Test(Predicate<IMetric> predicate, IMetric item) => predicate(item);
     }
 
     internal sealed class GuidComparer
@@ -52,157 +52,157 @@ namespace App
         internal static Guid Get(IMetricProvider provider) => provider.Id;
     }
 
-    internal sealed class Holder013
+    internal sealed class MetricProvider
     {
-        internal static IMetricProvider Invoke(IMetric metric) => metric.Provider;
+        internal static IMetricProvider Get(IMetric metric) => metric.Provider;
     }
 
-    internal sealed class ClockHolder
+    internal sealed class MetricSuppressed
     {
-        internal static bool Invoke(IMetric metric) => metric.Suppressed;
+        internal static bool Get(IMetric metric) => metric.Suppressed;
     }
 
-    internal sealed class ItemLookupCheck
+    internal sealed class ProductAvailability
     {
         internal static bool Get(Product product) => product.IsAvailable;
-        internal static bool Invoke(Product product) => product.IsAvailable;
+        internal static bool Read(Product product) => product.IsAvailable;
     }
 
-    internal sealed class SetHolder
+    internal sealed class ChartCellName
     {
-        internal static string c346ceda8bbdb86cf1d909e3fcced6f6d(ChartCell cell) => cell.CellName;
-        internal static string Apply(ChartCell cell) => cell.CellName;
+        internal static string Get(ChartCell cell) => cell.CellName;
+        internal static string Read(ChartCell cell) => cell.CellName;
     }
 
-    internal sealed class MouseCaptureHolder
+    internal sealed class ChartCellIssueDate
     {
-        internal static DateTime c346ceda8bbdb86cf1d909e3fcced6f6d(ChartCell cell) => cell.IssueDate;
+        internal static DateTime Get(ChartCell cell) => cell.IssueDate;
     }
 
-    internal sealed class InstanceHolder114
+    internal sealed class ChartCellUpdateDate
     {
-        internal static DateTime? c346ceda8bbdb86cf1d909e3fcced6f6d(ChartCell cell) => cell.UADT;
+        internal static DateTime? Get(ChartCell cell) => cell.UADT;
     }
 
-    internal sealed class RecordCache
+    internal sealed class NodeCellName
     {
-        internal static string Invoke(PackageNode node) => node.CellName;
+        internal static string Get(PackageNode node) => node.CellName;
     }
 
-    internal sealed class PairEqualityChecker
-    {
-        internal static bool AreEqual(Revision a, Revision b) => a.Equals(b);
-    }
-
-    internal sealed class OrderedEqualityChecker
+    internal sealed class RevisionEquality
     {
         internal static bool AreEqual(Revision a, Revision b) => a.Equals(b);
     }
 
-    internal sealed class StaticHolder137
+    internal sealed class EditionEquality
     {
-        internal static bool Invoke(ref Revision a, Revision b) => a.Equals(b);
+        internal static bool AreEqual(Revision a, Revision b) => a.Equals(b);
     }
 
-    internal sealed class LatestBaseReader
+    internal sealed class RevisionRefEquality
     {
-        internal static Revision Invoke(PackageNode node) => node.VersionOfLatestBase;
+        internal static bool AreEqual(ref Revision a, Revision b) => a.Equals(b);
     }
 
-    internal sealed class GoodsReceiptHolder
+    internal sealed class NodeLatestBase
     {
-        internal static void Invoke(PackageNode node, Revision edition) => node.VersionOfLatestBase = edition;
+        internal static Revision Get(PackageNode node) => node.VersionOfLatestBase;
     }
 
-    internal sealed class StaticHolder104
+    internal sealed class NodeLatestBaseSetter
     {
-        internal static int Apply(ChartCell cell) => cell.UpdateNumber;
+        internal static void Set(PackageNode node, Revision edition) => node.VersionOfLatestBase = edition;
+    }
+
+    internal sealed class ChartCellUpdateNumber
+    {
+        internal static int Get(ChartCell cell) => cell.UpdateNumber;
     }
 
     internal sealed class CandidateListAppender
     {
-        internal static void Apply(List<ChartCell> list, ChartCell cell) => list.Add(cell);
+        internal static void Add(List<ChartCell> list, ChartCell cell) => list.Add(cell);
     }
 
-    internal sealed class EdgeDetector
+    internal sealed class ChartCellWithdrawal
     {
-        internal static bool? Apply(ChartCell cell) => cell.IsWithdrawal;
+        internal static bool? Get(ChartCell cell) => cell.IsWithdrawal;
     }
 
-    internal sealed class InstanceHolder047
+    internal sealed class NullableBoolValue
     {
-        internal static bool Invoke(ref bool? value, bool defaultValue) => value.GetValueOrDefault(defaultValue);
+        internal static bool GetOrDefault(ref bool? value, bool defaultValue) => value.GetValueOrDefault(defaultValue);
     }
 
-    internal sealed class Holder002
+    internal sealed class PackageVersionSetter
     {
-        internal static void Invoke(InstalledPackage package, IPolicyVersion version) => package.Version = version;
+        internal static void Set(InstalledPackage package, IPolicyVersion version) => package.Version = version;
     }
 
-    internal sealed class InstanceHolder081
+    internal sealed class PackageRootPathSetter
     {
-        internal static void Invoke(InstalledPackage package, string rootPath) => package.RootPath = rootPath;
+        internal static void Set(InstalledPackage package, string rootPath) => package.RootPath = rootPath;
     }
 
-    internal sealed class DisposalFlagHolder
+    internal sealed class PackageDisposalSetter
     {
-        internal static void Invoke(InstalledPackage package, bool value) => package.DisposeAfterInstallation = value;
+        internal static void Set(InstalledPackage package, bool value) => package.DisposeAfterInstallation = value;
     }
 
-    internal sealed class FeatureFlagHolder
+    internal sealed class PackageRootPath
     {
-        internal static string Invoke(InstalledPackage package) => package.RootPath;
+        internal static string Get(InstalledPackage package) => package.RootPath;
     }
 
-    internal sealed class ExistenceChecker
+    internal sealed class DirectoryPresence
     {
-        internal static bool Invoke(string path) => Directory.Exists(path);
+        internal static bool Exists(string path) => Directory.Exists(path);
     }
 
-    internal sealed class InstanceHolder026
+    internal sealed class DirectoryRemoval
     {
-        internal static void Invoke(string path, bool recursive) => Directory.Delete(path, recursive);
+        internal static void Delete(string path, bool recursive) => Directory.Delete(path, recursive);
     }
 
     internal sealed class LazyReader
     {
-        internal static ChartCell Apply(Lazy<ChartCell> lazy) => lazy.Value;
+        internal static ChartCell Get(Lazy<ChartCell> lazy) => lazy.Value;
     }
 
-    internal sealed class Holder84
+    internal sealed class NodeCellNameSetter
     {
-        internal static void Invoke(PackageNode node, string cellName) => node.CellName = cellName;
+        internal static void Set(PackageNode node, string cellName) => node.CellName = cellName;
     }
 
-    internal sealed class StaticHolder117
+    internal sealed class NodeCatCellSetter
     {
-        internal static void Invoke(PackageNode node, IMetric cell) => node.CatCell = cell;
+        internal static void Set(PackageNode node, IMetric cell) => node.CatCell = cell;
     }
 
-    internal sealed class Holder138
+    internal sealed class PolicyVersionNumber
     {
         internal static Revision Get(IPolicyVersion version) => version.VersionNumber;
-        internal static Revision Invoke(IPolicyVersion version) => version.VersionNumber;
+        internal static Revision Read(IPolicyVersion version) => version.VersionNumber;
     }
 
-    internal sealed class StaticHolder10
+    internal sealed class UnsetCacheKey
     {
-        internal static CacheKey Reader;
+        internal static CacheKey Value;
     }
 
-    internal sealed class ContextKind
+    internal sealed class PairValue
     {
-        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Value;
+        internal static string Get(ref KeyValuePair<string, string> pair) => pair.Value;
     }
 
-    internal sealed class PairValueOf
+    internal sealed class PairKey
     {
-        internal static string Invoke(ref KeyValuePair<string, string> pair) => pair.Key;
+        internal static string Get(ref KeyValuePair<string, string> pair) => pair.Key;
     }
 
-    internal sealed class FeeHolder
+    internal sealed class CursorLayout
     {
-        internal static FileLayout ReadLayout(NodeCursor cursor) => cursor.DataDescriptiveRecord;
+        internal static FileLayout Get(NodeCursor cursor) => cursor.DataDescriptiveRecord;
     }
 
     internal sealed class ListAdder
@@ -210,12 +210,12 @@ namespace App
         internal static void Add(List<Node> nodes, Node node) => nodes.Add(node);
     }
 
-    internal sealed class HotkeyBindingHolder
+    internal sealed class ManifestListFactory
     {
         internal static List<PackageManifest> Create() => new List<PackageManifest>();
     }
 
-    internal sealed class StaticHolder71
+    internal sealed class ManifestListAdder
     {
         internal static void Add(List<PackageManifest> list, PackageManifest manifest) => list.Add(manifest);
     }
@@ -235,49 +235,49 @@ namespace App
         internal static char[] Create(int length) => new char[length];
     }
 
-    internal sealed class TokenBucket
+    internal sealed class RequestIfModifiedSinceSetter
     {
-        internal static void Invoke(ApiRequest request, DateTime? timestamp) => request.IfModifiedSince = timestamp;
+        internal static void Set(ApiRequest request, DateTime? timestamp) => request.IfModifiedSince = timestamp;
     }
 
-    internal sealed class Holder34
+    internal sealed class StringDictionaryFactory
     {
-        internal static Dictionary<string, string> Call() => new Dictionary<string, string>();
+        internal static Dictionary<string, string> Create() => new Dictionary<string, string>();
     }
 
-    internal sealed class InstanceHolder035
+    internal sealed class StringDictionaryAdder
     {
-        internal static void Invoke(Dictionary<string, string> values, string key, string value) => values.Add(key, value);
+        internal static void Add(Dictionary<string, string> values, string key, string value) => values.Add(key, value);
     }
 
-    internal sealed class Holder14
+    internal sealed class GuidFactory
     {
-        internal static Guid Call() => Guid.NewGuid();
+        internal static Guid NewGuid() => Guid.NewGuid();
     }
 
-    internal sealed class PropertyMerger
+    internal sealed class RequestQueryParametersSetter
     {
-        internal static void Invoke(ApiRequest request, Dictionary<string, string> options) => request.QueryStringParameters = options;
+        internal static void Set(ApiRequest request, Dictionary<string, string> options) => request.QueryStringParameters = options;
     }
 
-    internal sealed class BadgeKind
+    internal sealed class TextPart
     {
-        internal static string Invoke(string text, int start, int length) => text.Substring(start, length);
+        internal static string Substring(string text, int start, int length) => text.Substring(start, length);
     }
 
-    internal sealed class StaticHolder45
+    internal sealed class ObjectText
     {
-        internal static string Invoke(object value) => value.ToString();
+        internal static string From(object value) => value.ToString();
     }
 
-    internal sealed class StaticHolder85
+    internal sealed class NullableLongCheck
     {
-        internal static bool Call(ref long? value) => value.HasValue;
+        internal static bool HasValue(ref long? value) => value.HasValue;
     }
 
-    internal sealed class ChannelRouteHolder
+    internal sealed class NullableLongValue
     {
-        internal static long Call(ref long? value) => value.Value;
+        internal static long Get(ref long? value) => value.Value;
     }
 
     internal sealed class NullableLongResetter
@@ -285,381 +285,381 @@ namespace App
         internal static void Reset(ref long? value) => value = null;
     }
 
-    internal sealed class PaymentHolder
+    internal sealed class PackageEntryVersion
     {
-        internal static IPolicyVersion Invoke(PackageEntry entry) => entry.Version;
-        internal static IPolicyVersion Apply(PackageEntry entry) => entry.Version;
+        internal static IPolicyVersion Get(PackageEntry entry) => entry.Version;
+        internal static IPolicyVersion Read(PackageEntry entry) => entry.Version;
     }
 
-    internal sealed class ZipArchiver
+    internal sealed class PolicyVersionIsBase
     {
-        internal static bool Invoke(IPolicyVersion version) => version.IsBase;
+        internal static bool Get(IPolicyVersion version) => version.IsBase;
     }
 
-    internal sealed class JsonSerializerCache
+    internal sealed class PackageEntryFormat
     {
-        internal static string Invoke(PackageEntry entry) => entry.Format;
-        internal static string Apply(PackageEntry entry) => entry.Format;
+        internal static string Get(PackageEntry entry) => entry.Format;
+        internal static string Read(PackageEntry entry) => entry.Format;
     }
 
-    internal sealed class InstanceHolder073
+    internal sealed class StringBuilderFactory
     {
-        internal static System.Text.StringBuilder Call() => new System.Text.StringBuilder();
+        internal static System.Text.StringBuilder Create() => new System.Text.StringBuilder();
     }
 
-    internal sealed class GridLayout
+    internal sealed class PackageEntryEnumerator
     {
-        internal static List<PackageEntry>.Enumerator Invoke(List<PackageEntry> list) => list.GetEnumerator();
+        internal static List<PackageEntry>.Enumerator Get(List<PackageEntry> list) => list.GetEnumerator();
     }
 
-    internal sealed class Holder094
+    internal sealed class PackageEntryEnumeratorMove
     {
-        internal static bool Call(ref List<PackageEntry>.Enumerator enumerator) => enumerator.MoveNext();
+        internal static bool Next(ref List<PackageEntry>.Enumerator enumerator) => enumerator.MoveNext();
     }
 
-    internal sealed class EnumeratorCurrent2
+    internal sealed class PackageEntryEnumeratorCurrent
     {
-        internal static PackageEntry Call(ref List<PackageEntry>.Enumerator enumerator) => enumerator.Current;
+        internal static PackageEntry Get(ref List<PackageEntry>.Enumerator enumerator) => enumerator.Current;
     }
 
-    internal sealed class InputHolder
+    internal sealed class ArgsFormat
     {
-        internal static string Call(string format, object[] args) => string.Format(format, args);
+        internal static string Format(string format, object[] args) => string.Format(format, args);
     }
 
     internal sealed class BuilderAppender
     {
-        internal static System.Text.StringBuilder Invoke(System.Text.StringBuilder builder, string text) => builder.Append(text);
+        internal static System.Text.StringBuilder Append(System.Text.StringBuilder builder, string text) => builder.Append(text);
     }
 
-    internal sealed class StaticHolder24
+    internal sealed class TextTrim
     {
-        internal static string Invoke(string text, char[] characters) => text.Trim(characters);
+        internal static string Trim(string text, char[] characters) => text.Trim(characters);
     }
 
-    internal sealed class Holder085
+    internal sealed class RequestActionPathSetter
     {
-        internal static void Invoke(ApiRequest request, string path) => request.ActionPath = path;
+        internal static void Set(ApiRequest request, string path) => request.ActionPath = path;
     }
 
-    internal sealed class IconSetHolder
+    internal sealed class RequestParametersSetter
     {
-        internal static void Invoke(ApiRequest request, string[] parameters) => request.Parameters = parameters;
+        internal static void Set(ApiRequest request, string[] parameters) => request.Parameters = parameters;
     }
 
-    internal sealed class DescriptionWriter
+    internal sealed class RequestMethodSetter
     {
-        internal static void Invoke(ApiRequest request, string method) => request.Method = method;
+        internal static void Set(ApiRequest request, string method) => request.Method = method;
     }
 
-    internal sealed class InstanceHolder007
+    internal sealed class RequestApiVersionSetter
     {
-        internal static void Invoke(ApiRequest request, decimal version) => request.ApiVersion = version;
+        internal static void Set(ApiRequest request, decimal version) => request.ApiVersion = version;
     }
 
-    internal sealed class Holder078
+    internal sealed class RequestUseTokenSetter
     {
-        internal static void Invoke(ApiRequest request, Mode mode) => request.UseToken = mode;
+        internal static void Set(ApiRequest request, Mode mode) => request.UseToken = mode;
     }
 
-    internal sealed class Holder093
+    internal sealed class RequestPostDataSetter
     {
-        internal static void Invoke(ApiRequest request, object body) => request.PostData = body;
+        internal static void Set(ApiRequest request, object body) => request.PostData = body;
     }
 
-    internal sealed class HeaderKind
+    internal sealed class RequestHeaders
     {
-        internal static Dictionary<string, string> Invoke(ApiRequest request) => request.Headers;
+        internal static Dictionary<string, string> Get(ApiRequest request) => request.Headers;
     }
 
-    internal sealed class NoticeKind
+    internal sealed class BlobCdnDisabled
     {
-        internal static bool Call() => EventBuilder.DisableBlobCDN;
+        internal static bool Get() => EventBuilder.DisableBlobCDN;
     }
 
-    internal sealed class Holder1242
+    internal sealed class LongFormat
     {
-        internal static string Call(string format, long value) => string.Format(format, value);
+        internal static string Format(string format, long value) => string.Format(format, value);
     }
 
-    internal sealed class FunnelKind
+    internal sealed class TextJoin
     {
-        internal static string Call(string first, string second) => string.Concat(first, second);
-        internal static string Invoke(string first, string second) => string.Concat(first, second);
+        internal static string Concat(string first, string second) => string.Concat(first, second);
+        internal static string Append(string first, string second) => string.Concat(first, second);
     }
 
-    internal sealed class InternalSingletonHolderOne
+    internal sealed class XDocumentFromStream
     {
-        internal static XDocument Call(Stream stream) => XDocument.Load(stream);
+        internal static XDocument Load(Stream stream) => XDocument.Load(stream);
     }
 
-    internal sealed class SearchIndex
+    internal sealed class XDocumentFromPath
     {
-        internal static XDocument Call(string uri) => XDocument.Load(uri);
+        internal static XDocument Load(string uri) => XDocument.Load(uri);
     }
 
-    internal sealed class NetworkProfile
+    internal sealed class XDocumentFromUri
     {
-        internal static XDocument Call(string uri) => XDocument.Load(uri);
+        internal static XDocument Load(string uri) => XDocument.Load(uri);
     }
 
-    internal sealed class ApprovalChainHolder
+    internal sealed class UriText
     {
-        internal static string Invoke(Uri uri) => uri.ToString();
+        internal static string From(Uri uri) => uri.ToString();
     }
 
-    internal sealed class DiffKind
+    internal sealed class DocumentRoot
     {
-        internal static XElement Invoke(XDocument document) => document.Root;
+        internal static XElement Get(XDocument document) => document.Root;
     }
 
-    internal sealed class BundleKind
+    internal sealed class XNameFactory
     {
-        internal static XName Call(string name) => XName.Get(name);
-        internal static XName Invoke(string name) => XName.Get(name);
+        internal static XName Get(string name) => XName.Get(name);
+        internal static XName Create(string name) => XName.Get(name);
     }
 
-    internal sealed class ElementSelector
+    internal sealed class ChildElement
     {
-        internal static XElement Invoke(XElement element, XName name) => element.Element(name);
+        internal static XElement Get(XElement element, XName name) => element.Element(name);
     }
 
-    internal sealed class SensorKind
+    internal sealed class ChildElements
     {
-        internal static IEnumerable<XElement> Invoke(XElement element, XName name) => element.Elements(name);
+        internal static IEnumerable<XElement> Get(XElement element, XName name) => element.Elements(name);
     }
 
-    internal sealed class SyncKind
+    internal sealed class ElementAttribute
     {
-        internal static XAttribute Invoke(XElement element, XName name) => element.Attribute(name);
-        internal static XAttribute Call(XElement element, XName name) => element.Attribute(name);
+        internal static XAttribute Get(XElement element, XName name) => element.Attribute(name);
+        internal static XAttribute Read(XElement element, XName name) => element.Attribute(name);
     }
 
-    internal sealed class MeterKind
+    internal sealed class AttributeValue
     {
-        internal static string Invoke(XAttribute attribute) => attribute.Value;
+        internal static string Get(XAttribute attribute) => attribute.Value;
     }
 
-    internal sealed class DownloadKind
+    internal sealed class ExactDate
     {
-        internal static DateTime Call(string text, string format, IFormatProvider provider) => DateTime.ParseExact(text, format, provider);
+        internal static DateTime Parse(string text, string format, IFormatProvider provider) => DateTime.ParseExact(text, format, provider);
     }
 
     internal sealed class CultureProvider
     {
-        internal static System.Globalization.CultureInfo Call() => System.Globalization.CultureInfo.InvariantCulture;
+        internal static System.Globalization.CultureInfo Invariant() => System.Globalization.CultureInfo.InvariantCulture;
     }
 
-    internal sealed class Holder016
+    internal sealed class ElementLong
     {
-        internal static long Call(XElement element) => (long)element;
+        internal static long From(XElement element) => (long)element;
     }
 
-    internal sealed class Holder25
+    internal sealed class ElementString
     {
-        internal static string Invoke(XElement element) => (string)element;
+        internal static string From(XElement element) => (string)element;
     }
 
-    internal sealed class TicketQueueHolder
+    internal sealed class AttributeDouble
     {
-        internal static double Call(XAttribute attribute) => (double)attribute;
+        internal static double From(XAttribute attribute) => (double)attribute;
     }
 
-    internal sealed class InstanceHolder061
+    internal sealed class SPointFactory
     {
-        internal static SPoint Call(double latitude, double longitude) => SPoint.FromDegs(latitude, longitude);
+        internal static SPoint FromDegs(double latitude, double longitude) => SPoint.FromDegs(latitude, longitude);
     }
 
-    internal sealed class AccessRule
+    internal sealed class ChartEntryCatalogNumberSetter
     {
-        internal static void Invoke(ChartEntry entry, string value) => entry.CatalogNumber = value;
+        internal static void Set(ChartEntry entry, string value) => entry.CatalogNumber = value;
     }
 
-    internal sealed class IconHolder
+    internal sealed class ChartEntryTitleSetter
     {
-        internal static void Invoke(ChartEntry entry, string value) => entry.Title = value;
+        internal static void Set(ChartEntry entry, string value) => entry.Title = value;
     }
 
-    internal sealed class InstanceHolder098
+    internal sealed class ChartEntryFileNameSetter
     {
-        internal static void Invoke(ChartEntry entry, string value) => entry.FileName = value;
+        internal static void Set(ChartEntry entry, string value) => entry.FileName = value;
     }
 
-    internal sealed class FieldHolder4
+    internal sealed class ChartEntryFileHashSetter
     {
-        internal static void Invoke(ChartEntry entry, string value) => entry.FileHash = value;
+        internal static void Set(ChartEntry entry, string value) => entry.FileHash = value;
     }
 
-    internal sealed class FieldHolder5
+    internal sealed class ChartEntryFileSizeSetter
     {
-        internal static void Invoke(ChartEntry entry, long value) => entry.FileSizeKB = value;
+        internal static void Set(ChartEntry entry, long value) => entry.FileSizeKB = value;
     }
 
-    internal sealed class TariffScheduleHolder
+    internal sealed class ChartEntryStatusSetter
     {
-        internal static void Invoke(ChartEntry entry, ChartStatusCode value) => entry.ChartStatus = value;
+        internal static void Set(ChartEntry entry, ChartStatusCode value) => entry.ChartStatus = value;
     }
 
-    internal sealed class Holder1232
+    internal sealed class ChartEntryStatusDateSetter
     {
-        internal static void Invoke(ChartEntry entry, DateTime value) => entry.ChartStatusDate = value;
+        internal static void Set(ChartEntry entry, DateTime value) => entry.ChartStatusDate = value;
     }
 
-    internal sealed class FieldHolder8
+    internal sealed class ChartEntryUsageSetter
     {
-        internal static void Invoke(ChartEntry entry, string value) => entry.Usage = value;
+        internal static void Set(ChartEntry entry, string value) => entry.Usage = value;
     }
 
-    internal sealed class Holder1372
+    internal sealed class ChartEntryLimitSetter
     {
-        internal static void Invoke(ChartEntry entry, LimitArea value) => entry.GeographicLimit = value;
+        internal static void Set(ChartEntry entry, LimitArea value) => entry.GeographicLimit = value;
     }
 
-    internal sealed class StaticHolder79
+    internal sealed class ChartEntryCatalogNumber
     {
-        internal static string Invoke(ChartEntry entry) => entry.CatalogNumber;
+        internal static string Get(ChartEntry entry) => entry.CatalogNumber;
     }
 
-    internal sealed class PricingHolder
+    internal sealed class ChartCatalogPricingSetter
     {
-        internal static void Invoke(ChartCatalog catalog, ProductCatalog pricing) => catalog.Pricing = pricing;
+        internal static void Set(ChartCatalog catalog, ProductCatalog pricing) => catalog.Pricing = pricing;
     }
 
-    internal sealed class TimerHolder
+    internal sealed class EntryMapKey
     {
-        internal static bool Invoke(Dictionary<string, ChartEntry> entries, string key) => entries.ContainsKey(key);
+        internal static bool Contains(Dictionary<string, ChartEntry> entries, string key) => entries.ContainsKey(key);
     }
 
-    internal sealed class StaticHolder93
+    internal sealed class EntryMapItem
     {
-        internal static ChartEntry Invoke(Dictionary<string, ChartEntry> entries, string key) => entries[key];
+        internal static ChartEntry Get(Dictionary<string, ChartEntry> entries, string key) => entries[key];
     }
 
-    internal sealed class RootPathSetter
+    internal sealed class CacheRootPathSetter
     {
-        internal static void Invoke(DiskCache cache, string path) => cache.RootPath = path;
+        internal static void Set(DiskCache cache, string path) => cache.RootPath = path;
     }
 
-    internal sealed class Holder43
+    internal sealed class CacheRootPath
     {
-        internal static string Invoke(DiskCache cache) => cache.RootPath;
+        internal static string Get(DiskCache cache) => cache.RootPath;
     }
 
-    internal sealed class CouponHolder
+    internal sealed class DirectoryCreation
     {
-        internal static DirectoryInfo Invoke(string path) => Directory.CreateDirectory(path);
+        internal static DirectoryInfo CreateDirectory(string path) => Directory.CreateDirectory(path);
     }
 
-    internal sealed class TunnelKind
+    internal sealed class PathJoin
     {
-        internal static string Invoke(string first, string second, string third) => Path.Combine(first, second, third);
+        internal static string Combine(string first, string second, string third) => Path.Combine(first, second, third);
     }
 
-    internal sealed class Holder1272
+    internal sealed class PathParent
     {
-        internal static string Invoke(string path) => Path.GetDirectoryName(path);
+        internal static string GetDirectoryName(string path) => Path.GetDirectoryName(path);
     }
 
-    internal sealed class ClientKind
+    internal sealed class FilePresence
     {
-        internal static bool Invoke(string path) => File.Exists(path);
+        internal static bool Exists(string path) => File.Exists(path);
     }
 
     internal sealed class TextFileReader
     {
-        internal static string Invoke(string path) => File.ReadAllText(path);
+        internal static string ReadAllText(string path) => File.ReadAllText(path);
     }
 
-    internal sealed class Holder012
+    internal sealed class XElementFromPath
     {
-        internal static XElement Invoke(string path) => XElement.Load(path);
+        internal static XElement Load(string path) => XElement.Load(path);
     }
 
-    internal sealed class WidgetPool
+    internal sealed class AttributeNullableDate
     {
-        internal static DateTime? Invoke(XAttribute attribute) => (DateTime?)attribute;
+        internal static DateTime? From(XAttribute attribute) => (DateTime?)attribute;
     }
 
-    internal sealed class MeterReadingHolder
+    internal sealed class TextFileWriter
     {
-        internal static void Invoke(string path, string content) => File.WriteAllText(path, content);
+        internal static void WriteAllText(string path, string content) => File.WriteAllText(path, content);
     }
 
-    internal sealed class InstanceHolder135
+    internal sealed class XElementFactory
     {
-        internal static XElement Invoke(XName name) => new XElement(name);
+        internal static XElement Create(XName name) => new XElement(name);
     }
 
-    internal sealed class Holder16
+    internal sealed class XAttributeFactory
     {
-        internal static XAttribute Invoke(XName name, object value) => new XAttribute(name, value);
+        internal static XAttribute Create(XName name, object value) => new XAttribute(name, value);
     }
 
-    internal sealed class Holder091
+    internal sealed class XElementAdder
     {
-        internal static void Call(XElement parent, object content) => parent.Add(content);
+        internal static void Add(XElement parent, object content) => parent.Add(content);
     }
 
-    internal sealed class QueueKind
+    internal sealed class XElementSaver
     {
-        internal static void Call(XElement root, string path) => root.Save(path);
+        internal static void Save(XElement root, string path) => root.Save(path);
     }
 
-    internal sealed class ColorPalette
+    internal sealed class FileInfoFactory
     {
-        internal static FileInfo Invoke(string path) => new FileInfo(path);
-        internal static FileInfo Call(string path) => new FileInfo(path);
+        internal static FileInfo Create(string path) => new FileInfo(path);
+        internal static FileInfo Make(string path) => new FileInfo(path);
     }
 
-    internal sealed class SignalKind
+    internal sealed class InfoPresence
     {
-        internal static bool Call(FileInfo file) => file.Exists;
-        internal static bool Invoke(DirectoryInfo directory) => directory.Exists;
+        internal static bool FileExists(FileInfo file) => file.Exists;
+        internal static bool DirectoryExists(DirectoryInfo directory) => directory.Exists;
     }
 
-    internal sealed class RegistryKind
+    internal sealed class FileFullName
     {
-        internal static string Call(FileInfo file) => file.FullName;
+        internal static string Get(FileInfo file) => file.FullName;
     }
 
-    internal sealed class GestureTracker
+    internal sealed class FileInfoRemoval
     {
-        internal static void Call(FileInfo file) => file.Delete();
+        internal static void Delete(FileInfo file) => file.Delete();
     }
 
-    internal sealed class InstanceHolder001
+    internal sealed class AsyncPause
     {
-        internal static Task Invoke(int milliseconds) => Task.Delay(milliseconds);
+        internal static Task Delay(int milliseconds) => Task.Delay(milliseconds);
     }
 
-    internal sealed class Holder139
+    internal sealed class FileRemoval
     {
-        internal static void Invoke(string path) => File.Delete(path);
+        internal static void Delete(string path) => File.Delete(path);
     }
 
-    internal sealed class Holder61
+    internal sealed class ThreadPause
     {
-        internal static void Invoke(int milliseconds) => Thread.Sleep(milliseconds);
+        internal static void Sleep(int milliseconds) => Thread.Sleep(milliseconds);
     }
 
-    internal sealed class Holder78
+    internal sealed class FileCopy
     {
-        internal static void Invoke(string source, string destination) => File.Copy(source, destination);
+        internal static void Copy(string source, string destination) => File.Copy(source, destination);
     }
 
-    internal sealed class InputQueueHolder
+    internal sealed class FileAccessControl
     {
-        internal static FileSecurity Invoke(string path) => new FileInfo(path).GetAccessControl();
+        internal static FileSecurity Get(string path) => new FileInfo(path).GetAccessControl();
     }
 
-    internal sealed class FenceKind
+    internal sealed class AccessRuleProtection
     {
-        internal static void Call(FileSecurity security, bool isProtected, bool preserveInheritance) => security.SetAccessRuleProtection(isProtected, preserveInheritance);
+        internal static void Set(FileSecurity security, bool isProtected, bool preserveInheritance) => security.SetAccessRuleProtection(isProtected, preserveInheritance);
     }
 
-    internal sealed class InstanceHolder088
+    internal sealed class FileAccessControlSetter
     {
-        internal static void Invoke(string path, FileSecurity security) => new FileInfo(path).SetAccessControl(security);
+        internal static void Set(string path, FileSecurity security) => new FileInfo(path).SetAccessControl(security);
     }
 
     internal sealed class Holder69
@@ -667,34 +667,34 @@ namespace App
         internal static string Get(string name) => name.Trim();
     }
 
-    internal sealed class EntityResetter
+    internal sealed class RevisionResetter
     {
         internal static void Reset(ref Revision value) => value = default(Revision);
     }
 
-    internal sealed class Holder1332
+    internal sealed class InstallerDownload
     {
-        internal static PackageEntry Apply(IPackageInstaller installer) => installer.Download;
+        internal static PackageEntry Get(IPackageInstaller installer) => installer.Download;
     }
 
-    internal sealed class InstanceHolder140
+    internal sealed class InstallerPackageData
     {
-        internal static Stream Apply(IPackageInstaller installer) => installer.PackageData;
+        internal static Stream Get(IPackageInstaller installer) => installer.PackageData;
     }
 
-    internal sealed class InstanceHolder043
+    internal sealed class TextComparison
     {
-        internal static bool Invoke(string a, string b) => string.Equals(a, b);
-        internal static bool Call(string a, string b) => a != b;
+        internal static bool AreEqual(string a, string b) => string.Equals(a, b);
+        internal static bool Differ(string a, string b) => a != b;
     }
 
     internal sealed class ExceptionFactory
     {
-        internal static Exception Invoke(string message) => new InvalidOperationException(message);
-        internal static Exception Call(string paramName, string message) => new ArgumentOutOfRangeException(paramName, message);
+        internal static Exception InvalidOperation(string message) => new InvalidOperationException(message);
+        internal static Exception ArgumentOutOfRange(string paramName, string message) => new ArgumentOutOfRangeException(paramName, message);
     }
 
-    internal sealed class StreamFactory
+    internal sealed class StreamRewinder
     {
         /// <summary>
         /// Hands the package data back, rewound to its start when asked.
@@ -709,199 +709,199 @@ namespace App
         }
     }
 
-    internal sealed class QueryPlanner
+    internal sealed class ZipArchiveFactory
     {
-        internal static ZipArchive Invoke(Stream stream, ZipArchiveMode mode) => new ZipArchive(stream, mode);
+        internal static ZipArchive Create(Stream stream, ZipArchiveMode mode) => new ZipArchive(stream, mode);
     }
 
-    internal sealed class LabelStyle
+    internal sealed class ZipExtraction
     {
-        internal static void Invoke(ZipArchive archive, string directory) => archive.ExtractToDirectory(directory);
+        internal static void ExtractToDirectory(ZipArchive archive, string directory) => archive.ExtractToDirectory(directory);
     }
 
-    internal sealed class StaticHolder57
+    internal sealed class ZipArchiveDisposal
     {
-        internal static void Apply(ZipArchive archive) => archive.Dispose();
+        internal static void Dispose(ZipArchive archive) => archive.Dispose();
     }
 
-    internal sealed class EncoderHolder
+    internal sealed class ItemListFactory
     {
-        internal static List<CatalogueItem> Call() => new List<CatalogueItem>();
+        internal static List<CatalogueItem> Create() => new List<CatalogueItem>();
     }
 
-    internal sealed class StaticHolder66
+    internal sealed class FeedItems
     {
-        internal static List<CatalogueItem> Invoke(CatalogueFeed feed) => feed.Items;
+        internal static List<CatalogueItem> Get(CatalogueFeed feed) => feed.Items;
     }
 
-    internal sealed class ReaderKind
+    internal sealed class FeedItemsSetter
     {
-        internal static void Invoke(CatalogueFeed feed, List<CatalogueItem> items) => feed.Items = items;
+        internal static void Set(CatalogueFeed feed, List<CatalogueItem> items) => feed.Items = items;
     }
 
-    internal sealed class StaticHolder39
+    internal sealed class FeedProvider
     {
-        internal static string Invoke(CatalogueFeed feed) => feed.Provider;
+        internal static string Get(CatalogueFeed feed) => feed.Provider;
     }
 
-    internal sealed class RegionHolder
+    internal sealed class FeedCurrency
     {
-        internal static string Invoke(CatalogueFeed feed) => feed.Currency;
+        internal static string Get(CatalogueFeed feed) => feed.Currency;
     }
 
-    internal sealed class FormValidator
+    internal sealed class FeedWeekSetter
     {
-        internal static void Invoke(CatalogueFeed feed, YearWeek week) => feed.CatalogueWeek = week;
+        internal static void Set(CatalogueFeed feed, YearWeek week) => feed.CatalogueWeek = week;
     }
 
-    internal sealed class FeedInfoSetter
+    internal sealed class FeedCatalogueDateSetter
     {
-        internal static void Invoke(CatalogueFeed feed, DateTime date) => feed.CatalogueDate = date;
+        internal static void Set(CatalogueFeed feed, DateTime date) => feed.CatalogueDate = date;
     }
 
-    internal sealed class FeedPropertyHolder
+    internal sealed class FeedDateSetter
     {
-        internal static void Invoke(CatalogueFeed feed, DateTime date) => feed.CatalogueDate = date;
+        internal static void Set(CatalogueFeed feed, DateTime date) => feed.CatalogueDate = date;
     }
 
-    internal sealed class StaticHolder64
+    internal sealed class CellFactoryWeek
     {
-        internal static YearWeek Invoke(CellFactory catalog) => catalog.WeekNumber;
+        internal static YearWeek Get(CellFactory catalog) => catalog.WeekNumber;
     }
 
-    internal sealed class Holder1292
+    internal sealed class CellFactoryUpdateDate
     {
-        internal static DateTime Invoke(CellFactory catalog) => catalog.UpdateDate;
+        internal static DateTime Get(CellFactory catalog) => catalog.UpdateDate;
     }
 
-    internal sealed class InspectionChecklistHolder
+    internal sealed class ChartCatalogWeek
     {
-        internal static YearWeek Invoke(ChartCatalog catalog) => catalog.WeekNumber;
+        internal static YearWeek Get(ChartCatalog catalog) => catalog.WeekNumber;
     }
 
-    internal sealed class StaticHolder98
+    internal sealed class ChartCatalogUpdateDate
     {
-        internal static DateTime Invoke(ChartCatalog catalog) => catalog.UpdateDate;
+        internal static DateTime Get(ChartCatalog catalog) => catalog.UpdateDate;
     }
 
-    internal sealed class ExportFormatter
+    internal sealed class CellFactoryPricing
     {
-        internal static ProductCatalog Invoke(CellFactory catalog) => catalog.Pricing;
+        internal static ProductCatalog Get(CellFactory catalog) => catalog.Pricing;
     }
 
-    internal sealed class InstanceHolder115
+    internal sealed class ChartCatalogPricing
     {
-        internal static ProductCatalog Invoke(ChartCatalog catalog) => catalog.Pricing;
+        internal static ProductCatalog Get(ChartCatalog catalog) => catalog.Pricing;
     }
 
-    internal sealed class StackHolder
+    internal sealed class ItemStatus
     {
-        internal static ProcessingState Invoke(CatalogueItem item) => item.Status;
+        internal static ProcessingState Get(CatalogueItem item) => item.Status;
     }
 
-    internal sealed class ScaleSetter
+    internal sealed class ItemStatusSetter
     {
-        internal static void Invoke(CatalogueItem item, ProcessingState state) => item.Status = state;
+        internal static void Set(CatalogueItem item, ProcessingState state) => item.Status = state;
     }
 
-    internal sealed class ViewHolder
+    internal sealed class ItemPriceSetter
     {
-        internal static void Invoke(CatalogueItem item, decimal? price) => item.RRP = price;
+        internal static void Set(CatalogueItem item, decimal? price) => item.RRP = price;
     }
 
-    internal sealed class TokenKind
+    internal sealed class ItemCurrencySetter
     {
-        internal static void Invoke(CatalogueItem item, string currency) => item.Currency = currency;
+        internal static void Set(CatalogueItem item, string currency) => item.Currency = currency;
     }
 
-    internal sealed class NameOf
+    internal sealed class ItemName
     {
-        internal static string Invoke(CatalogueItem item) => item.Name;
+        internal static string Get(CatalogueItem item) => item.Name;
     }
 
-    internal sealed class StaticHolder46
+    internal sealed class ItemNameSetter
     {
-        internal static void Invoke(CatalogueItem item, string name) => item.Name = name;
+        internal static void Set(CatalogueItem item, string name) => item.Name = name;
     }
 
-    internal sealed class BuilderKind
+    internal sealed class ItemDescriptionSetter
     {
-        internal static void Invoke(CatalogueItem item, string description) => item.Description = description;
+        internal static void Set(CatalogueItem item, string description) => item.Description = description;
     }
 
-    internal sealed class FilterHolder
+    internal sealed class ItemScaleSetter
     {
-        internal static void Invoke(CatalogueItem item, long? scale) => item.Scale = scale;
+        internal static void Set(CatalogueItem item, long? scale) => item.Scale = scale;
     }
 
-    internal sealed class InstanceHolder096
+    internal sealed class ItemUsageSetter
     {
-        internal static void Invoke(CatalogueItem item, LevelCode? level) => item.IntendedUsage = level;
+        internal static void Set(CatalogueItem item, LevelCode? level) => item.IntendedUsage = level;
     }
 
-    internal sealed class HotkeyRegistry
+    internal sealed class ItemUsageLevel
     {
-        internal static int? Invoke(CatalogueItem item) => (int?)item.IntendedUsage;
+        internal static int? Get(CatalogueItem item) => (int?)item.IntendedUsage;
     }
 
-    internal sealed class PeriodSetter
+    internal sealed class ItemUsageLevelSetter
     {
-        internal static void Invoke(CatalogueItem item, int? level) => item.IntendedUsage = (LevelCode?)level;
+        internal static void Set(CatalogueItem item, int? level) => item.IntendedUsage = (LevelCode?)level;
     }
 
-    internal sealed class MapHolder
+    internal sealed class IntMax
     {
-        internal static int Call(int first, int second) => Math.Max(first, second);
+        internal static int Of(int first, int second) => Math.Max(first, second);
     }
 
-    internal sealed class ManifestKind
+    internal sealed class ItemSubItems
     {
-        internal static List<CatalogueItem> Invoke(CatalogueItem item) => item.SubItems;
+        internal static List<CatalogueItem> Get(CatalogueItem item) => item.SubItems;
     }
 
-    internal sealed class ZoneClock
+    internal sealed class ItemListAdder
     {
-        internal static void Invoke(List<CatalogueItem> items, CatalogueItem item) => items.Add(item);
+        internal static void Add(List<CatalogueItem> items, CatalogueItem item) => items.Add(item);
     }
 
-    internal sealed class WarehouseBinHolder
+    internal sealed class MetricTitle
     {
-        internal static string Invoke(IMetric metric) => metric.Title;
+        internal static string Get(IMetric metric) => metric.Title;
     }
 
-    internal sealed class PlaceSortReader
+    internal sealed class MetricScale
     {
-        internal static long? Invoke(IMetric metric) => metric.Scale;
+        internal static long? Get(IMetric metric) => metric.Scale;
     }
 
-    internal sealed class XmlExporter
+    internal sealed class TextLength
     {
-        internal static int Invoke(string text) => text.Length;
+        internal static int Get(string text) => text.Length;
     }
 
-    internal sealed class Holder42
+    internal sealed class CellNamePart
     {
-        internal static string Invoke(string text, int start, int length) => text.Substring(start, length);
+        internal static string Substring(string text, int start, int length) => text.Substring(start, length);
     }
 
-    internal sealed class StatementHolder
+    internal sealed class IntParse
     {
-        internal static bool Call(string text, ref int value) => int.TryParse(text, out value);
+        internal static bool TryParse(string text, ref int value) => int.TryParse(text, out value);
     }
 
-    internal sealed class Holder062
+    internal sealed class CatalogueItemEnumerator
     {
-        internal static List<CatalogueItem>.Enumerator Invoke(List<CatalogueItem> items) => items.GetEnumerator();
+        internal static List<CatalogueItem>.Enumerator Get(List<CatalogueItem> items) => items.GetEnumerator();
     }
 
-    internal sealed class StaticHolder114
+    internal sealed class CatalogueItemEnumeratorMove
     {
-        internal static bool Call(ref List<CatalogueItem>.Enumerator enumerator) => enumerator.MoveNext();
+        internal static bool Next(ref List<CatalogueItem>.Enumerator enumerator) => enumerator.MoveNext();
     }
 
-    internal sealed class Holder025
+    internal sealed class CatalogueItemEnumeratorCurrent
     {
-        internal static CatalogueItem Call(ref List<CatalogueItem>.Enumerator enumerator) => enumerator.Current;
+        internal static CatalogueItem Get(ref List<CatalogueItem>.Enumerator enumerator) => enumerator.Current;
     }
 
     internal sealed class NullableDecimalResetter
@@ -909,134 +909,134 @@ namespace App
         internal static void Reset(ref decimal? value) => value = null;
     }
 
-    internal sealed class Holder038
+    internal sealed class ChartEntryTitle
     {
-        internal static string Invoke(ChartEntry entry) => entry.Title;
+        internal static string Get(ChartEntry entry) => entry.Title;
     }
 
-    internal sealed class StaticHolder133
+    internal sealed class ChartEntryStatus
     {
-        internal static ChartStatusCode Invoke(ChartEntry entry) => entry.ChartStatus;
+        internal static ChartStatusCode Get(ChartEntry entry) => entry.ChartStatus;
     }
 
-    internal sealed class CouponBookHolder
+    internal sealed class FileDirectory
     {
-        internal static DirectoryInfo Invoke(FileInfo file) => file.Directory;
+        internal static DirectoryInfo Get(FileInfo file) => file.Directory;
     }
 
-    internal sealed class ServerKind
+    internal sealed class ArgumentError
     {
-        internal static Exception Call(string message) => new ArgumentException(message);
+        internal static Exception Create(string message) => new ArgumentException(message);
     }
 
-    internal sealed class Holder004
+    internal sealed class DirectoryInfoCreation
     {
-        internal static void Invoke(DirectoryInfo directory) => directory.Create();
+        internal static void Create(DirectoryInfo directory) => directory.Create();
     }
 
-    internal sealed class TaxCalculator
+    internal sealed class StreamWriterFactory
     {
-        internal static StreamWriter Call(string path, bool append) => new StreamWriter(path, append);
+        internal static StreamWriter Create(string path, bool append) => new StreamWriter(path, append);
     }
 
-    internal sealed class PromptKind
+    internal sealed class TextFileCreation
     {
-        internal static StreamWriter Call(string path) => File.CreateText(path);
+        internal static StreamWriter CreateText(string path) => File.CreateText(path);
     }
 
-    internal sealed class InstanceHolder040
+    internal sealed class WriterText
     {
-        internal static void Invoke(StreamWriter writer, string text) => writer.Write(text);
+        internal static void Write(StreamWriter writer, string text) => writer.Write(text);
     }
 
-    internal sealed class StaticHolder113
+    internal sealed class WriterLine
     {
-        internal static void Invoke(StreamWriter writer, string line) => writer.WriteLine(line);
+        internal static void WriteLine(StreamWriter writer, string line) => writer.WriteLine(line);
     }
 
-    internal sealed class MessageHolder
+    internal sealed class WriterFlush
     {
-        internal static void Invoke(StreamWriter writer) => writer.Flush();
+        internal static void Flush(StreamWriter writer) => writer.Flush();
     }
 
     internal sealed class DateFormatter
     {
-        internal static string Call(ref DateTime value, string format, IFormatProvider provider) => value.ToString(format, provider);
+        internal static string Format(ref DateTime value, string format, IFormatProvider provider) => value.ToString(format, provider);
     }
 
-    internal sealed class AddonCatalogHolder
+    internal sealed class PolicyVersionIssueDate
     {
-        internal static DateTime? Invoke(IPolicyVersion version) => version.IssueDate;
+        internal static DateTime? Get(IPolicyVersion version) => version.IssueDate;
     }
 
-    internal sealed class NullableHolder
+    internal sealed class NullableDateCheck
     {
-        internal static bool Call(ref DateTime? value) => value.HasValue;
+        internal static bool HasValue(ref DateTime? value) => value.HasValue;
     }
 
-    internal sealed class TabController
+    internal sealed class NullableDateValue
     {
-        internal static DateTime Call(ref DateTime? value) => value.Value;
+        internal static DateTime Get(ref DateTime? value) => value.Value;
     }
 
-    internal sealed class InstanceHolder094
+    internal sealed class PolicyVersionWithdrawal
     {
-        internal static bool Invoke(IPolicyVersion version) => version.IsWithdrawal;
+        internal static bool Get(IPolicyVersion version) => version.IsWithdrawal;
     }
 
-    internal sealed class InstanceHolder012
+    internal sealed class IntCultureText
     {
-        internal static string Call(ref int value, IFormatProvider provider) => value.ToString(provider);
+        internal static string From(ref int value, IFormatProvider provider) => value.ToString(provider);
     }
 
-    internal sealed class PaymentGatewayHolder
+    internal sealed class IntText
     {
-        internal static string Call(ref int value) => value.ToString();
+        internal static string From(ref int value) => value.ToString();
     }
 
-    internal sealed class StaticHolder126
+    internal sealed class DoubleText
     {
-        internal static string Call(ref double value, string format, IFormatProvider provider) => value.ToString(format, provider);
+        internal static string From(ref double value, string format, IFormatProvider provider) => value.ToString(format, provider);
     }
 
     internal sealed class ExtentAccessor
     {
-        internal static MetricExtent Invoke(IMetric metric) => metric.Extent;
+        internal static MetricExtent Get(IMetric metric) => metric.Extent;
     }
 
-    internal sealed class CornerAccessor
+    internal sealed class BoundsMin
     {
-        internal static SPoint Call(ref CylRect bounds) => bounds.Min;
+        internal static SPoint Get(ref CylRect bounds) => bounds.Min;
     }
 
-    internal sealed class PolicyCache
+    internal sealed class BoundsMax
     {
-        internal static SPoint Call(ref CylRect bounds) => bounds.Max;
+        internal static SPoint Get(ref CylRect bounds) => bounds.Max;
     }
 
-    internal sealed class InstanceHolder004
+    internal sealed class GeoPointConversion
     {
-        internal static GeoPoint Call(ref SPoint point) => point.ToGeoPoint();
+        internal static GeoPoint From(ref SPoint point) => point.ToGeoPoint();
     }
 
-    internal sealed class StaticHolder96
+    internal sealed class GeoLatitude
     {
-        internal static Angle Call(ref GeoPoint point) => point.LatGeodetic;
+        internal static Angle Get(ref GeoPoint point) => point.LatGeodetic;
     }
 
-    internal sealed class AnvilKind
+    internal sealed class GeoLongitude
     {
-        internal static Angle Call(ref GeoPoint point) => point.Lon;
+        internal static Angle Get(ref GeoPoint point) => point.Lon;
     }
 
-    internal sealed class DegreesHolder
+    internal sealed class AngleDegrees
     {
-        internal static double Call(ref Angle angle) => angle.Degrees;
+        internal static double Get(ref Angle angle) => angle.Degrees;
     }
 
-    internal sealed class InstanceHolder051
+    internal sealed class ProviderPresence
     {
-        internal static bool Invoke(IMetricProvider provider) => provider != null;
+        internal static bool IsSet(IMetricProvider provider) => provider != null;
     }
 
     internal sealed class StringArrayFactory
@@ -1046,52 +1046,52 @@ namespace App
 
     internal sealed class TextFormatter
     {
-        internal static string Call(string format, string[] fields) => string.Format(format, fields);
+        internal static string Format(string format, string[] fields) => string.Format(format, fields);
     }
 
-    internal sealed class StaticHolder76
+    internal sealed class TextPad
     {
-        internal static string Invoke(string text, int width, char fill) => text.PadLeft(width, fill);
+        internal static string PadLeft(string text, int width, char fill) => text.PadLeft(width, fill);
     }
 
-    internal sealed class Holder67
+    internal sealed class CellFactoryProvider
     {
-        internal static IMetricProvider Invoke(CellFactory cells) => cells.Provider;
+        internal static IMetricProvider Get(CellFactory cells) => cells.Provider;
     }
 
-    internal sealed class ExtensionHolder
+    internal sealed class ProviderKindName
     {
-        internal static string Invoke(IMetricProvider provider) => KnownFormats.GetKindName(provider.Id);
+        internal static string Get(IMetricProvider provider) => KnownFormats.GetKindName(provider.Id);
     }
 
-    internal sealed class YearlyReport
+    internal sealed class NotSupportedError
     {
-        internal static Exception Call(string message) => new NotSupportedException(message);
+        internal static Exception Create(string message) => new NotSupportedException(message);
     }
 
-    internal sealed class StaticHolder69
+    internal sealed class TextEncodingUtf8
     {
-        internal static System.Text.Encoding Call() => System.Text.Encoding.UTF8;
-        internal static System.Text.Encoding Invoke() => System.Text.Encoding.UTF8;
+        internal static System.Text.Encoding Get() => System.Text.Encoding.UTF8;
+        internal static System.Text.Encoding Read() => System.Text.Encoding.UTF8;
     }
 
-    internal sealed class StaticHolder122
+    internal sealed class BytesText
     {
-        internal static string Invoke(System.Text.Encoding encoding, byte[] data) => encoding.GetString(data);
+        internal static string From(System.Text.Encoding encoding, byte[] data) => encoding.GetString(data);
     }
 
-    internal sealed class StaticHolder38
+    internal sealed class FieldJoin
     {
-        internal static string Call(string[] fields) => string.Concat(fields);
+        internal static string Concat(string[] fields) => string.Concat(fields);
     }
 
-    internal sealed class PanOffsetHolder
+    internal sealed class SuffixJoin
     {
-        internal static string Call(string text, string suffix) => string.Concat(text, suffix);
+        internal static string Concat(string text, string suffix) => string.Concat(text, suffix);
     }
 
-    internal sealed class InstanceHolder082
+    internal sealed class BinaryWriterFactory
     {
-        internal static BinaryWriter Invoke(Stream stream, System.Text.Encoding encoding, bool leaveOpen) => new BinaryWriter(stream, encoding, leaveOpen);
+        internal static BinaryWriter Create(Stream stream, System.Text.Encoding encoding, bool leaveOpen) => new BinaryWriter(stream, encoding, leaveOpen);
     }
 }

@@ -19,7 +19,7 @@ namespace App
 
         public void Save(Stream stream)
         {
-            using (BinaryWriter writer = InstanceHolder082.Invoke(stream, StaticHolder69.Invoke(), Constants.Get(2076) != 0))
+            using (BinaryWriter writer = BinaryWriterFactory.Create(stream, TextEncodingUtf8.Read(), Constants.Get(2076) != 0))
             {
                 global::Archive.ArchiveWriter serializer = new global::Archive.ArchiveWriter(DefaultLayout);
                 // Each record gets its own offset: the counter starts at one constant and grows by

@@ -210,7 +210,7 @@ namespace App
                 SortedSet<Revision> knownRevisions = new SortedSet<Revision>();
                 // Latest is reset for each cell so the maximum from one cell never carries into
                 // the next.
-                EntityResetter.Reset(ref latest);
+                RevisionResetter.Reset(ref latest);
                 foreach (IItemCollection service in services)
                 {
                     HoldingGroup holding = service.Find(asNew.Name);

@@ -18,59 +18,59 @@ namespace App
 
   public override CatalogueFeed Transform(CatalogueFeed feed)
   {
-   List<CatalogueItem> items = EncoderHolder.Call();
+   List<CatalogueItem> items = ItemListFactory.Create();
 
-   foreach (CatalogueItem source in StaticHolder66.Invoke(feed))
+   foreach (CatalogueItem source in FeedItems.Get(feed))
    {
     var item = new CatalogueItem(source);
 
     // Entries in this state skip catalogue lookup entirely and are kept with no price value.
-    if ((int)StackHolder.Invoke(item) == Constants.GetInt(3420))
+    if ((int)ItemStatus.Get(item) == Constants.GetInt(3420))
     {
-     ViewHolder.Invoke(item, (decimal?)null);
-     TokenKind.Invoke(item, ResourceNames.Default);
-     ZoneClock.Invoke(items, item);
+     ItemPriceSetter.Set(item, (decimal?)null);
+     ItemCurrencySetter.Set(item, ResourceNames.Default);
+     ItemListAdder.Add(items, item);
      continue;
     }
 
-    IMetric metric = catalog.FindItem(NameOf.Invoke(item));
+    IMetric metric = catalog.FindItem(ItemName.Get(item));
     // Without a catalogue entry, an item that names a known product keeps its own children, each
     // given one state; anything else is kept with another state.
     if (metric == null)
     {
-     if (ExportFormatter.Invoke(catalog).ContainsKey(NameOf.Invoke(item)))
+     if (CellFactoryPricing.Get(catalog).ContainsKey(ItemName.Get(item)))
      {
-      foreach (CatalogueItem child in ManifestKind.Invoke(item))
+      foreach (CatalogueItem child in ItemSubItems.Get(item))
       {
-       ScaleSetter.Invoke(child, (ProcessingState)Constants.GetInt(3424));
+       ItemStatusSetter.Set(child, (ProcessingState)Constants.GetInt(3424));
       }
-      ZoneClock.Invoke(items, item);
+      ItemListAdder.Add(items, item);
      }
      else
      {
-      ScaleSetter.Invoke(item, (ProcessingState)Constants.GetInt(3428));
-      ZoneClock.Invoke(items, item);
+      ItemStatusSetter.Set(item, (ProcessingState)Constants.GetInt(3428));
+      ItemListAdder.Add(items, item);
      }
      continue;
     }
 
-    BuilderKind.Invoke(item, WarehouseBinHolder.Invoke(metric));
-    FilterHolder.Invoke(item, PlaceSortReader.Invoke(metric));
+    ItemDescriptionSetter.Set(item, MetricTitle.Get(metric));
+    ItemScaleSetter.Set(item, MetricScale.Get(metric));
     // The level comes from the metric's cell name; names that fail the check in ParseLevel fall
     // back to a fixed level.
-    InstanceHolder096.Invoke(item, (LevelCode?)ParseLevel(InstanceHolder105.Invoke(metric)));
+    ItemUsageSetter.Set(item, (LevelCode?)ParseLevel(MetricName.Read(metric)));
 
-    if (ClockHolder.Invoke(metric))
+    if (MetricSuppressed.Get(metric))
     {
-     ScaleSetter.Invoke(item, (ProcessingState)Constants.GetInt(3432));
-     ZoneClock.Invoke(items, item);
+     ItemStatusSetter.Set(item, (ProcessingState)Constants.GetInt(3432));
+     ItemListAdder.Add(items, item);
     }
-    else if (ExportFormatter.Invoke(catalog).ContainsKey(InstanceHolder097.Invoke(metric)))
+    else if (CellFactoryPricing.Get(catalog).ContainsKey(MetricUnit.Read(metric)))
     {
-     Product product = ExportFormatter.Invoke(catalog).GetProduct(InstanceHolder097.Invoke(metric));
+     Product product = CellFactoryPricing.Get(catalog).GetProduct(MetricUnit.Read(metric));
      IEnumerable<string> pages = productIndex.GetPages(product.Code);
-     bool sameCode = RefundHolder.Call(product.Code, InstanceHolder105.Invoke(metric));
-     var state = (ProcessingState)(ItemLookupCheck.Invoke(product)
+     bool sameCode = TextEquality.Matches(product.Code, MetricName.Read(metric));
+     var state = (ProcessingState)(ProductAvailability.Read(product)
       ? Constants.GetInt(3440)
       : Constants.GetInt(3436));
 
@@ -80,71 +80,71 @@ namespace App
      {
       // A parent is reused when one with the product code is already listed, so items sharing a
       // product end up grouped under one entry.
-      CatalogueItem parent = items.FirstOrDefault(candidate => RefundHolder.Call(NameOf.Invoke(candidate), product.Code));
+      CatalogueItem parent = items.FirstOrDefault(candidate => TextEquality.Matches(ItemName.Get(candidate), product.Code));
       if (parent == null)
       {
        var created = new CatalogueItem();
-       StaticHolder46.Invoke(created, product.Code);
+       ItemNameSetter.Set(created, product.Code);
        // A new parent starts with the level of the first child that creates it; the pass below
        // recomputes it.
-       PeriodSetter.Invoke(created, HotkeyRegistry.Invoke(item));
-       BuilderKind.Invoke(created, product.Title);
-       ScaleSetter.Invoke(created, state);
+       ItemUsageLevelSetter.Set(created, ItemUsageLevel.Get(item));
+       ItemDescriptionSetter.Set(created, product.Title);
+       ItemStatusSetter.Set(created, state);
        parent = created;
-       ZoneClock.Invoke(items, parent);
+       ItemListAdder.Add(items, parent);
       }
-      ScaleSetter.Invoke(item, (ProcessingState)Constants.GetInt(3448));
-      BuilderKind.Invoke(item, WarehouseBinHolder.Invoke(metric));
-      ZoneClock.Invoke(ManifestKind.Invoke(parent), item);
+      ItemStatusSetter.Set(item, (ProcessingState)Constants.GetInt(3448));
+      ItemDescriptionSetter.Set(item, MetricTitle.Get(metric));
+      ItemListAdder.Add(ItemSubItems.Get(parent), item);
      }
      else
      {
-      ZoneClock.Invoke(items, item);
-      ScaleSetter.Invoke(item, state);
-      BuilderKind.Invoke(item, product.Title);
+      ItemListAdder.Add(items, item);
+      ItemStatusSetter.Set(item, state);
+      ItemDescriptionSetter.Set(item, product.Title);
      }
     }
     else
     {
-     ScaleSetter.Invoke(item, (ProcessingState)Constants.GetInt(3452));
-     ZoneClock.Invoke(items, item);
+     ItemStatusSetter.Set(item, (ProcessingState)Constants.GetInt(3452));
+     ItemListAdder.Add(items, item);
     }
    }
 
    // Only parents with at least one child in the selected state get their level rederived.
    IEnumerable<CatalogueItem> parents = items.Where(parentItem =>
-    ManifestKind.Invoke(parentItem).Any(child => (int)StackHolder.Invoke(child) == Constants.GetInt(6252)));
+    ItemSubItems.Get(parentItem).Any(child => (int)ItemStatus.Get(child) == Constants.GetInt(6252)));
 
    foreach (CatalogueItem parentItem in parents)
    {
-    int? highestChildLevel = ManifestKind.Invoke(parentItem)
-     .Where(child => (int)StackHolder.Invoke(child) == Constants.GetInt(6256))
-     .Max(child => HotkeyRegistry.Invoke(child));
+    int? highestChildLevel = ItemSubItems.Get(parentItem)
+     .Where(child => (int)ItemStatus.Get(child) == Constants.GetInt(6256))
+     .Max(child => ItemUsageLevel.Get(child));
     // Max yields null when no child has a level, so a fixed default stands in.
     int childLevel = highestChildLevel.GetValueOrDefault(Constants.GetInt(3456));
-    int? ownLevel = HotkeyRegistry.Invoke(parentItem);
-    PeriodSetter.Invoke(parentItem, (int?)MapHolder.Call(childLevel, ownLevel.GetValueOrDefault(Constants.GetInt(3460))));
+    int? ownLevel = ItemUsageLevel.Get(parentItem);
+    ItemUsageLevelSetter.Set(parentItem, (int?)IntMax.Of(childLevel, ownLevel.GetValueOrDefault(Constants.GetInt(3460))));
    }
 
    // Pricing runs after grouping and level derivation, so it sees the final structure.
    ApplyPricing(items);
 
-   var result = new CatalogueFeed(StaticHolder39.Invoke(feed), RegionHolder.Invoke(feed));
-   ReaderKind.Invoke(result, items);
-   FormValidator.Invoke(result, StaticHolder64.Invoke(catalog));
-   FeedInfoSetter.Invoke(result, Holder1292.Invoke(catalog));
+   var result = new CatalogueFeed(FeedProvider.Get(feed), FeedCurrency.Get(feed));
+   FeedItemsSetter.Set(result, items);
+   FeedWeekSetter.Set(result, CellFactoryWeek.Get(catalog));
+   FeedCatalogueDateSetter.Set(result, CellFactoryUpdateDate.Get(catalog));
    return result;
   }
 
   private LevelCode ParseLevel(string reportCellName)
   {
-   if (XmlExporter.Invoke(reportCellName) != Constants.GetInt(3464))
+   if (TextLength.Get(reportCellName) != Constants.GetInt(3464))
    {
     return (LevelCode)Constants.GetInt(3468);
    }
 
    int level = 0;
-   StatementHolder.Call(Holder42.Invoke(reportCellName, Constants.GetInt(3472), Constants.GetInt(3476)), ref level);
+   IntParse.TryParse(CellNamePart.Substring(reportCellName, Constants.GetInt(3472), Constants.GetInt(3476)), ref level);
    LevelCode? parsed = (LevelCode)level;
    return parsed.GetValueOrDefault((LevelCode)Constants.GetInt(3480));
   }

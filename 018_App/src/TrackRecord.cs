@@ -25,27 +25,27 @@ namespace App
         {
             // The week label is passed through with a constant and a constant character, so its
             // width and fill stay fixed.
-            return StaticHolder76.Invoke(week.ToLabel(), Constants.Get(2488), (char)Constants.Get(2492));
+            return TextPad.PadLeft(week.ToLabel(), Constants.Get(2488), (char)Constants.Get(2492));
         }
 
         private static string ResolveMode(CellFactory cells)
         {
             // A null mode is treated as empty text. Empty text matches none of the branches and
             // ends in the final throw.
-            string mode = ExtensionHolder.Invoke(Holder67.Invoke(cells)) ?? "";
+            string mode = ProviderKindName.Get(CellFactoryProvider.Get(cells)) ?? "";
 
-            if (RefundHolder.Call(mode, StringTable.Get(180)))
+            if (TextEquality.Matches(mode, StringTable.Get(180)))
                 return StringTable.Get(303);
             // Two different mode values produce the same result.
-            if (RefundHolder.Call(mode, StringTable.Get(202)) || RefundHolder.Call(mode, StringTable.Get(230)))
+            if (TextEquality.Matches(mode, StringTable.Get(202)) || TextEquality.Matches(mode, StringTable.Get(230)))
                 return StringTable.Get(308);
             // These two recognised modes are rejected, each with its own message. Any other value
             // throws with the mode included.
-            if (RefundHolder.Call(mode, StringTable.Get(193)))
-                throw YearlyReport.Call(StringTable.Get(8300));
-            if (RefundHolder.Call(mode, StringTable.Get(211)))
-                throw YearlyReport.Call(StringTable.Get(8385));
-            throw ExceptionFactory.Call(mode, StringTable.Get(256));
+            if (TextEquality.Matches(mode, StringTable.Get(193)))
+                throw NotSupportedError.Create(StringTable.Get(8300));
+            if (TextEquality.Matches(mode, StringTable.Get(211)))
+                throw NotSupportedError.Create(StringTable.Get(8385));
+            throw ExceptionFactory.ArgumentOutOfRange(mode, StringTable.Get(256));
         }
 
         public override string ToString()
@@ -54,24 +54,24 @@ namespace App
             fields[Constants.Get(2500)] = permitFile;
             fields[Constants.Get(2504)] = defaultPermitFileName;
             // This uses the same date format string as the catalogue entries' dates.
-            fields[Constants.Get(2508)] = DateFormatter.Call(ref permitCreationDate, StringTable.Get(3575), CultureProvider.Call());
+            fields[Constants.Get(2508)] = DateFormatter.Format(ref permitCreationDate, StringTable.Get(3575), CultureProvider.Invariant());
             fields[Constants.Get(2512)] = licenseType;
             fields[Constants.Get(2516)] = productCode;
             fields[Constants.Get(2520)] = productMode;
             // The response bytes are converted to text before they are joined with the other
             // fields.
-            fields[Constants.Get(2524)] = StaticHolder122.Invoke(StaticHolder69.Call(), responseData);
-            return StaticHolder38.Call(fields);
+            fields[Constants.Get(2524)] = BytesText.From(TextEncodingUtf8.Get(), responseData);
+            return FieldJoin.Concat(fields);
         }
 
         public void SaveTo(string path)
         {
-            using (StreamWriter writer = PromptKind.Call(path))
+            using (StreamWriter writer = TextFileCreation.CreateText(path))
             {
                 // The file holds exactly this record's ToString output.
-                InstanceHolder040.Invoke(writer, StaticHolder45.Invoke(this));
+                WriterText.Write(writer, ObjectText.From(this));
 
-                MessageHolder.Invoke(writer);
+                WriterFlush.Flush(writer);
             }
         }
 
@@ -91,7 +91,7 @@ namespace App
                 suffix = StringTable.Get(3236);
             }
 
-            return PanOffsetHolder.Call(text, suffix);
+            return SuffixJoin.Concat(text, suffix);
         }
     }
 }

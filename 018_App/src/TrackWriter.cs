@@ -25,48 +25,48 @@ namespace App
         {
             // The directory of this file is read three times below. A null directory stops the
             // save before anything is written.
-            FileInfo file = ColorPalette.Call(path);
-            if (CouponBookHolder.Invoke(file) == null)
-                throw ServerKind.Call(StringTable.Get(8184));
+            FileInfo file = FileInfoFactory.Make(path);
+            if (FileDirectory.Get(file) == null)
+                throw ArgumentError.Create(StringTable.Get(8184));
             
             // Every folder on the path is prepared before the writer opens, so opening the file
             // does not fail on a missing folder.
-            if (!SignalKind.Invoke((CouponBookHolder.Invoke(file))))
-                Holder004.Invoke(CouponBookHolder.Invoke(file));
+            if (!InfoPresence.DirectoryExists((FileDirectory.Get(file))))
+                DirectoryInfoCreation.Create(FileDirectory.Get(file));
 
             // The second argument is a flag taken from a configured constant, not a fixed value.
             // Changing that constant changes how an existing file is opened.
-            using (StreamWriter writer = TaxCalculator.Call(path, Constants.Get(2324) != 0))
+            using (StreamWriter writer = StreamWriterFactory.Create(path, Constants.Get(2324) != 0))
             {
                 // The header is always written first, even when the factory has no entries. An
                 // empty catalogue still yields a header and the closing line.
-                InstanceHolder040.Invoke(writer, CreateHeader(cells));
+                WriterText.Write(writer, CreateHeader(cells));
 
                 foreach (var entry in cells.ItemList)
                 {
                     string line = FormatEntry(entry);
                     // An entry's line is written only if it passes this check against the empty
                     // string. Entries that fail it are skipped without any error.
-                    if (InstanceHolder043.Call(line, string.Empty))
-                        StaticHolder113.Invoke(writer, line);
+                    if (TextComparison.Differ(line, string.Empty))
+                        WriterLine.WriteLine(writer, line);
                 }
 
                 // The closing line is written after all entries and before the writer is released.
-                StaticHolder113.Invoke(writer, StringTable.Get(6799));
-                MessageHolder.Invoke(writer);
+                WriterLine.WriteLine(writer, StringTable.Get(6799));
+                WriterFlush.Flush(writer);
             }
         }
 
         private string CreateHeader(CellFactory cells)
         {
-            StringBuilder builder = InstanceHolder073.Call();
-            DateTime created = Holder1292.Invoke(cells);
+            StringBuilder builder = StringBuilderFactory.Create();
+            DateTime created = CellFactoryUpdateDate.Get(cells);
             // The creation date heads the header. The remaining header lines are fixed table text.
-            BuilderAppender.Invoke(builder, FunnelKind.Call(StringTable.Get(6579), DateFormatter.Call(ref created, StringTable.Get(6592), CultureProvider.Call())));
-            BuilderAppender.Invoke(builder, StringTable.Get(8247));
-            BuilderAppender.Invoke(builder, StringTable.Get(8268));
-            BuilderAppender.Invoke(builder, StringTable.Get(6790));
-            return StaticHolder45.Invoke(builder);
+            BuilderAppender.Append(builder, TextJoin.Concat(StringTable.Get(6579), DateFormatter.Format(ref created, StringTable.Get(6592), CultureProvider.Invariant())));
+            BuilderAppender.Append(builder, StringTable.Get(8247));
+            BuilderAppender.Append(builder, StringTable.Get(8268));
+            BuilderAppender.Append(builder, StringTable.Get(6790));
+            return ObjectText.From(builder);
         }
 
         private string FormatEntry(IMetric entry)
@@ -74,44 +74,44 @@ namespace App
             // Last throws when an entry has no versions, so every entry needs at least one
             // version.
             IPolicyVersion last = entry.Samples.Last();
-            Revision revision = Holder138.Invoke(last);
+            Revision revision = PolicyVersionNumber.Read(last);
 
-            string name = FunnelKind.Call(InstanceHolder105.Invoke(entry), StringTable.Get(6873));
+            string name = TextJoin.Concat(MetricName.Read(entry), StringTable.Get(6873));
             // First with a predicate throws when no version matches, so an entry with no version
             // passing this check aborts the whole save.
-            IPolicyVersion dated = Enumerable.Reverse(entry.Samples).First(version => ZipArchiver.Invoke(version));
+            IPolicyVersion dated = Enumerable.Reverse(entry.Samples).First(version => PolicyVersionIsBase.Get(version));
 
             string issueDate = "";
             if (dated != null)
             {
-                DateTime? issued = AddonCatalogHolder.Invoke(dated);
-                if (NullableHolder.Call(ref issued))
+                DateTime? issued = PolicyVersionIssueDate.Get(dated);
+                if (NullableDateCheck.HasValue(ref issued))
                 {
-                    DateTime value = TabController.Call(ref issued);
-                    issueDate = DateFormatter.Call(ref value, StringTable.Get(3575), CultureProvider.Call());
+                    DateTime value = NullableDateValue.Get(ref issued);
+                    issueDate = DateFormatter.Format(ref value, StringTable.Get(3575), CultureProvider.Invariant());
                 }
             }
 
             // The edition is either a fixed constant or the last revision's major number,
             // depending on the last version.
-            int edition = InstanceHolder094.Invoke(last)
+            int edition = PolicyVersionWithdrawal.Get(last)
                     ? Constants.Get(2328)
                     : revision.Major;
 
             // updated is a fixed constant when the last version fails the check. Otherwise it is 1
             // or 0 from the minor number. Only zero blanks the update date and number.
-            int updated = !ZipArchiver.Invoke(last)
+            int updated = !PolicyVersionIsBase.Get(last)
                 ? Constants.Get(2336)
                 : (revision.Minor > Constants.Get(2332) ? 1 : 0);
 
             string updateDate = "";
             if (updated != 0)
             {
-                DateTime? updatedOn = AddonCatalogHolder.Invoke(last);
-                if (NullableHolder.Call(ref updatedOn))
+                DateTime? updatedOn = PolicyVersionIssueDate.Get(last);
+                if (NullableDateCheck.HasValue(ref updatedOn))
                 {
-                    DateTime value = TabController.Call(ref updatedOn);
-                    updateDate = DateFormatter.Call(ref value, StringTable.Get(3575), CultureProvider.Call());
+                    DateTime value = NullableDateValue.Get(ref updatedOn);
+                    updateDate = DateFormatter.Format(ref value, StringTable.Get(3575), CultureProvider.Invariant());
                 }
             }
 
@@ -123,34 +123,34 @@ namespace App
             else
             {
                 int minor = revision.Minor;
-                updateNumber = InstanceHolder012.Call(ref minor, CultureProvider.Call());
+                updateNumber = IntCultureText.From(ref minor, CultureProvider.Invariant());
             }
 
-            CylRect bounds = ExtentAccessor.Invoke(entry).Bounds;
-            SPoint corner = CornerAccessor.Call(ref bounds);
-            GeoPoint firstCorner = InstanceHolder004.Call(ref corner);
+            CylRect bounds = ExtentAccessor.Get(entry).Bounds;
+            SPoint corner = BoundsMin.Get(ref bounds);
+            GeoPoint firstCorner = GeoPointConversion.From(ref corner);
             // The bounds are reloaded because the previous accessor received them by ref. The
             // second corner must not be taken from a copy that call could have altered.
-            bounds = ExtentAccessor.Invoke(entry).Bounds;
-            corner = PolicyCache.Call(ref bounds);
-            GeoPoint secondCorner = InstanceHolder004.Call(ref corner);
+            bounds = ExtentAccessor.Get(entry).Bounds;
+            corner = BoundsMax.Get(ref bounds);
+            GeoPoint secondCorner = GeoPointConversion.From(ref corner);
 
             // Each angle is reused by ref. Every latitude and longitude is read into its double
             // before the next corner overwrites it.
-            Angle angle = StaticHolder96.Call(ref firstCorner);
-            double firstLat = DegreesHolder.Call(ref angle);
-            angle = AnvilKind.Call(ref firstCorner);
-            double firstLon = DegreesHolder.Call(ref angle);
-            angle = StaticHolder96.Call(ref secondCorner);
-            double secondLat = DegreesHolder.Call(ref angle);
-            angle = AnvilKind.Call(ref secondCorner);
-            double secondLon = DegreesHolder.Call(ref angle);
+            Angle angle = GeoLatitude.Get(ref firstCorner);
+            double firstLat = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref firstCorner);
+            double firstLon = AngleDegrees.Get(ref angle);
+            angle = GeoLatitude.Get(ref secondCorner);
+            double secondLat = AngleDegrees.Get(ref angle);
+            angle = GeoLongitude.Get(ref secondCorner);
+            double secondLon = AngleDegrees.Get(ref angle);
 
-            string productText = InstanceHolder051.Invoke(Holder013.Invoke(entry))
+            string productText = ProviderPresence.IsSet(MetricProvider.Get(entry))
                 ? StringTable.Get(4382)
                 : StringTable.Get(4379);
 
-            int datedMinor = Holder138.Invoke(dated).Minor;
+            int datedMinor = PolicyVersionNumber.Read(dated).Minor;
             string de3String = "";
             string de4String = "";
             string de5String = "";
@@ -160,16 +160,16 @@ namespace App
             string[] fields = StringArrayFactory.Create(Constants.Get(2340));
             fields[Constants.Get(2344)] = name;
             fields[Constants.Get(2348)] = issueDate;
-            fields[Constants.Get(2352)] = PaymentGatewayHolder.Call(ref edition);
+            fields[Constants.Get(2352)] = IntText.From(ref edition);
             fields[Constants.Get(2356)] = updateDate;
             fields[Constants.Get(2360)] = updateNumber;
             fields[Constants.Get(2364)] = string.Empty;
             // The second corner is written before the first. Swapping them reverses the coverage
             // order in the file.
-            fields[Constants.Get(2368)] = StaticHolder126.Call(ref secondLat, StringTable.Get(8295), CultureProvider.Call());
-            fields[Constants.Get(2372)] = StaticHolder126.Call(ref secondLon, StringTable.Get(8295), CultureProvider.Call());
-            fields[Constants.Get(2376)] = StaticHolder126.Call(ref firstLat, StringTable.Get(8295), CultureProvider.Call());
-            fields[Constants.Get(2380)] = StaticHolder126.Call(ref firstLon, StringTable.Get(8295), CultureProvider.Call());
+            fields[Constants.Get(2368)] = DoubleText.From(ref secondLat, StringTable.Get(8295), CultureProvider.Invariant());
+            fields[Constants.Get(2372)] = DoubleText.From(ref secondLon, StringTable.Get(8295), CultureProvider.Invariant());
+            fields[Constants.Get(2376)] = DoubleText.From(ref firstLat, StringTable.Get(8295), CultureProvider.Invariant());
+            fields[Constants.Get(2380)] = DoubleText.From(ref firstLon, StringTable.Get(8295), CultureProvider.Invariant());
             fields[Constants.Get(2384)] = "";
             fields[Constants.Get(2388)] = "";
             fields[Constants.Get(2392)] = "";
@@ -195,14 +195,14 @@ namespace App
             fields[Constants.Get(2468)] = productText;
             // This takes the minor number of the dated version, which can differ from the last
             // version used above.
-            fields[Constants.Get(2472)] = PaymentGatewayHolder.Call(ref datedMinor);
+            fields[Constants.Get(2472)] = IntText.From(ref datedMinor);
             fields[Constants.Get(2476)] = de3String;
             fields[Constants.Get(2480)] = de4String;
             fields[Constants.Get(2484)] = de5String;
 
             // One format string lays out every field. Its placeholders must match the array
             // length.
-            return TextFormatter.Call(StringTable.Get(6518), fields);
+            return TextFormatter.Format(StringTable.Get(6518), fields);
         }
     }
 }
