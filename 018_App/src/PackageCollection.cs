@@ -44,22 +44,22 @@ namespace App
         }
 
         /// <summary>
-        /// Sums through the helper; note this property calls the lengths sum while TotalLength
-        /// calls the sizes sum.
+        /// Sums through the helper; note this property calls the sizes sum while TotalOverhead
+        /// calls the overheads sum.
         /// </summary>
         public Int64 TotalSize
         {
             get
             {
-                return CommonExtensions.SumLengths(this);
+                return CommonExtensions.SumSizes(this);
             }
         }
 
-        public Int64 TotalLength
+        public Int64 TotalOverhead
         {
             get
             {
-                return CommonExtensions.SumSizes(this);
+                return CommonExtensions.SumOverheads(this);
             }
         }
 

@@ -4,10 +4,10 @@ namespace App {
     internal sealed class ReferenceEqualityHelper {
         
         /// <summary>
-        /// Compares two revisions through Revision.EqualTo.
+        /// Compares two revisions through Revision.GreaterThanOrEqual.
         /// </summary>
-        internal static bool AreSame(Revision first, Revision second) {
-            return Revision.EqualTo(first, second);
+        internal static bool IsAtLeast(Revision first, Revision second) {
+            return Revision.GreaterThanOrEqual(first, second);
         }
     }
 }

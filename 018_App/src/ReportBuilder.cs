@@ -238,7 +238,7 @@ namespace App
                 // Walk stops at the revision the providers report as the overall primary;
                 // everything from there back counts as already current, so nothing older is listed
                 // for this cell.
-                if (ReferenceEqualityHelper.AreSame(version.VersionNumber, latest)) break;
+                if (ReferenceEqualityHelper.IsAtLeast(version.VersionNumber, latest)) break;
 
                 // A revision some provider already holds is skipped unless it starts a new
                 // edition, in which case it closes the walk, because earlier revisions of that

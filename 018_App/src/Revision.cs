@@ -44,13 +44,13 @@ namespace App
 			return left.CompareTo(right) < 0;
 		}
 		/// <summary>Test to see if the lefthand number is greater than or equal to the righthand</summary>
-		static public bool EqualTo(Revision left, Revision right) {
-			// Despite its name this is greater-than-or-equal: 2.1 against 2.0 gives true.
+		static public bool GreaterThanOrEqual(Revision left, Revision right) {
+			// 2.1 against 2.0 gives true.
 			return (AreEqual(left, right) ? true : false) || (GreaterThan(left, right) ? true : false);
 		}
 		/// <summary>Test to see if the lefthand number is less than or equal to the righthand</summary>
-		static public bool NotEqualTo(Revision left, Revision right) {
-			// Despite its name this is less-than-or-equal: 2.0 against 2.0 gives true.
+		static public bool LessThanOrEqual(Revision left, Revision right) {
+			// 2.0 against 2.0 gives true.
 			return (AreEqual(left, right) ? true : false) || (LessThan(left, right) ? true : false);
 		}
 
