@@ -170,29 +170,29 @@ namespace App
             XmlNode libraryNode = doc.DocumentElement.GetChild("LibraryRecord");
             if (libraryNode != null)
             {
-                XmlNode node0 = libraryNode.GetChild("EDTN");
-                if (node0 != null)
-                    result.EditionNumber = int.Parse(node0.InnerText);
+                XmlNode editionNode = libraryNode.GetChild("EDTN");
+                if (editionNode != null)
+                    result.EditionNumber = int.Parse(editionNode.InnerText);
 
-                XmlNode node1 = libraryNode.GetChild("UPDN");
-                if (node1 != null)
-                    result.UpdateNumber = int.Parse(node1.InnerText);
+                XmlNode updateNode = libraryNode.GetChild("UPDN");
+                if (updateNode != null)
+                    result.UpdateNumber = int.Parse(updateNode.InnerText);
 
-                string node2 = (libraryNode.GetChild("UADT") == null) ? null : libraryNode.GetChild("UADT").InnerText;
-                string node3 = libraryNode.GetChild("ISDT").InnerText;
+                string updateDateText = (libraryNode.GetChild("UADT") == null) ? null : libraryNode.GetChild("UADT").InnerText;
+                string issueDateText = libraryNode.GetChild("ISDT").InnerText;
 
-                if (node2 == null)
+                if (updateDateText == null)
                     result.UADT = null;
                 else
-                    result.UADT = DateTime.ParseExact(node2, Zalvedor.Core.Const.DateTime.Format_yyyyMMdd, CultureInfo.InvariantCulture);
+                    result.UADT = DateTime.ParseExact(updateDateText, Zalvedor.Core.Const.DateTime.Format_yyyyMMdd, CultureInfo.InvariantCulture);
 
-                result.IssueDate = DateTime.ParseExact(node3, Zalvedor.Core.Const.DateTime.Format_yyyyMMdd, CultureInfo.InvariantCulture);
+                result.IssueDate = DateTime.ParseExact(issueDateText, Zalvedor.Core.Const.DateTime.Format_yyyyMMdd, CultureInfo.InvariantCulture);
 
-                string node4 = (libraryNode.GetChild("IsWithdrawal") == null) ? null : libraryNode.GetChild("IsWithdrawal").InnerText;
-                if (node4 == null)
+                string withdrawalText = (libraryNode.GetChild("IsWithdrawal") == null) ? null : libraryNode.GetChild("IsWithdrawal").InnerText;
+                if (withdrawalText == null)
                     result.IsWithdrawal = null;
                 else
-                    result.IsWithdrawal = int.Parse(node4) == 1;
+                    result.IsWithdrawal = int.Parse(withdrawalText) == 1;
             }
 
             result.IMPL = (node.GetChild("IMPL") == null) ? null : node.GetChild("IMPL").InnerText;

@@ -47,16 +47,16 @@ namespace App
 		/// </summary>
 		private string GetContentFilePath()
 		{
-			string text = PathJoin.Combine(CacheRootPath.Get(this), StringTable.Get(889), StringTable.Get(904));
-			DirectoryCreation.CreateDirectory(PathParent.GetDirectoryName(text));
-			return text;
+			string path = PathJoin.Combine(CacheRootPath.Get(this), StringTable.Get(889), StringTable.Get(904));
+			DirectoryCreation.CreateDirectory(PathParent.GetDirectoryName(path));
+			return path;
 		}
 
 		private string GetTimestampFilePath()
 		{
-			string text = PathJoin.Combine(CacheRootPath.Get(this), StringTable.Get(889), StringTable.Get(937));
-			DirectoryCreation.CreateDirectory(PathParent.GetDirectoryName(text));
-			return text;
+			string path = PathJoin.Combine(CacheRootPath.Get(this), StringTable.Get(889), StringTable.Get(937));
+			DirectoryCreation.CreateDirectory(PathParent.GetDirectoryName(path));
+			return path;
 		}
 
 		public bool CurrentFileExists()
@@ -66,12 +66,12 @@ namespace App
 
 		public string ReadCurrentContent()
 		{
-			string text = GetContentFilePath();
-			if (!FilePresence.Exists(text))
+			string path = GetContentFilePath();
+			if (!FilePresence.Exists(path))
 			{
 				return null;
 			}
-			return TextFileReader.ReadAllText(text);
+			return TextFileReader.ReadAllText(path);
 		}
 
 		/// <summary>
@@ -84,12 +84,12 @@ namespace App
 			{
 				return null;
 			}
-			string text = GetTimestampFilePath();
-			if (!FilePresence.Exists(text))
+			string path = GetTimestampFilePath();
+			if (!FilePresence.Exists(path))
 			{
 				return null;
 			}
-			return AttributeNullableDate.From(ElementAttribute.Read(XElementFromPath.Load(text), XNameFactory.Create(StringTable.Get(970))));
+			return AttributeNullableDate.From(ElementAttribute.Read(XElementFromPath.Load(path), XNameFactory.Create(StringTable.Get(970))));
 		}
 
 		internal void Write(string content, DateTime timestamp)
@@ -98,14 +98,14 @@ namespace App
 			// two files.
 			lock (syncRoot)
 			{
-				string text = GetContentFilePath();
-				BackupFile(text);
-				TextFileWriter.WriteAllText(text, content);
-				string text2 = GetTimestampFilePath();
-				BackupFile(text2);
+				string contentPath = GetContentFilePath();
+				BackupFile(contentPath);
+				TextFileWriter.WriteAllText(contentPath, content);
+				string timestampPath = GetTimestampFilePath();
+				BackupFile(timestampPath);
 				XElement root = XElementFactory.Create(XNameFactory.Create(StringTable.Get(993)));
 				XElementAdder.Add(root, XAttributeFactory.Create(XNameFactory.Create(StringTable.Get(970)), (object)timestamp));
-				XElementSaver.Save(root, text2);
+				XElementSaver.Save(root, timestampPath);
 			}
 		}
 
@@ -144,18 +144,18 @@ namespace App
 		/// </summary>
 		private void BackupFile(string path)
 		{
-			string text = TextJoin.Append(path, StringTable.Get(1018));
+			string backupPath = TextJoin.Append(path, StringTable.Get(1018));
 			if (FilePresence.Exists(path))
 			{
-				FileRemoval.Delete(text);
-				while (FilePresence.Exists(text))
+				FileRemoval.Delete(backupPath);
+				while (FilePresence.Exists(backupPath))
 				{
 					ThreadPause.Sleep(Constants.Get(196));
 				}
-				FileCopy.Copy(path, text);
-				FileSecurity security = FileAccessControl.Get(text);
+				FileCopy.Copy(path, backupPath);
+				FileSecurity security = FileAccessControl.Get(backupPath);
 				AccessRuleProtection.Set(security, Constants.Get(200) != 0, Constants.Get(204) != 0);
-				FileAccessControlSetter.Set(text, security);
+				FileAccessControlSetter.Set(backupPath, security);
 			}
 		}
 	}

@@ -39,16 +39,16 @@ namespace App
             Mode mode = (Mode)Constants.Get(2768);
             object[] args = ObjectArrayFactory.Create(Constants.Get(2772));
             args[Constants.Get(2776)] = id.ToString();
-            ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            RequestIfModifiedSinceSetter.Set(temp, timestamp);
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
+            RequestIfModifiedSinceSetter.Set(request, timestamp);
             // A new options dictionary is made for each request. The key at 9032 takes GuidFactory's
             // value at call time, so two requests built at different moments may differ.
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
             // The merge happens after BuildRequest, so merged options come after the standard
             // headers.
-            RequestQueryParametersSetter.Set(temp, CustomOptions);
-            return temp;
+            RequestQueryParametersSetter.Set(request, CustomOptions);
+            return request;
         }
 
         internal static ApiRequest CreateNamedItem(System.Guid id, string name)
@@ -75,12 +75,12 @@ namespace App
             Mode mode = (Mode)Constants.Get(2836);
             object[] args = ObjectArrayFactory.Create(Constants.Get(2840));
             args[Constants.Get(2844)] = id.ToString();
-            ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            RequestIfModifiedSinceSetter.Set(temp, timestamp);
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
+            RequestIfModifiedSinceSetter.Set(request, timestamp);
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
-            RequestQueryParametersSetter.Set(temp, CustomOptions);
-            return temp;
+            RequestQueryParametersSetter.Set(request, CustomOptions);
+            return request;
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace App
         /// </summary>
         private static ApiRequest BuildStampedRequest(string method, System.Guid id, string key, YearWeek week)
         {
-            ApiRequest temp;
+            ApiRequest request;
             if ((week == null))
             {
                 string verb = method;
@@ -114,7 +114,7 @@ namespace App
                 object[] args = ObjectArrayFactory.Create(Constants.Get(2872));
                 args[Constants.Get(2876)] = id.ToString();
                 args[Constants.Get(2880)] = key;
-                temp = BuildRequest(verb, path, version, mode, args);
+                request = BuildRequest(verb, path, version, mode, args);
             }
             else
             {
@@ -126,12 +126,12 @@ namespace App
                 args[Constants.Get(2912)] = id.ToString();
                 args[Constants.Get(2916)] = key;
                 args[Constants.Get(2920)] = TextPart.Substring(ObjectText.From(week), Constants.Get(2924), Constants.Get(2928));
-                temp = BuildRequest(verb, path, version, mode, args);
+                request = BuildRequest(verb, path, version, mode, args);
             }
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
-            RequestQueryParametersSetter.Set(temp, CustomOptions);
-            return temp;
+            RequestQueryParametersSetter.Set(request, CustomOptions);
+            return request;
         }
 
         /// <summary>
@@ -146,10 +146,10 @@ namespace App
             Mode mode = (Mode)Constants.Get(2952);
             object[] args = ObjectArrayFactory.Create(Constants.Get(2956));
             args[Constants.Get(2960)] = id.ToString();
-            // temp is another name for args, so writing temp[val] fills the array passed to
+            // temp is another name for args, so writing temp[flagSlot] fills the array passed to
             // BuildRequest.
             object[] temp = args;
-            int val = Constants.Get(2964);
+            int flagSlot = Constants.Get(2964);
             string flagText;
             if (!flag)
             {
@@ -159,13 +159,13 @@ namespace App
             {
                 flagText = StringTable.Get(9178);
             }
-            temp[val] = flagText;
-            ApiRequest temp_2 = BuildRequest(method, path, version, mode, args);
-            RequestIfModifiedSinceSetter.Set(temp_2, timestamp);
+            temp[flagSlot] = flagText;
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
+            RequestIfModifiedSinceSetter.Set(request, timestamp);
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
-            RequestQueryParametersSetter.Set(temp_2, CustomOptions);
-            return temp_2;
+            RequestQueryParametersSetter.Set(request, CustomOptions);
+            return request;
         }
 
         internal static ApiRequest CreateTaggedItem(System.Guid id, string text)
@@ -177,11 +177,11 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(2992));
             args[Constants.Get(2996)] = id.ToString();
             args[Constants.Get(3000)] = text;
-            ApiRequest temp = BuildRequest(method, path, version, mode, args);
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
-            RequestQueryParametersSetter.Set(temp, CustomOptions);
-            return temp;
+            RequestQueryParametersSetter.Set(request, CustomOptions);
+            return request;
         }
 
         /// <summary>
@@ -197,10 +197,10 @@ namespace App
             object[] args = ObjectArrayFactory.Create(Constants.Get(3028));
             args[Constants.Get(3032)] = id.ToString();
             args[Constants.Get(3036)] = text;
-            ApiRequest temp = BuildRequest(method, path, version, mode, args);
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
-            RequestQueryParametersSetter.Set(temp, CustomOptions);
+            RequestQueryParametersSetter.Set(request, CustomOptions);
             // end stays empty, so any range added below has no upper bound.
             System.Nullable<long> end = default(System.Nullable<long>);
             // A range is added only when size has a value and is above the threshold. A null or
@@ -209,7 +209,7 @@ namespace App
             {
                 if (NullableLongValue.Get(ref size) > Constants.Get(3040))
                 {
-                    ApiRequest temp_2 = temp;
+                    ApiRequest temp_2 = request;
                     long start = NullableLongValue.Get(ref size);
                     NullableLongResetter.Reset(ref end);
                     // ApplyRange runs after the custom options are merged, so the range headers
@@ -217,7 +217,7 @@ namespace App
                     ApplyRange(temp_2, start, end);
                 }
             }
-            return temp;
+            return request;
         }
 
         /// <summary>
@@ -232,12 +232,12 @@ namespace App
             Mode mode = (Mode)Constants.Get(3064);
             object[] args = ObjectArrayFactory.Create(Constants.Get(3068));
             args[Constants.Get(3072)] = text;
-            ApiRequest temp = BuildRequest(method, path, version, mode, args);
-            RequestIfModifiedSinceSetter.Set(temp, timestamp);
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
+            RequestIfModifiedSinceSetter.Set(request, timestamp);
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
             StringDictionaryAdder.Add(CustomOptions, StringTable.Get(9032), GuidFactory.NewGuid().ToString());
-            RequestQueryParametersSetter.Set(temp, CustomOptions);
-            return temp;
+            RequestQueryParametersSetter.Set(request, CustomOptions);
+            return request;
         }
 
         /// <summary>
@@ -269,19 +269,19 @@ namespace App
             }
             args[Constants.Get(3120)] = flagValue;
             args[Constants.Get(3132)] = PackageEntryFormat.Get(entry);
-            ApiRequest temp = BuildRequest(method, path, version, mode, args);
+            ApiRequest request = BuildRequest(method, path, version, mode, args);
             System.Nullable<long> end = default(System.Nullable<long>);
             if (NullableLongCheck.HasValue(ref size))
             {
                 if (NullableLongValue.Get(ref size) > Constants.Get(3136))
                 {
-                    ApiRequest temp_2 = temp;
+                    ApiRequest temp_2 = request;
                     long start = NullableLongValue.Get(ref size);
                     NullableLongResetter.Reset(ref end);
                     ApplyRange(temp_2, start, end);
                 }
             }
-            return temp;
+            return request;
         }
 
         /// <summary>
@@ -321,17 +321,17 @@ namespace App
         /// </summary>
         internal static ApiRequest CreateBatchSummary(System.Collections.Generic.IEnumerable<PackageEntry> entries)
         {
-            System.Collections.Generic.List<PackageEntry> L = System.Linq.Enumerable.ToList<PackageEntry>(entries);
+            System.Collections.Generic.List<PackageEntry> entryList = System.Linq.Enumerable.ToList<PackageEntry>(entries);
             System.Guid BaseMd5 = System.Linq.Enumerable.First<PackageEntry>(entries).Identifier;
             System.Text.StringBuilder builder = StringBuilderFactory.Create();
             // List<T>.Enumerator is a struct, so it is passed by ref to advance and to read
             // Current. A copy would not move the loop forward, and the loop would not end.
-            System.Collections.Generic.List<PackageEntry>.Enumerator E = PackageEntryEnumerator.Get(L);
+            System.Collections.Generic.List<PackageEntry>.Enumerator enumerator = PackageEntryEnumerator.Get(entryList);
             try
             {
-                while (PackageEntryEnumeratorMove.Next(ref E))
+                while (PackageEntryEnumeratorMove.Next(ref enumerator))
                 {
-                    PackageEntry feature = PackageEntryEnumeratorCurrent.Get(ref E);
+                    PackageEntry feature = PackageEntryEnumeratorCurrent.Get(ref enumerator);
                     string format = StringTable.Get(6518);
                     object[] args = ObjectArrayFactory.Create(Constants.Get(3200));
                     args[Constants.Get(3204)] = feature.Name;
@@ -348,15 +348,15 @@ namespace App
             }
             finally
             {
-                E.Dispose();
+                enumerator.Dispose();
             }
             string path = StringTable.Get(9278);
             decimal version = new decimal(Constants.Get(3232), Constants.Get(3236), Constants.Get(3240), Constants.Get(3244) != 0, (byte)Constants.Get(3248));
             Mode mode = (Mode)Constants.Get(3252);
-            string val = ObjectText.From(builder);
+            string body = ObjectText.From(builder);
             object[] pathArgs = ObjectArrayFactory.Create(Constants.Get(3256));
             pathArgs[Constants.Get(3260)] = BaseMd5;
-            return BuildRequestWithBody(path, version, mode, val, pathArgs);
+            return BuildRequestWithBody(path, version, mode, body, pathArgs);
         }
 
         internal static ApiRequest CreateDefaultItem()
@@ -373,27 +373,27 @@ namespace App
         private static ApiRequest BuildRequest(string method, string path, decimal version, Mode mode, params object[] args)
         {
             string temp = path;
-            char[] temp_2 = CharArrayFactory.Create(Constants.Get(3288));
-            temp_2[Constants.Get(3292)] = (char)Constants.Get(3296);
-            path = TextTrim.Trim(temp, temp_2);
-            ApiRequest Return = new ApiRequest();
-            RequestActionPathSetter.Set(Return, path);
+            char[] trimChars = CharArrayFactory.Create(Constants.Get(3288));
+            trimChars[Constants.Get(3292)] = (char)Constants.Get(3296);
+            path = TextTrim.Trim(temp, trimChars);
+            ApiRequest request = new ApiRequest();
+            RequestActionPathSetter.Set(request, path);
             // The string conversion runs eagerly through ToArray. A later change to the args array
             // does not alter the stored arguments.
-            RequestParametersSetter.Set(Return, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
+            RequestParametersSetter.Set(request, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
                         {
                             return ObjectText.From(x);
                         })));
-            RequestMethodSetter.Set(Return, method);
-            RequestApiVersionSetter.Set(Return, version);
-            RequestUseTokenSetter.Set(Return, mode);
-            ApiRequest temp_3 = Return;
+            RequestMethodSetter.Set(request, method);
+            RequestApiVersionSetter.Set(request, version);
+            RequestUseTokenSetter.Set(request, mode);
+            ApiRequest temp_3 = request;
             StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9340), StringTable.Get(9369));
             if (BlobCdnDisabled.Get())
             {
                 StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9382), StringTable.Get(9178));
             }
-            return Return;
+            return request;
         }
 
         /// <summary>
@@ -404,26 +404,26 @@ namespace App
         private static ApiRequest BuildRequestWithBody(string path, decimal version, Mode mode, object body, params object[] args)
         {
             string temp = path;
-            char[] temp_2 = CharArrayFactory.Create(Constants.Get(3300));
-            temp_2[Constants.Get(3304)] = (char)Constants.Get(3308);
-            path = TextTrim.Trim(temp, temp_2);
-            ApiRequest Return = new ApiRequest();
-            RequestActionPathSetter.Set(Return, path);
-            RequestParametersSetter.Set(Return, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
+            char[] trimChars = CharArrayFactory.Create(Constants.Get(3300));
+            trimChars[Constants.Get(3304)] = (char)Constants.Get(3308);
+            path = TextTrim.Trim(temp, trimChars);
+            ApiRequest request = new ApiRequest();
+            RequestActionPathSetter.Set(request, path);
+            RequestParametersSetter.Set(request, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
                         {
                             return ObjectText.From(x);
                         })));
-            RequestMethodSetter.Set(Return, StringTable.Get(9413));
-            RequestPostDataSetter.Set(Return, body);
-            RequestApiVersionSetter.Set(Return, version);
-            RequestUseTokenSetter.Set(Return, mode);
-            ApiRequest temp_3 = Return;
+            RequestMethodSetter.Set(request, StringTable.Get(9413));
+            RequestPostDataSetter.Set(request, body);
+            RequestApiVersionSetter.Set(request, version);
+            RequestUseTokenSetter.Set(request, mode);
+            ApiRequest temp_3 = request;
             StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9340), StringTable.Get(9369));
             if (BlobCdnDisabled.Get())
             {
                 StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9382), StringTable.Get(9178));
             }
-            return Return;
+            return request;
         }
 
         /// <summary>

@@ -327,12 +327,12 @@ namespace App
 
         private void WriteEditionFiles()
         {
-            string text = Path.Combine(this.outputDirectory, StringTable.Get(7318));
-            File.WriteAllText(text, this.TheCatalogue.Edition);
-            this.logWriter.LogMessage(text);
-            string text2 = Path.Combine(this.outputDirectory, StringTable.Get(7333));
-            File.WriteAllText(text2, this.TheCatalogue.Version);
-            this.logWriter.LogMessage(text2);
+            string editionPath = Path.Combine(this.outputDirectory, StringTable.Get(7318));
+            File.WriteAllText(editionPath, this.TheCatalogue.Edition);
+            this.logWriter.LogMessage(editionPath);
+            string versionPath = Path.Combine(this.outputDirectory, StringTable.Get(7333));
+            File.WriteAllText(versionPath, this.TheCatalogue.Version);
+            this.logWriter.LogMessage(versionPath);
         }
 
         private void ReportProgress(BuildProgress.BuildState state, int phase = 0, int progressValue = 0, string text = "")
@@ -502,10 +502,10 @@ namespace App
         {
             try
             {
-                string text = Path.Combine(this.outputDirectory, "ENC_ROOT", "MetaData.001");
+                string metadataPath = Path.Combine(this.outputDirectory, "ENC_ROOT", "MetaData.001");
                 ReportExporter exporter = new ReportExporter();
-                exporter.ExportToFile(text, this.nodes, this.TheCatalogue, this.FormatOptions);
-                this.logWriter.LogMessage(text);
+                exporter.ExportToFile(metadataPath, this.nodes, this.TheCatalogue, this.FormatOptions);
+                this.logWriter.LogMessage(metadataPath);
             }
             catch (Exception ex)
             {
@@ -518,9 +518,9 @@ namespace App
             try
             {
                 TrackRecord record = new TrackRecord(this.TheCatalogue, this.Type);
-                string text = record.FormatValue(this.outputDirectory);
-                record.SaveTo(text);
-                this.logWriter.LogMessage(text);
+                string recordPath = record.FormatValue(this.outputDirectory);
+                record.SaveTo(recordPath);
+                this.logWriter.LogMessage(recordPath);
             }
             catch (Exception ex)
             {
@@ -580,8 +580,8 @@ namespace App
         {
             try
             {
-                string text = Path.Combine(this.outputDirectory, destination);
-                Directory.CreateDirectory(Path.GetDirectoryName(text));
+                string targetPath = Path.Combine(this.outputDirectory, destination);
+                Directory.CreateDirectory(Path.GetDirectoryName(targetPath));
                 // A missing resource is reported as an exception and then wrapped with the source
                 // and destination names below.
                 if (!this.SupplementsStore.Contains(source))
@@ -590,7 +590,7 @@ namespace App
                 }
                 // The entry stream is not disposed here.
                 Stream stream = this.SupplementsStore.OpenEntry(source);
-                using (FileStream fileStream = File.Create(text))
+                using (FileStream fileStream = File.Create(targetPath))
                 {
                     stream.CopyTo(fileStream);
                 }
@@ -608,7 +608,7 @@ namespace App
         private bool HasEnoughDiskSpace()
         {
             DirectoryInfo directoryInfo = new DirectoryInfo(this.outputDirectory);
-            long? num = null;
+            long? freeSpace = null;
             string rootName = directoryInfo.Root.FullName;
             foreach (DriveInfo driveInfo in DriveInfo.GetDrives().Where(d => d.IsReady))
             {
@@ -616,16 +616,16 @@ namespace App
                 // no drive matches and the check passes.
                 if (string.Compare(driveInfo.Name, rootName, StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    num = new long?(driveInfo.TotalFreeSpace);
+                    freeSpace = new long?(driveInfo.TotalFreeSpace);
                 }
             }
-            if (num.HasValue)
+            if (freeSpace.HasValue)
             {
-                long? num2 = num;
-                long num3 = this.EstimateRequiredSize();
+                long? num2 = freeSpace;
+                long requiredSize = this.EstimateRequiredSize();
                 // Requires free space strictly greater than the estimate; an unknown free-space
                 // value counts as enough.
-                return num2.GetValueOrDefault() > num3 & num2.HasValue;
+                return num2.GetValueOrDefault() > requiredSize & num2.HasValue;
             }
             return true;
         }

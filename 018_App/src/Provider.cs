@@ -231,9 +231,9 @@ namespace App {
 
 
         void ArchiveFile(string filePath) {
-            var text = Path.Combine(Path.GetDirectoryName(filePath), StringTable.c810e86b880f25c0d5190962e6690176b(1018));
-            Directory.CreateDirectory(text);
-            var target = Path.Combine(text, Path.GetFileName(filePath));
+            var archiveFolder = Path.Combine(Path.GetDirectoryName(filePath), StringTable.c810e86b880f25c0d5190962e6690176b(1018));
+            Directory.CreateDirectory(archiveFolder);
+            var target = Path.Combine(archiveFolder, Path.GetFileName(filePath));
             // File.Move fails if the target exists, so an older archived copy is deleted first;
             // only one superseded version per file is kept.
             if (File.Exists(target)) {

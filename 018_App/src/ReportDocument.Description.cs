@@ -6,7 +6,7 @@ namespace App
         /// The cell's description, or the table's default text when it has none; it closes the
         /// cell element.
         /// </summary>
-        string c1098190c1fe35d0a913e46fd1901d6cb(PageRecord cellFile) {
+        string CellDescription(PageRecord cellFile) {
             return GetDescriptionOrDefault(cellFile);
         }
     }

@@ -58,7 +58,7 @@ namespace App
                         new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(1790),
                             new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(2012),
                                 new XElement(StringTable.c810e86b880f25c0d5190962e6690176b(2029), GetExtent(cellFile)))),
-                        c1098190c1fe35d0a913e46fd1901d6cb(cellFile)));
+                        CellDescription(cellFile)));
             }
             return cellsParent;
         }

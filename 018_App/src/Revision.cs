@@ -79,9 +79,9 @@ namespace App
 			return false;
 		}
 		public override int GetHashCode() {
-			var num1 = this.Major.GetHashCode();
-			var num2 = 397;
-			return num1 ^ num2 * this.Minor.GetHashCode();
+			var majorHash = this.Major.GetHashCode();
+			var factor = 397;
+			return majorHash ^ factor * this.Minor.GetHashCode();
 		}
 		public bool IsDefined {
 			get {
