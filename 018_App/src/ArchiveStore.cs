@@ -91,7 +91,7 @@ public sealed partial class ArchiveStore
             {
                 stream.CopyTo(buffer);
                 // Rewinds the buffer so the caller reads from the start.
-                long num = buffer.Seek(0L, SeekOrigin.Begin);
+                buffer.Seek(0L, SeekOrigin.Begin);
                 return buffer;
             }
             finally

@@ -146,9 +146,6 @@ namespace App
             Mode mode = (Mode)Constants.Get(2952);
             object[] args = ObjectArrayFactory.Create(Constants.Get(2956));
             args[Constants.Get(2960)] = id.ToString();
-            // temp is another name for args, so writing temp[flagSlot] fills the array passed to
-            // BuildRequest.
-            object[] temp = args;
             int flagSlot = Constants.Get(2964);
             string flagText;
             if (!flag)
@@ -159,7 +156,7 @@ namespace App
             {
                 flagText = StringTable.Get(9178);
             }
-            temp[flagSlot] = flagText;
+            args[flagSlot] = flagText;
             ApiRequest request = BuildRequest(method, path, version, mode, args);
             RequestIfModifiedSinceSetter.Set(request, timestamp);
             System.Collections.Generic.Dictionary<string, string> CustomOptions = StringDictionaryFactory.Create();
@@ -209,12 +206,11 @@ namespace App
             {
                 if (NullableLongValue.Get(ref size) > Constants.Get(3040))
                 {
-                    ApiRequest temp_2 = request;
                     long start = NullableLongValue.Get(ref size);
                     NullableLongResetter.Reset(ref end);
                     // ApplyRange runs after the custom options are merged, so the range headers
                     // are added on top of the finished request.
-                    ApplyRange(temp_2, start, end);
+                    ApplyRange(request, start, end);
                 }
             }
             return request;
@@ -275,10 +271,9 @@ namespace App
             {
                 if (NullableLongValue.Get(ref size) > Constants.Get(3136))
                 {
-                    ApiRequest temp_2 = request;
                     long start = NullableLongValue.Get(ref size);
                     NullableLongResetter.Reset(ref end);
-                    ApplyRange(temp_2, start, end);
+                    ApplyRange(request, start, end);
                 }
             }
             return request;
@@ -343,7 +338,7 @@ namespace App
                     args[Constants.Get(3216)] = PolicyVersionIsBase.Get(PackageEntryVersion.Get(feature)) ? Constants.Get(3224) : Constants.Get(3220);
                     args[Constants.Get(3228)] = PackageEntryFormat.Get(feature);
                     string andAppend = ArgsFormat.Format(format, args);
-                    System.Text.StringBuilder temp = BuilderAppender.Append(builder, andAppend);
+                    BuilderAppender.Append(builder, andAppend);
                 }
             }
             finally
@@ -372,10 +367,9 @@ namespace App
         /// </summary>
         private static ApiRequest BuildRequest(string method, string path, decimal version, Mode mode, params object[] args)
         {
-            string temp = path;
             char[] trimChars = CharArrayFactory.Create(Constants.Get(3288));
             trimChars[Constants.Get(3292)] = (char)Constants.Get(3296);
-            path = TextTrim.Trim(temp, trimChars);
+            path = TextTrim.Trim(path, trimChars);
             ApiRequest request = new ApiRequest();
             RequestActionPathSetter.Set(request, path);
             // The string conversion runs eagerly through ToArray. A later change to the args array
@@ -387,11 +381,10 @@ namespace App
             RequestMethodSetter.Set(request, method);
             RequestApiVersionSetter.Set(request, version);
             RequestUseTokenSetter.Set(request, mode);
-            ApiRequest temp_3 = request;
-            StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9340), StringTable.Get(9369));
+            StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9340), StringTable.Get(9369));
             if (BlobCdnDisabled.Get())
             {
-                StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9382), StringTable.Get(9178));
+                StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9382), StringTable.Get(9178));
             }
             return request;
         }
@@ -403,10 +396,9 @@ namespace App
         /// </summary>
         private static ApiRequest BuildRequestWithBody(string path, decimal version, Mode mode, object body, params object[] args)
         {
-            string temp = path;
             char[] trimChars = CharArrayFactory.Create(Constants.Get(3300));
             trimChars[Constants.Get(3304)] = (char)Constants.Get(3308);
-            path = TextTrim.Trim(temp, trimChars);
+            path = TextTrim.Trim(path, trimChars);
             ApiRequest request = new ApiRequest();
             RequestActionPathSetter.Set(request, path);
             RequestParametersSetter.Set(request, System.Linq.Enumerable.ToArray<string>(System.Linq.Enumerable.Select<object, string>((System.Collections.Generic.IEnumerable<object>)(args), (object x) =>
@@ -417,11 +409,10 @@ namespace App
             RequestPostDataSetter.Set(request, body);
             RequestApiVersionSetter.Set(request, version);
             RequestUseTokenSetter.Set(request, mode);
-            ApiRequest temp_3 = request;
-            StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9340), StringTable.Get(9369));
+            StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9340), StringTable.Get(9369));
             if (BlobCdnDisabled.Get())
             {
-                StringDictionaryAdder.Add(RequestHeaders.Get(temp_3), StringTable.Get(9382), StringTable.Get(9178));
+                StringDictionaryAdder.Add(RequestHeaders.Get(request), StringTable.Get(9382), StringTable.Get(9178));
             }
             return request;
         }

@@ -37,7 +37,7 @@ namespace App
             var fn = System.IO.Path.Combine(_cacheDir, "frame_" + guId + ".dat");
             // Recreates the cache directory on every call, so a directory removed at run time
             // comes back.
-            DirectoryInfo dir = Directory.CreateDirectory(Path.GetDirectoryName(fn));
+            Directory.CreateDirectory(Path.GetDirectoryName(fn));
             return fn;
         }
 

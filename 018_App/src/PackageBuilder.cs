@@ -621,21 +621,19 @@ namespace App
             }
             if (freeSpace.HasValue)
             {
-                long? num2 = freeSpace;
                 long requiredSize = this.EstimateRequiredSize();
                 // Requires free space strictly greater than the estimate; an unknown free-space
                 // value counts as enough.
-                return num2.GetValueOrDefault() > requiredSize & num2.HasValue;
+                return freeSpace.GetValueOrDefault() > requiredSize & freeSpace.HasValue;
             }
             return true;
         }
 
         private long EstimateRequiredSize()
         {
-            long num = 0L;
             return this.nodes.SelectMany(n => n.OrderedCandidates)
                        .SelectMany(c => c.FileNames)
-                       .Sum(f => new FileInfo(f).Length) + num;
+                       .Sum(f => new FileInfo(f).Length);
         }
 
         /// <summary>

@@ -77,7 +77,6 @@ namespace App
 
         public string FormatValue(string value)
         {
-            string text = value;
             string suffix;
 
             // The suffix depends only on overwriteSignedPermit. The input value itself is passed
@@ -91,7 +90,7 @@ namespace App
                 suffix = StringTable.Get(3236);
             }
 
-            return SuffixJoin.Concat(text, suffix);
+            return SuffixJoin.Concat(value, suffix);
         }
     }
 }
