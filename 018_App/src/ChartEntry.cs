@@ -139,8 +139,8 @@ namespace App {
         /// conversion fail.
         /// </summary>
         private static z.SPoint ReadPoint(dbu.XElement element) {
-            double latitude = ((double)(AttributeDouble.From(ElementAttribute.Get(element, XNameFactory.Get(StringTable.Get(10811))))));
-            double longitude = ((double)(AttributeDouble.From(ElementAttribute.Get(element, XNameFactory.Get(StringTable.Get(10828))))));
+            double latitude = AttributeDouble.From(ElementAttribute.Get(element, XNameFactory.Get(StringTable.Get(10811))));
+            double longitude = AttributeDouble.From(ElementAttribute.Get(element, XNameFactory.Get(StringTable.Get(10828))));
             return SPointFactory.FromDegs(latitude, longitude);
         }
     }

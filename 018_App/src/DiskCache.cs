@@ -104,7 +104,7 @@ namespace App
 				string timestampPath = GetTimestampFilePath();
 				BackupFile(timestampPath);
 				XElement root = XElementFactory.Create(XNameFactory.Create(StringTable.Get(993)));
-				XElementAdder.Add(root, XAttributeFactory.Create(XNameFactory.Create(StringTable.Get(970)), (object)timestamp));
+				XElementAdder.Add(root, XAttributeFactory.Create(XNameFactory.Create(StringTable.Get(970)), timestamp));
 				XElementSaver.Save(root, timestampPath);
 			}
 		}

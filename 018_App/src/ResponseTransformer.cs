@@ -27,7 +27,7 @@ namespace App
     // Entries in this state skip catalogue lookup entirely and are kept with no price value.
     if ((int)ItemStatus.Get(item) == Constants.GetInt(3420))
     {
-     ItemPriceSetter.Set(item, (decimal?)null);
+     ItemPriceSetter.Set(item, null);
      ItemCurrencySetter.Set(item, ResourceNames.Default);
      ItemListAdder.Add(items, item);
      continue;
@@ -123,7 +123,7 @@ namespace App
     // Max yields null when no child has a level, so a fixed default stands in.
     int childLevel = highestChildLevel.GetValueOrDefault(Constants.GetInt(3456));
     int? ownLevel = ItemUsageLevel.Get(parentItem);
-    ItemUsageLevelSetter.Set(parentItem, (int?)IntMax.Of(childLevel, ownLevel.GetValueOrDefault(Constants.GetInt(3460))));
+    ItemUsageLevelSetter.Set(parentItem, IntMax.Of(childLevel, ownLevel.GetValueOrDefault(Constants.GetInt(3460))));
    }
 
    // Pricing runs after grouping and level derivation, so it sees the final structure.
