@@ -210,7 +210,7 @@ namespace App
                 SortedSet<Revision> knownRevisions = new SortedSet<Revision>();
                 // Latest is reset for each cell so the maximum from one cell never carries into
                 // the next.
-                EntityResetter.Reset(ref latest);
+                RevisionResetter.Reset(ref latest);
                 foreach (IItemCollection service in services)
                 {
                     HoldingGroup holding = service.Find(asNew.Name);
@@ -238,7 +238,7 @@ namespace App
                 // Walk stops at the revision the providers report as the overall primary;
                 // everything from there back counts as already current, so nothing older is listed
                 // for this cell.
-                if (ReferenceEqualityHelper.AreSame(version.VersionNumber, latest)) break;
+                if (ReferenceEqualityHelper.IsAtLeast(version.VersionNumber, latest)) break;
 
                 // A revision some provider already holds is skipped unless it starts a new
                 // edition, in which case it closes the walk, because earlier revisions of that
