@@ -48,27 +48,27 @@ namespace GeoExport
         {
             using (System.IO.BinaryReader reader = BinaryReaderFactory.Create(stream))
             {
-                SharedHolder053.ReadUInt32(reader);
-                uint count = SharedHolder053.ReadUInt32(reader);
+                UIntReader.ReadUInt32(reader);
+                uint count = UIntReader.ReadUInt32(reader);
                 BytesReader.ReadBytes(reader, EmbeddedBlob.ReadInt32(3264));
                 // The header must end exactly at a fixed offset after the two leading counts and
                 // the skipped block; any other position means the file is not in the expected
                 // layout and reading stops with an exception.
-                CheckFormat(LongConverter.GetPosition(StreamAccess.GetStream(reader)) == EmbeddedBlob.ReadInt32(3268));
+                CheckFormat(StreamPosition.Get(StreamAccess.GetStream(reader)) == EmbeddedBlob.ReadInt32(3268));
                 // The loop ends at whichever comes first: the end of the stream or the record
                 // count from the header running out, so a header count larger than the data never
                 // reads past the end.
-                while (LongConverter.GetPosition(StreamAccess.GetStream(reader)) != StreamLength.GetLength(StreamAccess.GetStream(reader)) && count > (uint)EmbeddedBlob.ReadInt32(3344))
+                while (StreamPosition.Get(StreamAccess.GetStream(reader)) != StreamLength.GetLength(StreamAccess.GetStream(reader)) && count > (uint)EmbeddedBlob.ReadInt32(3344))
                 {
-                    uint time = SharedHolder053.ReadUInt32(reader);
-                    SharedHolder053.ReadUInt32(reader);
+                    uint time = UIntReader.ReadUInt32(reader);
+                    UIntReader.ReadUInt32(reader);
                     System.Text.Encoding encoding = DefaultEncoding.Get();
                     // The name field has a fixed width; padding characters are trimmed off after
                     // decoding, so shorter names keep the record size constant.
                     byte[] nameBytes = BytesReader.ReadBytes(reader, EmbeddedBlob.ReadInt32(3272));
                     string decoded = StringDecoder.Decode(encoding, nameBytes);
                     char[] trimChars = CharArrayFactory.Create(EmbeddedBlob.ReadInt32(3276));
-                    string name = SharedHolder044.Trim(decoded, trimChars);
+                    string name = TextTrimmer.Trim(decoded, trimChars);
                     double latitude = DoubleReader.ReadDouble(reader);
                     double longitude = DoubleReader.ReadDouble(reader);
                     // These skipped blocks keep the reader aligned to the fixed record size;
@@ -86,11 +86,11 @@ namespace GeoExport
                     BytesReader.ReadBytes(reader, EmbeddedBlob.ReadInt32(3312));
                     // The record time becomes the waypoint id, so two records with the same time
                     // get the same id.
-                    string id = TimestampReader.Format(ref time);
-                    System.Nullable<Zalvedor.Core.Geo.Angle> latitudeAngle = SharedHolder037.Create(latitude, Zalvedor.Core.Geo.Angle.Degree);
-                    System.Nullable<Zalvedor.Core.Geo.Angle> longitudeAngle = SharedHolder037.Create(longitude, Zalvedor.Core.Geo.Angle.Degree);
+                    string id = UIntFormatter.Format(ref time);
+                    System.Nullable<Zalvedor.Core.Geo.Angle> latitudeAngle = AngleFactory.Create(latitude, Zalvedor.Core.Geo.Angle.Degree);
+                    System.Nullable<Zalvedor.Core.Geo.Angle> longitudeAngle = AngleFactory.Create(longitude, Zalvedor.Core.Geo.Angle.Degree);
                     System.Nullable<Zalvedor.Core.Geo.GeoPoint> position = default(System.Nullable<Zalvedor.Core.Geo.GeoPoint>);
-                    GeoPointParser.Reset(ref position);
+                    NullableGeoPoint.Reset(ref position);
                     int formatValue;
                     if (flag != EmbeddedBlob.ReadInt32(3316))
                     {
@@ -102,13 +102,13 @@ namespace GeoExport
                     }
                     System.Nullable<CoordinateFormats.CoordinateFormat> format = (CoordinateFormats.CoordinateFormat)formatValue;
                     System.Nullable<Zalvedor.Core.Geo.Distance> distance = default(System.Nullable<Zalvedor.Core.Geo.Distance>);
-                    DistanceParser.Reset(ref distance);
+                    NullableDistance.Reset(ref distance);
                     // Each distance is taken from a freshly reset value, so all three start out in
                     // the same reset state.
                     System.Nullable<Zalvedor.Core.Geo.Distance> firstDistance = distance;
-                    DistanceParser.Reset(ref distance);
+                    NullableDistance.Reset(ref distance);
                     System.Nullable<Zalvedor.Core.Geo.Distance> secondDistance = distance;
-                    DistanceParser.Reset(ref distance);
+                    NullableDistance.Reset(ref distance);
                     yield return WayPointBuilder.Create(id, name, position, latitudeAngle, longitudeAngle, format, firstDistance, secondDistance, distance);
                     count -= (uint)EmbeddedBlob.ReadInt32(3340);
                 }
@@ -119,8 +119,8 @@ namespace GeoExport
         {
             // The whole route is wrapped in one track, giving a single result per stream.
             Track track = new Track(ReadFeatures(stream), (ReadMode)EmbeddedBlob.ReadInt32(320));
-            System.Collections.Generic.List<RouteResult> results = BatchFactory.Create();
-            SharedHolder059.Add(results, new RouteResult(track, Defaults.Value));
+            System.Collections.Generic.List<RouteResult> results = RouteResultListFactory.Create();
+            RouteResultListOps.Add(results, new RouteResult(track, Defaults.Value));
             return results;
         }
 
@@ -128,7 +128,7 @@ namespace GeoExport
         {
             if (!condition)
             {
-                throw ExceptionFactory2.Create(StringTable.ReadString(1381));
+                throw InvalidDataExceptionFactory.Create(StringTable.ReadString(1381));
             }
         }
     }

@@ -20,17 +20,17 @@ namespace GeoExport
 			)
 		{
 			// The same base name goes into the header and into every entry's name element.
-			string baseName = PathHelper.Invoke(
+			string baseName = FileNameWithoutExtension.Get(
 				fileName
 				);
 
-			XDocument document = Lexicon.Invoke();
-			XElement root = XmlRootFactory.Invoke(
-				SharedHolder060.Invoke(StringTable.ReadString(3530))
+			XDocument document = XDocumentFactory.Create();
+			XElement root = EmptyElementFactory.Create(
+				XNameFactory.Get(StringTable.ReadString(3530))
 				);
 			AddSchemaDeclaration(root);
-			XElement description = XmlRootFactory.Invoke(
-				SharedHolder060.Invoke(StringTable.ReadString(3636))
+			XElement description = EmptyElementFactory.Create(
+				XNameFactory.Get(StringTable.ReadString(3636))
 				);
 			// The report time falls back to the reset default when the list is null or empty;
 			// otherwise it is the first waypoint's timestamp, which may itself hold no value.
@@ -56,98 +56,98 @@ namespace GeoExport
 				}
 			}
 
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				description,
-				XmlElementFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(3298)),
+				XmlElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(3298)),
 					baseName
 					)
 				);
 
 			object reportTimeText;
 			// A time with no value gets fixed placeholder text instead of a formatted date.
-			if (SharedHolder148.Invoke(ref reportTime) == false)
+			if (NullableDateCheck.HasValue(ref reportTime) == false)
 			{
-				reportTimeText = SharedHolder076.Value;
+				reportTimeText = EmptyString.Value;
 			}
 			else
 			{
-				DateTime time = SharedHolder146.Invoke(ref reportTime);
-				reportTimeText = DateFormatter.Invoke(
+				DateTime time = NullableDateValue.GetValueOrDefault(ref reportTime);
+				reportTimeText = DateFormatter.Format(
 					ref time,
 					StringTable.ReadString(7509),
-					SharedHolder047.Invoke()
+					InvariantCultureSource.Get()
 					);
 			}
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				description,
-				XmlElementFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(3655)),
+				XmlElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(3655)),
 					reportTimeText
 					)
 				);
 
-			Distance searchDistance = SharedHolder078.Run(track);
-			XmlNodeAppender.Run(
+			Distance searchDistance = TrackDistance.Get(track);
+			XmlNodeAppender.Append(
 				description,
-				XmlElementFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(7512)),
-					Chronicle.Invoke(
+				XmlElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(7512)),
+					DistanceConverter.Convert(
 						ref searchDistance,
 						(Distance.Units)EmbeddedBlob.ReadInt32(2004)
 						)
 					)
 				);
 
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				description,
-				XmlRootFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(7529))
+				EmptyElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(7529))
 					)
 				);
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				description,
-				XmlRootFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(7498))
+				EmptyElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(7498))
 					)
 				);
 
-			XElement columns = XmlRootFactory.Invoke(
-				SharedHolder060.Invoke(StringTable.ReadString(7552))
+			XElement columns = EmptyElementFactory.Create(
+				XNameFactory.Get(StringTable.ReadString(7552))
 				);
-			SharedHolder101.Run(
+			ElementContent.Add(
 				columns,
 				StringTable.ReadString(7563)
 				);
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				description,
 				columns
 				);
 
 			// The creation time is taken once, after the header fields that come before it.
-			DateTime now = Clock.Invoke();
-			XmlNodeAppender.Run(
+			DateTime now = Clock.Now();
+			XmlNodeAppender.Append(
 				description,
-				XmlElementFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(7572)),
-					DateFormatter.Invoke(
+				XmlElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(7572)),
+					DateFormatter.Format(
 						ref now,
 						StringTable.ReadString(7597),
-						SharedHolder047.Invoke()
+						InvariantCultureSource.Get()
 						)
 					)
 				);
 
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				description,
-				XmlElementFactory.Invoke(
-					SharedHolder060.Invoke(StringTable.ReadString(7600)),
+				XmlElementFactory.Create(
+					XNameFactory.Get(StringTable.ReadString(7600)),
 					EmbeddedBlob.ReadInt32(2008) != 0
 					)
 				);
 
 			// The header is appended before any entry, so it always comes first under the root.
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				root,
 				description
 				);
@@ -155,46 +155,46 @@ namespace GeoExport
 			// The order counter starts at a fixed value and grows by a fixed step after each
 			// entry, so entries are numbered in enumeration order.
 			int order = EmbeddedBlob.ReadInt32(2012);
-			List<Waypoint>.Enumerator pointEnumerator = SharedHolder121.Run(
-				SegmentPoints.Run(track)
+			List<Waypoint>.Enumerator pointEnumerator = WaypointListEnumerator.Get(
+				SegmentPoints.Get(track)
 				);
 			// The enumerator is disposed even when building an entry throws.
 			try
 			{
-				while (EnumeratorMoveNext2.Invoke(ref pointEnumerator))
+				while (WaypointEnumeratorStep.MoveNext(ref pointEnumerator))
 				{
-					Waypoint point = EnumeratorCurrent.Invoke(ref pointEnumerator);
-					XElement entry = XmlRootFactory.Invoke(
-						SharedHolder060.Invoke(StringTable.ReadString(3682))
+					Waypoint point = EnumeratorCurrent.Get(ref pointEnumerator);
+					XElement entry = EmptyElementFactory.Create(
+						XNameFactory.Get(StringTable.ReadString(3682))
 						);
 
 					{
-						XElement nameElement = XmlRootFactory.Invoke(
-							SharedHolder060.Invoke(StringTable.ReadString(3709))
+						XElement nameElement = EmptyElementFactory.Create(
+							XNameFactory.Get(StringTable.ReadString(3709))
 							);
 
-						SharedHolder101.Run(
+						ElementContent.Add(
 							nameElement,
 							baseName
 							);
 
-						XmlNodeAppender.Run(
+						XmlNodeAppender.Append(
 							entry,
 							nameElement
 							);
 					}
 
 					{
-						XElement orderElement = XmlRootFactory.Invoke(
-							SharedHolder060.Invoke(StringTable.ReadString(7617))
+						XElement orderElement = EmptyElementFactory.Create(
+							XNameFactory.Get(StringTable.ReadString(7617))
 							);
 
-						SharedHolder101.Run(
+						ElementContent.Add(
 							orderElement,
-							SequenceNumbers.Invoke(ref order)
+							IntFormatter.Format(ref order)
 							);
 
-						XmlNodeAppender.Run(
+						XmlNodeAppender.Append(
 							entry,
 							orderElement
 							);
@@ -202,65 +202,65 @@ namespace GeoExport
 
 					// The description element is written only when the validity check on the
 					// formatted index fails; the formatter runs again to get its text.
-					if (Validity.Invoke(IndexFormatter.Run(point)) == false)
+					if (EmptyTextCheck.IsNullOrEmpty(WaypointName.Get(point)) == false)
 					{
-						XElement descriptionElement = XmlRootFactory.Invoke(
-							SharedHolder060.Invoke(StringTable.ReadString(3298))
+						XElement descriptionElement = EmptyElementFactory.Create(
+							XNameFactory.Get(StringTable.ReadString(3298))
 							);
 
-						SharedHolder101.Run(
+						ElementContent.Add(
 							descriptionElement,
-							IndexFormatter.Run(point)
+							WaypointName.Get(point)
 							);
 
-						XmlNodeAppender.Run(
+						XmlNodeAppender.Append(
 							entry,
 							descriptionElement
 							);
 					}
 
 					{
-						XElement latitudeElement = XmlRootFactory.Invoke(
-							SharedHolder060.Invoke(StringTable.ReadString(3232))
+						XElement latitudeElement = EmptyElementFactory.Create(
+							XNameFactory.Get(StringTable.ReadString(3232))
 							);
 						// The position is converted separately for latitude and longitude.
-						GeoPoint position = GeoPointConverter.Run(point);
-						Angle latitude = LatitudeAngleConverter.Invoke(ref position);
-						double latitudeValue = AngleFormatter.Invoke(ref latitude);
+						GeoPoint position = WaypointPosition.Get(point);
+						Angle latitude = PointLatitude.Get(ref position);
+						double latitudeValue = AngleDegrees.Get(ref latitude);
 
 						// Coordinates use the same format provider as the header dates, so the
 						// output does not depend on the current culture's decimal separator.
-						SharedHolder101.Run(
+						ElementContent.Add(
 							latitudeElement,
-							SharedHolder102.Invoke(
+							DoubleFormatter.Format(
 								ref latitudeValue,
-								SharedHolder047.Invoke()
+								InvariantCultureSource.Get()
 								)
 							);
 
-						XmlNodeAppender.Run(
+						XmlNodeAppender.Append(
 							entry,
 							latitudeElement
 							);
 					}
 
 					{
-						XElement longitudeElement = XmlRootFactory.Invoke(
-							SharedHolder060.Invoke(StringTable.ReadString(3249))
+						XElement longitudeElement = EmptyElementFactory.Create(
+							XNameFactory.Get(StringTable.ReadString(3249))
 							);
-						GeoPoint position = GeoPointConverter.Run(point);
-						Angle longitude = SharedHolder011.Invoke(ref position);
-						double longitudeValue = AngleFormatter.Invoke(ref longitude);
+						GeoPoint position = WaypointPosition.Get(point);
+						Angle longitude = PointLongitude.Get(ref position);
+						double longitudeValue = AngleDegrees.Get(ref longitude);
 
-						SharedHolder101.Run(
+						ElementContent.Add(
 							longitudeElement,
-							SharedHolder102.Invoke(
+							DoubleFormatter.Format(
 								ref longitudeValue,
-								SharedHolder047.Invoke()
+								InvariantCultureSource.Get()
 								)
 							);
 
-						XmlNodeAppender.Run(
+						XmlNodeAppender.Append(
 							entry,
 							longitudeElement
 							);
@@ -275,26 +275,26 @@ namespace GeoExport
 					AppendTextElement(entry, 7781, 2619);
 
 					{
-						XElement modeElement = XmlRootFactory.Invoke(
-							SharedHolder060.Invoke(StringTable.ReadString(3728))
+						XElement modeElement = EmptyElementFactory.Create(
+							XNameFactory.Get(StringTable.ReadString(3728))
 							);
 
 						String modeText = FormatCoordinateFormat(
-							SharedHolder118.Run(point)
+							WaypointFormat.Read(point)
 							);
 
-						SharedHolder101.Run(
+						ElementContent.Add(
 							modeElement,
 							modeText
 							);
 
-						XmlNodeAppender.Run(
+						XmlNodeAppender.Append(
 							entry,
 							modeElement
 							);
 					}
 
-					XmlNodeAppender.Run(
+					XmlNodeAppender.Append(
 						root,
 						entry
 						);
@@ -307,14 +307,14 @@ namespace GeoExport
 				pointEnumerator.Dispose();
 			}
 
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				document,
 				root
 				);
 
 			// Saving comes last, so an exception while building entries, such as an unsupported
 			// mode, stops the method before this method writes anything to the file.
-			XmlDocumentSaver.Run(
+			XmlDocumentSaver.Save(
 				document,
 				fileName
 				);
@@ -329,16 +329,16 @@ namespace GeoExport
 			, int valueKey
 			)
 		{
-			XElement element = XmlRootFactory.Invoke(
-				SharedHolder060.Invoke(StringTable.ReadString(nameKey))
+			XElement element = EmptyElementFactory.Create(
+				XNameFactory.Get(StringTable.ReadString(nameKey))
 				);
 
-			SharedHolder101.Run(
+			ElementContent.Add(
 				element,
 				StringTable.ReadString(valueKey)
 				);
 
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				parent,
 				element
 				);
@@ -348,10 +348,10 @@ namespace GeoExport
 			XElement root
 			)
 		{
-			XmlNodeAppender.Run(
+			XmlNodeAppender.Append(
 				root,
-				SharedHolder033.Invoke(
-					SchemaDefaults.Invoke()
+				XsiNamespaceAttribute.Create(
+					SchemaInstanceNamespace.Get()
 					)
 				);
 		}
@@ -370,8 +370,8 @@ namespace GeoExport
 			{
 				return StringTable.ReadString(7852);
 			}
-			throw ExceptionFactory3.Invoke(
-				StringFormatter.Invoke(
+			throw NotSupportedExceptionFactory.Create(
+				StringFormatter.Compose(
 					StringTable.ReadString(4675),
 					format
 					)

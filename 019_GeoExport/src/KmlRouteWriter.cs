@@ -38,74 +38,74 @@ namespace GeoExport
         public void WriteRoute(Track route, string filePath, List<WayPointInfo> waypoints)
         {
             // Create a new XDocument to hold the data
-            XDocument xdoc = Lexicon.Invoke();
+            XDocument xdoc = XDocumentFactory.Create();
 
             // Create the root element
-            XName rootName = SharedHolder060.Invoke(StringTable.ReadString(6499));
+            XName rootName = XNameFactory.Get(StringTable.ReadString(6499));
             // Root attributes are collected into an array so that they are all set when the root
             // element is created.
             object[] rootContent = ObjectArrayFactory.Create(EmbeddedBlob.ReadInt32(1496));
             // The root records a value derived from the target path, so saving the same route to a
             // different path gives different content.
-            rootContent[EmbeddedBlob.ReadInt32(1500)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(4773)), PathHelper.Apply(filePath));
-            rootContent[EmbeddedBlob.ReadInt32(1504)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6518)), StringTable.ReadString(6537));
-            XElement rootElement = XmlElementBuilder.Invoke(rootName, rootContent);
+            rootContent[EmbeddedBlob.ReadInt32(1500)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(4773)), FileNameWithoutExtension.Read(filePath));
+            rootContent[EmbeddedBlob.ReadInt32(1504)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6518)), StringTable.ReadString(6537));
+            XElement rootElement = XmlElementBuilder.Create(rootName, rootContent);
 
             // Create the element holding the route points
-            XName pointsName = SharedHolder060.Invoke(StringTable.ReadString(2174));
+            XName pointsName = XNameFactory.Get(StringTable.ReadString(2174));
             object[] pointsContent = ObjectArrayFactory.Create(EmbeddedBlob.ReadInt32(1508));
-            pointsContent[EmbeddedBlob.ReadInt32(1512)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(4835)), ItemCounter.Apply(SegmentPoints.Apply(route)));
+            pointsContent[EmbeddedBlob.ReadInt32(1512)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(4835)), ItemCounter.Count(SegmentPoints.Read(route)));
             // The second count attribute is the route point count plus a fixed offset; both counts
             // are read from the route again rather than from the loop, so they match the number of
             // point elements written.
-            pointsContent[EmbeddedBlob.ReadInt32(1516)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6540)), ItemCounter.Apply(SegmentPoints.Apply(route)) + EmbeddedBlob.ReadInt32(1520));
-            XElement pointsElement = XmlElementBuilder.Invoke(pointsName, pointsContent);
+            pointsContent[EmbeddedBlob.ReadInt32(1516)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6540)), ItemCounter.Count(SegmentPoints.Read(route)) + EmbeddedBlob.ReadInt32(1520));
+            XElement pointsElement = XmlElementBuilder.Create(pointsName, pointsContent);
 
             // This is assigned only after both optional branches, so the closing section always
             // follows whatever list was written.
             XElement footerElement;
 
             // Serialize each waypoint stored in the route
-            List<Waypoint>.Enumerator pointEnumerator = SharedHolder121.Apply(SegmentPoints.Apply(route));
+            List<Waypoint>.Enumerator pointEnumerator = WaypointListEnumerator.Read(SegmentPoints.Read(route));
             try
             {
                 // Points are written in list order, and that order is the order of the point
                 // elements in the file.
-                while (EnumeratorMoveNext2.Invoke(ref pointEnumerator))
+                while (WaypointEnumeratorStep.MoveNext(ref pointEnumerator))
                 {
-                    Waypoint waypoint = EnumeratorCurrent.Invoke(ref pointEnumerator);
+                    Waypoint waypoint = EnumeratorCurrent.Get(ref pointEnumerator);
 
                     // Add the waypoint element
-                    XElement waypointElement = XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2193)));
+                    XElement waypointElement = EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(2193)));
 
                     // Add the attributes
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2210)), IndexFormatter.Apply(waypoint)));
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(1540)), SharedHolder107.Apply(waypoint)));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(2210)), WaypointName.Read(waypoint)));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(1540)), WaypointShipName.Get(waypoint)));
 
-                    XName latitudeName = SharedHolder060.Invoke(StringTable.ReadString(1545));
-                    GeoPoint position = GeoPointConverter.Apply(waypoint);
-                    Angle angle = LatitudeAngleConverter.Invoke(ref position);
+                    XName latitudeName = XNameFactory.Get(StringTable.ReadString(1545));
+                    GeoPoint position = WaypointPosition.Read(waypoint);
+                    Angle angle = PointLatitude.Get(ref position);
                     // The latitude angle is scaled by a fixed factor before it is written, so the
                     // file holds the scaled number rather than the raw angle value.
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(latitudeName, SharedHolder098.Invoke(ref angle) * EmbeddedBlob.ReadDouble(1524)));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(latitudeName, DegreesOfAngle.Get(ref angle) * EmbeddedBlob.ReadDouble(1524)));
 
-                    XName longitudeName = SharedHolder060.Invoke(StringTable.ReadString(1552));
+                    XName longitudeName = XNameFactory.Get(StringTable.ReadString(1552));
                     // The position is fetched again because the previous copy was passed by
                     // reference to the latitude conversion.
-                    position = GeoPointConverter.Apply(waypoint);
-                    angle = SharedHolder011.Invoke(ref position);
+                    position = WaypointPosition.Read(waypoint);
+                    angle = PointLongitude.Get(ref position);
                     // Longitude is scaled by its own factor, kept separate from the latitude one.
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(longitudeName, SharedHolder098.Invoke(ref angle) * EmbeddedBlob.ReadDouble(1532)));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(longitudeName, DegreesOfAngle.Get(ref angle) * EmbeddedBlob.ReadDouble(1532)));
 
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(1559)), GetFormatCode(SharedHolder118.Apply(waypoint))));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(1559)), GetFormatCode(WaypointFormat.Get(waypoint))));
 
                     // Add the distances, falling back to a default where a distance is not set
-                    XName firstDistanceName = SharedHolder060.Invoke(StringTable.ReadString(2223));
-                    Distance distance = SharedHolder006.Apply(waypoint);
+                    XName firstDistanceName = XNameFactory.Get(StringTable.ReadString(2223));
+                    Distance distance = WaypointMinDistance.Get(waypoint);
                     double firstDistance;
                     // A distance that is not set is never converted; the fixed fallback is written
                     // instead, so every waypoint always carries all three distance attributes.
-                    if (!SharedHolder133.Invoke(ref distance))
+                    if (!DistanceValidity.IsValid(ref distance))
                     {
                         firstDistance = EmbeddedBlob.ReadDouble(1540);
                     }
@@ -113,46 +113,46 @@ namespace GeoExport
                     {
                         // The distance is fetched again here because the earlier copy was passed
                         // by reference to the check and may have been changed by it.
-                        distance = SharedHolder006.Apply(waypoint);
+                        distance = WaypointMinDistance.Get(waypoint);
                         // The converted value is written in the fixed unit chosen here, not in
                         // whatever unit the waypoint stored.
-                        firstDistance = Chronicle.Invoke(ref distance, (Distance.Units)EmbeddedBlob.ReadInt32(1548));
+                        firstDistance = DistanceConverter.Convert(ref distance, (Distance.Units)EmbeddedBlob.ReadInt32(1548));
                     }
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(firstDistanceName, firstDistance));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(firstDistanceName, firstDistance));
 
-                    XName secondDistanceName = SharedHolder060.Invoke(StringTable.ReadString(2238));
-                    distance = Inventory.Apply(waypoint);
+                    XName secondDistanceName = XNameFactory.Get(StringTable.ReadString(2238));
+                    distance = WaypointMaxDistance.Get(waypoint);
                     double secondDistance;
                     // The second distance follows the same rule as the first: fallback when not
                     // set, converted value otherwise.
-                    if (!SharedHolder133.Invoke(ref distance))
+                    if (!DistanceValidity.IsValid(ref distance))
                     {
                         secondDistance = EmbeddedBlob.ReadDouble(1552);
                     }
                     else
                     {
-                        distance = Inventory.Apply(waypoint);
-                        secondDistance = Chronicle.Invoke(ref distance, (Distance.Units)EmbeddedBlob.ReadInt32(1560));
+                        distance = WaypointMaxDistance.Get(waypoint);
+                        secondDistance = DistanceConverter.Convert(ref distance, (Distance.Units)EmbeddedBlob.ReadInt32(1560));
                     }
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(secondDistanceName, secondDistance));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(secondDistanceName, secondDistance));
 
-                    XName thirdDistanceName = SharedHolder060.Invoke(StringTable.ReadString(2251));
-                    distance = GuardSentinel.Apply(waypoint);
+                    XName thirdDistanceName = XNameFactory.Get(StringTable.ReadString(2251));
+                    distance = WaypointDepth.Get(waypoint);
                     double thirdDistance;
                     // The third distance follows the same rule as the first two.
-                    if (!SharedHolder133.Invoke(ref distance))
+                    if (!DistanceValidity.IsValid(ref distance))
                     {
                         thirdDistance = EmbeddedBlob.ReadDouble(1564);
                     }
                     else
                     {
-                        distance = GuardSentinel.Apply(waypoint);
-                        thirdDistance = Chronicle.Invoke(ref distance, (Distance.Units)EmbeddedBlob.ReadInt32(1572));
+                        distance = WaypointDepth.Get(waypoint);
+                        thirdDistance = DistanceConverter.Convert(ref distance, (Distance.Units)EmbeddedBlob.ReadInt32(1572));
                     }
-                    XmlNodeAppender.Apply(waypointElement, SharedHolder093.Invoke(thirdDistanceName, thirdDistance));
+                    XmlNodeAppender.Add(waypointElement, XAttributeFactory.Create(thirdDistanceName, thirdDistance));
 
                     // Add the waypoint element to the points element
-                    XmlNodeAppender.Apply(pointsElement, waypointElement);
+                    XmlNodeAppender.Add(pointsElement, waypointElement);
                 }
             }
             finally
@@ -164,71 +164,71 @@ namespace GeoExport
 
             // The points element is attached only after every point has been added, so a failed
             // point leaves no partial root in the document.
-            XmlNodeAppender.Apply(rootElement, pointsElement);
+            XmlNodeAppender.Add(rootElement, pointsElement);
 
             // Add the optional waypoint list
             if (waypoints == null)
             {
                 // With no waypoint list, an empty list element is still written, with its own
                 // fixed attribute value, so the root always has the same children.
-                XmlNodeAppender.Apply(rootElement, XmlElementFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2274)), SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6559)), EmbeddedBlob.ReadInt32(1576))));
+                XmlNodeAppender.Add(rootElement, XmlElementFactory.Create(XNameFactory.Get(StringTable.ReadString(2274)), XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6559)), EmbeddedBlob.ReadInt32(1576))));
             }
             else
             {
                 // When a list is given, the same element name is used but with a different fixed
                 // attribute value than the empty case.
-                XElement waypointsElement = XmlElementFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2274)), SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6559)), EmbeddedBlob.ReadInt32(1580)));
+                XElement waypointsElement = XmlElementFactory.Create(XNameFactory.Get(StringTable.ReadString(2274)), XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6559)), EmbeddedBlob.ReadInt32(1580)));
 
-                XName listName = SharedHolder060.Invoke(StringTable.ReadString(2299));
+                XName listName = XNameFactory.Get(StringTable.ReadString(2299));
                 object[] listContent = ObjectArrayFactory.Create(EmbeddedBlob.ReadInt32(1584));
-                listContent[EmbeddedBlob.ReadInt32(1588)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6578)), StringTable.ReadString(6595));
-                listContent[EmbeddedBlob.ReadInt32(1592)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6628)), EmbeddedBlob.ReadInt32(1596));
-                listContent[EmbeddedBlob.ReadInt32(1600)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6651)), EmbeddedBlob.ReadInt32(1604));
-                listContent[EmbeddedBlob.ReadInt32(1608)] = SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6676)), EmbeddedBlob.ReadInt32(1612));
-                XElement listElement = XmlElementBuilder.Invoke(listName, listContent);
+                listContent[EmbeddedBlob.ReadInt32(1588)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6578)), StringTable.ReadString(6595));
+                listContent[EmbeddedBlob.ReadInt32(1592)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6628)), EmbeddedBlob.ReadInt32(1596));
+                listContent[EmbeddedBlob.ReadInt32(1600)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6651)), EmbeddedBlob.ReadInt32(1604));
+                listContent[EmbeddedBlob.ReadInt32(1608)] = XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6676)), EmbeddedBlob.ReadInt32(1612));
+                XElement listElement = XmlElementBuilder.Create(listName, listContent);
 
-                XElement itemsElement = XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2322)));
+                XElement itemsElement = EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(2322)));
 
                 // An empty list still produces the list and items elements, just with no item
                 // children.
-                List<WayPointInfo>.Enumerator waypointEnumerator = SharedHolder041.Apply(waypoints);
+                List<WayPointInfo>.Enumerator waypointEnumerator = WayPointInfoListEnumerator.Get(waypoints);
                 try
                 {
-                    while (TrackPointMoveNext.Invoke(ref waypointEnumerator))
+                    while (WayPointInfoEnumeratorStep.MoveNext(ref waypointEnumerator))
                     {
-                        WayPointInfo info = TrackPointCurrent.Invoke(ref waypointEnumerator);
-                        XElement itemElement = XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2345)));
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6693)), EmbeddedBlob.ReadInt32(1616)));
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6716)), EmbeddedBlob.ReadInt32(1620)));
+                        WayPointInfo info = WayPointInfoEnumeratorCurrent.Get(ref waypointEnumerator);
+                        XElement itemElement = EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(2345)));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6693)), EmbeddedBlob.ReadInt32(1616)));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6716)), EmbeddedBlob.ReadInt32(1620)));
 
-                        XName timeName = SharedHolder060.Invoke(StringTable.ReadString(2377));
+                        XName timeName = XNameFactory.Get(StringTable.ReadString(2377));
                         string timeText;
                         // A missing timestamp is written as a fixed text rather than left out, so
                         // every item carries the time attribute.
-                        if (!SharedHolder148.Invoke(ref info.Timestamp))
+                        if (!NullableDateCheck.HasValue(ref info.Timestamp))
                         {
                             timeText = StringTable.ReadString(2619);
                         }
                         else
                         {
-                            DateTime timestamp = SharedHolder146.Invoke(ref info.Timestamp);
+                            DateTime timestamp = NullableDateValue.GetValueOrDefault(ref info.Timestamp);
                             // The timestamp is formatted with the formatter returned by the call
                             // here, which keeps the output independent of the machine's current
                             // culture only as far as that formatter does.
-                            timeText = DateFormatter2.Invoke(ref timestamp, SharedHolder047.Invoke());
+                            timeText = DateDefaultFormatter.Format(ref timestamp, InvariantCultureSource.Get());
                         }
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(timeName, timeText));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(timeName, timeText));
 
                         // These three attributes always get the same fixed text; they are not
                         // taken from the waypoint.
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6733)), StringTable.ReadString(6742)));
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6759)), StringTable.ReadString(6742)));
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6766)), StringTable.ReadString(6742)));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6733)), StringTable.ReadString(6742)));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6759)), StringTable.ReadString(6742)));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(6766)), StringTable.ReadString(6742)));
                         // Speed is converted to a fixed unit before it is written, whatever unit
                         // the item stored.
-                        XmlNodeAppender.Apply(itemElement, SharedHolder093.Invoke(SharedHolder060.Invoke(StringTable.ReadString(2366)), SpeedConverter.Invoke(ref info.Speed, (Speed.Units)EmbeddedBlob.ReadInt32(1624))));
+                        XmlNodeAppender.Add(itemElement, XAttributeFactory.Create(XNameFactory.Get(StringTable.ReadString(2366)), SpeedConverter.Convert(ref info.Speed, (Speed.Units)EmbeddedBlob.ReadInt32(1624))));
 
-                        XmlNodeAppender.Apply(itemsElement, itemElement);
+                        XmlNodeAppender.Add(itemsElement, itemElement);
                     }
                 }
                 finally
@@ -238,30 +238,30 @@ namespace GeoExport
 
                 // Items go into the list, the list into the waypoints element, and that into the
                 // root, so the list comes after the points element in the file.
-                XmlNodeAppender.Apply(listElement, itemsElement);
-                XmlNodeAppender.Apply(waypointsElement, listElement);
-                XmlNodeAppender.Apply(rootElement, waypointsElement);
+                XmlNodeAppender.Add(listElement, itemsElement);
+                XmlNodeAppender.Add(waypointsElement, listElement);
+                XmlNodeAppender.Add(rootElement, waypointsElement);
             }
 
             // Add the closing section
-            footerElement = XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6785)));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6800))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6825))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6844))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6877))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6894))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6913))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6928))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6939))));
-            XmlNodeAppender.Apply(footerElement, XmlRootFactory.Invoke(SharedHolder060.Invoke(StringTable.ReadString(6954))));
+            footerElement = EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6785)));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6800))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6825))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6844))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6877))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6894))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6913))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6928))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6939))));
+            XmlNodeAppender.Add(footerElement, EmptyElementFactory.Create(XNameFactory.Get(StringTable.ReadString(6954))));
             // The closing section is the root's last child.
-            XmlNodeAppender.Apply(rootElement, footerElement);
+            XmlNodeAppender.Add(rootElement, footerElement);
 
             // Add everything to the document
-            XmlNodeAppender.Apply(xdoc, rootElement);
+            XmlNodeAppender.Add(xdoc, rootElement);
 
             // And write it out to disk
-            XmlDocumentSaver.Apply(xdoc, filePath);
+            XmlDocumentSaver.Write(xdoc, filePath);
         }
 
         //////////
@@ -287,7 +287,7 @@ namespace GeoExport
 
             // The message names the format that could not be mapped, so a failed export shows
             // which waypoint format is unsupported.
-            throw ExceptionFactory3.Invoke(StringFormatter.Invoke(StringTable.ReadString(4675), format));
+            throw NotSupportedExceptionFactory.Create(StringFormatter.Compose(StringTable.ReadString(4675), format));
         }
 
         #endregion

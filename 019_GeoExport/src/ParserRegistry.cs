@@ -42,7 +42,7 @@ namespace GeoExport {
 
         public static string BuildSummary() {
             var all_names    = JoinNames(Formats.SelectMany(format => format.Names));
-            var group_main   = ExceptionMessageFactory.Format(StringTable.ReadString(498), all_names);
+            var group_main   = MessageFormatter.Format(StringTable.ReadString(498), all_names);
             // Readers are grouped by Title and ordered by it, so readers sharing a title list
             // their names once, merged and deduplicated.
             var group_extra  = Formats.ToLookup(format => format.Label, format => format.Names)
@@ -59,7 +59,7 @@ namespace GeoExport {
             // Duplicate names from different readers collapse here, and sorting keeps the summary
             // stable whatever the list order.
             var valid_names    = names.Distinct().OrderBy(name => name);
-            var quoted_strings = valid_names.Select(name => ExceptionMessageFactory.Format(StringTable.ReadString(9362), name));
+            var quoted_strings = valid_names.Select(name => MessageFormatter.Format(StringTable.ReadString(9362), name));
 
             return string.Join(separator, quoted_strings);
         }
@@ -67,7 +67,7 @@ namespace GeoExport {
         public static List<RouteResult> ParseFile(string filename) {
             // The name is checked before any reader is asked, so an empty name or a missing file
             // fails here rather than with a reader error.
-            if (String.IsNullOrEmpty(filename) || !BoolNegation.Apply(PathExtensions.FileExists(filename)))
+            if (String.IsNullOrEmpty(filename) || !BoolConversion.ToBoolean(PathExtensions.FileExists(filename)))
                 throw ExceptionFactory.Create(StringFormatter.Format(StringTable.ReadString(566), filename));
 
             // List order sets try order, so a reader added earlier in the static constructor takes
@@ -98,24 +98,24 @@ namespace GeoExport {
                 parts[EmbeddedBlob.ReadInt32(132)] = StringTable.ReadString(621);
                 parts[EmbeddedBlob.ReadInt32(136)] = filename;
                 parts[EmbeddedBlob.ReadInt32(140)] = StringTable.ReadString(682);
-                parts[EmbeddedBlob.ReadInt32(144)] = SharedHolder071.GetName(SharedHolder132.GetTypeOf(exs[EmbeddedBlob.ReadInt32(148)].Item1));
+                parts[EmbeddedBlob.ReadInt32(144)] = TypeNameReader.GetName(ObjectTypeReader.GetTypeOf(exs[EmbeddedBlob.ReadInt32(148)].Item1));
                 parts[EmbeddedBlob.ReadInt32(152)] = StringTable.ReadString(687);
                 parts[EmbeddedBlob.ReadInt32(156)] = ExceptionMessageReader.Read(ex);
 
-                throw SharedHolder130.Create(LineJoiner.Join(parts), ex);
+                throw WrappedInvalidDataExceptionFactory.Create(LineJoiner.Join(parts), ex);
             } else if (exs.Count > EmbeddedBlob.ReadInt32(160)) {
-                var exsj = string.Join(StringTable.ReadString(696), exs.Select(entry => SharedHolder071.GetName(SharedHolder132.GetTypeOf(entry.Item1))));
+                var exsj = string.Join(StringTable.ReadString(696), exs.Select(entry => TypeNameReader.GetName(ObjectTypeReader.GetTypeOf(entry.Item1))));
 
                 // With several failures, each reader's exception is kept together in the inner
                 // exception and the outer message names the file.
-                throw SharedHolder130.Create(
+                throw WrappedInvalidDataExceptionFactory.Create(
                     string.Concat(StringTable.ReadString(701), filename, StringTable.ReadString(764)),
-                    SharedHolder066.Create(string.Concat(StringTable.ReadString(701), exsj, StringTable.ReadString(764)), exs.Select(entry => entry.Item2)));
+                    AggregateExceptionFactory.Create(string.Concat(StringTable.ReadString(701), exsj, StringTable.ReadString(764)), exs.Select(entry => entry.Item2)));
             }
 
             // Reached when no reader reported support for the file, since then no failure was
             // collected.
-            throw ExceptionFactory2.Create(string.Concat(StringTable.ReadString(767), filename, StringTable.ReadString(798)));
+            throw InvalidDataExceptionFactory.Create(string.Concat(StringTable.ReadString(767), filename, StringTable.ReadString(798)));
         }
     }
 }

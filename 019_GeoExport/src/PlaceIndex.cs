@@ -123,7 +123,7 @@ namespace GeoExport
 			var _options = binaryReader.ReadUInt32();
 			Check((int)binaryReader.ReadUInt32() == EmbeddedBlob.ReadInt32(548));
 			var format = ProcessSymbol(_options, (CoordinateFormats.CoordinateFormat)EmbeddedBlob.ReadInt32(552));
-			return new Waypoint("", "", SharedHolder111.Create(), format);
+			return new Waypoint("", "", InvalidGeoPoint.Read(), format);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace GeoExport
         static PlaceReader2()
         {
             var names = ListFactory.Create();
-            ListOps.Invoke(names, StringTable.ReadString(480));
+            ListOps.Append(names, StringTable.ReadString(480));
             _supportedNames = names;
         }
         
@@ -29,7 +29,7 @@ namespace GeoExport
 
         public bool IsKnown(string name)
         {
-            return ListChecker.Invoke(_supportedNames, NameNormalizer.Normalize(name));
+            return ListChecker.Has(_supportedNames, NameNormalizer.Normalize(name));
         }
 
 		/// <summary>
@@ -38,40 +38,40 @@ namespace GeoExport
 		/// </summary>
 		static IEnumerable<RawRecord> ReadRecords(Stream inputStream)
 		{
-			var pairs = InstanceSentinel.Create();
-			var reader = SharedHolder139.Create(inputStream);
+			var pairs = PairListFactory.Create();
+			var reader = StreamReaderFactory.Create(inputStream);
 			try
 			{
-				string id = SharedHolder018.Value;
+				string id = EmptyText.Value;
 				string line;
-				while (!SharedHolder109.Invoke(reader) && (line = Holder22.Invoke(reader)) != null)
+				while (!ReaderEndCheck.IsEndOfStream(reader) && (line = LineReader.ReadLine(reader)) != null)
 				{
-					if (SharedHolder028.Invoke(line, StringTable.ReadString(10049)) && SharedHolder112.Invoke(line, StringTable.ReadString(10052)))
+					if (PrefixCheck.StartsWith(line, StringTable.ReadString(10049)) && SuffixCheck.EndsWith(line, StringTable.ReadString(10052)))
 					{
 						// A header flushes the pairs gathered so far into the previous record
 						// before the new id takes over.
 						if (id != null)
 						{
-							yield return new RawRecord { Id = id, Pairs = SharedHolder114.Invoke(pairs) };
+							yield return new RawRecord { Id = id, Pairs = PairListView.AsReadOnly(pairs) };
 							// Each record gets a fresh collection, so records never share pairs.
-							pairs = InstanceSentinel.Create();
+							pairs = PairListFactory.Create();
 						}
 
 						var trimChars = CharArrayFactory.Create(EmbeddedBlob.ReadInt32(4576));
 						trimChars[EmbeddedBlob.ReadInt32(4580)] = (char)EmbeddedBlob.ReadInt32(4584);
 						trimChars[EmbeddedBlob.ReadInt32(4588)] = (char)EmbeddedBlob.ReadInt32(4592);
-						id = StringJoiner.Invoke(line, trimChars);
+						id = StringTrimmer.Trim(line, trimChars);
 					}
 					else
 					{
 						var separators = CharArrayFactory.Create(EmbeddedBlob.ReadInt32(4596));
 						separators[EmbeddedBlob.ReadInt32(4600)] = (char)EmbeddedBlob.ReadInt32(4604);
-						var split = FieldSplitter.Invoke(line, separators, EmbeddedBlob.ReadInt32(4608));
+						var split = FieldSplitter.Split(line, separators, EmbeddedBlob.ReadInt32(4608));
 						// Lines that split into any other number of fields are dropped without
 						// error.
 						if ((int)StringArrayHelpers.GetStringArrayLength(split) == EmbeddedBlob.ReadInt32(4612))
 						{
-							Holder55.Invoke(pairs, Tuple.Create(split[EmbeddedBlob.ReadInt32(4616)], split[EmbeddedBlob.ReadInt32(4620)]));
+							PairListOps.Add(pairs, Tuple.Create(split[EmbeddedBlob.ReadInt32(4616)], split[EmbeddedBlob.ReadInt32(4620)]));
 						}
 					}
 				}
@@ -79,7 +79,7 @@ namespace GeoExport
 				// The last record has no following header, so it is emitted after the loop.
 				if (id != null)
 				{
-					yield return new RawRecord { Id = id, Pairs = SharedHolder114.Invoke(pairs) };
+					yield return new RawRecord { Id = id, Pairs = PairListView.AsReadOnly(pairs) };
 				}
 			}
 			finally
@@ -88,7 +88,7 @@ namespace GeoExport
 				// early, so the reader is closed either way.
 				if (reader != null)
 				{
-					StreamCloser.Invoke(reader);
+					Disposer.Dispose(reader);
 				}
 			}
 		}
@@ -99,31 +99,31 @@ namespace GeoExport
 		/// </summary>
 		static Waypoint BuildWaypoint(RawRecord record)
 		{
-			if (!SharedHolder028.Invoke(record.Id, StringTable.ReadString(3458)))
+			if (!PrefixCheck.StartsWith(record.Id, StringTable.ReadString(3458)))
 			{
 				return null;
 			}
 			
 			// If two pairs in one record map to the same key, ToDictionary throws and the whole
 			// import fails.
-			var properties = record.Pairs.ToDictionary(pair => Atlas.Invoke(pair), pair => SharedHolder061.Invoke(pair));
+			var properties = record.Pairs.ToDictionary(pair => PairFirst.Get(pair), pair => PairSecond.Get(pair));
 			
-			if (!SharedHolder056.Invoke(properties, StringTable.ReadString(3475)))
+			if (!DictionaryKeyCheck.ContainsKey(properties, StringTable.ReadString(3475)))
 			{
 				return null;
 			}
 			
-			Angle firstAngle = SharedHolder037.Create(ValueParser.ParseNumber(SharedHolder042.Invoke(properties, StringTable.ReadString(1818))), Angle.Radian);
-			Angle secondAngle = SharedHolder037.Create(ValueParser.ParseNumber(SharedHolder042.Invoke(properties, StringTable.ReadString(1825))), Angle.Radian);
-			Distance distance = SharedHolder113.Create(ValueParser.ParseNumber(SharedHolder042.Invoke(properties, StringTable.ReadString(3490))), Distance.Metre);
+			Angle firstAngle = AngleFactory.Create(ValueParser.ParseNumber(DictionaryLookup.Get(properties, StringTable.ReadString(1818))), Angle.Radian);
+			Angle secondAngle = AngleFactory.Create(ValueParser.ParseNumber(DictionaryLookup.Get(properties, StringTable.ReadString(1825))), Angle.Radian);
+			Distance distance = DistanceFactory.Create(ValueParser.ParseNumber(DictionaryLookup.Get(properties, StringTable.ReadString(3490))), Distance.Metre);
 			// The parsed integer selects between exactly two formats. Any value other than the
 			// compared one gets the second.
-			var format = (CoordinateFormats.CoordinateFormat)(ValueParser.ConvertWith<int>(SharedHolder042.Invoke(properties, StringTable.ReadString(3513)), new Func<string, CultureInfo, int>(int.Parse), EmbeddedBlob.ReadInt32(828)) == EmbeddedBlob.ReadInt32(832) ? EmbeddedBlob.ReadInt32(840) : EmbeddedBlob.ReadInt32(836));
-			string recordValue = SharedHolder042.Invoke(properties, StringTable.ReadString(3475));
+			var format = (CoordinateFormats.CoordinateFormat)(ValueParser.ConvertWith<int>(DictionaryLookup.Get(properties, StringTable.ReadString(3513)), new Func<string, CultureInfo, int>(int.Parse), EmbeddedBlob.ReadInt32(828)) == EmbeddedBlob.ReadInt32(832) ? EmbeddedBlob.ReadInt32(840) : EmbeddedBlob.ReadInt32(836));
+			string recordValue = DictionaryLookup.Get(properties, StringTable.ReadString(3475));
 			string id = record.Id;
-			var waypoint = new Waypoint(recordValue, id, SharedHolder005.Create(firstAngle, secondAngle), format);
-			NameAdder.Invoke(waypoint, distance);
-			SharedHolder117.Invoke(waypoint, distance);
+			var waypoint = new Waypoint(recordValue, id, GeoPointFactory.Create(firstAngle, secondAngle), format);
+			WaypointMinDistanceSetter.Assign(waypoint, distance);
+			WaypointMaxDistanceSetter.Assign(waypoint, distance);
 			return waypoint;
 		}
 		
@@ -132,8 +132,8 @@ namespace GeoExport
 			// ToList forces the whole lazy read here, so the stream is consumed and closed before
 			// the track is built.
 			var track = new Track(ReadRecords(inputStream).Select(BuildWaypoint).OfType<Waypoint>().ToList(), (ReadMode)EmbeddedBlob.ReadInt32(844));
-			var results = BatchFactory.Create();
-			SharedHolder059.Invoke(results, new RouteResult(track, Defaults.Value));
+			var results = RouteResultListFactory.Create();
+			RouteResultListOps.Append(results, new RouteResult(track, Defaults.Value));
 			return results;
         }
 

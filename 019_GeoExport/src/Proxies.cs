@@ -10,9 +10,9 @@ using Zalvedor.Core.Geo;
 
 namespace GeoExport
 {
-    internal sealed class AngleFormatter
+    internal sealed class AngleDegrees
     {
-        internal static double Invoke(ref Angle angle)
+        internal static double Get(ref Angle angle)
         {
             return angle.Degrees;
         }
@@ -24,9 +24,9 @@ namespace GeoExport
             return array.LongLength;
         }
     }
-    internal sealed class Atlas
+    internal sealed class PairFirst
     {
-        internal static string Invoke(Tuple<string, string> pair)
+        internal static string Get(Tuple<string, string> pair)
         {
             return pair.Item1;
         }
@@ -40,12 +40,12 @@ namespace GeoExport
     }
     internal sealed class AttributeNameReader
     {
-        internal static XName Invoke(XAttribute attribute)
+        internal static XName Read(XAttribute attribute)
         {
             return attribute.Name;
         }
     }
-    internal sealed class BatchFactory
+    internal sealed class RouteResultListFactory
     {
         internal static List<RouteResult> Create()
         {
@@ -59,9 +59,9 @@ namespace GeoExport
             return new BinaryReader(stream);
         }
     }
-    internal sealed class BoolNegation
+    internal sealed class BoolConversion
     {
-        internal static bool Apply(bool value)
+        internal static bool ToBoolean(bool value)
         {
             return Convert.ToBoolean(value);
         }
@@ -80,23 +80,23 @@ namespace GeoExport
             return new char[length];
         }
     }
-    internal sealed class Chronicle
+    internal sealed class DistanceConverter
     {
-        internal static double Invoke(ref Distance distance, Distance.Units units)
+        internal static double Convert(ref Distance distance, Distance.Units units)
         {
             return distance.Convert(units);
         }
     }
     internal sealed class Clock
     {
-        internal static DateTime Invoke()
+        internal static DateTime Now()
         {
             return DateTime.Now;
         }
     }
-    internal sealed class Compendium
+    internal sealed class ElementAttributes
     {
-        internal static IEnumerable<XAttribute> Invoke(XElement element)
+        internal static IEnumerable<XAttribute> Get(XElement element)
         {
             return element.Attributes();
         }
@@ -117,14 +117,14 @@ namespace GeoExport
     }
     internal sealed class DateFormatter
     {
-        internal static string Invoke(ref DateTime time, string format, IFormatProvider provider)
+        internal static string Format(ref DateTime time, string format, IFormatProvider provider)
         {
             return time.ToString(format, provider);
         }
     }
-    internal sealed class DateFormatter2
+    internal sealed class DateDefaultFormatter
     {
-        internal static string Invoke(ref DateTime time, IFormatProvider provider)
+        internal static string Format(ref DateTime time, IFormatProvider provider)
         {
             return time.ToString(provider);
         }
@@ -136,7 +136,7 @@ namespace GeoExport
             return Encoding.Default;
         }
     }
-    internal sealed class DistanceParser
+    internal sealed class NullableDistance
     {
         internal static void Initialize(ref Distance? distance)
         {
@@ -150,7 +150,7 @@ namespace GeoExport
     }
     internal sealed class DoubleParser
     {
-        internal static double Invoke(string text, IFormatProvider provider)
+        internal static double Parse(string text, IFormatProvider provider)
         {
             return double.Parse(text, provider);
         }
@@ -169,40 +169,40 @@ namespace GeoExport
             settings.DtdProcessing = processing;
         }
 
-        internal static void Invoke(XmlReaderSettings settings, DtdProcessing processing)
+        internal static void Assign(XmlReaderSettings settings, DtdProcessing processing)
         {
             settings.DtdProcessing = processing;
         }
     }
     internal sealed class ElementText
     {
-        internal static string Invoke(XElement element)
+        internal static string Get(XElement element)
         {
             return element.Value;
         }
     }
     internal sealed class EnumeratorCurrent
     {
-        internal static Waypoint Invoke(ref List<Waypoint>.Enumerator enumerator)
+        internal static Waypoint Get(ref List<Waypoint>.Enumerator enumerator)
         {
             return enumerator.Current;
         }
 
-        internal static XAttribute Invoke(IEnumerator<XAttribute> enumerator)
+        internal static XAttribute Get(IEnumerator<XAttribute> enumerator)
         {
             return enumerator.Current;
         }
     }
-    internal sealed class EnumeratorMoveNext2
+    internal sealed class WaypointEnumeratorStep
     {
-        internal static bool Invoke(ref List<Waypoint>.Enumerator enumerator)
+        internal static bool MoveNext(ref List<Waypoint>.Enumerator enumerator)
         {
             return enumerator.MoveNext();
         }
     }
-    internal sealed class EnumeratorMover
+    internal sealed class AttributeEnumeratorStep
     {
-        internal static bool Invoke(IEnumerator<XAttribute> enumerator)
+        internal static bool MoveNext(IEnumerator<XAttribute> enumerator)
         {
             return enumerator.MoveNext();
         }
@@ -214,38 +214,38 @@ namespace GeoExport
             return new ArgumentException(message);
         }
 
-        internal static Exception Invoke(string message)
+        internal static Exception New(string message)
         {
             return new ArgumentException(message);
         }
     }
-    internal sealed class ExceptionFactory2
+    internal sealed class InvalidDataExceptionFactory
     {
         internal static Exception Create(string message)
         {
             return new InvalidDataException(message);
         }
 
-        internal static Exception Invoke(string message)
+        internal static Exception New(string message)
         {
             return new InvalidDataException(message);
         }
     }
-    internal sealed class ExceptionFactory3
+    internal sealed class NotSupportedExceptionFactory
     {
-        internal static Exception Invoke(string message)
+        internal static Exception Create(string message)
         {
             return new NotSupportedException(message);
         }
     }
-    internal sealed class ExceptionMessageFactory
+    internal sealed class MessageFormatter
     {
         internal static string Format(string format, object arg)
         {
             return string.Format(format, arg);
         }
 
-        internal static string Invoke(string format, object arg)
+        internal static string Compose(string format, object arg)
         {
             return string.Format(format, arg);
         }
@@ -259,38 +259,38 @@ namespace GeoExport
     }
     internal sealed class FieldSplitter
     {
-        internal static string[] Invoke(string text, char[] separators, int count)
+        internal static string[] Split(string text, char[] separators, int count)
         {
             return text.Split(separators, count);
         }
     }
-    internal sealed class Folio
+    internal sealed class SubstitutionTableLookup
     {
-        internal static CharacterSubstitutionTable Invoke(CharacterSubstitutionTable.CharacterTableType type)
+        internal static CharacterSubstitutionTable Get(CharacterSubstitutionTable.CharacterTableType type)
         {
             return CharacterSubstitutionTable.Get(type);
         }
     }
-    internal sealed class Gazetteer
+    internal sealed class AngleValidity
     {
-        internal static bool Invoke(ref Angle angle)
+        internal static bool IsValid(ref Angle angle)
         {
             return angle.IsValid;
         }
     }
-    internal sealed class GeoPointConverter
+    internal sealed class WaypointPosition
     {
-        internal static GeoPoint Run(Waypoint waypoint)
+        internal static GeoPoint Get(Waypoint waypoint)
         {
             return waypoint.Position;
         }
 
-        internal static GeoPoint Apply(Waypoint waypoint)
+        internal static GeoPoint Read(Waypoint waypoint)
         {
             return waypoint.Position;
         }
     }
-    internal sealed class GeoPointParser
+    internal sealed class NullableGeoPoint
     {
         internal static void Initialize(ref GeoPoint? point)
         {
@@ -302,70 +302,70 @@ namespace GeoExport
             point = default(GeoPoint?);
         }
     }
-    internal sealed class GuardSentinel
+    internal sealed class WaypointDepth
     {
-        internal static Distance Apply(Waypoint waypoint)
+        internal static Distance Get(Waypoint waypoint)
         {
             return waypoint.Depth;
         }
     }
-    internal sealed class Holder22
+    internal sealed class LineReader
     {
-        internal static string Invoke(StreamReader reader)
+        internal static string ReadLine(StreamReader reader)
         {
             return reader.ReadLine();
         }
     }
-    internal sealed class Holder55
+    internal sealed class PairListOps
     {
-        internal static void Invoke(List<Tuple<string, string>> list, Tuple<string, string> item)
+        internal static void Add(List<Tuple<string, string>> list, Tuple<string, string> item)
         {
             list.Add(item);
         }
     }
-    internal sealed class IndexFormatter
+    internal sealed class WaypointName
     {
-        internal static string Run(Waypoint waypoint)
+        internal static string Get(Waypoint waypoint)
         {
             return waypoint.Name;
         }
 
-        internal static string Apply(Waypoint waypoint)
+        internal static string Read(Waypoint waypoint)
         {
             return waypoint.Name;
         }
     }
-    internal sealed class InstanceSentinel
+    internal sealed class PairListFactory
     {
         internal static List<Tuple<string, string>> Create()
         {
             return new List<Tuple<string, string>>();
         }
     }
-    internal sealed class Inventory
+    internal sealed class WaypointMaxDistance
     {
-        internal static Distance Apply(Waypoint waypoint)
+        internal static Distance Get(Waypoint waypoint)
         {
             return waypoint.MaxDistance;
         }
     }
     internal sealed class ItemCounter
     {
-        internal static int Apply(List<Waypoint> list)
+        internal static int Count(List<Waypoint> list)
         {
             return list.Count;
         }
     }
-    internal sealed class LatitudeAngleConverter
+    internal sealed class PointLatitude
     {
-        internal static Angle Invoke(ref GeoPoint point)
+        internal static Angle Get(ref GeoPoint point)
         {
             return point.Latitude;
         }
     }
-    internal sealed class Lexicon
+    internal sealed class XDocumentFactory
     {
-        internal static XDocument Invoke()
+        internal static XDocument Create()
         {
             return new XDocument();
         }
@@ -384,7 +384,7 @@ namespace GeoExport
             return list.Contains(item);
         }
 
-        internal static bool Invoke(List<string> list, string item)
+        internal static bool Has(List<string> list, string item)
         {
             return list.Contains(item);
         }
@@ -403,14 +403,14 @@ namespace GeoExport
             list.Add(item);
         }
 
-        internal static void Invoke(List<string> list, string item)
+        internal static void Append(List<string> list, string item)
         {
             list.Add(item);
         }
     }
-    internal sealed class LongConverter
+    internal sealed class StreamPosition
     {
-        internal static long GetPosition(Stream stream)
+        internal static long Get(Stream stream)
         {
             return stream.Position;
         }
@@ -422,14 +422,14 @@ namespace GeoExport
             return typeof(MulticastDelegate).TypeHandle;
         }
     }
-    internal sealed class NameAdder
+    internal sealed class WaypointMinDistanceSetter
     {
-        internal static void Apply(Waypoint waypoint, Distance distance)
+        internal static void Set(Waypoint waypoint, Distance distance)
         {
             waypoint.MinDistance = distance;
         }
 
-        internal static void Invoke(Waypoint waypoint, Distance distance)
+        internal static void Assign(Waypoint waypoint, Distance distance)
         {
             waypoint.MinDistance = distance;
         }
@@ -453,7 +453,7 @@ namespace GeoExport
             return reader.NodeType;
         }
 
-        internal static XmlNodeType Invoke(XmlReader reader)
+        internal static XmlNodeType Read(XmlReader reader)
         {
             return reader.NodeType;
         }
@@ -465,7 +465,7 @@ namespace GeoExport
             return reader.Name;
         }
 
-        internal static string Invoke(XmlReader reader)
+        internal static string Get(XmlReader reader)
         {
             return reader.Name;
         }
@@ -491,19 +491,19 @@ namespace GeoExport
             return File.Exists(path);
         }
     }
-    internal sealed class PathHelper
+    internal sealed class FileNameWithoutExtension
     {
-        internal static string Invoke(string path)
+        internal static string Get(string path)
         {
             return Path.GetFileNameWithoutExtension(path);
         }
 
-        internal static string Apply(string path)
+        internal static string Read(string path)
         {
             return Path.GetFileNameWithoutExtension(path);
         }
     }
-    internal sealed class ReadXpath
+    internal sealed class RouteXmlNames
     {
         /// <summary>
         /// The root element of a route document; its child elements are "defaults" and "waypoint".
@@ -517,66 +517,66 @@ namespace GeoExport
             return reader.Read();
         }
 
-        internal static bool Invoke(XmlReader reader)
+        internal static bool Advance(XmlReader reader)
         {
             return reader.Read();
         }
     }
-    internal sealed class SchemaDefaults
+    internal sealed class SchemaInstanceNamespace
     {
-        internal static string Invoke()
+        internal static string Get()
         {
             return System.Xml.Schema.XmlSchema.InstanceNamespace;
         }
     }
     internal sealed class SegmentPoints
     {
-        internal static List<Waypoint> Run(Track track)
+        internal static List<Waypoint> Get(Track track)
         {
             return track.SegmentPoints;
         }
 
-        internal static List<Waypoint> Apply(Track track)
+        internal static List<Waypoint> Read(Track track)
         {
             return track.SegmentPoints;
         }
     }
-    internal sealed class SequenceNumbers
+    internal sealed class IntFormatter
     {
-        internal static string Invoke(ref int value)
+        internal static string Format(ref int value)
         {
             return value.ToString();
         }
     }
-    internal sealed class SharedHolder005
+    internal sealed class GeoPointFactory
     {
         internal static GeoPoint Create(Angle latitude, Angle longitude)
         {
             return new GeoPoint(latitude, longitude);
         }
 
-        internal static GeoPoint Invoke(Angle latitude, Angle longitude)
+        internal static GeoPoint New(Angle latitude, Angle longitude)
         {
             return new GeoPoint(latitude, longitude);
         }
     }
-    internal sealed class SharedHolder006
+    internal sealed class WaypointMinDistance
     {
-        internal static Distance Apply(Waypoint waypoint)
+        internal static Distance Get(Waypoint waypoint)
         {
             return waypoint.MinDistance;
         }
     }
-    internal sealed class SharedHolder011
+    internal sealed class PointLongitude
     {
-        internal static Angle Invoke(ref GeoPoint point)
+        internal static Angle Get(ref GeoPoint point)
         {
             return point.Longitude;
         }
     }
-    internal sealed class SharedHolder014
+    internal sealed class AttributeValue
     {
-        internal static string Invoke(XAttribute attribute)
+        internal static string Get(XAttribute attribute)
         {
             return attribute.Value;
         }
@@ -591,123 +591,123 @@ namespace GeoExport
             return (string)attribute;
         }
     }
-    internal sealed class SharedHolder018
+    internal sealed class EmptyText
     {
         internal static readonly string Value = string.Empty;
     }
-    internal sealed class SharedHolder028
+    internal sealed class PrefixCheck
     {
-        internal static bool Invoke(string text, string value)
+        internal static bool StartsWith(string text, string value)
         {
             return text.StartsWith(value);
         }
     }
-    internal sealed class SharedHolder032
+    internal sealed class ContentMover
     {
         internal static XmlNodeType MoveToContent(XmlReader reader)
         {
             return reader.MoveToContent();
         }
 
-        internal static XmlNodeType Invoke(XmlReader reader)
+        internal static XmlNodeType Move(XmlReader reader)
         {
             return reader.MoveToContent();
         }
     }
-    internal sealed class SharedHolder033
+    internal sealed class XsiNamespaceAttribute
     {
-        internal static XAttribute Invoke(string schemaNamespace)
+        internal static XAttribute Create(string schemaNamespace)
         {
             return new XAttribute(XNamespace.Xmlns + "xsi", schemaNamespace);
         }
     }
-    internal sealed class SharedHolder037
+    internal sealed class AngleFactory
     {
         internal static Angle Create(double value, Angle unit)
         {
             return new Angle(value, unit);
         }
     }
-    internal sealed class SharedHolder038
+    internal sealed class DoubleTryParser
     {
-        internal static bool Invoke(string text, NumberStyles styles, IFormatProvider provider, ref double value)
+        internal static bool TryParse(string text, NumberStyles styles, IFormatProvider provider, ref double value)
         {
             return double.TryParse(text, styles, provider, out value);
         }
     }
-    internal sealed class SharedHolder041
+    internal sealed class WayPointInfoListEnumerator
     {
-        internal static List<WayPointInfo>.Enumerator Apply(List<WayPointInfo> list)
+        internal static List<WayPointInfo>.Enumerator Get(List<WayPointInfo> list)
         {
             return list.GetEnumerator();
         }
     }
-    internal sealed class SharedHolder042
+    internal sealed class DictionaryLookup
     {
-        internal static string Invoke(Dictionary<string, string> dictionary, string key)
+        internal static string Get(Dictionary<string, string> dictionary, string key)
         {
             return dictionary[key];
         }
     }
-    internal sealed class SharedHolder043
+    internal sealed class TextEquality
     {
         internal static bool Equal(string left, string right)
         {
             return left == right;
         }
 
-        internal static bool Create(string left, string right)
+        internal static bool Matches(string left, string right)
         {
             return left == right;
         }
     }
-    internal sealed class SharedHolder044
+    internal sealed class TextTrimmer
     {
         internal static string Trim(string text, char[] trimChars)
         {
             return text.Trim(trimChars);
         }
     }
-    internal sealed class SharedHolder047
+    internal sealed class InvariantCultureSource
     {
-        internal static CultureInfo Invoke()
+        internal static CultureInfo Get()
         {
             return CultureInfo.InvariantCulture;
         }
     }
-    internal sealed class SharedHolder052
+    internal sealed class NoElement
     {
         internal static readonly XElement Value = null;
     }
-    internal sealed class SharedHolder053
+    internal sealed class UIntReader
     {
         internal static uint ReadUInt32(BinaryReader reader)
         {
             return reader.ReadUInt32();
         }
     }
-    internal sealed class SharedHolder056
+    internal sealed class DictionaryKeyCheck
     {
-        internal static bool Invoke(Dictionary<string, string> dictionary, string key)
+        internal static bool ContainsKey(Dictionary<string, string> dictionary, string key)
         {
             return dictionary.ContainsKey(key);
         }
     }
-    internal sealed class SharedHolder059
+    internal sealed class RouteResultListOps
     {
         internal static void Add(List<RouteResult> list, RouteResult item)
         {
             list.Add(item);
         }
 
-        internal static void Invoke(List<RouteResult> list, RouteResult item)
+        internal static void Append(List<RouteResult> list, RouteResult item)
         {
             list.Add(item);
         }
     }
-    internal sealed class SharedHolder060
+    internal sealed class XNameFactory
     {
-        internal static XName Invoke(string name)
+        internal static XName Get(string name)
         {
             return XName.Get(name);
         }
@@ -717,241 +717,241 @@ namespace GeoExport
             return XName.Get(name);
         }
     }
-    internal sealed class SharedHolder061
+    internal sealed class PairSecond
     {
-        internal static string Invoke(Tuple<string, string> pair)
+        internal static string Get(Tuple<string, string> pair)
         {
             return pair.Item2;
         }
     }
-    internal sealed class SharedHolder065
+    internal sealed class NodeFromReader
     {
         internal static XNode ReadNode(XmlReader reader)
         {
             return XNode.ReadFrom(reader);
         }
 
-        internal static XNode Create(XmlReader reader)
+        internal static XNode Read(XmlReader reader)
         {
             return XNode.ReadFrom(reader);
         }
     }
-    internal sealed class SharedHolder066
+    internal sealed class AggregateExceptionFactory
     {
         internal static Exception Create(string message, IEnumerable<Exception> exceptions)
         {
             return new AggregateException(message, exceptions);
         }
     }
-    internal sealed class SharedHolder071
+    internal sealed class TypeNameReader
     {
         internal static string GetName(Type type)
         {
             return type.Name;
         }
     }
-    internal sealed class SharedHolder073
+    internal sealed class AttributeListEnumerator
     {
-        internal static IEnumerator<XAttribute> Invoke(IEnumerable<XAttribute> attributes)
+        internal static IEnumerator<XAttribute> Get(IEnumerable<XAttribute> attributes)
         {
             return attributes.GetEnumerator();
         }
     }
-    internal sealed class SharedHolder076
+    internal sealed class EmptyString
     {
         internal static readonly string Value = string.Empty;
     }
-    internal sealed class SharedHolder078
+    internal sealed class TrackDistance
     {
-        internal static Distance Run(Track track)
+        internal static Distance Get(Track track)
         {
             return track.Distance;
         }
     }
-    internal sealed class SharedHolder091
+    internal sealed class XmlReaderFactory
     {
         internal static XmlReader Create(Stream stream, XmlReaderSettings settings)
         {
             return XmlReader.Create(stream, settings);
         }
     }
-    internal sealed class SharedHolder093
+    internal sealed class XAttributeFactory
     {
-        internal static XAttribute Invoke(XName name, object value)
+        internal static XAttribute Create(XName name, object value)
         {
             return new XAttribute(name, value);
         }
     }
-    internal sealed class SharedHolder095
+    internal sealed class GeoPointTryParser
     {
-        internal static bool Invoke(string text, ref GeoPoint point, CharacterSubstitutionTable table)
+        internal static bool TryParse(string text, ref GeoPoint point, CharacterSubstitutionTable table)
         {
             return GeoPoint.TryParse(text, out point, table);
         }
     }
-    internal sealed class SharedHolder098
+    internal sealed class DegreesOfAngle
     {
-        internal static double Invoke(ref Angle angle)
+        internal static double Get(ref Angle angle)
         {
             return angle.Degrees;
         }
     }
-    internal sealed class SharedHolder101
+    internal sealed class ElementContent
     {
-        internal static void Run(XElement element, object content)
+        internal static void Add(XElement element, object content)
         {
             element.Add(content);
         }
     }
-    internal sealed class SharedHolder102
+    internal sealed class DoubleFormatter
     {
-        internal static string Invoke(ref double value, IFormatProvider provider)
+        internal static string Format(ref double value, IFormatProvider provider)
         {
             return value.ToString(provider);
         }
     }
-    internal sealed class SharedHolder107
+    internal sealed class WaypointShipName
     {
-        internal static string Apply(Waypoint waypoint)
+        internal static string Get(Waypoint waypoint)
         {
             return waypoint.ShipName;
         }
     }
-    internal sealed class SharedHolder109
+    internal sealed class ReaderEndCheck
     {
-        internal static bool Invoke(StreamReader reader)
+        internal static bool IsEndOfStream(StreamReader reader)
         {
             return reader.EndOfStream;
         }
     }
-    internal sealed class SharedHolder111
+    internal sealed class InvalidGeoPoint
     {
-        internal static GeoPoint Invoke()
+        internal static GeoPoint Get()
         {
             return GeoPoint.Invalid;
         }
 
-        internal static GeoPoint Create()
+        internal static GeoPoint Read()
         {
             return GeoPoint.Invalid;
         }
     }
-    internal sealed class SharedHolder112
+    internal sealed class SuffixCheck
     {
-        internal static bool Invoke(string text, string value)
+        internal static bool EndsWith(string text, string value)
         {
             return text.EndsWith(value);
         }
     }
-    internal sealed class SharedHolder113
+    internal sealed class DistanceFactory
     {
         internal static Distance Create(double value, Distance unit)
         {
             return new Distance(value, unit);
         }
     }
-    internal sealed class SharedHolder114
+    internal sealed class PairListView
     {
-        internal static IReadOnlyList<Tuple<string, string>> Invoke(List<Tuple<string, string>> list)
+        internal static IReadOnlyList<Tuple<string, string>> AsReadOnly(List<Tuple<string, string>> list)
         {
             return list.AsReadOnly();
         }
     }
-    internal sealed class SharedHolder117
+    internal sealed class WaypointMaxDistanceSetter
     {
-        internal static void Apply(Waypoint waypoint, Distance distance)
+        internal static void Set(Waypoint waypoint, Distance distance)
         {
             waypoint.MaxDistance = distance;
         }
 
-        internal static void Invoke(Waypoint waypoint, Distance distance)
+        internal static void Assign(Waypoint waypoint, Distance distance)
         {
             waypoint.MaxDistance = distance;
         }
     }
-    internal sealed class SharedHolder118
+    internal sealed class WaypointFormat
     {
-        internal static CoordinateFormats.CoordinateFormat Apply(Waypoint waypoint)
+        internal static CoordinateFormats.CoordinateFormat Get(Waypoint waypoint)
         {
             return waypoint.Format;
         }
 
-        internal static CoordinateFormats.CoordinateFormat Run(Waypoint waypoint)
+        internal static CoordinateFormats.CoordinateFormat Read(Waypoint waypoint)
         {
             return waypoint.Format;
         }
     }
-    internal sealed class SharedHolder121
+    internal sealed class WaypointListEnumerator
     {
-        internal static List<Waypoint>.Enumerator Run(List<Waypoint> list)
+        internal static List<Waypoint>.Enumerator Get(List<Waypoint> list)
         {
             return list.GetEnumerator();
         }
 
-        internal static List<Waypoint>.Enumerator Apply(List<Waypoint> list)
+        internal static List<Waypoint>.Enumerator Read(List<Waypoint> list)
         {
             return list.GetEnumerator();
         }
     }
-    internal sealed class SharedHolder129
+    internal sealed class PlainArgumentExceptionFactory
     {
-        internal static Exception Invoke()
+        internal static Exception Create()
         {
             return new ArgumentException();
         }
     }
-    internal sealed class SharedHolder130
+    internal sealed class WrappedInvalidDataExceptionFactory
     {
         internal static Exception Create(string message, Exception innerException)
         {
             return new InvalidDataException(message, innerException);
         }
     }
-    internal sealed class SharedHolder131
+    internal sealed class LocalNameReader
     {
-        internal static string Invoke(XName name)
+        internal static string Read(XName name)
         {
             return name.LocalName;
         }
     }
-    internal sealed class SharedHolder132
+    internal sealed class ObjectTypeReader
     {
         internal static Type GetTypeOf(object value)
         {
             return value.GetType();
         }
     }
-    internal sealed class SharedHolder133
+    internal sealed class DistanceValidity
     {
-        internal static bool Invoke(ref Distance distance)
+        internal static bool IsValid(ref Distance distance)
         {
             return distance.IsValid;
         }
     }
-    internal sealed class SharedHolder139
+    internal sealed class StreamReaderFactory
     {
         internal static StreamReader Create(Stream stream)
         {
             return new StreamReader(stream);
         }
     }
-    internal sealed class SharedHolder146
+    internal sealed class NullableDateValue
     {
-        internal static DateTime Invoke(ref DateTime? value)
+        internal static DateTime GetValueOrDefault(ref DateTime? value)
         {
             return value.GetValueOrDefault();
         }
     }
-    internal sealed class SharedHolder148
+    internal sealed class NullableDateCheck
     {
-        internal static bool Invoke(ref DateTime? value)
+        internal static bool HasValue(ref DateTime? value)
         {
             return value.HasValue;
         }
     }
     internal sealed class SpeedConverter
     {
-        internal static double Invoke(ref Speed speed, Speed.Units units)
+        internal static double Convert(ref Speed speed, Speed.Units units)
         {
             return speed.Convert(units);
         }
@@ -963,9 +963,9 @@ namespace GeoExport
             return reader.BaseStream;
         }
     }
-    internal sealed class StreamCloser
+    internal sealed class Disposer
     {
-        internal static void Invoke(IDisposable disposable)
+        internal static void Dispose(IDisposable disposable)
         {
             disposable.Dispose();
         }
@@ -1003,7 +1003,7 @@ namespace GeoExport
             return left == right;
         }
 
-        internal static bool Create(string left, string right)
+        internal static bool Matches(string left, string right)
         {
             return left == right;
         }
@@ -1015,21 +1015,21 @@ namespace GeoExport
             return string.Format(format, arg);
         }
 
-        internal static string Invoke(string format, object arg)
+        internal static string Compose(string format, object arg)
         {
             return string.Format(format, arg);
         }
     }
-    internal sealed class StringJoiner
+    internal sealed class StringTrimmer
     {
-        internal static string Invoke(string text, char[] trimChars)
+        internal static string Trim(string text, char[] trimChars)
         {
             return text.Trim(trimChars);
         }
     }
-    internal sealed class Syllabus
+    internal sealed class TextCharAt
     {
-        internal static char Apply(string text, int index)
+        internal static char Get(string text, int index)
         {
             return text[index];
         }
@@ -1041,30 +1041,30 @@ namespace GeoExport
             return string.Format(format, arg0, arg1, arg2);
         }
     }
-    internal sealed class TimestampReader
+    internal sealed class UIntFormatter
     {
         internal static string Format(ref uint value)
         {
             return value.ToString();
         }
     }
-    internal sealed class TokenSentinel
+    internal sealed class XmlReaderSettingsFactory
     {
         internal static XmlReaderSettings Create()
         {
             return new XmlReaderSettings();
         }
     }
-    internal sealed class TrackPointCurrent
+    internal sealed class WayPointInfoEnumeratorCurrent
     {
-        internal static WayPointInfo Invoke(ref List<WayPointInfo>.Enumerator enumerator)
+        internal static WayPointInfo Get(ref List<WayPointInfo>.Enumerator enumerator)
         {
             return enumerator.Current;
         }
     }
-    internal sealed class TrackPointMoveNext
+    internal sealed class WayPointInfoEnumeratorStep
     {
-        internal static bool Invoke(ref List<WayPointInfo>.Enumerator enumerator)
+        internal static bool MoveNext(ref List<WayPointInfo>.Enumerator enumerator)
         {
             return enumerator.MoveNext();
         }
@@ -1076,66 +1076,66 @@ namespace GeoExport
             return new Type[length];
         }
     }
-    internal sealed class Validity
+    internal sealed class EmptyTextCheck
     {
-        internal static bool Invoke(string text)
+        internal static bool IsNullOrEmpty(string text)
         {
             return string.IsNullOrEmpty(text);
         }
     }
-    internal sealed class XElementReader
+    internal sealed class XElementCast
     {
         internal static XElement FromNode(XNode node)
         {
             return (XElement)node;
         }
 
-        internal static XElement Load(XNode node)
+        internal static XElement Cast(XNode node)
         {
             return (XElement)node;
         }
     }
     internal sealed class XmlDocumentSaver
     {
-        internal static void Run(XDocument document, string path)
+        internal static void Save(XDocument document, string path)
         {
             document.Save(path);
         }
 
-        internal static void Apply(XDocument document, string path)
+        internal static void Write(XDocument document, string path)
         {
             document.Save(path);
         }
     }
     internal sealed class XmlElementBuilder
     {
-        internal static XElement Invoke(XName name, object[] content)
+        internal static XElement Create(XName name, object[] content)
         {
             return new XElement(name, content);
         }
     }
     internal sealed class XmlElementFactory
     {
-        internal static XElement Invoke(XName name, object content)
+        internal static XElement Create(XName name, object content)
         {
             return new XElement(name, content);
         }
     }
     internal sealed class XmlNodeAppender
     {
-        internal static void Run(XContainer container, object content)
+        internal static void Append(XContainer container, object content)
         {
             container.Add(content);
         }
 
-        internal static void Apply(XContainer container, object content)
+        internal static void Add(XContainer container, object content)
         {
             container.Add(content);
         }
     }
-    internal sealed class XmlRootFactory
+    internal sealed class EmptyElementFactory
     {
-        internal static XElement Invoke(XName name)
+        internal static XElement Create(XName name)
         {
             return new XElement(name);
         }

@@ -88,7 +88,7 @@ namespace GeoExport
             {
                 xmlr.MoveToContent();
                 // Both root name and namespace must match before any point is read.
-                if (xmlr.Name != ReadXpath.Root || xmlr.NamespaceURI != _ns)
+                if (xmlr.Name != RouteXmlNames.Root || xmlr.NamespaceURI != _ns)
                 {
                     throw new InvalidDataException(Zalvedor.Geo.InvalidRouteStrings.OneOrMoreRoutesRequired);
                 }

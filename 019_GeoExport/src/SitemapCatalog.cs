@@ -49,7 +49,7 @@ namespace GeoExport
             XElement element1 = document.Root.Element(XName.Get("metadata"));
             if (element1 == null)
             {
-                element1 = SharedHolder052.Value;
+                element1 = NoElement.Value;
             }
             else
             {
@@ -114,7 +114,7 @@ namespace GeoExport
             result = text1;
             if (element.Element(XName.Get(@"time")) == null)
             {
-                text2 = SharedHolder018.Value;
+                text2 = EmptyText.Value;
             }
             else
             {

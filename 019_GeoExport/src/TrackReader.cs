@@ -19,7 +19,7 @@ namespace GeoExport
 		static TrackReader()
 		{
 			System.Collections.Generic.List<string> names = ListFactory.Create();
-			ListOps.Invoke(names, StringTable.ReadString(370));
+			ListOps.Append(names, StringTable.ReadString(370));
 			knownNames = names;
 		}
 
@@ -41,37 +41,37 @@ namespace GeoExport
 
 		public bool IsKnown(string name)
 		{
-			return ListChecker.Invoke(knownNames, NameNormalizer.Normalize(name));
+			return ListChecker.Has(knownNames, NameNormalizer.Normalize(name));
 		}
 
 		public IEnumerable<Waypoint> ReadPoints(Stream stream)
 		{
-			XmlReaderSettings settings = TokenSentinel.Create();
-			DtdSettings.Invoke(settings, (DtdProcessing)EmbeddedBlob.ReadInt32(4252));
+			XmlReaderSettings settings = XmlReaderSettingsFactory.Create();
+			DtdSettings.Assign(settings, (DtdProcessing)EmbeddedBlob.ReadInt32(4252));
 			settings.XmlResolver = null;
-			XmlReader reader = SharedHolder091.Create(stream, settings);
+			XmlReader reader = XmlReaderFactory.Create(stream, settings);
 			try
 			{
 				WayPointBuilder templateBuilder;
 				WayPointBuilder pointBuilder;
 				templateBuilder = new WayPointBuilder();
 				pointBuilder = new WayPointBuilder();
-				XmlNodeType startType = SharedHolder032.Invoke(reader);
+				XmlNodeType startType = ContentMover.Move(reader);
 				bool rootChecked = EmbeddedBlob.ReadInt32(4260) != 0;
 				while (true)
 				{
 					// Only element nodes are examined; all other node kinds fall through to the
 					// advance step below.
-					if ((int)NodeKinds.Invoke(reader) == EmbeddedBlob.ReadInt32(4264))
+					if ((int)NodeKinds.Read(reader) == EmbeddedBlob.ReadInt32(4264))
 					{
 						// The first element reached is the document root; it is checked once and
 						// never treated as a waypoint.
 						if (!rootChecked)
 						{
-							string rootName = NodeNameReader.Invoke(reader);
-							if (StringEquality.Create(rootName, StringTable.ReadString(6969)))
+							string rootName = NodeNameReader.Get(reader);
+							if (StringEquality.Matches(rootName, StringTable.ReadString(6969)))
 							{
-								throw ExceptionFactory2.Create(StringTable.ReadString(9863));
+								throw InvalidDataExceptionFactory.Create(StringTable.ReadString(9863));
 							}
 
 							rootChecked = EmbeddedBlob.ReadInt32(4268) != 0;
@@ -82,10 +82,10 @@ namespace GeoExport
 						}
 						else
 						{
-							string elementName = NodeNameReader.Invoke(reader);
+							string elementName = NodeNameReader.Get(reader);
 							if (elementName != null)
 							{
-								if (SharedHolder043.Create(elementName, StringTable.ReadString(7033)))
+								if (TextEquality.Matches(elementName, StringTable.ReadString(7033)))
 								{
 									// Template attributes accumulate in their own builder, so a
 									// later template only overrides the attributes it names.
@@ -99,7 +99,7 @@ namespace GeoExport
 									continue;
 								}
 
-								if (SharedHolder043.Create(elementName, StringTable.ReadString(2564)))
+								if (TextEquality.Matches(elementName, StringTable.ReadString(2564)))
 								{
 									// Point attributes are written over whatever the point builder
 									// already holds, so unset attributes keep the template or
@@ -115,7 +115,7 @@ namespace GeoExport
 						}
 					}
 
-					if (!ReaderAdvancer.Invoke(reader))
+					if (!ReaderAdvancer.Advance(reader))
 					{
 						break;
 					}
@@ -125,44 +125,44 @@ namespace GeoExport
 			{
 				if (reader != null)
 				{
-					StreamCloser.Invoke(reader);
+					Disposer.Dispose(reader);
 				}
 			}
 		}
 
 		private void ReadAttributes(XmlReader reader, WayPointBuilder builder)
 		{
-			IEnumerator<XAttribute> attributes = SharedHolder073.Invoke(Compendium.Invoke(XElementReader.Load(SharedHolder065.Create(reader))));
+			IEnumerator<XAttribute> attributes = AttributeListEnumerator.Get(ElementAttributes.Get(XElementCast.Cast(NodeFromReader.Read(reader))));
 			try
 			{
-				while (EnumeratorMover.Invoke(attributes))
+				while (AttributeEnumeratorStep.MoveNext(attributes))
 				{
-					XAttribute attribute = EnumeratorCurrent.Invoke(attributes);
-					string attributeName = SharedHolder131.Invoke(AttributeNameReader.Invoke(attribute));
+					XAttribute attribute = EnumeratorCurrent.Get(attributes);
+					string attributeName = LocalNameReader.Read(AttributeNameReader.Read(attribute));
 					if (attributeName != null)
 					{
-						if (SharedHolder043.Create(attributeName, StringTable.ReadString(1795)))
+						if (TextEquality.Matches(attributeName, StringTable.ReadString(1795)))
 						{
 							// Distances are read as numbers of metres; a non-numeric value fails
 							// in parsing.
-							builder.lowerDistance = SharedHolder113.Create(ValueParser.ConvertWith<double>(SharedHolder014.Invoke(attribute), double.Parse), Zalvedor.Core.Geo.Distance.Metre);
+							builder.lowerDistance = DistanceFactory.Create(ValueParser.ConvertWith<double>(AttributeValue.Get(attribute), double.Parse), Zalvedor.Core.Geo.Distance.Metre);
 						}
-						else if (SharedHolder043.Create(attributeName, StringTable.ReadString(1804)))
+						else if (TextEquality.Matches(attributeName, StringTable.ReadString(1804)))
 						{
-							builder.upperDistance = SharedHolder113.Create(ValueParser.ConvertWith<double>(SharedHolder014.Invoke(attribute), double.Parse), Zalvedor.Core.Geo.Distance.Metre);
+							builder.upperDistance = DistanceFactory.Create(ValueParser.ConvertWith<double>(AttributeValue.Get(attribute), double.Parse), Zalvedor.Core.Geo.Distance.Metre);
 						}
-						else if (SharedHolder043.Create(attributeName, StringTable.ReadString(1813)))
+						else if (TextEquality.Matches(attributeName, StringTable.ReadString(1813)))
 						{
-							builder.description = SharedHolder014.Invoke(attribute);
+							builder.description = AttributeValue.Get(attribute);
 						}
-						else if (SharedHolder043.Create(attributeName, StringTable.ReadString(1818)))
+						else if (TextEquality.Matches(attributeName, StringTable.ReadString(1818)))
 						{
 							// Coordinates are read as numbers of degrees.
-							builder.latitude = SharedHolder037.Create(ValueParser.ConvertWith<double>(SharedHolder014.Invoke(attribute), double.Parse), Zalvedor.Core.Geo.Angle.Degree);
+							builder.latitude = AngleFactory.Create(ValueParser.ConvertWith<double>(AttributeValue.Get(attribute), double.Parse), Zalvedor.Core.Geo.Angle.Degree);
 						}
-						else if (SharedHolder043.Create(attributeName, StringTable.ReadString(1825)))
+						else if (TextEquality.Matches(attributeName, StringTable.ReadString(1825)))
 						{
-							builder.longitude = SharedHolder037.Create(ValueParser.ConvertWith<double>(SharedHolder014.Invoke(attribute), double.Parse), Zalvedor.Core.Geo.Angle.Degree);
+							builder.longitude = AngleFactory.Create(ValueParser.ConvertWith<double>(AttributeValue.Get(attribute), double.Parse), Zalvedor.Core.Geo.Angle.Degree);
 						}
 					}
 				}
@@ -172,7 +172,7 @@ namespace GeoExport
 				IDisposable disposable = attributes as IDisposable;
 				if (disposable != null)
 				{
-					StreamCloser.Invoke(disposable);
+					Disposer.Dispose(disposable);
 				}
 			}
 		}
@@ -182,8 +182,8 @@ namespace GeoExport
 			// Points are handed over as an unenumerated sequence, so the stream has to stay open
 			// until the track reads them.
 			Track track = new Track(ReadPoints(stream), (ReadMode)EmbeddedBlob.ReadInt32(560));
-			List<RouteResult> results = BatchFactory.Create();
-			SharedHolder059.Invoke(results, new RouteResult(track, Defaults.Value));
+			List<RouteResult> results = RouteResultListFactory.Create();
+			RouteResultListOps.Append(results, new RouteResult(track, Defaults.Value));
 			return results;
 		}
 	}

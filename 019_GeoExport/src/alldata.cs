@@ -1,7 +1,7 @@
 namespace GeoExport {
     internal static class ValueParser {
         public static double ParseNumber(string text) {
-            return DoubleParser.Invoke(text, SharedHolder047.Invoke());
+            return DoubleParser.Parse(text, InvariantCultureSource.Get());
         }
         /// <summary>
         /// fieldName goes only into the exception message, so a failed parse names the field it
@@ -9,13 +9,13 @@ namespace GeoExport {
         /// </summary>
         public static Zalvedor.Core.Geo.Distance ParseDistance(string text, string fieldName) {
             double value = default;
-            if (!SharedHolder038.Invoke(text, (System.Globalization.NumberStyles)EmbeddedBlob.ReadInt32(164), SharedHolder047.Invoke(), ref value)) {
-                throw ExceptionFactory.Invoke(ExceptionMessageFactory.Invoke(StringTable.ReadString(861), fieldName));
+            if (!DoubleTryParser.TryParse(text, (System.Globalization.NumberStyles)EmbeddedBlob.ReadInt32(164), InvariantCultureSource.Get(), ref value)) {
+                throw ExceptionFactory.New(MessageFormatter.Compose(StringTable.ReadString(861), fieldName));
             }
             return new Zalvedor.Core.Geo.Distance(value, (Zalvedor.Core.Geo.Distance.Units)EmbeddedBlob.ReadInt32(168));
         }
         public static int ParseIndicator(string text) {
-            return ParseIndicator(Syllabus.Apply(text, EmbeddedBlob.ReadInt32(172)));
+            return ParseIndicator(TextCharAt.Get(text, EmbeddedBlob.ReadInt32(172)));
         }
         /// <summary>
         /// Accepts only the four characters read from the blob; any other character throws.
@@ -30,7 +30,7 @@ namespace GeoExport {
                     return EmbeddedBlob.ReadInt32(200);
                 }
             }
-            throw ExceptionFactory2.Invoke(StringTable.ReadString(932));
+            throw InvalidDataExceptionFactory.New(StringTable.ReadString(932));
         }
         /// <summary>
         /// The character substitution table is passed to the parser so the text is read with that
@@ -38,8 +38,8 @@ namespace GeoExport {
         /// </summary>
         public static Zalvedor.Core.Geo.GeoPoint ParseGeoPoint(string text, string fieldName) {
             Zalvedor.Core.Geo.GeoPoint point = default;
-            if (!SharedHolder095.Invoke(text, ref point, Folio.Invoke((Zalvedor.Core.Geo.CharacterSubstitutionTable.CharacterTableType)EmbeddedBlob.ReadInt32(204)))) {
-                throw ExceptionFactory.Invoke(ExceptionMessageFactory.Invoke(StringTable.ReadString(989), fieldName));
+            if (!GeoPointTryParser.TryParse(text, ref point, SubstitutionTableLookup.Get((Zalvedor.Core.Geo.CharacterSubstitutionTable.CharacterTableType)EmbeddedBlob.ReadInt32(204)))) {
+                throw ExceptionFactory.New(MessageFormatter.Compose(StringTable.ReadString(989), fieldName));
             }
             return point;
         }
@@ -48,47 +48,47 @@ namespace GeoExport {
         /// and TryConvert overloads.
         /// </summary>
         public static System.Func<string, T> WithInvariantCulture<T>(this System.Func<string, System.Globalization.CultureInfo, T> converter) {
-            return value => converter.Invoke(value, SharedHolder047.Invoke());
+            return value => converter.Invoke(value, InvariantCultureSource.Get());
         }
         public static T ConvertWith<T>(this string text, System.Func<string, System.Globalization.CultureInfo, T> converter) {
-            return converter.Invoke(text, SharedHolder047.Invoke());
+            return converter.Invoke(text, InvariantCultureSource.Get());
         }
         /// <summary>
-        /// Text rejected by Validity returns defaultValue without calling the converter.
+        /// Text rejected by EmptyTextCheck returns defaultValue without calling the converter.
         /// </summary>
         public static T ConvertWith<T>(this string text, System.Func<string, System.Globalization.CultureInfo, T> converter, T defaultValue) {
-            if (Validity.Invoke(text)) {
+            if (EmptyTextCheck.IsNullOrEmpty(text)) {
                 return defaultValue;
             }
-            return converter.Invoke(text, SharedHolder047.Invoke());
+            return converter.Invoke(text, InvariantCultureSource.Get());
         }
         /// <summary>
         /// A missing element is passed on as null text, so the converter must accept null.
         /// </summary>
         public static T ConvertValue<T>(this System.Xml.Linq.XElement element, System.Func<string, T> converter) {
-            return ConvertValue<T>(element != null ? ElementText.Invoke(element) : null, converter);
+            return ConvertValue<T>(element != null ? ElementText.Get(element) : null, converter);
         }
         /// <summary>
         /// A missing attribute is passed on as null text, so the converter must accept null.
         /// </summary>
         public static T ConvertValue<T>(this System.Xml.Linq.XAttribute attribute, System.Func<string, T> converter) {
-            return ConvertValue<T>(attribute != null ? SharedHolder014.Invoke(attribute) : null, converter);
+            return ConvertValue<T>(attribute != null ? AttributeValue.Get(attribute) : null, converter);
         }
         public static T ConvertValue<T>(this string text, System.Func<string, T> converter) {
             return converter.Invoke(text);
         }
         public static bool TryConvert<T>(this System.Xml.Linq.XElement element, System.Func<string, T> converter, ref T result) {
-            return TryConvert<T>(element != null ? ElementText.Invoke(element) : null, converter, ref result);
+            return TryConvert<T>(element != null ? ElementText.Get(element) : null, converter, ref result);
         }
         public static bool TryConvert<T>(System.Xml.Linq.XAttribute attribute, System.Func<string, T> converter, ref T result) {
-            return TryConvert<T>(attribute != null ? SharedHolder014.Invoke(attribute) : null, converter, ref result);
+            return TryConvert<T>(attribute != null ? AttributeValue.Get(attribute) : null, converter, ref result);
         }
         /// <summary>
-        /// Empty or missing text, as judged by Validity, and any exception thrown by the converter
+        /// Empty or missing text, as judged by EmptyTextCheck, and any exception thrown by the converter
         /// both end in a return without touching result.
         /// </summary>
         public static bool TryConvert<T>(string text, System.Func<string, T> converter, ref T result) {
-            if (Validity.Invoke(text)) {
+            if (EmptyTextCheck.IsNullOrEmpty(text)) {
                 return EmbeddedBlob.ReadInt32(208) != 0;
             }
             try {
@@ -153,7 +153,7 @@ namespace GeoExport {
         internal CoordinateFormats.CoordinateFormat pointType;
         
         public WayPointBuilder() : 
-            this(new Waypoint("", "", SharedHolder111.Invoke(), (CoordinateFormats.CoordinateFormat)EmbeddedBlob.ReadInt32(236))) {
+            this(new Waypoint("", "", InvalidGeoPoint.Get(), (CoordinateFormats.CoordinateFormat)EmbeddedBlob.ReadInt32(236))) {
         }
         
         internal Zalvedor.Core.Geo.Angle latitude = Zalvedor.Core.Geo.Angle.Invalid;
@@ -181,9 +181,9 @@ namespace GeoExport {
             latitude = Zalvedor.Core.Geo.Angle.Invalid;
             longitude = Zalvedor.Core.Geo.Angle.Invalid;
             // Reset reads from source, so Load must set source before calling it.
-            lowerDistance = SharedHolder006.Apply(waypoint);
-            upperDistance = Inventory.Apply(waypoint);
-            pointType = SharedHolder118.Apply(waypoint);
+            lowerDistance = WaypointMinDistance.Get(waypoint);
+            upperDistance = WaypointMaxDistance.Get(waypoint);
+            pointType = WaypointFormat.Get(waypoint);
             name = "";
             description = "";
         }
@@ -191,20 +191,20 @@ namespace GeoExport {
         public Waypoint Build(bool reset = true) {
             Zalvedor.Core.Geo.GeoPoint position;
             // If either angle fails the check, the waypoint gets the fallback position from
-            // SharedHolder111 instead of a point built from one valid and one invalid angle.
-            if (!Gazetteer.Invoke(ref latitude) || !Gazetteer.Invoke(ref longitude)) {
-                position = SharedHolder111.Invoke();
+            // InvalidGeoPoint instead of a point built from one valid and one invalid angle.
+            if (!AngleValidity.IsValid(ref latitude) || !AngleValidity.IsValid(ref longitude)) {
+                position = InvalidGeoPoint.Get();
             } else {
-                position = SharedHolder005.Invoke(latitude, longitude);
+                position = GeoPointFactory.New(latitude, longitude);
             }
             Waypoint waypoint = new Waypoint(name, description, position, pointType);
-            // Each distance limit is attached only when it passes the SharedHolder133 check, so
+            // Each distance limit is attached only when it passes the DistanceValidity check, so
             // invalid limits leave the waypoint without that limit.
-            if (SharedHolder133.Invoke(ref lowerDistance)) {
-                NameAdder.Apply(waypoint, lowerDistance);
+            if (DistanceValidity.IsValid(ref lowerDistance)) {
+                WaypointMinDistanceSetter.Set(waypoint, lowerDistance);
             }
-            if (SharedHolder133.Invoke(ref upperDistance)) {
-                SharedHolder117.Apply(waypoint, upperDistance);
+            if (DistanceValidity.IsValid(ref upperDistance)) {
+                WaypointMaxDistanceSetter.Set(waypoint, upperDistance);
             }
             // Resetting after building returns the fields to the defaults taken from the loaded
             // source waypoint, so the next Build starts clean unless the caller asks otherwise.
@@ -231,18 +231,18 @@ namespace GeoExport {
                 // Passing both a position and an explicit latitude or longitude is rejected, so
                 // the position cannot be silently overwritten by separate angles.
                 if (latitude.HasValue || longitude.HasValue) {
-                    throw SharedHolder129.Invoke();
+                    throw PlainArgumentExceptionFactory.Create();
                 }
                 Zalvedor.Core.Geo.GeoPoint point = position.Value;
-                builder.latitude = LatitudeAngleConverter.Invoke(ref point);
-                builder.longitude = SharedHolder011.Invoke(ref point);
+                builder.latitude = PointLatitude.Get(ref point);
+                builder.longitude = PointLongitude.Get(ref point);
             }
             // Separate angles are used only when both latitude and longitude are given; a lone
             // latitude or longitude is ignored and the builder keeps its invalid angles.
             if (latitude.HasValue) {
                 if (longitude.HasValue) {
                     if (position.HasValue) {
-                        throw SharedHolder129.Invoke();
+                        throw PlainArgumentExceptionFactory.Create();
                     }
                     builder.latitude = latitude.Value;
                     builder.longitude = longitude.Value;
@@ -278,7 +278,7 @@ namespace GeoExport {
         /// the lower and upper limit to the same value.
         /// </summary>
         internal void SetDistance(Zalvedor.Core.Geo.Distance distance) {
-            if (SharedHolder133.Invoke(ref distance)) {
+            if (DistanceValidity.IsValid(ref distance)) {
                 lowerDistance = distance;
                 upperDistance = distance;
             }
