@@ -37,11 +37,11 @@ namespace GeoExport
 				writer.Write(0);
 				writer.Write(0);
 				// Binary waypoint ids are shorts that start at 1000 and step by 100.
-				short num = 1000;
+				short waypointId = 1000;
 
 				foreach (Waypoint wp in route.getRouteEffective())
 				{
-					writer.Write(num);
+					writer.Write(waypointId);
 					writer.Write((short) 0);
 					// With BinaryWriter's default UTF-8 encoding, this char is written as a single
 					// zero byte.
@@ -49,19 +49,19 @@ namespace GeoExport
 
 					// The name field is a fixed 16 bytes. Longer ASCII names are cut at index 15,
 					// and shorter ones stay zero-padded.
-					byte[] data12 = new byte[16];
+					byte[] nameField = new byte[16];
 					byte[] nameBytes = Encoding.ASCII.GetBytes(wp.name);
-					int num2 = 0;
-					while (num2 < Encoding.ASCII.GetBytes(wp.name).Length)
+					int index = 0;
+					while (index < Encoding.ASCII.GetBytes(wp.name).Length)
 					{
-						data12[num2] = nameBytes[num2];
-						if (num2 == data12.Length - 1)
+						nameField[index] = nameBytes[index];
+						if (index == nameField.Length - 1)
 						{
 							break;
 						}
-						num2++;
+						index++;
 					}
-					writer.Write(data12);
+					writer.Write(nameField);
 					writer.Write(new byte[6]);
 					// Coordinates are stored in radians as 4-byte floats.
 					writer.Write((float) wp.getGeoPoint().Latitude.rad());
@@ -80,7 +80,7 @@ namespace GeoExport
 
 					writer.Write(wp.symbol == SymbolType.Flag ? 98 : 64);
 					writer.Write(0);
-					num += 100;
+					waypointId += 100;
 				}
 			}
 			finally

@@ -19,9 +19,9 @@ namespace GeoExport
 
         static SitemapCatalog()
         {
-            List<string> list1 = new List<string>();
-            list1.Add(@"gpx");
-            _SupportedFileExtensions = list1;
+            List<string> extensions = new List<string>();
+            extensions.Add(@"gpx");
+            _SupportedFileExtensions = extensions;
         }
 
         public IEnumerable<string> KnownNames =>
@@ -39,7 +39,7 @@ namespace GeoExport
 
         private static Dictionary<string, List<Waypoint>> _LoadGpx(XDocument document, out DateTimeOffset? createdAt)
         {
-            Dictionary<string, List<Waypoint>> dictionary1 = new Dictionary<string, List<Waypoint>>();
+            Dictionary<string, List<Waypoint>> pointsByName = new Dictionary<string, List<Waypoint>>();
             // Only the local name of the root is checked. The child lookups use names with no
             // namespace, so elements inside an XML namespace are not found.
             if (document.Root.Name.LocalName != @"gpx")
@@ -55,116 +55,116 @@ namespace GeoExport
             {
                 element1 = element1.Element(XName.Get(@"time"));
             }
-            XElement element2 = element1;
+            XElement timeElement = element1;
             createdAt = null;
-            DateTimeOffset offset1 = new DateTimeOffset();
+            DateTimeOffset parsedTime = new DateTimeOffset();
             // A missing, empty or unparsable time leaves createdAt null instead of failing the
             // load.
-            if ((element2 != null) && (!string.IsNullOrEmpty(element2.Value) && DateTimeOffset.TryParse(element2.Value, out offset1)))
+            if ((timeElement != null) && (!string.IsNullOrEmpty(timeElement.Value) && DateTimeOffset.TryParse(timeElement.Value, out parsedTime)))
             {
-                createdAt = new DateTimeOffset?(offset1);
+                createdAt = new DateTimeOffset?(parsedTime);
             }
-            using (IEnumerator<XElement> enumerator1 = document.Root.Elements(XName.Get(@"trk")).GetEnumerator())
+            using (IEnumerator<XElement> trackEnumerator = document.Root.Elements(XName.Get(@"trk")).GetEnumerator())
             {
-                while (enumerator1.MoveNext())
+                while (trackEnumerator.MoveNext())
                 {
-                    string text1;
-                    Waypoint point1;
-                    XElement element4 = enumerator1.Current;
-                    point1 = SitemapCatalog._LoadGpxPoint(element4, out text1);
-                    text1 = text1 ?? string.Empty;
+                    string name;
+                    Waypoint point;
+                    XElement trackElement = trackEnumerator.Current;
+                    point = SitemapCatalog._LoadGpxPoint(trackElement, out name);
+                    name = name ?? string.Empty;
                     // Points are grouped by their name, and NumberInRoute is the point's index
                     // within its group, kept as a string. For example, the third point named "A"
                     // gets "2".
-                    if (dictionary1.ContainsKey(text1))
+                    if (pointsByName.ContainsKey(name))
                     {
-                        List<Waypoint> list1 = dictionary1[text1];
-                        Waypoint item = point1;
-                        int num1 = list1.Count;
-                        item.NumberInRoute = num1.ToString();
-                        list1.Add(item);
+                        List<Waypoint> group = pointsByName[name];
+                        Waypoint item = point;
+                        int index = group.Count;
+                        item.NumberInRoute = index.ToString();
+                        group.Add(item);
                     }
                     else
                     {
-                        point1.NumberInRoute = @"0";
-                        Dictionary<string, List<Waypoint>> dictionary2 = dictionary1;
-                        string text2 = text1;
-                        List<Waypoint> list2 = new List<Waypoint>();
-                        list2.Add(point1);
-                        dictionary2[text2] = list2;
+                        point.NumberInRoute = @"0";
+                        Dictionary<string, List<Waypoint>> dictionary2 = pointsByName;
+                        string text2 = name;
+                        List<Waypoint> newGroup = new List<Waypoint>();
+                        newGroup.Add(point);
+                        dictionary2[text2] = newGroup;
                     }
                 }
             }
-            return dictionary1;
+            return pointsByName;
         }
 
         private static Waypoint _LoadGpxPoint(XElement element, out string result)
         {
-            string text1;
-            string text2;
-            Angle angle1;
+            string name;
+            string time;
+            Angle latitudeAngle;
             if (element.Element(XName.Get(@"name")) == null)
             {
-                text1 = null;
+                name = null;
             }
             else
             {
-                text1 = element.Element(XName.Get(@"name")).Value;
+                name = element.Element(XName.Get(@"name")).Value;
             }
-            result = text1;
+            result = name;
             if (element.Element(XName.Get(@"time")) == null)
             {
-                text2 = EmptyText.Value;
+                time = EmptyText.Value;
             }
             else
             {
-                text2 = element.Element(XName.Get(@"time")).Value;
+                time = element.Element(XName.Get(@"time")).Value;
             }
-            string text3 = text2;
+            string text3 = time;
             // The explicit double cast on XElement throws if lat or lon is missing or is not a
             // number, so one bad point stops the whole load.
-            angle1 = new Angle((double)element.Element(XName.Get(@"lat")), Angle.Degree);
-            Angle angle2 = new Angle((double)element.Element(XName.Get(@"lon")), Angle.Degree);
-            string text4 = element.Element(XName.Get(@"sym"))?.Value;
+            latitudeAngle = new Angle((double)element.Element(XName.Get(@"lat")), Angle.Degree);
+            Angle longitudeAngle = new Angle((double)element.Element(XName.Get(@"lon")), Angle.Degree);
+            string symbol = element.Element(XName.Get(@"sym"))?.Value;
             string text5 = text3;
             GeoPoint? position = null;
-            Angle? latitude = new Angle?(angle1);
-            Angle? longitude = new Angle?(angle2);
+            Angle? latitude = new Angle?(latitudeAngle);
+            Angle? longitude = new Angle?(longitudeAngle);
             // Only an exact, case-sensitive "Waypoint" symbol selects OpenMapTrack. Every other
             // value, or no sym element at all, gives GpxTrack.
-            CoordinateFormats.CoordinateFormat? provider = new CoordinateFormats.CoordinateFormat?((text4 == @"Waypoint") ? CoordinateFormats.CoordinateFormat.OpenMapTrack : CoordinateFormats.CoordinateFormat.GpxTrack);
-            Distance? depth = new Distance?();
-            return WayPointBuilder.Create(null, text5, position, latitude, longitude, provider, depth, new Distance?(), new Distance?());
+            CoordinateFormats.CoordinateFormat? format = new CoordinateFormats.CoordinateFormat?((symbol == @"Waypoint") ? CoordinateFormats.CoordinateFormat.OpenMapTrack : CoordinateFormats.CoordinateFormat.GpxTrack);
+            Distance? distance = new Distance?();
+            return WayPointBuilder.Create(null, text5, position, latitude, longitude, format, distance, new Distance?(), new Distance?());
         }
 
         public List<RouteResult> ReadItems(Stream stream)
         {
-            List<RouteResult> list1 = new List<RouteResult>();
-            DateTimeOffset? offset1;
-            using (Dictionary<string, List<Waypoint>>.Enumerator enumerator1 = SitemapCatalog._LoadGpx(XDocument.Load(stream), out offset1).GetEnumerator())
+            List<RouteResult> results = new List<RouteResult>();
+            DateTimeOffset? createdAt;
+            using (Dictionary<string, List<Waypoint>>.Enumerator groupEnumerator = SitemapCatalog._LoadGpx(XDocument.Load(stream), out createdAt).GetEnumerator())
             {
-                while (enumerator1.MoveNext())
+                while (groupEnumerator.MoveNext())
                 {
-                    KeyValuePair<string, List<Waypoint>> pair1 = enumerator1.Current;
+                    KeyValuePair<string, List<Waypoint>> group = groupEnumerator.Current;
                     // Each name group becomes one route, built from its points in document order.
-                    Track route1 = new Track(pair1.Value, ReadMode.Gpx);
-                    list1.Add(new RouteResult(route1, Defaults.Value));
+                    Track route = new Track(group.Value, ReadMode.Gpx);
+                    results.Add(new RouteResult(route, Defaults.Value));
                 }
             }
             // The creation time is added only to the first route, and only when at least one route
             // was read.
-            if (offset1.HasValue && list1.Count > 0)
+            if (createdAt.HasValue && results.Count > 0)
             {
-                List<WayPointInfo> list2 = list1.First<RouteResult>().WayPointsInfo;
-                WayPointInfo info1 = new WayPointInfo();
-                info1.Name = @"0";
-                DateTimeOffset time1 = offset1.Value;
+                List<WayPointInfo> infos = results.First<RouteResult>().WayPointsInfo;
+                WayPointInfo info = new WayPointInfo();
+                info.Name = @"0";
+                DateTimeOffset createdTime = createdAt.Value;
                 // DateTimeOffset.DateTime keeps the clock time and drops the offset. For example,
                 // 10:00+02:00 is stored as 10:00.
-                info1.Timestamp = new DateTime?(time1.DateTime);
-                list2.Add(info1);
+                info.Timestamp = new DateTime?(createdTime.DateTime);
+                infos.Add(info);
             }
-            return list1;
+            return results;
         }
     }
 }

@@ -21,18 +21,18 @@ namespace GeoExport
 				string cleanName= Path.GetFileNameWithoutExtension(fileName);
 
 				string points="";
-				int num= 5000;
+				int headerId= 5000;
 
 				// The header lists an id every 5000 waypoints, but only while the id does not
 				// exceed the waypoint count. For example, 12000 waypoints give 5000|10000.
-				while (num <= route.getRouteEffective().Count)
+				while (headerId <= route.getRouteEffective().Count)
 				{
-					points+= string.Format("{0}", num);
-					if (num + 5000 <= route.getRouteEffective().Count)
+					points+= string.Format("{0}", headerId);
+					if (headerId + 5000 <= route.getRouteEffective().Count)
 					{
 						points+="|";
 					}
-					num+= 5000;
+					headerId+= 5000;
 				}
 
 				writer.Write(string.Concat("1|3|2000|30|2|3000|-1|2|", cleanName, "|", points));
@@ -44,14 +44,14 @@ namespace GeoExport
 
 				// Waypoint ids start at 5000 and step by 5000, so the second record of each pair
 				// refers back to the same id.
-				int number2= 5000;
+				int waypointId= 5000;
 				foreach (Waypoint wp in route.getRouteEffective())
 				{
-					writer.Write(string.Format("{0}|{1}", convertWayPointToGPSString(wp.getGeoPoint()), number2));
+					writer.Write(string.Format("{0}|{1}", convertWayPointToGPSString(wp.getGeoPoint()), waypointId));
 					writer.WriteLine();
-					writer.Write(string.Format("0|{0}||{1}|||", number2, symbolInfo(wp.symbol)));
+					writer.Write(string.Format("0|{0}||{1}|||", waypointId, symbolInfo(wp.symbol)));
 					writer.WriteLine();
-					number2+= 5000;
+					waypointId+= 5000;
 				}
 			}
 			finally
@@ -68,38 +68,38 @@ namespace GeoExport
 			// Degrees are truncated toward zero and the fraction becomes minutes. For example,
 			// -33.5 gives -33 and -30, which are then negated to 33, 30.000 and S.
 			Angle angle= point.Latitude;
-			int num=(int) angle.deg();
+			int degrees=(int) angle.deg();
 			angle= point.Latitude;
-			double num2=(angle.deg() - num)*60.0;
-			bool flag= angle.deg() > 0;
-			if (!flag)
+			double minutes=(angle.deg() - degrees)*60.0;
+			bool isNorth= angle.deg() > 0;
+			if (!isNorth)
 			{
-				num=(-num);
-				num2=(-num2);
+				degrees=(-degrees);
+				minutes=(-minutes);
 			}
-			string str= string.Concat(new string[]
+			string latitudeText= string.Concat(new string[]
 				{
-					num.ToString("+000#;-000#;+0000"),
-					num2.ToString("00.000#;0=00.000#;00.000+0", CultureInfo.InvariantCulture),
+					degrees.ToString("+000#;-000#;+0000"),
+					minutes.ToString("00.000#;0=00.000#;00.000+0", CultureInfo.InvariantCulture),
 					"|",
-					flag ? "N" : "S"
+					isNorth ? "N" : "S"
 				});
-			string str2="";
+			string longitudeText="";
 			angle= point.Longitude;
-			num=(int) angle.deg();
+			degrees=(int) angle.deg();
 			angle= point.Longitude;
-			num2=(angle.deg() - num)*60.0;
+			minutes=(angle.deg() - degrees)*60.0;
 			// Zero degrees counts as non-positive, so it is written with W, just as zero latitude
 			// is written with S.
-			bool flag2= angle.deg() > 0;
-			if (!flag2)
+			bool isEast= angle.deg() > 0;
+			if (!isEast)
 			{
-				num=(-num);
-				num2=(-num2);
+				degrees=(-degrees);
+				minutes=(-minutes);
 			}
-			str2= num.ToString("+000#;-000#;+0000") + num2.ToString("00.000#;0=00.000#;00.000+0", CultureInfo.InvariantCulture) + "|" + (flag2 ? "E" : "W");
+			longitudeText= degrees.ToString("+000#;-000#;+0000") + minutes.ToString("00.000#;0=00.000#;00.000+0", CultureInfo.InvariantCulture) + "|" + (isEast ? "E" : "W");
 
-			return str+"|"+str2;
+			return latitudeText+"|"+longitudeText;
 		}
 
 		/// <summary>

@@ -20,9 +20,9 @@ namespace GeoExport
 
         static TrackImporter2()
         {
-            List<string> k = new List<string>();
-            k.Add(StringTable.ReadString(0x1bc));
-            names = k;
+            List<string> list = new List<string>();
+            list.Add(StringTable.ReadString(0x1bc));
+            names = list;
             routeNamespace = XNamespace.Get(StringTable.ReadString(0xc09));
         }
 
@@ -171,11 +171,11 @@ namespace GeoExport
         /// </summary>
         public List<RouteResult> ParseRecords(Stream stream)
         {
-            Track k = new Track(ReadWaypoints(stream), (ReadMode)EmbeddedBlob.ReadInt32(744));
+            Track track = new Track(ReadWaypoints(stream), (ReadMode)EmbeddedBlob.ReadInt32(744));
 
-            List<RouteResult> m = new List<RouteResult>();
-            m.Add(new RouteResult(k, null));
-            return m;
+            List<RouteResult> results = new List<RouteResult>();
+            results.Add(new RouteResult(track, null));
+            return results;
         }
     }
 }

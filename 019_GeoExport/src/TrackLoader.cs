@@ -126,11 +126,11 @@ namespace GeoExport
 
         private static Angle _ParseGeoCoordinate(String text, int degreeDigits)
         {
-            var num1 = ValueParser.ParseNumber(text.Substring(0, degreeDigits));
-            var num2 = ValueParser.ParseNumber(text.Substring(degreeDigits, 2));
+            var degrees = ValueParser.ParseNumber(text.Substring(0, degreeDigits));
+            var minutes = ValueParser.ParseNumber(text.Substring(degreeDigits, 2));
             // Seconds take the rest of the text, so they may carry a fraction.
-            var num3 = ValueParser.ParseNumber(text.Substring(degreeDigits + 2));
-            return Angle.Degree.Multiply(num1).Add(Angle.Minute.Multiply(num2)).Add(Angle.Second.Multiply(num3));
+            var seconds = ValueParser.ParseNumber(text.Substring(degreeDigits + 2));
+            return Angle.Degree.Multiply(degrees).Add(Angle.Minute.Multiply(minutes)).Add(Angle.Second.Multiply(seconds));
         }
 
         private static IEnumerable<Tuple<string, string>> GetNameValuesFromStream(Stream stream)

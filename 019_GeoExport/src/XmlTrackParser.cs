@@ -89,10 +89,10 @@ namespace GeoExport {
                 // Work on copies so that limits on one waypoint do not overwrite the route-wide
                 // defaults taken from the header element.
                 var xtd1 = minDistance;
-                var flag1 = maxDistance;
+                var maxDistance1 = maxDistance;
                 var useMeasure1 = useMeasure;
                 var limit = FindElement(hcc, "arrival_Alarm_Limit");
-                SetValues(limit, ref xtd1, ref flag1, ref useMeasure1);
+                SetValues(limit, ref xtd1, ref maxDistance1, ref useMeasure1);
                 // The limits read from this element are stored on the point held from the previous
                 // element, which is added to the list here. The first element only starts a
                 // pending point. So each leg's limits end up on the waypoint where that leg
@@ -103,7 +103,7 @@ namespace GeoExport {
                   if(limit != null){
                     routePoint.Kind = useMeasure1;
                     routePoint.MinDistance = new Distance(xtd1, Distance.NauticalMile);
-                    routePoint.MaxDistance = new Distance(flag1, Distance.NauticalMile);
+                    routePoint.MaxDistance = new Distance(maxDistance1, Distance.NauticalMile);
                   } else {
                     routePoint.Kind = useMeasure;
                     routePoint.MinDistance = new Distance(minDistance, Distance.NauticalMile);
