@@ -79,19 +79,16 @@ namespace GeoExport
                     if (pointsByName.ContainsKey(name))
                     {
                         List<Waypoint> group = pointsByName[name];
-                        Waypoint item = point;
                         int index = group.Count;
-                        item.NumberInRoute = index.ToString();
-                        group.Add(item);
+                        point.NumberInRoute = index.ToString();
+                        group.Add(point);
                     }
                     else
                     {
                         point.NumberInRoute = @"0";
-                        Dictionary<string, List<Waypoint>> dictionary2 = pointsByName;
-                        string text2 = name;
                         List<Waypoint> newGroup = new List<Waypoint>();
                         newGroup.Add(point);
-                        dictionary2[text2] = newGroup;
+                        pointsByName[name] = newGroup;
                     }
                 }
             }
@@ -120,13 +117,11 @@ namespace GeoExport
             {
                 time = element.Element(XName.Get(@"time")).Value;
             }
-            string text3 = time;
             // The explicit double cast on XElement throws if lat or lon is missing or is not a
             // number, so one bad point stops the whole load.
             latitudeAngle = new Angle((double)element.Element(XName.Get(@"lat")), Angle.Degree);
             Angle longitudeAngle = new Angle((double)element.Element(XName.Get(@"lon")), Angle.Degree);
             string symbol = element.Element(XName.Get(@"sym"))?.Value;
-            string text5 = text3;
             GeoPoint? position = null;
             Angle? latitude = new Angle?(latitudeAngle);
             Angle? longitude = new Angle?(longitudeAngle);
@@ -134,7 +129,7 @@ namespace GeoExport
             // value, or no sym element at all, gives GpxTrack.
             CoordinateFormats.CoordinateFormat? format = new CoordinateFormats.CoordinateFormat?((symbol == @"Waypoint") ? CoordinateFormats.CoordinateFormat.OpenMapTrack : CoordinateFormats.CoordinateFormat.GpxTrack);
             Distance? distance = new Distance?();
-            return WayPointBuilder.Create(null, text5, position, latitude, longitude, format, distance, new Distance?(), new Distance?());
+            return WayPointBuilder.Create(null, time, position, latitude, longitude, format, distance, new Distance?(), new Distance?());
         }
 
         public List<RouteResult> ReadItems(Stream stream)
