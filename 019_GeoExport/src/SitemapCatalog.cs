@@ -13,7 +13,7 @@ namespace GeoExport
         bool PageSourceBase.IsKnown(string fileName) => ContainsName(fileName);
         System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadItems(stream);
         System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => KnownNames;
-        string PageSourceBase.Label => SourceUrl;
+        string PageSourceBase.Label => FormatName;
         private static List<string> _SupportedFileExtensions;
 
 
@@ -27,7 +27,7 @@ namespace GeoExport
         public IEnumerable<string> KnownNames =>
             _SupportedFileExtensions;
 
-        public string SourceUrl =>
+        public string FormatName =>
             @"GPX";
 
         public bool ContainsName(string fileExtension)

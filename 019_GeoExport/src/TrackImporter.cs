@@ -12,9 +12,9 @@ namespace GeoExport
 {
     internal sealed class TrackImporter : PageSourceBase
     {
-        bool PageSourceBase.IsKnown(string fileName) => IsAllowedTag(fileName);
+        bool PageSourceBase.IsKnown(string fileName) => SupportsExtension(fileName);
         System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadTracks(stream);
-        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => AllowedTags;
+        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => SupportedExtensions;
         string PageSourceBase.Label => SourceName;
         private List<WayPointInfo> recordedActuals;
 
@@ -27,7 +27,7 @@ namespace GeoExport
         }
         public TrackImporter() : base() { }
 
-        public IEnumerable<string> AllowedTags
+        public IEnumerable<string> SupportedExtensions
         {
             get
             {
@@ -43,7 +43,7 @@ namespace GeoExport
             }
         }
 
-        public bool IsAllowedTag(string extension)
+        public bool SupportsExtension(string extension)
         {
             return cachedExtensions.Contains(extension.ToLower());
         }

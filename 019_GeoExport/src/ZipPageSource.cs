@@ -10,10 +10,10 @@ namespace GeoExport
   internal sealed class ZipPageSource :
     PageSourceBase
   {
-    bool PageSourceBase.IsKnown(string fileName) => ContainsEntry(fileName);
+    bool PageSourceBase.IsKnown(string fileName) => SupportsExtension(fileName);
     System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadEntries(stream);
-    System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => AllowedEntries;
-    string PageSourceBase.Label => ArchiveName;
+    System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => SupportedExtensions;
+    string PageSourceBase.Label => FormatName;
     #region Init
 
     private static readonly List<string> _fileExtensions;
@@ -28,17 +28,17 @@ namespace GeoExport
 
     #region PageSourceBase
 
-    public IEnumerable<string> AllowedEntries
+    public IEnumerable<string> SupportedExtensions
     {
       get { return _fileExtensions; }
     }
 
-    public string ArchiveName
+    public string FormatName
     {
       get { return Resources.KML; }
     }
 
-    public bool ContainsEntry(string fileExtension)
+    public bool SupportsExtension(string fileExtension)
     {
       // The extension is normalised first, so "KMZ" and ".kmz" also match.
       return _fileExtensions.Contains(fileExtension.AsFileExtensionWithoutPeriodLower());
