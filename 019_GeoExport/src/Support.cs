@@ -16,7 +16,7 @@ namespace GeoExport
 
         internal static readonly List<WayPointInfo> Direct = null;
 
-        internal static readonly List<WayPointInfo> FormatName = null;
+        internal static readonly List<WayPointInfo> NoWayPointsInfo = null;
 
         internal const string KmlName = "doc";
 

@@ -60,7 +60,7 @@ namespace GeoExport
           // Only the first parsed route is kept; First throws if the document yields no routes.
           var tmp = new XmlTrackParser().ParseStream(kmlStream).First(); // First might fail
           var result = new List<RouteResult>();
-          result.Add(new RouteResult(tmp.Route, Defaults.FormatName));
+          result.Add(new RouteResult(tmp.Route, Defaults.NoWayPointsInfo));
           return result;
         }
       }
