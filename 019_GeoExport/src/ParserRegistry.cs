@@ -67,7 +67,7 @@ namespace GeoExport {
         public static List<RouteResult> ParseFile(string filename) {
             // The name is checked before any reader is asked, so an empty name or a missing file
             // fails here rather than with a reader error.
-            if (String.IsNullOrEmpty(filename) || !BoolConversion.ToBoolean(PathExtensions.FileExists(filename)))
+            if (String.IsNullOrEmpty(filename) || !BoolConversion.ToBoolean(FileCheck.Exists(filename)))
                 throw ExceptionFactory.Create(StringFormatter.Format(StringTable.ReadString(566), filename));
 
             // List order sets try order, so a reader added earlier in the static constructor takes

@@ -484,9 +484,9 @@ namespace GeoExport
             return array.LongLength;
         }
     }
-    internal sealed class PathExtensions
+    internal sealed class FileCheck
     {
-        internal static bool FileExists(string path)
+        internal static bool Exists(string path)
         {
             return File.Exists(path);
         }
