@@ -93,9 +93,9 @@ namespace GeoExport
             }
 
             Track trip = new Track(points, ReadMode.Tag);
-            List<RouteResult> l = new List<RouteResult>();
-            l.Add(new RouteResult(trip, recordedActuals));
-            return l;
+            List<RouteResult> results = new List<RouteResult>();
+            results.Add(new RouteResult(trip, recordedActuals));
+            return results;
         }
 
         private static CoordinateFormats.CoordinateFormat ParseFormat(string formatString, string description)

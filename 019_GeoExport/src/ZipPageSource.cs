@@ -19,9 +19,9 @@ namespace GeoExport
     private static readonly List<string> _fileExtensions;
     static ZipPageSource()
     {
-      var l = new List<string>();
-      l.Add("kmz");
-      _fileExtensions = l;
+      var extensions = new List<string>();
+      extensions.Add("kmz");
+      _fileExtensions = extensions;
     }
 
     #endregion
@@ -58,9 +58,9 @@ namespace GeoExport
         using (var kmlStream = kmlFiles[0].Open())
         {
           // Only the first parsed route is kept; First throws if the document yields no routes.
-          var tmp = new XmlTrackParser().ParseStream(kmlStream).First(); // First might fail
+          var first = new XmlTrackParser().ParseStream(kmlStream).First(); // First might fail
           var result = new List<RouteResult>();
-          result.Add(new RouteResult(tmp.Route, Defaults.NoWayPointsInfo));
+          result.Add(new RouteResult(first.Route, Defaults.NoWayPointsInfo));
           return result;
         }
       }
