@@ -12,9 +12,9 @@ namespace GeoExport
 {
     internal sealed class TrackImporter : PageSourceBase
     {
-        bool PageSourceBase.IsKnown(string fileName) => IsAllowedTag(fileName);
+        bool PageSourceBase.IsKnown(string fileName) => SupportsExtension(fileName);
         System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadTracks(stream);
-        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => AllowedTags;
+        System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => SupportedExtensions;
         string PageSourceBase.Label => SourceName;
         private List<WayPointInfo> recordedActuals;
 
@@ -27,7 +27,7 @@ namespace GeoExport
         }
         public TrackImporter() : base() { }
 
-        public IEnumerable<string> AllowedTags
+        public IEnumerable<string> SupportedExtensions
         {
             get
             {
@@ -43,7 +43,7 @@ namespace GeoExport
             }
         }
 
-        public bool IsAllowedTag(string extension)
+        public bool SupportsExtension(string extension)
         {
             return cachedExtensions.Contains(extension.ToLower());
         }
@@ -93,9 +93,9 @@ namespace GeoExport
             }
 
             Track trip = new Track(points, ReadMode.Tag);
-            List<RouteResult> l = new List<RouteResult>();
-            l.Add(new RouteResult(trip, recordedActuals));
-            return l;
+            List<RouteResult> results = new List<RouteResult>();
+            results.Add(new RouteResult(trip, recordedActuals));
+            return results;
         }
 
         private static CoordinateFormats.CoordinateFormat ParseFormat(string formatString, string description)

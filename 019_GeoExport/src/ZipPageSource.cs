@@ -10,35 +10,35 @@ namespace GeoExport
   internal sealed class ZipPageSource :
     PageSourceBase
   {
-    bool PageSourceBase.IsKnown(string fileName) => ContainsEntry(fileName);
+    bool PageSourceBase.IsKnown(string fileName) => SupportsExtension(fileName);
     System.Collections.Generic.List<RouteResult> PageSourceBase.ParseRecords(System.IO.Stream stream) => ReadEntries(stream);
-    System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => AllowedEntries;
-    string PageSourceBase.Label => ArchiveName;
+    System.Collections.Generic.IEnumerable<string> PageSourceBase.Names => SupportedExtensions;
+    string PageSourceBase.Label => FormatName;
     #region Init
 
     private static readonly List<string> _fileExtensions;
     static ZipPageSource()
     {
-      var l = new List<string>();
-      l.Add("kmz");
-      _fileExtensions = l;
+      var extensions = new List<string>();
+      extensions.Add("kmz");
+      _fileExtensions = extensions;
     }
 
     #endregion
 
     #region PageSourceBase
 
-    public IEnumerable<string> AllowedEntries
+    public IEnumerable<string> SupportedExtensions
     {
       get { return _fileExtensions; }
     }
 
-    public string ArchiveName
+    public string FormatName
     {
       get { return Resources.KML; }
     }
 
-    public bool ContainsEntry(string fileExtension)
+    public bool SupportsExtension(string fileExtension)
     {
       // The extension is normalised first, so "KMZ" and ".kmz" also match.
       return _fileExtensions.Contains(fileExtension.AsFileExtensionWithoutPeriodLower());
@@ -58,9 +58,9 @@ namespace GeoExport
         using (var kmlStream = kmlFiles[0].Open())
         {
           // Only the first parsed route is kept; First throws if the document yields no routes.
-          var tmp = new XmlTrackParser().ParseStream(kmlStream).First(); // First might fail
+          var first = new XmlTrackParser().ParseStream(kmlStream).First(); // First might fail
           var result = new List<RouteResult>();
-          result.Add(new RouteResult(tmp.Route, Defaults.FormatName));
+          result.Add(new RouteResult(first.Route, Defaults.NoWayPointsInfo));
           return result;
         }
       }
