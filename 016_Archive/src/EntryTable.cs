@@ -16,18 +16,18 @@ namespace Archive
             // bound is checked only before a pass, so a final partial entry can read past the end
             // of data.
             while (position < data.Length - ResourceBlob.ReadInt32(1096)) {
-                string tag = Encoding2.Apply(SingletonHolder26.Invoke(), data, position, tagLength);
+                string tag = BytesToText.GetString(AsciiEncodingSource.Get(), data, position, tagLength);
                 position += tagLength;
                 RecordHeader entry = new RecordHeader();
                 entry.Caption = tag;
-                string lengthText = Encoding2.Apply(SingletonHolder26.Invoke(), data, position, lengthFieldLength);
+                string lengthText = BytesToText.GetString(AsciiEncodingSource.Get(), data, position, lengthFieldLength);
                 position += lengthFieldLength;
-                // Converted with SingletonHolder95, so a malformed length text fails the whole
+                // Converted with IntConverter, so a malformed length text fails the whole
                 // constructor rather than skipping the entry.
-                entry.PrimaryValue = CharArrayToStringConverter.Invoke(lengthText, SingletonHolder95.Invoke());
-                string positionText = Encoding2.Apply(SingletonHolder26.Invoke(), data, position, positionFieldLength);
+                entry.PrimaryValue = IntConverter.ToInt32(lengthText, InvariantCultureSource.Get());
+                string positionText = BytesToText.GetString(AsciiEncodingSource.Get(), data, position, positionFieldLength);
                 position += positionFieldLength;
-                entry.SecondaryValue = CharArrayToStringConverter.Invoke(positionText, SingletonHolder95.Invoke());
+                entry.SecondaryValue = IntConverter.ToInt32(positionText, InvariantCultureSource.Get());
                 this.Add(entry);
             }
         }

@@ -33,7 +33,7 @@ namespace Archive
             string original = values;
             char[] trimChars = new char[ResourceBlob.ReadInt32(152)];
             trimChars[ResourceBlob.ReadInt32(156)] = (char)ResourceBlob.ReadInt32(160);
-            values = SingletonHolder98.Invoke(original, trimChars);
+            values = TextTrimmer.Trim(original, trimChars);
             // Only the final character is examined; if values is empty after trimming, Length - n
             // is negative and the indexer throws IndexOutOfRangeException.
             if (values[values.Length - ResourceBlob.ReadInt32(164)] == ResourceBlob.ReadInt32(168))
@@ -99,7 +99,7 @@ namespace Archive
         public string Name2 { get { return this.name2; } }
 
         /// <summary>
-        /// Splits on one separator character. A part whose selected character passes CharTest is
+        /// Splits on one separator character. A part whose selected character passes DigitCheck is
         /// added repeatedly while the loop counter stays below the number parsed from one of its
         /// characters, so one packed part can stand for several values; other parts are added
         /// unchanged.
@@ -117,7 +117,7 @@ namespace Archive
                 string part = parts[i];
                 // Indexing a character of an empty part throws, so two separators in a row or a
                 // leading or trailing separator makes this fail.
-                if (CharTest.Invoke(part[ResourceBlob.ReadInt32(16)]))
+                if (DigitCheck.IsDigit(part[ResourceBlob.ReadInt32(16)]))
                 {
                     int position = ResourceBlob.ReadInt32(20);
                     while (true)
@@ -126,7 +126,7 @@ namespace Archive
                         digits[ResourceBlob.ReadInt32(40)] = part[ResourceBlob.ReadInt32(44)];
                         // The bound is parsed again on every pass from a single character, so it
                         // can only come from that one character.
-                        if (!(position < CharArrayToStringConverter.Invoke(new string(digits), SingletonHolder95.Invoke())))
+                        if (!(position < IntConverter.ToInt32(new string(digits), InvariantCultureSource.Get())))
                             break;
                         result.Add(part.Substring(ResourceBlob.ReadInt32(24), part.Length - ResourceBlob.ReadInt32(28)));
                         position += ResourceBlob.ReadInt32(32);
@@ -144,7 +144,7 @@ namespace Archive
         public override string ToString()
         {
             var builder = new StringBuilder();
-            builder.Append(string.Concat(SingletonHolder16.Invoke(this), Name2, Environment.NewLine));
+            builder.Append(string.Concat(BaseFrameText.Get(this), Name2, Environment.NewLine));
             foreach (var field in Entries)
             {
                 builder.Append(string.Concat(PackedStringReader.ReadString(1), field == null ? null : field.ToString(), Environment.NewLine));
@@ -217,7 +217,7 @@ namespace Archive
                 case Phase.Alpha: { return PackedStringReader.ReadString(305); }
                 case Phase.Theta: { return PackedStringReader.ReadString(318); }
             }
-            throw ExceptionFactory2.Invoke(PackedStringReader.ReadString(331));
+            throw ExceptionFactory.Create(PackedStringReader.ReadString(331));
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace Archive
                         break;
                     }
             }
-            throw ExceptionFactory2.Invoke(PackedStringReader.ReadString(443));
+            throw ExceptionFactory.Create(PackedStringReader.ReadString(443));
         }
 
         /// <summary>

@@ -5,9 +5,9 @@ using System.Text;
 
 namespace Archive
 {
-    internal sealed class SingletonHolder26
+    internal sealed class AsciiEncodingSource
     {
-        internal static Encoding Invoke()
+        internal static Encoding Get()
         {
             return Encoding.ASCII;
         }
@@ -18,52 +18,52 @@ namespace Archive
         }
     }
 
-    internal sealed class Encoding2
+    internal sealed class BytesToText
     {
-        internal static string Apply(Encoding encoding, byte[] data, int index, int count)
+        internal static string GetString(Encoding encoding, byte[] data, int index, int count)
         {
             return encoding.GetString(data, index, count);
         }
     }
 
-    internal sealed class SingletonHolder95
+    internal sealed class InvariantCultureSource
     {
-        internal static IFormatProvider Invoke()
+        internal static IFormatProvider Get()
         {
             return CultureInfo.InvariantCulture;
         }
     }
 
-    internal sealed class CharArrayToStringConverter
+    internal sealed class IntConverter
     {
-        internal static int Invoke(string value, IFormatProvider provider)
+        internal static int ToInt32(string value, IFormatProvider provider)
         {
             return Convert.ToInt32(value, provider);
         }
     }
 
-    internal sealed class CharTest
+    internal sealed class DigitCheck
     {
-        internal static bool Invoke(char c)
+        internal static bool IsDigit(char c)
         {
             return char.IsDigit(c);
         }
     }
 
-    internal sealed class SingletonHolder98
+    internal sealed class TextTrimmer
     {
-        internal static string Invoke(string value, char[] trimChars)
+        internal static string Trim(string value, char[] trimChars)
         {
             return value.Trim(trimChars);
         }
     }
 
-    internal sealed class SingletonHolder16
+    internal sealed class BaseFrameText
     {
         // Frame.ToString called without virtual dispatch, as the base call in IniSection.ToString.
         private static readonly Func<Frame, string> FrameText = CreateFrameText();
 
-        internal static string Invoke(Frame frame)
+        internal static string Get(Frame frame)
         {
             return FrameText(frame);
         }
@@ -79,15 +79,15 @@ namespace Archive
         }
     }
 
-    internal sealed class ExceptionFactory2
+    internal sealed class ExceptionFactory
     {
-        internal static Exception Invoke(string message)
+        internal static Exception Create(string message)
         {
             return new Exception(message);
         }
     }
 
-    internal sealed class ErrorFactory
+    internal sealed class InvalidOperationFactory
     {
         internal static Exception Create(string message)
         {

@@ -9,13 +9,13 @@ public sealed class TableWriter : PrefixedBinaryWriter {
         public void Write2(Tag tag) {
             // Only one header record per writer; data records are checked against it.
             if (writtenTag != null) {
-                throw ErrorFactory.Create(PackedStringReader.ReadString(6867));
+                throw InvalidOperationFactory.Create(PackedStringReader.ReadString(6867));
             }
             
             // Each record is built in a memory buffer first, so nothing reaches the stream if a
             // check throws partway through.
             using(var buffer = new WriteBuffer(this,
-                SingletonHolder26.GetEncoding())) {
+                AsciiEncodingSource.GetEncoding())) {
                 var writer = buffer.Writer;
                 
                 var header = tag.Header;
@@ -108,11 +108,11 @@ public sealed class TableWriter : PrefixedBinaryWriter {
             // Data records need the field definitions from the header, so the header must be
             // written first.
             if (writtenTag == null) {
-                throw ErrorFactory.Create(PackedStringReader.ReadString(6906));
+                throw InvalidOperationFactory.Create(PackedStringReader.ReadString(6906));
             }
             
             using(var buffer = new WriteBuffer(this,
-                SingletonHolder26.GetEncoding())) {
+                AsciiEncodingSource.GetEncoding())) {
                 var writer = buffer.Writer;
                 
                 writer.WriteFormatted(package.Header.Seats,
