@@ -12,7 +12,7 @@ namespace Archive
 	{
 		private readonly object value;
 
-		private readonly bool isRepeating;
+		private readonly bool hasValue;
 
 		private string tag;
 
@@ -33,7 +33,7 @@ namespace Archive
 		{
 			get
 			{
-				return isRepeating;
+				return hasValue;
 			}
 		}
 
@@ -41,14 +41,14 @@ namespace Archive
 		{
 			this.Tag = tag;
 			this.value = value;
-			isRepeating = false;
+			hasValue = false;
 		}
 
-		internal StoredValue(string tag, object value, bool isRepeating)
+		internal StoredValue(string tag, object value, bool hasValue)
 		{
 			this.Tag = tag;
 			this.value = value;
-			this.isRepeating = isRepeating;
+			this.hasValue = hasValue;
 		}
 
 		public int AsInt32()
