@@ -244,7 +244,7 @@ namespace Archive
                 TableWriter tw = new TableWriter(ms, Iso8211StringEncodingFactory.Iso8211);
                 try
                 {
-                    tw.Write2(DataDescriptiveRecord);
+                    tw.WriteDescriptiveRecord(DataDescriptiveRecord);
                     foreach (ResourcePackage entry in _entries)
                     {
                         entry.WritePackage(tw);

@@ -60,7 +60,7 @@ namespace Archive {
 
         public void Dispose()
         {
-            Dispose2(ResourceBlob.ReadInt32(1000) != 0);
+            Dispose(ResourceBlob.ReadInt32(1000) != 0);
             GC.SuppressFinalize(this);
         }
 
@@ -112,7 +112,7 @@ namespace Archive {
             }
         }
 
-        protected void Dispose2(bool disposing)
+        protected void Dispose(bool disposing)
         {
             if (disposing)
             {

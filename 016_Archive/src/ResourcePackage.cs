@@ -7,7 +7,7 @@ namespace Archive
 {
     /// <summary>
     /// One data record being built for ArchiveWriter: a field builder per defined field, written
-    /// as leader, directory and field area in the layout TableWriter.Write3 uses.
+    /// as leader, directory and field area in the layout TableWriter.WriteDataRecord uses.
     /// </summary>
     public sealed class ResourcePackage
     {

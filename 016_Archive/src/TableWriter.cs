@@ -6,7 +6,7 @@ public sealed class TableWriter : PrefixedBinaryWriter {
       encoding) : base( stream, encoding) {}
     
         
-        public void Write2(Tag tag) {
+        public void WriteDescriptiveRecord(Tag tag) {
             // Only one header record per writer; data records are checked against it.
             if (writtenTag != null) {
                 throw InvalidOperationFactory.Create(PackedStringReader.ReadString(6867));
@@ -104,7 +104,7 @@ public sealed class TableWriter : PrefixedBinaryWriter {
             }
         }
         
-        public void Write3(Package package) {
+        public void WriteDataRecord(Package package) {
             // Data records need the field definitions from the header, so the header must be
             // written first.
             if (writtenTag == null) {
