@@ -159,8 +159,8 @@ namespace Archive
             parts[ResourceBlob.ReadInt32(60)] = Name;
             parts[ResourceBlob.ReadInt32(64)] = Environment.NewLine;
             parts[ResourceBlob.ReadInt32(68)] = PackedStringReader.ReadString(17);
-            int count = treeIndex.CountOf(Name);
-            parts[ResourceBlob.ReadInt32(72)] = count.ToString();
+            int depth = treeIndex.DepthOf(Name);
+            parts[ResourceBlob.ReadInt32(72)] = depth.ToString();
             parts[ResourceBlob.ReadInt32(76)] = Environment.NewLine;
             parts[ResourceBlob.ReadInt32(80)] = PackedStringReader.ReadString(50);
             parts[ResourceBlob.ReadInt32(84)] = Header.ToString();

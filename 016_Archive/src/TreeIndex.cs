@@ -244,7 +244,7 @@ namespace Archive
         /// Returns the depth recorded for the given tag in the tree.
         /// </summary>
         /// <param name="tag">The tag to look for.</param>
-        public int CountOf(string tag)
+        public int DepthOf(string tag)
         {
             foundDepth = 0;
 
