@@ -87,8 +87,8 @@ namespace Archive
 			// compare references.
 			if (value.GetType() == typeof(byte[]))
 			{
-				var s1 = (byte[])this.AsBytes();
-				var s2 = (byte[])other.AsBytes();
+				var s1 = this.AsBytes();
+				var s2 = other.AsBytes();
 
 				if (s1.Count() != s2.Count())
 				{

@@ -46,7 +46,7 @@ namespace Archive
         /// </summary>
         public ArchiveBuilder SetValue<T>(string tag, T value)
         {
-            Add(tag, (object)value);
+            Add(tag, value);
             return this;
         }
 
