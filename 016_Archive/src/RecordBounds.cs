@@ -2,16 +2,14 @@ using System;
 using System.Globalization;
 using System.Text;
 
-using StaticFunctions = System.Int32;
-
 namespace Archive
 {
     public sealed class RecordBounds
     {
-        readonly StaticFunctions fs;
-        readonly StaticFunctions fl;
-        readonly StaticFunctions fp;
-        readonly StaticFunctions rl;
+        readonly Int32 fs;
+        readonly Int32 fl;
+        readonly Int32 fp;
+        readonly Int32 rl;
         internal RecordBounds(Int32 _fs, Int32 _fl, Int32 _fp)
         {
             fs = _fs;
@@ -31,15 +29,15 @@ namespace Archive
             rl = str(array[ResourceBlob.ReadInt32(796)]);
         }
 
-        public StaticFunctions Width { get { return fs; } }
-        public StaticFunctions Height { get { return fl; } }
-        public StaticFunctions Depth { get { return rl; } }
+        public Int32 Width { get { return fs; } }
+        public Int32 Height { get { return fl; } }
+        public Int32 Depth { get { return rl; } }
 
         // The names RecordReader uses for the same three sizes: the tag width first (it also sizes
         // each tag pair of the tree index), then the length and position widths.
-        public StaticFunctions LengthSize { get { return rl; } }
-        public StaticFunctions PositionSize { get { return fs; } }
-        public StaticFunctions TagSize { get { return fl; } }
+        public Int32 LengthSize { get { return rl; } }
+        public Int32 PositionSize { get { return fs; } }
+        public Int32 TagSize { get { return fl; } }
 
         public override String ToString()
         {
@@ -74,7 +72,7 @@ namespace Archive
         /// then parses the buffer with the invariant culture. A non-digit byte makes Convert throw
         /// FormatException.
         /// </summary>
-        StaticFunctions str(byte b)
+        Int32 str(byte b)
         {
             char[] r = new char[Convert.ToInt32(ResourceBlob.ReadInt32(776))];
             r[ResourceBlob.ReadInt32(780)] = (char)(b);

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 
-using StaticFunctions = System.Int32;
-
 namespace Archive
 {
     /// <summary>
@@ -13,7 +11,7 @@ namespace Archive
     {
         internal static readonly byte[] Payload;
 
-        internal readonly StaticFunctions Seed;
+        internal readonly Int32 Seed;
 
         /// <summary>
         /// Runs once per AppDomain, before the first use of Payload. The resource name is stored
@@ -47,7 +45,7 @@ namespace Archive
         /// Offsets are byte positions, not element indexes. BitConverter uses the machine's byte
         /// order, which is little-endian on the usual .NET Framework hosts.
         /// </summary>
-        internal static StaticFunctions ReadInt32(int offset)
+        internal static Int32 ReadInt32(int offset)
         {
             return BitConverter.ToInt32(Payload, offset);
         }
