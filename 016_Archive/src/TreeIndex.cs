@@ -170,15 +170,15 @@ namespace Archive
         /// </summary>
         public override string ToString()
         {
-            var array = new string[ResourceBlob.ReadInt32(836)];
-            array[ResourceBlob.ReadInt32(840)] = base.ToString();
-            array[ResourceBlob.ReadInt32(844)] = PackedStringReader.ReadString(3248);
-            array[ResourceBlob.ReadInt32(848)] = Name3;
-            array[ResourceBlob.ReadInt32(852)] = Environment.NewLine;
-            array[ResourceBlob.ReadInt32(856)] = RecursionToString(rootNode, ResourceBlob.ReadInt32(860));
-            array[ResourceBlob.ReadInt32(864)] = Environment.NewLine;
+            var parts = new string[ResourceBlob.ReadInt32(836)];
+            parts[ResourceBlob.ReadInt32(840)] = base.ToString();
+            parts[ResourceBlob.ReadInt32(844)] = PackedStringReader.ReadString(3248);
+            parts[ResourceBlob.ReadInt32(848)] = Name3;
+            parts[ResourceBlob.ReadInt32(852)] = Environment.NewLine;
+            parts[ResourceBlob.ReadInt32(856)] = RecursionToString(rootNode, ResourceBlob.ReadInt32(860));
+            parts[ResourceBlob.ReadInt32(864)] = Environment.NewLine;
 
-            return string.Concat(array);
+            return string.Concat(parts);
         }
 
         /// <summary>
@@ -194,22 +194,22 @@ namespace Archive
                 buf = new StringBuilder();
                 buf.AppendLine(PackedStringReader.ReadString(3273));
 
-                var array = new string[ResourceBlob.ReadInt32(868)];
-                array[ResourceBlob.ReadInt32(872)] = PackedStringReader.ReadString(3346);
+                var headerParts = new string[ResourceBlob.ReadInt32(868)];
+                headerParts[ResourceBlob.ReadInt32(872)] = PackedStringReader.ReadString(3346);
                 // The numeric value and the name of the Header setting are printed side by side.
-                array[ResourceBlob.ReadInt32(876)] = ((int)Header).ToString();
-                array[ResourceBlob.ReadInt32(880)] = PackedStringReader.ReadString(3397);
-                array[ResourceBlob.ReadInt32(884)] = Header.ToString();
-                array[ResourceBlob.ReadInt32(888)] = PackedStringReader.ReadString(3400);
-                buf.AppendLine(string.Concat(array));
+                headerParts[ResourceBlob.ReadInt32(876)] = ((int)Header).ToString();
+                headerParts[ResourceBlob.ReadInt32(880)] = PackedStringReader.ReadString(3397);
+                headerParts[ResourceBlob.ReadInt32(884)] = Header.ToString();
+                headerParts[ResourceBlob.ReadInt32(888)] = PackedStringReader.ReadString(3400);
+                buf.AppendLine(string.Concat(headerParts));
 
-                var array2 = new string[ResourceBlob.ReadInt32(892)];
-                array2[ResourceBlob.ReadInt32(896)] = PackedStringReader.ReadString(3403);
-                array2[ResourceBlob.ReadInt32(900)] = ((int)Body).ToString();
-                array2[ResourceBlob.ReadInt32(904)] = PackedStringReader.ReadString(3397);
-                array2[ResourceBlob.ReadInt32(908)] = Body.ToString();
-                array2[ResourceBlob.ReadInt32(912)] = PackedStringReader.ReadString(3400);
-                buf.AppendLine(string.Concat(array2));
+                var bodyParts = new string[ResourceBlob.ReadInt32(892)];
+                bodyParts[ResourceBlob.ReadInt32(896)] = PackedStringReader.ReadString(3403);
+                bodyParts[ResourceBlob.ReadInt32(900)] = ((int)Body).ToString();
+                bodyParts[ResourceBlob.ReadInt32(904)] = PackedStringReader.ReadString(3397);
+                bodyParts[ResourceBlob.ReadInt32(908)] = Body.ToString();
+                bodyParts[ResourceBlob.ReadInt32(912)] = PackedStringReader.ReadString(3400);
+                buf.AppendLine(string.Concat(bodyParts));
 
                 buf.AppendLine(PackedStringReader.ReadString(3444) + new string(PaddingChars));
                 buf.AppendLine(string.Format(PackedStringReader.ReadString(3493), TextSeparator.ToString(), Terminator.ToString()));
@@ -221,23 +221,23 @@ namespace Archive
                 return buf.ToString();
             }
 
-            var array3 = new string[ResourceBlob.ReadInt32(920)];
-            array3[ResourceBlob.ReadInt32(924)] = PackedStringReader.ReadString(3697);
-            array3[ResourceBlob.ReadInt32(928)] = ((int)Header).ToString();
-            array3[ResourceBlob.ReadInt32(932)] = ((int)Body).ToString();
-            array3[ResourceBlob.ReadInt32(936)] = PackedStringReader.ReadString(3728);
-            array3[ResourceBlob.ReadInt32(940)] = TextSeparator.ToString();
-            array3[ResourceBlob.ReadInt32(944)] = Terminator.ToString();
-            array3[ResourceBlob.ReadInt32(948)] = new string(Separators);
-            array3[ResourceBlob.ReadInt32(952)] = Environment.NewLine;
-            array3[ResourceBlob.ReadInt32(956)] = PackedStringReader.ReadString(3733);
-            array3[ResourceBlob.ReadInt32(960)] = Name3;
-            array3[ResourceBlob.ReadInt32(964)] = Environment.NewLine;
-            array3[ResourceBlob.ReadInt32(968)] = PackedStringReader.ReadString(3774);
-            array3[ResourceBlob.ReadInt32(972)] = Environment.NewLine;
-            array3[ResourceBlob.ReadInt32(976)] = RecursionToString(rootNode, ResourceBlob.ReadInt32(980));
+            var parts = new string[ResourceBlob.ReadInt32(920)];
+            parts[ResourceBlob.ReadInt32(924)] = PackedStringReader.ReadString(3697);
+            parts[ResourceBlob.ReadInt32(928)] = ((int)Header).ToString();
+            parts[ResourceBlob.ReadInt32(932)] = ((int)Body).ToString();
+            parts[ResourceBlob.ReadInt32(936)] = PackedStringReader.ReadString(3728);
+            parts[ResourceBlob.ReadInt32(940)] = TextSeparator.ToString();
+            parts[ResourceBlob.ReadInt32(944)] = Terminator.ToString();
+            parts[ResourceBlob.ReadInt32(948)] = new string(Separators);
+            parts[ResourceBlob.ReadInt32(952)] = Environment.NewLine;
+            parts[ResourceBlob.ReadInt32(956)] = PackedStringReader.ReadString(3733);
+            parts[ResourceBlob.ReadInt32(960)] = Name3;
+            parts[ResourceBlob.ReadInt32(964)] = Environment.NewLine;
+            parts[ResourceBlob.ReadInt32(968)] = PackedStringReader.ReadString(3774);
+            parts[ResourceBlob.ReadInt32(972)] = Environment.NewLine;
+            parts[ResourceBlob.ReadInt32(976)] = RecursionToString(rootNode, ResourceBlob.ReadInt32(980));
 
-            return string.Concat(array3);
+            return string.Concat(parts);
         }
 
         /// <summary>
