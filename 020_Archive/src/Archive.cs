@@ -348,18 +348,18 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder13 Instance;
     }
 
-    internal sealed class DefaultInstanceHolder14
+    internal sealed class EmbeddedLibraryBytes
     {
-        internal static byte[] Invoke()
+        internal static byte[] Read()
         {
-            using (var stream = typeof(DefaultInstanceHolder14).Assembly.GetManifestResourceStream(TextResolver.GetString(1850)))
+            using (var stream = typeof(EmbeddedLibraryBytes).Assembly.GetManifestResourceStream(TextResolver.GetString(1850)))
             using (var buffer = new MemoryStream())
             {
                 stream.CopyTo(buffer);
                 return buffer.ToArray();
             }
         }
-        internal static readonly DefaultInstanceHolder14 Instance;
+        internal static readonly EmbeddedLibraryBytes Instance;
     }
 
     internal sealed class SharedInstanceHolder08
@@ -407,13 +407,13 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder17 Instance;
     }
 
-    internal sealed class DefaultInstanceHolder18
+    internal sealed class Logarithm
     {
-        internal static double Invoke(double value, double newBase)
+        internal static double Log(double value, double newBase)
         {
             return Math.Log(value, newBase);
         }
-        internal static readonly DefaultInstanceHolder18 Instance;
+        internal static readonly Logarithm Instance;
     }
 
     internal sealed class DefaultInstanceHolder19
@@ -486,17 +486,17 @@ namespace Archive {
         protected internal static readonly SharedInstanceHolder16 Default2;
     }
 
-    internal sealed class SharedInstanceHolder17
+    internal sealed class BitArrayCount
     {
-        internal static int Call(System.Collections.BitArray array)
+        internal static int Get(System.Collections.BitArray array)
         {
             return array.Count;
         }
-        internal static int Run(System.Collections.BitArray array)
+        internal static int Of(System.Collections.BitArray array)
         {
             return array.Count;
         }
-        protected internal static readonly SharedInstanceHolder17 Default2;
+        protected internal static readonly BitArrayCount Default2;
     }
 
     /// <summary>
@@ -515,22 +515,22 @@ namespace Archive {
         protected internal static readonly SharedInstanceHolder18 Default2;
     }
 
-    internal sealed class DefaultInstanceHolder28
+    internal sealed class ConsoleLine
     {
-        internal static void Invoke(string format, object arg0, object arg1, object arg2)
+        internal static void Write(string format, object arg0, object arg1, object arg2)
         {
             Console.WriteLine(format, arg0, arg1, arg2);
         }
-        internal static readonly DefaultInstanceHolder28 Instance;
+        internal static readonly ConsoleLine Instance;
     }
 
-    internal sealed class SharedInstanceHolder19
+    internal sealed class StreamLength
     {
-        internal static long Invoke(MemoryStream stream)
+        internal static long Get(MemoryStream stream)
         {
             return stream.Length;
         }
-        protected internal static readonly SharedInstanceHolder19 Default2;
+        protected internal static readonly StreamLength Default2;
     }
 
     internal sealed class DefaultInstanceHolder29
@@ -548,13 +548,13 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder30 Instance;
     }
 
-    internal sealed class DefaultInstanceHolder31
+    internal sealed class FileTextWriter
     {
-        internal static void Call(string path, string contents, System.Text.Encoding encoding)
+        internal static void WriteAllText(string path, string contents, System.Text.Encoding encoding)
         {
             File.WriteAllText(path, contents, encoding);
         }
-        internal static readonly DefaultInstanceHolder31 Instance;
+        internal static readonly FileTextWriter Instance;
     }
 
     internal sealed class SharedInstanceHolder21
@@ -612,13 +612,13 @@ namespace Archive {
         protected internal static readonly SharedInstanceHolder30 Default2;
     }
 
-    internal sealed class DefaultInstanceHolder33
+    internal sealed class TempFolder
     {
-        internal static string Invoke()
+        internal static string Get()
         {
             return Path.GetTempPath();
         }
-        internal static readonly DefaultInstanceHolder33 Instance;
+        internal static readonly TempFolder Instance;
     }
 
     internal sealed class DefaultInstanceHolder34
@@ -718,35 +718,35 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder39 Instance;
     }
 
-    internal sealed class SharedInstanceHolder37
+    internal sealed class StreamBlockWriter
     {
-        internal static void Invoke(Stream stream, byte[] buffer, int offset, int count)
+        internal static void Write(Stream stream, byte[] buffer, int offset, int count)
         {
             stream.Write(buffer, offset, count);
         }
-        internal static void Call(Stream stream, byte[] buffer, int offset, int count)
+        internal static void WriteBlock(Stream stream, byte[] buffer, int offset, int count)
         {
             stream.Write(buffer, offset, count);
         }
-        protected internal static readonly SharedInstanceHolder37 Default2;
+        protected internal static readonly StreamBlockWriter Default2;
     }
 
-    internal sealed class DefaultInstanceHolder40
+    internal sealed class FileExistence
     {
-        internal static bool Invoke(string path)
+        internal static bool Exists(string path)
         {
             return File.Exists(path);
         }
-        internal static readonly DefaultInstanceHolder40 Instance;
+        internal static readonly FileExistence Instance;
     }
 
-    internal sealed class DefaultInstanceHolder41
+    internal sealed class IntMinimum
     {
-        internal static int Invoke(int first, int second)
+        internal static int Of(int first, int second)
         {
             return Math.Min(first, second);
         }
-        internal static readonly DefaultInstanceHolder41 Instance;
+        internal static readonly IntMinimum Instance;
     }
 
     internal sealed class DefaultInstanceHolder42
@@ -780,13 +780,13 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder45 Instance;
     }
 
-    internal sealed class DefaultInstanceHolder46
+    internal sealed class PathCombiner
     {
-        internal static string Invoke(string first, string second, string third)
+        internal static string Combine(string first, string second, string third)
         {
             return Path.Combine(first, second, third);
         }
-        internal static readonly DefaultInstanceHolder46 Instance;
+        internal static readonly PathCombiner Instance;
     }
 
     internal sealed class DefaultInstanceHolder47
@@ -854,13 +854,13 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder51 Instance;
     }
 
-    internal sealed class SharedInstanceHolder47
+    internal sealed class StreamFlusher
     {
-        internal static void Call(Stream stream)
+        internal static void Flush(Stream stream)
         {
             stream.Flush();
         }
-        protected internal static readonly SharedInstanceHolder47 Default2;
+        protected internal static readonly StreamFlusher Default2;
     }
 
     internal sealed class DefaultInstanceHolder52
@@ -903,13 +903,13 @@ namespace Archive {
         internal static readonly DefaultInstanceHolder56 Instance;
     }
 
-    internal sealed class DefaultInstanceHolder57
+    internal sealed class LongBytes
     {
-        internal static byte[] Invoke(long value)
+        internal static byte[] Get(long value)
         {
             return BitConverter.GetBytes(value);
         }
-        internal static readonly DefaultInstanceHolder57 Instance;
+        internal static readonly LongBytes Instance;
     }
 
     internal sealed class DefaultInstanceHolder58
@@ -927,12 +927,12 @@ namespace Archive {
         protected internal static readonly SharedInstanceHolder49 Default2;
     }
 
-    internal sealed class DefaultInstanceHolder60
+    internal sealed class EmptyMemoryStream
     {
-        internal static MemoryStream Call()
+        internal static MemoryStream Create()
         {
             return new MemoryStream();
         }
-        internal static readonly DefaultInstanceHolder60 Instance;
+        internal static readonly EmptyMemoryStream Instance;
     }
 }

@@ -43,7 +43,7 @@ namespace Archive {
 		/// </summary>
 		/// <param name="stream">BaseStream to use</param>
 		public BitWriter(Stream stream){
-			DispatcherHolder.Invoke(this, stream);
+			BitWriterStreamSetter.Set(this, stream);
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace Archive {
 			// The sign goes out as its own bit and takes one bit of count, so the magnitude gets
 			// count minus one bits.
 			WriteBit(value < IntConstants.Get(8196));
-			WriteIntBits(InstanceHolder109.Invoke(value), count - IntConstants.Get(8200));
+			WriteIntBits(IntAbsolute.Abs(value), count - IntConstants.Get(8200));
 		}
 
 		/// <summary>
@@ -120,14 +120,14 @@ namespace Archive {
 		/// </summary>
 		public void WriteSignedLong(long value, int count) {
 			WriteBit(value < IntConstants.Get(8204));
-			WriteLongBits(VectorHolder.Invoke(value), count - IntConstants.Get(8208));
+			WriteLongBits(LongAbsolute.Abs(value), count - IntConstants.Get(8208));
 		}
 
 		/// <summary>
 		/// Write the lowest bits of a long integer.
 		/// </summary>
 		public void WriteLongBits(long value, int count) {
-			byte[] bytes = DefaultInstanceHolder57.Invoke(value);
+			byte[] bytes = LongBytes.Get(value);
 			int whole = count / IntConstants.Get(8212);
 			int rest = count % IntConstants.Get(8216);
 			if (rest > IntConstants.Get(8220)) {
@@ -150,7 +150,7 @@ namespace Archive {
 		/// Write the lowest bits of an unsigned integer.
 		/// </summary>
 		public void WriteUintBits(uint value, int count) {
-			byte[] bytes = InstanceHolder58.Invoke(value);
+			byte[] bytes = UIntBytes.Get(value);
 			int whole = count / IntConstants.Get(8256);
 			int rest = count % IntConstants.Get(8260);
 			if (rest > IntConstants.Get(8264)) {
@@ -171,7 +171,7 @@ namespace Archive {
 		/// Write the lowest bits of an integer.
 		/// </summary>
 		public void WriteIntBits(int value, int count) {
-			byte[] bytes = TileHolder.Invoke(value);
+			byte[] bytes = IntBytes.Get(value);
 			int whole = count / IntConstants.Get(8300);
 			int rest = count % IntConstants.Get(8304);
 			// A count that is a multiple of eight skips this branch, so only whole bytes are
@@ -199,7 +199,7 @@ namespace Archive {
 
 			// The eight-bit backup buffer always has 8 - numbits valid fields
 			byte b = (byte)(this.bytebuff << (IntConstants.Get(8344) - this.numbits & IntConstants.Get(8348)));
-			InstanceHolder28.Call(QueueHolder.Invoke(this), b);
+			StreamByteWriter.WriteByte(BitWriterStream.Get(this), b);
 
 			/// Set the number of bits in bits back to zero and set numits to zero.
 			this.bytebuff = (byte)IntConstants.Get(8352);
@@ -221,10 +221,10 @@ namespace Archive {
 			// A partly filled byte is padded up to eight bits, and those pad bits are counted
 			// separately from TotalBits.
 			if (this.numbits > IntConstants.Get(8360)) {
-				InstanceHolder30.Invoke(this, InstanceHolder80.Invoke(this) + (IntConstants.Get(8364) - this.numbits));
+				WastedBitsSetter.Set(this, WastedBitsGetter.Get(this) + (IntConstants.Get(8364) - this.numbits));
 			}
 			this.ReSave();
-			SharedInstanceHolder47.Call(QueueHolder.Invoke(this));
+			StreamFlusher.Flush(BitWriterStream.Get(this));
 		}
 
 		/// <summary>
@@ -236,7 +236,7 @@ namespace Archive {
 			this.FlushBitsToBaseStream();
 			// Eight bits per byte are added so TotalBits includes raw array data.
 			this.m_encodedBits += (ulong)(IntConstants.Get(8368) * (int)ByteArrayLength.GetLength(data));
-			SharedInstanceHolder37.Call(QueueHolder.Invoke(this), data, IntConstants.Get(8372), (int)ByteArrayLength.GetLength(data));
+			StreamBlockWriter.WriteBlock(BitWriterStream.Get(this), data, IntConstants.Get(8372), (int)ByteArrayLength.GetLength(data));
 		}
 
 		private void Close() {
@@ -265,8 +265,8 @@ namespace Archive {
 		/// </summary>
 		public void WriteBitArray(System.Collections.BitArray array) {
 			int c = IntConstants.Get(8392);
-			while (c < SharedInstanceHolder17.Call(array)) {
-				WriteBit(InstanceHolder127.Call(array, c));
+			while (c < BitArrayCount.Get(array)) {
+				WriteBit(BitArrayBit.Get(array, c));
 				c += IntConstants.Get(8396);
 			}
 		}
@@ -277,15 +277,15 @@ namespace Archive {
 		public void WriteBitBuffer(BitVector buffer) {
 			IReadOnlyList<byte> bytes = buffer.ToByteList();
 			int i = IntConstants.Get(8400);
-			while (i < InstanceHolder172.Call(bytes)) {
+			while (i < ByteListCount.Get(bytes)) {
 				// Every byte but the last is full; the last holds only BitsInLastByte bits, stored
 				// at the top of the byte.
-				int nBits = i < InstanceHolder172.Call(bytes) - IntConstants.Get(8404) ? IntConstants.Get(8408) : buffer.BitsInLastByte;
+				int nBits = i < ByteListCount.Get(bytes) - IntConstants.Get(8404) ? IntConstants.Get(8408) : buffer.BitsInLastByte;
 				if (nBits == 0) { nBits = IntConstants.Get(8408); }
 				int squeeze = IntConstants.Get(8412) - nBits;
 				// Shifting down moves the top-aligned bits to the low end, where WriteBits takes
 				// its input.
-				byte b = (byte)(InstanceHolder48.Call(bytes, i) >> (squeeze & IntConstants.Get(8416)));
+				byte b = (byte)(ByteListItem.Get(bytes, i) >> (squeeze & IntConstants.Get(8416)));
 				WriteBits(b, nBits);
 				i += IntConstants.Get(8420);
 			}

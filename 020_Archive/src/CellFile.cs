@@ -66,7 +66,7 @@ namespace Archive
 
         public void Save( string directory )
         {
-            InstanceHolder352.Call( directory );
+            DirectoryCreator.Create( directory );
 
             using( CellWriter cellWriter = new CellWriter( cellKey, directory ) )
             {
@@ -80,7 +80,7 @@ namespace Archive
                         block.Accept( cellWriter );
                     }
 
-                } while( !InstanceHolder98.Invoke( valueReader ) );
+                } while( !EndOfStreamCheck.IsAtEnd( valueReader ) );
 
                 // The final cell is only written by this explicit flush; headers flush just the
                 // earlier cells.
@@ -90,9 +90,9 @@ namespace Archive
 
         private void LoadCompressed( MemoryStream compressedData )
         {
-            var decompressedData = DefaultInstanceHolder60.Call();
+            var decompressedData = EmptyMemoryStream.Create();
 
-            using( var deflateStream = InstanceHolder119.Call( compressedData, CompressionMode.Decompress ) )
+            using( var deflateStream = DeflateStreamFactory.Create( compressedData, CompressionMode.Decompress ) )
             {
                 deflateStream.CopyTo( decompressedData );
             }
@@ -103,7 +103,7 @@ namespace Archive
 
         private void ReadHeader( Stream stream )
         {
-            using( var reader = InstanceHolder182.Call( stream, ListHolder.Call(), IntConstantResolver.GetInt( 128 ) != 0 ) )
+            using( var reader = BinaryReaderFactory.Create( stream, AsciiEncodingSource.GetEncoding(), IntConstantResolver.GetInt( 128 ) != 0 ) )
             {
                 if( reader.ReadInt32() != IntConstantResolver.GetInt( 132 ) )
                 {
@@ -191,7 +191,7 @@ namespace Archive
 
             public CellWriter( ulong cellKey, string targetDirectory )
             {
-                InstanceHolder89.Call( this, targetDirectory );
+                CellDirectorySetter.Set( this, targetDirectory );
                 key = new CellKeySource( cellKey );
                 ResetBuffer();
             }
@@ -222,7 +222,7 @@ namespace Archive
 
             private string CombineWithDirectory( string name )
             {
-                string path = InstanceHolder52.Call( Directory, name );
+                string path = PathJoin.Combine( Directory, name );
                 string root = Path.GetFullPath( String.IsNullOrEmpty( Directory ) ? "." : Directory );
                 if( !root.EndsWith( Path.DirectorySeparatorChar.ToString() ) && !root.EndsWith( Path.AltDirectorySeparatorChar.ToString() ) )
                 {
@@ -243,8 +243,8 @@ namespace Archive
 
             private void ResetBuffer()
             {
-                cellData = DefaultInstanceHolder60.Call();
-                cellWriter = InstanceHolder092.Call( cellData );
+                cellData = EmptyMemoryStream.Create();
+                cellWriter = BinaryWriterFactory.Create( cellData );
             }
 
             internal override void VisitText( TextBlock text )
@@ -252,12 +252,12 @@ namespace Archive
                 // An update text is written next to the current cell, named by incrementing the
                 // last character of the cell file name, so it relies on a preceding header having
                 // set CellFileName.
-                DefaultInstanceHolder31.Call( CombineWithDirectory( TextBlock.IncrementLastChar( CellFileName ) ), InstanceHolder44.Invoke( text ), MatrixHolder.Call() );
+                FileTextWriter.WriteAllText( CombineWithDirectory( TextBlock.IncrementLastChar( CellFileName ) ), TextBlockText.Get( text ), AsciiCharset.GetEncoding() );
             }
 
             internal override void VisitTrailer( TrailerBlock trailer )
             {
-                SharedInstanceHolder37.Invoke( BudgetHolder.Invoke( cellWriter ), InstanceHolder27.Invoke( trailer ), IntConstantResolver.GetInt( 8464 ), (int)ByteArrayLength.GetLength( InstanceHolder27.Invoke( trailer ) ) );
+                StreamBlockWriter.Write( BinaryWriterStream.Get( cellWriter ), RawBlockData.Get( trailer ), IntConstantResolver.GetInt( 8464 ), (int)ByteArrayLength.GetLength( RawBlockData.Get( trailer ) ) );
             }
 
             internal override void VisitHeader( HeaderBlock header )
@@ -265,20 +265,20 @@ namespace Archive
                 // Once the buffered cell data passes the size threshold, a new header flushes it
                 // to the current cell file before the header sets the next file name, so earlier
                 // data is never written under the next cell's name.
-                if( SharedInstanceHolder19.Invoke( cellData ) > IntConstantResolver.GetInt( 8472 ) ) {
+                if( StreamLength.Get( cellData ) > IntConstantResolver.GetInt( 8472 ) ) {
                     Flush();
                 }
 
-                InstanceHolder42.Call( this, InstanceHolder57.Invoke( InstanceHolder1110.Invoke( MatrixHolder.Call(), InstanceHolder27.Invoke( header ) ) ) );
+                CellFileNameSetter.Set( this, TextTrimmer.Trim( BytesToText.GetString( AsciiCharset.GetEncoding(), RawBlockData.Get( header ) ) ) );
             }
 
             internal override void VisitCompressed( CompressedBlock compressed )
             {
-                priority = InstanceHolder70.Invoke( compressed );
+                priority = BlockPriority.Get( compressed );
 
-                using( MemoryStream outStream = DefaultInstanceHolder60.Call() )
+                using( MemoryStream outStream = EmptyMemoryStream.Create() )
                 {
-                    using( MemoryStream inStream = MenuHolder.Call( InstanceHolder27.Invoke( compressed ) ) )
+                    using( MemoryStream inStream = MemoryStreamOver.Create( RawBlockData.Get( compressed ) ) )
                     {
                         using( var archiveWriter = new ArchiveWriter( inStream, outStream ) )
                         {
@@ -287,12 +287,12 @@ namespace Archive
 
                         InstanceHolder115.Invoke( outStream, IntConstantResolver.GetInt( 8480 ) );
 
-                        using( var routedStream = DefaultInstanceHolder60.Call() )
+                        using( var routedStream = EmptyMemoryStream.Create() )
                         {
                             // The routing depends on the block's priority, the same value that
                             // later decides whether Flush encrypts.
-                            TransformRouter.RouteStream( InstanceHolder70.Invoke( compressed ), outStream, routedStream );
-                            InstanceHolder78.Invoke( cellWriter, InstanceHolder51.Invoke( routedStream ) );
+                            TransformRouter.RouteStream( BlockPriority.Get( compressed ), outStream, routedStream );
+                            ByteArrayWriter.WriteBytes( cellWriter, InstanceHolder51.Invoke( routedStream ) );
                         }
                     }
                 }
@@ -300,7 +300,7 @@ namespace Archive
 
             internal override void VisitFile( ContentFile file )
             {
-                FlagHolder.Call( CombineWithDirectory( TitleHolder.Invoke( file ) ), InstanceHolder27.Invoke( file ) );
+                FileBytesWriter.Write( CombineWithDirectory( ContentFileName.Get( file ) ), RawBlockData.Get( file ) );
             }
 
             internal void Flush()
@@ -317,18 +317,18 @@ namespace Archive
 
                     string fileName = CombineWithDirectory( CellFileName );
 
-                    using( var encryptedStream = ResourceLoader.OpenStream( KeyStringConverter.Convert( CellKeyExtractor.Extract( key ) ), MenuHolder.Call( data ) ) )
+                    using( var encryptedStream = ResourceLoader.OpenStream( KeyStringConverter.Convert( CellKeyExtractor.Extract( key ) ), MemoryStreamOver.Create( data ) ) )
                     {
-                        using( var fileStream = InstanceHolder302.Call( fileName, FileMode.Create ) )
+                        using( var fileStream = FileStreamFactory.Create( fileName, FileMode.Create ) )
                         {
                             var encryptedData = InstanceHolder51.Invoke( MemoryStreamCast.AsMemoryStream( encryptedStream ) );
-                            SharedInstanceHolder37.Invoke( fileStream, encryptedData, IntConstantResolver.GetInt( 8492 ), (int)ByteArrayLength.GetLength( encryptedData ) );
+                            StreamBlockWriter.Write( fileStream, encryptedData, IntConstantResolver.GetInt( 8492 ), (int)ByteArrayLength.GetLength( encryptedData ) );
                         }
                     }
                 }
                 else
                 {
-                    FlagHolder.Call( CombineWithDirectory( CellFileName ), data.ToArray() );
+                    FileBytesWriter.Write( CombineWithDirectory( CellFileName ), data.ToArray() );
                 }
 
                 // The writer and its buffer are released and replaced, so each flush starts a

@@ -9,7 +9,7 @@ namespace Archive
         internal static Encoding FallbackEncoding => Encoding.GetEncoding(TextResolver.GetText(3844));
 
         internal static Encoding GetEncoding() => SelectEncoding(IntConstantResolver.GetValue(3684));
-        internal static Encoding DefaultEncoding => ReaderHolder.Create();
+        internal static Encoding DefaultEncoding => DefaultEncodingSource.Get();
 
         /// <summary>
         /// Only one code selects DefaultEncoding; every other value, including zero or negatives,

@@ -111,17 +111,17 @@ namespace Archive
 
 		internal static int GetSlot(int value)
 		{
-			return ToSlot((int)InstanceHolder95.Invoke(IntConstantResolver.GetLong(5492), value) - IntConstantResolver.GetInt(5500));
+			return ToSlot((int)PowerFunction.Pow(IntConstantResolver.GetLong(5492), value) - IntConstantResolver.GetInt(5500));
 		}
 
 		internal static int ToSlot(int value)
 		{
-			return DefaultInstanceHolder41.Invoke(IntConstantResolver.GetInt(5504), (int)DefaultInstanceHolder18.Invoke(value, IntConstantResolver.GetLong(5508))) + IntConstantResolver.GetInt(5516);
+			return IntMinimum.Of(IntConstantResolver.GetInt(5504), (int)Logarithm.Log(value, IntConstantResolver.GetLong(5508))) + IntConstantResolver.GetInt(5516);
 		}
 
 		internal static int ToSlot(long value)
 		{
-			return (int)DefaultInstanceHolder18.Invoke(value, IntConstantResolver.GetLong(5520)) + IntConstantResolver.GetInt(5528);
+			return (int)Logarithm.Log(value, IntConstantResolver.GetLong(5520)) + IntConstantResolver.GetInt(5528);
 		}
 
 		protected void Require(bool success, string message, params object[] parameters)

@@ -10,15 +10,15 @@ namespace Archive {
 		public static int ReadIntOfWidth(this BinaryReader reader, int width) {
 			// The text read is parsed with the same format provider that WriteFormattedInt uses,
 			// so the two round-trip.
-			return FormatterHolder.Invoke(InstanceHolder1110.Call(MatrixHolder.Invoke(), ProxyHolder.Call(reader, width)), InstanceHolder07.Invoke());
+			return IntParser.Parse(BytesToText.Decode(AsciiCharset.Get(), BinaryReaderBytes.Read(reader, width)), InvariantCultureSource.Get());
 		}
 
 		public static void WriteFormattedInt(this BinaryWriter writer, int width, int value) {
-			var format = PoolHolder.Invoke(StringTable.Get(8866), (object)value);
+			var format = TextFormatter.Format(StringTable.Get(8866), (object)value);
 			// Width is passed by reference and the text is fitted to it, so the field keeps a
 			// fixed size on disk.
-			var text = InstanceHolder121.Invoke(ref width, format, InstanceHolder07.Invoke());
-			InstanceHolder78.Call(writer, ArcHolder.Call(ListHolder.Invoke(), text));
+			var text = IntFormatter.Format(ref width, format, InvariantCultureSource.Get());
+			ByteArrayWriter.Write(writer, TextToBytes.GetBytes(AsciiEncodingSource.Get(), text));
 		}
 
 		public static string JoinValues<T>(this IEnumerable<T> collection) {

@@ -45,13 +45,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder06 Instance = new InstanceHolder06();
     }
-    internal sealed class InstanceHolder07
+    internal sealed class InvariantCultureSource
     {
-        internal static IFormatProvider Invoke()
+        internal static IFormatProvider Get()
         {
             return System.Globalization.CultureInfo.InvariantCulture;
         }
-        internal static readonly InstanceHolder07 Instance = new InstanceHolder07();
+        internal static readonly InvariantCultureSource Instance = new InvariantCultureSource();
     }
     internal sealed class InstanceHolder08
     {
@@ -77,13 +77,13 @@ namespace Archive
     {
         protected internal static readonly InstanceHolder13 Default = new InstanceHolder13();
     }
-    internal sealed class InstanceHolder14
+    internal sealed class InvalidOperationFactory
     {
-        internal static Exception Invoke(string message)
+        internal static Exception Create(string message)
         {
             return new InvalidOperationException(message);
         }
-        internal static readonly InstanceHolder14 Instance = new InstanceHolder14();
+        internal static readonly InvalidOperationFactory Instance = new InvalidOperationFactory();
     }
     /// <summary>
     /// The members start at 1, so default(Level) and an uninitialised field hold 0, which matches
@@ -166,38 +166,38 @@ namespace Archive
     {
         internal static readonly InstanceHolder26 Instance = new InstanceHolder26();
     }
-    internal sealed class InstanceHolder27
+    internal sealed class RawBlockData
     {
-        internal static byte[] Invoke(RawBlock block)
+        internal static byte[] Get(RawBlock block)
         {
             return block.Data;
         }
-        internal static readonly InstanceHolder27 Instance = new InstanceHolder27();
+        internal static readonly RawBlockData Instance = new RawBlockData();
         /// <summary>
         /// As with the other holders that carry both fields, Instance and Default are distinct
         /// objects and are not interchangeable where identity matters.
         /// </summary>
-        protected internal static readonly InstanceHolder27 Default = new InstanceHolder27();
+        protected internal static readonly RawBlockData Default = new RawBlockData();
     }
-    internal sealed class InstanceHolder28
+    internal sealed class StreamByteWriter
     {
-        internal static void Call(Stream stream, byte value)
+        internal static void WriteByte(Stream stream, byte value)
         {
             stream.WriteByte(value);
         }
-        protected internal static readonly InstanceHolder28 Default = new InstanceHolder28();
+        protected internal static readonly StreamByteWriter Default = new StreamByteWriter();
     }
     internal sealed class InstanceHolder29
     {
         internal static readonly InstanceHolder29 Instance = new InstanceHolder29();
     }
-    internal sealed class InstanceHolder30
+    internal sealed class WastedBitsSetter
     {
-        internal static void Invoke(BitWriter writer, int value)
+        internal static void Set(BitWriter writer, int value)
         {
             writer.WastedBits = value;
         }
-        internal static readonly InstanceHolder30 Instance = new InstanceHolder30();
+        internal static readonly WastedBitsSetter Instance = new WastedBitsSetter();
     }
     internal sealed class InstanceHolder31
     {
@@ -243,25 +243,25 @@ namespace Archive
     {
         protected internal static readonly InstanceHolder41 Default = new InstanceHolder41();
     }
-    internal sealed class InstanceHolder42
+    internal sealed class CellFileNameSetter
     {
-        internal static void Call(CellFile.CellWriter writer, string value)
+        internal static void Set(CellFile.CellWriter writer, string value)
         {
             writer.CellFileName = value;
         }
-        internal static readonly InstanceHolder42 Instance = new InstanceHolder42();
+        internal static readonly CellFileNameSetter Instance = new CellFileNameSetter();
     }
     internal sealed class InstanceHolder43
     {
         protected internal static readonly InstanceHolder43 Default = new InstanceHolder43();
     }
-    internal sealed class InstanceHolder44
+    internal sealed class TextBlockText
     {
-        internal static string Invoke(TextBlock block)
+        internal static string Get(TextBlock block)
         {
             return block.Text;
         }
-        protected internal static readonly InstanceHolder44 Default = new InstanceHolder44();
+        protected internal static readonly TextBlockText Default = new TextBlockText();
     }
     internal sealed class InstanceHolder45
     {
@@ -275,13 +275,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder47 Instance = new InstanceHolder47();
     }
-    internal sealed class InstanceHolder48
+    internal sealed class ByteListItem
     {
-        internal static byte Call(IReadOnlyList<byte> list, int index)
+        internal static byte Get(IReadOnlyList<byte> list, int index)
         {
             return list[index];
         }
-        protected internal static readonly InstanceHolder48 Default = new InstanceHolder48();
+        protected internal static readonly ByteListItem Default = new ByteListItem();
     }
     internal sealed class InstanceHolder49
     {
@@ -299,13 +299,13 @@ namespace Archive
         }
         protected internal static readonly InstanceHolder51 Default = new InstanceHolder51();
     }
-    internal sealed class InstanceHolder52
+    internal sealed class PathJoin
     {
-        internal static string Call(string first, string second)
+        internal static string Combine(string first, string second)
         {
             return Path.Combine(first, second);
         }
-        internal static readonly InstanceHolder52 Instance = new InstanceHolder52();
+        internal static readonly PathJoin Instance = new PathJoin();
     }
     internal sealed class InstanceHolder53
     {
@@ -319,29 +319,29 @@ namespace Archive
     {
         protected internal static readonly InstanceHolder55 Default = new InstanceHolder55();
     }
-    internal sealed class InstanceHolder56
+    internal sealed class DirectoryName
     {
-        internal static string Invoke(string path)
+        internal static string Of(string path)
         {
             return Path.GetDirectoryName(path);
         }
-        internal static readonly InstanceHolder56 Instance = new InstanceHolder56();
+        internal static readonly DirectoryName Instance = new DirectoryName();
     }
-    internal sealed class InstanceHolder57
+    internal sealed class TextTrimmer
     {
-        internal static string Invoke(string text)
+        internal static string Trim(string text)
         {
             return text.Trim();
         }
-        protected internal static readonly InstanceHolder57 Default = new InstanceHolder57();
+        protected internal static readonly TextTrimmer Default = new TextTrimmer();
     }
-    internal sealed class InstanceHolder58
+    internal sealed class UIntBytes
     {
-        internal static byte[] Invoke(uint value)
+        internal static byte[] Get(uint value)
         {
             return BitConverter.GetBytes(value);
         }
-        internal static readonly InstanceHolder58 Instance = new InstanceHolder58();
+        internal static readonly UIntBytes Instance = new UIntBytes();
     }
     internal sealed class InstanceHolder59
     {
@@ -351,13 +351,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder60 Instance = new InstanceHolder60();
     }
-    internal sealed class InstanceHolder61
+    internal sealed class ExecutingAssembly
     {
-        internal static System.Reflection.Assembly Invoke()
+        internal static System.Reflection.Assembly Get()
         {
             return System.Reflection.Assembly.GetExecutingAssembly();
         }
-        internal static readonly InstanceHolder61 Instance = new InstanceHolder61();
+        internal static readonly ExecutingAssembly Instance = new ExecutingAssembly();
     }
     internal sealed class InstanceHolder62
     {
@@ -401,17 +401,17 @@ namespace Archive
         Write = 2,
         Append = 3
     }
-    internal sealed class InstanceHolder70
+    internal sealed class BlockPriority
     {
-        internal static PriorityLevel Invoke(CompressedBlock block)
+        internal static PriorityLevel Get(CompressedBlock block)
         {
             return block.Priority;
         }
-        internal static readonly InstanceHolder70 Instance = new InstanceHolder70();
+        internal static readonly BlockPriority Instance = new BlockPriority();
         /// <summary>
         /// Instance and Default here are two different objects built at type initialization.
         /// </summary>
-        protected internal static readonly InstanceHolder70 Default = new InstanceHolder70();
+        protected internal static readonly BlockPriority Default = new BlockPriority();
     }
     internal sealed class InstanceHolder71
     {
@@ -460,29 +460,29 @@ namespace Archive
     {
         protected internal static readonly InstanceHolder77 Default = new InstanceHolder77();
     }
-    internal sealed class InstanceHolder78
+    internal sealed class ByteArrayWriter
     {
-        internal static void Call(BinaryWriter writer, byte[] data)
+        internal static void Write(BinaryWriter writer, byte[] data)
         {
             writer.Write(data);
         }
-        internal static void Invoke(BinaryWriter writer, byte[] data)
+        internal static void WriteBytes(BinaryWriter writer, byte[] data)
         {
             writer.Write(data);
         }
-        protected internal static readonly InstanceHolder78 Default = new InstanceHolder78();
+        protected internal static readonly ByteArrayWriter Default = new ByteArrayWriter();
     }
     internal sealed class InstanceHolder79
     {
         protected internal static readonly InstanceHolder79 Default = new InstanceHolder79();
     }
-    internal sealed class InstanceHolder80
+    internal sealed class WastedBitsGetter
     {
-        internal static int Invoke(BitWriter writer)
+        internal static int Get(BitWriter writer)
         {
             return writer.WastedBits;
         }
-        internal static readonly InstanceHolder80 Instance = new InstanceHolder80();
+        internal static readonly WastedBitsGetter Instance = new WastedBitsGetter();
     }
     internal sealed class InstanceHolder81
     {
@@ -516,13 +516,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder88 Instance = new InstanceHolder88();
     }
-    internal sealed class InstanceHolder89
+    internal sealed class CellDirectorySetter
     {
-        internal static void Call(CellFile.CellWriter writer, string value)
+        internal static void Set(CellFile.CellWriter writer, string value)
         {
             writer.Directory = value;
         }
-        internal static readonly InstanceHolder89 Instance = new InstanceHolder89();
+        internal static readonly CellDirectorySetter Instance = new CellDirectorySetter();
     }
     internal sealed class InstanceHolder90
     {
@@ -544,13 +544,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder94 Instance = new InstanceHolder94();
     }
-    internal sealed class InstanceHolder95
+    internal sealed class PowerFunction
     {
-        internal static double Invoke(double x, double y)
+        internal static double Pow(double x, double y)
         {
             return Math.Pow(x, y);
         }
-        internal static readonly InstanceHolder95 Instance = new InstanceHolder95();
+        internal static readonly PowerFunction Instance = new PowerFunction();
     }
     internal sealed class InstanceHolder96
     {
@@ -560,13 +560,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder97 Instance = new InstanceHolder97();
     }
-    internal sealed class InstanceHolder98
+    internal sealed class EndOfStreamCheck
     {
-        internal static bool Invoke(ValueReader reader)
+        internal static bool IsAtEnd(ValueReader reader)
         {
             return reader.EndOfStream;
         }
-        protected internal static readonly InstanceHolder98 Default = new InstanceHolder98();
+        protected internal static readonly EndOfStreamCheck Default = new EndOfStreamCheck();
     }
     internal sealed class InstanceHolder99
     {
@@ -629,13 +629,13 @@ namespace Archive
         On = 1,
         Off = 2
     }
-    internal sealed class InstanceHolder109
+    internal sealed class IntAbsolute
     {
-        internal static int Invoke(int value)
+        internal static int Abs(int value)
         {
             return Math.Abs(value);
         }
-        internal static readonly InstanceHolder109 Instance = new InstanceHolder109();
+        internal static readonly IntAbsolute Instance = new IntAbsolute();
     }
     internal sealed class InstanceHolder110
     {
@@ -677,25 +677,25 @@ namespace Archive
     {
         internal static readonly InstanceHolder118 Instance = new InstanceHolder118();
     }
-    internal sealed class InstanceHolder119
+    internal sealed class DeflateStreamFactory
     {
-        internal static System.IO.Compression.DeflateStream Call(Stream stream, System.IO.Compression.CompressionMode mode)
+        internal static System.IO.Compression.DeflateStream Create(Stream stream, System.IO.Compression.CompressionMode mode)
         {
             return new System.IO.Compression.DeflateStream(stream, mode);
         }
-        internal static readonly InstanceHolder119 Instance = new InstanceHolder119();
+        internal static readonly DeflateStreamFactory Instance = new DeflateStreamFactory();
     }
     internal sealed class InstanceHolder120
     {
         protected internal static readonly InstanceHolder120 Default = new InstanceHolder120();
     }
-    internal sealed class InstanceHolder121
+    internal sealed class IntFormatter
     {
-        internal static string Invoke(ref int value, string format, IFormatProvider provider)
+        internal static string Format(ref int value, string format, IFormatProvider provider)
         {
             return value.ToString(format, provider);
         }
-        internal static readonly InstanceHolder121 Instance = new InstanceHolder121();
+        internal static readonly IntFormatter Instance = new IntFormatter();
     }
     internal sealed class InstanceHolder122
     {
@@ -732,13 +732,13 @@ namespace Archive
     {
         internal static readonly InstanceHolder126 Instance = new InstanceHolder126();
     }
-    internal sealed class InstanceHolder127
+    internal sealed class BitArrayBit
     {
-        internal static bool Call(BitArray array, int index)
+        internal static bool Get(BitArray array, int index)
         {
             return array.Get(index);
         }
-        protected internal static readonly InstanceHolder127 Default = new InstanceHolder127();
+        protected internal static readonly BitArrayBit Default = new BitArrayBit();
     }
     internal sealed class InstanceHolder128
     {
@@ -772,16 +772,16 @@ namespace Archive
     {
         protected internal static readonly InstanceHolder133 Default = new InstanceHolder133();
     }
-    internal sealed class ArcHolder
+    internal sealed class TextToBytes
     {
-        internal static byte[] Call(System.Text.Encoding encoding, string text)
+        internal static byte[] GetBytes(System.Text.Encoding encoding, string text)
         {
             return encoding.GetBytes(text);
         }
     }
-    internal sealed class BudgetHolder
+    internal sealed class BinaryWriterStream
     {
-        internal static Stream Invoke(BinaryWriter writer)
+        internal static Stream Get(BinaryWriter writer)
         {
             return writer.BaseStream;
         }
@@ -807,94 +807,94 @@ namespace Archive
             return BitConverter.ToInt32(data, offset);
         }
     }
-    internal sealed class DispatcherHolder
+    internal sealed class BitWriterStreamSetter
     {
-        internal static void Invoke(BitWriter writer, Stream stream)
+        internal static void Set(BitWriter writer, Stream stream)
         {
             writer.BaseStream = stream;
         }
     }
-    internal sealed class FlagHolder
+    internal sealed class FileBytesWriter
     {
-        internal static void Invoke(string path, byte[] data)
+        internal static void WriteAllBytes(string path, byte[] data)
         {
             File.WriteAllBytes(path, data);
         }
-        internal static void Call(string path, byte[] data)
+        internal static void Write(string path, byte[] data)
         {
             File.WriteAllBytes(path, data);
         }
     }
-    internal sealed class FormatterHolder
+    internal sealed class IntParser
     {
-        internal static int Invoke(string text, IFormatProvider provider)
+        internal static int Parse(string text, IFormatProvider provider)
         {
             return int.Parse(text, provider);
         }
     }
-    internal sealed class GridHolder
+    internal sealed class BinaryReaderStream
     {
-        internal static Stream Call(BinaryReader reader)
+        internal static Stream Get(BinaryReader reader)
         {
             return reader.BaseStream;
         }
     }
-    internal sealed class IconHolder
+    internal sealed class FinalizerSuppressor
     {
-        internal static void Invoke(object value)
+        internal static void Suppress(object value)
         {
             GC.SuppressFinalize(value);
         }
     }
-    internal sealed class InstanceHolder012
+    internal sealed class StringEquality
     {
-        internal static bool Invoke(string first, string second)
+        internal static bool AreEqual(string first, string second)
         {
             return first == second;
         }
     }
-    internal sealed class InstanceHolder092
+    internal sealed class BinaryWriterFactory
     {
-        internal static BinaryWriter Call(Stream stream)
+        internal static BinaryWriter Create(Stream stream)
         {
             return new BinaryWriter(stream);
         }
     }
-    internal sealed class InstanceHolder1110
+    internal sealed class BytesToText
     {
-        internal static string Invoke(System.Text.Encoding encoding, byte[] data)
+        internal static string GetString(System.Text.Encoding encoding, byte[] data)
         {
             return encoding.GetString(data);
         }
-        internal static string Call(System.Text.Encoding encoding, byte[] data)
+        internal static string Decode(System.Text.Encoding encoding, byte[] data)
         {
             return encoding.GetString(data);
         }
     }
-    internal sealed class InstanceHolder172
+    internal sealed class ByteListCount
     {
-        internal static int Call(IReadOnlyList<byte> list)
+        internal static int Get(IReadOnlyList<byte> list)
         {
             return list.Count;
         }
     }
-    internal sealed class InstanceHolder182
+    internal sealed class BinaryReaderFactory
     {
-        internal static BinaryReader Call(Stream stream, System.Text.Encoding encoding, bool leaveOpen)
+        internal static BinaryReader Create(Stream stream, System.Text.Encoding encoding, bool leaveOpen)
         {
             return new BinaryReader(stream, encoding, leaveOpen);
         }
     }
-    internal sealed class InstanceHolder302
+    internal sealed class FileStreamFactory
     {
-        internal static FileStream Call(string path, FileMode mode)
+        internal static FileStream Create(string path, FileMode mode)
         {
             return new FileStream(path, mode);
         }
     }
-    internal sealed class InstanceHolder352
+    internal sealed class DirectoryCreator
     {
-        internal static DirectoryInfo Call(string path)
+        internal static DirectoryInfo Create(string path)
         {
             return Directory.CreateDirectory(path);
         }
@@ -913,101 +913,101 @@ namespace Archive
             return new KeyMaterial(key).Text;
         }
     }
-    internal sealed class LabelHolder
+    internal sealed class TextLength
     {
-        internal static int Call(string text)
+        internal static int Get(string text)
         {
             return text.Length;
         }
     }
-    internal sealed class LayoutHolder
+    internal sealed class StreamPosition
     {
-        internal static long Call(Stream stream)
+        internal static long Get(Stream stream)
         {
             return stream.Position;
         }
     }
-    internal sealed class ListHolder
+    internal sealed class AsciiEncodingSource
     {
-        internal static System.Text.Encoding Invoke()
+        internal static System.Text.Encoding Get()
         {
             return System.Text.Encoding.ASCII;
         }
-        internal static System.Text.Encoding Call()
+        internal static System.Text.Encoding GetEncoding()
         {
             return System.Text.Encoding.ASCII;
         }
     }
-    internal sealed class MatrixHolder
+    internal sealed class AsciiCharset
     {
-        internal static System.Text.Encoding Invoke()
+        internal static System.Text.Encoding Get()
         {
             return System.Text.Encoding.ASCII;
         }
-        internal static System.Text.Encoding Call()
+        internal static System.Text.Encoding GetEncoding()
         {
             return System.Text.Encoding.ASCII;
         }
     }
-    internal sealed class MenuHolder
+    internal sealed class MemoryStreamOver
     {
-        internal static MemoryStream Call(byte[] data)
+        internal static MemoryStream Create(byte[] data)
         {
             return new MemoryStream(data);
         }
     }
-    internal sealed class PoolHolder
+    internal sealed class TextFormatter
     {
-        internal static string Invoke(string format, object value)
+        internal static string Format(string format, object value)
         {
             return string.Format(format, value);
         }
     }
-    internal sealed class ProxyHolder
+    internal sealed class BinaryReaderBytes
     {
-        internal static byte[] Call(BinaryReader reader, int count)
+        internal static byte[] Read(BinaryReader reader, int count)
         {
             return reader.ReadBytes(count);
         }
     }
-    internal sealed class QueueHolder
+    internal sealed class BitWriterStream
     {
-        internal static Stream Invoke(BitWriter writer)
+        internal static Stream Get(BitWriter writer)
         {
             return writer.BaseStream;
         }
     }
-    internal sealed class ReaderHolder
+    internal sealed class DefaultEncodingSource
     {
-        internal static System.Text.Encoding Create()
+        internal static System.Text.Encoding Get()
         {
             return System.Text.Encoding.Default;
         }
     }
-    internal sealed class SignalHolder
+    internal sealed class TextChar
     {
-        internal static char Call(string text, int index)
+        internal static char At(string text, int index)
         {
             return text[index];
         }
     }
-    internal sealed class TileHolder
+    internal sealed class IntBytes
     {
-        internal static byte[] Invoke(int value)
+        internal static byte[] Get(int value)
         {
             return BitConverter.GetBytes(value);
         }
     }
-    internal sealed class TitleHolder
+    internal sealed class ContentFileName
     {
-        internal static string Invoke(ContentFile file)
+        internal static string Get(ContentFile file)
         {
             return file.Name;
         }
     }
-    internal sealed class VectorHolder
+    internal sealed class LongAbsolute
     {
-        internal static long Invoke(long value)
+        internal static long Abs(long value)
         {
             return Math.Abs(value);
         }

@@ -22,7 +22,7 @@ namespace Archive {
         private void RebuildTables ( ) {
             // Each width gets a magnitude limit. The value tree is built only when the list has
             // enough entries to need a choice between them.
-            _limits = _values . Select ( value => ( int ) InstanceHolder95 . Invoke ( IntConstantResolver . GetLong ( 5288 ) , value - IntConstantResolver . GetInt ( 5296 ) ) ) . ToArray ( ); if ( _values . Count ( ) < IntConstantResolver . GetInt ( 5284 ) ) { return; } _valueTree = new HuffmanTree < int > ( _values , _values . Select ( value => IntConstantResolver . GetInt ( 8844 ) - value ) ); }
+            _limits = _values . Select ( value => ( int ) PowerFunction . Pow ( IntConstantResolver . GetLong ( 5288 ) , value - IntConstantResolver . GetInt ( 5296 ) ) ) . ToArray ( ); if ( _values . Count ( ) < IntConstantResolver . GetInt ( 5284 ) ) { return; } _valueTree = new HuffmanTree < int > ( _values , _values . Select ( value => IntConstantResolver . GetInt ( 8844 ) - value ) ); }
 
         /// <summary>
         /// Both trees are printed; the value tree is printed only when it exists.
@@ -47,7 +47,7 @@ namespace Archive {
             // When the chosen width matches the previous one, only a short token is written. With
             // a single width the value code is skipped as well, since the reader takes that width
             // from the list.
-            if ( _values . Count ( ) > IntConstantResolver . GetInt ( 5320 ) && selection == _selection ) { writer . WriteBitArray ( _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5324 ) ) ); return; } var tokenCode = _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5328 ) ); writer . WriteBitArray ( tokenCode ); if ( _values . Count ( ) == IntConstantResolver . GetInt ( 5332 ) ) { return; } _selection = selection; var valueCode = _valueTree . GetCode ( selection ); BitOverhead += ( ulong ) SharedInstanceHolder17 . Run ( tokenCode ) + ( ulong ) SharedInstanceHolder17 . Run ( valueCode ); writer . WriteBitArray ( valueCode ); }
+            if ( _values . Count ( ) > IntConstantResolver . GetInt ( 5320 ) && selection == _selection ) { writer . WriteBitArray ( _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5324 ) ) ); return; } var tokenCode = _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5328 ) ); writer . WriteBitArray ( tokenCode ); if ( _values . Count ( ) == IntConstantResolver . GetInt ( 5332 ) ) { return; } _selection = selection; var valueCode = _valueTree . GetCode ( selection ); BitOverhead += ( ulong ) BitArrayCount . Of ( tokenCode ) + ( ulong ) BitArrayCount . Of ( valueCode ); writer . WriteBitArray ( valueCode ); }
 
         internal void EncodeValues ( BitWriter writer , IEnumerable < int > values ) {
             // An empty list or one equal to the current list writes nothing, so the decoder keeps
@@ -59,7 +59,7 @@ namespace Archive {
             // The position moves to the new value before any token is written, matching the
             // reader, which updates its position on every token.
             var delta = value - _position ; _encodedCount += ( ulong ) IntConstantResolver . GetInt ( 5364 ); _position = value;
-            var magnitude = VectorHolder . Invoke ( delta ); if ( _zeroShortcut ) { if ( magnitude == 0 ) { writer . WriteBitArray ( _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5368 ) ) ); return; } }
+            var magnitude = LongAbsolute . Abs ( delta ); if ( _zeroShortcut ) { if ( magnitude == 0 ) { writer . WriteBitArray ( _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5368 ) ) ); return; } }
 
             // The unit-step shortcut writes one sign bit in place of a full delta.
             if ( _stepShortcut && magnitude == IntConstantResolver . GetInt ( 5372 ) ) { writer . WriteBitArray ( _tokenTree . GetCode ( ( TokenKind ) ( byte ) IntConstantResolver . GetInt ( 5376 ) ) ); writer . WriteBit ( delta > IntConstantResolver . GetInt ( 5380 ) ); return; } for ( int index = IntConstantResolver . GetInt ( 5384 ); index < _values . Length; index += IntConstantResolver . GetInt ( 5388 ) ) {

@@ -28,7 +28,7 @@ namespace Archive {
 		protected void Begin() {
 			// The starting read position and bit count are taken together so End reports only what
 			// this section consumed and produced.
-			startPosition = LayoutHolder.Call(GridHolder.Call(reader));
+			startPosition = StreamPosition.Get(BinaryReaderStream.Get(reader));
 			startBits = writer.TotalBits;
 			isTiming = IntConstants.Get(8424) != 0;
 		}
@@ -37,21 +37,21 @@ namespace Archive {
 			if (!isTiming) {
 				return;
 			}
-			long bytesRead = LayoutHolder.Call(GridHolder.Call(reader)) - startPosition;
+			long bytesRead = StreamPosition.Get(BinaryReaderStream.Get(reader)) - startPosition;
 			// The bit difference is scaled to a byte figure for the report and may be fractional,
 			// since bits need not fill whole bytes.
 			double bytesWritten = (writer.TotalBits - startBits) / IntConstants.GetScale(8428);
 			// Timing is cleared so the report is written only once, even if End and Dispose both
 			// run.
 			isTiming = IntConstants.Get(8436) != 0;
-			DefaultInstanceHolder28.Invoke(StringTable.Get(10501), name, (object)bytesRead, (object)bytesWritten);
+			ConsoleLine.Write(StringTable.Get(10501), name, (object)bytesRead, (object)bytesWritten);
 		}
 
 		public void Dispose() {
 			if (isTiming) {
 				End();
 			}
-			IconHolder.Invoke(this);
+			FinalizerSuppressor.Suppress(this);
 		}
 	}
 
@@ -65,10 +65,10 @@ namespace Archive {
 			if (text != null) {
 				hash = (uint)IntConstants.Get(8440);
 				int i = IntConstants.Get(8444);
-				while (i < LabelHolder.Call(text)) {
+				while (i < TextLength.Get(text)) {
 					// Each character is XORed in before the multiply, and the uint product wraps
 					// on overflow as the hash intends.
-					hash = (SignalHolder.Call(text, i) ^ hash) * (uint)IntConstants.Get(8448);
+					hash = (TextChar.At(text, i) ^ hash) * (uint)IntConstants.Get(8448);
 					i += IntConstants.Get(8452);
 				}
 			}

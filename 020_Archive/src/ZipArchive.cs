@@ -159,10 +159,10 @@ namespace Archive
                 }
 
                 // An all-zero IV means the IV is taken from the public key token of the assembly
-                // returned by InstanceHolder61.
+                // returned by ExecutingAssembly.Get().
                 if (emptyIv)
                 {
-                    iv = GetPublicKeyToken(InstanceHolder61.Invoke());
+                    iv = GetPublicKeyToken(ExecutingAssembly.Get());
                 }
 
                 des.IV = iv;
@@ -266,16 +266,16 @@ namespace Archive
         static NativeLibraryLoader()
         {
             var path = GetLibraryPath(TextResolver.GetString(1850));
-            if (!DefaultInstanceHolder40.Invoke(path))
+            if (!FileExistence.Exists(path))
             {
-                var directoryInfo = Directory.CreateDirectory(InstanceHolder56.Invoke(path));
-                FlagHolder.Invoke(path, DefaultInstanceHolder14.Invoke());
+                var directoryInfo = Directory.CreateDirectory(DirectoryName.Of(path));
+                FileBytesWriter.WriteAllBytes(path, EmbeddedLibraryBytes.Read());
             }
         }
 
         private static string GetLibraryPath(string fileName)
         {
-            return DefaultInstanceHolder46.Invoke(DefaultInstanceHolder33.Invoke(), TextResolver.GetString(1773), fileName);
+            return PathCombiner.Combine(TempFolder.Get(), TextResolver.GetString(1773), fileName);
         }
 
         public static LoadedLibrary Load(string fileName)
@@ -298,7 +298,7 @@ namespace Archive
             {
                 if (handle == IntPtr.Zero)
                 {
-                    throw InstanceHolder14.Invoke(TextResolver.GetString(10528));
+                    throw InvalidOperationFactory.Create(TextResolver.GetString(10528));
                 }
 
                 return NativeMethods.GetProcAddress(handle, name);
