@@ -131,7 +131,7 @@ namespace Archive
 				var builder = new StringBuilder();
 				// The stream position is placed before the formatted message so every failure
 				// shows where it happened.
-				builder.AppendFormat("Position: {0}", (object)this.Offset);
+				builder.AppendFormat("Position: {0}", this.Offset);
 				builder.AppendFormat(message, parameters);
 				throw new S57CompressionException(builder.ToString());
 			}
