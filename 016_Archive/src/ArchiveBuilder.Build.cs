@@ -46,7 +46,7 @@ namespace Archive
         /// </summary>
         public ArchiveBuilder SetValue<T>(string tag, T value)
         {
-            Add(tag, (object)value);
+            Add(tag, value);
             return this;
         }
 
@@ -244,7 +244,7 @@ namespace Archive
                 TableWriter tw = new TableWriter(ms, Iso8211StringEncodingFactory.Iso8211);
                 try
                 {
-                    tw.Write2(DataDescriptiveRecord);
+                    tw.WriteDescriptiveRecord(DataDescriptiveRecord);
                     foreach (ResourcePackage entry in _entries)
                     {
                         entry.WritePackage(tw);
