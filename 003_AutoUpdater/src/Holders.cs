@@ -2,7 +2,7 @@ using Zalvedor.Core.Geo;
 
 namespace AutoUpdater
 {
-    internal sealed class FirstBoundsPoint
+    internal sealed class SouthWestCorner
     {
         /// <summary>
         /// The south-west corner.
@@ -10,7 +10,7 @@ namespace AutoUpdater
         internal static SPoint Get(ref CylRect bounds) => bounds.Min;
     }
 
-    internal sealed class SecondBoundsPoint
+    internal sealed class NorthWestCorner
     {
         /// <summary>
         /// The north-west corner.
@@ -18,7 +18,7 @@ namespace AutoUpdater
         internal static SPoint Get(ref CylRect bounds) => new SPoint(bounds.North, bounds.West);
     }
 
-    internal sealed class ThirdBoundsPoint
+    internal sealed class NorthEastCorner
     {
         /// <summary>
         /// The north-east corner.
@@ -26,7 +26,7 @@ namespace AutoUpdater
         internal static SPoint Get(ref CylRect bounds) => bounds.Max;
     }
 
-    internal sealed class FourthBoundsPoint
+    internal sealed class SouthEastCorner
     {
         /// <summary>
         /// The south-east corner.
@@ -34,7 +34,7 @@ namespace AutoUpdater
         internal static SPoint Get(ref CylRect bounds) => new SPoint(bounds.South, bounds.East);
     }
 
-    internal sealed class FifthBoundsPoint
+    internal sealed class BoundsCenter
     {
         internal static SPoint Get(ref CylRect bounds) => bounds.Center;
     }

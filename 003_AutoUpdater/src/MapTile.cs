@@ -99,21 +99,21 @@ namespace AutoUpdater
                 // Bounds is re-read before each point because every Get takes it by ref and may
                 // alter the local copy; reusing it could shift later points.
                 Zalvedor.Core.Geo.CylRect bounds = polygon.Bounds;
-                Zalvedor.Core.Geo.SPoint point = FirstBoundsPoint.Get(ref bounds);
+                Zalvedor.Core.Geo.SPoint point = SouthWestCorner.Get(ref bounds);
                 // Each label pairs one point of the bounds with its own Coordinates entry; the
                 // five entries sit five apart, 973 through 993.
                 labelList.Add(new Label(PointConverter.Convert(ref point), Coordinates.Get(973)));
                 bounds = polygon.Bounds;
-                point = SecondBoundsPoint.Get(ref bounds);
+                point = NorthWestCorner.Get(ref bounds);
                 labelList.Add(new Label(PointConverter.Convert(ref point), Coordinates.Get(978)));
                 bounds = polygon.Bounds;
-                point = ThirdBoundsPoint.Get(ref bounds);
+                point = NorthEastCorner.Get(ref bounds);
                 labelList.Add(new Label(PointConverter.Convert(ref point), Coordinates.Get(983)));
                 bounds = polygon.Bounds;
-                point = FourthBoundsPoint.Get(ref bounds);
+                point = SouthEastCorner.Get(ref bounds);
                 labelList.Add(new Label(PointConverter.Convert(ref point), Coordinates.Get(988)));
                 bounds = polygon.Bounds;
-                point = FifthBoundsPoint.Get(ref bounds);
+                point = BoundsCenter.Get(ref bounds);
                 labelList.Add(new Label(PointConverter.Convert(ref point), Coordinates.Get(993)));
                 return labelList;
             }
