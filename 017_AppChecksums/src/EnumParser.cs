@@ -71,7 +71,7 @@ namespace App.Checksums
         public static string GetDescription(T value)
         {
             // Returned unchanged when the member has no DescriptionAttribute.
-            string description = Holder19.Text;
+            string description = EmptyString.Text;
             // GetMember on the value's name finds no member for a value that has no named field,
             // so indexing can fail.
             object[] attributes = typeof(T).GetMember(value.ToString())[EmbeddedResourceReader.ReadInt32(72)].GetCustomAttributes(typeof(DescriptionAttribute), EmbeddedResourceReader.ReadInt32(76) != 0);

@@ -1,6 +1,6 @@
 namespace App.Checksums
 {
-    internal sealed class Holder19
+    internal sealed class EmptyString
     {
         /// <summary>
         /// The starting description, kept when the member has no DescriptionAttribute.
