@@ -2,11 +2,11 @@ using AutoUpdater;
 
 namespace App.Services
 {
-    internal sealed class ResourceHolder
+    internal sealed class EmptyUpdateInfo
     {
         /// <summary>
         /// The one shared, empty update description returned when the server offers no update.
         /// </summary>
-        internal static readonly UpdateInfo Resource = new UpdateInfo();
+        internal static readonly UpdateInfo Shared = new UpdateInfo();
     }
 }

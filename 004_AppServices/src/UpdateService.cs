@@ -102,9 +102,9 @@ namespace App.Services
                     return descriptor;
                 }
 
-                // Without an update in the response, the shared resource from ResourceHolder is
+                // Without an update in the response, the shared one from EmptyUpdateInfo is
                 // returned instead of a new descriptor.
-                return ResourceHolder.Resource;
+                return EmptyUpdateInfo.Shared;
             }
         }
 
