@@ -168,7 +168,7 @@ namespace App.Checksums
         /// <param name="elem"></param>
         /// <param name="name"></param>
         /// <returns></returns>
-        public static XElement AppendAttribute(this XElement elem, XName name)
+        public static XElement SetName(this XElement elem, XName name)
         {
             // The element is renamed in place and returned, so calls can be chained.
             elem.Name = name;

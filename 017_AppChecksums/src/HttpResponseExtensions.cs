@@ -36,7 +36,7 @@ namespace App.Checksums
         /// </summary>
         /// <param name="responseMessage">the http response message to get the character set from.</param>
         /// <returns>the character set in upper-case.</returns>
-        public static string ExtractFirstCapture(this HttpResponseMessage responseMessage)
+        public static string ExtractCharset(this HttpResponseMessage responseMessage)
         {
             // This reads a header literally named "charset" from the content headers, not the
             // charset parameter of Content-Type.
@@ -60,7 +60,7 @@ namespace App.Checksums
             // triggers the fallback; the result may still be empty.
             if (String.IsNullOrEmpty(name))
             {
-                name = responseMessage.ExtractFirstCapture();
+                name = responseMessage.ExtractCharset();
             }
             return name;
         }

@@ -137,7 +137,7 @@ namespace App.Checksums
         /// <typeparam name="T"></typeparam>
         /// <param name="source"></param>
         /// <returns></returns>
-        public static IEnumerable<T> CopyEach<T>(this IEnumerable<T> source)
+        public static IEnumerable<T> AllButLast<T>(this IEnumerable<T> source)
         {
             using (var enumerator = source.GetEnumerator())
             {
@@ -165,7 +165,7 @@ namespace App.Checksums
         /// <param name="source"></param>
         /// <param name="predicate"></param>
         /// <returns></returns>
-        public static IEnumerable<T> WhereMatching<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+        public static IEnumerable<T> TakeThroughFirstMatch<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             foreach (var item in source)
             {
