@@ -58,11 +58,11 @@ namespace App.Checksums
             }
         }
 
-        public static void ClearDirectory (string directory,
+        public static void DeleteDirectory (string directory,
             bool allowWriteProtectedFilesAndDirectories = false,
             int numberOfRetries = int.MaxValue)
         {
-            ClearDirectory (directory, CancellationToken.None,
+            DeleteDirectory (directory, CancellationToken.None,
                 allowWriteProtectedFilesAndDirectories, numberOfRetries);
         }
 
@@ -70,7 +70,7 @@ namespace App.Checksums
         /// Without the flag, Directory.Delete is non-recursive and throws IOException on a
         /// non-empty folder, which is retried.
         /// </summary>
-        public static void ClearDirectory (string directory,
+        public static void DeleteDirectory (string directory,
             CancellationToken cancellationToken,
             bool allowWriteProtectedFilesAndDirectories = false,
             int numberOfRetries = int.MaxValue)
@@ -137,7 +137,7 @@ namespace App.Checksums
             }
 
             // Passing false here avoids recursing back into this method.
-            ClearDirectory (directory,
+            DeleteDirectory (directory,
                 allowWriteProtectedFilesAndDirectories: false, numberOfRetries: numberOfRetries);
         }
 

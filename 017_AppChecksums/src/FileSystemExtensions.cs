@@ -29,7 +29,7 @@ namespace App.Checksums
             this DirectoryInfo directory,
             CancellationToken cancellationToken,
             int retries = 0) =>
-            FileHelpers.ClearDirectory(directory.FullName, cancellationToken, true, retries);
+            FileHelpers.DeleteDirectory(directory.FullName, cancellationToken, true, retries);
 
         /// <summary>
         /// forced deletes this file or if locked by another process

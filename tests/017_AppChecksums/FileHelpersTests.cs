@@ -25,17 +25,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ClearDirectory_WithFlagRemovesWholeTree()
+        public void DeleteDirectory_WithFlagRemovesWholeTree()
         {
-            FileHelpers.ClearDirectory(folder, allowWriteProtectedFilesAndDirectories: true, numberOfRetries: 0);
+            FileHelpers.DeleteDirectory(folder, allowWriteProtectedFilesAndDirectories: true, numberOfRetries: 0);
 
             Assert.False(Directory.Exists(folder));
         }
 
         [Fact]
-        public void ClearDirectory_WithoutFlagRefusesNonEmptyFolder()
+        public void DeleteDirectory_WithoutFlagRefusesNonEmptyFolder()
         {
-            Assert.ThrowsAny<IOException>(() => FileHelpers.ClearDirectory(folder, numberOfRetries: 0));
+            Assert.ThrowsAny<IOException>(() => FileHelpers.DeleteDirectory(folder, numberOfRetries: 0));
             Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
         }
 
