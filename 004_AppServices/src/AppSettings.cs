@@ -23,13 +23,13 @@ namespace App.Services
             set => CoreServices.Settings.SetValue(StringTable.Get(123), value);
         }
 
-        public static string SecondaryEndpoint
+        public static string StoredLocation
         {
             get
             {
                 string value = CoreServices.Settings.GetValue(StringTable.Get(138));
-                // Unset secondary and tertiary endpoints read as empty but, unlike the primary
-                // one, are not written back.
+                // An unset stored location or fix list reads as empty but, unlike the primary
+                // endpoint, is not written back.
                 if (string.IsNullOrEmpty(value))
                     return string.Empty;
                 return value;
@@ -37,7 +37,7 @@ namespace App.Services
             set => CoreServices.Settings.SetValue(StringTable.Get(138), value);
         }
 
-        public static string TertiaryEndpoint
+        public static string StoredFixes
         {
             get
             {
@@ -49,7 +49,7 @@ namespace App.Services
             set => CoreServices.Settings.SetValue(StringTable.Get(169), value);
         }
 
-        public static int TimeoutSeconds
+        public static int LastMessageId
         {
             get
             {

@@ -74,8 +74,8 @@ namespace App.Services
             {
                 // A failed fetch clears both stored copies, so the next startup restores no
                 // position and an empty list, while the in-memory values stay as they were.
-                AppSettings.SecondaryEndpoint = "";
-                AppSettings.TertiaryEndpoint = "";
+                AppSettings.StoredLocation = "";
+                AppSettings.StoredFixes = "";
 
                 // Only forced reloads are logged at high priority; other failures are only traced.
                 if (forceRefresh)
@@ -114,7 +114,7 @@ namespace App.Services
 
         private void importPos()
         {
-            var s = AppSettings.SecondaryEndpoint;
+            var s = AppSettings.StoredLocation;
             if (string.IsNullOrEmpty(s))
                 return;
 
@@ -135,7 +135,7 @@ namespace App.Services
         {
             if (!pos.IsValid)
             {
-                AppSettings.SecondaryEndpoint = "";
+                AppSettings.StoredLocation = "";
                 return;
             }
             
@@ -149,7 +149,7 @@ namespace App.Services
             x.Add(new XElement("Longitude", 
                 pos.Longitude.Degrees.ToString(CultureInfo.InvariantCulture)));
 
-            AppSettings.SecondaryEndpoint = x.ToString();
+            AppSettings.StoredLocation = x.ToString();
         }
 
         private void importPayos()
@@ -157,7 +157,7 @@ namespace App.Services
             // Starts empty so Points is never null when no list is stored.
             _oldPayons = Enumerable.Empty<LocationFix>().ToList();
             
-            var s = AppSettings.TertiaryEndpoint;
+            var s = AppSettings.StoredFixes;
             if (string.IsNullOrEmpty(s))
                 return;
 
@@ -190,7 +190,7 @@ namespace App.Services
         {
             // Cleared first so that an empty list leaves nothing stored, and importPayos then
             // yields an empty list.
-            AppSettings.TertiaryEndpoint = "";
+            AppSettings.StoredFixes = "";
 
             if (Enumerable.Any(l))
             {
@@ -207,7 +207,7 @@ namespace App.Services
                     x.Add(new XElement("Posizione", dat, lat, lon));
                 }
 
-                AppSettings.TertiaryEndpoint = x.ToString();
+                AppSettings.StoredFixes = x.ToString();
             }
         }
     }

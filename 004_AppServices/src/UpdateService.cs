@@ -115,7 +115,7 @@ namespace App.Services
         {
             // The stored message Id from the last load goes into the path, so the server returns
             // only newer messages.
-            string actionPath = string.Format(CultureInfo.InvariantCulture, "Active/APK/GetMessages/{0}", AppSettings.TimeoutSeconds);
+            string actionPath = string.Format(CultureInfo.InvariantCulture, "Active/APK/GetMessages/{0}", AppSettings.LastMessageId);
             using (HttpResponseMessage response = await _httpClient.GetAsync(actionPath))
             {
                 if (!response.IsSuccessStatusCode)
@@ -133,10 +133,10 @@ namespace App.Services
                     // Sorting by Id makes the last element the highest Id, which the next line
                     // stores as the cursor for the following call.
                     messageItems.Sort((x, y) => x.Id.CompareTo(y.Id));
-                    // The highest received Id is stored in TimeoutSeconds and sent on the next
+                    // The highest received Id is stored in LastMessageId and sent on the next
                     // request, so each call asks only for messages after it. Example: Ids 7, 3, 9
                     // are sorted to 3, 7, 9 and 9 is stored.
-                    AppSettings.TimeoutSeconds = messageItems[messageItems.Count - 1].Id;
+                    AppSettings.LastMessageId = messageItems[messageItems.Count - 1].Id;
                     foreach (NewsItem message in messageItems)
                     {
                         Shell.Messages.Add(message, false);
