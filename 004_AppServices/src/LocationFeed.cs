@@ -17,8 +17,8 @@ namespace App.Services
     [Export(typeof(ILocationService))]
     public sealed class LocationFeed : ILocationService
     {
-        private GeoPoint _oldPos;
-        private IReadOnlyList<LocationFix> _oldPayons;
+        private GeoPoint _location;
+        private IReadOnlyList<LocationFix> _fixes;
         private readonly IEventAggregator _ev;
         private readonly HttpClient _client;
 
@@ -34,8 +34,8 @@ namespace App.Services
             _ev = e;
             // Restoring writes the fields directly and bypasses the setters, so startup does not
             // rewrite the settings it has just read.
-            importPos();
-            importPayos();
+            restoreLocation();
+            restoreFixes();
         }
 
         /// <summary>
@@ -93,26 +93,26 @@ namespace App.Services
 
         public GeoPoint Location
         {
-            get { return _oldPos;}
+            get { return _location;}
             set
             {
                 // The value is persisted before the field is assigned; an invalid point clears the
                 // stored copy instead of writing it.
-                setOldPos(value);
-                _oldPos = value;
+                storeLocation(value);
+                _location = value;
             }
         }
 
         public IReadOnlyList<LocationFix> Points {
-            get { return _oldPayons; }
+            get { return _fixes; }
             set
             {
-                setOldPayons(value);
-                _oldPayons = value;
+                storeFixes(value);
+                _fixes = value;
             }
         }
 
-        private void importPos()
+        private void restoreLocation()
         {
             var s = AppSettings.StoredLocation;
             if (string.IsNullOrEmpty(s))
@@ -127,11 +127,11 @@ namespace App.Services
                 var lt = x.Element("Latitude");
                 var ln = x.Element("Longitude");
                 if (lt != null && ln != null)
-                    _oldPos = new GeoPoint((double)lt, (double)ln, AngleUnits.Degrees);
+                    _location = new GeoPoint((double)lt, (double)ln, AngleUnits.Degrees);
             }
         }
 
-        private static void setOldPos(GeoPoint pos)
+        private static void storeLocation(GeoPoint pos)
         {
             if (!pos.IsValid)
             {
@@ -152,10 +152,10 @@ namespace App.Services
             AppSettings.StoredLocation = x.ToString();
         }
 
-        private void importPayos()
+        private void restoreFixes()
         {
             // Starts empty so Points is never null when no list is stored.
-            _oldPayons = Enumerable.Empty<LocationFix>().ToList();
+            _fixes = Enumerable.Empty<LocationFix>().ToList();
             
             var s = AppSettings.StoredFixes;
             if (string.IsNullOrEmpty(s))
@@ -163,11 +163,11 @@ namespace App.Services
 
             var x = XDocument.Parse(s).Root;
             // A stored list with no root or another namespace value throws, which makes the
-            // constructor fail; importPos instead just skips such a value.
+            // constructor fail; restoreLocation instead just skips such a value.
             if (null == x || (string)x.Attribute(XNamespace.Xmlns + "xsi") != @"http://www.w3.org/2001/XMLSchema-instance")
                 throw new InvalidOperationException();
 
-            _oldPayons = x.Elements("Posizione")
+            _fixes = x.Elements("Posizione")
                 .Select(px => new LocationFix
                 {
                     Time = (DateTime)px.Element("Data"),
@@ -179,16 +179,16 @@ namespace App.Services
             {
                 var dat = p.Time;
                 var ds = dat.ToString();
-                object l1 = p.Position.Latitude.Degrees;
-                object l2 = p.Position.Longitude.Degrees;
+                object lat = p.Position.Latitude.Degrees;
+                object lon = p.Position.Longitude.Degrees;
 
-                Console.WriteLine("{0} {1} {2}", ds, l1, l2);
+                Console.WriteLine("{0} {1} {2}", ds, lat, lon);
             }
         }
 
-        private static void setOldPayons(IEnumerable<LocationFix> l)
+        private static void storeFixes(IEnumerable<LocationFix> l)
         {
-            // Cleared first so that an empty list leaves nothing stored, and importPayos then
+            // Cleared first so that an empty list leaves nothing stored, and restoreFixes then
             // yields an empty list.
             AppSettings.StoredFixes = "";
 

@@ -204,10 +204,10 @@ namespace App.Services
                 }
                 else
                 {
-                    XElement delTravelElement = (await response.Content.ReadAsAsync<XElement>()).Element("qrCodeBitmap");
-                    if (delTravelElement != null)
+                    XElement bitmapElement = (await response.Content.ReadAsAsync<XElement>()).Element("qrCodeBitmap");
+                    if (bitmapElement != null)
                     {
-                        SessionState.QrCodeUserBitmap = delTravelElement.Value;
+                        SessionState.QrCodeUserBitmap = bitmapElement.Value;
                     }
                 }
             }
