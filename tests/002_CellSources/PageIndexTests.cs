@@ -112,7 +112,7 @@ namespace Tests
             directory.AddItem(new CacheEntry { VersionNumber = new EditionNumber(2, 0) });
             directory.AddItem(new CacheEntry { VersionNumber = new EditionNumber(2, 3) });
 
-            directory.RefreshStatistics();
+            directory.KeepLatestEdition();
 
             Assert.Equal(new[] { "2.0", "2.3" }, directory.Items.Select(i => i.VersionNumber.ToString()));
             Assert.Equal(Path.Combine("AB", "AB1234", "2", "3"), ((CacheEntry)directory.Items.Last()).FullPath);

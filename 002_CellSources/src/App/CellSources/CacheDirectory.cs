@@ -70,11 +70,10 @@ namespace App.CellSources
         /// </summary>
         /// <param name="target">The item whose version is matched.</param>
         /// <returns>The number of items removed.</returns>
-        internal int GetItemIndex(CacheItem target)
+        internal int RemoveVersion(CacheItem target)
         {
-            // Despite its name this removes entries rather than finding an index; it returns the
-            // count removed, which is 0 or 1 because the set already holds at most one entry per
-            // version.
+            // Returns the count removed, which is 0 or 1 because the set already holds at most one
+            // entry per version.
             return _Entries.RemoveWhere(r => Equals(r.VersionNumber, target.VersionNumber));
         }
 
@@ -143,7 +142,7 @@ namespace App.CellSources
         /// <summary>
         /// Keeps only the items of the highest major version.
         /// </summary>
-        internal void RefreshStatistics()
+        internal void KeepLatestEdition()
         {
             // Max throws InvalidOperationException when the directory has no entries.
             int MaxVersionNumber = _Entries.Max(e => e.VersionNumber.MajorVersion);

@@ -120,7 +120,7 @@ namespace App.CellSources
 				collection.GetEntry(document.CellCode)
 					.AddItem(entry);
 				collection.GetEntry(document.CellCode)
-					.RefreshStatistics();
+					.KeepLatestEdition();
 			}
 
 			return collection;
@@ -187,7 +187,7 @@ namespace App.CellSources
 		/// <summary>
 		/// This method writes the catalogue to path; it does not read it.
 		/// </summary>
-		internal async Task LoadFileAsync(string path)
+		internal async Task RefreshAsync(string path)
 		{
 			this.LastUpdated = DateTime.UtcNow;
 			await serializationLock.WaitAsync();
@@ -267,7 +267,7 @@ namespace App.CellSources
 
 		/// <summary>
 		/// Adds the edition to the cell's directory, creating the directory on first use. It does
-		/// not call RefreshStatistics, unlike LoadDirectory.
+		/// not call KeepLatestEdition, unlike LoadDirectory.
 		/// </summary>
 		public CacheEntry AddRecord(ChartData data, ICellAcquisitionInfo source)
 		{
@@ -314,7 +314,7 @@ namespace App.CellSources
 			}
 		}
 
-		public int IndexOfItem(CacheItem item)
+		public int RemoveVersion(CacheItem item)
 		{
 			lock (syncRoot)
 			{
@@ -324,7 +324,7 @@ namespace App.CellSources
 				}
 
 				return entries[item.Parent.CellCode]
-					.GetItemIndex(item);
+					.RemoveVersion(item);
 			}
 		}
 
