@@ -11,9 +11,9 @@ namespace Support
 
         private CellNameText(string text) => this.text = text;
 
-        public static CellNameText ToDataServerId(string text) => new CellNameText(text);
+        public static CellNameText From(string text) => new CellNameText(text);
 
-        public static string ToDataServerId(CellNameText name) => name.text;
+        public static string ToText(CellNameText name) => name.text;
 
         public bool Equals(CellNameText other) => string.Equals(text, other.text, StringComparison.Ordinal);
 

@@ -26,13 +26,13 @@ namespace Zalvedor.Core.Enc
 			{
 				throw new ArgumentException(nameof(cellName));
 			}
-			var name = CellNameText.ToDataServerId(cellName);
+			var name = CellNameText.From(cellName);
 			
 				_name = name;
 			_version = cellVersion;
 		}
 
-		public string Name => CellNameText.ToDataServerId(_name);
+		public string Name => CellNameText.ToText(_name);
 
 		public CellVersion Version => _version;
 

@@ -27,7 +27,7 @@ namespace Zalvedor.Core.Enc.Exchange
         {
             // The server id is converted here and converted again by DataServerId, so the getter
             // returns the converted form of the stored value.
-            _pubServerId          = CellNameText.ToDataServerId(dataServerId);
+            _pubServerId          = CellNameText.From(dataServerId);
             _weekOfIssue          = weekOfIssue;
             _issueDate            = issueDate;
             _mediaType            = mediaType;
@@ -38,7 +38,7 @@ namespace Zalvedor.Core.Enc.Exchange
             _records              = mediaRecords;
         }
 
-        public String DataServerId => CellNameText.ToDataServerId(_pubServerId);
+        public String DataServerId => CellNameText.ToText(_pubServerId);
 
         public String WeekOfIssue => _weekOfIssue;
 

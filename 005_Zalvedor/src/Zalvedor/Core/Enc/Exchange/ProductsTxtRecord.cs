@@ -43,7 +43,7 @@ namespace Zalvedor.Core.Enc.Exchange
 			// The cell name is the first 8 characters of the product name. A name shorter than 8
 			// characters throws ArgumentOutOfRangeException, and a null name throws
 			// NullReferenceException.
-			this.cellName = CellNameText.ToDataServerId(productName.Substring(0, 8));
+			this.cellName = CellNameText.From(productName.Substring(0, 8));
 			this.baseIssueDate = baseIssueDate;
 			this.baseEdition = baseEdition;
 			this.updateIssueDate = updateIssueDate;
@@ -66,7 +66,7 @@ namespace Zalvedor.Core.Enc.Exchange
 
 		public string GetCellName()
 		{
-			return CellNameText.ToDataServerId(cellName);
+			return CellNameText.ToText(cellName);
 		}
 
 		/// <summary>

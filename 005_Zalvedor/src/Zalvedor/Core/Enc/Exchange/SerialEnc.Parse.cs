@@ -27,8 +27,8 @@ namespace Zalvedor.Core.Enc.Exchange
 				throw new InvalidDataException("SERIAL.ENC has an unknown exchange set type: " + type.ToString());
 			var formatVersion = SpanParser.TakeChars(ref s, 5).Trim().ToString();
 			var volumeId = VolumeId.Parse(SpanParser.TakeChars(ref s, 6));
-			return new SerialEnc(CellNameText.ToDataServerId(dataServerId), week, date, mediaType,
-				CellNameText.ToDataServerId(formatVersion), volumeId);
+			return new SerialEnc(CellNameText.From(dataServerId), week, date, mediaType,
+				CellNameText.From(formatVersion), volumeId);
 		}
 	}
 }

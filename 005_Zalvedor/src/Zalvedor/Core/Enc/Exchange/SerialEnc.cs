@@ -27,7 +27,7 @@ namespace Zalvedor.Core.Enc.Exchange
 		public string DataServerId
 		{
 			// The id is stored as CellNameText and converted back to a string on every read.
-			get { return CellNameText.ToDataServerId(dataServerId); }
+			get { return CellNameText.ToText(dataServerId); }
 		}
 
 		public string Week
@@ -65,7 +65,7 @@ namespace Zalvedor.Core.Enc.Exchange
 
 		public string FormatVersion
 		{
-			get { return CellNameText.ToDataServerId(formatVersion); }
+			get { return CellNameText.ToText(formatVersion); }
 		}
 
 		public VolumeId ExchangeSetNumber

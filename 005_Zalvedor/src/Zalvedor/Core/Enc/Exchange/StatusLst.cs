@@ -27,7 +27,7 @@ namespace Zalvedor.Core.Enc.Exchange
 
         public string DataServerId
         {
-            get { return CellNameText.ToDataServerId(dataServerId); }
+            get { return CellNameText.ToText(dataServerId); }
         }
 
         public DateTime IssueDate
@@ -37,7 +37,7 @@ namespace Zalvedor.Core.Enc.Exchange
 
         public string Week
         {
-            get { return CellNameText.ToDataServerId(week); }
+            get { return CellNameText.ToText(week); }
         }
 
         public IReadOnlyList<StatusLstRecord> Records
@@ -66,10 +66,10 @@ namespace Zalvedor.Core.Enc.Exchange
             using (var sr = new StreamReader(fs, Encoding.ASCII))
             {
                 var s = sr.ReadLine().AsSpan();
-                var dsId = CellNameText.ToDataServerId(SpanParser.TakeChars(ref s, 2).ToString());
+                var dsId = CellNameText.From(SpanParser.TakeChars(ref s, 2).ToString());
                 // The week is taken as a 10-character field and trimmed before conversion, so
                 // padding spaces never reach the stored value.
-                var week = CellNameText.ToDataServerId(SpanParser.TakeChars(ref s, 10).Trim().ToString());
+                var week = CellNameText.From(SpanParser.TakeChars(ref s, 10).Trim().ToString());
                 // Only UPDATE media in format 02 are accepted; any other header throws before a
                 // record is read, which matches the constructor's rule.
                 if (!SpanParser.TakeChars(ref s, 10).Trim().SequenceEqual(@"UPDATE 02".AsSpan()))
@@ -115,9 +115,9 @@ namespace Zalvedor.Core.Enc.Exchange
 
             public MediaLocation BaseMediaNumber => baseMediaNumber;
 
-            public string? DataServerId => CellNameText.ToDataServerId(dataServerId);
+            public string? DataServerId => CellNameText.ToText(dataServerId);
 
-            public string? WeekOfIssue => CellNameText.ToDataServerId(weekOfIssue);
+            public string? WeekOfIssue => CellNameText.ToText(weekOfIssue);
 
             public string? UserInfo => userInfo;
 
@@ -138,7 +138,7 @@ namespace Zalvedor.Core.Enc.Exchange
                 // The rest of the line after the date is discarded. An empty or bad date becomes
                 // DateTime.MinValue.
                 var issueDate = SpanParser.ParseNullableDate(SpanParser.SplitUntil(s, ',', out _), @"yyyyMMdd").GetValueOrDefault().Date;
-                return new StatusLstRecord(baseMediaNumber, CellNameText.ToDataServerId(ds), CellNameText.ToDataServerId(week), userinfo, issueDate);
+                return new StatusLstRecord(baseMediaNumber, CellNameText.From(ds), CellNameText.From(week), userinfo, issueDate);
             }
         }
     }
