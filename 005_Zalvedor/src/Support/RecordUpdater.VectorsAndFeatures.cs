@@ -34,7 +34,7 @@ namespace Support
 			else if (field.Tag == Tag.VRID)
 				ReadVRID(in record);
 			else if (field.Tag == Tag.FRID)
-				ReadFIDL(in record);
+				ReadFRID(in record);
 			else
 				UnrecognizedField(field.Tag);
 			return true;
@@ -73,7 +73,7 @@ namespace Support
 					_logger?.VectorDeleted(in deleted);
 					break;
 				case UpdateInstructionType.Modify:
-					ReadVectorRecord(in record, in vrid);
+					UpdateVectorRecord(in record, in vrid);
 					break;
 				default:
 					UpdateInstructionOutOfSequence();
@@ -115,7 +115,7 @@ namespace Support
 		/// <summary>
 		/// Builds a new feature from FOID, attributes and pointers.
 		/// </summary>
-		private void ReadFeature(in RecordHandle record, in FRIDField frid)
+		private void InsertFeatureRecord(in RecordHandle record, in FRIDField frid)
 		{
 			LongName longName = default;
 			var attributes = ListBuilder<AttributeField>.New();
@@ -131,7 +131,7 @@ namespace Support
 				else if (field.Tag == Tag.NATF)
 					AddOrModifyAttributes(attributes, in field, _store.State.DSSI.NALL == 2);
 				else if (field.Tag == Tag.FFPT)
-					ReadSpatialPointers(featurePointers, in field);
+					ReadFeaturePointers(featurePointers, in field);
 				else if (field.Tag == Tag.FSPT)
 					ReadSpatialPointers(spatialPointers, in field);
 				else
@@ -165,7 +165,7 @@ namespace Support
 				else if (field.Tag == Tag.FFPC)
 					featurePointerUpdate = ReadUpdateInstruction(ref field);
 				else if (field.Tag == Tag.FFPT)
-					ReadSpatialPointers(featurePointers, in field);
+					ReadFeaturePointers(featurePointers, in field);
 				else if (field.Tag == Tag.FSPC)
 					spatialPointerUpdate = ReadUpdateInstruction(ref field);
 				else if (field.Tag == Tag.FSPT)

@@ -20,7 +20,7 @@ namespace Support
 		/// <summary>
 		/// Attribute value that marks deletion of that attribute.
 		/// </summary>
-		private const int attrSizeMarker = 0x7F; // del
+		private const int attrDeleteMarker = 0x7F; // del
 
 		private readonly S57Store _store;
 		private readonly IRecordUpdateLogger _logger;
@@ -71,20 +71,20 @@ namespace Support
 				return state;
 			});
 		}
-		private void ReadFIDL(in RecordHandle record)
+		private void ReadFRID(in RecordHandle record)
 		{
-			var fidl = record[1].As<FRIDField>();
-			switch (fidl.RUIN)
+			var frid = record[1].As<FRIDField>();
+			switch (frid.RUIN)
 			{
 				case UpdateInstructionType.Insert:
-					ReadFeature(in record, in fidl);
+					InsertFeatureRecord(in record, in frid);
 					break;
 				case UpdateInstructionType.Delete:
-					var deleted = _store.RemoveFeature(fidl.Name);
+					var deleted = _store.RemoveFeature(frid.Name);
 					_logger?.FeatureDeleted(ref deleted);
 					break;
 				case UpdateInstructionType.Modify:
-					UpdateFeature(in record, in fidl);
+					UpdateFeature(in record, in frid);
 					break;
 				default:
 					UpdateInstructionOutOfSequence();
@@ -95,7 +95,7 @@ namespace Support
 		/// Applies one vector update. The conversion factors must be nonzero before any SG2D or
 		/// SG3D is scaled. The stored version must be exactly one less than RVER.
 		/// </summary>
-		private void ReadVectorRecord(in RecordHandle record, in VRIDField vrid)
+		private void UpdateVectorRecord(in RecordHandle record, in VRIDField vrid)
 		{
 			if (_store.State.CommonPointCoordinateConversionFactorX == 0
 				|| _store.State.CommonPointCoordinateConversionFactorY == 0)
@@ -216,8 +216,8 @@ namespace Support
 				{
 					var at = builderEnumerator.Current;
 					var v = at.Value;
-					if (v != null && v.Length == 1 && v[0] == attrSizeMarker)
-					{ // attribute field is set to size marker to mean unset
+					if (v != null && v.Length == 1 && v[0] == attrDeleteMarker)
+					{ // attribute field is set to the delete marker to mean unset
 						if (!attrDict.Remove(at.Code))
 							throw new InvalidOperationException($"Attrib {at.Code} is not present in the vector to be removed");
 					}
@@ -301,7 +301,7 @@ namespace Support
 		/// Each entry is a LongName, then a relationship, then a basic-text mask. Reading stops
 		/// when no further name can be read.
 		/// </summary>
-		private static void ReadSpatialPointers(ListBuilder<FeaturePtr> updates, in FieldHandle field)
+		private static void ReadFeaturePointers(ListBuilder<FeaturePtr> updates, in FieldHandle field)
 		{
 			var reader = field.ReadContent();
 			while (reader.TryRead<LongName>(out var name))
