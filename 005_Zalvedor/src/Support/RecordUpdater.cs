@@ -307,7 +307,7 @@ namespace Support
 			while (reader.TryRead<LongName>(out var name))
 			{
 				var usag = reader.Read<Relationship>();
-				var mask = (string)reader.ReadBasicText();
+				var mask = reader.ReadBasicText();
 				updates.Add(new FeaturePtr(name, usag, mask));
 			}
 		}

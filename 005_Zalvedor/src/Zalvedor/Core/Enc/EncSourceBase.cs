@@ -87,11 +87,9 @@ namespace Zalvedor.Core.Enc
                 diagnosticSource.StartActivity(activity, null);
             }
 
-            ICell result = null;
             try
             {
-                result = LoadCell(cellHandle, ct);
-                return result;
+                return LoadCell(cellHandle, ct);
             }
             catch (OperationCanceledException)
             {
@@ -130,11 +128,9 @@ namespace Zalvedor.Core.Enc
                 diagnosticSource.StartActivity(activity, null);
             }
 
-            ICell result = null;
             try
             {
-                result = await LoadCellAsync(cellHandle, ct).ConfigureAwait(false);
-                return result;
+                return await LoadCellAsync(cellHandle, ct).ConfigureAwait(false);
             }
             catch (OperationCanceledException)
             {
@@ -189,8 +185,7 @@ namespace Zalvedor.Core.Enc
                 // filled index.
                 if (!IsReady)
                     return Enumerable.Empty<CellInfoBase>();
-                var handles = CellMap.Values;
-                return handles;
+                return CellMap.Values;
             }
         }
 
@@ -206,8 +201,7 @@ namespace Zalvedor.Core.Enc
             // Returns nothing until the source is ready.
             if (!IsReady)
                 return Enumerable.Empty<CellInfoBase>();
-            var found = SpatialIndex.Search(ref boundingBox);
-            return found;
+            return SpatialIndex.Search(ref boundingBox);
         }
 
         protected void AddCells(IEnumerable<CellInfoBase> handles)

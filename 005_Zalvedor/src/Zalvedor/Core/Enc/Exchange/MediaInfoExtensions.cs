@@ -19,8 +19,7 @@ namespace Zalvedor.Core.Enc.Exchange {
 
             string server = ((IMediaSetInfo)info).ToFriendlyString();
             // A missing publication date prints as the default DateTime.
-            var s = $"{name},{server},{info.Volume.Number},{info.Volume.Total},{info.PublicationDate ?? default}";
-            return s;
+            return $"{name},{server},{info.Volume.Number},{info.Volume.Total},{info.PublicationDate ?? default}";
         }
         public static IMediaInfo[] GetRequiredMedia(this IMediaSetInfo mediaSet, UpdateStatusReport pus) {
             return GetRequiredMedia(mediaSet, pus.RequiredMedia);
