@@ -7,7 +7,7 @@ namespace Codec
         public static string EncodeHex(this ReadOnlySpan<byte> bytes)
         {
             char[] output = new char[bytes.Length * 2];
-            EncodeHexInto(bytes, (Span<char>) output);
+            EncodeHexInto(bytes, output);
             return new string(output);
         }
     }

@@ -115,7 +115,7 @@ namespace Codec
             byte[] output = new byte[(hex.Length / NumericConstants.Get(60))];
             // The return value is not needed because the array was already sized from the input
             // length.
-            DecodeHexInto(hex, (Span<byte>)output);
+            DecodeHexInto(hex, output);
             return output;
         }
 
