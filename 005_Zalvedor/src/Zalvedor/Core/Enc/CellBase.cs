@@ -74,7 +74,7 @@ namespace Zalvedor.Core.Enc
 				{
 					// Meta feature object code 301: each one adds an area with its CSCALE
 					// attribute read as an unsigned scale.
-					case 301:
+					case ObjectCode.M_CSCL:
 						{
 							var area = GetArea(feat);
 							_compAreas.Add(new CompilationScaleArea(area, feat.GetAttribute(AttributeCode.CSCALE).GetValueAsUInt32()));
@@ -82,7 +82,7 @@ namespace Zalvedor.Core.Enc
 						}
 					// Object code 302: CATCOV equal to "1" marks the area as covered; any other
 					// value marks it as not covered.
-					case 302:
+					case ObjectCode.M_COVR:
 						{
 							var area = GetArea(feat);
 							var cvga = new CoverageArea(area, feat.GetAttribute(AttributeCode.CATCOV).Value == "1");

@@ -114,7 +114,7 @@ namespace Zalvedor.Core.Enc
 
             // Features without geometry are grouped as "feat", and point features with object code
             // 129 as "lite"; every other primitive prints its enum name.
-            builder.WriteLine(fwAttrSeparator + "Name: " + fw.Name.RecordType.ToString() + "-" + fw.Name.Id.ToString(Constants.NameFormat) + " Group: " + (fw.Primitive == Primitive.NoGeometry ? "feat" : (fw.Primitive == Primitive.Point && fw.ObjectCode == 129 ? "lite" : fw.Primitive.ToString())) + " Category: " + ((byte)fw.Group) + " Version: " + fw.RecordVersion.ToString());
+            builder.WriteLine(fwAttrSeparator + "Name: " + fw.Name.RecordType.ToString() + "-" + fw.Name.Id.ToString(Constants.NameFormat) + " Group: " + (fw.Primitive == Primitive.NoGeometry ? "feat" : (fw.Primitive == Primitive.Point && fw.ObjectCode == ObjectCode.SOUNDG ? "lite" : fw.Primitive.ToString())) + " Category: " + ((byte)fw.Group) + " Version: " + fw.RecordVersion.ToString());
 
             // The feature catalogue lookup is used directly, so its result must carry an acronym
             // and name for every object code present.
