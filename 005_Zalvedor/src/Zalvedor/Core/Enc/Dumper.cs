@@ -89,12 +89,12 @@ namespace Zalvedor.Core.Enc
         }
         static void dump(TextWriter textWriter, ICoordinates<SoundingPoint> soundings, bool full = false)
         {
-            foreach (var s1 in soundings.EnumerateCoordinates(Orientation.Forward))
+            foreach (var sounding in soundings.EnumerateCoordinates(Orientation.Forward))
             {
-                var c = s1._point;
+                var c = sounding._point;
                 // Depth is scaled by ten and truncated toward zero, so 12.37 becomes 123 and -0.05
                 // becomes 0; a fraction below a tenth is lost.
-                var v = (int)(s1._ve3d * 10f);
+                var v = (int)(sounding._ve3d * 10f);
 
                 var fwPtrSeparator = full ? Constants.UKHO_PtrIndentation : Constants.PtrIndentation;
 

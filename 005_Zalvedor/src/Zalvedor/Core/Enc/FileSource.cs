@@ -48,9 +48,9 @@ namespace Zalvedor.Core.Enc {
 
             // Falls back to a search that also accepts wildcard names; more than one match throws
             // from SingleOrDefault.
-            var path2 = Directory.EnumerateFiles(encRoot, name).SingleOrDefault();
-            if (path2 != null) {
-                return File.OpenRead(path2);
+            var match = Directory.EnumerateFiles(encRoot, name).SingleOrDefault();
+            if (match != null) {
+                return File.OpenRead(match);
             }
 
             throw new FileNotFoundException("File "+name+" could not be found in path "+encRoot, name);
@@ -107,7 +107,7 @@ namespace Zalvedor.Core.Enc {
         /// Replaces every character not allowed in a file name with '-', turning a relative path
         /// such as "a\b.000" into "a-b.000" so it fits in a single folder.
         /// </summary>
-        static string GetHashedName(string str) {
+        static string ToFlatFileName(string str) {
             var invalid = Path.GetInvalidFileNameChars();
             return new String(str.Select(ch => invalid.Contains(ch) ? '-' : ch).ToArray());
         }
@@ -141,7 +141,7 @@ namespace Zalvedor.Core.Enc {
             var relPath = path.Substring(encRoot.Length + 1);
             // Each cell file maps to exactly one flat cache file in dataRoot, so two relative
             // paths that differ only in invalid filename characters share one cache file.
-            return Path.Combine(dataRoot, GetHashedName(relPath) + ".cache.json");
+            return Path.Combine(dataRoot, ToFlatFileName(relPath) + ".cache.json");
         }
 
         CellHandle TryReadCacheFile(string[] files) {
