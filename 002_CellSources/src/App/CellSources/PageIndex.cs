@@ -423,9 +423,9 @@ namespace App.CellSources
 			}
 
 			data.Read();
-			if (DateTime.TryParse(data.Value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var date2))
+			if (DateTime.TryParse(data.Value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var regenerated))
 			{
-				this.LastRegenerated = date2;
+				this.LastRegenerated = regenerated;
 			}
 
 			data.Read();
