@@ -25,11 +25,11 @@ namespace App.Checksums
 				return arg?.ToString () ?? string.Empty;
 			}
 
-			var byteAmount = (int) arg;
+			var count = (int) arg;
 			// Only 1 is singular: 1 gives "1 file", while 0 and 2 give "0 files" and "2 files".
-			var determiner = byteAmount == 1 ? 0 : 1;
+			var choice = count == 1 ? 0 : 1;
 
-			return $"{byteAmount.ToString ()} {suffixes[determiner]}";
+			return $"{count.ToString ()} {suffixes[choice]}";
 		}
 	}
 }
