@@ -15,10 +15,9 @@ namespace AutoUpdater
         /// <summary>
         /// Force defaults to false, so callers must opt in to a forced refresh.
         /// </summary>
-        public RefreshRequest(Port logMessageType, bool force = false)
+        public RefreshRequest(Port type, bool force = false)
         {
-            // The constructor argument is stored as Type, a Port, despite its parameter name.
-            Type = logMessageType;
+            Type = type;
             Force = force;
         }
 
