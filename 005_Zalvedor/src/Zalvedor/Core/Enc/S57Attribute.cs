@@ -101,10 +101,10 @@ namespace Zalvedor.Core.Enc
                     // failed date formats return the raw Value.
                     if (IsDateTimeAttribute())
                     {
-                        var hab = FormatDate(cultureInfo);
-                        if (hab != null)
+                        var formattedDate = FormatDate(cultureInfo);
+                        if (formattedDate != null)
                         {
-                            return hab;
+                            return formattedDate;
                         }
                     }
                     break;
