@@ -25,11 +25,11 @@ namespace App.CellSources {
         }
         public static bool PersistCache {
             get {
-                bool defaultValue;
+                bool stored;
                 // A missing or unparsable setting reads as false, so the cache is filled only when
                 // the setting is explicitly true.
-                if (bool.TryParse(CoreServices.Settings.GetValue("perform_populate_cache"), out defaultValue))
-                    return defaultValue;
+                if (bool.TryParse(CoreServices.Settings.GetValue("perform_populate_cache"), out stored))
+                    return stored;
                 else
                     return false;
             }
