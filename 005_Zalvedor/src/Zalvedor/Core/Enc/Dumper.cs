@@ -89,12 +89,12 @@ namespace Zalvedor.Core.Enc
         }
         static void dump(TextWriter textWriter, ICoordinates<SoundingPoint> soundings, bool full = false)
         {
-            foreach (var s1 in soundings.EnumerateCoordinates(Orientation.Forward))
+            foreach (var sounding in soundings.EnumerateCoordinates(Orientation.Forward))
             {
-                var c = s1._point;
+                var c = sounding._point;
                 // Depth is scaled by ten and truncated toward zero, so 12.37 becomes 123 and -0.05
                 // becomes 0; a fraction below a tenth is lost.
-                var v = (int)(s1._ve3d * 10f);
+                var v = (int)(sounding._ve3d * 10f);
 
                 var fwPtrSeparator = full ? Constants.UKHO_PtrIndentation : Constants.PtrIndentation;
 
@@ -114,7 +114,7 @@ namespace Zalvedor.Core.Enc
 
             // Features without geometry are grouped as "feat", and point features with object code
             // 129 as "lite"; every other primitive prints its enum name.
-            builder.WriteLine(fwAttrSeparator + "Name: " + fw.Name.RecordType.ToString() + "-" + fw.Name.Id.ToString(Constants.NameFormat) + " Group: " + (fw.Primitive == Primitive.NoGeometry ? "feat" : (fw.Primitive == Primitive.Point && fw.ObjectCode == 129 ? "lite" : fw.Primitive.ToString())) + " Category: " + ((byte)fw.Group) + " Version: " + fw.RecordVersion.ToString());
+            builder.WriteLine(fwAttrSeparator + "Name: " + fw.Name.RecordType.ToString() + "-" + fw.Name.Id.ToString(Constants.NameFormat) + " Group: " + (fw.Primitive == Primitive.NoGeometry ? "feat" : (fw.Primitive == Primitive.Point && fw.ObjectCode == ObjectCode.SOUNDG ? "lite" : fw.Primitive.ToString())) + " Category: " + ((byte)fw.Group) + " Version: " + fw.RecordVersion.ToString());
 
             // The feature catalogue lookup is used directly, so its result must carry an acronym
             // and name for every object code present.
