@@ -10,7 +10,7 @@ namespace App
         {
             string info = Title;
             info += "\r\n\r\nFileVersion: " + Lanbezo.App.Resources.FileVersion + "\r\n";
-            info += "UCS-X v." + GeoConverter.UcsxVersion;
+            info += "UCS-X v." + ClientAssembly.UcsxVersion;
             info += GetStakeholderInfo();
             info += GetLicenceInfo();
             info += GetLeasingInfo();

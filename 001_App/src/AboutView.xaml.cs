@@ -74,7 +74,7 @@ namespace App
                 _aboutInfo = "About Info";
 
                 _aboutInfo += "\r\n\r\nFileVersion: " + Lanbezo.App.Resources.FileVersion + "\r\n";
-                _aboutInfo += "UCS-X v." + GeoConverter.UcsxVersion;
+                _aboutInfo += "UCS-X v." + ClientAssembly.UcsxVersion;
             }
             else
             {

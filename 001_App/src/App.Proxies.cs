@@ -14,128 +14,128 @@ using Microsoft.Win32;
 namespace App
 {
     // Message log (DocumentStore) and the XML it writes.
-    internal sealed class StaticHolder138
+    internal sealed class ReadOnlyDocuments
     {
-        internal static IEnumerable<DocumentItem> Invoke(List<DocumentItem> items) { return items.AsReadOnly(); }
+        internal static IEnumerable<DocumentItem> Of(List<DocumentItem> items) { return items.AsReadOnly(); }
     }
-    internal sealed class HelpIndex
+    internal sealed class DocumentListClear
     {
-        internal static void Invoke(List<DocumentItem> items) { items.Clear(); }
+        internal static void Clear(List<DocumentItem> items) { items.Clear(); }
     }
-    internal sealed class SingletonHolder020
+    internal sealed class FileRemoval
     {
-        internal static void Invoke(string path) { File.Delete(path); }
+        internal static void Delete(string path) { File.Delete(path); }
     }
-    internal sealed class StateHolder043
+    internal sealed class ListAppend
     {
-        internal static void Invoke<T>(List<T> list, T item) { list.Add(item); }
+        internal static void Add<T>(List<T> list, T item) { list.Add(item); }
     }
-    internal sealed class StaticHolder005
+    internal sealed class ListExtend
     {
-        internal static void Invoke<T>(List<T> list, List<T> items) { list.AddRange(items); }
+        internal static void AddRange<T>(List<T> list, List<T> items) { list.AddRange(items); }
     }
-    internal sealed class InstanceHolder126
+    internal sealed class XmlNames
     {
-        internal static XName Invoke(string name) { return XName.Get(name); }
+        internal static XName Get(string name) { return XName.Get(name); }
     }
-    internal sealed class SharedHolder091
+    internal sealed class ElementFactory
     {
-        internal static XElement Invoke(XName name, object content) { return new XElement(name, content); }
+        internal static XElement Create(XName name, object content) { return new XElement(name, content); }
     }
-    internal sealed class LicenseValidator
+    internal sealed class ElementArrayFactory
     {
-        internal static XElement Invoke(XName name, object[] content) { return new XElement(name, content); }
+        internal static XElement Create(XName name, object[] content) { return new XElement(name, content); }
     }
-    internal sealed class StaticInstanceHolder59
+    internal sealed class DocumentTimestamp
     {
-        internal static DateTime Invoke(DocumentItem item) { return item.Timestamp; }
+        internal static DateTime Get(DocumentItem item) { return item.Timestamp; }
     }
-    internal sealed class SingletonHolder0852
+    internal sealed class DocumentMessage
     {
-        internal static string Invoke(DocumentItem item) { return item.Message; }
+        internal static string Get(DocumentItem item) { return item.Message; }
     }
-    internal sealed class StateHolder129
+    internal sealed class DocumentLogFile
     {
-        internal static string Invoke(DocumentItem item) { return item.LogFile; }
+        internal static string Get(DocumentItem item) { return item.LogFile; }
     }
-    internal sealed class InstanceHolder137
+    internal sealed class FileAppend
     {
-        internal static void Invoke(string path, string text) { File.AppendAllText(path, text); }
+        internal static void AppendAllText(string path, string text) { File.AppendAllText(path, text); }
     }
-    internal sealed class StaticHolder143
+    internal sealed class ElementXmlText
     {
-        internal static string Invoke(XElement element, SaveOptions options) { return element.ToString(options); }
-        internal static string Call(XElement element, SaveOptions options) { return element.ToString(options); }
+        internal static string Get(XElement element, SaveOptions options) { return element.ToString(options); }
+        internal static string Read(XElement element, SaveOptions options) { return element.ToString(options); }
     }
-    internal sealed class StaticHolder128
+    internal sealed class FileCheck
     {
-        internal static bool Invoke(string path) { return File.Exists(path); }
+        internal static bool Exists(string path) { return File.Exists(path); }
     }
-    internal sealed class SingletonHolder097
+    internal sealed class ReaderSettingsFactory
     {
-        internal static XmlReaderSettings Invoke() { return new XmlReaderSettings(); }
+        internal static XmlReaderSettings Create() { return new XmlReaderSettings(); }
     }
-    internal sealed class SingletonHolder106
+    internal sealed class XmlReaderFactory
     {
-        internal static XmlReader Invoke(string path, XmlReaderSettings settings) { return XmlReader.Create(path, settings); }
+        internal static XmlReader Create(string path, XmlReaderSettings settings) { return XmlReader.Create(path, settings); }
     }
-    internal sealed class StateHolder089
+    internal sealed class ReaderStep
     {
-        internal static bool Invoke(XmlReader reader) { return reader.Read(); }
+        internal static bool Read(XmlReader reader) { return reader.Read(); }
     }
-    internal sealed class SingletonHolder001
+    internal sealed class ReaderNodeType
     {
-        internal static XmlNodeType Invoke(XmlReader reader) { return reader.NodeType; }
+        internal static XmlNodeType Get(XmlReader reader) { return reader.NodeType; }
     }
-    internal sealed class InstanceHolder060
+    internal sealed class ReaderNodeName
     {
-        internal static string Invoke(XmlReader reader) { return reader.Name; }
+        internal static string Get(XmlReader reader) { return reader.Name; }
     }
-    internal sealed class SingletonHolder0552
+    internal sealed class TextEquality
     {
-        internal static bool Invoke(string a, string b) { return string.Equals(a, b); }
+        internal static bool Equal(string a, string b) { return string.Equals(a, b); }
     }
     internal sealed class XElementCaster
     {
         internal static XElement AsXElement(XNode node) { return node as XElement; }
     }
-    internal sealed class StaticHolder107
+    internal sealed class ChildElement
     {
-        internal static XElement Invoke(XElement element, XName name) { return element.Element(name); }
-        internal static XElement Call(XElement element, XName name) { return element.Element(name); }
+        internal static XElement Get(XElement element, XName name) { return element.Element(name); }
+        internal static XElement Read(XElement element, XName name) { return element.Element(name); }
     }
-    internal sealed class StaticHolder084
+    internal sealed class ElementValue
     {
-        internal static string Invoke(XElement element) { return element.Value; }
-        internal static string Call(XElement element) { return element.Value; }
+        internal static string Get(XElement element) { return element.Value; }
+        internal static string Read(XElement element) { return element.Value; }
     }
-    internal sealed class ThrottleController
+    internal sealed class TimestampSetter
     {
-        internal static void Invoke(DocumentItem item, string value) { item.Timestamp = XmlConvert.ToDateTime(value, XmlDateTimeSerializationMode.RoundtripKind); }
-        internal static void Apply(DocumentItem item, DateTime value) { item.Timestamp = value; }
+        internal static void SetFromXml(DocumentItem item, string value) { item.Timestamp = XmlConvert.ToDateTime(value, XmlDateTimeSerializationMode.RoundtripKind); }
+        internal static void Set(DocumentItem item, DateTime value) { item.Timestamp = value; }
     }
-    internal sealed class SingletonHolder0982
+    internal sealed class MessageSetter
     {
-        internal static void Invoke(DocumentItem item, string value) { item.Message = value; }
-        internal static void Apply(DocumentItem item, string value) { item.Message = value; }
+        internal static void Set(DocumentItem item, string value) { item.Message = value; }
+        internal static void Assign(DocumentItem item, string value) { item.Message = value; }
     }
-    internal sealed class SingletonHolder119
+    internal sealed class LogFileSetter
     {
-        internal static void Invoke(DocumentItem item, string value) { item.LogFile = value; }
-        internal static void Apply(DocumentItem item, string value) { item.LogFile = value; }
+        internal static void Set(DocumentItem item, string value) { item.LogFile = value; }
+        internal static void Assign(DocumentItem item, string value) { item.LogFile = value; }
     }
-    internal sealed class SingletonHolder050
+    internal sealed class TextAndRegistry
     {
-        internal static string Invoke(object first, object second) { return string.Concat(first, second); }
+        internal static string Concat(object first, object second) { return string.Concat(first, second); }
         /// <summary>The per-user settings key named by the entry, for the program's assembly.</summary>
         internal static RegistryKey Open(string keyFormat, Assembly assembly) { return Registry.CurrentUser.CreateSubKey(string.Format(CultureInfo.InvariantCulture, keyFormat, assembly.GetName().Name)); }
     }
     // Settings store.
-    internal sealed class ResourceWriter
+    internal sealed class RegistryValueWriter
     {
         internal static void Write(RegistryKey key, string name, string value) { key.SetValue(name, value); }
     }
-    internal sealed class StateHolder045
+    internal sealed class RegistryValueReader
     {
         internal static object Read(RegistryKey key, string name, object defaultValue) { return key.GetValue(name, defaultValue); }
     }
@@ -144,59 +144,59 @@ namespace App
         internal static string CastToString(object value) { return (string)value; }
     }
     // Loggers and error text.
-    internal sealed class SettingsViewTypeHandleProvider
+    internal sealed class AppTypeHandle
     {
-        internal static RuntimeTypeHandle GetSettingsViewHandle() { return typeof(App2).TypeHandle; }
+        internal static RuntimeTypeHandle Get() { return typeof(App2).TypeHandle; }
     }
-    internal sealed class SingletonHolder0652
+    internal sealed class TypeFromHandle
     {
-        internal static Type Invoke(RuntimeTypeHandle handle) { return Type.GetTypeFromHandle(handle); }
+        internal static Type Get(RuntimeTypeHandle handle) { return Type.GetTypeFromHandle(handle); }
     }
-    internal sealed class StateHolder003
+    internal sealed class ErrorLog
     {
-        internal static void Invoke(ILog log, string message) { log.Error(message); }
+        internal static void Write(ILog log, string message) { log.Error(message); }
     }
-    internal sealed class SingletonHolder0932
+    internal sealed class LogMessageFormat
     {
-        internal static string Invoke(Exception ex, string activity, string technical) { return Lanbezo.Core.Exceptions.ExceptionFormatter.FormatLogMessage(ex, activity, technical); }
+        internal static string Format(Exception ex, string activity, string technical) { return Lanbezo.Core.Exceptions.ExceptionFormatter.FormatLogMessage(ex, activity, technical); }
     }
     // Views.
-    internal sealed class InstanceHolder051
+    internal sealed class ElementResources
     {
         internal static void Attach(FrameworkElement element, ResourceDictionary resources) { element.Resources = resources; }
     }
-    internal sealed class StateHolder001
+    internal sealed class ElementDataContext
     {
         internal static void Assign(FrameworkElement element, object dataContext) { element.DataContext = dataContext; }
     }
-    internal sealed class StaticHolder106
+    internal sealed class MainViewModelSetup
     {
-        internal static void Invoke(MainViewModel viewModel) { viewModel.Initialize(); }
+        internal static void Initialize(MainViewModel viewModel) { viewModel.Initialize(); }
     }
     internal sealed class ComponentInitializer
     {
         internal static void Initialize(BusyIndicator indicator) { indicator.InitializeComponent(); }
     }
-    internal sealed class FeatherHolder
+    internal sealed class ComponentLoader
     {
         internal static void LoadComponent(object component, Uri resourceLocator) { Application.LoadComponent(component, resourceLocator); }
     }
-    internal sealed class SingletonHolder023
+    internal sealed class DesignModeCheck
     {
-        internal static bool Invoke(DependencyObject element) { return System.ComponentModel.DesignerProperties.GetIsInDesignMode(element); }
+        internal static bool IsActive(DependencyObject element) { return System.ComponentModel.DesignerProperties.GetIsInDesignMode(element); }
     }
     internal sealed class SingletonHolder0492
     {
         internal static void Invoke(MainViewModel viewModel, string message) { viewModel.Message = message; }
         internal static void SetLocation(MainViewModel viewModel, string location) { viewModel.Redirect = location; }
     }
-    internal sealed class SingletonHolder145
+    internal sealed class GridVisibilitySetter
     {
-        internal static void Invoke(MainViewModel viewModel, Visibility visibility) { viewModel.GridVisibility = visibility; }
+        internal static void Set(MainViewModel viewModel, Visibility visibility) { viewModel.GridVisibility = visibility; }
     }
-    internal sealed class SingletonHolder074
+    internal sealed class TextCheck
     {
-        internal static bool Invoke(string value) { return string.IsNullOrEmpty(value); }
+        internal static bool IsNullOrEmpty(string value) { return string.IsNullOrEmpty(value); }
     }
     // Row styles.
     internal sealed class StaticHolder067
@@ -204,60 +204,60 @@ namespace App
         internal static bool c346ceda8bbdb86cf1d909e3fcced6f6d(AppItem item) { return item.IsLicensed; }
         internal static bool Invoke(AppItem item) { return item.IsLicensed; }
     }
-    internal sealed class StaticHolder141
+    internal sealed class SelectionStateReader
     {
-        internal static ModeKind c346ceda8bbdb86cf1d909e3fcced6f6d(AppItem item) { return item.SelectionState; }
+        internal static ModeKind Get(AppItem item) { return item.SelectionState; }
     }
     internal sealed class TaskScheduler
     {
         internal static bool c346ceda8bbdb86cf1d909e3fcced6f6d(AppItem item) { return item.UpdateAvailable; }
         internal static bool Invoke(AppItem item) { return item.UpdateAvailable; }
     }
-    internal sealed class DefaultColorSource
+    internal sealed class GrayTextColor
     {
-        internal static Color c52b49f988451c74482945978fe9f4100() { return SystemColors.GrayTextColor; }
+        internal static Color Get() { return SystemColors.GrayTextColor; }
     }
-    internal sealed class StyleHandleProvider
+    internal sealed class CurrentApplication
     {
-        internal static Application c52b49f988451c74482945978fe9f4100() { return Application.Current; }
+        internal static Application Get() { return Application.Current; }
     }
-    internal sealed class StaticHolder095
+    internal sealed class ApplicationResources
     {
-        internal static ResourceDictionary c346ceda8bbdb86cf1d909e3fcced6f6d(Application application) { return application.Resources; }
+        internal static ResourceDictionary Get(Application application) { return application.Resources; }
     }
-    internal sealed class ServiceFinder
+    internal sealed class ResourceByKey
     {
-        internal static object c346ceda8bbdb86cf1d909e3fcced6f6d(ResourceDictionary resources, string key) { return resources[key]; }
-        internal static object Call(ResourceDictionary resources, string key) { return resources[key]; }
+        internal static object Get(ResourceDictionary resources, string key) { return resources[key]; }
+        internal static object Read(ResourceDictionary resources, string key) { return resources[key]; }
     }
-    internal sealed class StaticHolder124
+    internal sealed class BaseRowBrush
     {
         internal static Brush Fill { get { return ThemeBrushes.BaseBrush; } }
     }
     // Cell items.
-    internal sealed class StateHolder051
+    internal sealed class TextSlice
     {
-        internal static string Call(string text, int start, int length) { return text.Substring(start, length); }
+        internal static string Substring(string text, int start, int length) { return text.Substring(start, length); }
     }
-    internal sealed class InstanceHolder140
+    internal sealed class SelectionStateSetter
     {
-        internal static void Invoke(AppItem item, ModeKind state) { item.SelectionState = state; }
+        internal static void Set(AppItem item, ModeKind state) { item.SelectionState = state; }
     }
-    internal sealed class InstanceHolder069
+    internal sealed class ItemChangeNotice
     {
-        internal static void Invoke(AppItem item, string propertyName) { item.RaisePropertyChanged(propertyName); }
+        internal static void Raise(AppItem item, string propertyName) { item.RaisePropertyChanged(propertyName); }
     }
-    internal sealed class SingletonHolder1432
+    internal sealed class CultureFormat
     {
-        internal static string Invoke(string format, object first, object second) { return string.Format(CultureInfo.CurrentCulture, format, first, second); }
+        internal static string Format(string format, object first, object second) { return string.Format(CultureInfo.CurrentCulture, format, first, second); }
     }
-    internal sealed class StateHolder090
+    internal sealed class ItemDownloadSize
     {
-        internal static long Invoke(AppItem item) { return item.TotalDownloadSize; }
+        internal static long Get(AppItem item) { return item.TotalDownloadSize; }
     }
-    internal sealed class StaticHolder039
+    internal sealed class KilobyteUnitText
     {
-        internal static string Invoke() { return LocalizedStrings.ChartViewModel_UnitKB; }
+        internal static string GetText() { return LocalizedStrings.ChartViewModel_UnitKB; }
     }
     internal sealed class ValueComparer
     {
@@ -267,9 +267,9 @@ namespace App
     {
         internal static string Invoke(AppItem item) { return item.VersionHeld; }
     }
-    internal sealed class StateHolder088
+    internal sealed class AvailableVersion
     {
-        internal static string Invoke(AppItem item) { return item.VersionAvailable; }
+        internal static string Get(AppItem item) { return item.VersionAvailable; }
     }
     internal sealed class StaticInstanceHolder06
     {
@@ -287,313 +287,313 @@ namespace App
     {
         internal static string Invoke() { return LocalizedStrings.DownloadListViewModel_StatusUpToDate; }
     }
-    internal sealed class InvoiceHolder
+    internal sealed class SeparatedConcat
     {
-        internal static string Invoke(string first, string separator, string second) { return string.Concat(first, separator, second); }
+        internal static string Concat(string first, string separator, string second) { return string.Concat(first, separator, second); }
     }
-    internal sealed class NameReader
+    internal sealed class AppItemName
     {
-        internal static string Invoke(AppItem item) { return item.Name; }
+        internal static string Get(AppItem item) { return item.Name; }
     }
-    internal sealed class StateHolder109
+    internal sealed class AppItemTitle
     {
-        internal static string Invoke(AppItem item) { return item.Title; }
+        internal static string Get(AppItem item) { return item.Title; }
     }
     // Size classes.
-    internal sealed class SingletonHolder141
+    internal sealed class Below50KbText
     {
-        internal static string Invoke() { return LocalizedStrings.DownloadRange_Below50kb; }
+        internal static string GetText() { return LocalizedStrings.DownloadRange_Below50kb; }
     }
-    internal sealed class SizeLabelHolder
+    internal sealed class From50To500KbText
     {
-        internal static string Invoke() { return LocalizedStrings.DownloadRange_50kbto500kb; }
+        internal static string GetText() { return LocalizedStrings.DownloadRange_50kbto500kb; }
     }
-    internal sealed class SingletonHolder1332
+    internal sealed class From500KbTo1MbText
     {
-        internal static string Invoke() { return LocalizedStrings.DownloadRange_500kbto1mb; }
+        internal static string GetText() { return LocalizedStrings.DownloadRange_500kbto1mb; }
     }
-    internal sealed class InstanceHolder144
+    internal sealed class From1To3MbText
     {
-        internal static string Invoke() { return LocalizedStrings.DownloadRange_1mbto3mb; }
+        internal static string GetText() { return LocalizedStrings.DownloadRange_1mbto3mb; }
     }
-    internal sealed class InstanceHolder104
+    internal sealed class Above3MbText
     {
-        internal static string Invoke() { return LocalizedStrings.DownloadRange_Above3mb; }
+        internal static string GetText() { return LocalizedStrings.DownloadRange_Above3mb; }
     }
     // Update check texts.
-    internal sealed class SingletonHolder0322
+    internal sealed class NoCatalogueText
     {
         internal static string GetText() { return LocalizedStrings.UpdateState_NoCat; }
     }
-    internal sealed class StaticInstanceHolder71
+    internal sealed class CatalogueOutdatedText
     {
         internal static string GetText() { return LocalizedStrings.UpdateState_CatOutdated; }
     }
-    internal sealed class IrisHolder
+    internal sealed class NoReconciliationText
     {
         internal static string GetText() { return LocalizedStrings.UpdateState_NoReconciliation; }
     }
-    internal sealed class StaticInstanceHolder05
+    internal sealed class ChartUpdatesText
     {
         internal static string GetText() { return LocalizedStrings.UpdateState_ChartUpdates; }
     }
-    internal sealed class UpdateCheckMessages
+    internal sealed class UpdateErrorText
     {
         internal static string GetText() { return LocalizedStrings.UpdateState_UpdateError; }
     }
-    internal sealed class SignatureCache
+    internal sealed class SpanHours
     {
-        internal static double Read(ref TimeSpan span) { return span.TotalHours; }
+        internal static double Total(ref TimeSpan span) { return span.TotalHours; }
     }
     // Spinner texts.
-    internal sealed class StaticInstanceHolder11
+    internal sealed class RefreshReconciliationText
     {
         internal static string GetText() { return LocalizedStrings.ShellViewModel_RefreshReconciliation; }
     }
-    internal sealed class SingletonHolder0192
+    internal sealed class RegeneratingHoldingsText
     {
         internal static string GetText() { return LocalizedStrings.ShellViewModel_RegeneratingCacheHoldings; }
     }
-    internal sealed class StaticInstanceHolder34
+    internal sealed class RefreshCatalogueText
     {
         internal static string GetText() { return LocalizedStrings.ShellViewModel_RefreshCatalogue; }
     }
-    internal sealed class LoadingTextHolder
+    internal sealed class RefreshVesselPositionText
     {
         internal static string GetText() { return LocalizedStrings.ShellViewModel_RefreshVesselPosition; }
     }
-    internal sealed class SharedHolder054
+    internal sealed class InternetLoadingText
     {
         internal static string GetText() { return LocalizedStrings.ActivationViewModel_InternetLoading; }
     }
-    internal sealed class InstanceHolder108
+    internal sealed class RefreshPermitsText
     {
         internal static string GetText() { return LocalizedStrings.ShellViewModel_RefreshPermits; }
     }
-    internal sealed class PathNormalizer
+    internal sealed class ObtainRouteText
     {
         internal static string GetText() { return LocalizedStrings.ShellViewModel_ObtainRoute; }
     }
     // Shape and label-set XML.
-    internal sealed class InstanceHolder023
+    internal sealed class EmptyElementFactory
     {
-        internal static XElement Invoke(XName name) { return new XElement(name); }
+        internal static XElement Create(XName name) { return new XElement(name); }
     }
-    internal sealed class TreeNodeCaster
+    internal sealed class EmptyShapeCaster
     {
-        internal static EmptyShape AsTreeNode(FeatureShape shape) { return shape as EmptyShape; }
+        internal static EmptyShape AsEmptyShape(FeatureShape shape) { return shape as EmptyShape; }
     }
-    internal sealed class TryItemCaster
+    internal sealed class RectangleShapeCaster
     {
-        internal static RectangleShape TryCast(FeatureShape shape) { return shape as RectangleShape; }
+        internal static RectangleShape AsRectangleShape(FeatureShape shape) { return shape as RectangleShape; }
     }
-    internal sealed class ItemTemplateAsCaster
+    internal sealed class FeatureCaster
     {
-        internal static global::Feature AsItemTemplate(FeatureShape shape) { return shape as global::Feature; }
+        internal static global::Feature AsFeature(FeatureShape shape) { return shape as global::Feature; }
     }
-    internal sealed class SingletonHolder0172
+    internal sealed class ChildAdder
     {
-        internal static void Call(XElement parent, XElement child) { parent.Add(child); }
+        internal static void Add(XElement parent, XElement child) { parent.Add(child); }
     }
-    internal sealed class InstanceHolder094
+    internal sealed class ContentAdder
     {
-        internal static void Call(XElement parent, object[] content) { parent.Add(content); }
+        internal static void Add(XElement parent, object[] content) { parent.Add(content); }
     }
     internal sealed class ObjectArrayFactory
     {
         internal static object[] CreateObjectArray(int length) { return new object[length]; }
     }
-    internal sealed class SharedHolder002
+    internal sealed class ShapeRect
     {
-        internal static Zalvedor.Core.Geo.CylRect Call(RectangleShape rectangle) { return rectangle.Rect; }
+        internal static Zalvedor.Core.Geo.CylRect Get(RectangleShape rectangle) { return rectangle.Rect; }
     }
-    internal sealed class SharedHolder008
+    internal sealed class RectMin
     {
-        internal static Zalvedor.Core.Geo.SPoint Invoke(ref Zalvedor.Core.Geo.CylRect rect) { return rect.Min; }
+        internal static Zalvedor.Core.Geo.SPoint Get(ref Zalvedor.Core.Geo.CylRect rect) { return rect.Min; }
     }
-    internal sealed class InstanceHolder109
+    internal sealed class RectMax
     {
-        internal static Zalvedor.Core.Geo.SPoint Invoke(ref Zalvedor.Core.Geo.CylRect rect) { return rect.Max; }
+        internal static Zalvedor.Core.Geo.SPoint Get(ref Zalvedor.Core.Geo.CylRect rect) { return rect.Max; }
     }
-    internal sealed class ClipHolder
+    internal sealed class TextElementFactory
     {
-        internal static XElement Invoke(XName name, string value) { return new XElement(name, value); }
+        internal static XElement Create(XName name, string value) { return new XElement(name, value); }
     }
-    internal sealed class ShellContext
+    internal sealed class FeatureHitTestParts
     {
-        internal static IEnumerable<PixelShapePart> Call(global::Feature feature) { return feature.HitTestParts; }
+        internal static IEnumerable<PixelShapePart> Get(global::Feature feature) { return feature.HitTestParts; }
     }
-    internal sealed class SpruceHolder
+    internal sealed class FeatureVisibleParts
     {
-        internal static IEnumerable<PixelShapePart> Call(global::Feature feature) { return feature.VisibleParts; }
+        internal static IEnumerable<PixelShapePart> Get(global::Feature feature) { return feature.VisibleParts; }
     }
-    internal sealed class StaticHolder072
+    internal sealed class FeatureSegments
     {
-        internal static IEnumerable<ISegment> Call(global::Feature feature) { return feature.Segments; }
+        internal static IEnumerable<ISegment> Get(global::Feature feature) { return feature.Segments; }
     }
-    internal sealed class SharedHolder076
+    internal sealed class FeatureExtent
     {
-        internal static string Call(global::Feature feature) { return feature.Extent; }
+        internal static string Get(global::Feature feature) { return feature.Extent; }
     }
-    internal sealed class SingletonHolder1022
+    internal sealed class ElementParser
     {
-        internal static XElement Invoke(string text) { return XElement.Parse(text); }
+        internal static XElement Parse(string text) { return XElement.Parse(text); }
     }
-    internal sealed class TextEqualsHolder
+    internal sealed class TextComparison
     {
-        internal static bool Call(string a, string b) { return string.Equals(a, b); }
+        internal static bool Equal(string a, string b) { return string.Equals(a, b); }
     }
-    internal sealed class SingletonHolder056
+    internal sealed class XmlElementName
     {
-        internal static XName Call(XElement element) { return element.Name; }
+        internal static XName Get(XElement element) { return element.Name; }
     }
-    internal sealed class SingletonHolder0902
+    internal sealed class LocalNameReader
     {
-        internal static string Call(XName name) { return name.LocalName; }
+        internal static string Get(XName name) { return name.LocalName; }
     }
-    internal sealed class DriveInfoCache
+    internal sealed class ElementAsInt
     {
-        internal static int Invoke(XElement element) { return (int)element; }
+        internal static int Read(XElement element) { return (int)element; }
     }
-    internal sealed class StateHolder087
+    internal sealed class CylRectFactory
     {
-        internal static Zalvedor.Core.Geo.CylRect Invoke(int minLat, int maxLat, int minLon, int maxLon) { return new Zalvedor.Core.Geo.CylRect(maxLat, minLat, maxLon, minLon); }
+        internal static Zalvedor.Core.Geo.CylRect Create(int minLat, int maxLat, int minLon, int maxLon) { return new Zalvedor.Core.Geo.CylRect(maxLat, minLat, maxLon, minLon); }
     }
-    internal sealed class PointHolder
+    internal sealed class CornerLatitude
     {
-        internal static int Invoke(ref Zalvedor.Core.Geo.SPoint point) { return point.Latitude; }
+        internal static int Get(ref Zalvedor.Core.Geo.SPoint point) { return point.Latitude; }
     }
-    internal sealed class SharedHolder096
+    internal sealed class CornerLongitude
     {
-        internal static int Invoke(ref Zalvedor.Core.Geo.SPoint point) { return point.Longitude; }
+        internal static int Get(ref Zalvedor.Core.Geo.SPoint point) { return point.Longitude; }
     }
-    internal sealed class StaticHolder006
+    internal sealed class PointLatitude
     {
-        internal static int Invoke(ref Zalvedor.Core.Geo.SPoint point) { return point.Latitude; }
+        internal static int Get(ref Zalvedor.Core.Geo.SPoint point) { return point.Latitude; }
     }
-    internal sealed class StaticInstanceHolder93
+    internal sealed class PointLongitude
     {
-        internal static int Invoke(ref Zalvedor.Core.Geo.SPoint point) { return point.Longitude; }
+        internal static int Get(ref Zalvedor.Core.Geo.SPoint point) { return point.Longitude; }
     }
-    internal sealed class GroveHolder
+    internal sealed class ElementAsDouble
     {
-        internal static double Invoke(XElement element) { return (double)element; }
+        internal static double Read(XElement element) { return (double)element; }
     }
-    internal sealed class SpaceEstimator
+    internal sealed class GeoPointConversion
     {
-        internal static Zalvedor.Core.Geo.GeoPoint Invoke(ref Zalvedor.Core.Geo.SPoint point) { return point.ToGeoPoint(); }
+        internal static Zalvedor.Core.Geo.GeoPoint ToGeoPoint(ref Zalvedor.Core.Geo.SPoint point) { return point.ToGeoPoint(); }
     }
     internal sealed class SPointReset
     {
         internal static void ResetSPoint(ref Zalvedor.Core.Geo.SPoint point) { point = default(Zalvedor.Core.Geo.SPoint); }
     }
-    internal sealed class InstanceHolder038
+    internal sealed class NamedChild
     {
-        internal static XElement Call(XElement element, XName name) { return element.Element(name); }
+        internal static XElement Get(XElement element, XName name) { return element.Element(name); }
     }
-    internal sealed class AmberHolder
+    internal sealed class ElementContent
     {
-        internal static string Call(XElement element) { return element.Value; }
+        internal static string Get(XElement element) { return element.Value; }
     }
-    internal sealed class StaticInstanceHolder72
+    internal sealed class StartPortSetter
     {
-        internal static void Call(global::Feature feature, string name) { feature.StartPortName = name; }
+        internal static void Set(global::Feature feature, string name) { feature.StartPortName = name; }
     }
-    internal sealed class StaticHolder030
+    internal sealed class EndPortSetter
     {
-        internal static void Call(global::Feature feature, string name) { feature.EndPortName = name; }
+        internal static void Set(global::Feature feature, string name) { feature.EndPortName = name; }
     }
-    internal sealed class SingletonHolder116
+    internal sealed class ChildElements
     {
-        internal static IEnumerable<XElement> Call(XElement element, XName name) { return element.Elements(name); }
+        internal static IEnumerable<XElement> Get(XElement element, XName name) { return element.Elements(name); }
     }
-    internal sealed class SingletonHolder114
+    internal sealed class SegmentListFactory
     {
-        internal static List<ISegment> Invoke() { return new List<ISegment>(); }
+        internal static List<ISegment> Create() { return new List<ISegment>(); }
     }
-    internal sealed class LabelTextHolder
+    internal sealed class LabelNames
     {
-        internal static IEnumerable<string> Call(EmptyResult labels) { return labels.Names; }
+        internal static IEnumerable<string> Get(EmptyResult labels) { return labels.Names; }
     }
-    internal sealed class StaticInstanceHolder04
+    internal sealed class LabelSettings
     {
-        internal static IEnumerable<string> Call(EmptyResult labels) { return labels.Settings; }
+        internal static IEnumerable<string> Get(EmptyResult labels) { return labels.Settings; }
     }
-    internal sealed class InstanceHolder095
+    internal sealed class EmptyStrings
     {
-        internal static IEnumerable<string> Invoke() { return Enumerable.Empty<string>(); }
+        internal static IEnumerable<string> Get() { return Enumerable.Empty<string>(); }
     }
-    internal sealed class StaticInstanceHolder54
+    internal sealed class LoggerFacadeLog
     {
-        internal static void Call(Microsoft.Practices.Prism.Logging.ILoggerFacade logger, string message, Microsoft.Practices.Prism.Logging.Category category, Microsoft.Practices.Prism.Logging.Priority priority) { logger.Log(message, category, priority); }
+        internal static void Log(Microsoft.Practices.Prism.Logging.ILoggerFacade logger, string message, Microsoft.Practices.Prism.Logging.Category category, Microsoft.Practices.Prism.Logging.Priority priority) { logger.Log(message, category, priority); }
     }
     // Clearing cached data (TempFileCleaner).
-    internal sealed class SingletonHolder040
+    internal sealed class MessageBoxDisplay
     {
-        internal static MessageBoxResult Invoke(string text, string caption, MessageBoxButton buttons, MessageBoxImage image) { return MessageBox.Show(text, caption, buttons, image); }
+        internal static MessageBoxResult Show(string text, string caption, MessageBoxButton buttons, MessageBoxImage image) { return MessageBox.Show(text, caption, buttons, image); }
     }
-    internal sealed class InstanceHolder096
+    internal sealed class ClearCachedDataText
     {
-        internal static string Invoke() { return LocalizedStrings.Shell_ClearCachedDataText; }
+        internal static string GetText() { return LocalizedStrings.Shell_ClearCachedDataText; }
     }
-    internal sealed class SharedHolder009
+    internal sealed class ClearCachedDataTitle
     {
-        internal static string Invoke() { return LocalizedStrings.Shell_ClearCachedDataTitle; }
+        internal static string GetText() { return LocalizedStrings.Shell_ClearCachedDataTitle; }
     }
-    internal sealed class FontCatalog
+    internal sealed class ScopeDisposal
     {
-        internal static void Call(WaitCursorScope scope) { scope.Dispose(); }
+        internal static void Dispose(WaitCursorScope scope) { scope.Dispose(); }
     }
-    internal sealed class InstanceHolder063
+    internal sealed class DirectoryInfoFactory
     {
-        internal static DirectoryInfo Invoke(string path) { return new DirectoryInfo(path); }
+        internal static DirectoryInfo Create(string path) { return new DirectoryInfo(path); }
     }
     internal sealed class PluginHost
     {
         internal static string Invoke(string first, string second) { return Path.Combine(first, second); }
     }
-    internal sealed class SharedHolder026
+    internal sealed class WrappedExceptionFactory
     {
-        internal static Exception Invoke(string message, Exception inner) { return new Exception(message, inner); }
+        internal static Exception Create(string message, Exception inner) { return new Exception(message, inner); }
     }
-    internal sealed class StaticHolder017
+    internal sealed class FileSystemFullName
     {
-        internal static string Call(FileSystemInfo info) { return info.FullName; }
+        internal static string Get(FileSystemInfo info) { return info.FullName; }
     }
-    internal sealed class SharedHolder003
+    internal sealed class DirectoryFiles
     {
-        internal static FileInfo[] Call(DirectoryInfo directory, string pattern) { return directory.GetFiles(pattern); }
+        internal static FileInfo[] Get(DirectoryInfo directory, string pattern) { return directory.GetFiles(pattern); }
     }
     internal sealed class ArrayLengthReader
     {
         internal static int GetLength(Array array) { return array.Length; }
     }
-    internal sealed class FileProcessor
+    internal sealed class FileInfoDeletion
     {
-        internal static void Call(FileInfo file) { file.Delete(); }
+        internal static void Delete(FileInfo file) { file.Delete(); }
     }
-    internal sealed class InstanceHolder080
+    internal sealed class ThreadPause
     {
-        internal static void Invoke(int milliseconds) { System.Threading.Thread.Sleep(milliseconds); }
+        internal static void Sleep(int milliseconds) { System.Threading.Thread.Sleep(milliseconds); }
     }
-    internal sealed class SingletonHolder0912
+    internal sealed class DirectoryPresence
     {
-        internal static bool Call(DirectoryInfo directory) { return directory.Exists; }
+        internal static bool Exists(DirectoryInfo directory) { return directory.Exists; }
     }
-    internal sealed class SingletonHolder038
+    internal sealed class DirectoryRemoval
     {
-        internal static void Call(DirectoryInfo directory, bool recursive) { directory.Delete(recursive); }
+        internal static void Delete(DirectoryInfo directory, bool recursive) { directory.Delete(recursive); }
     }
-    internal sealed class SingletonHolder0862
+    internal sealed class DirectoryCheck
     {
-        internal static bool Invoke(string path) { return Directory.Exists(path); }
+        internal static bool Exists(string path) { return Directory.Exists(path); }
     }
     // Route import view.
-    internal sealed class SingletonHolder0112
+    internal sealed class ImportViewInitializer
     {
         internal static void Initialize(ImportView view) { view.InitializeComponent(); }
     }
-    internal sealed class InstanceHolder071
+    internal sealed class PropertyChangeValue
     {
         internal static object GetNewValue(ref DependencyPropertyChangedEventArgs e) { return e.NewValue; }
     }
@@ -601,11 +601,11 @@ namespace App
     {
         internal static bool UnboxBool(object value) { return (bool)value; }
     }
-    internal sealed class VoucherHolder
+    internal sealed class ElementDispatcher
     {
         internal static System.Windows.Threading.Dispatcher GetDispatcher(DispatcherObject element) { return element.Dispatcher; }
     }
-    internal sealed class StaticInstanceHolder45
+    internal sealed class DispatcherPost
     {
         internal static System.Windows.Threading.DispatcherOperation BeginInvoke(System.Windows.Threading.Dispatcher dispatcher, System.Windows.Threading.DispatcherPriority priority, Delegate method) { return dispatcher.BeginInvoke(priority, method); }
     }
@@ -628,27 +628,27 @@ namespace App
     }
     internal sealed class ClockSource
     {
-        internal static DateTimeOffset Invoke() { return DateTimeOffset.Now; }
+        internal static DateTimeOffset Now() { return DateTimeOffset.Now; }
     }
     internal sealed class SharedHolder049
     {
         internal static CultureInfo Invoke() { return CultureInfo.CurrentCulture; }
     }
-    internal sealed class InstanceHolder034
+    internal sealed class TimeBefore
     {
-        internal static DateTimeOffset Invoke(DateTimeOffset time, TimeSpan span) { return time - span; }
+        internal static DateTimeOffset Subtract(DateTimeOffset time, TimeSpan span) { return time - span; }
     }
-    internal sealed class StaticInstanceHolder17
+    internal sealed class TimeOrder
     {
-        internal static bool Invoke(DateTimeOffset first, DateTimeOffset second) { return first < second; }
+        internal static bool IsEarlier(DateTimeOffset first, DateTimeOffset second) { return first < second; }
     }
-    internal sealed class StaticHolder142
+    internal sealed class ExecutingAssembly
     {
-        internal static Assembly Invoke() { return Assembly.GetExecutingAssembly(); }
+        internal static Assembly Get() { return Assembly.GetExecutingAssembly(); }
     }
-    internal sealed class InstanceHolder086
+    internal sealed class VersionOrder
     {
-        internal static bool Invoke(Version first, Version second) { return first > second; }
+        internal static bool IsNewer(Version first, Version second) { return first > second; }
     }
     internal sealed class StaticHolder003
     {
@@ -670,17 +670,17 @@ namespace App
     {
         internal static bool Invoke(string product) { return !string.IsNullOrEmpty(product); }
     }
-    internal sealed class InstanceHolder058
+    internal sealed class RefreshErrorText
     {
-        internal static string Invoke() { return LocalizedStrings.UcsService_RefreshError; }
+        internal static string GetText() { return LocalizedStrings.UcsService_RefreshError; }
     }
     internal sealed class MessagePrefix
     {
         internal static string Invoke() { return LocalizedStrings.UcsService_UpdateDate; }
     }
-    internal sealed class InstanceHolder143
+    internal sealed class CheckDateText
     {
-        internal static string Invoke() { return LocalizedStrings.UcsService_CheckDate; }
+        internal static string GetText() { return LocalizedStrings.UcsService_CheckDate; }
     }
     internal sealed class FlintHolder
     {
@@ -715,7 +715,7 @@ namespace App
     {
         internal static double FromValue(double value) { return value; }
     }
-    internal sealed class StateHolder117
+    internal sealed class ChartDocument
     {
         internal static Tiles.Document Current { get; set; }
     }
@@ -727,7 +727,7 @@ namespace App
     {
         internal static string ThisConfigurationRequiresTheFollowingEncFilesAddCommaKeyword3215 { get { return Catenc.Properties.Resources.ThisConfigurationRequiresTheFollowingEncFiles; } }
     }
-    internal sealed class PatchDataset
+    internal sealed class PortsXml
     {
         internal static string PortsData { get { return App.Properties.Resources.Ports; } }
         internal static XElement Load(string xml) { return XElement.Parse(xml); }
@@ -736,188 +736,188 @@ namespace App
     {
         internal static Zalvedor.Core.Geo.GeoPoint ToRadians(double north, double east, Zalvedor.Core.Geo.AngleUnits units) { return new Zalvedor.Core.Geo.GeoPoint(north * Math.PI / 180, east * Math.PI / 180, units); }
     }
-    internal sealed class VecSym
+    internal sealed class LoadPortErrorText
     {
-        internal static string ExceptionId { get { return LocalizedStrings.ChartViewModel_LoadPortError; } }
+        internal static string Value { get { return LocalizedStrings.ChartViewModel_LoadPortError; } }
     }
     // Exchange-set refresh and export (AsyncRefreshViewModel).
-    internal sealed class InstanceHolder020
+    internal sealed class BusySetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.IsBusy = value; }
+        internal static void Set(AsyncRefreshViewModel vm, bool value) { vm.IsBusy = value; }
     }
-    internal sealed class CatalogHolder
+    internal sealed class ViewModelCatalogue
     {
-        internal static ICatalogueSyncService Invoke(AsyncRefreshViewModel vm) { return vm.Catalogue; }
+        internal static ICatalogueSyncService Get(AsyncRefreshViewModel vm) { return vm.Catalogue; }
     }
-    internal sealed class StaticInstanceHolder55
+    internal sealed class ExchangeSetCheckFailed
     {
-        internal static object Invoke() { return App.Properties.Resources.ExchangeSetCheckFailed; }
+        internal static object Get() { return App.Properties.Resources.ExchangeSetCheckFailed; }
     }
-    internal sealed class LaneHolder
+    internal sealed class CancellationState
     {
-        internal static bool Call(System.Threading.CancellationTokenSource source) { return source.IsCancellationRequested; }
-        internal static bool Apply(System.Threading.CancellationTokenSource source) { return source.IsCancellationRequested; }
+        internal static bool IsRequested(System.Threading.CancellationTokenSource source) { return source.IsCancellationRequested; }
+        internal static bool WasRequested(System.Threading.CancellationTokenSource source) { return source.IsCancellationRequested; }
     }
-    internal sealed class InstanceHolder061
+    internal sealed class ViewModelCancelCommand
     {
-        internal static Microsoft.Practices.Prism.Commands.DelegateCommand Invoke(AsyncRefreshViewModel vm) { return vm.CancelCommand; }
+        internal static Microsoft.Practices.Prism.Commands.DelegateCommand Get(AsyncRefreshViewModel vm) { return vm.CancelCommand; }
     }
-    internal sealed class SingletonHolder0222
+    internal sealed class CanExecuteNotice
     {
-        internal static void Call(Microsoft.Practices.Prism.Commands.DelegateCommand command) { command.RaiseCanExecuteChanged(); }
-        internal static void Apply(Microsoft.Practices.Prism.Commands.DelegateCommand command) { command.RaiseCanExecuteChanged(); }
+        internal static void Raise(Microsoft.Practices.Prism.Commands.DelegateCommand command) { command.RaiseCanExecuteChanged(); }
+        internal static void Notify(Microsoft.Practices.Prism.Commands.DelegateCommand command) { command.RaiseCanExecuteChanged(); }
     }
-    internal sealed class InstanceHolder110
+    internal sealed class UpdateRequirement
     {
-        internal static bool Call(UpdateChecker checker) { return checker.UpdateRequired; }
+        internal static bool IsRequired(UpdateChecker checker) { return checker.UpdateRequired; }
     }
     internal sealed class CurrentException
     {
         /// <summary>No exception is at hand where an update is required: the entry carries the reason alone.</summary>
-        internal static object Invoke() { return null; }
+        internal static object Get() { return null; }
     }
-    internal sealed class SharedHolder072
+    internal sealed class ViewModelJustification
     {
-        internal static string Invoke(AsyncRefreshViewModel vm) { return vm.UpdateJustification; }
+        internal static string Get(AsyncRefreshViewModel vm) { return vm.UpdateJustification; }
     }
-    internal sealed class StaticHolder061
+    internal sealed class ProgressSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, double value) { vm.CurrentProgressPercentage = value; }
+        internal static void Set(AsyncRefreshViewModel vm, double value) { vm.CurrentProgressPercentage = value; }
     }
-    internal sealed class StaticInstanceHolder79
+    internal sealed class DownloadTextSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, string value) { vm.DownloadText = value; }
+        internal static void Set(AsyncRefreshViewModel vm, string value) { vm.DownloadText = value; }
     }
-    internal sealed class CanvasHolder
+    internal sealed class DownloadingText
     {
-        internal static string Invoke() { return LocalizedStrings.TheProcess_Downloading; }
+        internal static string GetText() { return LocalizedStrings.TheProcess_Downloading; }
     }
-    internal sealed class StaticHolder042
+    internal sealed class CatalogueOfflineText
     {
-        internal static string Invoke() { return Strings.CatalogueOffline; }
+        internal static string GetText() { return Strings.CatalogueOffline; }
     }
-    internal sealed class StateHolder062
+    internal sealed class CancellationSourceFactory
     {
-        internal static System.Threading.CancellationTokenSource Invoke() { return new System.Threading.CancellationTokenSource(); }
+        internal static System.Threading.CancellationTokenSource Create() { return new System.Threading.CancellationTokenSource(); }
     }
-    internal sealed class StateHolder094
+    internal sealed class RetryingInternetReader
     {
-        internal static bool Invoke(AsyncRefreshViewModel vm) { return vm.RetryingInternet; }
+        internal static bool Get(AsyncRefreshViewModel vm) { return vm.RetryingInternet; }
     }
-    internal sealed class InstanceHolder003
+    internal sealed class EventPublisher
     {
-        internal static void Apply<T>(Microsoft.Practices.Prism.PubSubEvents.PubSubEvent<T> e, T payload) { e.Publish(payload); }
+        internal static void Publish<T>(Microsoft.Practices.Prism.PubSubEvents.PubSubEvent<T> e, T payload) { e.Publish(payload); }
     }
-    internal sealed class StaticHolder012
+    internal sealed class DownloadButtonsSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.EnableDownloadButtons = value; }
+        internal static void Set(AsyncRefreshViewModel vm, bool value) { vm.EnableDownloadButtons = value; }
     }
-    internal sealed class StateHolder047
+    internal sealed class LocalClock
     {
-        internal static DateTime Invoke() { return DateTime.Now; }
+        internal static DateTime Now() { return DateTime.Now; }
     }
-    internal sealed class InstanceHolder066
+    internal sealed class TokenFolder
     {
-        internal static string Apply(CancelToken token) { return token.Folder; }
+        internal static string Get(CancelToken token) { return token.Folder; }
     }
-    internal sealed class SingletonHolder0362
+    internal sealed class ExchangeSetCheckFailedText
     {
-        internal static string Invoke() { return App.Properties.Resources.ExchangeSetCheckFailed; }
+        internal static string GetText() { return App.Properties.Resources.ExchangeSetCheckFailed; }
     }
-    internal sealed class SharedHolder110
+    internal sealed class RetryingInternetSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.RetryingInternet = value; }
+        internal static void Set(AsyncRefreshViewModel vm, bool value) { vm.RetryingInternet = value; }
     }
-    internal sealed class StaticHolder037
+    internal sealed class ReconciliationRecords
     {
-        internal static IEnumerable<Record> Call(ReconciliationSet set) { return set.Records; }
+        internal static IEnumerable<Record> Get(ReconciliationSet set) { return set.Records; }
     }
-    internal sealed class CabinetWriter
+    internal sealed class ServiceReconciliationAll
     {
-        internal static ReconciliationSet Call(ICatalogueSyncService service) { return service.ReconciliationAll; }
+        internal static ReconciliationSet Get(ICatalogueSyncService service) { return service.ReconciliationAll; }
     }
-    internal sealed class EventBroker
+    internal sealed class ServiceReconciliation
     {
-        internal static ReconciliationSet Call(ICatalogueSyncService service) { return service.Reconciliation; }
+        internal static ReconciliationSet Get(ICatalogueSyncService service) { return service.Reconciliation; }
     }
-    internal sealed class StaticHolder098
+    internal sealed class BuildStoppedText
     {
-        internal static string Invoke() { return App.Properties.Resources.BuildStateStopped; }
+        internal static string GetText() { return App.Properties.Resources.BuildStateStopped; }
     }
-    internal sealed class SharedHolder136
+    internal sealed class DelayTask
     {
-        internal static System.Threading.Tasks.Task Invoke(int milliseconds, System.Threading.CancellationToken token) { return System.Threading.Tasks.Task.Delay(milliseconds, token); }
+        internal static System.Threading.Tasks.Task Delay(int milliseconds, System.Threading.CancellationToken token) { return System.Threading.Tasks.Task.Delay(milliseconds, token); }
     }
-    internal sealed class SingletonHolder0312
+    internal sealed class SourceToken
     {
-        internal static System.Threading.CancellationToken Call(System.Threading.CancellationTokenSource source) { return source.Token; }
+        internal static System.Threading.CancellationToken Get(System.Threading.CancellationTokenSource source) { return source.Token; }
     }
-    internal sealed class ChannelHolder
+    internal sealed class CancelledExceptionFactory
     {
-        internal static Exception Invoke() { return new OperationCanceledException(); }
+        internal static Exception Create() { return new OperationCanceledException(); }
     }
-    internal sealed class BellHolder
+    internal sealed class SelectorsFactory
     {
-        internal static AsyncRefreshViewModel.Selectors Invoke() { return new AsyncRefreshViewModel.Selectors(); }
+        internal static AsyncRefreshViewModel.Selectors Create() { return new AsyncRefreshViewModel.Selectors(); }
     }
     internal sealed class SingletonHolder025
     {
         internal static string Get(EntryItem item) { return item.Item; }
     }
-    internal sealed class InstanceHolder107
+    internal sealed class SeriesPath
     {
         internal static string Get(ISeries series) { return series.Path; }
     }
-    internal sealed class SingletonHolder1372
+    internal sealed class ProcessDescriptionSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, string value) { vm.ProcessDescription = value; }
+        internal static void Set(AsyncRefreshViewModel vm, string value) { vm.ProcessDescription = value; }
     }
-    internal sealed class StateHolder014
+    internal sealed class IndeterminateSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, bool value) { vm.IsProgressIndeterminate = value; }
+        internal static void Set(AsyncRefreshViewModel vm, bool value) { vm.IsProgressIndeterminate = value; }
     }
-    internal sealed class SharedHolder021
+    internal sealed class EtaDescriptionSetter
     {
-        internal static void Invoke(AsyncRefreshViewModel vm, string value) { vm.ExportETADescription = value; }
+        internal static void Set(AsyncRefreshViewModel vm, string value) { vm.ExportETADescription = value; }
     }
-    internal sealed class SharedHolder068
+    internal sealed class PagesCompleted
     {
         internal static int Get(PageProgress progress) { return progress.Completed; }
     }
-    internal sealed class SharedHolder081
+    internal sealed class PagesTotal
     {
         internal static int Get(PageProgress progress) { return progress.Total; }
     }
-    internal sealed class CobaltHolder
+    internal sealed class OptionalSpanCheck
     {
-        internal static bool Invoke(ref TimeSpan? value) { return value.HasValue; }
+        internal static bool HasValue(ref TimeSpan? value) { return value.HasValue; }
     }
-    internal sealed class ImageScaler
+    internal sealed class OptionalSpanValue
     {
-        internal static TimeSpan Invoke(ref TimeSpan? value) { return value.Value; }
+        internal static TimeSpan Get(ref TimeSpan? value) { return value.Value; }
     }
-    internal sealed class StateHolder026
+    internal sealed class StringListCount
     {
         internal static int Get(List<string> list) { return list.Count; }
     }
-    internal sealed class AspenHolder
+    internal sealed class ReconciledRecords
     {
         internal static List<Record> Items { get { return AppInfo.CatalogueSyncService.Reconciliation.Records.ToList(); } }
     }
     // Catalogue check (CatalogueSyncService) and content download (ContentDownloader).
-    internal sealed class SharedHolder007
+    internal sealed class HoursSpan
     {
-        internal static TimeSpan Invoke(double hours) { return TimeSpan.FromHours(hours); }
+        internal static TimeSpan From(double hours) { return TimeSpan.FromHours(hours); }
     }
-    internal sealed class DiskSpaceChecker
+    internal sealed class MinutesSpan
     {
-        internal static TimeSpan Invoke(double minutes) { return TimeSpan.FromMinutes(minutes); }
+        internal static TimeSpan From(double minutes) { return TimeSpan.FromMinutes(minutes); }
     }
-    internal sealed class SingletonHolder0642
+    internal sealed class CurrentUpdate
     {
-        internal static AvailableUpdate Invoke() { return AvailableUpdate.Current; }
+        internal static AvailableUpdate Get() { return AvailableUpdate.Current; }
     }
-    internal sealed class ValueHolder
+    internal sealed class CatalogueFallback
     {
         /// <summary>A catalogue with no entries.</summary>
         internal static CellFactory EmptySource { get { return CellFactory.LoadFromString("<Catalog/>"); } }
@@ -938,7 +938,7 @@ namespace App
     {
         internal static string GetMessage(DownloadResult result) { return result.Message; }
     }
-    internal sealed class GeoConverter
+    internal sealed class ClientAssembly
     {
         internal static Version UcsxVersion { get { return typeof(UcsServiceClient).Assembly.GetName().Version; } }
     }

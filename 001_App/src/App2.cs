@@ -175,7 +175,7 @@ namespace App
             if (flatException == null)
                 return;
 
-            LogManager.GetLogger(Type.GetTypeFromHandle(SettingsViewTypeHandleProvider.GetSettingsViewHandle())).Error(Lanbezo.Extensions.ToLogString(flatException, "AppDomainUnhandledException: ", ""));
+            LogManager.GetLogger(Type.GetTypeFromHandle(AppTypeHandle.Get())).Error(Lanbezo.Extensions.ToLogString(flatException, "AppDomainUnhandledException: ", ""));
 
             StringBuilder sb = new StringBuilder();
             sb.Append("Aplikacija ce biti zatvorena" + "\n\n");

@@ -23,20 +23,20 @@ public AppItem(string name,string title,long totalDownloadSize,string versionHel
 {
 this.name=name;
 // CountryCode is derived from the name once, here, and is never recomputed.
-countryCode=StateHolder051.Call(this.name,EmbeddedDataReader.ReadInt32(580),EmbeddedDataReader.ReadInt32(584));
+countryCode=TextSlice.Substring(this.name,EmbeddedDataReader.ReadInt32(580),EmbeddedDataReader.ReadInt32(584));
 this.title=title;
 this.totalDownloadSize=totalDownloadSize;
 this.versionHeld=versionHeld;
 this.versionsAvailable=versionsAvailable;
 this.isLicensed=isLicensed;
-InstanceHolder140.Invoke(this,(ModeKind)EmbeddedDataReader.ReadInt32(588));
+SelectionStateSetter.Set(this,(ModeKind)EmbeddedDataReader.ReadInt32(588));
 }
 
 /// <summary>
 /// The chained constructor first applies the default selection state, then this body replaces it.
 /// </summary>
 public AppItem(string name,string title,long totalDownloadSize,string versionHeld,IReadOnlyList<Record>versionsAvailable,bool isLicensed,ModeKind selectionState):this(name,title,totalDownloadSize,versionHeld,versionsAvailable,isLicensed)
-{InstanceHolder140.Invoke(this,selectionState);}
+{SelectionStateSetter.Set(this,selectionState);}
 
 public string Name=>
 	name;
@@ -52,22 +52,22 @@ public string Title=>
 
 public long TotalDownloadSize
 {get=>
-	totalDownloadSize;set{if(totalDownloadSize!=value){SetProperty(ref totalDownloadSize,value,StringTable.ReadString(2468));InstanceHolder069.Invoke(this,StringTable.ReadString(2503));InstanceHolder069.Invoke(this,StringTable.ReadString(2534));
+	totalDownloadSize;set{if(totalDownloadSize!=value){SetProperty(ref totalDownloadSize,value,StringTable.ReadString(2468));ItemChangeNotice.Raise(this,StringTable.ReadString(2503));ItemChangeNotice.Raise(this,StringTable.ReadString(2534));
 }
 }
 }
 
 public string TotalDownloadKb=>
-	SingletonHolder1432.Invoke(StringTable.ReadString(2569),StateHolder090.Invoke(this)/EmbeddedDataReader.ReadInt32(572),StaticHolder039.Invoke());
+	CultureFormat.Format(StringTable.ReadString(2569),ItemDownloadSize.Get(this)/EmbeddedDataReader.ReadInt32(572),KilobyteUnitText.GetText());
 
 public SizeClass DownloadSizeGroup=>
-	new SizeClass(StateHolder090.Invoke(this)/EmbeddedDataReader.ReadInt32(576));
+	new SizeClass(ItemDownloadSize.Get(this)/EmbeddedDataReader.ReadInt32(576));
 
 
 public string VersionHeld
 {get=>
 	versionHeld;set{if(ValueComparer.Invoke(versionHeld,value))
-{SetProperty(ref versionHeld,value,StringTable.ReadString(2584));InstanceHolder069.Invoke(this,StringTable.ReadString(2607));
+{SetProperty(ref versionHeld,value,StringTable.ReadString(2584));ItemChangeNotice.Raise(this,StringTable.ReadString(2607));
 }
 }
 }
@@ -82,7 +82,7 @@ public string VersionAvailable=>
 public IReadOnlyList<Record>VersionsAvailable
 {get=>
 	versionsAvailable;set{if(!ReferenceEquals(versionsAvailable,value))
-{SetProperty(ref versionsAvailable,value,StringTable.ReadString(2620));InstanceHolder069.Invoke(this,StringTable.ReadString(2607));InstanceHolder069.Invoke(this,StringTable.ReadString(2655));
+{SetProperty(ref versionsAvailable,value,StringTable.ReadString(2620));ItemChangeNotice.Raise(this,StringTable.ReadString(2607));ItemChangeNotice.Raise(this,StringTable.ReadString(2655));
 }
 }
 }
@@ -95,7 +95,7 @@ public string Status=>
 	StaticHolder067.Invoke(this)?TaskScheduler.Invoke(this)?InstanceHolder082.Invoke():SingletonHolder060.Invoke():NotLicensedStatus.Invoke();
 
 public bool UpdateAvailable=>
-	ValueComparer.Invoke(SharedHolder082.Invoke(this),StateHolder088.Invoke(this));
+	ValueComparer.Invoke(SharedHolder082.Invoke(this),AvailableVersion.Get(this));
 
 public ModeKind SelectionState
 {get=>
@@ -142,6 +142,6 @@ public bool IsAvailable=>
 	UpdateAvailable;
 
 public override string ToString()=>
-	InvoiceHolder.Invoke(NameReader.Invoke(this),StringTable.ReadString(2717),StateHolder109.Invoke(this));
+	SeparatedConcat.Concat(AppItemName.Get(this),StringTable.ReadString(2717),AppItemTitle.Get(this));
 }
 }

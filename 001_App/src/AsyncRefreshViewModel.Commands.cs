@@ -250,7 +250,7 @@ namespace App
         /// </returns>
         private async Task RefreshAsync()
         {
-            await this.RefreshAsync(AspenHolder.Items);
+            await this.RefreshAsync(ReconciledRecords.Items);
         }
 
         /// <summary>

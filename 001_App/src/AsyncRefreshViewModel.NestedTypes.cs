@@ -16,7 +16,7 @@ namespace App
             public static Func<ISeries, string> PathOf;
             public static Func<ReflectedMember, IEnumerable<ManufacturerData>> GetChildrenOfSource;
             public static Func<ManufacturerData, string> ItemLabel;
-            public static readonly Selectors Default = BellHolder.Invoke();
+            public static readonly Selectors Default = SelectorsFactory.Create();
 
             internal bool MatchesFilter(EntryItem item)
             {
@@ -32,7 +32,7 @@ namespace App
             }
             internal string SelectPath(ISeries series)
             {
-                return InstanceHolder107.Get(series);
+                return SeriesPath.Get(series);
             }
             internal IEnumerable<ManufacturerData> SelectSubItems(ReflectedMember member)
             {
@@ -47,36 +47,36 @@ namespace App
         {
             internal void ProcessResult(PageProgress pageProgress)
             {
-                SingletonHolder1372.Invoke(owner,
+                ProcessDescriptionSetter.Set(owner,
                     owner.GetBuildStateText(pageProgress));
                 // Once paging stops, the remaining-time text is cleared and the return skips the
                 // fraction and the estimate.
                 if (!pageProgress.IsInProgress)
                 {
-                    StateHolder014.Invoke(owner,
+                    IndeterminateSetter.Set(owner,
                         EmbeddedDataReader.ReadInt32(4944) != 0);
-                    SharedHolder021.Invoke(owner, string.Empty);
+                    EtaDescriptionSetter.Set(owner, string.Empty);
                     return;
                 }
                 // Both counts are cast to double, so a zero divisor yields NaN or infinity instead
                 // of throwing; 30 of 120 gives 0.25.
-                StaticHolder061.Invoke(owner,
-                    (double)SharedHolder068.Get(pageProgress) /
-                    (double)SharedHolder081.Get(pageProgress));
-                StateHolder014.Invoke(owner,
+                ProgressSetter.Set(owner,
+                    (double)PagesCompleted.Get(pageProgress) /
+                    (double)PagesTotal.Get(pageProgress));
+                IndeterminateSetter.Set(owner,
                     EmbeddedDataReader.ReadInt32(4948) != 0);
                 // The second argument is the difference of the two counts, e.g. 120 - 30 = 90. The
                 // stopwatch goes by ref, so whatever the call leaves in it is kept for the next
                 // page.
                 TimeSpan? timeToCompletion = owner.EstimateRemainingTime(
-                        SharedHolder068.Get(pageProgress),
-                        SharedHolder081.Get(pageProgress)
-                        - SharedHolder068.Get(pageProgress), ref stopwatch);
+                        PagesCompleted.Get(pageProgress),
+                        PagesTotal.Get(pageProgress)
+                        - PagesCompleted.Get(pageProgress), ref stopwatch);
                 // When this check fails, the remaining-time text keeps its last value.
-                if(CobaltHolder.Invoke(ref timeToCompletion))
+                if(OptionalSpanCheck.HasValue(ref timeToCompletion))
                 {
-                    SharedHolder021.Invoke(owner,
-                        owner.FormatTimeRemaining(ImageScaler.Invoke(ref timeToCompletion)));
+                    EtaDescriptionSetter.Set(owner,
+                        owner.FormatTimeRemaining(OptionalSpanValue.Get(ref timeToCompletion)));
                 }
             }
 
@@ -95,7 +95,7 @@ namespace App
                 List<string> files = owner.GetFilteredNames(directory);
                 // The total is set from the filtered list before any entry is added; an empty
                 // folder sets it from an empty list and adds nothing.
-                progress.SetTotal(StateHolder026.Get(files));
+                progress.SetTotal(StringListCount.Get(files));
                 foreach (string file in files)
                 {
                     bool exist = progress.TryAdd(ScanEntry.FromPath(file));

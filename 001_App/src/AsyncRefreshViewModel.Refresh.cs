@@ -18,13 +18,13 @@ namespace App
                 SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4772));
                 // The catalogue is reset before the filter is rebuilt, so the filter is never
                 // built from stale entries.
-                if (StateHolder094.Invoke(this))
+                if (RetryingInternetReader.Get(this))
                 {
-                    CatalogHolder.Invoke(this).Reset();
+                    ViewModelCatalogue.Get(this).Reset();
                 }
                 // Only wanted ids that also appear in the current catalogue reach the filter; ids
                 // missing from it are dropped without error.
-                ItemFilter filter = new ItemFilter(StaticHolder037.Call(CabinetWriter.Call(CatalogHolder.Invoke(this))).Intersect(itemIds), AppInfo.Current.Filter);
+                ItemFilter filter = new ItemFilter(ReconciliationRecords.Get(ServiceReconciliationAll.Get(ViewModelCatalogue.Get(this))).Intersect(itemIds), AppInfo.Current.Filter);
                 await DownloadAsync(query, filter);
                 foreach (Record record in itemIds)
                     eventAggregator.GetEvent<RecordReceivedEvent>().Publish(new RecordReceivedMessage { Record = record });
@@ -34,7 +34,7 @@ namespace App
                 // permitted pass still downloads before this throws.
                 if (attempts > EmbeddedDataReader.ReadInt32(4796))
                 {
-                    throw StaticInstanceHolder20.Invoke(StaticHolder098.Invoke());
+                    throw StaticInstanceHolder20.Invoke(BuildStoppedText.GetText());
                 }
             }
             while (retry);
@@ -47,17 +47,17 @@ namespace App
             do
             {
                 SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4820));
-                if (StateHolder094.Invoke(this))
+                if (RetryingInternetReader.Get(this))
                 {
-                    CatalogHolder.Invoke(this).Reset();
+                    ViewModelCatalogue.Get(this).Reset();
                 }
-                ItemFilter filter = EventBroker.Call(CatalogHolder.Invoke(this)).CreateFilter(AppInfo.Current.Filter, EmbeddedDataReader.ReadInt32(4824) != 0);
+                ItemFilter filter = ServiceReconciliation.Get(ViewModelCatalogue.Get(this)).CreateFilter(AppInfo.Current.Filter, EmbeddedDataReader.ReadInt32(4824) != 0);
                 await DownloadAsync(query, filter);
                 retry = await CanRefreshAsync();
                 attempts += EmbeddedDataReader.ReadInt32(4844);
                 if (attempts > EmbeddedDataReader.ReadInt32(4848))
                 {
-                    throw StaticInstanceHolder20.Invoke(StaticHolder098.Invoke());
+                    throw StaticInstanceHolder20.Invoke(BuildStoppedText.GetText());
                 }
             }
             while (retry);
@@ -74,13 +74,13 @@ namespace App
                 try
                 {
                     int delay = (retryIndex < EmbeddedDataReader.ReadInt32(4864)) ? EmbeddedDataReader.ReadInt32(4872) : EmbeddedDataReader.ReadInt32(4868);
-                    await SharedHolder136.Invoke(delay, SingletonHolder0312.Call(cancellationTokenSource)).ConfigureAwait(EmbeddedDataReader.ReadInt32(4876) != 0);
+                    await DelayTask.Delay(delay, SourceToken.Get(cancellationTokenSource)).ConfigureAwait(EmbeddedDataReader.ReadInt32(4876) != 0);
                 }
                 catch (TaskCanceledException)
                 {
-                    // Cancelling the wait surfaces as the exception from ChannelHolder rather than
+                    // Cancelling the wait surfaces as the exception from CancelledExceptionFactory rather than
                     // TaskCanceledException, so callers must catch that instead.
-                    throw ChannelHolder.Invoke();
+                    throw CancelledExceptionFactory.Create();
                 }
             }
         }
@@ -88,16 +88,16 @@ namespace App
         private async Task<bool> HasMatchingItemsAsync()
         {
             SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4896));
-            await CatalogHolder.Invoke(this).LoadAsync(EmbeddedDataReader.ReadInt32(4900) != 0);
-            return System.Linq.Enumerable.Any<FilterItem>(new ItemFilter(StaticHolder037.Call(EventBroker.Call(CatalogHolder.Invoke(this))), AppInfo.Current.Filter));
+            await ViewModelCatalogue.Get(this).LoadAsync(EmbeddedDataReader.ReadInt32(4900) != 0);
+            return System.Linq.Enumerable.Any<FilterItem>(new ItemFilter(ReconciliationRecords.Get(ServiceReconciliation.Get(ViewModelCatalogue.Get(this))), AppInfo.Current.Filter));
         }
 
         private async Task<bool> HasIntersectingItemsAsync(List<Record> itemIds)
         {
             SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(4920));
             // The catalogue is loaded before the intersection, so the check sees current entries.
-            await CatalogHolder.Invoke(this).LoadAsync(EmbeddedDataReader.ReadInt32(4924) != 0);
-            return System.Linq.Enumerable.Any<FilterItem>(new ItemFilter(System.Linq.Enumerable.Intersect<Record>(StaticHolder037.Call(CabinetWriter.Call(CatalogHolder.Invoke(this))), itemIds), AppInfo.Current.Filter));
+            await ViewModelCatalogue.Get(this).LoadAsync(EmbeddedDataReader.ReadInt32(4924) != 0);
+            return System.Linq.Enumerable.Any<FilterItem>(new ItemFilter(System.Linq.Enumerable.Intersect<Record>(ReconciliationRecords.Get(ServiceReconciliationAll.Get(ViewModelCatalogue.Get(this))), itemIds), AppInfo.Current.Filter));
         }
     }
 }

@@ -14,39 +14,39 @@ namespace App
         /// </summary>
         internal async void ReloadAndRefresh()
         {
-            cancellationTokenSource = StateHolder062.Invoke();
+            cancellationTokenSource = CancellationSourceFactory.Create();
             try
             {
                 try
                 {
-                    InstanceHolder020.Invoke(this, EmbeddedDataReader.ReadInt32(5208) != 0);
-                    await CatalogHolder.Invoke(this).LoadAsync(EmbeddedDataReader.ReadInt32(5212) != 0);
+                    BusySetter.Set(this, EmbeddedDataReader.ReadInt32(5208) != 0);
+                    await ViewModelCatalogue.Get(this).LoadAsync(EmbeddedDataReader.ReadInt32(5212) != 0);
                     await RefreshAsync();
                 }
                 catch (Exception ex)
                 {
-                    AppLogger.LogException(ex, StaticInstanceHolder55.Invoke(), "", "");
+                    AppLogger.LogException(ex, ExchangeSetCheckFailed.Get(), "", "");
                 }
             }
             finally
             {
                 // Repeats the call made before loading, so its effect is undone on every exit
                 // path, including when logging throws.
-                InstanceHolder020.Invoke(this, EmbeddedDataReader.ReadInt32(5236) != 0);
+                BusySetter.Set(this, EmbeddedDataReader.ReadInt32(5236) != 0);
             }
 
-            var checker = new UpdateChecker(CatalogHolder.Invoke(this));
+            var checker = new UpdateChecker(ViewModelCatalogue.Get(this));
             // Cancellation is checked before the update check, so a cancelled run never reaches
             // the checker's result.
-            if (cancellationTokenSource != null && LaneHolder.Call(cancellationTokenSource))
+            if (cancellationTokenSource != null && CancellationState.IsRequested(cancellationTokenSource))
             {
                 SetDisplayState((ExportStage)EmbeddedDataReader.ReadInt32(5240));
-                StaticInstanceHolder54.Call(AppLogger.DefaultCategory, StringTable.ReadString(27948), (Category)EmbeddedDataReader.ReadInt32(5244), (Priority)EmbeddedDataReader.ReadInt32(5248));
-                SingletonHolder0222.Call(InstanceHolder061.Invoke(this));
+                LoggerFacadeLog.Log(AppLogger.DefaultCategory, StringTable.ReadString(27948), (Category)EmbeddedDataReader.ReadInt32(5244), (Priority)EmbeddedDataReader.ReadInt32(5248));
+                CanExecuteNotice.Raise(ViewModelCancelCommand.Get(this));
             }
-            else if (InstanceHolder110.Call(checker))
+            else if (UpdateRequirement.IsRequired(checker))
             {
-                AppLogger.LogException((Exception)CurrentException.Invoke(), StaticInstanceHolder55.Invoke(), "", SingletonHolder050.Invoke(StringTable.ReadString(28007), SharedHolder072.Invoke(this)));
+                AppLogger.LogException((Exception)CurrentException.Get(), ExchangeSetCheckFailed.Get(), "", TextAndRegistry.Concat(StringTable.ReadString(28007), ViewModelJustification.Get(this)));
             }
             else
             {

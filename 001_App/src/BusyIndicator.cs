@@ -33,7 +33,7 @@ namespace App {
         private bool _contentLoaded;
         
         public BusyIndicator() {
-            InstanceHolder051.Attach(this, ThemeResources.Theme);
+            ElementResources.Attach(this, ThemeResources.Theme);
             ComponentInitializer.Initialize(this);
         }
         
@@ -48,7 +48,7 @@ namespace App {
             }
             _contentLoaded = true;
             System.Uri resourceLocater = new System.Uri("/App;component/src/busyindicator.xaml", System.UriKind.Relative);
-            FeatherHolder.LoadComponent(this, resourceLocater);
+            ComponentLoader.LoadComponent(this, resourceLocater);
         }
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -68,8 +68,8 @@ namespace App
             }
 			catch(Exception ex)
             {
-                ILog log = LogManager.GetLogger(Type.GetTypeFromHandle(SettingsViewTypeHandleProvider.GetSettingsViewHandle()));
-                StateHolder003.Invoke(log, SingletonHolder0932.Invoke(ex, StringTable.ReadString(9161), ""));
+                ILog log = LogManager.GetLogger(Type.GetTypeFromHandle(AppTypeHandle.Get()));
+                ErrorLog.Write(log, LogMessageFormat.Format(ex, StringTable.ReadString(9161), ""));
             }
 		}
 
@@ -128,7 +128,7 @@ namespace App
 			catch(Exception ex)
 			{
 				if(!AppInfo.IsConnectionError(ex))
-					AppInfo.ReportError(ex, InstanceHolder058.Invoke(), "", "");
+					AppInfo.ReportError(ex, RefreshErrorText.GetText(), "", "");
 			}
 			finally
 			{
@@ -175,40 +175,40 @@ namespace App
 
 		private async Task ResolveVersionAsync()
 		{
-			TimeSpan interval = SharedHolder007.Invoke(EmbeddedDataReader.ReadDouble(5456));
+			TimeSpan interval = HoursSpan.From(EmbeddedDataReader.ReadDouble(5456));
 			if(!versionChecked)
-				interval = DiskSpaceChecker.Invoke(EmbeddedDataReader.ReadDouble(5464));
+				interval = MinutesSpan.From(EmbeddedDataReader.ReadDouble(5464));
 
-			if(StaticInstanceHolder17.Invoke(InstanceHolder034.Invoke(ClockSource.Invoke(), interval), lastVersionCheck))
+			if(TimeOrder.IsEarlier(TimeBefore.Subtract(ClockSource.Now(), interval), lastVersionCheck))
 				return;
 
-			Version appVersion = StaticHolder142.Invoke().GetName().Version;
+			Version appVersion = ExecutingAssembly.Get().GetName().Version;
 
 			try
 			{
-				AppInfo.DefaultCategory.Log(SingletonHolder050.Invoke(StringTable.ReadString(28130), appVersion.ToString(EmbeddedDataReader.ReadInt32(5472))), (Category)EmbeddedDataReader.ReadInt32(5476), (Priority)EmbeddedDataReader.ReadInt32(5480));
+				AppInfo.DefaultCategory.Log(TextAndRegistry.Concat(StringTable.ReadString(28130), appVersion.ToString(EmbeddedDataReader.ReadInt32(5472))), (Category)EmbeddedDataReader.ReadInt32(5476), (Priority)EmbeddedDataReader.ReadInt32(5480));
 
 				// The time is stamped before the network call, so a call that throws still counts
 				// toward the throttle interval.
-				lastVersionCheck = ClockSource.Invoke();
+				lastVersionCheck = ClockSource.Now();
 
 				SaveOutcome outcome = await AppInfo.Connection.CheckForUpdateAsync(appVersion);
 
 				versionChecked = EmbeddedDataReader.ReadInt32(5492) != 0;
 
 				// A null outcome is treated the same as no newer version.
-				if(outcome != null && InstanceHolder086.Invoke(outcome.Version, appVersion))
+				if(outcome != null && VersionOrder.IsNewer(outcome.Version, appVersion))
 				{
-					AppInfo.DefaultCategory.Log(SingletonHolder050.Invoke(StringTable.ReadString(28231), outcome.Version.ToString(EmbeddedDataReader.ReadInt32(5496))), (Category)EmbeddedDataReader.ReadInt32(5500), (Priority)EmbeddedDataReader.ReadInt32(5504));
+					AppInfo.DefaultCategory.Log(TextAndRegistry.Concat(StringTable.ReadString(28231), outcome.Version.ToString(EmbeddedDataReader.ReadInt32(5496))), (Category)EmbeddedDataReader.ReadInt32(5500), (Priority)EmbeddedDataReader.ReadInt32(5504));
 
-					SingletonHolder0642.Invoke().Title = outcome.Title;
-					SingletonHolder0642.Invoke().Notes = outcome.Notes;
-					SingletonHolder0642.Invoke().Link = outcome.Link;
-					SingletonHolder0642.Invoke().Version = outcome.Version;
-					SingletonHolder0642.Invoke().CheckSum = outcome.CheckSum;
-					SingletonHolder0642.Invoke().FileSize = outcome.FileSize;
-					SingletonHolder0642.Invoke().Announce(outcome.Title, outcome.FileName, outcome.Version);
-					SingletonHolder0642.Invoke().IsAvailable = EmbeddedDataReader.ReadInt32(5508) != 0;
+					CurrentUpdate.Get().Title = outcome.Title;
+					CurrentUpdate.Get().Notes = outcome.Notes;
+					CurrentUpdate.Get().Link = outcome.Link;
+					CurrentUpdate.Get().Version = outcome.Version;
+					CurrentUpdate.Get().CheckSum = outcome.CheckSum;
+					CurrentUpdate.Get().FileSize = outcome.FileSize;
+					CurrentUpdate.Get().Announce(outcome.Title, outcome.FileName, outcome.Version);
+					CurrentUpdate.Get().IsAvailable = EmbeddedDataReader.ReadInt32(5508) != 0;
 					return;
 				}
 
@@ -272,7 +272,7 @@ namespace App
 				AppSettings.LastLoginTime = CatalogueChecked;
 
 				DateTime checkedAt = CatalogueChecked;
-				AppInfo.DefaultCategory.Log(StringJoiner.Invoke(InstanceHolder143.Invoke(), checkedAt.ToString(StringTable.ReadString(392), SharedHolder049.Invoke().DateTimeFormat)), (Category)EmbeddedDataReader.ReadInt32(5580), (Priority)EmbeddedDataReader.ReadInt32(5584));
+				AppInfo.DefaultCategory.Log(StringJoiner.Invoke(CheckDateText.GetText(), checkedAt.ToString(StringTable.ReadString(392), SharedHolder049.Invoke().DateTimeFormat)), (Category)EmbeddedDataReader.ReadInt32(5580), (Priority)EmbeddedDataReader.ReadInt32(5584));
 			}
 			catch(Exception ex)
 			{
@@ -406,8 +406,8 @@ namespace App
 
             // A missing catalogue is replaced by EmptySource, so the builder always receives two
             // sources.
-            PageSource primary = CatalogueStore.IsCatalogueAvailable(EntryKind.Primary) ? CatalogueStore.GetSource(EntryKind.Primary) : ValueHolder.EmptySource;
-            PageSource secondary = CatalogueStore.IsCatalogueAvailable(EntryKind.Secondary) ? CatalogueStore.GetSource(EntryKind.Secondary) : ValueHolder.EmptySource;
+            PageSource primary = CatalogueStore.IsCatalogueAvailable(EntryKind.Primary) ? CatalogueStore.GetSource(EntryKind.Primary) : CatalogueFallback.EmptySource;
+            PageSource secondary = CatalogueStore.IsCatalogueAvailable(EntryKind.Secondary) ? CatalogueStore.GetSource(EntryKind.Secondary) : CatalogueFallback.EmptySource;
 
             ReconciliationBuilder builder = new ReconciliationBuilder(EmbeddedDataReader.ReadInt32(3028) != 0).WithSource(secondary).WithSource(primary).WithMode((ReconciliationMode)AppInfo.ReconciliationLevel);
 
@@ -502,7 +502,7 @@ namespace App
 			catch(Exception ex)
 			{
 				if(!AppInfo.IsConnectionError(ex))
-					AppInfo.ReportError(ex, InstanceHolder058.Invoke(), "", "");
+					AppInfo.ReportError(ex, RefreshErrorText.GetText(), "", "");
 			}
 		}
 	}

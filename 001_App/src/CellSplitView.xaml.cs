@@ -13,7 +13,7 @@ namespace App
 
         public CellSplitView()
         {
-            InstanceHolder051.Attach(this, ThemeResources.Theme);
+            ElementResources.Attach(this, ThemeResources.Theme);
             InitializeComponent();
             DataContext = new DownloadViewModel();
         }

@@ -79,7 +79,7 @@ namespace App
       var palette = new CvcPalette();
       palette.Background = new Colour((byte)EmbeddedDataReader.ReadInt32(3244), (byte)EmbeddedDataReader.ReadInt32(3248), (byte)EmbeddedDataReader.ReadInt32(3252));
 
-      var chartLayer = new CvcChartLayer(Chunk.Open(AppSettings.StoragePath), displaySettings, palette, StateHolder117.Current);
+      var chartLayer = new CvcChartLayer(Chunk.Open(AppSettings.StoragePath), displaySettings, palette, ChartDocument.Current);
       var portCatalog = new PortCatalog();
       var layers = new LayerStack((LayerBlendMode)EmbeddedDataReader.ReadInt32(3256),
         new Colour((byte)EmbeddedDataReader.ReadInt32(3260), (byte)EmbeddedDataReader.ReadInt32(3264), (byte)EmbeddedDataReader.ReadInt32(3268)));

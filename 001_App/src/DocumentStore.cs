@@ -38,7 +38,7 @@ namespace App
             {
                 lock (syncRoot)
                 {
-                    return StaticHolder138.Invoke(new List<DocumentItem>(items));
+                    return ReadOnlyDocuments.Of(new List<DocumentItem>(items));
                 }
             }
         }
@@ -47,8 +47,8 @@ namespace App
         {
             lock (syncRoot)
             {
-                HelpIndex.Invoke(items);
-                SingletonHolder020.Invoke(AppSettings.TemplateFolder);
+                DocumentListClear.Clear(items);
+                FileRemoval.Delete(AppSettings.TemplateFolder);
             }
             eventAggregator.GetEvent<ItemsChangedEvent>().Publish(new LogChange() { Cleared = true });
             
@@ -61,19 +61,19 @@ namespace App
         {
             lock (syncRoot)
             {
-                StateHolder043.Invoke(items, item);
-                XName name = InstanceHolder126.Invoke(StringTable.ReadString(3361));
+                ListAppend.Add(items, item);
+                XName name = XmlNames.Get(StringTable.ReadString(3361));
                 object[] attributes = new object[4];
                 // These attribute names come from the same string entries Reload reads back, so
                 // changing one side alone loses that field on reload.
-                attributes[0] = SharedHolder091.Invoke(InstanceHolder126.Invoke(StringTable.ReadString(9126)), StaticInstanceHolder59.Invoke(item));
-                attributes[1] = SharedHolder091.Invoke(InstanceHolder126.Invoke(StringTable.ReadString(9137)), SingletonHolder0852.Invoke(item));
-                attributes[2] = SharedHolder091.Invoke(InstanceHolder126.Invoke(StringTable.ReadString(9152)), StateHolder129.Invoke(item));
+                attributes[0] = ElementFactory.Create(XmlNames.Get(StringTable.ReadString(9126)), DocumentTimestamp.Get(item));
+                attributes[1] = ElementFactory.Create(XmlNames.Get(StringTable.ReadString(9137)), DocumentMessage.Get(item));
+                attributes[2] = ElementFactory.Create(XmlNames.Get(StringTable.ReadString(9152)), DocumentLogFile.Get(item));
             
-                XElement xe = LicenseValidator.Invoke(name, attributes);
+                XElement xe = ElementArrayFactory.Create(name, attributes);
                 // Each add writes one more element to the file, leaving sibling elements with no
                 // single root, which is why Reload reads it as a fragment.
-                InstanceHolder137.Invoke(AppSettings.TemplateFolder, SingletonHolder050.Invoke(StaticHolder143.Invoke(xe, SaveOptions.OmitDuplicateNamespaces), StringTable.ReadString(3108)));
+                FileAppend.AppendAllText(AppSettings.TemplateFolder, TextAndRegistry.Concat(ElementXmlText.Get(xe, SaveOptions.OmitDuplicateNamespaces), StringTable.ReadString(3108)));
             }
             eventAggregator.GetEvent<ItemsChangedEvent>().Publish(new LogChange() { Item = item, IsNew = isNew });
         
@@ -85,22 +85,22 @@ namespace App
         /// </summary>
         public void Reload()
         {
-            if (!StaticHolder128.Invoke(AppSettings.TemplateFolder))
+            if (!FileCheck.Exists(AppSettings.TemplateFolder))
                 return;
 
             lock (syncRoot)
             {
-                var settings = SingletonHolder097.Invoke();
+                var settings = ReaderSettingsFactory.Create();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
-                using (var reader = SingletonHolder106.Invoke(AppSettings.TemplateFolder, settings))
+                using (var reader = XmlReaderFactory.Create(AppSettings.TemplateFolder, settings))
                 {
                     var ss = new List<DocumentItem>();
-                    while (StateHolder089.Invoke(reader))
+                    while (ReaderStep.Read(reader))
                     {
-                        if (SingletonHolder001.Invoke(reader) == XmlNodeType.Element)
+                        if (ReaderNodeType.Get(reader) == XmlNodeType.Element)
                         {
                             // Elements with any other name are skipped.
-                            if (SingletonHolder0552.Invoke(InstanceHolder060.Invoke(reader), StringTable.ReadString(3361)))
+                            if (TextEquality.Equal(ReaderNodeName.Get(reader), StringTable.ReadString(3361)))
                             {
                                 // XNode.ReadFrom consumes the whole element and moves the reader
                                 // past its end tag.
@@ -110,23 +110,23 @@ namespace App
                                     var x = new DocumentItem();
                                     // A missing attribute leaves that field at its default instead
                                     // of dropping the item.
-                                    var xp = StaticHolder107.Invoke(xe, InstanceHolder126.Invoke(StringTable.ReadString(9126)));
-                                    if (xp != null) ThrottleController.Invoke(x, StaticHolder084.Invoke(xp));
+                                    var xp = ChildElement.Get(xe, XmlNames.Get(StringTable.ReadString(9126)));
+                                    if (xp != null) TimestampSetter.SetFromXml(x, ElementValue.Get(xp));
                 
-                                    var xn = StaticHolder107.Invoke(xe, InstanceHolder126.Invoke(StringTable.ReadString(9137)));
-                                    if (xn != null) SingletonHolder0982.Invoke(x, StaticHolder084.Invoke(xn));
+                                    var xn = ChildElement.Get(xe, XmlNames.Get(StringTable.ReadString(9137)));
+                                    if (xn != null) MessageSetter.Set(x, ElementValue.Get(xn));
                 
-                                    var xd = StaticHolder107.Invoke(xe, InstanceHolder126.Invoke(StringTable.ReadString(9152)));
-                                    if (xd != null) SingletonHolder119.Invoke(x, StaticHolder084.Invoke(xd));
+                                    var xd = ChildElement.Get(xe, XmlNames.Get(StringTable.ReadString(9152)));
+                                    if (xd != null) LogFileSetter.Set(x, ElementValue.Get(xd));
                 
-                                    StateHolder043.Invoke(ss, x);
+                                    ListAppend.Add(ss, x);
                                 }
                             }
                         }
                     }
                     // items is untouched until the whole file has been read, so an exception while
                     // reading keeps the current list and publishes no event.
-                    StaticHolder005.Invoke(items, ss);
+                    ListExtend.AddRange(items, ss);
                 }
             }
             eventAggregator.GetEvent<ItemsChangedEvent>().Publish(new LogChange() { Reloaded = true });

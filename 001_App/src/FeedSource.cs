@@ -29,7 +29,7 @@ namespace App
             }
             catch (Exception ex)
             {
-                StateHolder003.Invoke(LogManager.GetLogger(SingletonHolder0652.Invoke(SettingsViewTypeHandleProvider.GetSettingsViewHandle())), ExceptionFormatter.Format(ex, StringTable.ReadString(9077), ""));
+                ErrorLog.Write(LogManager.GetLogger(TypeFromHandle.Get(AppTypeHandle.Get())), ExceptionFormatter.Format(ex, StringTable.ReadString(9077), ""));
             }
         }
 

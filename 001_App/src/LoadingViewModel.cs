@@ -69,49 +69,49 @@ namespace App
                     HandleBusyIndicator.ShowAirspaceManagerBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = StaticInstanceHolder11.GetText();
+                    LoadingText = RefreshReconciliationText.GetText();
                 }
 
                 if (message.Indicator ==
                     HandleBusyIndicator.ShowCompressionManagerBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = SingletonHolder0192.GetText();
+                    LoadingText = RegeneratingHoldingsText.GetText();
                 }
 
                 if (message.Indicator ==
                     HandleBusyIndicator.ShowDocumentManagerBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = StaticInstanceHolder34.GetText();
+                    LoadingText = RefreshCatalogueText.GetText();
                 }
 
                 if (message.Indicator ==
                     HandleBusyIndicator.ShowEntityManagerBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = LoadingTextHolder.GetText();
+                    LoadingText = RefreshVesselPositionText.GetText();
                 }
 
                 if (message.Indicator ==
                     HandleBusyIndicator.ShowInitializeToolsBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = SharedHolder054.GetText();
+                    LoadingText = InternetLoadingText.GetText();
                 }
 
                 if (message.Indicator ==
                     HandleBusyIndicator.ShowPermitManagerBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = InstanceHolder108.GetText();
+                    LoadingText = RefreshPermitsText.GetText();
                 }
 
                 if (message.Indicator ==
                     HandleBusyIndicator.ShowRouteManagerBusyIndicator)
                 {
                     ShowSpinner = true;
-                    LoadingText = PathNormalizer.GetText();
+                    LoadingText = ObtainRouteText.GetText();
                 }
             });
 

@@ -14,7 +14,7 @@ namespace App
         /// </summary>
         public MainView()
         {
-            InstanceHolder051.Attach(this, ThemeResources.Theme);
+            ElementResources.Attach(this, ThemeResources.Theme);
             InitializeComponent();
         }
 
@@ -23,8 +23,8 @@ namespace App
         {
             set
             {
-                StateHolder001.Assign(this, value);
-                StaticHolder106.Invoke(value);
+                ElementDataContext.Assign(this, value);
+                MainViewModelSetup.Initialize(value);
             }
         }
     }

@@ -14,10 +14,10 @@ namespace App
 
         public MainViewModel()
         {
-            if (SingletonHolder023.Invoke(new DependencyObject()))
+            if (DesignModeCheck.IsActive(new DependencyObject()))
             {
                 SingletonHolder0492.Invoke(this, StringTable.ReadString(8647));
-                SingletonHolder145.Invoke(this, System.Windows.Visibility.Visible);
+                GridVisibilitySetter.Set(this, System.Windows.Visibility.Visible);
             }
         }
 
@@ -43,7 +43,7 @@ namespace App
                 this.SetProperty(ref this.message, value, StringTable.ReadString(3361));
                 // A message can only make the grid visible; nothing in this setter collapses it
                 // again.
-                if (!SingletonHolder074.Invoke(this.message)) SingletonHolder145.Invoke(this, Visibility.Visible);
+                if (!TextCheck.IsNullOrEmpty(this.message)) GridVisibilitySetter.Set(this, Visibility.Visible);
             }
         }
 

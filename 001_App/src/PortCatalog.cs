@@ -76,7 +76,7 @@ namespace App
     {
       // Keyed by latitude so that GetRange can select ports inside a bounding rectangle.
       _allports = new AvlTree<Port>(list => list.GeoPoint.Latitude);
-      XElement dataset = PatchDataset.Load(PatchDataset.PortsData);
+      XElement dataset = PortsXml.Load(PortsXml.PortsData);
 
       // With any other root element the tree stays empty and no ports are shown.
       if (dataset.Name.LocalName == "PORT_INFORMATION")
@@ -115,7 +115,7 @@ namespace App
 
           // Reached only when a record lacks a name or a valid position; one such record aborts
           // the whole load.
-          throw new FormatException(VecSym.ExceptionId);
+          throw new FormatException(LoadPortErrorText.Value);
         }
       }
     }

@@ -13,7 +13,7 @@ namespace App
     {
         public ImportPanel()
         {
-            InstanceHolder051.Attach(this, ThemeResources.DefaultContext);
+            ElementResources.Attach(this, ThemeResources.DefaultContext);
             InitializeComponent();
         }
 

@@ -109,7 +109,7 @@ namespace App
         /// <summary>The named port's position in the ports data the chart's port layer draws.</summary>
         private static Zalvedor.Core.Geo.GeoPoint PositionOf(string portName)
         {
-            System.Xml.Linq.XElement port = PatchDataset.Load(PatchDataset.PortsData).Elements("PORT_INFORMATION")
+            System.Xml.Linq.XElement port = PortsXml.Load(PortsXml.PortsData).Elements("PORT_INFORMATION")
                 .First(element => (string)element.Element("PORT_NAME") == portName);
             return DegMinDX.ToRadians(Convert.ToDouble(port.Element("LATITUDE").Value, CultureInfo.InvariantCulture),
                 Convert.ToDouble(port.Element("LONGITUDE").Value, CultureInfo.InvariantCulture), Zalvedor.Core.Geo.AngleUnits.RAD);

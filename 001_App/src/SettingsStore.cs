@@ -11,7 +11,7 @@ namespace App {
         public void SaveSetting(string key, string value) {
             // Save and load open the same resource through the same string-table entry and
             // assembly, so keep the two calls matched.
-            ResourceWriter.Write(SingletonHolder050.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, value);
+            RegistryValueWriter.Write(TextAndRegistry.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, value);
         }
         
         void AutoUpdater.IKeyValueStore.SetValue(string key, string value) {
@@ -23,7 +23,7 @@ namespace App {
         }
 
         public string LoadSetting(string key) {
-            return StringCaster.CastToString(StateHolder045.Read(SingletonHolder050.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, ""));
+            return StringCaster.CastToString(RegistryValueReader.Read(TextAndRegistry.Open(StringTable.ReadString(7834), AppState.ResourceAssembly), key, ""));
         }
     }
 }

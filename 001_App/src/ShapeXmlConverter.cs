@@ -18,32 +18,32 @@ namespace App
         /// </summary>
         internal static string SaveShape(FeatureShape shape)
         {
-            XElement root = InstanceHolder023.Invoke(XmlName(4775));
-            if (TreeNodeCaster.AsTreeNode(shape) != null)
+            XElement root = EmptyElementFactory.Create(XmlName(4775));
+            if (EmptyShapeCaster.AsEmptyShape(shape) != null)
             {
-                SingletonHolder0172.Call(root, SharedHolder091.Invoke(XmlName(4794), EmbeddedDataReader.ReadInt32(1492)));
-                return StaticHolder143.Call(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1496));
+                ChildAdder.Add(root, ElementFactory.Create(XmlName(4794), EmbeddedDataReader.ReadInt32(1492)));
+                return ElementXmlText.Read(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1496));
             }
 
-            RectangleShape rectangle = TryItemCaster.TryCast(shape);
+            RectangleShape rectangle = RectangleShapeCaster.AsRectangleShape(shape);
             if (rectangle != null)
             {
                 // The array length and the slot indices below all come from embedded data, so the
                 // array must be large enough for every slot assigned.
                 object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(1500));
-                content[EmbeddedDataReader.ReadInt32(1504)] = SharedHolder091.Invoke(XmlName(4794), EmbeddedDataReader.ReadInt32(1508));
-                CylRect bounds = SharedHolder002.Call(rectangle);
-                content[EmbeddedDataReader.ReadInt32(1512)] = SharedHolder091.Invoke(XmlName(4803), PointToElement(SharedHolder008.Invoke(ref bounds)));
+                content[EmbeddedDataReader.ReadInt32(1504)] = ElementFactory.Create(XmlName(4794), EmbeddedDataReader.ReadInt32(1508));
+                CylRect bounds = ShapeRect.Get(rectangle);
+                content[EmbeddedDataReader.ReadInt32(1512)] = ElementFactory.Create(XmlName(4803), PointToElement(RectMin.Get(ref bounds)));
                 // The bounds are read again because the previous call took the local by ref. Each
                 // corner is taken from its own fresh copy, so nothing the first call did to the
                 // local carries into the second.
-                bounds = SharedHolder002.Call(rectangle);
-                content[EmbeddedDataReader.ReadInt32(1516)] = SharedHolder091.Invoke(XmlName(4808), PointToElement(InstanceHolder109.Invoke(ref bounds)));
-                InstanceHolder094.Call(root, content);
-                return StaticHolder143.Call(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1520));
+                bounds = ShapeRect.Get(rectangle);
+                content[EmbeddedDataReader.ReadInt32(1516)] = ElementFactory.Create(XmlName(4808), PointToElement(RectMax.Get(ref bounds)));
+                ContentAdder.Add(root, content);
+                return ElementXmlText.Read(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1520));
             }
 
-            global::Feature feature = ItemTemplateAsCaster.AsItemTemplate(shape);
+            global::Feature feature = FeatureCaster.AsFeature(shape);
             if (feature != null)
             {
                 // For this kind, the font family and culture come from the current AppSettings
@@ -52,23 +52,23 @@ namespace App
                 if ((int)feature.Kind == EmbeddedDataReader.ReadInt32(1524))
                 {
                     object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(1528));
-                    content[EmbeddedDataReader.ReadInt32(1532)] = SharedHolder091.Invoke(XmlName(4794), (int)shape.Kind);
-                    content[EmbeddedDataReader.ReadInt32(1536)] = ClipHolder.Invoke(XmlName(4813), AppSettings.FontFamily);
-                    content[EmbeddedDataReader.ReadInt32(1540)] = ClipHolder.Invoke(XmlName(4840), AppSettings.CultureName);
-                    InstanceHolder094.Call(root, content);
+                    content[EmbeddedDataReader.ReadInt32(1532)] = ElementFactory.Create(XmlName(4794), (int)shape.Kind);
+                    content[EmbeddedDataReader.ReadInt32(1536)] = TextElementFactory.Create(XmlName(4813), AppSettings.FontFamily);
+                    content[EmbeddedDataReader.ReadInt32(1540)] = TextElementFactory.Create(XmlName(4840), AppSettings.CultureName);
+                    ContentAdder.Add(root, content);
                 }
                 else
                 {
                     object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(1544));
-                    content[EmbeddedDataReader.ReadInt32(1548)] = SharedHolder091.Invoke(XmlName(4794), (int)shape.Kind);
+                    content[EmbeddedDataReader.ReadInt32(1548)] = ElementFactory.Create(XmlName(4794), (int)shape.Kind);
                     // The Select calls are deferred, so the parts and segments are enumerated when
                     // the element content is built.
-                    content[EmbeddedDataReader.ReadInt32(1552)] = SharedHolder091.Invoke(XmlName(4863), ShellContext.Call(feature).Select(part => PartToElement(part)));
-                    content[EmbeddedDataReader.ReadInt32(1556)] = SharedHolder091.Invoke(XmlName(4894), SpruceHolder.Call(feature).Select(part => PartToElement(part)));
-                    content[EmbeddedDataReader.ReadInt32(1560)] = SharedHolder091.Invoke(XmlName(4917), StaticHolder072.Call(feature).Select(segment => SegmentToElement(segment)));
-                    InstanceHolder094.Call(root, content);
+                    content[EmbeddedDataReader.ReadInt32(1552)] = ElementFactory.Create(XmlName(4863), FeatureHitTestParts.Get(feature).Select(part => PartToElement(part)));
+                    content[EmbeddedDataReader.ReadInt32(1556)] = ElementFactory.Create(XmlName(4894), FeatureVisibleParts.Get(feature).Select(part => PartToElement(part)));
+                    content[EmbeddedDataReader.ReadInt32(1560)] = ElementFactory.Create(XmlName(4917), FeatureSegments.Get(feature).Select(segment => SegmentToElement(segment)));
+                    ContentAdder.Add(root, content);
                 }
-                return StaticHolder143.Call(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1564));
+                return ElementXmlText.Read(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1564));
             }
 
             return string.Empty;
@@ -76,31 +76,31 @@ namespace App
 
         internal static string DescribeShape(FeatureShape shape)
         {
-            if (TreeNodeCaster.AsTreeNode(shape) != null)
+            if (EmptyShapeCaster.AsEmptyShape(shape) != null)
             {
                 return StringTable.ReadString(4938);
             }
 
-            RectangleShape rectangle = TryItemCaster.TryCast(shape);
+            RectangleShape rectangle = RectangleShapeCaster.AsRectangleShape(shape);
             if (rectangle != null)
             {
                 string format = StringTable.ReadString(4961);
-                CylRect bounds = SharedHolder002.Call(rectangle);
-                object firstCorner = SharedHolder008.Invoke(ref bounds);
-                bounds = SharedHolder002.Call(rectangle);
-                return SingletonHolder1432.Invoke(format, firstCorner, InstanceHolder109.Invoke(ref bounds));
+                CylRect bounds = ShapeRect.Get(rectangle);
+                object firstCorner = RectMin.Get(ref bounds);
+                bounds = ShapeRect.Get(rectangle);
+                return CultureFormat.Format(format, firstCorner, RectMax.Get(ref bounds));
             }
 
-            global::Feature feature = ItemTemplateAsCaster.AsItemTemplate(shape);
+            global::Feature feature = FeatureCaster.AsFeature(shape);
             if (feature != null)
             {
                 if ((int)feature.Kind == EmbeddedDataReader.ReadInt32(1568))
                 {
-                    return SingletonHolder050.Invoke(StringTable.ReadString(5012), SharedHolder076.Call(feature));
+                    return TextAndRegistry.Concat(StringTable.ReadString(5012), FeatureExtent.Get(feature));
                 }
                 if ((int)feature.Kind == EmbeddedDataReader.ReadInt32(1572))
                 {
-                    return SingletonHolder050.Invoke(StringTable.ReadString(5035), SharedHolder076.Call(feature));
+                    return TextAndRegistry.Concat(StringTable.ReadString(5035), FeatureExtent.Get(feature));
                 }
             }
 
@@ -112,20 +112,20 @@ namespace App
         /// </summary>
         internal static FeatureShape ParseShape(string data)
         {
-            if (SingletonHolder074.Invoke(data))
+            if (TextCheck.IsNullOrEmpty(data))
             {
                 return new EmptyShape();
             }
 
-            XElement root = SingletonHolder1022.Invoke(data);
+            XElement root = ElementParser.Parse(data);
             // The root name must equal the one SaveShape writes. Any other root falls through to
             // EmptyShape.
-            if (TextEqualsHolder.Call(SingletonHolder0902.Call(SingletonHolder056.Call(root)), StringTable.ReadString(4775)))
+            if (TextComparison.Equal(LocalNameReader.Get(XmlElementName.Get(root)), StringTable.ReadString(4775)))
             {
-                XElement kindElement = StaticHolder107.Call(root, XmlName(4794));
+                XElement kindElement = ChildElement.Read(root, XmlName(4794));
                 if (kindElement != null)
                 {
-                    ShapeKind kind = (ShapeKind)DriveInfoCache.Invoke(kindElement);
+                    ShapeKind kind = (ShapeKind)ElementAsInt.Read(kindElement);
                     switch (kind)
                     {
                         case ShapeKind.None:
@@ -133,19 +133,19 @@ namespace App
 
                         case ShapeKind.Rectangle:
                         {
-                            XElement firstElement = StaticHolder107.Call(root, XmlName(4803));
-                            XElement secondElement = StaticHolder107.Call(root, XmlName(4808));
+                            XElement firstElement = ChildElement.Read(root, XmlName(4803));
+                            XElement secondElement = ChildElement.Read(root, XmlName(4808));
                             SPoint firstPoint = ElementToPoint(firstElement);
                             SPoint secondPoint = ElementToPoint(secondElement);
                             // If either corner element is missing, control breaks out of the
                             // switch to the final EmptyShape.
                             if (firstElement != null && secondElement != null)
                             {
-                                return new RectangleShape(StateHolder087.Invoke(
-                                    PointHolder.Invoke(ref firstPoint),
-                                    PointHolder.Invoke(ref secondPoint),
-                                    SharedHolder096.Invoke(ref firstPoint),
-                                    SharedHolder096.Invoke(ref secondPoint)));
+                                return new RectangleShape(CylRectFactory.Create(
+                                    CornerLatitude.Get(ref firstPoint),
+                                    CornerLatitude.Get(ref secondPoint),
+                                    CornerLongitude.Get(ref firstPoint),
+                                    CornerLongitude.Get(ref secondPoint)));
                             }
                             break;
                         }
@@ -154,16 +154,16 @@ namespace App
                         {
                             // Only the font element is required. A missing culture element is not
                             // checked here.
-                            if (InstanceHolder038.Call(root, XmlName(4813)) == null)
+                            if (NamedChild.Get(root, XmlName(4813)) == null)
                             {
-                                StaticInstanceHolder54.Call(AppInfo.DefaultCategory, StringTable.ReadString(5089), (Category)EmbeddedDataReader.ReadInt32(1576), (Priority)EmbeddedDataReader.ReadInt32(1580));
+                                LoggerFacadeLog.Log(AppInfo.DefaultCategory, StringTable.ReadString(5089), (Category)EmbeddedDataReader.ReadInt32(1576), (Priority)EmbeddedDataReader.ReadInt32(1580));
                                 return new EmptyShape();
                             }
-                            string fontFamily = AmberHolder.Call(InstanceHolder038.Call(root, XmlName(4813)));
-                            string cultureName = AmberHolder.Call(InstanceHolder038.Call(root, XmlName(4840)));
+                            string fontFamily = ElementContent.Get(NamedChild.Get(root, XmlName(4813)));
+                            string cultureName = ElementContent.Get(NamedChild.Get(root, XmlName(4840)));
                             global::Feature text = new global::Feature((ShapeKind)EmbeddedDataReader.ReadInt32(1584));
-                            StaticInstanceHolder72.Call(text, fontFamily);
-                            StaticHolder030.Call(text, cultureName);
+                            StartPortSetter.Set(text, fontFamily);
+                            EndPortSetter.Set(text, cultureName);
                             return text;
                         }
 
@@ -171,32 +171,32 @@ namespace App
                         {
                             // A missing extent is replaced by a new element of the same name, so a
                             // value is always passed to the constructor rather than null.
-                            XElement extent = StaticHolder107.Call(root, XmlName(5361));
+                            XElement extent = ChildElement.Read(root, XmlName(5361));
                             if (extent == null)
                             {
-                                extent = InstanceHolder023.Invoke(XmlName(5361));
+                                extent = EmptyElementFactory.Create(XmlName(5361));
                             }
 
                             // These queries are lazy and keep the parsed XML alive until the
                             // feature enumerates them. The points of each part are materialised
                             // into their own list.
-                            IEnumerable<PixelShapePart> primaryParts = SingletonHolder116.Call(root, XmlName(4863))
-                                .SelectMany(group => SingletonHolder116.Call(group, XmlName(27598)), (group, part) => SingletonHolder116.Call(part, XmlName(27613)).SelectMany(inner => SingletonHolder116.Call(inner, XmlName(27630))))
+                            IEnumerable<PixelShapePart> primaryParts = ChildElements.Get(root, XmlName(4863))
+                                .SelectMany(group => ChildElements.Get(group, XmlName(27598)), (group, part) => ChildElements.Get(part, XmlName(27613)).SelectMany(inner => ChildElements.Get(inner, XmlName(27630))))
                                 .Select(points => points.Select(point => ElementToPoint(point)).ToList())
                                 .Select(points => new PixelShapePart(points));
-                            IEnumerable<PixelShapePart> secondaryParts = SingletonHolder116.Call(root, XmlName(4894))
-                                .SelectMany(group => SingletonHolder116.Call(group, XmlName(27598)), (group, part) => SingletonHolder116.Call(part, XmlName(27613)).SelectMany(inner => SingletonHolder116.Call(inner, XmlName(27630))))
+                            IEnumerable<PixelShapePart> secondaryParts = ChildElements.Get(root, XmlName(4894))
+                                .SelectMany(group => ChildElements.Get(group, XmlName(27598)), (group, part) => ChildElements.Get(part, XmlName(27613)).SelectMany(inner => ChildElements.Get(inner, XmlName(27630))))
                                 .Select(points => points.Select(point => ElementToPoint(point)).ToList())
                                 .Select(points => new PixelShapePart(points));
 
-                            IEnumerable<XElement> segmentElements = SingletonHolder116.Call(root, XmlName(4917));
-                            List<ISegment> segments = SingletonHolder114.Invoke();
+                            IEnumerable<XElement> segmentElements = ChildElements.Get(root, XmlName(4917));
+                            List<ISegment> segments = SegmentListFactory.Create();
                             if (segmentElements != null)
                             {
                                 // Descendants finds segment elements at any depth below the group.
                                 segments = segmentElements.Descendants(XmlName(5384)).Select(element => ParseSegment(element)).ToList();
                             }
-                            return new global::Feature(secondaryParts, primaryParts, segments, kind, StaticHolder084.Call(extent));
+                            return new global::Feature(secondaryParts, primaryParts, segments, kind, ElementValue.Read(extent));
                         }
                     }
                 }
@@ -211,11 +211,11 @@ namespace App
         /// </summary>
         private static ISegment ParseSegment(XElement element)
         {
-            SPoint point = ElementToPoint(StaticHolder107.Call(element, XmlName(5399)));
-            GeoPoint start = SpaceEstimator.Invoke(ref point);
-            point = ElementToPoint(StaticHolder107.Call(element, XmlName(5410)));
-            GeoPoint end = SpaceEstimator.Invoke(ref point);
-            XElement kindElement = StaticHolder107.Call(element, XmlName(4794));
+            SPoint point = ElementToPoint(ChildElement.Read(element, XmlName(5399)));
+            GeoPoint start = GeoPointConversion.ToGeoPoint(ref point);
+            point = ElementToPoint(ChildElement.Read(element, XmlName(5410)));
+            GeoPoint end = GeoPointConversion.ToGeoPoint(ref point);
+            XElement kindElement = ChildElement.Read(element, XmlName(4794));
             // A missing kind element leaves kind null, and null never matches the comparison
             // below.
             string kind;
@@ -225,11 +225,11 @@ namespace App
             }
             else
             {
-                kind = StaticHolder084.Invoke(kindElement);
+                kind = ElementValue.Get(kindElement);
             }
             // Only this one kind text produces an AnchorSegment. Any other value, or no kind at
             // all, becomes a Journal.
-            if (SingletonHolder0552.Invoke(kind, StringTable.ReadString(5417)))
+            if (TextEquality.Equal(kind, StringTable.ReadString(5417)))
             {
                 return new AnchorSegment(start, end);
             }
@@ -240,12 +240,12 @@ namespace App
         {
             // Both lists store each text in an element with the same name, so they are told apart
             // only by their parent element.
-            XElement root = InstanceHolder023.Invoke(XmlName(5420));
+            XElement root = EmptyElementFactory.Create(XmlName(5420));
             object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(1588));
-            content[EmbeddedDataReader.ReadInt32(1592)] = SharedHolder091.Invoke(XmlName(5451), LabelTextHolder.Call(labels).Select(text => SharedHolder091.Invoke(XmlName(5503), text)));
-            content[EmbeddedDataReader.ReadInt32(1596)] = SharedHolder091.Invoke(XmlName(5478), StaticInstanceHolder04.Call(labels).Select(text => SharedHolder091.Invoke(XmlName(5503), text)));
-            InstanceHolder094.Call(root, content);
-            return StaticHolder143.Call(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1600));
+            content[EmbeddedDataReader.ReadInt32(1592)] = ElementFactory.Create(XmlName(5451), LabelNames.Get(labels).Select(text => ElementFactory.Create(XmlName(5503), text)));
+            content[EmbeddedDataReader.ReadInt32(1596)] = ElementFactory.Create(XmlName(5478), LabelSettings.Get(labels).Select(text => ElementFactory.Create(XmlName(5503), text)));
+            ContentAdder.Add(root, content);
+            return ElementXmlText.Read(root, (SaveOptions)EmbeddedDataReader.ReadInt32(1600));
         }
 
         /// <summary>
@@ -253,27 +253,27 @@ namespace App
         /// </summary>
         internal static EmptyResult ParseLabelSet(string data)
         {
-            if (SingletonHolder074.Invoke(data))
+            if (TextCheck.IsNullOrEmpty(data))
             {
                 return new EmptyResult();
             }
 
-            XElement root = SingletonHolder1022.Invoke(data);
-            if (TextEqualsHolder.Call(SingletonHolder0902.Call(SingletonHolder056.Call(root)), StringTable.ReadString(5420)))
+            XElement root = ElementParser.Parse(data);
+            if (TextComparison.Equal(LocalNameReader.Get(XmlElementName.Get(root)), StringTable.ReadString(5420)))
             {
                 // A missing list element leaves its default sequence in place.
-                IEnumerable<string> firstTexts = InstanceHolder095.Invoke();
-                IEnumerable<string> secondTexts = InstanceHolder095.Invoke();
-                XElement firstElement = StaticHolder107.Call(root, XmlName(5451));
+                IEnumerable<string> firstTexts = EmptyStrings.Get();
+                IEnumerable<string> secondTexts = EmptyStrings.Get();
+                XElement firstElement = ChildElement.Read(root, XmlName(5451));
                 if (firstElement != null)
                 {
                     // This Select is lazy and reads the XML only when EmptyResult enumerates it.
-                    firstTexts = SingletonHolder116.Call(firstElement, XmlName(5503)).Select(item => StaticHolder084.Call(item));
+                    firstTexts = ChildElements.Get(firstElement, XmlName(5503)).Select(item => ElementValue.Read(item));
                 }
-                XElement secondElement = StaticHolder107.Call(root, XmlName(5478));
+                XElement secondElement = ChildElement.Read(root, XmlName(5478));
                 if (secondElement != null)
                 {
-                    secondTexts = SingletonHolder116.Call(secondElement, XmlName(5503)).Select(item => StaticHolder084.Call(item));
+                    secondTexts = ChildElements.Get(secondElement, XmlName(5503)).Select(item => ElementValue.Read(item));
                 }
                 return new EmptyResult(firstTexts, secondTexts);
             }
@@ -287,8 +287,8 @@ namespace App
         /// </summary>
         private static XElement PartToElement(PixelShapePart part)
         {
-            return SharedHolder091.Invoke(XmlName(27598), SharedHolder091.Invoke(XmlName(27613),
-                part.Points.Select(point => SharedHolder091.Invoke(XmlName(27630), PointToElement(new SPoint(point))))));
+            return ElementFactory.Create(XmlName(27598), ElementFactory.Create(XmlName(27613),
+                part.Points.Select(point => ElementFactory.Create(XmlName(27630), PointToElement(new SPoint(point))))));
         }
 
         private static XElement SegmentToElement(ISegment segment)
@@ -296,18 +296,18 @@ namespace App
             // The content array length and slots come from embedded data. It must hold all three
             // assignments.
             object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(4572));
-            content[EmbeddedDataReader.ReadInt32(4576)] = SharedHolder091.Invoke(XmlName(4794), segment.SegmentKind);
-            content[EmbeddedDataReader.ReadInt32(4580)] = SharedHolder091.Invoke(XmlName(5399), PointToElement(new SPoint(segment.Start)));
-            content[EmbeddedDataReader.ReadInt32(4584)] = SharedHolder091.Invoke(XmlName(5410), PointToElement(new SPoint(segment.End)));
-            return LicenseValidator.Invoke(XmlName(5384), content);
+            content[EmbeddedDataReader.ReadInt32(4576)] = ElementFactory.Create(XmlName(4794), segment.SegmentKind);
+            content[EmbeddedDataReader.ReadInt32(4580)] = ElementFactory.Create(XmlName(5399), PointToElement(new SPoint(segment.Start)));
+            content[EmbeddedDataReader.ReadInt32(4584)] = ElementFactory.Create(XmlName(5410), PointToElement(new SPoint(segment.End)));
+            return ElementArrayFactory.Create(XmlName(5384), content);
         }
 
         private static XElement PointToElement(SPoint point)
         {
             object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(1604));
-            content[EmbeddedDataReader.ReadInt32(1608)] = SharedHolder091.Invoke(XmlName(5523), StaticHolder006.Invoke(ref point));
-            content[EmbeddedDataReader.ReadInt32(1612)] = SharedHolder091.Invoke(XmlName(5530), StaticInstanceHolder93.Invoke(ref point));
-            return LicenseValidator.Invoke(XmlName(5512), content);
+            content[EmbeddedDataReader.ReadInt32(1608)] = ElementFactory.Create(XmlName(5523), PointLatitude.Get(ref point));
+            content[EmbeddedDataReader.ReadInt32(1612)] = ElementFactory.Create(XmlName(5530), PointLongitude.Get(ref point));
+            return ElementArrayFactory.Create(XmlName(5512), content);
         }
 
         /// <summary>
@@ -317,15 +317,15 @@ namespace App
         /// </summary>
         private static SPoint ElementToPoint(XElement element)
         {
-            XElement pointElement = StaticHolder107.Call(element, XmlName(5512));
+            XElement pointElement = ChildElement.Read(element, XmlName(5512));
             if (pointElement != null)
             {
-                XElement first = StaticHolder107.Call(pointElement, XmlName(5523));
-                XElement second = StaticHolder107.Call(pointElement, XmlName(5530));
+                XElement first = ChildElement.Read(pointElement, XmlName(5523));
+                XElement second = ChildElement.Read(pointElement, XmlName(5530));
                 if (first != null && second != null)
                 {
                     // Every point read back is built with the same fixed AngleUnits value.
-                    return new SPoint((double)GroveHolder.Invoke(first), (double)GroveHolder.Invoke(second), (AngleUnits)EmbeddedDataReader.ReadInt32(1616));
+                    return new SPoint((double)ElementAsDouble.Read(first), (double)ElementAsDouble.Read(second), (AngleUnits)EmbeddedDataReader.ReadInt32(1616));
                 }
             }
             SPoint empty = default(SPoint);
@@ -339,7 +339,7 @@ namespace App
         /// </summary>
         private static XName XmlName(int id)
         {
-            return InstanceHolder126.Invoke(StringTable.ReadString(id));
+            return XmlNames.Get(StringTable.ReadString(id));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace App
                 // AppSettings.
                 CurrentPage = new EmptyShape();
                 CurrentSettings = new EmptyResult();
-                StateHolder003.Invoke(LogManager.GetLogger(SingletonHolder0652.Invoke(SettingsViewTypeHandleProvider.GetSettingsViewHandle())), SingletonHolder0932.Invoke(ex, StringTable.ReadString(9161), ""));
+                ErrorLog.Write(LogManager.GetLogger(TypeFromHandle.Get(AppTypeHandle.Get())), LogMessageFormat.Format(ex, StringTable.ReadString(9161), ""));
             }
         }
 

@@ -72,25 +72,25 @@ namespace App
             // A class value not matched here gets the last label.
             if (_sizeClass == EmbeddedDataReader.ReadInt32(920))
             {
-                return SingletonHolder141.Invoke();
+                return Below50KbText.GetText();
             }
 
             if (_sizeClass == EmbeddedDataReader.ReadInt32(924))
             {
-                return SizeLabelHolder.Invoke();
+                return From50To500KbText.GetText();
             }
 
             if (_sizeClass == EmbeddedDataReader.ReadInt32(928))
             {
-                return SingletonHolder1332.Invoke();
+                return From500KbTo1MbText.GetText();
             }
 
             if (_sizeClass == EmbeddedDataReader.ReadInt32(932))
             {
-                return InstanceHolder144.Invoke();
+                return From1To3MbText.GetText();
             }
 
-            return InstanceHolder104.Invoke();
+            return Above3MbText.GetText();
         }
     }
 }

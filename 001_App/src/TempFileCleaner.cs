@@ -13,10 +13,10 @@ internal sealed class TempFileCleaner
 
 	public static async void Run()
 	{
-		StringCaster.CastToString(ServiceFinder.Call(ThemeResources.Theme, StringTable.ReadString(5537)));
+		StringCaster.CastToString(ResourceByKey.Read(ThemeResources.Theme, StringTable.ReadString(5537)));
 		// The cleanup runs only when the dialog result matches the expected answer. Any other
 		// answer leaves files, settings and data untouched.
-		if ((int)SingletonHolder040.Invoke(InstanceHolder096.Invoke(), SharedHolder009.Invoke(), (MessageBoxButton)EmbeddedDataReader.ReadInt32(1620), (MessageBoxImage)EmbeddedDataReader.ReadInt32(1624)) == EmbeddedDataReader.ReadInt32(1628))
+		if ((int)MessageBoxDisplay.Show(ClearCachedDataText.GetText(), ClearCachedDataTitle.GetText(), (MessageBoxButton)EmbeddedDataReader.ReadInt32(1620), (MessageBoxImage)EmbeddedDataReader.ReadInt32(1624)) == EmbeddedDataReader.ReadInt32(1628))
 		{
 			WaitCursorScope waitCursor = new WaitCursorScope();
 			try
@@ -35,7 +35,7 @@ internal sealed class TempFileCleaner
 				if (waitCursor != null)
 				{
 					// This sits in finally so the wait cursor scope ends even when a step throws.
-					FontCatalog.Call(waitCursor);
+					ScopeDisposal.Dispose(waitCursor);
 				}
 			}
 		}
@@ -43,7 +43,7 @@ internal sealed class TempFileCleaner
 
 	private static void ClearPrimaryDirectory()
 	{
-		DirectoryInfo directory = InstanceHolder063.Invoke(PluginHost.Invoke(AppState.BaseDirectory, StringTable.ReadString(350)));
+		DirectoryInfo directory = DirectoryInfoFactory.Create(PluginHost.Invoke(AppState.BaseDirectory, StringTable.ReadString(350)));
 		try
 		{
 			DeleteDirectory(directory);
@@ -52,44 +52,44 @@ internal sealed class TempFileCleaner
 		{
 			// The directory is added to the message, and the caught exception is kept as the inner
 			// exception.
-			throw SharedHolder026.Invoke(SingletonHolder050.Invoke(StringTable.ReadString(5568), StaticHolder017.Call(directory)), exception);
+			throw WrappedExceptionFactory.Create(TextAndRegistry.Concat(StringTable.ReadString(5568), FileSystemFullName.Get(directory)), exception);
 		}
 	}
 
 	private static void ClearSecondaryDirectory()
 	{
-		DirectoryInfo directory = InstanceHolder063.Invoke(PluginHost.Invoke(AppState.BaseDirectory, StringTable.ReadString(1499)));
+		DirectoryInfo directory = DirectoryInfoFactory.Create(PluginHost.Invoke(AppState.BaseDirectory, StringTable.ReadString(1499)));
 		try
 		{
 			DeleteDirectory(directory);
 		}
 		catch (Exception exception)
 		{
-			throw SharedHolder026.Invoke(SingletonHolder050.Invoke(StringTable.ReadString(5631), StaticHolder017.Call(directory)), exception);
+			throw WrappedExceptionFactory.Create(TextAndRegistry.Concat(StringTable.ReadString(5631), FileSystemFullName.Get(directory)), exception);
 		}
 	}
 
 	private static void DeleteFiles()
 	{
-		DirectoryInfo directory = InstanceHolder063.Invoke(PluginHost.Invoke(AppState.BaseDirectory, StringTable.ReadString(5710)));
+		DirectoryInfo directory = DirectoryInfoFactory.Create(PluginHost.Invoke(AppState.BaseDirectory, StringTable.ReadString(5710)));
 		try
 		{
-			FileInfo[] array = SharedHolder003.Call(directory, StringTable.ReadString(5721));
+			FileInfo[] array = DirectoryFiles.Get(directory, StringTable.ReadString(5721));
 			for (int i = EmbeddedDataReader.ReadInt32(1632); i < ArrayLengthReader.GetLength(array); i += EmbeddedDataReader.ReadInt32(1640))
 			{
 				FileInfo file = array[i];
-				FileProcessor.Call(file);
+				FileInfoDeletion.Delete(file);
 				// The loop polls until this file is gone before taking the next one, with no limit
 				// on how many times it polls.
-				while (StaticHolder128.Invoke(StaticHolder017.Call(file)))
+				while (FileCheck.Exists(FileSystemFullName.Get(file)))
 				{
-					InstanceHolder080.Invoke(EmbeddedDataReader.ReadInt32(1636));
+					ThreadPause.Sleep(EmbeddedDataReader.ReadInt32(1636));
 				}
 			}
 		}
 		catch (Exception exception)
 		{
-			throw SharedHolder026.Invoke(SingletonHolder050.Invoke(StringTable.ReadString(5758), StaticHolder017.Call(directory)), exception);
+			throw WrappedExceptionFactory.Create(TextAndRegistry.Concat(StringTable.ReadString(5758), FileSystemFullName.Get(directory)), exception);
 		}
 	}
 
@@ -101,19 +101,19 @@ internal sealed class TempFileCleaner
 		}
 		catch (Exception exception)
 		{
-			throw SharedHolder026.Invoke(StringTable.ReadString(5833), exception);
+			throw WrappedExceptionFactory.Create(StringTable.ReadString(5833), exception);
 		}
 	}
 
 	private static void DeleteDirectory(DirectoryInfo directory)
 	{
 		// When this check fails, nothing is deleted or awaited.
-		if (SingletonHolder0912.Call(directory))
+		if (DirectoryPresence.Exists(directory))
 		{
-			SingletonHolder038.Call(directory, EmbeddedDataReader.ReadInt32(1644) != 0);
-			while (SingletonHolder0862.Invoke(StaticHolder017.Call(directory)))
+			DirectoryRemoval.Delete(directory, EmbeddedDataReader.ReadInt32(1644) != 0);
+			while (DirectoryCheck.Exists(FileSystemFullName.Get(directory)))
 			{
-				InstanceHolder080.Invoke(EmbeddedDataReader.ReadInt32(1648));
+				ThreadPause.Sleep(EmbeddedDataReader.ReadInt32(1648));
 			}
 		}
 	}
@@ -126,7 +126,7 @@ internal sealed class TempFileCleaner
 		}
 		catch (Exception exception)
 		{
-			throw SharedHolder026.Invoke(StringTable.ReadString(5894), exception);
+			throw WrappedExceptionFactory.Create(StringTable.ReadString(5894), exception);
 		}
 	}
 
@@ -138,7 +138,7 @@ internal sealed class TempFileCleaner
 		}
 		catch (Exception exception)
 		{
-			throw SharedHolder026.Invoke(StringTable.ReadString(5959), exception);
+			throw WrappedExceptionFactory.Create(StringTable.ReadString(5959), exception);
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace App
 			FreezeIfPossible(SelectedBrush);
 			IdleBrush = new SolidColorBrush(AppSettings.HighlightColor);
 			FreezeIfPossible(IdleBrush);
-			BaseBrush = new SolidColorBrush(DefaultColorSource.c52b49f988451c74482945978fe9f4100());
+			BaseBrush = new SolidColorBrush(GrayTextColor.Get());
 			FreezeIfPossible(BaseBrush);
 		}
 
@@ -87,21 +87,21 @@ namespace App
 			// A new Style is built on every call and based on the resource style.
 			Style style = new Style(
 				typeof(GridViewRow),
-				ServiceFinder.c346ceda8bbdb86cf1d909e3fcced6f6d(
-					StaticHolder095.c346ceda8bbdb86cf1d909e3fcced6f6d(StyleHandleProvider.c52b49f988451c74482945978fe9f4100()),
+				ResourceByKey.Get(
+					ApplicationResources.Get(CurrentApplication.Get()),
 					StringTable.ReadString(2338)) as Style);
 			style.Setters.Add(new Setter(DragDropManager.AllowCapturedDragProperty, EmbeddedDataReader.ReadInt32(504) != 0));
 			style.Setters.Add(new Setter(DragDropManager.TouchDragTriggerProperty, (TouchDragTrigger)EmbeddedDataReader.ReadInt32(508)));
 			AppItem appItem = item as AppItem;
 			if (appItem != null)
 			{
-				Brush background = StaticHolder124.Fill;
+				Brush background = BaseRowBrush.Fill;
 				// The first check that matches picks the background; with none, the base brush stays.
 				if (!StaticHolder067.c346ceda8bbdb86cf1d909e3fcced6f6d(appItem))
 				{
 					background = ThemeBrushes.IdleBrush;
 				}
-				else if ((int)StaticHolder141.c346ceda8bbdb86cf1d909e3fcced6f6d(appItem) == EmbeddedDataReader.ReadInt32(512))
+				else if ((int)SelectionStateReader.Get(appItem) == EmbeddedDataReader.ReadInt32(512))
 				{
 					background = ThemeBrushes.SelectedBrush;
 				}

@@ -18,7 +18,7 @@ namespace App {
         public UpdateChecker(ICatalogueSyncService lastUpdate) {
             try {
                 if (!lastUpdate.HasBeenUpdated) {
-                    this.UpdateReason = SingletonHolder0322.GetText();
+                    this.UpdateReason = NoCatalogueText.GetText();
                     this.IsUpdateRequired = true;
                     return;
                 }
@@ -26,26 +26,26 @@ namespace App {
                 // Strictly greater, so a catalogue exactly 24 hours old is still current, and a
                 // future LastUpdateTime gives a negative span.
                 if ((timeDifference > TimeSpan.FromHours(24))) {
-                    this.UpdateReason = string.Format(StaticInstanceHolder71.GetText(), SignatureCache.Read(ref timeDifference));
+                    this.UpdateReason = string.Format(CatalogueOutdatedText.GetText(), SpanHours.Total(ref timeDifference));
                     this.IsUpdateRequired = true;
                     return;
                 }
                 ReconciliationSet blueMarble = lastUpdate.Reconciliation;
                 // A missing reconciliation set counts as needing an update.
                 if ((blueMarble == null)) {
-                    this.UpdateReason = IrisHolder.GetText();
+                    this.UpdateReason = NoReconciliationText.GetText();
                     this.IsUpdateRequired = true;
                     return;
                 }
                 if (blueMarble.PendingRecords.Any()) {
-                    this.UpdateReason = string.Format(StaticInstanceHolder05.GetText(), blueMarble.PendingRecords.Count());
+                    this.UpdateReason = string.Format(ChartUpdatesText.GetText(), blueMarble.PendingRecords.Count());
                     this.IsUpdateRequired = true;
                     return;
                 }
                 this.UpdateReason = string.Empty;
                 this.IsUpdateRequired = false;
             } catch (Exception ex) {
-                AppInfo.LogException(ex, UpdateCheckMessages.GetText(), "", "Lanbezo.LastUpdate");
+                AppInfo.LogException(ex, UpdateErrorText.GetText(), "", "Lanbezo.LastUpdate");
                 // Any failure forces an update; UpdateReason is never assigned on this path, so it
                 // stays null.
                 this.IsUpdateRequired = true;
