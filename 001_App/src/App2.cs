@@ -117,15 +117,15 @@ namespace App
 
         private void SetMainWindow()
         {
-            WindowState state = (AppSettings.IsDebugMode ? WindowState.Maximized : WindowState.Normal);
+            WindowState state = (AppSettings.IsMainWindowMaximized ? WindowState.Maximized : WindowState.Normal);
 
             // Restore the position and size
             this.MainWindow.WindowState = state;
             // The bounds come from the same AppSettings members that OnDeactivated writes back.
-            this.MainWindow.Width = AppSettings.Opacity;
-            this.MainWindow.Height = AppSettings.ScaleFactor;
-            this.MainWindow.Left = AppSettings.LineSpacing;
-            this.MainWindow.Top = AppSettings.Tolerance;
+            this.MainWindow.Width = AppSettings.MainWindowWidth;
+            this.MainWindow.Height = AppSettings.MainWindowHeight;
+            this.MainWindow.Left = AppSettings.MainWindowLeft;
+            this.MainWindow.Top = AppSettings.MainWindowTop;
         }
 
         protected override void OnDeactivated(EventArgs e)
@@ -135,13 +135,13 @@ namespace App
             if (MainWindow != null)
             {
                 // Save the WindowState
-                AppSettings.IsDebugMode = MainWindow.WindowState == WindowState.Maximized;
+                AppSettings.IsMainWindowMaximized = MainWindow.WindowState == WindowState.Maximized;
 
                 // Save the bounds
-                AppSettings.Opacity = MainWindow.Width;
-                AppSettings.ScaleFactor = MainWindow.Height;
-                AppSettings.LineSpacing = MainWindow.Left;
-                AppSettings.Tolerance = MainWindow.Top;
+                AppSettings.MainWindowWidth = MainWindow.Width;
+                AppSettings.MainWindowHeight = MainWindow.Height;
+                AppSettings.MainWindowLeft = MainWindow.Left;
+                AppSettings.MainWindowTop = MainWindow.Top;
             }
         }
 

@@ -26,11 +26,11 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(32), value);
             }
         }
-        public static string SessionToken {
+        public static string ExportPath {
             get {
                 string text = AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(71));
                 if (string.IsNullOrEmpty(text)) {
-                    SessionToken = string.Empty;
+                    ExportPath = string.Empty;
                     return string.Empty;
                 }
                 return text;
@@ -103,7 +103,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(357), value.ToString(StringTable.ReadString(392), CultureInfo.InvariantCulture.DateTimeFormat));
             }
         }
-        public static DateTime LastLoginTime {
+        public static DateTime LastCatalogueCheck {
             get {
                 DateTime result;
                 if (!DateTime.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(395)), CultureInfo.InvariantCulture.DateTimeFormat, (DateTimeStyles)EmbeddedDataReader.ReadInt32(32), out result)) {
@@ -120,7 +120,7 @@ namespace App {
                 return EmbeddedDataReader.ReadInt32(36);
             }
         }
-        public static bool IsDebugMode {
+        public static bool IsMainWindowMaximized {
             get {
                 bool result;
                 if (!bool.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(436)), out result)) {
@@ -132,7 +132,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(436), value.ToString());
             }
         }
-        public static double ScaleFactor {
+        public static double MainWindowHeight {
             get {
                 double result;
                 if (!double.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(459)), (NumberStyles)EmbeddedDataReader.ReadInt32(44), CultureInfo.InvariantCulture, out result)) {
@@ -144,7 +144,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(459), value.ToString(CultureInfo.InvariantCulture));
             }
         }
-        public static double Opacity {
+        public static double MainWindowWidth {
             get {
                 double result;
                 if (!double.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(466)), (NumberStyles)EmbeddedDataReader.ReadInt32(56), CultureInfo.InvariantCulture, out result)) {
@@ -156,7 +156,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(466), value.ToString(CultureInfo.InvariantCulture));
             }
         }
-        public static double LineSpacing {
+        public static double MainWindowLeft {
             get {
                 double result;
                 if (!double.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(475)), (NumberStyles)EmbeddedDataReader.ReadInt32(68), CultureInfo.InvariantCulture, out result)) {
@@ -168,7 +168,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(475), value.ToString(CultureInfo.InvariantCulture));
             }
         }
-        public static double Tolerance {
+        public static double MainWindowTop {
             get {
                 double result;
                 if (!double.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(488)), (NumberStyles)EmbeddedDataReader.ReadInt32(80), CultureInfo.InvariantCulture, out result)) {
@@ -180,7 +180,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(488), value.ToString(CultureInfo.InvariantCulture));
             }
         }
-        public static bool IsAutoSaveEnabled {
+        public static bool ShowChartHoldings {
             get {
                 bool result;
                 if (!bool.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(499)), out result)) {
@@ -192,7 +192,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(499), value.ToString());
             }
         }
-        public static bool ShowGridLines {
+        public static bool ShowUserMessages {
             get {
                 bool result;
                 if (!bool.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(540)), out result)) {
@@ -204,11 +204,11 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(540), value.ToString());
             }
         }
-        public static string Theme {
+        public static string CatalogueFilesFolder {
             get {
                 string text = AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(579));
                 if (string.IsNullOrEmpty(text)) {
-                    Theme = string.Empty;
+                    CatalogueFilesFolder = string.Empty;
                     return string.Empty;
                 }
                 return text;
@@ -233,7 +233,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(625), ShapeXmlConverter.SaveLabelSet(value));
             }
         }
-        public static string FontFamily {
+        public static string StartPortName {
             get {
                 return AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(656));
             }
@@ -241,7 +241,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(656), value);
             }
         }
-        public static string CultureName {
+        public static string EndPortName {
             get {
                 return AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(683));
             }
@@ -258,7 +258,7 @@ namespace App {
                 return result;
             }
         }
-        public static int RetryLimit {
+        public static int DownloadWindowWidth {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(735)), out result)) {
@@ -270,7 +270,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(735), value.ToString());
             }
         }
-        public static int BufferSize {
+        public static int DownloadGridHeight {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(770)), out result)) {
@@ -282,7 +282,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(770), value.ToString());
             }
         }
-        public static int PortNumber {
+        public static int LogWindowWidth {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(813)), out result)) {
@@ -294,7 +294,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(813), value.ToString());
             }
         }
-        public static int ThreadCount {
+        public static int NameColWidthDownload {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(846)), out result)) {
@@ -306,7 +306,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(846), value.ToString());
             }
         }
-        public static int CacheDuration {
+        public static int TitleColWidthDownload {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(895)), out result)) {
@@ -318,7 +318,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(895), value.ToString());
             }
         }
-        public static int WindowWidth {
+        public static int SizeColWidthDownload {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(946)), out result)) {
@@ -330,7 +330,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(946), value.ToString());
             }
         }
-        public static int WindowHeight {
+        public static int HeldColWidthDownload {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(995)), out result)) {
@@ -342,7 +342,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(995), value.ToString());
             }
         }
-        public static int MinimumWidth {
+        public static int AvailableColWidthDownload {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1044)), out result)) {
@@ -354,7 +354,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1044), value.ToString());
             }
         }
-        public static int MinimumHeight {
+        public static int LicensedColWidthDownload {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1103)), out result)) {
@@ -366,7 +366,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1103), value.ToString());
             }
         }
-        public static int IconSize {
+        public static int NameColWidthAll {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1160)), out result)) {
@@ -378,7 +378,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1160), value.ToString());
             }
         }
-        public static int HistoryLimit {
+        public static int TitleColWidthAll {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1209)), out result)) {
@@ -390,7 +390,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1209), value.ToString());
             }
         }
-        public static int PaddingSize {
+        public static int SizeColWidthAll {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1260)), out result)) {
@@ -402,7 +402,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1260), value.ToString());
             }
         }
-        public static int ColumnCount {
+        public static int HeldColWidthAll {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1309)), out result)) {
@@ -414,7 +414,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1309), value.ToString());
             }
         }
-        public static int RowCount {
+        public static int AvailableColWidthAll {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1358)), out result)) {
@@ -426,7 +426,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1358), value.ToString());
             }
         }
-        public static int TimeoutSeconds {
+        public static int LicensedColWidthAll {
             get {
                 int result;
                 if (!int.TryParse(AppInfo.SettingsStore.LoadSetting(StringTable.ReadString(1417)), out result)) {
@@ -438,7 +438,7 @@ namespace App {
                 AppInfo.SettingsStore.SaveSetting(StringTable.ReadString(1417), value.ToString());
             }
         }
-        public static string TemplateFolder {
+        public static string DocumentStoreFile {
             get {
                 return Path.Combine(AppState.DataDirectory, StringTable.ReadString(1474));
             }

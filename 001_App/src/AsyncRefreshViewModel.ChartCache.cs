@@ -33,7 +33,7 @@ namespace App
                 // cleared on success, cancellation and failure alike.
                 eventAggregator.GetEvent<ProcessingStateChangedEvent>().Publish(true);
                 SetDisplayState(ExportStage.Running);
-                AppSettings.SessionToken = CurrentUser;
+                AppSettings.ExportPath = CurrentUser;
                 cancellationTokenSource = new CancellationTokenSource();
                 LogEntries.Clear();
                 closure.stopwatch = Stopwatch.StartNew();

@@ -92,7 +92,7 @@ namespace App
 
             // eventAggregator is assigned after the commands are built, so command handlers must
             // not use it during construction.
-            ExportPath = AppSettings.SessionToken;
+            ExportPath = AppSettings.ExportPath;
             this.eventAggregator = eventAggregator;
         }
 

@@ -59,7 +59,7 @@ namespace App
 
                 CatalogueStore = new CatalogueStore(AppSettings.ExportFolder);
                 PermitStore = new PermitStore(PluginHost.Invoke(AppSettings.ExportFolder, StringTable.ReadString(8430)), EmbeddedDataReader.ReadInt32(3036) != 0);
-                CatalogueChecked = AppSettings.LastLoginTime;
+                CatalogueChecked = AppSettings.LastCatalogueCheck;
 
                 catalogues = BuildCatalogueList(PrimaryCatalogueId);
 
@@ -266,10 +266,10 @@ namespace App
 				}
 
 				// Stamped whenever UpdateCatalogueAsync returns, whether or not anything new
-				// arrived, and saved to LastLoginTime, which the constructor reads back at
+				// arrived, and saved to LastCatalogueCheck, which the constructor reads back at
 				// startup.
 				CatalogueChecked = StateHolder030.Invoke();
-				AppSettings.LastLoginTime = CatalogueChecked;
+				AppSettings.LastCatalogueCheck = CatalogueChecked;
 
 				DateTime checkedAt = CatalogueChecked;
 				AppInfo.DefaultCategory.Log(StringJoiner.Invoke(CheckDateText.GetText(), checkedAt.ToString(StringTable.ReadString(392), SharedHolder049.Invoke().DateTimeFormat)), (Category)EmbeddedDataReader.ReadInt32(5580), (Priority)EmbeddedDataReader.ReadInt32(5584));

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 namespace App
 {
     /// <summary>
-    /// Keeps item records in memory and in an XML file under AppSettings.TemplateFolder, and
+    /// Keeps item records in memory and in an XML file under AppSettings.DocumentStoreFile, and
     /// publishes an ItemsChangedEvent after each change.
     /// </summary>
     [Export(typeof(IDocumentStore))]
@@ -48,7 +48,7 @@ namespace App
             lock (syncRoot)
             {
                 DocumentListClear.Clear(items);
-                FileRemoval.Delete(AppSettings.TemplateFolder);
+                FileRemoval.Delete(AppSettings.DocumentStoreFile);
             }
             eventAggregator.GetEvent<ItemsChangedEvent>().Publish(new LogChange() { Cleared = true });
             
@@ -73,7 +73,7 @@ namespace App
                 XElement xe = ElementArrayFactory.Create(name, attributes);
                 // Each add writes one more element to the file, leaving sibling elements with no
                 // single root, which is why Reload reads it as a fragment.
-                FileAppend.AppendAllText(AppSettings.TemplateFolder, TextAndRegistry.Concat(ElementXmlText.Get(xe, SaveOptions.OmitDuplicateNamespaces), StringTable.ReadString(3108)));
+                FileAppend.AppendAllText(AppSettings.DocumentStoreFile, TextAndRegistry.Concat(ElementXmlText.Get(xe, SaveOptions.OmitDuplicateNamespaces), StringTable.ReadString(3108)));
             }
             eventAggregator.GetEvent<ItemsChangedEvent>().Publish(new LogChange() { Item = item, IsNew = isNew });
         
@@ -85,14 +85,14 @@ namespace App
         /// </summary>
         public void Reload()
         {
-            if (!FileCheck.Exists(AppSettings.TemplateFolder))
+            if (!FileCheck.Exists(AppSettings.DocumentStoreFile))
                 return;
 
             lock (syncRoot)
             {
                 var settings = ReaderSettingsFactory.Create();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
-                using (var reader = XmlReaderFactory.Create(AppSettings.TemplateFolder, settings))
+                using (var reader = XmlReaderFactory.Create(AppSettings.DocumentStoreFile, settings))
                 {
                     var ss = new List<DocumentItem>();
                     while (ReaderStep.Read(reader))

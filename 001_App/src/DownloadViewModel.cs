@@ -166,7 +166,7 @@ namespace App
 
             // The panel's starting visibility comes from the same setting that the property writes
             // back to.
-            ChartHolding_IsVisible = AppSettings.IsAutoSaveEnabled;
+            ChartHolding_IsVisible = AppSettings.ShowChartHoldings;
 
             ShowSelectedCommand = new DelegateCommand(async () =>
             {
@@ -211,22 +211,22 @@ namespace App
             });
 
             // stored window size and column widths
-            _windowWidth = AppSettings.RetryLimit;
-            _downloadGridHeight = AppSettings.BufferSize;
+            _windowWidth = AppSettings.DownloadWindowWidth;
+            _downloadGridHeight = AppSettings.DownloadGridHeight;
             // Column widths are read back from settings as whole numbers.
-            _nameColWidthDownload = new GridViewLength(AppSettings.ThreadCount);
-            _titleColWidthDownload = new GridViewLength(AppSettings.CacheDuration);
-            _sizeColWidthDownload = new GridViewLength(AppSettings.WindowWidth);
-            _heldColWidthDownload = new GridViewLength(AppSettings.WindowHeight);
-            _availableColWidthDownload = new GridViewLength(AppSettings.MinimumWidth);
-            _licensedColWidthDownload = new GridViewLength(AppSettings.MinimumHeight);
+            _nameColWidthDownload = new GridViewLength(AppSettings.NameColWidthDownload);
+            _titleColWidthDownload = new GridViewLength(AppSettings.TitleColWidthDownload);
+            _sizeColWidthDownload = new GridViewLength(AppSettings.SizeColWidthDownload);
+            _heldColWidthDownload = new GridViewLength(AppSettings.HeldColWidthDownload);
+            _availableColWidthDownload = new GridViewLength(AppSettings.AvailableColWidthDownload);
+            _licensedColWidthDownload = new GridViewLength(AppSettings.LicensedColWidthDownload);
 
-            _nameColWidthAll = new GridViewLength(AppSettings.IconSize);
-            _titleColWidthAll = new GridViewLength(AppSettings.HistoryLimit);
-            _sizeColWidthAll = new GridViewLength(AppSettings.PaddingSize);
-            _heldColWidthAll = new GridViewLength(AppSettings.ColumnCount);
-            _availableColWidthAll = new GridViewLength(AppSettings.RowCount);
-            _licensedColWidthAll = new GridViewLength(AppSettings.TimeoutSeconds);
+            _nameColWidthAll = new GridViewLength(AppSettings.NameColWidthAll);
+            _titleColWidthAll = new GridViewLength(AppSettings.TitleColWidthAll);
+            _sizeColWidthAll = new GridViewLength(AppSettings.SizeColWidthAll);
+            _heldColWidthAll = new GridViewLength(AppSettings.HeldColWidthAll);
+            _availableColWidthAll = new GridViewLength(AppSettings.AvailableColWidthAll);
+            _licensedColWidthAll = new GridViewLength(AppSettings.LicensedColWidthAll);
         }
 
         public DelegateCommand HideDialog { get; private set; }
@@ -244,13 +244,13 @@ namespace App
             get { return _windowWidth; }
             // No PropertyChanged is raised here; the setter only records the value in settings
             // when it differs.
-            set { if (_windowWidth != value) { _windowWidth = AppSettings.RetryLimit = value; } }
+            set { if (_windowWidth != value) { _windowWidth = AppSettings.DownloadWindowWidth = value; } }
         }
 
         public int DownloadGridHeight
         {
             get { return _downloadGridHeight; }
-            set { if (_downloadGridHeight != value) { _downloadGridHeight = AppSettings.BufferSize = value; } }
+            set { if (_downloadGridHeight != value) { _downloadGridHeight = AppSettings.DownloadGridHeight = value; } }
         }
 
         public GridViewLength NameColWidthDownload
@@ -258,73 +258,73 @@ namespace App
             get { return _nameColWidthDownload; }
             // The cast truncates. A width of 120.7 is stored as 120, and that is what the next
             // construction restores.
-            set { if (_nameColWidthDownload != value) { _nameColWidthDownload = value; AppSettings.ThreadCount = (int)_nameColWidthDownload.Value; } }
+            set { if (_nameColWidthDownload != value) { _nameColWidthDownload = value; AppSettings.NameColWidthDownload = (int)_nameColWidthDownload.Value; } }
         }
 
         public GridViewLength TitleColWidthDownload
         {
             get { return _titleColWidthDownload; }
-            set { if (_titleColWidthDownload != value) { _titleColWidthDownload = value; AppSettings.CacheDuration = (int)_titleColWidthDownload.Value; } }
+            set { if (_titleColWidthDownload != value) { _titleColWidthDownload = value; AppSettings.TitleColWidthDownload = (int)_titleColWidthDownload.Value; } }
         }
 
         public GridViewLength SizeColWidthDownload
         {
             get { return _sizeColWidthDownload; }
-            set { if (_sizeColWidthDownload != value) { _sizeColWidthDownload = value; AppSettings.WindowWidth = (int)_sizeColWidthDownload.Value; } }
+            set { if (_sizeColWidthDownload != value) { _sizeColWidthDownload = value; AppSettings.SizeColWidthDownload = (int)_sizeColWidthDownload.Value; } }
         }
 
         public GridViewLength HeldColWidthDownload
         {
             get { return _heldColWidthDownload; }
-            set { if (_heldColWidthDownload != value) { _heldColWidthDownload = value; AppSettings.WindowHeight = (int)_heldColWidthDownload.Value; } }
+            set { if (_heldColWidthDownload != value) { _heldColWidthDownload = value; AppSettings.HeldColWidthDownload = (int)_heldColWidthDownload.Value; } }
         }
 
         public GridViewLength AvailableColWidthDownload
         {
             get { return _availableColWidthDownload; }
-            set { if (_availableColWidthDownload != value) { _availableColWidthDownload = value; AppSettings.MinimumWidth = (int)_availableColWidthDownload.Value; } }
+            set { if (_availableColWidthDownload != value) { _availableColWidthDownload = value; AppSettings.AvailableColWidthDownload = (int)_availableColWidthDownload.Value; } }
         }
 
         public GridViewLength LicensedColWidthDownload
         {
             get { return _licensedColWidthDownload; }
-            set { if (_licensedColWidthDownload != value) { _licensedColWidthDownload = value; AppSettings.MinimumHeight = (int)_licensedColWidthDownload.Value; } }
+            set { if (_licensedColWidthDownload != value) { _licensedColWidthDownload = value; AppSettings.LicensedColWidthDownload = (int)_licensedColWidthDownload.Value; } }
         }
 
         public GridViewLength NameColWidthAll
         {
             get { return _nameColWidthAll; }
-            set { if (_nameColWidthAll != value) { _nameColWidthAll = value; AppSettings.IconSize = (int)_nameColWidthAll.Value; } }
+            set { if (_nameColWidthAll != value) { _nameColWidthAll = value; AppSettings.NameColWidthAll = (int)_nameColWidthAll.Value; } }
         }
 
         public GridViewLength TitleColWidthAll
         {
             get { return _titleColWidthAll; }
-            set { if (_titleColWidthAll != value) { _titleColWidthAll = value; AppSettings.HistoryLimit = (int)_titleColWidthAll.Value; } }
+            set { if (_titleColWidthAll != value) { _titleColWidthAll = value; AppSettings.TitleColWidthAll = (int)_titleColWidthAll.Value; } }
         }
 
         public GridViewLength SizeColWidthAll
         {
             get { return _sizeColWidthAll; }
-            set { if (_sizeColWidthAll != value) { _sizeColWidthAll = value; AppSettings.PaddingSize = (int)_sizeColWidthAll.Value; } }
+            set { if (_sizeColWidthAll != value) { _sizeColWidthAll = value; AppSettings.SizeColWidthAll = (int)_sizeColWidthAll.Value; } }
         }
 
         public GridViewLength HeldColWidthAll
         {
             get { return _heldColWidthAll; }
-            set { if (_heldColWidthAll != value) { _heldColWidthAll = value; AppSettings.ColumnCount = (int)_heldColWidthAll.Value; } }
+            set { if (_heldColWidthAll != value) { _heldColWidthAll = value; AppSettings.HeldColWidthAll = (int)_heldColWidthAll.Value; } }
         }
 
         public GridViewLength AvailableColWidthAll
         {
             get { return _availableColWidthAll; }
-            set { if (_availableColWidthAll != value) { _availableColWidthAll = value; AppSettings.RowCount = (int)_availableColWidthAll.Value; } }
+            set { if (_availableColWidthAll != value) { _availableColWidthAll = value; AppSettings.AvailableColWidthAll = (int)_availableColWidthAll.Value; } }
         }
 
         public GridViewLength LicensedColWidthAll
         {
             get { return _licensedColWidthAll; }
-            set { if (_licensedColWidthAll != value) { _licensedColWidthAll = value; AppSettings.TimeoutSeconds = (int)_licensedColWidthAll.Value; } }
+            set { if (_licensedColWidthAll != value) { _licensedColWidthAll = value; AppSettings.LicensedColWidthAll = (int)_licensedColWidthAll.Value; } }
         }
 
         bool _chartHolding_IsVisible;
@@ -340,7 +340,7 @@ namespace App
                 {
                     // The visibility is persisted in settings, and the constructor reads it back
                     // as the starting state.
-                    SetProperty(ref _chartHolding_IsVisible, value); AppSettings.IsAutoSaveEnabled = value;
+                    SetProperty(ref _chartHolding_IsVisible, value); AppSettings.ShowChartHoldings = value;
                 }
             }
         }

@@ -35,8 +35,8 @@ namespace App
 			_logChanged = OnDocumentChanged;
 			AppInfo.EventAggregator.GetEvent<ItemsChangedEvent>().Subscribe(_logChanged, ThreadOption.UIThread);
 			AppInfo.EventAggregator.GetEvent<UserMessagesClicked>().Subscribe(_visibilityChanged, ThreadOption.UIThread);
-			UserMessages_IsVisible = AppSettings.ShowGridLines;
-			_windowWidth = AppSettings.PortNumber;
+			UserMessages_IsVisible = AppSettings.ShowUserMessages;
+			_windowWidth = AppSettings.LogWindowWidth;
 		}
 
 
@@ -59,7 +59,7 @@ namespace App
 			{
 				if (_windowWidth != value)
 				{
-					AppSettings.PortNumber = _windowWidth = value;
+					AppSettings.LogWindowWidth = _windowWidth = value;
 				}
 			}
 		}
@@ -72,7 +72,7 @@ namespace App
 				if (_isVisible != value)
 				{
 					SetProperty(ref _isVisible, value);
-					AppSettings.ShowGridLines = value;
+					AppSettings.ShowUserMessages = value;
 				}
 			}
 		}

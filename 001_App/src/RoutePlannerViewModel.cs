@@ -57,10 +57,10 @@ namespace App
             // ArgumentNullException on a null list.
             LoadPorts();
 
-            // The saved start and end port names live in AppSettings.FontFamily and
-            // AppSettings.CultureName; a name with no match leaves the port null.
-            StartPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.FontFamily));
-            EndPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.CultureName));
+            // The saved start and end port names live in AppSettings.StartPortName and
+            // AppSettings.EndPortName; a name with no match leaves the port null.
+            StartPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.StartPortName));
+            EndPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.EndPortName));
 
             #region Notifications
 
@@ -229,23 +229,23 @@ namespace App
             {
                 var startPort = StartPort;
                 var str = startPort?.Name;
-                AppSettings.FontFamily = str ?? string.Empty;
+                AppSettings.StartPortName = str ?? string.Empty;
                 var endPort = EndPort;
                 var empty = endPort?.Name;
-                AppSettings.CultureName = empty ?? string.Empty;
+                AppSettings.EndPortName = empty ?? string.Empty;
                 // A Feature shape carries its own copy of the port names; shapes of other types
                 // are left unchanged.
                 var routeShape = AppInfo.CurrentSelection.Shape as global::Feature;
                 if (routeShape != null)
                 {
-                    routeShape.StartPortName = AppSettings.FontFamily;
-                    routeShape.EndPortName = AppSettings.CultureName;
+                    routeShape.StartPortName = AppSettings.StartPortName;
+                    routeShape.EndPortName = AppSettings.EndPortName;
                 }
             }
             else
             {
-                AppSettings.FontFamily = string.Empty;
-                AppSettings.CultureName = string.Empty;
+                AppSettings.StartPortName = string.Empty;
+                AppSettings.EndPortName = string.Empty;
             }
         }
 
@@ -510,7 +510,7 @@ namespace App
 
         /// <summary>
         /// Returns null when the dialog is not confirmed. The folder last used is kept in
-        /// AppSettings.Theme.
+        /// AppSettings.CatalogueFilesFolder.
         /// </summary>
         private IEnumerable<string> SelectCatalogueFiles()
         {
@@ -524,7 +524,7 @@ namespace App
             bool flag = EmbeddedDataReader.ReadInt32(1424) != 0;
             try
             {
-                var tmp = Directory.Exists(AppSettings.Theme);
+                var tmp = Directory.Exists(AppSettings.CatalogueFilesFolder);
             }
             catch (Exception)
             {
@@ -532,7 +532,7 @@ namespace App
             }
             if (flag)
             {
-                result.InitialDirectory = AppSettings.Theme;
+                result.InitialDirectory = AppSettings.CatalogueFilesFolder;
             }
             else
             {
@@ -547,7 +547,7 @@ namespace App
                 string[] fileNames = result.FileNames;
                 // The folder of the file at the embedded index is stored for the next dialog; an
                 // empty selection clears it.
-                AppSettings.Theme = fileNames.Length != 0 ? Path.GetDirectoryName(fileNames[EmbeddedDataReader.ReadInt32(1440)]) : string.Empty;
+                AppSettings.CatalogueFilesFolder = fileNames.Length != 0 ? Path.GetDirectoryName(fileNames[EmbeddedDataReader.ReadInt32(1440)]) : string.Empty;
                 return fileNames;
             }
             return null;

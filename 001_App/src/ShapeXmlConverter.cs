@@ -53,8 +53,8 @@ namespace App
                 {
                     object[] content = ObjectArrayFactory.CreateObjectArray(EmbeddedDataReader.ReadInt32(1528));
                     content[EmbeddedDataReader.ReadInt32(1532)] = ElementFactory.Create(XmlName(4794), (int)shape.Kind);
-                    content[EmbeddedDataReader.ReadInt32(1536)] = TextElementFactory.Create(XmlName(4813), AppSettings.FontFamily);
-                    content[EmbeddedDataReader.ReadInt32(1540)] = TextElementFactory.Create(XmlName(4840), AppSettings.CultureName);
+                    content[EmbeddedDataReader.ReadInt32(1536)] = TextElementFactory.Create(XmlName(4813), AppSettings.StartPortName);
+                    content[EmbeddedDataReader.ReadInt32(1540)] = TextElementFactory.Create(XmlName(4840), AppSettings.EndPortName);
                     ContentAdder.Add(root, content);
                 }
                 else
