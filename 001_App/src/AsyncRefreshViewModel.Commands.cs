@@ -47,7 +47,7 @@ namespace App
         /// <summary>
         /// Initialises the session and logs any failure.
         /// </summary>
-        private void RunSafely()
+        private void InitializeSessionSafely()
         {
             try
             {
@@ -62,9 +62,9 @@ namespace App
         }
 
         /// <summary>
-        /// Sets the busy state.
+        /// Clears the busy state.
         /// </summary>
-        private void SetIsBusy()
+        private void ClearBusy()
         {
             this.IsBusy = false;
         }
@@ -72,7 +72,7 @@ namespace App
         /// <summary>
         /// Resets the busy state and publishes the processing state.
         /// </summary>
-        private void SubscribeEvents()
+        private void EndProcessing()
         {
             this.IsBusy = false;
 
@@ -121,12 +121,12 @@ namespace App
         }
 
         /// <summary>
-        /// Logs the start and runs the second safe initialisation.
+        /// Logs the start and runs the exchange-set check.
         /// </summary>
         private void LogStartup()
         {
             AppLogger.DefaultCategory.Log(string.Concat("", this.Title), Category.Info, Priority.None);
-            this.RunSafely2();
+            this.CheckExchangeSetSafely();
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace App
         /// <returns>
         /// Whether the source path is valid.
         /// </returns>
-        private bool CheckAccess(string value = "")
+        private bool CanExport(string value = "")
         {
             try
             {
@@ -233,7 +233,7 @@ namespace App
         /// <param name="progress">
         /// The download progress.
         /// </param>
-        private void ApplySettings(DownloadProgress progress)
+        private void ApplyDownloadProgress(DownloadProgress progress)
         {
             this.ProgressMessage = this.FormatDownloadProgress(progress);
             this.SummaryMessage = this.FormatDownloadSummary(progress);

@@ -69,9 +69,9 @@ namespace App
                 buildState = new ChartBuildSession(cursor, context, ExportPath, EmbeddedDataReader.ReadInt32(5092), EmbeddedDataReader.ReadInt32(5096));
                 buildState.Configure(StringTable.ReadString(27892), AppLogger.Options.Mode);
 
-                // Progress<T> captures the current SynchronizationContext, so ApplySettings is
+                // Progress<T> captures the current SynchronizationContext, so ApplyDownloadProgress is
                 // raised on the thread that called FetchPageAsync.
-                var progress = new Progress<DownloadProgress>(ApplySettings);
+                var progress = new Progress<DownloadProgress>(ApplyDownloadProgress);
                 await buildState.BuildAsync(options, cancellationTokenSource.Token, request, progress);
             }
 

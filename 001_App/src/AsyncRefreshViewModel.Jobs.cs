@@ -94,13 +94,13 @@ namespace App
         }
 
         /// <summary>Hides the dialog (the hide command).</summary>
-        private void RefreshAsync2()
+        private void HideDialog()
         {
             Visible = false;
         }
 
         /// <summary>The export command: the provider chosen, then the export run over the catalogue's entries.</summary>
-        private async void SearchAsync(string provider)
+        private async void ExportToProvider(string provider)
         {
             ExportProvider = provider;
             try

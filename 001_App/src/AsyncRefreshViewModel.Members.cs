@@ -65,7 +65,7 @@ namespace App
             return IsBusy;
         }
 
-        private void InitializeAsync()
+        private void Initialize()
         {
             InitializeSession();
         }

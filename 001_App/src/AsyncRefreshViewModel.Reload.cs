@@ -50,7 +50,7 @@ namespace App
             }
             else
             {
-                RunSafely2();
+                CheckExchangeSetSafely();
             }
         }
     }

@@ -80,15 +80,15 @@ namespace App
 
             // Cancel can run until a cancellation has been asked for.
             CancelCommand = new DelegateCommand(CancelDownload, () => !IsCancelling());
-            UpdateCommand = new DelegateCommand(RunSafely);
-            ExportWithoutUpdateCommand = new DelegateCommand(SetIsBusy);
-            HideDialogCommand = new DelegateCommand(RefreshAsync2);
-            NullCommand = new DelegateCommand(InitializeAsync);
+            UpdateCommand = new DelegateCommand(InitializeSessionSafely);
+            ExportWithoutUpdateCommand = new DelegateCommand(ClearBusy);
+            HideDialogCommand = new DelegateCommand(HideDialog);
+            NullCommand = new DelegateCommand(Initialize);
             StartExportCommand = new DelegateCommand(LogStartup);
             BrowseFolderCommand = new DelegateCommand(BrowseForFolder);
-            ExportCommand = new DelegateCommand<string>(SearchAsync, CheckAccess);
+            ExportCommand = new DelegateCommand<string>(ExportToProvider, CanExport);
             OpenExportFolderCommand = new DelegateCommand(OpenInExplorer);
-            CancelExportCommand = new DelegateCommand(SubscribeEvents);
+            CancelExportCommand = new DelegateCommand(EndProcessing);
 
             // eventAggregator is assigned after the commands are built, so command handlers must
             // not use it during construction.
@@ -115,14 +115,14 @@ namespace App
                 return;
             }
 
-            RunSafely2();
+            CheckExchangeSetSafely();
         }
 
         /// <summary>
         /// Exceptions are logged and not rethrown. If FindExchangeSet throws, the display state is
         /// left as it was.
         /// </summary>
-        private void RunSafely2()
+        private void CheckExchangeSetSafely()
         {
             try
             {
