@@ -228,11 +228,11 @@ namespace App
             if (SelectionAtoBRoute)
             {
                 var startPort = StartPort;
-                var str = startPort?.Name;
-                AppSettings.StartPortName = str ?? string.Empty;
+                var startPortName = startPort?.Name;
+                AppSettings.StartPortName = startPortName ?? string.Empty;
                 var endPort = EndPort;
-                var empty = endPort?.Name;
-                AppSettings.EndPortName = empty ?? string.Empty;
+                var endPortName = endPort?.Name;
+                AppSettings.EndPortName = endPortName ?? string.Empty;
                 // A Feature shape carries its own copy of the port names; shapes of other types
                 // are left unchanged.
                 var routeShape = AppInfo.CurrentSelection.Shape as global::Feature;
@@ -515,36 +515,36 @@ namespace App
         private IEnumerable<string> SelectCatalogueFiles()
         {
             // Configure open file dialog box
-            var result = new OpenFileDialog();
-            result.DefaultExt = CatalogueFileTypes.GetDefaultExtension();
-            result.FilterIndex = EmbeddedDataReader.ReadInt32(1412);
-            result.Multiselect = EmbeddedDataReader.ReadInt32(1416) != 0;
-            result.CheckPathExists = EmbeddedDataReader.ReadInt32(1420) != 0;
-            result.Filter = CatalogueFileTypes.Filter;
-            bool flag = EmbeddedDataReader.ReadInt32(1424) != 0;
+            var dialog = new OpenFileDialog();
+            dialog.DefaultExt = CatalogueFileTypes.GetDefaultExtension();
+            dialog.FilterIndex = EmbeddedDataReader.ReadInt32(1412);
+            dialog.Multiselect = EmbeddedDataReader.ReadInt32(1416) != 0;
+            dialog.CheckPathExists = EmbeddedDataReader.ReadInt32(1420) != 0;
+            dialog.Filter = CatalogueFileTypes.Filter;
+            bool useStoredFolder = EmbeddedDataReader.ReadInt32(1424) != 0;
             try
             {
-                var tmp = Directory.Exists(AppSettings.CatalogueFilesFolder);
+                Directory.Exists(AppSettings.CatalogueFilesFolder);
             }
             catch (Exception)
             {
-                flag = EmbeddedDataReader.ReadInt32(1428) != 0;
+                useStoredFolder = EmbeddedDataReader.ReadInt32(1428) != 0;
             }
-            if (flag)
+            if (useStoredFolder)
             {
-                result.InitialDirectory = AppSettings.CatalogueFilesFolder;
+                dialog.InitialDirectory = AppSettings.CatalogueFilesFolder;
             }
             else
             {
-                result.InitialDirectory = Environment.GetFolderPath((Environment.SpecialFolder)EmbeddedDataReader.ReadInt32(1432));
+                dialog.InitialDirectory = Environment.GetFolderPath((Environment.SpecialFolder)EmbeddedDataReader.ReadInt32(1432));
             }
 
             // Show open file dialog box
-            bool? nullable = result.ShowDialog();
+            bool? dialogResult = dialog.ShowDialog();
             // ShowDialog returns a nullable bool; a null result never equals the embedded flag.
-            if (nullable == (EmbeddedDataReader.ReadInt32(1436) != 0))
+            if (dialogResult == (EmbeddedDataReader.ReadInt32(1436) != 0))
             {
-                string[] fileNames = result.FileNames;
+                string[] fileNames = dialog.FileNames;
                 // The folder of the file at the embedded index is stored for the next dialog; an
                 // empty selection clears it.
                 AppSettings.CatalogueFilesFolder = fileNames.Length != 0 ? Path.GetDirectoryName(fileNames[EmbeddedDataReader.ReadInt32(1440)]) : string.Empty;
