@@ -243,13 +243,13 @@ namespace App
                     area.Rebuild(area.Source.Flatten(_chartHost.RenderOptions.Projection));
                     area.DetailLevel = currentDetailLevel;
                 }
-                PixelPartData data = ((IGeoProjection)_chartHost.RenderOptions).GetPixelPart(area.Part);
+                PixelPartData data = _chartHost.RenderOptions.GetPixelPart(area.Part);
                 // Every ring becomes a separate point list, so an area with inner rings yields
                 // several lists.
                 foreach(IList<PixelPoint> pixelPoints in data.Rings)
                 {
                      extremities.Add(pixelPoints.Select(
-                            (p) => new Point((double)p._x, (double)p._y)).ToList());
+                            (p) => new Point(p._x, p._y)).ToList());
                 }
             }
             return extremities;
@@ -491,21 +491,20 @@ namespace App
 
             List<AnchorSegment> tailSegments = new List<AnchorSegment>();
             tailSegments.Add(recentgeometries.Last());
-            var tailSegmentsList = tailSegments;
 
-            GeometryGroup groupedGeometry = GetGeometryGroup(renderOptions, tailSegmentsList);
+            GeometryGroup groupedGeometry = GetGeometryGroup(renderOptions, tailSegments);
 
             TrackTailGeometry = groupedGeometry;
             PixelPointF pixelPointFirst = default(PixelPointF);
             PixelPointF pixelPoint = default(PixelPointF);
-            GeoPoint firstPoint = ((ISegment)tailSegmentsList.First()).Start;
+            GeoPoint firstPoint = tailSegments.First().Start;
             bool convertedFirst = ((IGeoProjection)renderOptions).TryGeoToPixel(ref pixelPointFirst, 
                                                                                ref firstPoint);
             // The gradient runs from the start to the end of the tail segment in pixel space, so
             // it follows the direction of travel on the newest segment.
             StartOfGradient = new Point(pixelPointFirst._x, pixelPointFirst._y);
 
-            firstPoint = ((ISegment)tailSegmentsList.First()).End;
+            firstPoint = tailSegments.First().End;
             bool converted = ((IGeoProjection)renderOptions).TryGeoToPixel(ref pixelPoint,
                                                                           ref firstPoint);
             EndOfGradient = new Point(pixelPoint._x, pixelPoint._y);
@@ -523,7 +522,7 @@ namespace App
             foreach(AnchorSegment geometryPoints in recentgeometries)
             {
                 PrecisePartData pixelGeoLine;
-                if(((IGeoProjection)renderOptions).TryProjectSegment(out pixelGeoLine, (ISegment)geometryPoints))
+                if(renderOptions.TryProjectSegment(out pixelGeoLine, geometryPoints))
                 {
                     foreach (var list in pixelGeoLine.Polylines)
                     {

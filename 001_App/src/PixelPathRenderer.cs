@@ -153,7 +153,7 @@ namespace App
             foreach (var part in parts)
             {
                 GeoPoint location = part.Location;
-                if (((IPixelConverter) options).TryGetPixelPoint(ref pixel, ref location))
+                if (options.TryGetPixelPoint(ref pixel, ref location))
                 {
                     var point = new Point { X = pixel._x, Y = pixel._y };
                     var region = new Region
@@ -180,7 +180,7 @@ namespace App
         static IEnumerable<IEnumerable<Point>> GetPixelPaths(PixelShapePart part, RenderOptions options)
         {
             PixelPartData data;
-            if (!((IPixelConverter) options).TryGetPixelPart(out data, part))
+            if (!options.TryGetPixelPart(out data, part))
                 yield break;
             foreach (var path in data.Paths)
                 yield return path.Select(p => new Point(p._x, p._y));
@@ -189,7 +189,7 @@ namespace App
         static IEnumerable<IEnumerable<Point>> GetPrecisePaths(ISegment segment, RenderOptions options)
         {
             PrecisePartData data;
-            if (!((IPixelConverter) options).TryGetPrecisePart(out data, segment))
+            if (!options.TryGetPrecisePart(out data, segment))
                 yield break;
             foreach (var path in data.Paths)
                 yield return path.Select(p => new Point(p._x, p._y));
