@@ -98,7 +98,7 @@ namespace App
                 progress.SetTotal(StringListCount.Get(files));
                 foreach (string file in files)
                 {
-                    bool exist = progress.TryAdd(ScanEntry.FromPath(file));
+                    progress.TryAdd(ScanEntry.FromPath(file));
                 }
             }
         }

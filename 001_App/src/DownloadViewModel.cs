@@ -377,7 +377,7 @@ namespace App
             get { return _isLoading; }
             set
             {
-                bool stateChange = SetProperty(ref _isLoading, value);
+                SetProperty(ref _isLoading, value);
             }
         }
 
@@ -417,7 +417,7 @@ namespace App
             {
                 // Items that are not AppItem are dropped, and a new list is stored.
                 var cast = value.OfType<AppItem>().ToList();
-                bool varStateChanged = SetProperty(ref _selectedAllCells, cast);
+                SetProperty(ref _selectedAllCells, cast);
 
                 RestoreRemovedCommand.RaiseCanExecuteChanged();
                 DownloadNowAllListCommand.RaiseCanExecuteChanged();

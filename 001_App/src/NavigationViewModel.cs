@@ -135,7 +135,7 @@ namespace App
 	        }
 	        set 
 	        {
-                bool x = SetProperty(ref _showDragAnchors, value);
+                SetProperty(ref _showDragAnchors, value);
 	        }
         }
 
@@ -421,7 +421,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _positionX, value);
+                SetProperty(ref _positionX, value);
             }
         }
 
@@ -568,7 +568,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _startOfGradient, value);
+                SetProperty(ref _startOfGradient, value);
             }
         }
 
@@ -604,7 +604,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _recentTrackGeometry, value);
+                SetProperty(ref _recentTrackGeometry, value);
             }
         }
 
@@ -622,7 +622,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _trackTailGeometry, value);
+                SetProperty(ref _trackTailGeometry, value);
             }
         }
 
@@ -640,7 +640,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _downloadSize, value);
+                SetProperty(ref _downloadSize, value);
                 // ShowDownloadSize follows DownloadSize: null or empty text hides it.
                 ShowDownloadSize = string.IsNullOrEmpty(value) ? false : true;
             }
@@ -660,7 +660,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _showDownloadSize, value);
+                SetProperty(ref _showDownloadSize, value);
             }
         }
 
@@ -695,7 +695,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _catalogueButtonBrush, value);
+                SetProperty(ref _catalogueButtonBrush, value);
             }
         }
 
@@ -710,7 +710,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _catalogueStatus, value);
+                SetProperty(ref _catalogueStatus, value);
             }
         }
 

@@ -24,21 +24,21 @@ namespace App
 		public string Message
 		{
 			get { return _message; }
-			set { var done = SetProperty(ref _message, value); }
+			set { SetProperty(ref _message, value); }
 		}
 
 		string _advice;
 		public string Advice
 		{
 			get { return _advice; }
-			set { var done = SetProperty(ref _advice, value); }
+			set { SetProperty(ref _advice, value); }
 		}
 
 		bool _visible;
 		public bool Visible
 		{
 			get { return _visible; }
-			set { var done = SetProperty(ref _visible, value); }
+			set { SetProperty(ref _visible, value); }
 		}
 
 		// The names the main window uses for the same values.
