@@ -135,7 +135,7 @@ namespace App
 	        }
 	        set 
 	        {
-                bool x = SetProperty(ref _showDragAnchors, value);
+                SetProperty(ref _showDragAnchors, value);
 	        }
         }
 
@@ -243,13 +243,13 @@ namespace App
                     area.Rebuild(area.Source.Flatten(_chartHost.RenderOptions.Projection));
                     area.DetailLevel = currentDetailLevel;
                 }
-                PixelPartData data = ((IGeoProjection)_chartHost.RenderOptions).GetPixelPart(area.Part);
+                PixelPartData data = _chartHost.RenderOptions.GetPixelPart(area.Part);
                 // Every ring becomes a separate point list, so an area with inner rings yields
                 // several lists.
                 foreach(IList<PixelPoint> pixelPoints in data.Rings)
                 {
                      extremities.Add(pixelPoints.Select(
-                            (p) => new Point((double)p._x, (double)p._y)).ToList());
+                            (p) => new Point(p._x, p._y)).ToList());
                 }
             }
             return extremities;
@@ -421,7 +421,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _positionX, value);
+                SetProperty(ref _positionX, value);
             }
         }
 
@@ -491,21 +491,20 @@ namespace App
 
             List<AnchorSegment> tailSegments = new List<AnchorSegment>();
             tailSegments.Add(recentgeometries.Last());
-            var tailSegmentsList = tailSegments;
 
-            GeometryGroup groupedGeometry = GetGeometryGroup(renderOptions, tailSegmentsList);
+            GeometryGroup groupedGeometry = GetGeometryGroup(renderOptions, tailSegments);
 
             TrackTailGeometry = groupedGeometry;
             PixelPointF pixelPointFirst = default(PixelPointF);
             PixelPointF pixelPoint = default(PixelPointF);
-            GeoPoint firstPoint = ((ISegment)tailSegmentsList.First()).Start;
+            GeoPoint firstPoint = tailSegments.First().Start;
             bool convertedFirst = ((IGeoProjection)renderOptions).TryGeoToPixel(ref pixelPointFirst, 
                                                                                ref firstPoint);
             // The gradient runs from the start to the end of the tail segment in pixel space, so
             // it follows the direction of travel on the newest segment.
             StartOfGradient = new Point(pixelPointFirst._x, pixelPointFirst._y);
 
-            firstPoint = ((ISegment)tailSegmentsList.First()).End;
+            firstPoint = tailSegments.First().End;
             bool converted = ((IGeoProjection)renderOptions).TryGeoToPixel(ref pixelPoint,
                                                                           ref firstPoint);
             EndOfGradient = new Point(pixelPoint._x, pixelPoint._y);
@@ -523,7 +522,7 @@ namespace App
             foreach(AnchorSegment geometryPoints in recentgeometries)
             {
                 PrecisePartData pixelGeoLine;
-                if(((IGeoProjection)renderOptions).TryProjectSegment(out pixelGeoLine, (ISegment)geometryPoints))
+                if(renderOptions.TryProjectSegment(out pixelGeoLine, geometryPoints))
                 {
                     foreach (var list in pixelGeoLine.Polylines)
                     {
@@ -569,7 +568,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _startOfGradient, value);
+                SetProperty(ref _startOfGradient, value);
             }
         }
 
@@ -605,7 +604,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _recentTrackGeometry, value);
+                SetProperty(ref _recentTrackGeometry, value);
             }
         }
 
@@ -623,7 +622,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _trackTailGeometry, value);
+                SetProperty(ref _trackTailGeometry, value);
             }
         }
 
@@ -641,7 +640,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _downloadSize, value);
+                SetProperty(ref _downloadSize, value);
                 // ShowDownloadSize follows DownloadSize: null or empty text hides it.
                 ShowDownloadSize = string.IsNullOrEmpty(value) ? false : true;
             }
@@ -661,7 +660,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _showDownloadSize, value);
+                SetProperty(ref _showDownloadSize, value);
             }
         }
 
@@ -696,7 +695,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _catalogueButtonBrush, value);
+                SetProperty(ref _catalogueButtonBrush, value);
             }
         }
 
@@ -711,7 +710,7 @@ namespace App
             }
             set
             {
-                bool x = SetProperty(ref _catalogueStatus, value);
+                SetProperty(ref _catalogueStatus, value);
             }
         }
 

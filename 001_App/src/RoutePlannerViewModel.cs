@@ -57,10 +57,10 @@ namespace App
             // ArgumentNullException on a null list.
             LoadPorts();
 
-            // The saved start and end port names live in AppSettings.FontFamily and
-            // AppSettings.CultureName; a name with no match leaves the port null.
-            StartPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.FontFamily));
-            EndPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.CultureName));
+            // The saved start and end port names live in AppSettings.StartPortName and
+            // AppSettings.EndPortName; a name with no match leaves the port null.
+            StartPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.StartPortName));
+            EndPort = Ports.FirstOrDefault(port => string.Equals(port.Name, AppSettings.EndPortName));
 
             #region Notifications
 
@@ -228,24 +228,24 @@ namespace App
             if (SelectionAtoBRoute)
             {
                 var startPort = StartPort;
-                var str = startPort?.Name;
-                AppSettings.FontFamily = str ?? string.Empty;
+                var startPortName = startPort?.Name;
+                AppSettings.StartPortName = startPortName ?? string.Empty;
                 var endPort = EndPort;
-                var empty = endPort?.Name;
-                AppSettings.CultureName = empty ?? string.Empty;
+                var endPortName = endPort?.Name;
+                AppSettings.EndPortName = endPortName ?? string.Empty;
                 // A Feature shape carries its own copy of the port names; shapes of other types
                 // are left unchanged.
                 var routeShape = AppInfo.CurrentSelection.Shape as global::Feature;
                 if (routeShape != null)
                 {
-                    routeShape.StartPortName = AppSettings.FontFamily;
-                    routeShape.EndPortName = AppSettings.CultureName;
+                    routeShape.StartPortName = AppSettings.StartPortName;
+                    routeShape.EndPortName = AppSettings.EndPortName;
                 }
             }
             else
             {
-                AppSettings.FontFamily = string.Empty;
-                AppSettings.CultureName = string.Empty;
+                AppSettings.StartPortName = string.Empty;
+                AppSettings.EndPortName = string.Empty;
             }
         }
 
@@ -510,44 +510,44 @@ namespace App
 
         /// <summary>
         /// Returns null when the dialog is not confirmed. The folder last used is kept in
-        /// AppSettings.Theme.
+        /// AppSettings.CatalogueFilesFolder.
         /// </summary>
         private IEnumerable<string> SelectCatalogueFiles()
         {
             // Configure open file dialog box
-            var result = new OpenFileDialog();
-            result.DefaultExt = CatalogueFileTypes.GetDefaultExtension();
-            result.FilterIndex = EmbeddedDataReader.ReadInt32(1412);
-            result.Multiselect = EmbeddedDataReader.ReadInt32(1416) != 0;
-            result.CheckPathExists = EmbeddedDataReader.ReadInt32(1420) != 0;
-            result.Filter = CatalogueFileTypes.Filter;
-            bool flag = EmbeddedDataReader.ReadInt32(1424) != 0;
+            var dialog = new OpenFileDialog();
+            dialog.DefaultExt = CatalogueFileTypes.GetDefaultExtension();
+            dialog.FilterIndex = EmbeddedDataReader.ReadInt32(1412);
+            dialog.Multiselect = EmbeddedDataReader.ReadInt32(1416) != 0;
+            dialog.CheckPathExists = EmbeddedDataReader.ReadInt32(1420) != 0;
+            dialog.Filter = CatalogueFileTypes.Filter;
+            bool useStoredFolder = EmbeddedDataReader.ReadInt32(1424) != 0;
             try
             {
-                var tmp = Directory.Exists(AppSettings.Theme);
+                Directory.Exists(AppSettings.CatalogueFilesFolder);
             }
             catch (Exception)
             {
-                flag = EmbeddedDataReader.ReadInt32(1428) != 0;
+                useStoredFolder = EmbeddedDataReader.ReadInt32(1428) != 0;
             }
-            if (flag)
+            if (useStoredFolder)
             {
-                result.InitialDirectory = AppSettings.Theme;
+                dialog.InitialDirectory = AppSettings.CatalogueFilesFolder;
             }
             else
             {
-                result.InitialDirectory = Environment.GetFolderPath((Environment.SpecialFolder)EmbeddedDataReader.ReadInt32(1432));
+                dialog.InitialDirectory = Environment.GetFolderPath((Environment.SpecialFolder)EmbeddedDataReader.ReadInt32(1432));
             }
 
             // Show open file dialog box
-            bool? nullable = result.ShowDialog();
+            bool? dialogResult = dialog.ShowDialog();
             // ShowDialog returns a nullable bool; a null result never equals the embedded flag.
-            if (nullable == (EmbeddedDataReader.ReadInt32(1436) != 0))
+            if (dialogResult == (EmbeddedDataReader.ReadInt32(1436) != 0))
             {
-                string[] fileNames = result.FileNames;
+                string[] fileNames = dialog.FileNames;
                 // The folder of the file at the embedded index is stored for the next dialog; an
                 // empty selection clears it.
-                AppSettings.Theme = fileNames.Length != 0 ? Path.GetDirectoryName(fileNames[EmbeddedDataReader.ReadInt32(1440)]) : string.Empty;
+                AppSettings.CatalogueFilesFolder = fileNames.Length != 0 ? Path.GetDirectoryName(fileNames[EmbeddedDataReader.ReadInt32(1440)]) : string.Empty;
                 return fileNames;
             }
             return null;
