@@ -19,10 +19,10 @@ namespace Tiles {
         {
             // The scaled form is chosen once here; every later read branches on this flag, so it
             // must match how the data was written.
-            this.isScaled = EmptyHolder21.Invoke(this) == ResourceBuffer.ReadInt32(0x2cc);
+            this.isScaled = IndexGeometryByte.Get(this) == ResourceBuffer.ReadInt32(0x2cc);
             if (this.isScaled)
             {
-                Coordinate bounds = Holder112.Invoke(this).ReadDirectory(layer.Ticks + ResourceBuffer.ReadInt32(0x2d0));
+                Coordinate bounds = IndexAccessor.Get(this).ReadDirectory(layer.Ticks + ResourceBuffer.ReadInt32(0x2d0));
                 this.offsetX = bounds.MinX;
                 this.offsetY = bounds.MinY;
                 // Scale converts a packed unit to a coordinate span, so offset times scale plus
@@ -36,14 +36,14 @@ namespace Tiles {
         {
             if (this.isScaled)
             {
-                UShortPair pair = Holder112.Invoke(this).ReadPackedPair(Holder063.Invoke(this) + (index * NativeSize<UShortPair>.Size));
+                UShortPair pair = IndexAccessor.Get(this).ReadPackedPair(IndexPositionBase.Get(this) + (index * NativeSize<UShortPair>.Size));
                 double x = pair.Low * this.scaleX;
                 double y = pair.High * this.scaleY;
                 // Each product is truncated toward zero before the offset is added, so results
                 // never exceed the box maximum.
                 return new SPoint(((int) x) + this.offsetX, ((int) y) + this.offsetY);
             }
-            PackedPair packed = Holder112.Invoke(this).ReadNode(Holder063.Invoke(this) + (index * NativeSize<PackedPair>.Size));
+            PackedPair packed = IndexAccessor.Get(this).ReadNode(IndexPositionBase.Get(this) + (index * NativeSize<PackedPair>.Size));
             return new SPoint(packed.Left, packed.Right);
         }
 
@@ -56,7 +56,7 @@ namespace Tiles {
             {
                 // One bulk read of the whole range instead of per-point reads; packed records are
                 // addressed by their own element size.
-                UShortPair[] pairs = Holder112.Invoke(this).ReadArray<UShortPair>(Holder063.Invoke(this) + (index * NativeSize<UShortPair>.Size), length);
+                UShortPair[] pairs = IndexAccessor.Get(this).ReadArray<UShortPair>(IndexPositionBase.Get(this) + (index * NativeSize<UShortPair>.Size), length);
                 for (int k = ResourceBuffer.ReadInt32(0x2b0); k < length; k += ResourceBuffer.ReadInt32(0x2b4))
                 {
                     double x = pairs[k].Low * this.scaleX;
@@ -68,7 +68,7 @@ namespace Tiles {
             {
                 // Raw records use a different element size than packed ones, so the stride from
                 // the base differs between the two forms.
-                PackedPair[] packed = Holder112.Invoke(this).ReadArray<PackedPair>(Holder063.Invoke(this) + (index * NativeSize<PackedPair>.Size), length);
+                PackedPair[] packed = IndexAccessor.Get(this).ReadArray<PackedPair>(IndexPositionBase.Get(this) + (index * NativeSize<PackedPair>.Size), length);
                 for (int o = ResourceBuffer.ReadInt32(0x2b8); o < length; o += ResourceBuffer.ReadInt32(0x2bc))
                 {
                     points[o] = new SPoint(packed[o].Left, packed[o].Right);

@@ -83,8 +83,8 @@ namespace Tiles {
                 name.
                 Substring(0, commaIndex);
             return (
-            Holder041.
-            Invoke(
+            SuffixAppender.
+            Append(
             name,
 
             '&'

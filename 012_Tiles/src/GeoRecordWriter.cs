@@ -47,7 +47,7 @@ namespace Tiles
 
         public void WriteRecord(TileGeoSource source, int number)
         {
-            TileDescriptor descriptor = Holder052.Call(source);
+            TileDescriptor descriptor = SourceFeatureHeader.Get(source);
             object[] args = new object[ResourceBuffer.ReadInt32(256)];
             args[ResourceBuffer.ReadInt32(260)] = number;
             // The stamp is split into three fields. Two are masked after shifting, and the last
@@ -56,9 +56,9 @@ namespace Tiles
             args[ResourceBuffer.ReadInt32(272)] = descriptor.Stamp >> ResourceBuffer.ReadInt32(276) & (uint)ResourceBuffer.ReadInt32(280);
             args[ResourceBuffer.ReadInt32(284)] = descriptor.Stamp >> ResourceBuffer.ReadInt32(288);
             args[ResourceBuffer.ReadInt32(292)] = source.Projection;
-            args[ResourceBuffer.ReadInt32(296)] = Holder046.Call(source.Settings);
+            args[ResourceBuffer.ReadInt32(296)] = OperatorAcronym.Get(source.Settings);
             _writer.WriteLine(PrefixedStringReader.ReadString(1091), args);
-            _writer.WriteLine(PrefixedStringReader.ReadString(1168), source.Settings, Holder046.Call(source.Settings));
+            _writer.WriteLine(PrefixedStringReader.ReadString(1168), source.Settings, OperatorAcronym.Get(source.Settings));
             // The revision line is written only when the revision exceeds the threshold, so it is
             // absent for low revisions.
             if (descriptor.Revision > (uint)ResourceBuffer.ReadInt32(300))
@@ -84,7 +84,7 @@ namespace Tiles
             }
             else
             {
-                throw Holder006.Invoke(descriptor.Projection.ToString());
+                throw NotSupportedError.Create(descriptor.Projection.ToString());
             }
             this._writer.WriteLine();
         }
@@ -93,8 +93,8 @@ namespace Tiles
         {
             foreach (RawTag tag in source.Slices)
             {
-                Holder079.Invoke(new string((char)ResourceBuffer.ReadInt32(320), indent));
-                EmptyHolder03.Invoke(tag);
+                ConsoleTextWriter.Write(new string((char)ResourceBuffer.ReadInt32(320), indent));
+                ConsoleLineWriter.WriteLine(tag);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Tiles
                 int shown = blockNumber;
                 blockNumber = shown + ResourceBuffer.ReadInt32(344);
                 _writer.WriteLine(PrefixedStringReader.ReadString(1330), shown);
-                _writer.WriteLine(PrefixedStringReader.ReadString(1351), Format(EmptyHolder05.Invoke(ref current)));
+                _writer.WriteLine(PrefixedStringReader.ReadString(1351), Format(BlockCenter.Get(ref current)));
                 WritePaths(source.Source.Collection, current.EnumerateEntries(), (LabelMode)ResourceBuffer.ReadInt32(348), ResourceBuffer.ReadInt32(352));
             }
         }
@@ -132,10 +132,10 @@ namespace Tiles
             {
                 // The point is copied for the same reason: the calls below take it by ref.
                 PathPoint point = item;
-                var projected = point.Project<SPoint>(index, EmptyHolder01.Invoke());
+                var projected = point.Project<SPoint>(index, CoverageRect.Get());
                 // This compares the result of the test with a stored value, so which outcome
                 // counts as reversed depends on that value.
-                bool isReversed = (EmptyHolder10.Invoke(ref point) < ResourceBuffer.ReadInt32(360) ? 1 : 0) == ResourceBuffer.ReadInt32(364);
+                bool isReversed = (PathPointCount.Get(ref point) < ResourceBuffer.ReadInt32(360) ? 1 : 0) == ResourceBuffer.ReadInt32(364);
                 _writer.Write(new string((char)ResourceBuffer.ReadInt32(368), indent));
                 _writer.Write(PrefixedStringReader.ReadString(1396), pathNumber + ResourceBuffer.ReadInt32(372));
                 // A mode not listed here writes no label and no line break. The path number then
@@ -161,7 +161,7 @@ namespace Tiles
                 _writer.Write(new string((char)ResourceBuffer.ReadInt32(388), indent));
                 _writer.WriteLine(PrefixedStringReader.ReadString(1670), Format(first), Format(last));
                 _writer.Write(new string((char)ResourceBuffer.ReadInt32(392), indent));
-                _writer.WriteLine(PrefixedStringReader.ReadString(1703), Format(Holder110.Invoke(ref point)));
+                _writer.WriteLine(PrefixedStringReader.ReadString(1703), Format(PathPointCenter.Get(ref point)));
                 foreach (SPoint p in points)
                 {
                     _writer.Write(new string((char)ResourceBuffer.ReadInt32(396), indent));

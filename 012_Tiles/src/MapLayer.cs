@@ -132,7 +132,7 @@ namespace Tiles
       return CylRectConverter.ToCylRect(corner);
     }
 
-    public IEnumerable<TileGeoSource> GetTiles() => this.GetTiles(EmptyHolder01.Invoke());
+    public IEnumerable<TileGeoSource> GetTiles() => this.GetTiles(CoverageRect.Get());
 
     public IEnumerable<TileGeoSource> GetTiles(CylRect area) => this.Index.TraverseHits(area);
 

@@ -14,21 +14,21 @@ namespace Tiles {
         {
             // The stream is only needed to create the mapping and is released right after, whether
             // or not mapping succeeds.
-            FileStream stream = Holder058.Invoke(path, (FileMode) ResourceBuffer.ReadInt32(0x318), (FileAccess) ResourceBuffer.ReadInt32(0x31c), (FileShare) ResourceBuffer.ReadInt32(800));
+            FileStream stream = FileStreamOpener.Open(path, (FileMode) ResourceBuffer.ReadInt32(0x318), (FileAccess) ResourceBuffer.ReadInt32(0x31c), (FileShare) ResourceBuffer.ReadInt32(800));
             try
             {
-                this.file = Mapper.Invoke(stream, CreateMapName(), ResourceBuffer.ReadInt32(0x324), (MemoryMappedFileAccess) ResourceBuffer.ReadInt32(0x328), (HandleInheritability) ResourceBuffer.ReadInt32(0x32c), ResourceBuffer.ReadInt32(0x330) != 0);
+                this.file = MappingFactory.CreateFromFile(stream, CreateMapName(), ResourceBuffer.ReadInt32(0x324), (MemoryMappedFileAccess) ResourceBuffer.ReadInt32(0x328), (HandleInheritability) ResourceBuffer.ReadInt32(0x32c), ResourceBuffer.ReadInt32(0x330) != 0);
             }
             finally
             {
                 if (stream != null)
                 {
-                    SharedHolder12.Call(stream);
+                    StreamDisposal.Dispose(stream);
                 }
             }
             // The view is created after the stream is released; the mapping keeps its own handle
             // to the file.
-            this.view = SharedHolder04.Call(this.file, ResourceBuffer.ReadInt32(820), ResourceBuffer.ReadInt32(824), (MemoryMappedFileAccess) ResourceBuffer.ReadInt32(0x338));
+            this.view = ViewAccessorFactory.Create(this.file, ResourceBuffer.ReadInt32(820), ResourceBuffer.ReadInt32(824), (MemoryMappedFileAccess) ResourceBuffer.ReadInt32(0x338));
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Tiles {
         /// shared name.
         /// </summary>
         private static string CreateMapName() => 
-            Codec.Invoke().ToString();
+            GuidFactory.NewGuid().ToString();
 
         public T ReadValue<T>(long position) where T: struct
         {
@@ -67,18 +67,18 @@ namespace Tiles {
                     // The view is released before the mapping it was created from.
                     if (this.view != null)
                     {
-                        SharedHolder23.Call(Holder009.Call(this.view));
-                        Monitor.Call(this.view);
+                        HandleDisposal.Dispose(ViewHandle.Get(this.view));
+                        ViewDisposal.Dispose(this.view);
                     }
                     if (this.file != null)
                     {
-                        SharedHolder23.Call(Marker.Call(this.file));
-                        Holder008.Call(this.file);
+                        HandleDisposal.Dispose(MappingHandle.Get(this.file));
+                        MappingDisposal.Dispose(this.file);
                     }
                 }
                 // Fields are reset even when called without disposing, so later reads hit the
                 // replaced references.
-                this.view = Holder088.Accessor;
+                this.view = ViewAccessorHolder.Accessor;
                 this.file = MappingHolder.Mapping;
                 this.disposed = ResourceBuffer.ReadInt32(0x310) != 0;
             }

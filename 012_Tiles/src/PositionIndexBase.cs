@@ -44,7 +44,7 @@ namespace Tiles {
             // Negative indexes are not rejected here; only the upper bound is checked.
             if (index >= this.NumberOfPositions)
             {
-                throw Holder061.Invoke();
+                throw OutOfRangeError.Create();
             }
             return this.ComputePoint(index);
         }
@@ -54,7 +54,7 @@ namespace Tiles {
         /// </summary>
         public T[] GetRange(long start, int count)
         {
-            int length = EmptyHolder15.Invoke(count);
+            int length = AbsValue.Of(count);
             T[] items;
             if (this.TryGetCached(out items, length, start, count))
             {
@@ -67,7 +67,7 @@ namespace Tiles {
             this.FillPoints(first, items);
             if (count < ResourceBuffer.ReadInt32(0x2ec))
             {
-                Router.Invoke(items);
+                ArrayReversal.Reverse(items);
             }
             // Stored under the requested start and count, not the adjusted read position, so
             // lookups use the same key.

@@ -34,13 +34,13 @@ namespace Tiles
         string rawValue
             )
             : this(
-                    Holder095.Invoke(source.Layout)
+                    ReaderRegistry.Get(source.Layout)
 
             , id, rawValue)
         {
             // Assigns the catalogue again after the chained constructor has set it. The value
             // comes from the same call.
-            catalogue = Holder095.Invoke(source.Layout);
+            catalogue = ReaderRegistry.Get(source.Layout);
         }
 
 

@@ -99,7 +99,7 @@ namespace Tiles
                     cursor.
                         Advance(ResourceBuffer.ReadInt32(20));
 
-                    total += EmptyHolder15.Invoke(
+                    total += AbsValue.Of(
                         cursor.
                         ReadInt32());
                 }
@@ -143,10 +143,10 @@ namespace Tiles
 
                     // Records whose box fails the clip-rectangle test have their level changed
                     // before their entries are read.
-                    if (!EmptyHolder14.Invoke(
+                    if (!RectContainsRect.Test(
                     ref this.clipRect, ref recordRect))
                     {
-                        level = EmptyHolder27.Invoke(level);
+                        level = Magnitude.Of(level);
                     }
 
                     var entryReader =

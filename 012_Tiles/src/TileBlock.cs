@@ -129,7 +129,7 @@ namespace Tiles
             box = this.BoundingBox;
             var
             isInside =
-            Holder047.Invoke(ref box,
+            RectWithinRect.Test(ref box,
                              ref searchRect);
 
             return

@@ -17,95 +17,95 @@ namespace Tiles
             return copy.ToArray();
         }
     }
-    internal sealed class EmptyHolder01
+    internal sealed class CoverageRect
     {
-        internal static CylRect Invoke() { return CylRect.Coverage; }
+        internal static CylRect Get() { return CylRect.Coverage; }
     }
-    internal sealed class EmptyHolder03
+    internal sealed class ConsoleLineWriter
     {
-        internal static void Invoke(object value) { Console.WriteLine(value); }
+        internal static void WriteLine(object value) { Console.WriteLine(value); }
     }
-    internal sealed class EmptyHolder05
+    internal sealed class BlockCenter
     {
-        internal static SPoint Invoke(ref TileBlock block) { return block.BoundingBox.Center; }
+        internal static SPoint Get(ref TileBlock block) { return block.BoundingBox.Center; }
     }
-    internal sealed class EmptyHolder10
+    internal sealed class PathPointCount
     {
-        internal static int Invoke(ref PathPoint point) { return point.Count; }
+        internal static int Get(ref PathPoint point) { return point.Count; }
     }
-    internal sealed class EmptyHolder14
+    internal sealed class RectContainsRect
     {
-        internal static bool Invoke(ref CylRect outer, ref CylRect inner) { return outer.Contains(inner.Min) && outer.Contains(inner.Max); }
+        internal static bool Test(ref CylRect outer, ref CylRect inner) { return outer.Contains(inner.Min) && outer.Contains(inner.Max); }
     }
-    internal sealed class EmptyHolder15
+    internal sealed class AbsValue
     {
-        internal static int Invoke(int value) { return Math.Abs(value); }
+        internal static int Of(int value) { return Math.Abs(value); }
     }
-    internal sealed class EmptyHolder21
+    internal sealed class IndexGeometryByte
     {
-        internal static int Invoke(AffinePointIndex index) { return index.GeometryByte; }
+        internal static int Get(AffinePointIndex index) { return index.GeometryByte; }
     }
-    internal sealed class EmptyHolder27
+    internal sealed class Magnitude
     {
-        internal static int Invoke(int count) { return Math.Abs(count); }
+        internal static int Of(int count) { return Math.Abs(count); }
     }
-    internal sealed class Holder006
+    internal sealed class NotSupportedError
     {
-        internal static NotSupportedException Invoke(string message) { return new NotSupportedException(message); }
+        internal static NotSupportedException Create(string message) { return new NotSupportedException(message); }
     }
-    internal sealed class Holder008
+    internal sealed class MappingDisposal
     {
-        internal static void Call(MemoryMappedFile file) { file.Dispose(); }
+        internal static void Dispose(MemoryMappedFile file) { file.Dispose(); }
     }
-    internal sealed class Holder009
+    internal sealed class ViewHandle
     {
-        internal static SafeHandle Call(MemoryMappedViewAccessor view) { return view.SafeMemoryMappedViewHandle; }
+        internal static SafeHandle Get(MemoryMappedViewAccessor view) { return view.SafeMemoryMappedViewHandle; }
     }
-    internal sealed class Marker
+    internal sealed class MappingHandle
     {
-        internal static SafeHandle Call(MemoryMappedFile file) { return file.SafeMemoryMappedFileHandle; }
+        internal static SafeHandle Get(MemoryMappedFile file) { return file.SafeMemoryMappedFileHandle; }
     }
-    internal sealed class SharedHolder23
+    internal sealed class HandleDisposal
     {
-        internal static void Call(SafeHandle handle) { handle.Dispose(); }
+        internal static void Dispose(SafeHandle handle) { handle.Dispose(); }
     }
-    internal sealed class Monitor
+    internal sealed class ViewDisposal
     {
-        internal static void Call(MemoryMappedViewAccessor view) { view.Dispose(); }
+        internal static void Dispose(MemoryMappedViewAccessor view) { view.Dispose(); }
     }
-    internal sealed class Holder041
+    internal sealed class SuffixAppender
     {
-        internal static string Invoke(string name, char suffix) { return string.Concat(name, suffix.ToString()); }
+        internal static string Append(string name, char suffix) { return string.Concat(name, suffix.ToString()); }
     }
-    internal sealed class Holder046
+    internal sealed class OperatorAcronym
     {
-        internal static string Call(MobileOperator settings) { return settings.Acronym; }
+        internal static string Get(MobileOperator settings) { return settings.Acronym; }
     }
-    internal sealed class Holder047
+    internal sealed class RectWithinRect
     {
-        internal static bool Invoke(ref CylRect inner, ref CylRect outer) { return outer.Contains(inner.Min) && outer.Contains(inner.Max); }
+        internal static bool Test(ref CylRect inner, ref CylRect outer) { return outer.Contains(inner.Min) && outer.Contains(inner.Max); }
     }
-    internal sealed class Holder052
+    internal sealed class SourceFeatureHeader
     {
-        internal static TileDescriptor Call(TileGeoSource source) { return source.FeatureHeader; }
+        internal static TileDescriptor Get(TileGeoSource source) { return source.FeatureHeader; }
     }
-    internal sealed class Holder058
+    internal sealed class FileStreamOpener
     {
-        internal static FileStream Invoke(string path, FileMode mode, FileAccess access, FileShare share) { return new FileStream(path, mode, access, share); }
+        internal static FileStream Open(string path, FileMode mode, FileAccess access, FileShare share) { return new FileStream(path, mode, access, share); }
     }
-    internal sealed class Holder061
+    internal sealed class OutOfRangeError
     {
-        internal static ArgumentOutOfRangeException Invoke() { return new ArgumentOutOfRangeException(); }
+        internal static ArgumentOutOfRangeException Create() { return new ArgumentOutOfRangeException(); }
     }
-    internal sealed class Holder063
+    internal sealed class IndexPositionBase
     {
-        internal static long Invoke(AffinePointIndex index) { return index.PositionBase; }
+        internal static long Get(AffinePointIndex index) { return index.PositionBase; }
     }
-    internal sealed class Holder079
+    internal sealed class ConsoleTextWriter
     {
-        internal static void Invoke(string text) { Console.Write(text); }
+        internal static void Write(string text) { Console.Write(text); }
     }
-    internal sealed class Holder088
+    internal sealed class ViewAccessorHolder
     {
         internal static MemoryMappedViewAccessor Accessor;
     }
@@ -113,36 +113,36 @@ namespace Tiles
     {
         internal static MemoryMappedFile Mapping;
     }
-    internal sealed class Holder095
+    internal sealed class ReaderRegistry
     {
-        internal static Catalogue Invoke(CatalogueReader reader) { return reader.Registry; }
+        internal static Catalogue Get(CatalogueReader reader) { return reader.Registry; }
     }
-    internal sealed class Holder110
+    internal sealed class PathPointCenter
     {
-        internal static SPoint Invoke(ref PathPoint point) { return point.Bbox.Center; }
+        internal static SPoint Get(ref PathPoint point) { return point.Bbox.Center; }
     }
-    internal sealed class Holder112
+    internal sealed class IndexAccessor
     {
-        internal static MemoryReader Invoke(AffinePointIndex index) { return index.Accessor; }
+        internal static MemoryReader Get(AffinePointIndex index) { return index.Accessor; }
     }
-    internal sealed class Mapper
+    internal sealed class MappingFactory
     {
-        internal static MemoryMappedFile Invoke(FileStream stream, string mapName, long capacity, MemoryMappedFileAccess access, HandleInheritability inheritability, bool leaveOpen) { return MemoryMappedFile.CreateFromFile(stream, mapName, capacity, access, inheritability, leaveOpen); }
+        internal static MemoryMappedFile CreateFromFile(FileStream stream, string mapName, long capacity, MemoryMappedFileAccess access, HandleInheritability inheritability, bool leaveOpen) { return MemoryMappedFile.CreateFromFile(stream, mapName, capacity, access, inheritability, leaveOpen); }
     }
-    internal sealed class SharedHolder04
+    internal sealed class ViewAccessorFactory
     {
-        internal static MemoryMappedViewAccessor Call(MemoryMappedFile file, long offset, long size, MemoryMappedFileAccess access) { return file.CreateViewAccessor(offset, size, access); }
+        internal static MemoryMappedViewAccessor Create(MemoryMappedFile file, long offset, long size, MemoryMappedFileAccess access) { return file.CreateViewAccessor(offset, size, access); }
     }
-    internal sealed class SharedHolder12
+    internal sealed class StreamDisposal
     {
-        internal static void Call(FileStream stream) { stream.Dispose(); }
+        internal static void Dispose(FileStream stream) { stream.Dispose(); }
     }
-    internal sealed class Codec
+    internal sealed class GuidFactory
     {
-        internal static Guid Invoke() { return Guid.NewGuid(); }
+        internal static Guid NewGuid() { return Guid.NewGuid(); }
     }
-    internal sealed class Router
+    internal sealed class ArrayReversal
     {
-        internal static void Invoke<T>(T[] items) { Array.Reverse(items); }
+        internal static void Reverse<T>(T[] items) { Array.Reverse(items); }
     }
 }
