@@ -77,7 +77,7 @@ internal sealed class StringArrayFactory
 {
 internal static string[] Create(int length) => new string[length];
 }
-internal sealed class RegionArrayFactory
+internal sealed class LevelArrayFactory
 {
 internal static Level[] Create(int length) => new Level[length];
 }
@@ -133,11 +133,11 @@ internal sealed class MulticastDelegateHandle
 {
 internal static RuntimeTypeHandle GetTypeHandle() => typeof(MulticastDelegate).TypeHandle;
 }
-internal sealed class SegmentArrayLength
+internal sealed class CellItemArrayLength
 {
 internal static UIntPtr GetLength(CellItem[] array) => (UIntPtr)array.Length;
 }
-internal sealed class RegionArrayLength
+internal sealed class LevelArrayLength
 {
 internal static UIntPtr GetLength(Level[] array) => (UIntPtr)array.Length;
 }
