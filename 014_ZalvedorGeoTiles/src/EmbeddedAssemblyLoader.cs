@@ -17,11 +17,11 @@ namespace Zalvedor.Draw.Cvc
         {
             // Both handlers are hooked before the load on line 191. A resolve triggered by that
             // load can therefore already be answered from the resource.
-            AppDomainRegistrar.c346ceda8bbdb86cf1d909e3fcced6f6d(AppDomainProvider.c52b49f988451c74482945978fe9f4100(), new ResolveEventHandler(EmbeddedAssemblyLoader.OnAssemblyResolve));
-            AppDomainHandlerRegistrar.c346ceda8bbdb86cf1d909e3fcced6f6d(AppDomainProvider.c52b49f988451c74482945978fe9f4100(), new ResolveEventHandler(EmbeddedAssemblyLoader.OnResourceResolve));
-            Assembly assembly = ExecutingAssemblyProvider.c52b49f988451c74482945978fe9f4100();
+            AppDomainRegistrar.AddAssemblyResolve(AppDomainProvider.GetCurrent(), new ResolveEventHandler(EmbeddedAssemblyLoader.OnAssemblyResolve));
+            AppDomainHandlerRegistrar.AddAssemblyResolve(AppDomainProvider.GetCurrent(), new ResolveEventHandler(EmbeddedAssemblyLoader.OnResourceResolve));
+            Assembly assembly = ExecutingAssemblyProvider.Get();
             string simpleName = EmbeddedAssemblyLoader.GetSimpleName(assembly);
-            EmbeddedAssemblyLoader.embeddedAssembly = AssemblyFromNameLoader.c52b49f988451c74482945978fe9f4100(simpleName);
+            EmbeddedAssemblyLoader.embeddedAssembly = AssemblyFromNameLoader.LoadFrom(simpleName);
         }
 
         /// <summary>
@@ -34,27 +34,27 @@ namespace Zalvedor.Draw.Cvc
 
         private static Assembly OnResourceResolve(object sender, ResolveEventArgs args)
         {
-            Assembly assembly = ExecutingAssemblyProvider.c52b49f988451c74482945978fe9f4100();
+            Assembly assembly = ExecutingAssemblyProvider.Get();
             string simpleName = EmbeddedAssemblyLoader.GetSimpleName(assembly);
             // Only a request whose name equals this assembly's simple name is served. Returning
             // null lets the runtime try other handlers.
-            if (StringEqualityChecker.c346ceda8bbdb86cf1d909e3fcced6f6d(ResolveEventArgsNameProvider.c346ceda8bbdb86cf1d909e3fcced6f6d(args), simpleName))
+            if (StringEqualityChecker.AreEqual(ResolveEventArgsNameProvider.GetName(args), simpleName))
             {
-                byte[] data = StreamReader.cb90044430d857bc9427981d4789dbc45(0x61L, ManifestResourceOpener.c346ceda8bbdb86cf1d909e3fcced6f6d(assembly, simpleName));
-                return AssemblyFromBytesLoader.c52b49f988451c74482945978fe9f4100(data);
+                byte[] data = BlobDecoder.Decode(0x61L, ManifestResourceOpener.Open(assembly, simpleName));
+                return AssemblyFromBytesLoader.Load(data);
             }
             return null;
         }
 
         private static string GetSimpleName(Assembly assembly)
         {
-            string name = AssemblyFullNameProvider.c346ceda8bbdb86cf1d909e3fcced6f6d(assembly);
-            int commaIndex = StringIndexOf.c346ceda8bbdb86cf1d909e3fcced6f6d(name, ',');
+            string name = AssemblyFullNameProvider.Get(assembly);
+            int commaIndex = StringIndexOf.Find(name, ',');
             if (commaIndex >= 0)
             {
-                name = StringSubstring.c346ceda8bbdb86cf1d909e3fcced6f6d(name, 0, commaIndex);
+                name = StringSubstring.Get(name, 0, commaIndex);
             }
-            return StringIntern.c52b49f988451c74482945978fe9f4100(name, '&');
+            return SuffixAppender.Append(name, '&');
         }
 
         private static Assembly OnAssemblyResolve(object sender, ResolveEventArgs args)
@@ -63,13 +63,13 @@ namespace Zalvedor.Draw.Cvc
             // answered.
             if (EmbeddedAssemblyLoader.embeddedAssembly != null)
             {
-                string[] names = AssemblyNamesSplitter.c346ceda8bbdb86cf1d909e3fcced6f6d(EmbeddedAssemblyLoader.embeddedAssembly);
-                for (int index = 0; index < ArrayLengthProvider.caf8989a3d468e5405ef21aaf327b4cd5(names); index++)
+                string[] names = ReferencedAssemblyNames.Get(EmbeddedAssemblyLoader.embeddedAssembly);
+                for (int index = 0; index < ArrayLengthProvider.Get(names); index++)
                 {
                     string name = names[index];
                     // Only a name listed for the embedded assembly gets it back. Anything else
                     // falls through to null.
-                    if (StringEqualityComparer.c52b49f988451c74482945978fe9f4100(name, ResolveEventArgsNameProvider.c346ceda8bbdb86cf1d909e3fcced6f6d(args)))
+                    if (StringEqualityComparer.AreEqual(name, ResolveEventArgsNameProvider.GetName(args)))
                     {
                         return EmbeddedAssemblyLoader.embeddedAssembly;
                     }

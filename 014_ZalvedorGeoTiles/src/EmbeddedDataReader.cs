@@ -26,7 +26,7 @@ namespace Zalvedor.Draw.Cvc
                 byte[] bytes = Convert.FromBase64String(s);
                 s = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
                 Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(s);
-                EmbeddedDataReader.embeddedData = StreamReader.cb90044430d857bc9427981d4789dbc45(0x61L, manifestResourceStream);
+                EmbeddedDataReader.embeddedData = BlobDecoder.Decode(0x61L, manifestResourceStream);
             }
         }
 

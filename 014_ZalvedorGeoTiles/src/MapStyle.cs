@@ -25,24 +25,24 @@ namespace Zalvedor.Draw.Cvc
         {
             // Land outline colour and lake colour (line 28) start from the same key, so they share
             // a default until one is set.
-            LandOutlineColourBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.c5d911bcfb5ac43d5364eb96aa812d2d0);
-            LandOutlineThicknessBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.c2447508fdb91b067be61aaaae15dee5a);
-            LandColourBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.cb1428261d6afdb35a06d9a3c8df70e33);
-            LakeColourBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.c5d911bcfb5ac43d5364eb96aa812d2d0);
-            LakeOutlineColourBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.c8e7d67685bc0a1b592c347577834d823);
-            LakeOutlineThicknessBinder.c52b49f988451c74482945978fe9f4100(this, StyleKeys.ce6e2476999c13df28709dc16339308ea);
+            LandOutlineColourBinder.Set(this, StyleKeys.LandOutlineAndLakeColour);
+            LandOutlineThicknessBinder.Set(this, StyleKeys.LandOutlineThickness);
+            LandColourBinder.Set(this, StyleKeys.LandColour);
+            LakeColourBinder.Set(this, StyleKeys.LandOutlineAndLakeColour);
+            LakeOutlineColourBinder.Set(this, StyleKeys.LakeOutlineColour);
+            LakeOutlineThicknessBinder.Set(this, StyleKeys.LakeOutlineThickness);
             // The alpha is read as an Int32 at offset 0 and cast to byte, so only the low 8 bits
             // are kept. For example, 0x1FF becomes 0xFF.
-            DepthShadingColourBinder.c52b49f988451c74482945978fe9f4100(this, new Colour(StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.Red, StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.Green, StyleKeys.ce08cfad5a0431f686c6ecd63a72b9269.Blue, (byte)EmbeddedDataReader.ReadInt32(0)));
+            DepthShadingColourBinder.Set(this, new Colour(StyleKeys.DepthShadingColour.Red, StyleKeys.DepthShadingColour.Green, StyleKeys.DepthShadingColour.Blue, (byte)EmbeddedDataReader.ReadInt32(0)));
             // The doubles sit at offsets 4, 12, 20 and 28, each 8 bytes after the Int32 at offset
             // 0, so this block needs at least 36 bytes. Moving one offset shifts which default
             // each binder receives.
-            BorderThicknessBinder.c52b49f988451c74482945978fe9f4100(this, EmbeddedDataReader.ReadDouble(4));
-            c4bcc65e0882d0fdeb76435695a595597.c52b49f988451c74482945978fe9f4100(this, EmbeddedDataReader.ReadDouble(12));
-            // This binder gets a double, the same as the thickness binders around it. The value
-            // assigned is whatever this binder does with it, whatever its name says.
-            BorderColourBinder.c52b49f988451c74482945978fe9f4100(this, EmbeddedDataReader.ReadDouble(20));
-            RiverColourBinder.c52b49f988451c74482945978fe9f4100(this, EmbeddedDataReader.ReadDouble(28));
+            BorderThicknessBinder.Set(this, EmbeddedDataReader.ReadDouble(4));
+            RiverThicknessBinder.Set(this, EmbeddedDataReader.ReadDouble(12));
+            // These two set the border and river thicknesses again, so the doubles at offsets 20
+            // and 28 replace those at 4 and 12.
+            BorderStrokeThicknessBinder.Set(this, EmbeddedDataReader.ReadDouble(20));
+            RiverStrokeThicknessBinder.Set(this, EmbeddedDataReader.ReadDouble(28));
         }
 
         // Properties

@@ -68,15 +68,15 @@ namespace Zalvedor.Draw.Cvc
       // The copy, not the caller's viewport, is what both sources receive, so later changes to the
       // passed viewport do not reach them; each flag is read from the original once, here.
       var copy = new Viewport();
-      ViewportIndex.Invoke(copy, ViewportIndexFactory.Invoke(viewport));
-      ZoomIndex.Invoke(copy, ViewportCheck.Invoke(viewport));
-      ViewportFilter.Invoke(copy, ZoomCheck.Invoke(viewport));
-      ZoomFilter.Invoke(copy, LabelCheck.Invoke(viewport));
-      MarkerFilter.Invoke(copy, MarkerCheck.Invoke(viewport));
+      LocalAreasFlagWriter.Set(copy, LocalAreasFlagReader.Get(viewport));
+      HazardZonesFlagWriter.Set(copy, HazardZonesFlagReader.Get(viewport));
+      OutlinesFlagWriter.Set(copy, OutlinesFlagReader.Get(viewport));
+      AvalancheZonesFlagWriter.Set(copy, AvalancheZonesFlagReader.Get(viewport));
+      NationalBordersFlagWriter.Set(copy, NationalBordersFlagReader.Get(viewport));
       // Both sources get the same copy, including the secondary one even when no secondary address
       // is set.
-      FeatureSink.Invoke(primarySource, copy);
-      FeatureSink.Invoke(secondarySource, copy);
+      InclusionSettingsWriter.Set(primarySource, copy);
+      InclusionSettingsWriter.Set(secondarySource, copy);
     }
 
     public override FeatureSet Query(
@@ -99,7 +99,7 @@ namespace Zalvedor.Draw.Cvc
       // The order of the AddRange calls sets the order of features in the result: secondary items,
       // primary items, shapes, scaled items, labels, markers, then glyphs.
       var features = new List<Feature>();
-      if (ViewportCheck.Invoke(myViewport))
+      if (HazardZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
             secondarySource.Areas2
@@ -111,7 +111,7 @@ namespace Zalvedor.Draw.Cvc
               .Where(DelegateCache.Default.HasItems)
               .SelectMany(DelegateCache.Default.ReadTileItems)
               .Select(WrapZoomItem));
-      if (ZoomCheck.Invoke(myViewport))
+      if (OutlinesFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.Polygons
@@ -119,7 +119,7 @@ namespace Zalvedor.Draw.Cvc
                 .SelectMany(DelegateCache.Default.ReadTileShapes)
                 .Select(WrapShape));
       }
-      if (ViewportIndexFactory.Invoke(myViewport))
+      if (LocalAreasFlagReader.Get(myViewport))
       {
         foreach (var tile in primarySource.Holes.Where(DelegateCache.Default.HasMarkers))
         {
@@ -127,17 +127,17 @@ namespace Zalvedor.Draw.Cvc
           // foreach variable cannot be passed by ref.
           var current = tile;
           features.AddRange(
-              ItemReader.Read(ref current).Select(item =>
+              AreasReader.Read(ref current).Select(item =>
               {
-                var scaled = new ScaledItem(item, ItemScaler.Invoke(myStyle));
+                var scaled = new ScaledItem(item, LakeColourReader.Get(myStyle));
                 // The list read here comes from the same tile for every item, so each scaled item
                 // of one tile gets the same list.
-                FeatureList.Invoke(scaled, ItemListReader.Read(ref current));
+                ItemOutlinesWriter.Set(scaled, OutlineListReader.Read(ref current));
                 return scaled;
               }));
         }
         // Label shapes need both the outer flag and this one; either being false skips them.
-        if (ZoomCheck.Invoke(myViewport))
+        if (OutlinesFlagReader.Get(myViewport))
         {
           features.AddRange(
               primarySource.Holes
@@ -146,14 +146,14 @@ namespace Zalvedor.Draw.Cvc
                   .Select(WrapLabel));
         }
       }
-      if (MarkerCheck.Invoke(myViewport))
+      if (NationalBordersFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.Lines2
                 .SelectMany(DelegateCache.Default.ReadMarkerShapes)
                 .Select(WrapMarker));
       }
-      if (LabelCheck.Invoke(myViewport))
+      if (AvalancheZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.Paths
@@ -165,32 +165,32 @@ namespace Zalvedor.Draw.Cvc
 
     private ScaledItem WrapItem(Item item)
     {
-      return new ScaledItem(item, ItemWrapper.Invoke(myStyle));
+      return new ScaledItem(item, DepthShadingColourReader.Get(myStyle));
     }
 
     private ScaledItem WrapZoomItem(Item item)
     {
-      return new ScaledItem(item, ZoomItemWrapper.Invoke(myStyle));
+      return new ScaledItem(item, LandColourReader.Get(myStyle));
     }
 
     private ScaledShape WrapShape(Shape shape)
     {
-      return new ScaledShape(shape, ShapeWrapper.Invoke(myStyle), ShapeScaler.Invoke(myStyle));
+      return new ScaledShape(shape, LandOutlineColourReader.Get(myStyle), LandOutlineThicknessReader.Get(myStyle));
     }
 
     private ScaledShape WrapLabel(Shape shape)
     {
-      return new ScaledShape(shape, LabelWrapper.Invoke(myStyle), LabelScaler.Invoke(myStyle));
+      return new ScaledShape(shape, LakeOutlineColourReader.Get(myStyle), LakeOutlineThicknessReader.Get(myStyle));
     }
 
     private ScaledShape WrapMarker(Shape shape)
     {
-      return new ScaledShape(shape, MarkerWrapper.Invoke(myStyle), MarkerScaler.Invoke(myStyle));
+      return new ScaledShape(shape, BorderColourReader.Get(myStyle), BorderThicknessReader.Get(myStyle));
     }
 
     private ScaledShape WrapGlyph(Shape shape)
     {
-      return new ScaledShape(shape, GlyphWrapper.Invoke(myStyle), GlyphScaler.Invoke(myStyle));
+      return new ScaledShape(shape, RiverColourReader.Get(myStyle), RiverThicknessReader.Get(myStyle));
     }
 
     internal sealed partial class DelegateCache
@@ -199,32 +199,32 @@ namespace Zalvedor.Draw.Cvc
 
       internal IEnumerable<Item> ReadItems(TileSource.PolygonShape tile)
       {
-        return ItemReader.Read(ref tile);
+        return AreasReader.Read(ref tile);
       }
 
       internal IEnumerable<Item> ReadTileItems(TileSource.PolygonShape tile)
       {
-        return ItemReader.Read(ref tile);
+        return AreasReader.Read(ref tile);
       }
 
       internal IEnumerable<Shape> ReadTileShapes(TileSource.PolygonShape tile)
       {
-        return ShapeReader.Read(ref tile);
+        return OutlinesReader.Read(ref tile);
       }
 
       internal IEnumerable<Shape> ReadLabelShapes(TileSource.PolygonShape tile)
       {
-        return ShapeReader.Read(ref tile);
+        return OutlinesReader.Read(ref tile);
       }
 
       internal IEnumerable<Shape> ReadMarkerShapes(TileSource.LineShape marker)
       {
-        return MarkerReader.Read(ref marker);
+        return LinesReader.Read(ref marker);
       }
 
       internal IEnumerable<Shape> ReadMarkerGlyphs(TileSource.LineShape marker)
       {
-        return MarkerReader.Read(ref marker);
+        return LinesReader.Read(ref marker);
       }
     }
   }
