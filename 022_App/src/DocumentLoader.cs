@@ -10,7 +10,7 @@ namespace App
     public sealed class DocumentLoader
     {
         private XmlDocument document;
-        private TreeNode root = new NamedNode(Holder083.Label);
+        private TreeNode root = new NamedNode(RootName.Label);
 
         public DocumentLoader(Stream source, Stream transform)
         {
@@ -21,7 +21,7 @@ namespace App
 
         public DocumentLoader(XmlDocument source, XmlDocument transform)
         {
-            this.root = new NamedNode(Holder083.Label);
+            this.root = new NamedNode(RootName.Label);
             // The source is deep-cloned, so the caller's document is never changed by the
             // transform.
             this.document = (XmlDocument)source.CloneNode(true);

@@ -5,192 +5,192 @@ using System.Xml;
 
 namespace App
 {
-    internal sealed class Holder004
+    internal sealed class InvalidOperationWithMessage
     {
         internal static Exception Create(string message) => new InvalidOperationException(message);
     }
-    internal sealed class Holder005
+    internal sealed class NodeImporter
     {
-        internal static XmlNode Invoke(XmlDocument document, XmlNode node, bool deep) => document.ImportNode(node, deep);
+        internal static XmlNode Import(XmlDocument document, XmlNode node, bool deep) => document.ImportNode(node, deep);
     }
-    internal sealed class Holder021
+    internal sealed class InvalidOperationError
     {
         internal static Exception Create() => new InvalidOperationException();
     }
-    internal sealed class Holder029
+    internal sealed class ElementIsEmptyReader
     {
-        internal static bool Invoke(XmlElement element) => element.IsEmpty;
+        internal static bool Get(XmlElement element) => element.IsEmpty;
     }
-    internal sealed class Holder032
+    internal sealed class ElementFactory
     {
-        internal static XmlElement Invoke(XmlDocument document, string name) => document.CreateElement(name);
+        internal static XmlElement Create(XmlDocument document, string name) => document.CreateElement(name);
     }
-    internal sealed class Holder036
+    internal sealed class TwoArgFormatter
     {
-        internal static string Create(string format, object arg0, object arg1) => string.Format(format, arg0, arg1);
+        internal static string Format(string format, object arg0, object arg1) => string.Format(format, arg0, arg1);
     }
-    internal sealed class Holder047
+    internal sealed class NotSupportedError
     {
         internal static Exception Create(string message) => new NotSupportedException(message);
     }
-    internal sealed class Holder053
+    internal sealed class ElementCacheLookup
     {
-        internal static bool Invoke(Dictionary<string, XmlElement> cache, string key) => cache.ContainsKey(key);
+        internal static bool Contains(Dictionary<string, XmlElement> cache, string key) => cache.ContainsKey(key);
     }
-    internal sealed class Holder054
+    internal sealed class PredicateNameReader
     {
-        internal static string Invoke(PredicateNode node) => node.Name;
+        internal static string Get(PredicateNode node) => node.Name;
     }
-    internal sealed class Holder056
+    internal sealed class InsertItemNodeReader
     {
-        internal static XmlNode Invoke(InsertItem item) => item.Node;
+        internal static XmlNode Get(InsertItem item) => item.Node;
     }
-    internal sealed class Holder058
+    internal sealed class NameTableReader
     {
-        internal static XmlNameTable Invoke(XmlDocument document) => document.NameTable;
+        internal static XmlNameTable Get(XmlDocument document) => document.NameTable;
     }
-    internal sealed class Holder072
+    internal sealed class ElementCacheWriter
     {
-        internal static void Invoke(Dictionary<string, XmlElement> cache, string key, XmlElement element) => cache.Add(key, element);
+        internal static void Add(Dictionary<string, XmlElement> cache, string key, XmlElement element) => cache.Add(key, element);
     }
-    internal sealed class Holder075
+    internal sealed class AttributeAppender
     {
-        internal static XmlAttribute Invoke(XmlAttributeCollection attributes, XmlAttribute attribute) => attributes.Append(attribute);
+        internal static XmlAttribute Append(XmlAttributeCollection attributes, XmlAttribute attribute) => attributes.Append(attribute);
     }
-    internal sealed class Holder077
+    internal sealed class AttributeSetter
     {
-        internal static void Invoke(XmlElement element, string name, string value) => element.SetAttribute(name, value);
+        internal static void Set(XmlElement element, string name, string value) => element.SetAttribute(name, value);
     }
-    internal sealed class Holder079
+    internal sealed class BuilderTextReader
     {
-        internal static string Invoke(StringBuilder builder) => builder.ToString();
+        internal static string Get(StringBuilder builder) => builder.ToString();
     }
-    internal sealed class Holder083
+    internal sealed class RootName
     {
         /// <summary>
         /// The root node's name: none, so the root stands for the document itself.
         /// </summary>
         internal static readonly string Label = null;
     }
-    internal sealed class Holder089
+    internal sealed class TransformKindReader
     {
-        internal static TransformItem.TransformKind Invoke(TransformItem item) => item.Kind;
+        internal static TransformItem.TransformKind Get(TransformItem item) => item.Kind;
     }
-    internal sealed class Holder092
+    internal sealed class NodeAttributesReader
     {
-        internal static XmlAttributeCollection Invoke(XmlNode node) => node.Attributes;
+        internal static XmlAttributeCollection Get(XmlNode node) => node.Attributes;
     }
-    internal sealed class Holder104
+    internal sealed class AttributeValueReader
     {
-        internal static string Invoke(XmlAttribute attribute) => attribute.Value;
+        internal static string Get(XmlAttribute attribute) => attribute.Value;
     }
-    internal sealed class Holder122
+    internal sealed class InnerXmlWriter
     {
-        internal static void Invoke(XmlElement element, string innerXml) => element.InnerXml = innerXml;
+        internal static void Set(XmlElement element, string innerXml) => element.InnerXml = innerXml;
     }
-    internal sealed class Holder127
+    internal sealed class ElementIsEmptyWriter
     {
-        internal static void Invoke(XmlElement element, bool isEmpty) => element.IsEmpty = isEmpty;
+        internal static void Set(XmlElement element, bool isEmpty) => element.IsEmpty = isEmpty;
     }
-    internal sealed class Holder136
+    internal sealed class NamespaceAdder
     {
-        internal static void Invoke(XmlNamespaceManager manager, string prefix, string uri) => manager.AddNamespace(prefix, uri);
+        internal static void Add(XmlNamespaceManager manager, string prefix, string uri) => manager.AddNamespace(prefix, uri);
     }
-    internal sealed class Holder138
+    internal sealed class BuilderTextAppender
     {
-        internal static StringBuilder Invoke(StringBuilder builder, string value) => builder.Append(value);
+        internal static StringBuilder Append(StringBuilder builder, string value) => builder.Append(value);
     }
-    internal sealed class SingletonHolder03
+    internal sealed class ArgsFormatter
     {
-        internal static string Create(string format, object[] args) => string.Format(format, args);
+        internal static string Format(string format, object[] args) => string.Format(format, args);
     }
-    internal sealed class SingletonHolder04
+    internal sealed class XmlDocumentFactory
     {
         internal static XmlDocument Create() => new XmlDocument();
     }
-    internal sealed class SingletonHolder08
+    internal sealed class PredicatesReader
     {
-        internal static string[] Invoke(PredicateNode node) => node.Predicates;
+        internal static string[] Get(PredicateNode node) => node.Predicates;
     }
-    internal sealed class SingletonHolder104
+    internal sealed class AttributeNameSelector
     {
-        internal static string Invoke(XmlAttribute attribute) => attribute.Name;
+        internal static string Get(XmlAttribute attribute) => attribute.Name;
     }
-    internal sealed class SingletonHolder113
+    internal sealed class BuilderObjectAppender
     {
-        internal static StringBuilder Invoke(StringBuilder builder, object value) => builder.Append(value);
+        internal static StringBuilder Append(StringBuilder builder, object value) => builder.Append(value);
     }
-    internal sealed class SingletonHolder123
+    internal sealed class AttributeNameReader
     {
-        internal static string Invoke(XmlAttribute attribute) => attribute.Name;
+        internal static string Get(XmlAttribute attribute) => attribute.Name;
     }
-    internal sealed class SingletonHolder128
+    internal sealed class TransformItemNodeReader
     {
-        internal static XmlNode Invoke(TransformItem item) => item.Node;
+        internal static XmlNode Get(TransformItem item) => item.Node;
     }
-    internal sealed class SingletonHolder129
+    internal sealed class StringJoiner
     {
-        internal static string Create(string separator, IEnumerable<string> values) => string.Join(separator, values);
+        internal static string Join(string separator, IEnumerable<string> values) => string.Join(separator, values);
     }
-    internal sealed class SingletonHolder133
+    internal sealed class NamespacedAttributeSetter
     {
-        internal static string Invoke(XmlElement element, string localName, string namespaceUri, string value) => element.SetAttribute(localName, namespaceUri, value);
+        internal static string Set(XmlElement element, string localName, string namespaceUri, string value) => element.SetAttribute(localName, namespaceUri, value);
     }
-    internal sealed class SingletonHolder19
+    internal sealed class MatchItemAttributesReader
     {
-        internal static IEnumerable<XmlAttribute> Invoke(MatchItem item) => item.Attributes;
+        internal static IEnumerable<XmlAttribute> Get(MatchItem item) => item.Attributes;
     }
-    internal sealed class SingletonHolder22
+    internal sealed class ItemPathReader
     {
-        internal static IEnumerable<PredicateNode> Invoke(ItemRecord item) => item.Path;
+        internal static IEnumerable<PredicateNode> Get(ItemRecord item) => item.Path;
     }
-    internal sealed class SingletonHolder23
+    internal sealed class StringBuilderFactory
     {
         internal static StringBuilder Create() => new StringBuilder();
     }
-    internal sealed class SingletonHolder40
+    internal sealed class AttributeValueWriter
     {
-        internal static void Invoke(XmlAttribute attribute, string value) => attribute.Value = value;
+        internal static void Set(XmlAttribute attribute, string value) => attribute.Value = value;
     }
-    internal sealed class SingletonHolder51
+    internal sealed class ConditionItemAttributesReader
     {
-        internal static IEnumerable<XmlAttribute> Invoke(ConditionItem item) => item.Attributes;
+        internal static IEnumerable<XmlAttribute> Get(ConditionItem item) => item.Attributes;
     }
-    internal sealed class SingletonHolder55
+    internal sealed class ElementCacheFactory
     {
         internal static Dictionary<string, XmlElement> Create() => new Dictionary<string, XmlElement>();
     }
-    internal sealed class SingletonHolder73
+    internal sealed class DocumentElementReader
     {
-        internal static XmlElement Invoke(XmlDocument document) => document.DocumentElement;
+        internal static XmlElement Get(XmlDocument document) => document.DocumentElement;
     }
-    internal sealed class SingletonHolder79
+    internal sealed class OneArgFormatter
     {
-        internal static string Create(string format, object arg0) => string.Format(format, arg0);
+        internal static string Format(string format, object arg0) => string.Format(format, arg0);
     }
-    internal sealed class SingletonHolder83
+    internal sealed class NamespaceManagerFactory
     {
         internal static XmlNamespaceManager Create(XmlNameTable nameTable) => new XmlNamespaceManager(nameTable);
     }
-    internal sealed class SingletonHolder85
+    internal sealed class ElementCacheReader
     {
-        internal static XmlElement Invoke(Dictionary<string, XmlElement> cache, string key) => cache[key];
+        internal static XmlElement Get(Dictionary<string, XmlElement> cache, string key) => cache[key];
     }
-    internal sealed class SingletonHolder89
+    internal sealed class AttributeFactory
     {
-        internal static XmlAttribute Invoke(XmlDocument document, string prefix, string localName, string namespaceUri) => document.CreateAttribute(prefix, localName, namespaceUri);
+        internal static XmlAttribute Create(XmlDocument document, string prefix, string localName, string namespaceUri) => document.CreateAttribute(prefix, localName, namespaceUri);
     }
-    internal sealed class SingletonHolder94
+    internal sealed class TemplateReader
     {
-        internal static XmlDocument Invoke(TransformContext context) => context.Template;
+        internal static XmlDocument Get(TransformContext context) => context.Template;
     }
-    internal sealed class SingletonHolder96
+    internal sealed class ChildAppender
     {
-        internal static XmlNode Invoke(XmlNode parent, XmlNode child) => parent.AppendChild(child);
+        internal static XmlNode Append(XmlNode parent, XmlNode child) => parent.AppendChild(child);
     }
-    internal sealed class SingletonHolder97
+    internal sealed class InnerXmlReader
     {
-        internal static string Invoke(XmlNode node) => node.InnerXml;
+        internal static string Get(XmlNode node) => node.InnerXml;
     }
     internal sealed class XmlElementTryCasts
     {

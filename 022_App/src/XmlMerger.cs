@@ -24,21 +24,21 @@ namespace App {
 			/// share elements.
 			/// </summary>
 			public XmlDocument Merge () {
-				var document = SingletonHolder04.Create() ;
+				var document = XmlDocumentFactory.Create() ;
 
-				var namespaceManager = SingletonHolder83.Create (Holder058.Invoke (document)) ;
+				var namespaceManager = NamespaceManagerFactory.Create (NameTableReader.Get (document)) ;
 
-				Holder136.Invoke (namespaceManager, StringTable.ReadString(84), StringTable.ReadString(265)) ;
+				NamespaceAdder.Add (namespaceManager, StringTable.ReadString(84), StringTable.ReadString(265)) ;
 
-				var importedRoot = Holder005.Invoke (document, SingletonHolder73.Invoke (SingletonHolder94.Invoke (transformContext)), ConstantTable.ReadInt(208) != 0) ;
+				var importedRoot = NodeImporter.Import (document, DocumentElementReader.Get (TemplateReader.Get (transformContext)), ConstantTable.ReadInt(208) != 0) ;
 
-				SingletonHolder96.Invoke (document, importedRoot) ;
+				ChildAppender.Append (document, importedRoot) ;
 
-				Holder077.Invoke (SingletonHolder73.Invoke (document), StringTable.ReadString(453), StringTable.ReadString(265)) ;
+				AttributeSetter.Set (DocumentElementReader.Get (document), StringTable.ReadString(453), StringTable.ReadString(265)) ;
 
 				// The cache lives for one merge across all items, so items whose paths share a
 				// prefix write onto the same elements.
-				elementCache = SingletonHolder55.Create() ;
+				elementCache = ElementCacheFactory.Create() ;
 
 				foreach (var transform in transformContext.GetItems ())
 				{
@@ -52,49 +52,49 @@ namespace App {
 			/// per step, then lets the item write onto the last element reached.
 			/// </summary>
 			internal void TransformElement(XmlDocument xmlDocument, XmlNamespaceManager namespaceManager, ItemRecord item) {
-				XmlNode context = SingletonHolder73.Invoke (xmlDocument);
+				XmlNode context = DocumentElementReader.Get (xmlDocument);
 
-				var context2 = SingletonHolder23.Create() ;
+				var context2 = StringBuilderFactory.Create() ;
 
 				
 				// The leading selectors are skipped; the walk starts at the document root, not at
 				// the first selector.
-				foreach (var selector in SingletonHolder22.Invoke (item).Skip(ConstantTable.ReadInt(212))) 
+				foreach (var selector in ItemPathReader.Get (item).Skip(ConstantTable.ReadInt(212))) 
 				{
 
-					Holder138.Invoke (context2, StringTable.ReadString(472));
-					SingletonHolder113.Invoke (context2, selector);
+					BuilderTextAppender.Append (context2, StringTable.ReadString(472));
+					BuilderObjectAppender.Append (context2, selector);
 					// The key comes from a context built once per item and extended at every step,
 					// so it reflects the path so far, not just this step.
-					var key =Holder079.Invoke (context2);
+					var key =BuilderTextReader.Get (context2);
 
 
-					if (Holder053.Invoke(elementCache, key))
+					if (ElementCacheLookup.Contains(elementCache, key))
 					{
-						context = SingletonHolder85.Invoke(elementCache, key);
+						context = ElementCacheReader.Get(elementCache, key);
 					}
 					else
 					{
-						var predicates =  from p in SingletonHolder08.Invoke (selector) select SingletonHolder79.Create(StringTable.ReadString(971), p);
-						var path = Holder036.Create (StringTable.ReadString(475), Holder054.Invoke (selector), SingletonHolder129.Create ("", predicates));
+						var predicates =  from p in PredicatesReader.Get (selector) select OneArgFormatter.Format(StringTable.ReadString(971), p);
+						var path = TwoArgFormatter.Format (StringTable.ReadString(475), PredicateNameReader.Get (selector), StringJoiner.Join ("", predicates));
 
-						var element = Holder032.Invoke (xmlDocument, Holder054.Invoke (selector));
+						var element = ElementFactory.Create (xmlDocument, PredicateNameReader.Get (selector));
 						// SingleOrDefault throws when a selector has more than one predicate, so
 						// only zero or one predicate is accepted here.
-						var predicate = SingletonHolder08.Invoke (selector).SingleOrDefault ();
+						var predicate = PredicatesReader.Get (selector).SingleOrDefault ();
 						if (predicate != null) 
 						{
 							var matchAttribute =
-								SingletonHolder89.Invoke (xmlDocument, StringTable.ReadString(84), StringTable.ReadString(231), StringTable.ReadString(265));
-							SingletonHolder40.Invoke(matchAttribute,(SingletonHolder79.Create(StringTable.ReadString(488),predicate)));
-							Holder075.Invoke(Holder092.Invoke(element),matchAttribute);
+								AttributeFactory.Create (xmlDocument, StringTable.ReadString(84), StringTable.ReadString(231), StringTable.ReadString(265));
+							AttributeValueWriter.Set(matchAttribute,(OneArgFormatter.Format(StringTable.ReadString(488),predicate)));
+							AttributeAppender.Append(NodeAttributesReader.Get(element),matchAttribute);
 						}
 
 						// The new element hangs under the previous step's element and becomes the
 						// parent for the next step.
-						var appended=SingletonHolder96.Invoke(context,element);
+						var appended=ChildAppender.Append(context,element);
 						context = element;
-						Holder072.Invoke(elementCache,key,element);
+						ElementCacheWriter.Add(elementCache,key,element);
 					}
 				}
 
@@ -102,7 +102,7 @@ namespace App {
 				// take transform attributes.
 				if (XmlElementTryCasts.TryCast(context)==null) 
 				{
-					throw Holder021.Create();
+					throw InvalidOperationError.Create();
 				}
 
 
