@@ -14,147 +14,147 @@ namespace App.Core
     {
         internal static byte[] Decompress(long keyId, Stream input) { return KeyBlobDecoder.Decode(keyId, input); }
     }
-    internal sealed class FrameFactory
+    internal sealed class ProjectionFactory
     {
         internal static Projection Create(Zalvedor.Draw.Transform transform) { return new Projection(transform); }
     }
     internal sealed class SystemParametersHandleHelper
     {
-        internal static RuntimeTypeHandle GetTypeHandle01() { return typeof(SystemParameters).TypeHandle; }
+        internal static RuntimeTypeHandle GetTypeHandle() { return typeof(SystemParameters).TypeHandle; }
     }
-    internal sealed class ObjectPoolHolder
+    internal sealed class EmptyIndexArgs
     {
-        internal static readonly object[] Pool = new object[0];
+        internal static readonly object[] Value = new object[0];
     }
-    internal sealed class PenHolder2
+    internal sealed class NullPen
     {
-        internal static readonly Pen DefaultPen = null;
+        internal static readonly Pen Value = null;
     }
-    internal sealed class PathHolder
+    internal sealed class DashedStyle
     {
-        internal static DashStyle Invoke() { return DashStyles.Dash; }
+        internal static DashStyle Get() { return DashStyles.Dash; }
     }
-    internal sealed class SliderHolder
+    internal sealed class DottedStyle
     {
-        internal static DashStyle Invoke() { return DashStyles.Dot; }
+        internal static DashStyle Get() { return DashStyles.Dot; }
     }
-    internal sealed class SingletonHolder72
+    internal sealed class SolidStyle
     {
-        internal static DashStyle Invoke() { return DashStyles.Solid; }
+        internal static DashStyle Get() { return DashStyles.Solid; }
     }
-    internal sealed class ToolbarHolder
+    internal sealed class SegmentAt
     {
-        internal static PathSegment Invoke(List<PathSegment> segments, int index) { return segments[index]; }
+        internal static PathSegment Get(List<PathSegment> segments, int index) { return segments[index]; }
     }
-    internal sealed class SizeHolder
+    internal sealed class GeometryListFactory
     {
-        internal static List<StreamGeometry> Call() { return new List<StreamGeometry>(); }
+        internal static List<StreamGeometry> Create() { return new List<StreamGeometry>(); }
     }
-    internal sealed class ActionHolder
+    internal sealed class GeometryFactory
     {
-        internal static StreamGeometry Call() { return new StreamGeometry(); }
+        internal static StreamGeometry Create() { return new StreamGeometry(); }
     }
-    internal sealed class ExtensionHolder
+    internal sealed class SegmentStart
     {
-        internal static int Invoke(PathSegment segment) { return segment.Start; }
+        internal static int Get(PathSegment segment) { return segment.Start; }
     }
-    internal sealed class SingletonHolder392
+    internal sealed class SegmentCount
     {
-        internal static int Invoke(PathSegment segment) { return segment.Count; }
+        internal static int Get(PathSegment segment) { return segment.Count; }
     }
-    internal sealed class StoryboardHolder
+    internal sealed class GeometryOpener
     {
-        internal static StreamGeometryContext Invoke(StreamGeometry geometry) { return geometry.Open(); }
+        internal static StreamGeometryContext Open(StreamGeometry geometry) { return geometry.Open(); }
     }
-    internal sealed class FilterHolder
+    internal sealed class FigureStarter
     {
-        internal static void Invoke(StreamGeometryContext context, Point start, bool isFilled, bool isClosed) { context.BeginFigure(start, isFilled, isClosed); }
+        internal static void Begin(StreamGeometryContext context, Point start, bool isFilled, bool isClosed) { context.BeginFigure(start, isFilled, isClosed); }
     }
-    internal sealed class GaugeHolder
+    internal sealed class PolyLineWriter
     {
-        internal static void Invoke(StreamGeometryContext context, Point[] points, bool isStroked, bool isSmoothJoin) { context.PolyLineTo(points, isStroked, isSmoothJoin); }
+        internal static void PolyLineTo(StreamGeometryContext context, Point[] points, bool isStroked, bool isSmoothJoin) { context.PolyLineTo(points, isStroked, isSmoothJoin); }
     }
-    internal sealed class SingletonHolder482
+    internal sealed class ContextDisposal
     {
-        internal static void Invoke(StreamGeometryContext context) { ((IDisposable)context).Dispose(); }
+        internal static void Dispose(StreamGeometryContext context) { ((IDisposable)context).Dispose(); }
     }
-    internal sealed class SummaryHolder
+    internal sealed class GeometryListAdder
     {
-        internal static void Invoke(List<StreamGeometry> list, StreamGeometry geometry) { list.Add(geometry); }
+        internal static void Add(List<StreamGeometry> list, StreamGeometry geometry) { list.Add(geometry); }
     }
     internal sealed class PointArrayFactory
     {
         internal static Point[] CreatePointArray(int length) { return new Point[length]; }
     }
-    internal sealed class SingletonHolder462
+    internal sealed class PointArrayCopier
     {
-        internal static void Call(Point[] source, int sourceIndex, Point[] destination, int destinationIndex, int length) { Array.Copy(source, sourceIndex, destination, destinationIndex, length); }
+        internal static void Copy(Point[] source, int sourceIndex, Point[] destination, int destinationIndex, int length) { Array.Copy(source, sourceIndex, destination, destinationIndex, length); }
     }
-    internal sealed class SingletonHolder48
+    internal sealed class VertexX
     {
-        internal static double Call(ref Vertex vertex) { return vertex.X; }
+        internal static double Get(ref Vertex vertex) { return vertex.X; }
     }
-    internal sealed class SingletonHolder71
+    internal sealed class VertexY
     {
-        internal static double Call(ref Vertex vertex) { return vertex.Y; }
+        internal static double Get(ref Vertex vertex) { return vertex.Y; }
     }
-    internal sealed class CredentialHolder
+    internal sealed class PointsTransformer
     {
-        internal static void Call(ref Matrix matrix, Point[] points) { matrix.Transform(points); }
+        internal static void Transform(ref Matrix matrix, Point[] points) { matrix.Transform(points); }
     }
     internal sealed class CacheLookup
     {
-        internal static bool Invoke<TKey, TValue>(Dictionary<TKey, TValue> cache, TKey key) { return cache.ContainsKey(key); }
+        internal static bool Contains<TKey, TValue>(Dictionary<TKey, TValue> cache, TKey key) { return cache.ContainsKey(key); }
     }
     internal sealed class CacheStore
     {
-        internal static void Invoke<TKey, TValue>(Dictionary<TKey, TValue> cache, TKey key, TValue value) { cache[key] = value; }
+        internal static void Set<TKey, TValue>(Dictionary<TKey, TValue> cache, TKey key, TValue value) { cache[key] = value; }
     }
     internal sealed class CacheRead
     {
-        internal static TValue Invoke<TKey, TValue>(Dictionary<TKey, TValue> cache, TKey key) { return cache[key]; }
+        internal static TValue Get<TKey, TValue>(Dictionary<TKey, TValue> cache, TKey key) { return cache[key]; }
     }
-    internal sealed class HistogramHolder
+    internal sealed class TypefaceFactory
     {
-        internal static Typeface Call(FontFamily family, FontStyle style, FontWeight weight, FontStretch stretch) { return new Typeface(family, style, weight, stretch); }
+        internal static Typeface Create(FontFamily family, FontStyle style, FontWeight weight, FontStretch stretch) { return new Typeface(family, style, weight, stretch); }
     }
-    internal sealed class SingletonHolder05
+    internal sealed class NormalStretch
     {
-        internal static FontStretch Call() { return FontStretches.Normal; }
+        internal static FontStretch Get() { return FontStretches.Normal; }
     }
-    internal sealed class SingletonHolder39
+    internal sealed class FontFamilyFactory
     {
-        internal static FontFamily Call(string familyName) { return new FontFamily(familyName); }
+        internal static FontFamily Create(string familyName) { return new FontFamily(familyName); }
     }
-    internal sealed class SingletonHolder552
+    internal sealed class ItalicStyle
     {
-        internal static FontStyle Call() { return FontStyles.Italic; }
+        internal static FontStyle Get() { return FontStyles.Italic; }
     }
-    internal sealed class SingletonHolder582
+    internal sealed class NormalStyle
     {
-        internal static FontStyle Call() { return FontStyles.Normal; }
+        internal static FontStyle Get() { return FontStyles.Normal; }
     }
-    internal sealed class SingletonHolder342
+    internal sealed class BoldWeight
     {
-        internal static FontWeight Call() { return FontWeights.Bold; }
+        internal static FontWeight Get() { return FontWeights.Bold; }
     }
-    internal sealed class SingletonHolder402
+    internal sealed class NormalWeight
     {
-        internal static FontWeight Call() { return FontWeights.Normal; }
+        internal static FontWeight Get() { return FontWeights.Normal; }
     }
-    internal sealed class BinderHolder
+    internal sealed class ProjectionDistance
     {
-        internal static Distance Invoke(Projection projection, PixelSize size) { return projection.GetDistance(size); }
+        internal static Distance Get(Projection projection, PixelSize size) { return projection.GetDistance(size); }
     }
-    internal sealed class SingletonHolder092
+    internal sealed class DistanceRatio
     {
-        internal static double Invoke(Distance distance, Distance perPixel) { return distance / perPixel; }
+        internal static double Divide(Distance distance, Distance perPixel) { return distance / perPixel; }
     }
-    internal sealed class SingletonHolder08
+    internal sealed class DistanceScaler
     {
-        internal static Distance Invoke(Distance distance, int factor) { return distance * factor; }
+        internal static Distance Multiply(Distance distance, int factor) { return distance * factor; }
     }
-    internal sealed class FormatHolder
+    internal sealed class CurrentCultureFormat
     {
         internal static IFormatProvider Provider { get { return CultureInfo.CurrentCulture; } }
     }

@@ -101,15 +101,15 @@ namespace App.Core
 
                 if ((int)style == EmbeddedData.ReadInt32(228))
                 {
-                    pen.DashStyle = PathHolder.Invoke();
+                    pen.DashStyle = DashedStyle.Get();
                 }
                 else if ((int)style == EmbeddedData.ReadInt32(232))
                 {
-                    pen.DashStyle = SliderHolder.Invoke();
+                    pen.DashStyle = DottedStyle.Get();
                 }
                 else
                 {
-                    pen.DashStyle = SingletonHolder72.Invoke();
+                    pen.DashStyle = SolidStyle.Get();
                 }
 
                 // Freezing means a cached pen cannot be changed by any caller after it has been

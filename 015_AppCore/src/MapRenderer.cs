@@ -65,7 +65,7 @@ namespace App.Core
 
 		public DragCompletionCallback CreateCircle(GeoSection surface)
 		{
-			return FillCircle(FrameFactory.Create(surface.Projection));
+			return FillCircle(ProjectionFactory.Create(surface.Projection));
 		}
 
 		public DragCompletionCallback FillCircle(DragCompletionCallback frame)
@@ -74,8 +74,8 @@ namespace App.Core
 			frame.SetCenter(new GeoPoint(EmbeddedData.ReadDouble(240), EmbeddedData.ReadDouble(248), (AngleUnits)EmbeddedData.ReadInt32(256)), DateTime.UtcNow);
 			// The pixel distance below is a double divided by this int. A zero value therefore
 			// gives an infinite or NaN distance rather than an exception.
-			PropertyInfo property = Type.GetTypeFromHandle(SystemParametersHandleHelper.GetTypeHandle01()).GetProperty(StringPool.ReadString(144), (BindingFlags)EmbeddedData.ReadInt32(260));
-			int num = (int)property.GetValue(null, ObjectPoolHolder.Pool);
+			PropertyInfo property = Type.GetTypeFromHandle(SystemParametersHandleHelper.GetTypeHandle()).GetProperty(StringPool.ReadString(144), (BindingFlags)EmbeddedData.ReadInt32(260));
+			int num = (int)property.GetValue(null, EmptyIndexArgs.Value);
 			double num2 = EmbeddedData.ReadDouble(264) / num;
 			frame.PixelDistance = new Distance(num2, (Distance.Units)EmbeddedData.ReadInt32(272));
 			return frame;
@@ -207,7 +207,7 @@ namespace App.Core
 		internal void DrawPoint(DrawingContext context, TargetType06 ioData)
 		{
 			PixelPointF symbolHotSpot = ioData.GetPoint();
-			Pen pen = PenHolder2.DefaultPen;
+			Pen pen = NullPen.Value;
 			if (ioData.HasHoverCategory)
 			{
 				pen = penCache.GetPen(ioData.HoverCategory);

@@ -21,26 +21,26 @@ namespace App.Core
         /// </summary>
         public IEnumerable<StreamGeometry> CreateGeometries(int index)
         {
-            PathSegment segment = ToolbarHolder.Invoke(this.Segments, index);
-            List<StreamGeometry> list = SizeHolder.Call();
-            StreamGeometry geometry = ActionHolder.Call();
+            PathSegment segment = SegmentAt.Get(this.Segments, index);
+            List<StreamGeometry> list = GeometryListFactory.Create();
+            StreamGeometry geometry = GeometryFactory.Create();
             // Transform must run first, since it fills the point array read here.
-            Point startPoint = this.points[ExtensionHolder.Invoke(segment)];
-            StreamGeometryContext context = StoryboardHolder.Invoke(geometry);
+            Point startPoint = this.points[SegmentStart.Get(segment)];
+            StreamGeometryContext context = GeometryOpener.Open(geometry);
             // The context has to be closed before the geometry is used, even when drawing throws.
             try
             {
-                FilterHolder.Invoke(context, startPoint, EmbeddedData.ReadInt32(668) != 0, EmbeddedData.ReadInt32(672) != 0);
-                GaugeHolder.Invoke(context, this.GetSegmentPoints(segment), EmbeddedData.ReadInt32(676) != 0, EmbeddedData.ReadInt32(680) != 0);
+                FigureStarter.Begin(context, startPoint, EmbeddedData.ReadInt32(668) != 0, EmbeddedData.ReadInt32(672) != 0);
+                PolyLineWriter.PolyLineTo(context, this.GetSegmentPoints(segment), EmbeddedData.ReadInt32(676) != 0, EmbeddedData.ReadInt32(680) != 0);
             }
             finally
             {
                 if (context != null)
                 {
-                    SingletonHolder482.Invoke(context);
+                    ContextDisposal.Dispose(context);
                 }
             }
-            SummaryHolder.Invoke(list, geometry);
+            GeometryListAdder.Add(list, geometry);
             return list;
         }
 
@@ -49,8 +49,8 @@ namespace App.Core
         /// </summary>
         private Point[] GetSegmentPoints(PathSegment segment)
         {
-            Point[] result = PointArrayFactory.CreatePointArray(SingletonHolder392.Invoke(segment));
-            SingletonHolder462.Call(this.points, ExtensionHolder.Invoke(segment), result, EmbeddedData.ReadInt32(684), SingletonHolder392.Invoke(segment));
+            Point[] result = PointArrayFactory.CreatePointArray(SegmentCount.Get(segment));
+            PointArrayCopier.Copy(this.points, SegmentStart.Get(segment), result, EmbeddedData.ReadInt32(684), SegmentCount.Get(segment));
             return result;
         }
 
@@ -61,8 +61,8 @@ namespace App.Core
         internal void Transform(Matrix matrix)
         {
             List<Vertex> vertices = this.Vertices;
-            this.points = vertices.Select(vertex => new Point(SingletonHolder48.Call(ref vertex), (double)SingletonHolder71.Call(ref vertex))).ToArray();
-            CredentialHolder.Call(ref matrix, this.points);
+            this.points = vertices.Select(vertex => new Point(VertexX.Get(ref vertex), (double)VertexY.Get(ref vertex))).ToArray();
+            PointsTransformer.Transform(ref matrix, this.points);
         }
     }
 }

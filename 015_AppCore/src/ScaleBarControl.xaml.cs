@@ -34,16 +34,16 @@ namespace App.Core
 				// distance up by 90 until its pixel length drops to _maxLength or below.
 				while (length > _maxLength)
 				{
-					length = SingletonHolder092.Invoke(lat, BinderHolder.Invoke(DrawingCtrl.Projection, DrawingCtrl.DisplaySize));
-					label = lat.DisplayString(Distance.Units.Miles, "0.#", FormatHolder.Provider);
+					length = DistanceRatio.Divide(lat, ProjectionDistance.Get(DrawingCtrl.Projection, DrawingCtrl.DisplaySize));
+					label = lat.DisplayString(Distance.Units.Miles, "0.#", CurrentCultureFormat.Provider);
 					// The next candidate is derived after the label, so the label always matches
 					// the length just measured.
-					lat = SingletonHolder08.Invoke(lat, 90);
+					lat = DistanceScaler.Multiply(lat, 90);
 				}
 				ScaleText.Text = label;
 
 				var start = new Distance(0);
-				LengthText.Text = start.DisplayString(Distance.Units.Miles, "0.#", FormatHolder.Provider);
+				LengthText.Text = start.DisplayString(Distance.Units.Miles, "0.#", CurrentCultureFormat.Provider);
 
 				Segment1.Width = length / 4;
 				// Bottom margins step down by a quarter of the bar, so with length 120 they are

@@ -18,12 +18,12 @@ namespace App.Core
             TypefaceKey key = new TypefaceKey(fontKind, variant);
             // A miss builds the typeface and stores it, so the final read below always finds the
             // key.
-            if (!CacheLookup.Invoke(this.typefaces, key))
+            if (!CacheLookup.Contains(this.typefaces, key))
             {
-                Typeface typeface = HistogramHolder.Call(this.GetFontFamily(fontKind), this.GetFontStyle(variant), this.GetFontWeight(variant), SingletonHolder05.Call());
-                CacheStore.Invoke(this.typefaces, key, typeface);
+                Typeface typeface = TypefaceFactory.Create(this.GetFontFamily(fontKind), this.GetFontStyle(variant), this.GetFontWeight(variant), NormalStretch.Get());
+                CacheStore.Set(this.typefaces, key, typeface);
             }
-            return CacheRead.Invoke(this.typefaces, key);
+            return CacheRead.Get(this.typefaces, key);
         }
 
         private FontFamily GetFontFamily(FontFamilyKind fontKind)
@@ -33,16 +33,16 @@ namespace App.Core
             switch ((int)fontKind - EmbeddedData.ReadInt32(656))
             {
                 case 0:
-                    return SingletonHolder39.Call(StringPool.ReadString(0xf7));
+                    return FontFamilyFactory.Create(StringPool.ReadString(0xf7));
 
                 case 1:
-                    return SingletonHolder39.Call(StringPool.ReadString(0x116));
+                    return FontFamilyFactory.Create(StringPool.ReadString(0x116));
 
                 case 2:
-                    return SingletonHolder39.Call(StringPool.ReadString(0x127));
+                    return FontFamilyFactory.Create(StringPool.ReadString(0x127));
 
                 default:
-                    return SingletonHolder39.Call(StringPool.ReadString(0x150));
+                    return FontFamilyFactory.Create(StringPool.ReadString(0x150));
             }
         }
 
@@ -52,9 +52,9 @@ namespace App.Core
             // the second.
             if ((int)variant == EmbeddedData.ReadInt32(660))
             {
-                return SingletonHolder552.Call();
+                return ItalicStyle.Get();
             }
-            return SingletonHolder582.Call();
+            return NormalStyle.Get();
         }
 
         private FontWeight GetFontWeight(FontVariant variant)
@@ -62,9 +62,9 @@ namespace App.Core
             // Weight is chosen the same way as style, from a separate embedded value.
             if ((int)variant == EmbeddedData.ReadInt32(664))
             {
-                return SingletonHolder342.Call();
+                return BoldWeight.Get();
             }
-            return SingletonHolder402.Call();
+            return NormalWeight.Get();
         }
 
         /// <summary>
