@@ -33,7 +33,7 @@ namespace Geometry {
 
             // Only single adds pass through ShouldSkip; AddRange hands items straight to the
             // index, so a rejected item can still get in that way.
-            if (HandlerMarker.ShouldSkip(ref d)) {
+            if (EmptyRectFilter.ShouldSkip(ref d)) {
                 return;
             }
 

@@ -2,53 +2,53 @@ using Zalvedor.Core.Geo;
 using Zalvedor.Core.Geo.GeoPix;
 namespace Geometry
 {
-    internal sealed class ProxyMarker
+    internal sealed class NaNCheck
     {
-        internal static bool Invoke(double value) => double.IsNaN(value);
+        internal static bool IsNaN(double value) => double.IsNaN(value);
     }
-    internal sealed class MatrixMarker
+    internal sealed class PositiveCheck
     {
-        internal static bool Invoke(double value) => double.IsPositive(value);
+        internal static bool IsPositive(double value) => double.IsPositive(value);
     }
-    internal sealed class WeightMarker
+    internal sealed class FloatPositiveCheck
     {
-        internal static bool Invoke(float value) => float.IsPositive(value);
+        internal static bool IsPositive(float value) => float.IsPositive(value);
     }
-    internal sealed class LineMarker
+    internal sealed class ProjectedMax
     {
-        internal static ProjectedPointD Invoke(ProjectedPointD first, ProjectedPointD second) =>
+        internal static ProjectedPointD Of(ProjectedPointD first, ProjectedPointD second) =>
             new ProjectedPointD(System.Math.Max(first.x, second.x), System.Math.Max(first.y, second.y));
     }
-    internal sealed class HeightMarker
+    internal sealed class ProjectedMin
     {
-        internal static ProjectedPointD Invoke(ProjectedPointD first, ProjectedPointD second) =>
+        internal static ProjectedPointD Of(ProjectedPointD first, ProjectedPointD second) =>
             new ProjectedPointD(System.Math.Min(first.x, second.x), System.Math.Min(first.y, second.y));
     }
-    internal sealed class BufferMarker
+    internal sealed class PixelMax
     {
-        internal static PixelPointF Invoke(PixelPointF first, PixelPointF second) =>
+        internal static PixelPointF Of(PixelPointF first, PixelPointF second) =>
             new PixelPointF(System.Math.Max(first._x, second._x), System.Math.Max(first._y, second._y));
     }
-    internal sealed class ReaderMarker
+    internal sealed class PixelMin
     {
-        internal static PixelPointF Invoke(PixelPointF first, PixelPointF second) =>
+        internal static PixelPointF Of(PixelPointF first, PixelPointF second) =>
             new PixelPointF(System.Math.Min(first._x, second._x), System.Math.Min(first._y, second._y));
     }
-    internal sealed class HandlerMarker
+    internal sealed class EmptyRectFilter
     {
         internal static bool ShouldSkip(ref CylRect rect) => rect.IsEmpty;
     }
-    internal sealed class SorterMarker
+    internal sealed class SPointFactory
     {
         internal static SPoint Create(double longitude, double latitude) =>
             new SPoint(lat: (int)System.Math.Round(latitude), lon: (int)System.Math.Round(longitude));
     }
-    internal sealed class SlotMarker
+    internal sealed class SPointLatitude
     {
-        internal static double Latitude(in SPoint point) => point.Latitude;
+        internal static double Get(in SPoint point) => point.Latitude;
     }
-    internal sealed class ProviderMarker
+    internal sealed class SPointLongitude
     {
-        internal static double Longitude(in SPoint point) => point.Longitude;
+        internal static double Get(in SPoint point) => point.Longitude;
     }
 }

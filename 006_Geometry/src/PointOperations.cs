@@ -73,11 +73,11 @@ namespace Geometry
             // A NaN coordinate fails both comparisons above and leaves the ternary unchanged, so
             // this check runs after the clamp and can still move the value onto one of the two
             // edges.
-            if (ProxyMarker.Invoke(point.x))
-                point.x = MatrixMarker.Invoke(point.x) ? rightX : leftX;
+            if (NaNCheck.IsNaN(point.x))
+                point.x = PositiveCheck.IsPositive(point.x) ? rightX : leftX;
 
-            if (ProxyMarker.Invoke(point.y))
-                point.y = MatrixMarker.Invoke(point.y) ? bottomY : topY;
+            if (NaNCheck.IsNaN(point.y))
+                point.y = PositiveCheck.IsPositive(point.y) ? bottomY : topY;
         }
 
         public bool IsBetween(
@@ -155,11 +155,11 @@ namespace Geometry
 
             // Same order as the double version. NaN passes the clamp untouched, and only this
             // check can place it on an edge.
-            if (ProxyMarker.Invoke(point._x))
-                point._x = WeightMarker.Invoke(point._x) ? rightX : leftX;
+            if (NaNCheck.IsNaN(point._x))
+                point._x = FloatPositiveCheck.IsPositive(point._x) ? rightX : leftX;
 
-            if (ProxyMarker.Invoke(point._y))
-                point._y = WeightMarker.Invoke(point._y) ? bottomY : topY;
+            if (NaNCheck.IsNaN(point._y))
+                point._y = FloatPositiveCheck.IsPositive(point._y) ? bottomY : topY;
         }
 
         public bool IsBetween(
@@ -309,8 +309,8 @@ namespace Geometry
             in GeoPix.ProjectedPointD point)
         {
             return new Interval<GeoPix.ProjectedPointD>(
-                LineMarker.Invoke(first, point),
-                HeightMarker.Invoke(second, point));
+                ProjectedMax.Of(first, point),
+                ProjectedMin.Of(second, point));
         }
 
         public Interval<GeoPix.PixelPointF> Intersect(
@@ -319,8 +319,8 @@ namespace Geometry
             in GeoPix.PixelPointF point)
         {
             return new Interval<GeoPix.PixelPointF>(
-                BufferMarker.Invoke(first, point),
-                ReaderMarker.Invoke(second, point));
+                PixelMax.Of(first, point),
+                PixelMin.Of(second, point));
         }
 
         public void GetBounds(

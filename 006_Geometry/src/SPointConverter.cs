@@ -1,6 +1,6 @@
 namespace Geometry {
 	using Zalvedor.Core.Geo;
-	using static Geometry.SorterMarker;
+	using static Geometry.SPointFactory;
 
 	public sealed class SPointConverter:
 		PlanarSpace<SPoint>
@@ -23,8 +23,8 @@ namespace Geometry {
 
 			// The pair is (latitude, longitude): x carries latitude and y carries longitude.
 			return (
-				SlotMarker.Latitude(in point),
-				ProviderMarker.Longitude(in point)
+				SPointLatitude.Get(in point),
+				SPointLongitude.Get(in point)
 			);
 		}
 	}
