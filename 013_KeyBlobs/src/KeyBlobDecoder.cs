@@ -12,30 +12,30 @@ namespace Zalvedor.Draw {
 
         static string GetAssemblySimpleName(Assembly assembly)
         {
-            string name = AssemblyNameReader.Invoke(assembly);
-            int index = StringSearch.Invoke(name, ',');
+            string name = AssemblyNameReader.GetFullName(assembly);
+            int index = StringSearch.IndexOf(name, ',');
             if (index >= 0)
-                name = StringSlicer.Invoke(name, 0, index);
+                name = StringSlicer.Substring(name, 0, index);
             return name;
         }
 
         static byte[] GetPublicKeyToken(Assembly assembly)
         {
 			try {
-				string name = AssemblyNameReader.Invoke(assembly);
-				int index = StringLocator.Invoke(name, "PublicKeyToken=");
+				string name = AssemblyNameReader.GetFullName(assembly);
+				int index = StringLocator.IndexOf(name, "PublicKeyToken=");
 				if (index < 0)
-					index = StringLocator.Invoke(name, "publickeytoken=");
+					index = StringLocator.IndexOf(name, "publickeytoken=");
 				if (index < 0)
 					return EmptyByteArrays.Value;
 				index += 15;
-				if (StringCharReader.Invoke(name, index) == 'n' ||
-					StringCharReader.Invoke(name, index) == 'N')
+				if (StringCharReader.CharAt(name, index) == 'n' ||
+					StringCharReader.CharAt(name, index) == 'N')
 					return EmptyByteArrays.Value;
-				string tokenText = StringSlicer.Invoke(name, index, 16);
-				long tokenValue = HexParser.Execute(tokenText, NumberStyles.HexNumber);
-				byte[] token = BigEndianConverter.Execute(tokenValue);
-				ByteBufferWiper.Execute(token);
+				string tokenText = StringSlicer.Substring(name, index, 16);
+				long tokenValue = HexParser.Parse(tokenText, NumberStyles.HexNumber);
+				byte[] token = LongToBytes.Convert(tokenValue);
+				ByteOrderReverser.Reverse(token);
 				return token;
 			}
 			catch {
@@ -47,12 +47,12 @@ namespace Zalvedor.Draw {
 		{
 			byte[] result;
 			object lockObject;
-			LockAcquirer.Execute(lockObject = SyncRoot);
+			LockAcquirer.Enter(lockObject = SyncRoot);
 			try {
 				result = DecodeCore(DefaultKeyId, input);
 			}
 			finally {
-				LockReleaser.Execute(lockObject);
+				LockReleaser.Exit(lockObject);
 			}
             return result;
         }
@@ -67,15 +67,15 @@ namespace Zalvedor.Draw {
 			}
         }
 
-        static readonly object SyncRoot = SyncRootFactory.Execute();
+        static readonly object SyncRoot = SyncRootFactory.Create();
 
         internal static byte[] DecodeCore(long keyId, Stream input)
         {
             Stream current = input;
-            MemoryStream result = EmptyStreams.Value;
+            MemoryStream result = NoStream.Value;
             for (int i = 1; i < 4; i++)
-                StreamByteReader.Invoke(input);
-            ushort flags = (ushort)StreamByteReader.Invoke(input);
+                StreamByteReader.ReadByte(input);
+            ushort flags = (ushort)StreamByteReader.ReadByte(input);
             flags = (ushort)~flags;
             DESCryptoServiceProvider des = default(DESCryptoServiceProvider);
             byte[] key = default(byte[]);
@@ -83,12 +83,12 @@ namespace Zalvedor.Draw {
             byte[] iv = default(byte[]);
             if ((flags & 0x2) != 0)
 			{
-                des = DesProviderFactory.Execute();
+                des = DesProviderFactory.Create();
                 key = ByteArrayFactory.Create(8);
-                StreamReader.Invoke(input, key, 0, 8);
-                DesKeyAssigner.Invoke(des, key);
+                StreamBlockReader.Read(input, key, 0, 8);
+                DesKeyAssigner.Assign(des, key);
                 iv = ByteArrayFactory.Create(8);
-                StreamReader.Invoke(input, iv, 0, 8);
+                StreamBlockReader.Read(input, iv, 0, 8);
                 bool allZero = true;
                 foreach (byte value in iv)
                     if (value != 0)
@@ -97,36 +97,36 @@ namespace Zalvedor.Draw {
                         break;
                     }
                 if (allZero)
-                    iv = GetPublicKeyToken(CallingAssemblyProvider.Execute());
+                    iv = GetPublicKeyToken(CallingAssemblyProvider.Get());
 
-				DesIvAssigner.Invoke(des, iv);
+				DesIvAssigner.Assign(des, iv);
 				if (DecryptedStream == null)
 				{
 					if (DecryptedCapacity == global::System.Int32.MaxValue)
-						CapacityAdjuster.Invoke(DecryptedStream, (global::System.Int32)StreamLengthReader.Invoke(input));
+						CapacityAdjuster.Set(DecryptedStream, (global::System.Int32)StreamLengthReader.Get(input));
 					else
-						CapacityAdjuster.Invoke(DecryptedStream, DecryptedCapacity);
+						CapacityAdjuster.Set(DecryptedStream, DecryptedCapacity);
 				}
-				StreamPositionSetter.Invoke(DecryptedStream, 0);
-				var decryptor = DesDecryptorFactory.Invoke(des);
-				var inputBlockSize = InputBlockSizeReader.Invoke(decryptor);
-				var outputBlockSize = OutputBlockSizeReader.Invoke(decryptor);
+				StreamPositionSetter.Set(DecryptedStream, 0);
+				var decryptor = DesDecryptorFactory.Create(des);
+				var inputBlockSize = InputBlockSizeReader.Get(decryptor);
+				var outputBlockSize = OutputBlockSizeReader.Get(decryptor);
 
-				var outputBlock = ByteArrayFactory.Create((int)OutputBlockSizeReader.Invoke(decryptor));
-				var inputBlock = ByteArrayFactory.Create((int)InputBlockSizeReader.Invoke(decryptor));
-				var position = (int)StreamPositionReader.Invoke(input);
-				while (position + inputBlockSize < StreamLengthReader.Invoke(input))
+				var outputBlock = ByteArrayFactory.Create((int)OutputBlockSizeReader.Get(decryptor));
+				var inputBlock = ByteArrayFactory.Create((int)InputBlockSizeReader.Get(decryptor));
+				var position = (int)StreamPositionReader.Get(input);
+				while (position + inputBlockSize < StreamLengthReader.Get(input))
 				{
-					StreamReader.Invoke(input, inputBlock, 0, inputBlockSize);
-					var written = CryptoBlockTransformer.Invoke(decryptor, inputBlock, 0, inputBlockSize, outputBlock, 0);
-					StreamWriter.Invoke(DecryptedStream, outputBlock, 0, written);
+					StreamBlockReader.Read(input, inputBlock, 0, inputBlockSize);
+					var written = CryptoBlockTransformer.TransformBlock(decryptor, inputBlock, 0, inputBlockSize, outputBlock, 0);
+					StreamBlockWriter.Write(DecryptedStream, outputBlock, 0, written);
 					position += inputBlockSize;
 				}
-				StreamReader.Invoke(input, inputBlock, 0, (int)(StreamLengthReader.Invoke(input) - position));
-				var finalBlock = CryptoFinalBlockTransformer.Invoke(decryptor, inputBlock, 0, (int)(StreamLengthReader.Invoke(input) - position));
-				StreamWriter.Invoke(DecryptedStream, finalBlock, 0, (int)ArrayLengthReader.Get(finalBlock));
+				StreamBlockReader.Read(input, inputBlock, 0, (int)(StreamLengthReader.Get(input) - position));
+				var finalBlock = CryptoFinalBlockTransformer.TransformFinalBlock(decryptor, inputBlock, 0, (int)(StreamLengthReader.Get(input) - position));
+				StreamBlockWriter.Write(DecryptedStream, finalBlock, 0, (int)ArrayLengthReader.Get(finalBlock));
 				current = DecryptedStream;
-				StreamPositionSetter.Invoke(current, 0);
+				StreamPositionSetter.Set(current, 0);
 				result = DecryptedStream;
             }
             if ((flags & 0x8) != 0)
@@ -134,33 +134,33 @@ namespace Zalvedor.Draw {
 				if (InflatedStream == null)
 				{
 					if (InflatedCapacity == global::System.Int32.MinValue)
-						CapacityAdjuster.Invoke(InflatedStream, (global::System.Int32)StreamLengthReader.Invoke(current) * 2);
+						CapacityAdjuster.Set(InflatedStream, (global::System.Int32)StreamLengthReader.Get(current) * 2);
 					else
-						CapacityAdjuster.Invoke(InflatedStream, InflatedCapacity);
+						CapacityAdjuster.Set(InflatedStream, InflatedCapacity);
 				}
-				StreamPositionSetter.Invoke(InflatedStream, 0);
-				var inflater = DeflateStreamFactory.Execute(current, CompressionMode.Decompress);
+				StreamPositionSetter.Set(InflatedStream, 0);
+				var inflater = DeflateStreamFactory.Create(current, CompressionMode.Decompress);
 				const int BUFFER_SIZE = 1000;
 				var buffer = ByteArrayFactory.Create(BUFFER_SIZE);
 				int count;
 				do
 				{
-					count = StreamReader.Invoke(inflater, buffer, 0, BUFFER_SIZE);
+					count = StreamBlockReader.Read(inflater, buffer, 0, BUFFER_SIZE);
 					if (count > 0)
-						StreamWriter.Invoke(InflatedStream, buffer, 0, count);
+						StreamBlockWriter.Write(InflatedStream, buffer, 0, count);
 				}
 				while (count >= BUFFER_SIZE);
 				result = InflatedStream;
             }
             if (result != null)
-                return MemoryStreamExporter.Invoke(result);
-            byte[] buf = ByteArrayFactory.Create((int)checked((nint)unchecked(StreamLengthReader.Invoke(input) - StreamPositionReader.Invoke(input))));
-			int read = StreamReader.Invoke(input, buf, 0, (int)ArrayLengthReader.Get(buf));
+                return MemoryStreamExporter.ToArray(result);
+            byte[] buf = ByteArrayFactory.Create((int)checked((nint)unchecked(StreamLengthReader.Get(input) - StreamPositionReader.Get(input))));
+			int read = StreamBlockReader.Read(input, buf, 0, (int)ArrayLengthReader.Get(buf));
             return buf;
         }
 
-        static readonly MemoryStream DecryptedStream = MemoryStreamFactory.Execute(0);
-        static readonly MemoryStream InflatedStream = MemoryStreamFactory.Execute(0);
+        static readonly MemoryStream DecryptedStream = MemoryStreamFactory.Create(0);
+        static readonly MemoryStream InflatedStream = MemoryStreamFactory.Create(0);
 		static readonly int DecryptedCapacity = int.MaxValue;
 		static readonly int InflatedCapacity = int.MinValue;
 	}

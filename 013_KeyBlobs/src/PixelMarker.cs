@@ -25,12 +25,12 @@ namespace Zalvedor.Draw
 			this._hoverCategory = hoverPlane;
 		}
 
-        public MarkerCategory HoverCategory { get { return NullableValueReader.Execute(ref _hoverCategory); } set { _hoverCategory = new System.Nullable<MarkerCategory>(value); } }
+        public MarkerCategory HoverCategory { get { return NullableValueReader.Get(ref _hoverCategory); } set { _hoverCategory = new System.Nullable<MarkerCategory>(value); } }
 
         public Zalvedor.Core.Geo.GeoPix.PixelPointF GetPoint() { return _point; }
 
 		public double Size { get { return _size; } }
 
-        public bool HasHoverCategory { get { return NullableHasValueReader.Execute(ref _hoverCategory); } }
+        public bool HasHoverCategory { get { return NullableHasValueReader.Get(ref _hoverCategory); } }
     }
 }

@@ -16,7 +16,7 @@ namespace Zalvedor.Draw
 		{
 			// The layer key is read from offset 1856, which comes right after the last record used
 			// by the arc piece (1848 plus 8).
-			Bootstrap.Initialize(this, (LayerKey)EmbeddedData.ReadInt32(1856));
+			HitTestModeSetter.Set(this, (LayerKey)EmbeddedData.ReadInt32(1856));
 		}
 
 		/// <inheritdoc/>

@@ -30,7 +30,7 @@ namespace Zalvedor.Draw {
     /// </summary>
     public abstract class ItemSet<T> : MapLayer where T : IIdentifiable, System.IEquatable<T> {
         public abstract EntryResult Query (System.Collections.Generic.IEnumerable<T> items, Projection projection);
-		private ItemList<T> list = new ItemList<T>(Defaults.Create ());
+		private ItemList<T> list = new ItemList<T>(ListLockFactory.Create ());
         protected ItemSet ()
         {
         }

@@ -10,11 +10,11 @@ namespace Zalvedor.Draw
 {
     internal sealed class NullableValueReader
     {
-        internal static MarkerCategory Execute(ref MarkerCategory? value) { return value.Value; }
+        internal static MarkerCategory Get(ref MarkerCategory? value) { return value.Value; }
     }
     internal sealed class NullableHasValueReader
     {
-        internal static bool Execute(ref MarkerCategory? value) { return value.HasValue; }
+        internal static bool Get(ref MarkerCategory? value) { return value.HasValue; }
     }
     internal sealed class Errors
     {
@@ -24,13 +24,13 @@ namespace Zalvedor.Draw
     {
         internal static void Register(SceneHost host, Scene scene) { host.SceneFactory = scene; }
     }
-    internal sealed class Defaults
+    internal sealed class ListLockFactory
     {
         internal static object Create() { return new object(); }
     }
-    internal sealed class Bootstrap
+    internal sealed class HitTestModeSetter
     {
-        internal static void Initialize(HitTestTarget target, HitTestKind mode) { target.HitTestMode = mode; }
+        internal static void Set(HitTestTarget target, HitTestKind mode) { target.HitTestMode = mode; }
     }
     internal sealed class PointLists
     {
@@ -85,23 +85,23 @@ namespace Zalvedor.Draw
     }
     internal sealed class AssemblyNameReader
     {
-        internal static string Invoke(Assembly assembly) { return assembly.FullName; }
+        internal static string GetFullName(Assembly assembly) { return assembly.FullName; }
     }
     internal sealed class StringSearch
     {
-        internal static int Invoke(string text, char value) { return text.IndexOf(value); }
+        internal static int IndexOf(string text, char value) { return text.IndexOf(value); }
     }
     internal sealed class StringLocator
     {
-        internal static int Invoke(string text, string value) { return text.IndexOf(value, StringComparison.Ordinal); }
+        internal static int IndexOf(string text, string value) { return text.IndexOf(value, StringComparison.Ordinal); }
     }
     internal sealed class StringSlicer
     {
-        internal static string Invoke(string text, int start, int length) { return text.Substring(start, length); }
+        internal static string Substring(string text, int start, int length) { return text.Substring(start, length); }
     }
     internal sealed class StringCharReader
     {
-        internal static char Invoke(string text, int index) { return text[index]; }
+        internal static char CharAt(string text, int index) { return text[index]; }
     }
     internal sealed class EmptyByteArrays
     {
@@ -109,67 +109,67 @@ namespace Zalvedor.Draw
     }
     internal sealed class HexParser
     {
-        internal static long Execute(string text, NumberStyles style) { return long.Parse(text, style); }
+        internal static long Parse(string text, NumberStyles style) { return long.Parse(text, style); }
     }
-    internal sealed class BigEndianConverter
+    internal sealed class LongToBytes
     {
-        internal static byte[] Execute(long value) { return BitConverter.GetBytes(value); }
+        internal static byte[] Convert(long value) { return BitConverter.GetBytes(value); }
     }
-    internal sealed class ByteBufferWiper
+    internal sealed class ByteOrderReverser
     {
-        internal static void Execute(byte[] buffer) { Array.Reverse(buffer); }
+        internal static void Reverse(byte[] buffer) { Array.Reverse(buffer); }
     }
     internal sealed class LockAcquirer
     {
-        internal static void Execute(object lockObject) { Monitor.Enter(lockObject); }
+        internal static void Enter(object lockObject) { Monitor.Enter(lockObject); }
     }
     internal sealed class LockReleaser
     {
-        internal static void Execute(object lockObject) { Monitor.Exit(lockObject); }
+        internal static void Exit(object lockObject) { Monitor.Exit(lockObject); }
     }
     internal sealed class SyncRootFactory
     {
-        internal static object Execute() { return new object(); }
+        internal static object Create() { return new object(); }
     }
-    internal sealed class EmptyStreams
+    internal sealed class NoStream
     {
         internal static readonly MemoryStream Value = null;
     }
     internal sealed class MemoryStreamFactory
     {
-        internal static MemoryStream Execute(int capacity) { return new MemoryStream(capacity); }
+        internal static MemoryStream Create(int capacity) { return new MemoryStream(capacity); }
     }
     internal sealed class MemoryStreamExporter
     {
-        internal static byte[] Invoke(MemoryStream stream) { return stream.ToArray(); }
+        internal static byte[] ToArray(MemoryStream stream) { return stream.ToArray(); }
     }
     internal sealed class StreamByteReader
     {
-        internal static int Invoke(Stream stream) { return stream.ReadByte(); }
+        internal static int ReadByte(Stream stream) { return stream.ReadByte(); }
     }
-    internal sealed class StreamReader
+    internal sealed class StreamBlockReader
     {
-        internal static int Invoke(Stream stream, byte[] buffer, int offset, int count) { return stream.Read(buffer, offset, count); }
+        internal static int Read(Stream stream, byte[] buffer, int offset, int count) { return stream.Read(buffer, offset, count); }
     }
-    internal sealed class StreamWriter
+    internal sealed class StreamBlockWriter
     {
-        internal static void Invoke(Stream stream, byte[] buffer, int offset, int count) { stream.Write(buffer, offset, count); }
+        internal static void Write(Stream stream, byte[] buffer, int offset, int count) { stream.Write(buffer, offset, count); }
     }
     internal sealed class StreamLengthReader
     {
-        internal static long Invoke(Stream stream) { return stream.Length; }
+        internal static long Get(Stream stream) { return stream.Length; }
     }
     internal sealed class StreamPositionReader
     {
-        internal static long Invoke(Stream stream) { return stream.Position; }
+        internal static long Get(Stream stream) { return stream.Position; }
     }
     internal sealed class StreamPositionSetter
     {
-        internal static void Invoke(Stream stream, long position) { stream.Position = position; }
+        internal static void Set(Stream stream, long position) { stream.Position = position; }
     }
     internal sealed class CapacityAdjuster
     {
-        internal static void Invoke(MemoryStream stream, int capacity) { stream.Capacity = capacity; }
+        internal static void Set(MemoryStream stream, int capacity) { stream.Capacity = capacity; }
     }
     internal sealed class ByteArrayFactory
     {
@@ -181,42 +181,42 @@ namespace Zalvedor.Draw
     }
     internal sealed class DesProviderFactory
     {
-        internal static DESCryptoServiceProvider Execute() { return new DESCryptoServiceProvider(); }
+        internal static DESCryptoServiceProvider Create() { return new DESCryptoServiceProvider(); }
     }
     internal sealed class DesKeyAssigner
     {
-        internal static void Invoke(DESCryptoServiceProvider des, byte[] key) { des.Key = key; }
+        internal static void Assign(DESCryptoServiceProvider des, byte[] key) { des.Key = key; }
     }
     internal sealed class DesIvAssigner
     {
-        internal static void Invoke(DESCryptoServiceProvider des, byte[] iv) { des.IV = iv; }
+        internal static void Assign(DESCryptoServiceProvider des, byte[] iv) { des.IV = iv; }
     }
     internal sealed class DesDecryptorFactory
     {
-        internal static ICryptoTransform Invoke(DESCryptoServiceProvider des) { return des.CreateDecryptor(); }
+        internal static ICryptoTransform Create(DESCryptoServiceProvider des) { return des.CreateDecryptor(); }
     }
     internal sealed class InputBlockSizeReader
     {
-        internal static int Invoke(ICryptoTransform transform) { return transform.InputBlockSize; }
+        internal static int Get(ICryptoTransform transform) { return transform.InputBlockSize; }
     }
     internal sealed class OutputBlockSizeReader
     {
-        internal static int Invoke(ICryptoTransform transform) { return transform.OutputBlockSize; }
+        internal static int Get(ICryptoTransform transform) { return transform.OutputBlockSize; }
     }
     internal sealed class CryptoBlockTransformer
     {
-        internal static int Invoke(ICryptoTransform transform, byte[] input, int inputOffset, int count, byte[] output, int outputOffset) { return transform.TransformBlock(input, inputOffset, count, output, outputOffset); }
+        internal static int TransformBlock(ICryptoTransform transform, byte[] input, int inputOffset, int count, byte[] output, int outputOffset) { return transform.TransformBlock(input, inputOffset, count, output, outputOffset); }
     }
     internal sealed class CryptoFinalBlockTransformer
     {
-        internal static byte[] Invoke(ICryptoTransform transform, byte[] input, int offset, int count) { return transform.TransformFinalBlock(input, offset, count); }
+        internal static byte[] TransformFinalBlock(ICryptoTransform transform, byte[] input, int offset, int count) { return transform.TransformFinalBlock(input, offset, count); }
     }
     internal sealed class CallingAssemblyProvider
     {
-        internal static Assembly Execute() { return Assembly.GetCallingAssembly(); }
+        internal static Assembly Get() { return Assembly.GetCallingAssembly(); }
     }
     internal sealed class DeflateStreamFactory
     {
-        internal static DeflateStream Execute(Stream stream, CompressionMode mode) { return new DeflateStream(stream, mode); }
+        internal static DeflateStream Create(Stream stream, CompressionMode mode) { return new DeflateStream(stream, mode); }
     }
 }
