@@ -8,7 +8,7 @@ namespace Zalvedor.Draw {
         {
             SceneManager.Register (this, scene);
         }
-        public Scene SceneFactory {
+        public Scene Scene {
             get {
                 return scene;
             }

@@ -22,7 +22,7 @@ namespace Zalvedor.Draw
     }
     internal sealed class SceneManager
     {
-        internal static void Register(SceneHost host, Scene scene) { host.SceneFactory = scene; }
+        internal static void Register(SceneHost host, Scene scene) { host.Scene = scene; }
     }
     internal sealed class ListLockFactory
     {
