@@ -13,11 +13,11 @@ public sealed partial class FeatureTileLayer
     public void Reset()
     {
         _ = _polygons.Cleanup();
-        _ = _holes.Cleanup();
+        _ = _localAreas.Cleanup();
 
-        _ = _lines.Cleanup();
-        _ = _paths.Cleanup();
+        _ = _nationalBorders.Cleanup();
+        _ = _avalancheZones.Cleanup();
 
-        _ = _areas.Cleanup();
+        _ = _hazardZones.Cleanup();
     }
 }

@@ -9,10 +9,10 @@ using Zalvedor.Core.Geo;
 public sealed partial class FeatureTileLayer
 {
     private TrackedList<PolygonShape> _polygons;
-    private TrackedList<PolygonShape> _holes;
-    private TrackedList<LineShape> _lines;
-    private TrackedList<LineShape> _paths;
-    private TrackedList<PolygonShape> _areas;
+    private TrackedList<PolygonShape> _localAreas;
+    private TrackedList<LineShape> _nationalBorders;
+    private TrackedList<LineShape> _avalancheZones;
+    private TrackedList<PolygonShape> _hazardZones;
 
     public InclusionRules InclusionSettings
     {
@@ -21,22 +21,22 @@ public sealed partial class FeatureTileLayer
     }
 
     public IReadOnlyList<PolygonShape> Polygons => _polygons;
-    public IReadOnlyList<PolygonShape> Holes => _holes;
-    public IReadOnlyList<LineShape> Lines2 => _lines;
-    public IReadOnlyList<LineShape> Paths => _paths;
-    public IReadOnlyList<PolygonShape> Areas2 => _areas;
+    public IReadOnlyList<PolygonShape> LocalAreas => _localAreas;
+    public IReadOnlyList<LineShape> NationalBorders => _nationalBorders;
+    public IReadOnlyList<LineShape> AvalancheZones => _avalancheZones;
+    public IReadOnlyList<PolygonShape> HazardZones => _hazardZones;
 
     private InclusionRules _inclusionSettings = new();
 
     public FeatureTileLayer()
     {
         _polygons = new();
-        _holes = new();
+        _localAreas = new();
 
-        _lines = new();
-        _paths = new();
+        _nationalBorders = new();
+        _avalancheZones = new();
 
-        _areas = new();
+        _hazardZones = new();
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ public sealed partial class FeatureTileLayer
                     case "national":
                         if (InclusionSettings.IncludeNationalBorders)
                         {
-                            AddShape(_lines, CreateLineShape(selector,
+                            AddShape(_nationalBorders, CreateLineShape(selector,
                                 source));
                         }
 
@@ -67,7 +67,7 @@ public sealed partial class FeatureTileLayer
                     case "avalanche/avalanche hazard zone":
                         if (InclusionSettings.IncludeAvalancheZones)
                         {
-                            AddShape(_paths, CreateLineShape(selector,
+                            AddShape(_avalancheZones, CreateLineShape(selector,
                                 source));
                         }
 
@@ -94,7 +94,7 @@ public sealed partial class FeatureTileLayer
                     case "county/district":
                         if (InclusionSettings.IncludeLocalAreas)
                         {
-                            AddShape(_holes, InclusionSettings.IncludeOutlines ? CreatePolygonWithOutlines(selector, source) : CreatePolygon(selector, source));
+                            AddShape(_localAreas, InclusionSettings.IncludeOutlines ? CreatePolygonWithOutlines(selector, source) : CreatePolygon(selector, source));
                         }
 
                         break;
@@ -103,7 +103,7 @@ public sealed partial class FeatureTileLayer
                         if (InclusionSettings.IncludeHazardZones)
                         {
                             // Hazard zones never carry outlines, whatever IncludeOutlines says.
-                            AddShape(_areas, CreatePolygon(selector, source));
+                            AddShape(_hazardZones, CreatePolygon(selector, source));
                         }
 
                         break;

@@ -102,7 +102,7 @@ namespace Zalvedor.Draw.Cvc
       if (HazardZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
-            secondarySource.Areas2
+            secondarySource.HazardZones
                 .SelectMany(DelegateCache.Default.ReadItems)
                 .Select(WrapItem));
       }
@@ -121,7 +121,7 @@ namespace Zalvedor.Draw.Cvc
       }
       if (LocalAreasFlagReader.Get(myViewport))
       {
-        foreach (var tile in primarySource.Holes.Where(DelegateCache.Default.HasMarkers))
+        foreach (var tile in primarySource.LocalAreas.Where(DelegateCache.Default.HasMarkers))
         {
           // The tile is copied into a local because the lambda below passes it by reference, and a
           // foreach variable cannot be passed by ref.
@@ -140,7 +140,7 @@ namespace Zalvedor.Draw.Cvc
         if (OutlinesFlagReader.Get(myViewport))
         {
           features.AddRange(
-              primarySource.Holes
+              primarySource.LocalAreas
                   .Where(DelegateCache.Default.IsLabeled)
                   .SelectMany(DelegateCache.Default.ReadLabelShapes)
                   .Select(WrapLabel));
@@ -149,14 +149,14 @@ namespace Zalvedor.Draw.Cvc
       if (NationalBordersFlagReader.Get(myViewport))
       {
         features.AddRange(
-            primarySource.Lines2
+            primarySource.NationalBorders
                 .SelectMany(DelegateCache.Default.ReadMarkerShapes)
                 .Select(WrapMarker));
       }
       if (AvalancheZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
-            primarySource.Paths
+            primarySource.AvalancheZones
                 .SelectMany(DelegateCache.Default.ReadMarkerGlyphs)
                 .Select(WrapGlyph));
       }

@@ -95,8 +95,8 @@ namespace Tests
         {
             var border = new Source(Level.Fourth, "national", 3);
 
-            Assert.Single(Run(new InclusionRules { IncludeNationalBorders = true }, border).Lines2);
-            Assert.Empty(Run(new InclusionRules(), border).Lines2);
+            Assert.Single(Run(new InclusionRules { IncludeNationalBorders = true }, border).NationalBorders);
+            Assert.Empty(Run(new InclusionRules(), border).NationalBorders);
         }
 
         [Fact]
@@ -104,7 +104,7 @@ namespace Tests
         {
             var border = new Source(Level.Fourth, "national", 2);
 
-            Assert.Empty(Run(new InclusionRules { IncludeNationalBorders = true }, border).Lines2);
+            Assert.Empty(Run(new InclusionRules { IncludeNationalBorders = true }, border).NationalBorders);
         }
 
         [Fact]
@@ -112,10 +112,10 @@ namespace Tests
         {
             var county = new Source(Level.Third, "county/district", 4);
 
-            Assert.Empty(Run(new InclusionRules(), county).Holes);
-            var withOutlines = Run(new InclusionRules { IncludeLocalAreas = true, IncludeOutlines = true }, county).Holes;
+            Assert.Empty(Run(new InclusionRules(), county).LocalAreas);
+            var withOutlines = Run(new InclusionRules { IncludeLocalAreas = true, IncludeOutlines = true }, county).LocalAreas;
             Assert.Equal(4, withOutlines.Single().Outlines.Count);
-            var without = Run(new InclusionRules { IncludeLocalAreas = true }, county).Holes;
+            var without = Run(new InclusionRules { IncludeLocalAreas = true }, county).LocalAreas;
             Assert.Null(without.Single().Outlines);
         }
 
@@ -125,8 +125,8 @@ namespace Tests
             var layer = Run(new InclusionRules(), new Source(Level.Third, "state/autonomous area", 4), new Source(Level.Third, "lake", 4), new Source(Level.Second, "national", 4));
 
             Assert.Single(layer.Polygons);
-            Assert.Empty(layer.Holes);
-            Assert.Empty(layer.Lines2);
+            Assert.Empty(layer.LocalAreas);
+            Assert.Empty(layer.NationalBorders);
             layer.Reset();
             Assert.Empty(layer.Polygons);
         }
