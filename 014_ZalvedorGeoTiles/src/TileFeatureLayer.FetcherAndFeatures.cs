@@ -76,22 +76,22 @@ namespace Zalvedor.Draw.Cvc
   {
     internal sealed partial class DelegateCache
     {
-      internal bool HasItems(TileSource.PolygonShape tile)
+      internal bool PolygonHasAreas(TileSource.PolygonShape tile)
       {
         return tile.Areas != null;
       }
 
-      internal bool IsReady(TileSource.PolygonShape tile)
+      internal bool PolygonHasOutlines(TileSource.PolygonShape tile)
       {
         return tile.Outlines != null;
       }
 
-      internal bool HasMarkers(TileSource.PolygonShape tile)
+      internal bool LocalAreaHasAreas(TileSource.PolygonShape tile)
       {
         return tile.Areas != null;
       }
 
-      internal bool IsLabeled(TileSource.PolygonShape tile)
+      internal bool LocalAreaHasOutlines(TileSource.PolygonShape tile)
       {
         return tile.Outlines != null;
       }

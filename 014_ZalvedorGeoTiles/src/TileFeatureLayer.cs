@@ -96,32 +96,33 @@ namespace Zalvedor.Draw.Cvc
         secondarySource.Reset();
         secondaryFetcher.Fetch(context, secondarySource);
       }
-      // The order of the AddRange calls sets the order of features in the result: secondary items,
-      // primary items, shapes, scaled items, labels, markers, then glyphs.
+      // The order of the AddRange calls sets the order of features in the result: hazard-zone
+      // areas, polygon areas, polygon outlines, local areas, local-area outlines, borders, then
+      // avalanche-zone lines.
       var features = new List<Feature>();
       if (HazardZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
             secondarySource.HazardZones
-                .SelectMany(DelegateCache.Default.ReadItems)
-                .Select(WrapItem));
+                .SelectMany(DelegateCache.Default.ReadHazardZoneAreas)
+                .Select(WrapInDepthShading));
       }
       features.AddRange(
           primarySource.Polygons
-              .Where(DelegateCache.Default.HasItems)
-              .SelectMany(DelegateCache.Default.ReadTileItems)
-              .Select(WrapZoomItem));
+              .Where(DelegateCache.Default.PolygonHasAreas)
+              .SelectMany(DelegateCache.Default.ReadPolygonAreas)
+              .Select(WrapInLand));
       if (OutlinesFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.Polygons
-                .Where(DelegateCache.Default.IsReady)
-                .SelectMany(DelegateCache.Default.ReadTileShapes)
-                .Select(WrapShape));
+                .Where(DelegateCache.Default.PolygonHasOutlines)
+                .SelectMany(DelegateCache.Default.ReadPolygonOutlines)
+                .Select(WrapInLandOutline));
       }
       if (LocalAreasFlagReader.Get(myViewport))
       {
-        foreach (var tile in primarySource.LocalAreas.Where(DelegateCache.Default.HasMarkers))
+        foreach (var tile in primarySource.LocalAreas.Where(DelegateCache.Default.LocalAreaHasAreas))
         {
           // The tile is copied into a local because the lambda below passes it by reference, and a
           // foreach variable cannot be passed by ref.
@@ -136,59 +137,59 @@ namespace Zalvedor.Draw.Cvc
                 return scaled;
               }));
         }
-        // Label shapes need both the outer flag and this one; either being false skips them.
+        // Local-area outlines need both the outer flag and this one; either being false skips them.
         if (OutlinesFlagReader.Get(myViewport))
         {
           features.AddRange(
               primarySource.LocalAreas
-                  .Where(DelegateCache.Default.IsLabeled)
-                  .SelectMany(DelegateCache.Default.ReadLabelShapes)
-                  .Select(WrapLabel));
+                  .Where(DelegateCache.Default.LocalAreaHasOutlines)
+                  .SelectMany(DelegateCache.Default.ReadLocalAreaOutlines)
+                  .Select(WrapInLakeOutline));
         }
       }
       if (NationalBordersFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.NationalBorders
-                .SelectMany(DelegateCache.Default.ReadMarkerShapes)
-                .Select(WrapMarker));
+                .SelectMany(DelegateCache.Default.ReadBorderLines)
+                .Select(WrapInBorder));
       }
       if (AvalancheZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.AvalancheZones
-                .SelectMany(DelegateCache.Default.ReadMarkerGlyphs)
-                .Select(WrapGlyph));
+                .SelectMany(DelegateCache.Default.ReadAvalancheZoneLines)
+                .Select(WrapInRiver));
       }
       return new FeatureSet(features);
     }
 
-    private ScaledItem WrapItem(Item item)
+    private ScaledItem WrapInDepthShading(Item item)
     {
       return new ScaledItem(item, DepthShadingColourReader.Get(myStyle));
     }
 
-    private ScaledItem WrapZoomItem(Item item)
+    private ScaledItem WrapInLand(Item item)
     {
       return new ScaledItem(item, LandColourReader.Get(myStyle));
     }
 
-    private ScaledShape WrapShape(Shape shape)
+    private ScaledShape WrapInLandOutline(Shape shape)
     {
       return new ScaledShape(shape, LandOutlineColourReader.Get(myStyle), LandOutlineThicknessReader.Get(myStyle));
     }
 
-    private ScaledShape WrapLabel(Shape shape)
+    private ScaledShape WrapInLakeOutline(Shape shape)
     {
       return new ScaledShape(shape, LakeOutlineColourReader.Get(myStyle), LakeOutlineThicknessReader.Get(myStyle));
     }
 
-    private ScaledShape WrapMarker(Shape shape)
+    private ScaledShape WrapInBorder(Shape shape)
     {
       return new ScaledShape(shape, BorderColourReader.Get(myStyle), BorderThicknessReader.Get(myStyle));
     }
 
-    private ScaledShape WrapGlyph(Shape shape)
+    private ScaledShape WrapInRiver(Shape shape)
     {
       return new ScaledShape(shape, RiverColourReader.Get(myStyle), RiverThicknessReader.Get(myStyle));
     }
@@ -197,32 +198,32 @@ namespace Zalvedor.Draw.Cvc
     {
       public static readonly DelegateCache Default = new DelegateCache();
 
-      internal IEnumerable<Item> ReadItems(TileSource.PolygonShape tile)
+      internal IEnumerable<Item> ReadHazardZoneAreas(TileSource.PolygonShape tile)
       {
         return AreasReader.Read(ref tile);
       }
 
-      internal IEnumerable<Item> ReadTileItems(TileSource.PolygonShape tile)
+      internal IEnumerable<Item> ReadPolygonAreas(TileSource.PolygonShape tile)
       {
         return AreasReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadTileShapes(TileSource.PolygonShape tile)
+      internal IEnumerable<Shape> ReadPolygonOutlines(TileSource.PolygonShape tile)
       {
         return OutlinesReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadLabelShapes(TileSource.PolygonShape tile)
+      internal IEnumerable<Shape> ReadLocalAreaOutlines(TileSource.PolygonShape tile)
       {
         return OutlinesReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadMarkerShapes(TileSource.LineShape marker)
+      internal IEnumerable<Shape> ReadBorderLines(TileSource.LineShape marker)
       {
         return LinesReader.Read(ref marker);
       }
 
-      internal IEnumerable<Shape> ReadMarkerGlyphs(TileSource.LineShape marker)
+      internal IEnumerable<Shape> ReadAvalancheZoneLines(TileSource.LineShape marker)
       {
         return LinesReader.Read(ref marker);
       }
