@@ -85,9 +85,9 @@ namespace Geometry
         /// The struct is readonly, so these overloads change only the caller's points and never
         /// this interval.
         /// </summary>
-        public void Expand(T[] values) => Operations.ClampPoints(in first, in second, values);
+        public void ClampPoints(T[] values) => Operations.ClampPoints(in first, in second, values);
 
-        public void Expand(ref T value) => Operations.ClampPoint(in first, in second, ref value);
+        public void ClampPoint(ref T value) => Operations.ClampPoint(in first, in second, ref value);
 
         public bool Contains(in T value) => Operations.IsBetween(in first, in second, in value);
 

@@ -118,7 +118,7 @@ namespace Geometry
         /// Twice the signed area of the triangle; positive when the third point lies to the left of
         /// the first-to-second direction.
         /// </summary>
-        private double SpecialArea(in ll fstp, in ll sndp, in ll thdp)
+        private double TwiceSignedTriangleArea(in ll fstp, in ll sndp, in ll thdp)
         {
             var (fstLat, fstLng) = ToCoords(fstp);
             var (sndLat, sndLng) = ToCoords(sndp);
@@ -138,7 +138,7 @@ namespace Geometry
         /// Returns the winding number of the closed ring around pos; nonzero means inside. An empty
         /// sequence gives 0, so nothing is inside an empty polygon.
         /// </summary>
-        private int BoundaryInternal(in ll pos, IEnumerable<ll> bounds)
+        private int WindingNumber(in ll pos, IEnumerable<ll> bounds)
         {
             using (var e = bounds.GetEnumerator())
             {
@@ -179,14 +179,14 @@ namespace Geometry
                     // with pos on its right (-1).
                     if (fromLat <= snd)
                     {
-                        if (toLat > snd && SpecialArea(rpos, lpos, pos) > 0)
+                        if (toLat > snd && TwiceSignedTriangleArea(rpos, lpos, pos) > 0)
                         {
                             wn++;
                         }
                     }
                     else
                     {
-                        if (toLat <= snd && SpecialArea(rpos, lpos, pos) < 0)
+                        if (toLat <= snd && TwiceSignedTriangleArea(rpos, lpos, pos) < 0)
                         {
                             wn--;
                         }
@@ -198,14 +198,14 @@ namespace Geometry
 
         public bool IsInside(in ll pos, IEnumerable<ll> bounds)
         {
-            return BoundaryInternal(pos, bounds) != 0;
+            return WindingNumber(pos, bounds) != 0;
         }
 
         /// <summary>
         /// Trapezoid term of the shoelace formula; summed over a closed ring it gives minus twice
         /// the signed area, not the area itself.
         /// </summary>
-        private double SomeArea(in ll fstp, in ll sndp)
+        private double ShoelaceTerm(in ll fstp, in ll sndp)
         {
             var (fstLat, fstLng) = ToCoords(fstp);
             var (sndLat, sndLng) = ToCoords(sndp);
@@ -231,9 +231,9 @@ namespace Geometry
                     {
                         var oldp = newp;
                         newp = e.Current;
-                        area += SomeArea(oldp, newp);
+                        area += ShoelaceTerm(oldp, newp);
                     }
-                    area += SomeArea(newp, fstp);
+                    area += ShoelaceTerm(newp, fstp);
                 }
             }
 
