@@ -421,18 +421,18 @@ namespace Zalvedor.Core.Geo
 			if (GetGeoNumber
 			(
 				CharacterSubstitutionTable.TokenType.AngleMinuteLabel,
-				inputString, ref iterator, table, out var value2, out var hadDecimal2))
+				inputString, ref iterator, table, out var minutes, out var minutesHadDecimal))
 			{
-				asAngle += new Angle(value2, AngleUnits.Mins);
-				if (hadDecimal2 == false)
+				asAngle += new Angle(minutes, AngleUnits.Mins);
+				if (minutesHadDecimal == false)
 				{
 					if (GetGeoNumber
 					(
 						CharacterSubstitutionTable.TokenType.AngleSecondLabel,
-						inputString, ref iterator, table, out var value3, out var _
+						inputString, ref iterator, table, out var seconds, out var _
 					))
 					{
-						asAngle += new Angle(value3, AngleUnits.Secs);
+						asAngle += new Angle(seconds, AngleUnits.Secs);
 					}
 				}
 			}

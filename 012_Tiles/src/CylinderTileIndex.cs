@@ -34,11 +34,11 @@ namespace Tiles
                 for (int value = 0; value < 256; value += 1)
                 {
                     int spread = 0;
-                    for (int value2 = 0; value2 < 8; value2 += 1)
+                    for (int bit = 0; bit < 8; bit += 1)
                     {
-                        if ((value & 1 << value2) != 0)
+                        if ((value & 1 << bit) != 0)
                         {
-                            spread |= 1 << (value2 + value2);
+                            spread |= 1 << (bit + bit);
                         }
                     }
 
@@ -49,11 +49,11 @@ namespace Tiles
                 for (int value = 0; value < 256; value += 1)
                 {
                     int compact = 0;
-                    for (int value2 = 0; value2 < 4; value2 += 1)
+                    for (int bit = 0; bit < 4; bit += 1)
                     {
-                        if ((value & 1 << (value2 + value2)) != 0)
+                        if ((value & 1 << (bit + bit)) != 0)
                         {
-                            compact |= 1 << value2;
+                            compact |= 1 << bit;
                         }
                     }
 

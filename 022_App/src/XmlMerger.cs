@@ -54,7 +54,7 @@ namespace App {
 			internal void TransformElement(XmlDocument xmlDocument, XmlNamespaceManager namespaceManager, ItemRecord item) {
 				XmlNode context = DocumentElementReader.Get (xmlDocument);
 
-				var context2 = StringBuilderFactory.Create() ;
+				var keyBuilder = StringBuilderFactory.Create() ;
 
 				
 				// The leading selectors are skipped; the walk starts at the document root, not at
@@ -62,11 +62,11 @@ namespace App {
 				foreach (var selector in ItemPathReader.Get (item).Skip(ConstantTable.ReadInt(212))) 
 				{
 
-					BuilderTextAppender.Append (context2, StringTable.ReadString(472));
-					BuilderObjectAppender.Append (context2, selector);
-					// The key comes from a context built once per item and extended at every step,
+					BuilderTextAppender.Append (keyBuilder, StringTable.ReadString(472));
+					BuilderObjectAppender.Append (keyBuilder, selector);
+					// The key comes from a builder made once per item and extended at every step,
 					// so it reflects the path so far, not just this step.
-					var key =BuilderTextReader.Get (context2);
+					var key =BuilderTextReader.Get (keyBuilder);
 
 
 					if (ElementCacheLookup.Contains(elementCache, key))
