@@ -23,7 +23,7 @@ namespace App.Core
         {
         }
 
-        public IEnumerable<HitItem> FindHits(Point queryPoint, MapRenderer renderer, GeoSection section, DragCompletionCallback callback)
+        public IEnumerable<HitItem> FindHits(Point queryPoint, MapRenderer renderer, GeoSection section, MapProjection projection)
         {
             // A null section and a hidden section both return null rather than an empty list.
             if (section?.IsEmpty != false)
@@ -32,7 +32,7 @@ namespace App.Core
             // The region around the click is only a coarse filter per layer. IsHit below makes the
             // exact test against the point.
             CylRect regionRadiusProj = HitRegionHelper.GetQueryRegion(
-                callback,
+                projection,
                 new PixelPointF((float)queryPoint.X, (float)queryPoint.Y), EmbeddedData.ReadInt32(208));
 
             var queryInterSections = new List<HitItem>();
@@ -43,7 +43,7 @@ namespace App.Core
             {
                 if (geoLayer.HitTestMode != HitMode.None)
                 {
-                    var match = geoLayer.TestHit(callback, regionRadiusProj);
+                    var match = geoLayer.TestHit(projection, regionRadiusProj);
 
                     if (match != null)
                     {

@@ -129,13 +129,13 @@ namespace App.Core
         /// </summary>
         bool IsHit(Point queryPoint, HitItem item, MapRenderer renderer)
         {
-            TargetType06 point = item as TargetType06;
+            PointItem point = item as PointItem;
             if (point != null)
             {
                 PixelPointF p = point.GetPoint();
                 return Distance2(queryPoint, p._x, p._y) <= point.Size * point.Size;
             }
-            TargetType07 area = item as TargetType07;
+            PolylineItem area = item as PolylineItem;
             if (area != null)
             {
                 foreach (IList<PixelPoint> part in area.GetSource().Parts)
@@ -145,7 +145,7 @@ namespace App.Core
                 }
                 return false;
             }
-            TargetType05 line = item as TargetType05;
+            GeometryItem line = item as GeometryItem;
             if (line != null)
             {
                 double reach = Math.Max(line.Weight, 1.0) / 2 + 2;
@@ -159,7 +159,7 @@ namespace App.Core
                 }
                 return false;
             }
-            TargetType01 label = item as TargetType01;
+            LabelItem label = item as LabelItem;
             if (label != null)
             {
                 PixelPointF anchor = label.GetAnchorPoint();

@@ -50,7 +50,7 @@ namespace App.Core
 			DrawingContext drawingContext = drawingVisual.RenderOpen();
 			try
 			{
-				DragCompletionCallback frame = CreateCircle(surface);
+				MapProjection frame = CreateCircle(surface);
 				frame.VPSizeDipInPixelPoint = new PixelSize(bitmap.PixelWidth, bitmap.PixelHeight);
 				// These overwrite the dpi and centre that FillCircle just set.
 				frame.SetDpi(dpi, DateTime.UtcNow);
@@ -63,12 +63,12 @@ namespace App.Core
 			bitmap.Render(drawingVisual);
 		}
 
-		public DragCompletionCallback CreateCircle(GeoSection surface)
+		public MapProjection CreateCircle(GeoSection surface)
 		{
 			return FillCircle(ProjectionFactory.Create(surface.Projection));
 		}
 
-		public DragCompletionCallback FillCircle(DragCompletionCallback frame)
+		public MapProjection FillCircle(MapProjection frame)
 		{
 			frame.SetDpi(EmbeddedData.ReadInt32(236), DateTime.UtcNow);
 			frame.SetCenter(new GeoPoint(EmbeddedData.ReadDouble(240), EmbeddedData.ReadDouble(248), (AngleUnits)EmbeddedData.ReadInt32(256)), DateTime.UtcNow);
@@ -81,7 +81,7 @@ namespace App.Core
 			return frame;
 		}
 
-		public void DrawLayer(DrawingContext context, GeoSection surface, DragCompletionCallback frame)
+		public void DrawLayer(DrawingContext context, GeoSection surface, MapProjection frame)
 		{
 			// A null or hidden surface leaves the bitmap untouched, with no background drawn.
 			if (surface == null || surface.IsEmpty)
@@ -120,7 +120,7 @@ namespace App.Core
 							while (enumerator2.MoveNext())
 							{
 								HitItem current2 = enumerator2.Current;
-								TargetType02 item = current2 as TargetType02;
+								SceneGroup item = current2 as SceneGroup;
 								if (item != null)
 								{
 									ScaleTransform val = new ScaleTransform(item.ScaleX, item.ScaleY);
@@ -161,11 +161,11 @@ namespace App.Core
 		}
 
 		/// <summary>
-		/// Only TargetType05 children of a group are drawn; other child types are ignored.
+		/// Only GeometryItem children of a group are drawn; other child types are ignored.
 		/// </summary>
 		void DoDrawGroup(PolylineShape shape, DrawingContext context, HitItem ioData, Transform groupTransform)
 		{
-			TargetType05 geometryItem = ioData as TargetType05;
+			GeometryItem geometryItem = ioData as GeometryItem;
 			if (geometryItem != null)
 			{
 				DrawGeometries(shape, context, geometryItem, groupTransform);
@@ -178,22 +178,22 @@ namespace App.Core
 		/// </summary>
 		void DoDrawItem(DrawingContext context, HitItem inputData)
 		{
-			TargetType06 pointItem = inputData as TargetType06;
+			PointItem pointItem = inputData as PointItem;
 			if (pointItem != null)
 			{
 				DrawPoint(context, pointItem);
 			}
-			TargetType05 geometryItem = inputData as TargetType05;
+			GeometryItem geometryItem = inputData as GeometryItem;
 			if (geometryItem != null)
 			{
 				DrawGeometryList(context, geometryItem);
 			}
-			TargetType07 polylineItem = inputData as TargetType07;
+			PolylineItem polylineItem = inputData as PolylineItem;
 			if (polylineItem != null)
 			{
 				DrawPolylines(context, polylineItem);
 			}
-			TargetType01 labelItem = inputData as TargetType01;
+			LabelItem labelItem = inputData as LabelItem;
 			if (labelItem != null)
 			{
 				DrawLabel(context, labelItem);
@@ -204,7 +204,7 @@ namespace App.Core
 		/// The point is drawn as a circle of the item's radius, centred on its hot spot. It uses
 		/// the default pen unless an outline is requested.
 		/// </summary>
-		internal void DrawPoint(DrawingContext context, TargetType06 ioData)
+		internal void DrawPoint(DrawingContext context, PointItem ioData)
 		{
 			PixelPointF symbolHotSpot = ioData.GetPoint();
 			Pen pen = NullPen.Value;
@@ -215,12 +215,12 @@ namespace App.Core
 			DrawShapeWithPen(context, ioData, brushCache.GetBrush(ioData.Color), pen, new Point((double)symbolHotSpot._x, (double)symbolHotSpot._y));
 		}
 
-		protected void DrawShapeWithPen(DrawingContext drawingContext, TargetType06 item, Brush brush, Pen pen, Point location)
+		protected void DrawShapeWithPen(DrawingContext drawingContext, PointItem item, Brush brush, Pen pen, Point location)
 		{
 			drawingContext.DrawEllipse(brush, pen, location, item.Size, item.Size);
 		}
 
-		internal void DrawGeometries(PolylineShape shape, DrawingContext context, TargetType05 target, Transform groupTransform)
+		internal void DrawGeometries(PolylineShape shape, DrawingContext context, GeometryItem target, Transform groupTransform)
 		{
 			IEnumerator<StreamGeometry> enumerator = shape.CreateGeometries(target.Id).GetEnumerator();
 			try
@@ -235,7 +235,7 @@ namespace App.Core
 			finally { enumerator?.Dispose(); }
 		}
 
-		internal void DrawGeometryList(DrawingContext context, TargetType05 target)
+		internal void DrawGeometryList(DrawingContext context, GeometryItem target)
 		{
 			List<StreamGeometry>.Enumerator enumerator = StreamGeometryBuilder.ToGeometries(target.GetParent()).GetEnumerator();
 			try
@@ -249,12 +249,12 @@ namespace App.Core
 			finally { enumerator.Dispose(); }
 		}
 
-		protected void DrawGeometry(DrawingContext drawingContext, TargetType05 target, Pen pen, StreamGeometry mapInfo)
+		protected void DrawGeometry(DrawingContext drawingContext, GeometryItem target, Pen pen, StreamGeometry mapInfo)
 		{
 			drawingContext.DrawGeometry(null, pen, mapInfo);
 		}
 
-		internal void DrawPolylines(DrawingContext context, TargetType07 target)
+		internal void DrawPolylines(DrawingContext context, PolylineItem target)
 		{
 			PolylineData data = target.GetSource();
 			IEnumerator<IList<PixelPoint>> enumerator = data.Parts.GetEnumerator();
@@ -297,12 +297,12 @@ namespace App.Core
 			finally { enumerator?.Dispose(); }
 		}
 
-		protected void DrawFilledGeometry(DrawingContext drawingContext, TargetType07 item, Brush brush, StreamGeometry mapInfo)
+		protected void DrawFilledGeometry(DrawingContext drawingContext, PolylineItem item, Brush brush, StreamGeometry mapInfo)
 		{
 			drawingContext.DrawGeometry(brush, null, mapInfo);
 		}
 
-		internal void DrawLabel(DrawingContext context, TargetType01 target)
+		internal void DrawLabel(DrawingContext context, LabelItem target)
 		{
 			FormattedText formattedText = new FormattedText(target.Text, CultureInfo.CurrentCulture, (FlowDirection)EmbeddedData.ReadInt32(320), typefaceCache.GetTypeface(target.Font.FontFace, target.Font.FontStyle), target.Font.FontSize, brushCache.GetBrush(target.Color));
 			// The hot spot depends on the measured text size, so the placement can align to the
@@ -311,7 +311,7 @@ namespace App.Core
 			DrawText(context, target, formattedText, new Point((double)val._x, (double)val._y));
 		}
 
-		protected void DrawText(DrawingContext context, TargetType01 target, FormattedText hotText, Point symbolUI)
+		protected void DrawText(DrawingContext context, LabelItem target, FormattedText hotText, Point symbolUI)
 		{
 			context.DrawText(hotText, symbolUI);
 		}

@@ -27,13 +27,13 @@ namespace App.Core
         /// The selection runs from the anchor's projected pixel position to the current cursor, and
         /// is reported on every drag update.
         /// </summary>
-        public void BeginDrag( Point point, DragCompletionCallback callback )
+        public void BeginDrag( Point point, MapProjection projection )
         {
             var cursor = new Zalvedor.Core.Geo.GeoPix.PixelPointF((float)point.X, (float)point.Y);
             var origin = new Zalvedor.Core.Geo.GeoPix.PixelPointF();
             // The result of the projection attempt is not checked; if it fails, origin keeps its
             // default value.
-            var projected = ((MapProjection)callback).TryGeoToPixel( ref origin, ref anchor );
+            var projected = projection.TryGeoToPixel( ref origin, ref anchor );
             var size = new Zalvedor.Core.Geo.GeoPix.PixelSize( new Zalvedor.Core.Geo.GeoPix.PixelPoint( origin ), new Zalvedor.Core.Geo.GeoPix.PixelPoint( cursor ) );
             listener.UpdateSelection( size );
         }

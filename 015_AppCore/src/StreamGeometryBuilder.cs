@@ -60,7 +60,7 @@ namespace App.Core
             return result;
         }
 
-        public static List<StreamGeometry> ToGeometries(IEnumerable<GeoPoint2> vertices)
+        public static List<StreamGeometry> ToGeometries(IEnumerable<WpfPoint> vertices)
         {
             var result = new List<StreamGeometry>();
             var streamGeometry = new StreamGeometry();
