@@ -50,9 +50,9 @@ namespace App.Core
 			DrawingContext drawingContext = drawingVisual.RenderOpen();
 			try
 			{
-				MapProjection frame = CreateCircle(surface);
+				MapProjection frame = CreateProjection(surface);
 				frame.VPSizeDipInPixelPoint = new PixelSize(bitmap.PixelWidth, bitmap.PixelHeight);
-				// These overwrite the dpi and centre that FillCircle just set.
+				// These overwrite the dpi and centre that SetUpProjection just set.
 				frame.SetDpi(dpi, DateTime.UtcNow);
 				frame.SetCenter(forCenter, DateTime.UtcNow);
 				DrawLayer(drawingContext, surface, frame);
@@ -63,12 +63,12 @@ namespace App.Core
 			bitmap.Render(drawingVisual);
 		}
 
-		public MapProjection CreateCircle(GeoSection surface)
+		public MapProjection CreateProjection(GeoSection surface)
 		{
-			return FillCircle(ProjectionFactory.Create(surface.Projection));
+			return SetUpProjection(ProjectionFactory.Create(surface.Projection));
 		}
 
-		public MapProjection FillCircle(MapProjection frame)
+		public MapProjection SetUpProjection(MapProjection frame)
 		{
 			frame.SetDpi(EmbeddedData.ReadInt32(236), DateTime.UtcNow);
 			frame.SetCenter(new GeoPoint(EmbeddedData.ReadDouble(240), EmbeddedData.ReadDouble(248), (AngleUnits)EmbeddedData.ReadInt32(256)), DateTime.UtcNow);
