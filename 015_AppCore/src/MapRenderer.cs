@@ -99,65 +99,65 @@ namespace App.Core
 			// The background rectangle spans the whole viewport, so all layer content is drawn
 			// over it.
 			context2.DrawRectangle(brush, null, rectangle);
-			IEnumerator<GeoLayer> enumerator = surface.GetEnumerator();
+			IEnumerator<GeoLayer> layerEnumerator = surface.GetEnumerator();
 			try
 			{
 				// Layers are drawn in enumeration order, so later layers paint over earlier ones.
-				while (enumerator.MoveNext())
+				while (layerEnumerator.MoveNext())
 				{
-					GeoLayer current = enumerator.Current;
-					GeoMatch multipoint = current.TestHit(frame, frame.Bounds);
+					GeoLayer layer = layerEnumerator.Current;
+					GeoMatch match = layer.TestHit(frame, frame.Bounds);
 					// Layers with no match or no items contribute nothing.
-					if (multipoint == null)
+					if (match == null)
 					{
 						continue;
 					}
-					if (multipoint.Entries != null)
+					if (match.Entries != null)
 					{
-						IEnumerator<HitItem> enumerator2 = multipoint.Entries.GetEnumerator();
+						IEnumerator<HitItem> entryEnumerator = match.Entries.GetEnumerator();
 						try
 						{
-							while (enumerator2.MoveNext())
+							while (entryEnumerator.MoveNext())
 							{
-								HitItem current2 = enumerator2.Current;
-								SceneGroup item = current2 as SceneGroup;
+								HitItem entry = entryEnumerator.Current;
+								SceneGroup item = entry as SceneGroup;
 								if (item != null)
 								{
-									ScaleTransform val = new ScaleTransform(item.ScaleX, item.ScaleY);
-									TranslateTransform val2 = new TranslateTransform(item.OffsetX, item.OffsetY);
-									TransformGroup val3 = new TransformGroup();
-									val3.Children.Add(val);
-									val3.Children.Add(val2);
+									ScaleTransform scale = new ScaleTransform(item.ScaleX, item.ScaleY);
+									TranslateTransform translate = new TranslateTransform(item.OffsetX, item.OffsetY);
+									TransformGroup groupTransform = new TransformGroup();
+									groupTransform.Children.Add(scale);
+									groupTransform.Children.Add(translate);
 									PolylineShape shape = item.Shape as PolylineShape;
 									// Matrix.Scale then Translate appends, so points are scaled
 									// first and the offset is applied unscaled. For example, (2,3)
 									// with scale 2 and offset (10,0) becomes (14,6).
-									Matrix val4 = Matrix.Identity;
-									val4.Scale(item.ScaleX, item.ScaleY);
-									val4.Translate(item.OffsetX, item.OffsetY);
-									shape.Transform(val4);
-									IEnumerator<HitItem> enumerator3 = item.LayerItems.GetEnumerator();
+									Matrix matrix = Matrix.Identity;
+									matrix.Scale(item.ScaleX, item.ScaleY);
+									matrix.Translate(item.OffsetX, item.OffsetY);
+									shape.Transform(matrix);
+									IEnumerator<HitItem> childEnumerator = item.LayerItems.GetEnumerator();
 									try
 									{
-										while (enumerator3.MoveNext())
+										while (childEnumerator.MoveNext())
 										{
-											HitItem current3 = enumerator3.Current;
-											DoDrawGroup(item.Shape as PolylineShape, context, current3, val3);
+											HitItem child = childEnumerator.Current;
+											DoDrawGroup(item.Shape as PolylineShape, context, child, groupTransform);
 										}
 										// Group items never reach DoDrawItem. Only their children
 										// are drawn, through DoDrawGroup.
 										continue;
 									}
-									finally { enumerator3?.Dispose(); }
+									finally { childEnumerator?.Dispose(); }
 								}
-								DoDrawItem(context, current2);
+								DoDrawItem(context, entry);
 							}
 						}
-						finally { enumerator2?.Dispose(); }
+						finally { entryEnumerator?.Dispose(); }
 					}
 				}
 			}
-			finally { enumerator?.Dispose(); }
+			finally { layerEnumerator?.Dispose(); }
 		}
 
 		/// <summary>
