@@ -88,7 +88,6 @@ namespace App.Core
 			{
 				return;
 			}
-			DrawingContext context2 = context;
 			Brush brush = brushCache.GetBrush(surface.BackgroundColor);
 			Rect rectangle = default;
 			rectangle.X = EmbeddedData.ReadDouble(276);
@@ -98,7 +97,7 @@ namespace App.Core
 			rectangle.Height = vPSizeDipInPixelPoint._height;
 			// The background rectangle spans the whole viewport, so all layer content is drawn
 			// over it.
-			context2.DrawRectangle(brush, null, rectangle);
+			context.DrawRectangle(brush, null, rectangle);
 			IEnumerator<GeoLayer> layerEnumerator = surface.GetEnumerator();
 			try
 			{
