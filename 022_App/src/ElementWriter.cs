@@ -19,7 +19,7 @@ namespace App {
             internal override void Visit(InsertItem insertItem) {
                 // The instruction attribute goes on first; the inserted node's attributes are
                 // copied after it.
-                var _xpath = NamespacedAttributeSetter.Set(element, StringTable.ReadString(246), StringTable.ReadString(265), StringTable.ReadString(517));
+                NamespacedAttributeSetter.Set(element, StringTable.ReadString(246), StringTable.ReadString(265), StringTable.ReadString(517));
 
                 foreach (var xmlAttribute in NodeAttributesReader.Get(InsertItemNodeReader.Get(insertItem)).OfType<XmlAttribute>()) {
                     AttributeSetter.Set(element, AttributeNameReader.Get(xmlAttribute), AttributeValueReader.Get(xmlAttribute));
@@ -64,10 +64,10 @@ namespace App {
                         NamespacedAttributeSetter.Set(xmlElement, StringTable.ReadString(246), StringTable.ReadString(265), StringTable.ReadString(643));
                         return;
                     case TransformItem.TransformKind.SetAttributes:
-                        var _value1 = NamespacedAttributeSetter.Set(xmlElement, StringTable.ReadString(246), StringTable.ReadString(265), OneArgFormatter.Format(StringTable.ReadString(656), _value));
+                        NamespacedAttributeSetter.Set(xmlElement, StringTable.ReadString(246), StringTable.ReadString(265), OneArgFormatter.Format(StringTable.ReadString(656), _value));
                         return;
                     case TransformItem.TransformKind.RemoveAttributes:
-                        var _value2 = NamespacedAttributeSetter.Set(xmlElement, StringTable.ReadString(246), StringTable.ReadString(265), OneArgFormatter.Format(StringTable.ReadString(691), _value));
+                        NamespacedAttributeSetter.Set(xmlElement, StringTable.ReadString(246), StringTable.ReadString(265), OneArgFormatter.Format(StringTable.ReadString(691), _value));
                         return;
                     default:
                         // An unrecognised kind throws instead of leaving the copy without a
@@ -81,7 +81,7 @@ namespace App {
                 // attribute carries the whole match list.
                 string _value = StringJoiner.Join(StringTable.ReadString(745),
                                          from _xmlAttribute in MatchItemAttributesReader.Get(matchItem) select AttributeNameSelector.Get(_xmlAttribute));
-                var _xpath = NamespacedAttributeSetter.Set(element, StringTable.ReadString(246), StringTable.ReadString(265), OneArgFormatter.Format(StringTable.ReadString(748), _value));
+                NamespacedAttributeSetter.Set(element, StringTable.ReadString(246), StringTable.ReadString(265), OneArgFormatter.Format(StringTable.ReadString(748), _value));
             }
 
             internal override void Visit(ConditionItem conditionItem) {

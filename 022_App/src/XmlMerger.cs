@@ -92,7 +92,7 @@ namespace App {
 
 						// The new element hangs under the previous step's element and becomes the
 						// parent for the next step.
-						var appended=ChildAppender.Append(context,element);
+						ChildAppender.Append(context,element);
 						context = element;
 						ElementCacheWriter.Add(elementCache,key,element);
 					}
