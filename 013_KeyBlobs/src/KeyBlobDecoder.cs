@@ -112,8 +112,8 @@ namespace Zalvedor.Draw {
 				var inputBlockSize = InputBlockSizeReader.Get(decryptor);
 				var outputBlockSize = OutputBlockSizeReader.Get(decryptor);
 
-				var outputBlock = ByteArrayFactory.Create((int)OutputBlockSizeReader.Get(decryptor));
-				var inputBlock = ByteArrayFactory.Create((int)InputBlockSizeReader.Get(decryptor));
+				var outputBlock = ByteArrayFactory.Create(OutputBlockSizeReader.Get(decryptor));
+				var inputBlock = ByteArrayFactory.Create(InputBlockSizeReader.Get(decryptor));
 				var position = (int)StreamPositionReader.Get(input);
 				while (position + inputBlockSize < StreamLengthReader.Get(input))
 				{
@@ -124,7 +124,7 @@ namespace Zalvedor.Draw {
 				}
 				StreamBlockReader.Read(input, inputBlock, 0, (int)(StreamLengthReader.Get(input) - position));
 				var finalBlock = CryptoFinalBlockTransformer.TransformFinalBlock(decryptor, inputBlock, 0, (int)(StreamLengthReader.Get(input) - position));
-				StreamBlockWriter.Write(DecryptedStream, finalBlock, 0, (int)ArrayLengthReader.Get(finalBlock));
+				StreamBlockWriter.Write(DecryptedStream, finalBlock, 0, ArrayLengthReader.Get(finalBlock));
 				current = DecryptedStream;
 				StreamPositionSetter.Set(current, 0);
 				result = DecryptedStream;
@@ -155,7 +155,7 @@ namespace Zalvedor.Draw {
             if (result != null)
                 return MemoryStreamExporter.ToArray(result);
             byte[] buf = ByteArrayFactory.Create((int)checked((nint)unchecked(StreamLengthReader.Get(input) - StreamPositionReader.Get(input))));
-			int read = StreamBlockReader.Read(input, buf, 0, (int)ArrayLengthReader.Get(buf));
+			int read = StreamBlockReader.Read(input, buf, 0, ArrayLengthReader.Get(buf));
             return buf;
         }
 

@@ -61,7 +61,7 @@ namespace App.Core
         internal void Transform(Matrix matrix)
         {
             List<Vertex> vertices = this.Vertices;
-            this.points = vertices.Select(vertex => new Point(VertexX.Get(ref vertex), (double)VertexY.Get(ref vertex))).ToArray();
+            this.points = vertices.Select(vertex => new Point(VertexX.Get(ref vertex), VertexY.Get(ref vertex))).ToArray();
             PointsTransformer.Transform(ref matrix, this.points);
         }
     }
