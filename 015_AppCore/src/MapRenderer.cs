@@ -258,24 +258,24 @@ namespace App.Core
 			PolylineData data = target.GetSource();
 			IEnumerator<IList<PixelPoint>> enumerator = data.Parts.GetEnumerator();
 			IList<PixelPoint> current;
-			int num;
+			int pointCount;
 			PointCollection pointCollection;
 			PixelPoint pixelPoint;
-			Point val = default;
+			Point startPoint = default;
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					current = enumerator.Current;
-					num = current.Count;
-					pointCollection = new PointCollection(num);
+					pointCount = current.Count;
+					pointCollection = new PointCollection(pointCount);
 					// The first point starts the figure, and the loop adds the rest as line
 					// segments.
 					pixelPoint = current[EmbeddedData.ReadInt32(292)];
-					val = new Point(pixelPoint._x, pixelPoint._y);
-					for (int num2 = EmbeddedData.ReadInt32(296); num2 < num; num2 += EmbeddedData.ReadInt32(300))
+					startPoint = new Point(pixelPoint._x, pixelPoint._y);
+					for (int i = EmbeddedData.ReadInt32(296); i < pointCount; i += EmbeddedData.ReadInt32(300))
 					{
-						PixelPoint l = current[num2];
+						PixelPoint l = current[i];
 						pointCollection.Add(new Point((double)l._x, (double)l._y));
 					}
 					// Freezing lets WPF skip change tracking on the collection and geometry.
@@ -284,7 +284,7 @@ namespace App.Core
 					StreamGeometryContext streamGeometryContext = mapInfo.Open();
 					try
 					{
-						streamGeometryContext.BeginFigure(val, EmbeddedData.ReadInt32(304) != 0, EmbeddedData.ReadInt32(308) != 0);
+						streamGeometryContext.BeginFigure(startPoint, EmbeddedData.ReadInt32(304) != 0, EmbeddedData.ReadInt32(308) != 0);
 						streamGeometryContext.PolyLineTo(pointCollection, EmbeddedData.ReadInt32(312) != 0, EmbeddedData.ReadInt32(316) != 0);
 					}
 					finally { ((IDisposable)streamGeometryContext)?.Dispose(); }
