@@ -76,8 +76,8 @@ namespace App.Core
 			// gives an infinite or NaN distance rather than an exception.
 			PropertyInfo property = Type.GetTypeFromHandle(SystemParametersHandleHelper.GetTypeHandle()).GetProperty(StringPool.ReadString(144), (BindingFlags)EmbeddedData.ReadInt32(260));
 			int num = (int)property.GetValue(null, EmptyIndexArgs.Value);
-			double num2 = EmbeddedData.ReadDouble(264) / num;
-			frame.PixelDistance = new Distance(num2, (Distance.Units)EmbeddedData.ReadInt32(272));
+			double pixelDistance = EmbeddedData.ReadDouble(264) / num;
+			frame.PixelDistance = new Distance(pixelDistance, (Distance.Units)EmbeddedData.ReadInt32(272));
 			return frame;
 		}
 
@@ -306,8 +306,8 @@ namespace App.Core
 			FormattedText formattedText = new FormattedText(target.Text, CultureInfo.CurrentCulture, (FlowDirection)EmbeddedData.ReadInt32(320), typefaceCache.GetTypeface(target.Font.FontFace, target.Font.FontStyle), target.Font.FontSize, brushCache.GetBrush(target.Color));
 			// The hot spot depends on the measured text size, so the placement can align to the
 			// text's extent.
-			PixelPointF val = target.ComputePosition((float)formattedText.Width, (float)formattedText.Height);
-			DrawText(context, target, formattedText, new Point((double)val._x, (double)val._y));
+			PixelPointF position = target.ComputePosition((float)formattedText.Width, (float)formattedText.Height);
+			DrawText(context, target, formattedText, new Point((double)position._x, (double)position._y));
 		}
 
 		protected void DrawText(DrawingContext context, LabelItem target, FormattedText hotText, Point symbolUI)
