@@ -68,15 +68,15 @@ namespace Zalvedor.Draw.Cvc
       // The copy, not the caller's viewport, is what both sources receive, so later changes to the
       // passed viewport do not reach them; each flag is read from the original once, here.
       var copy = new Viewport();
-      ViewportIndex.Invoke(copy, ViewportIndexFactory.Invoke(viewport));
-      ZoomIndex.Invoke(copy, ViewportCheck.Invoke(viewport));
-      ViewportFilter.Invoke(copy, ZoomCheck.Invoke(viewport));
-      ZoomFilter.Invoke(copy, LabelCheck.Invoke(viewport));
-      MarkerFilter.Invoke(copy, MarkerCheck.Invoke(viewport));
+      LocalAreasFlagWriter.Set(copy, LocalAreasFlagReader.Get(viewport));
+      HazardZonesFlagWriter.Set(copy, HazardZonesFlagReader.Get(viewport));
+      OutlinesFlagWriter.Set(copy, OutlinesFlagReader.Get(viewport));
+      AvalancheZonesFlagWriter.Set(copy, AvalancheZonesFlagReader.Get(viewport));
+      NationalBordersFlagWriter.Set(copy, NationalBordersFlagReader.Get(viewport));
       // Both sources get the same copy, including the secondary one even when no secondary address
       // is set.
-      FeatureSink.Invoke(primarySource, copy);
-      FeatureSink.Invoke(secondarySource, copy);
+      InclusionSettingsWriter.Set(primarySource, copy);
+      InclusionSettingsWriter.Set(secondarySource, copy);
     }
 
     public override FeatureSet Query(
@@ -96,135 +96,136 @@ namespace Zalvedor.Draw.Cvc
         secondarySource.Reset();
         secondaryFetcher.Fetch(context, secondarySource);
       }
-      // The order of the AddRange calls sets the order of features in the result: secondary items,
-      // primary items, shapes, scaled items, labels, markers, then glyphs.
+      // The order of the AddRange calls sets the order of features in the result: hazard-zone
+      // areas, polygon areas, polygon outlines, local areas, local-area outlines, borders, then
+      // avalanche-zone lines.
       var features = new List<Feature>();
-      if (ViewportCheck.Invoke(myViewport))
+      if (HazardZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
-            secondarySource.Areas2
-                .SelectMany(DelegateCache.Default.ReadItems)
-                .Select(WrapItem));
+            secondarySource.HazardZones
+                .SelectMany(DelegateCache.Default.ReadHazardZoneAreas)
+                .Select(WrapInDepthShading));
       }
       features.AddRange(
           primarySource.Polygons
-              .Where(DelegateCache.Default.HasItems)
-              .SelectMany(DelegateCache.Default.ReadTileItems)
-              .Select(WrapZoomItem));
-      if (ZoomCheck.Invoke(myViewport))
+              .Where(DelegateCache.Default.PolygonHasAreas)
+              .SelectMany(DelegateCache.Default.ReadPolygonAreas)
+              .Select(WrapInLand));
+      if (OutlinesFlagReader.Get(myViewport))
       {
         features.AddRange(
             primarySource.Polygons
-                .Where(DelegateCache.Default.IsReady)
-                .SelectMany(DelegateCache.Default.ReadTileShapes)
-                .Select(WrapShape));
+                .Where(DelegateCache.Default.PolygonHasOutlines)
+                .SelectMany(DelegateCache.Default.ReadPolygonOutlines)
+                .Select(WrapInLandOutline));
       }
-      if (ViewportIndexFactory.Invoke(myViewport))
+      if (LocalAreasFlagReader.Get(myViewport))
       {
-        foreach (var tile in primarySource.Holes.Where(DelegateCache.Default.HasMarkers))
+        foreach (var tile in primarySource.LocalAreas.Where(DelegateCache.Default.LocalAreaHasAreas))
         {
           // The tile is copied into a local because the lambda below passes it by reference, and a
           // foreach variable cannot be passed by ref.
           var current = tile;
           features.AddRange(
-              ItemReader.Read(ref current).Select(item =>
+              AreasReader.Read(ref current).Select(item =>
               {
-                var scaled = new ScaledItem(item, ItemScaler.Invoke(myStyle));
+                var scaled = new ScaledItem(item, LakeColourReader.Get(myStyle));
                 // The list read here comes from the same tile for every item, so each scaled item
                 // of one tile gets the same list.
-                FeatureList.Invoke(scaled, ItemListReader.Read(ref current));
+                ItemOutlinesWriter.Set(scaled, OutlineListReader.Read(ref current));
                 return scaled;
               }));
         }
-        // Label shapes need both the outer flag and this one; either being false skips them.
-        if (ZoomCheck.Invoke(myViewport))
+        // Local-area outlines need both the outer flag and this one; either being false skips them.
+        if (OutlinesFlagReader.Get(myViewport))
         {
           features.AddRange(
-              primarySource.Holes
-                  .Where(DelegateCache.Default.IsLabeled)
-                  .SelectMany(DelegateCache.Default.ReadLabelShapes)
-                  .Select(WrapLabel));
+              primarySource.LocalAreas
+                  .Where(DelegateCache.Default.LocalAreaHasOutlines)
+                  .SelectMany(DelegateCache.Default.ReadLocalAreaOutlines)
+                  .Select(WrapInLakeOutline));
         }
       }
-      if (MarkerCheck.Invoke(myViewport))
+      if (NationalBordersFlagReader.Get(myViewport))
       {
         features.AddRange(
-            primarySource.Lines2
-                .SelectMany(DelegateCache.Default.ReadMarkerShapes)
-                .Select(WrapMarker));
+            primarySource.NationalBorders
+                .SelectMany(DelegateCache.Default.ReadBorderLines)
+                .Select(WrapInBorder));
       }
-      if (LabelCheck.Invoke(myViewport))
+      if (AvalancheZonesFlagReader.Get(myViewport))
       {
         features.AddRange(
-            primarySource.Paths
-                .SelectMany(DelegateCache.Default.ReadMarkerGlyphs)
-                .Select(WrapGlyph));
+            primarySource.AvalancheZones
+                .SelectMany(DelegateCache.Default.ReadAvalancheZoneLines)
+                .Select(WrapInRiver));
       }
       return new FeatureSet(features);
     }
 
-    private ScaledItem WrapItem(Item item)
+    private ScaledItem WrapInDepthShading(Item item)
     {
-      return new ScaledItem(item, ItemWrapper.Invoke(myStyle));
+      return new ScaledItem(item, DepthShadingColourReader.Get(myStyle));
     }
 
-    private ScaledItem WrapZoomItem(Item item)
+    private ScaledItem WrapInLand(Item item)
     {
-      return new ScaledItem(item, ZoomItemWrapper.Invoke(myStyle));
+      return new ScaledItem(item, LandColourReader.Get(myStyle));
     }
 
-    private ScaledShape WrapShape(Shape shape)
+    private ScaledShape WrapInLandOutline(Shape shape)
     {
-      return new ScaledShape(shape, ShapeWrapper.Invoke(myStyle), ShapeScaler.Invoke(myStyle));
+      return new ScaledShape(shape, LandOutlineColourReader.Get(myStyle), LandOutlineThicknessReader.Get(myStyle));
     }
 
-    private ScaledShape WrapLabel(Shape shape)
+    private ScaledShape WrapInLakeOutline(Shape shape)
     {
-      return new ScaledShape(shape, LabelWrapper.Invoke(myStyle), LabelScaler.Invoke(myStyle));
+      return new ScaledShape(shape, LakeOutlineColourReader.Get(myStyle), LakeOutlineThicknessReader.Get(myStyle));
     }
 
-    private ScaledShape WrapMarker(Shape shape)
+    private ScaledShape WrapInBorder(Shape shape)
     {
-      return new ScaledShape(shape, MarkerWrapper.Invoke(myStyle), MarkerScaler.Invoke(myStyle));
+      return new ScaledShape(shape, BorderColourReader.Get(myStyle), BorderThicknessReader.Get(myStyle));
     }
 
-    private ScaledShape WrapGlyph(Shape shape)
+    private ScaledShape WrapInRiver(Shape shape)
     {
-      return new ScaledShape(shape, GlyphWrapper.Invoke(myStyle), GlyphScaler.Invoke(myStyle));
+      return new ScaledShape(shape, RiverColourReader.Get(myStyle), RiverThicknessReader.Get(myStyle));
     }
 
     internal sealed partial class DelegateCache
     {
       public static readonly DelegateCache Default = new DelegateCache();
 
-      internal IEnumerable<Item> ReadItems(TileSource.PolygonShape tile)
+      internal IEnumerable<Item> ReadHazardZoneAreas(TileSource.PolygonShape tile)
       {
-        return ItemReader.Read(ref tile);
+        return AreasReader.Read(ref tile);
       }
 
-      internal IEnumerable<Item> ReadTileItems(TileSource.PolygonShape tile)
+      internal IEnumerable<Item> ReadPolygonAreas(TileSource.PolygonShape tile)
       {
-        return ItemReader.Read(ref tile);
+        return AreasReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadTileShapes(TileSource.PolygonShape tile)
+      internal IEnumerable<Shape> ReadPolygonOutlines(TileSource.PolygonShape tile)
       {
-        return ShapeReader.Read(ref tile);
+        return OutlinesReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadLabelShapes(TileSource.PolygonShape tile)
+      internal IEnumerable<Shape> ReadLocalAreaOutlines(TileSource.PolygonShape tile)
       {
-        return ShapeReader.Read(ref tile);
+        return OutlinesReader.Read(ref tile);
       }
 
-      internal IEnumerable<Shape> ReadMarkerShapes(TileSource.LineShape marker)
+      internal IEnumerable<Shape> ReadBorderLines(TileSource.LineShape marker)
       {
-        return MarkerReader.Read(ref marker);
+        return LinesReader.Read(ref marker);
       }
 
-      internal IEnumerable<Shape> ReadMarkerGlyphs(TileSource.LineShape marker)
+      internal IEnumerable<Shape> ReadAvalancheZoneLines(TileSource.LineShape marker)
       {
-        return MarkerReader.Read(ref marker);
+        return LinesReader.Read(ref marker);
       }
     }
   }

@@ -50,9 +50,9 @@ namespace App.Core
 			DrawingContext drawingContext = drawingVisual.RenderOpen();
 			try
 			{
-				DragCompletionCallback frame = CreateCircle(surface);
+				MapProjection frame = CreateProjection(surface);
 				frame.VPSizeDipInPixelPoint = new PixelSize(bitmap.PixelWidth, bitmap.PixelHeight);
-				// These overwrite the dpi and centre that FillCircle just set.
+				// These overwrite the dpi and centre that SetUpProjection just set.
 				frame.SetDpi(dpi, DateTime.UtcNow);
 				frame.SetCenter(forCenter, DateTime.UtcNow);
 				DrawLayer(drawingContext, surface, frame);
@@ -63,32 +63,31 @@ namespace App.Core
 			bitmap.Render(drawingVisual);
 		}
 
-		public DragCompletionCallback CreateCircle(GeoSection surface)
+		public MapProjection CreateProjection(GeoSection surface)
 		{
-			return FillCircle(FrameFactory.Create(surface.Projection));
+			return SetUpProjection(ProjectionFactory.Create(surface.Projection));
 		}
 
-		public DragCompletionCallback FillCircle(DragCompletionCallback frame)
+		public MapProjection SetUpProjection(MapProjection frame)
 		{
 			frame.SetDpi(EmbeddedData.ReadInt32(236), DateTime.UtcNow);
 			frame.SetCenter(new GeoPoint(EmbeddedData.ReadDouble(240), EmbeddedData.ReadDouble(248), (AngleUnits)EmbeddedData.ReadInt32(256)), DateTime.UtcNow);
 			// The pixel distance below is a double divided by this int. A zero value therefore
 			// gives an infinite or NaN distance rather than an exception.
-			PropertyInfo property = Type.GetTypeFromHandle(SystemParametersHandleHelper.GetTypeHandle01()).GetProperty(StringPool.ReadString(144), (BindingFlags)EmbeddedData.ReadInt32(260));
-			int num = (int)property.GetValue(null, ObjectPoolHolder.Pool);
-			double num2 = EmbeddedData.ReadDouble(264) / num;
-			frame.PixelDistance = new Distance(num2, (Distance.Units)EmbeddedData.ReadInt32(272));
+			PropertyInfo property = Type.GetTypeFromHandle(SystemParametersHandleHelper.GetTypeHandle()).GetProperty(StringPool.ReadString(144), (BindingFlags)EmbeddedData.ReadInt32(260));
+			int num = (int)property.GetValue(null, EmptyIndexArgs.Value);
+			double pixelDistance = EmbeddedData.ReadDouble(264) / num;
+			frame.PixelDistance = new Distance(pixelDistance, (Distance.Units)EmbeddedData.ReadInt32(272));
 			return frame;
 		}
 
-		public void DrawLayer(DrawingContext context, GeoSection surface, DragCompletionCallback frame)
+		public void DrawLayer(DrawingContext context, GeoSection surface, MapProjection frame)
 		{
 			// A null or hidden surface leaves the bitmap untouched, with no background drawn.
 			if (surface == null || surface.IsEmpty)
 			{
 				return;
 			}
-			DrawingContext context2 = context;
 			Brush brush = brushCache.GetBrush(surface.BackgroundColor);
 			Rect rectangle = default;
 			rectangle.X = EmbeddedData.ReadDouble(276);
@@ -98,74 +97,74 @@ namespace App.Core
 			rectangle.Height = vPSizeDipInPixelPoint._height;
 			// The background rectangle spans the whole viewport, so all layer content is drawn
 			// over it.
-			context2.DrawRectangle(brush, null, rectangle);
-			IEnumerator<GeoLayer> enumerator = surface.GetEnumerator();
+			context.DrawRectangle(brush, null, rectangle);
+			IEnumerator<GeoLayer> layerEnumerator = surface.GetEnumerator();
 			try
 			{
 				// Layers are drawn in enumeration order, so later layers paint over earlier ones.
-				while (enumerator.MoveNext())
+				while (layerEnumerator.MoveNext())
 				{
-					GeoLayer current = enumerator.Current;
-					GeoMatch multipoint = current.TestHit(frame, frame.Bounds);
+					GeoLayer layer = layerEnumerator.Current;
+					GeoMatch match = layer.TestHit(frame, frame.Bounds);
 					// Layers with no match or no items contribute nothing.
-					if (multipoint == null)
+					if (match == null)
 					{
 						continue;
 					}
-					if (multipoint.Entries != null)
+					if (match.Entries != null)
 					{
-						IEnumerator<HitItem> enumerator2 = multipoint.Entries.GetEnumerator();
+						IEnumerator<HitItem> entryEnumerator = match.Entries.GetEnumerator();
 						try
 						{
-							while (enumerator2.MoveNext())
+							while (entryEnumerator.MoveNext())
 							{
-								HitItem current2 = enumerator2.Current;
-								TargetType02 item = current2 as TargetType02;
+								HitItem entry = entryEnumerator.Current;
+								SceneGroup item = entry as SceneGroup;
 								if (item != null)
 								{
-									ScaleTransform val = new ScaleTransform(item.ScaleX, item.ScaleY);
-									TranslateTransform val2 = new TranslateTransform(item.OffsetX, item.OffsetY);
-									TransformGroup val3 = new TransformGroup();
-									val3.Children.Add(val);
-									val3.Children.Add(val2);
+									ScaleTransform scale = new ScaleTransform(item.ScaleX, item.ScaleY);
+									TranslateTransform translate = new TranslateTransform(item.OffsetX, item.OffsetY);
+									TransformGroup groupTransform = new TransformGroup();
+									groupTransform.Children.Add(scale);
+									groupTransform.Children.Add(translate);
 									PolylineShape shape = item.Shape as PolylineShape;
 									// Matrix.Scale then Translate appends, so points are scaled
 									// first and the offset is applied unscaled. For example, (2,3)
 									// with scale 2 and offset (10,0) becomes (14,6).
-									Matrix val4 = Matrix.Identity;
-									val4.Scale(item.ScaleX, item.ScaleY);
-									val4.Translate(item.OffsetX, item.OffsetY);
-									shape.Transform(val4);
-									IEnumerator<HitItem> enumerator3 = item.LayerItems.GetEnumerator();
+									Matrix matrix = Matrix.Identity;
+									matrix.Scale(item.ScaleX, item.ScaleY);
+									matrix.Translate(item.OffsetX, item.OffsetY);
+									shape.Transform(matrix);
+									IEnumerator<HitItem> childEnumerator = item.LayerItems.GetEnumerator();
 									try
 									{
-										while (enumerator3.MoveNext())
+										while (childEnumerator.MoveNext())
 										{
-											HitItem current3 = enumerator3.Current;
-											DoDrawGroup(item.Shape as PolylineShape, context, current3, val3);
+											HitItem child = childEnumerator.Current;
+											DoDrawGroup(item.Shape as PolylineShape, context, child, groupTransform);
 										}
 										// Group items never reach DoDrawItem. Only their children
 										// are drawn, through DoDrawGroup.
 										continue;
 									}
-									finally { enumerator3?.Dispose(); }
+									finally { childEnumerator?.Dispose(); }
 								}
-								DoDrawItem(context, current2);
+								DoDrawItem(context, entry);
 							}
 						}
-						finally { enumerator2?.Dispose(); }
+						finally { entryEnumerator?.Dispose(); }
 					}
 				}
 			}
-			finally { enumerator?.Dispose(); }
+			finally { layerEnumerator?.Dispose(); }
 		}
 
 		/// <summary>
-		/// Only TargetType05 children of a group are drawn; other child types are ignored.
+		/// Only GeometryItem children of a group are drawn; other child types are ignored.
 		/// </summary>
 		void DoDrawGroup(PolylineShape shape, DrawingContext context, HitItem ioData, Transform groupTransform)
 		{
-			TargetType05 geometryItem = ioData as TargetType05;
+			GeometryItem geometryItem = ioData as GeometryItem;
 			if (geometryItem != null)
 			{
 				DrawGeometries(shape, context, geometryItem, groupTransform);
@@ -178,22 +177,22 @@ namespace App.Core
 		/// </summary>
 		void DoDrawItem(DrawingContext context, HitItem inputData)
 		{
-			TargetType06 pointItem = inputData as TargetType06;
+			PointItem pointItem = inputData as PointItem;
 			if (pointItem != null)
 			{
 				DrawPoint(context, pointItem);
 			}
-			TargetType05 geometryItem = inputData as TargetType05;
+			GeometryItem geometryItem = inputData as GeometryItem;
 			if (geometryItem != null)
 			{
 				DrawGeometryList(context, geometryItem);
 			}
-			TargetType07 polylineItem = inputData as TargetType07;
+			PolylineItem polylineItem = inputData as PolylineItem;
 			if (polylineItem != null)
 			{
 				DrawPolylines(context, polylineItem);
 			}
-			TargetType01 labelItem = inputData as TargetType01;
+			LabelItem labelItem = inputData as LabelItem;
 			if (labelItem != null)
 			{
 				DrawLabel(context, labelItem);
@@ -204,10 +203,10 @@ namespace App.Core
 		/// The point is drawn as a circle of the item's radius, centred on its hot spot. It uses
 		/// the default pen unless an outline is requested.
 		/// </summary>
-		internal void DrawPoint(DrawingContext context, TargetType06 ioData)
+		internal void DrawPoint(DrawingContext context, PointItem ioData)
 		{
 			PixelPointF symbolHotSpot = ioData.GetPoint();
-			Pen pen = PenHolder2.DefaultPen;
+			Pen pen = NullPen.Value;
 			if (ioData.HasHoverCategory)
 			{
 				pen = penCache.GetPen(ioData.HoverCategory);
@@ -215,12 +214,12 @@ namespace App.Core
 			DrawShapeWithPen(context, ioData, brushCache.GetBrush(ioData.Color), pen, new Point((double)symbolHotSpot._x, (double)symbolHotSpot._y));
 		}
 
-		protected void DrawShapeWithPen(DrawingContext drawingContext, TargetType06 item, Brush brush, Pen pen, Point location)
+		protected void DrawShapeWithPen(DrawingContext drawingContext, PointItem item, Brush brush, Pen pen, Point location)
 		{
 			drawingContext.DrawEllipse(brush, pen, location, item.Size, item.Size);
 		}
 
-		internal void DrawGeometries(PolylineShape shape, DrawingContext context, TargetType05 target, Transform groupTransform)
+		internal void DrawGeometries(PolylineShape shape, DrawingContext context, GeometryItem target, Transform groupTransform)
 		{
 			IEnumerator<StreamGeometry> enumerator = shape.CreateGeometries(target.Id).GetEnumerator();
 			try
@@ -235,7 +234,7 @@ namespace App.Core
 			finally { enumerator?.Dispose(); }
 		}
 
-		internal void DrawGeometryList(DrawingContext context, TargetType05 target)
+		internal void DrawGeometryList(DrawingContext context, GeometryItem target)
 		{
 			List<StreamGeometry>.Enumerator enumerator = StreamGeometryBuilder.ToGeometries(target.GetParent()).GetEnumerator();
 			try
@@ -249,34 +248,34 @@ namespace App.Core
 			finally { enumerator.Dispose(); }
 		}
 
-		protected void DrawGeometry(DrawingContext drawingContext, TargetType05 target, Pen pen, StreamGeometry mapInfo)
+		protected void DrawGeometry(DrawingContext drawingContext, GeometryItem target, Pen pen, StreamGeometry mapInfo)
 		{
 			drawingContext.DrawGeometry(null, pen, mapInfo);
 		}
 
-		internal void DrawPolylines(DrawingContext context, TargetType07 target)
+		internal void DrawPolylines(DrawingContext context, PolylineItem target)
 		{
 			PolylineData data = target.GetSource();
 			IEnumerator<IList<PixelPoint>> enumerator = data.Parts.GetEnumerator();
 			IList<PixelPoint> current;
-			int num;
+			int pointCount;
 			PointCollection pointCollection;
 			PixelPoint pixelPoint;
-			Point val = default;
+			Point startPoint = default;
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					current = enumerator.Current;
-					num = current.Count;
-					pointCollection = new PointCollection(num);
+					pointCount = current.Count;
+					pointCollection = new PointCollection(pointCount);
 					// The first point starts the figure, and the loop adds the rest as line
 					// segments.
 					pixelPoint = current[EmbeddedData.ReadInt32(292)];
-					val = new Point(pixelPoint._x, pixelPoint._y);
-					for (int num2 = EmbeddedData.ReadInt32(296); num2 < num; num2 += EmbeddedData.ReadInt32(300))
+					startPoint = new Point(pixelPoint._x, pixelPoint._y);
+					for (int i = EmbeddedData.ReadInt32(296); i < pointCount; i += EmbeddedData.ReadInt32(300))
 					{
-						PixelPoint l = current[num2];
+						PixelPoint l = current[i];
 						pointCollection.Add(new Point((double)l._x, (double)l._y));
 					}
 					// Freezing lets WPF skip change tracking on the collection and geometry.
@@ -285,7 +284,7 @@ namespace App.Core
 					StreamGeometryContext streamGeometryContext = mapInfo.Open();
 					try
 					{
-						streamGeometryContext.BeginFigure(val, EmbeddedData.ReadInt32(304) != 0, EmbeddedData.ReadInt32(308) != 0);
+						streamGeometryContext.BeginFigure(startPoint, EmbeddedData.ReadInt32(304) != 0, EmbeddedData.ReadInt32(308) != 0);
 						streamGeometryContext.PolyLineTo(pointCollection, EmbeddedData.ReadInt32(312) != 0, EmbeddedData.ReadInt32(316) != 0);
 					}
 					finally { ((IDisposable)streamGeometryContext)?.Dispose(); }
@@ -297,21 +296,21 @@ namespace App.Core
 			finally { enumerator?.Dispose(); }
 		}
 
-		protected void DrawFilledGeometry(DrawingContext drawingContext, TargetType07 item, Brush brush, StreamGeometry mapInfo)
+		protected void DrawFilledGeometry(DrawingContext drawingContext, PolylineItem item, Brush brush, StreamGeometry mapInfo)
 		{
 			drawingContext.DrawGeometry(brush, null, mapInfo);
 		}
 
-		internal void DrawLabel(DrawingContext context, TargetType01 target)
+		internal void DrawLabel(DrawingContext context, LabelItem target)
 		{
 			FormattedText formattedText = new FormattedText(target.Text, CultureInfo.CurrentCulture, (FlowDirection)EmbeddedData.ReadInt32(320), typefaceCache.GetTypeface(target.Font.FontFace, target.Font.FontStyle), target.Font.FontSize, brushCache.GetBrush(target.Color));
 			// The hot spot depends on the measured text size, so the placement can align to the
 			// text's extent.
-			PixelPointF val = target.ComputePosition((float)formattedText.Width, (float)formattedText.Height);
-			DrawText(context, target, formattedText, new Point((double)val._x, (double)val._y));
+			PixelPointF position = target.ComputePosition((float)formattedText.Width, (float)formattedText.Height);
+			DrawText(context, target, formattedText, new Point((double)position._x, (double)position._y));
 		}
 
-		protected void DrawText(DrawingContext context, TargetType01 target, FormattedText hotText, Point symbolUI)
+		protected void DrawText(DrawingContext context, LabelItem target, FormattedText hotText, Point symbolUI)
 		{
 			context.DrawText(hotText, symbolUI);
 		}
