@@ -55,10 +55,10 @@ namespace App
                 #endregion Initialization
 
                 #region Perform Work
-                // Finish runs to completion before ScanFiles starts; the two are awaited one after
-                // the other, never in parallel.
-                await Task.Run(new Action(closure.Finish));
+                // ScanFiles runs to completion before Finish completes the reporter; the two are
+                // awaited one after the other, never in parallel.
                 await Task.Run(new Action(closure.ScanFiles));
+                await Task.Run(new Action(closure.Finish));
 
                 EntryCollection entries = Catalog.Entries.Find(EntryKind.Charts);
                 // With no chart entries, only a warning is logged and no records are added; the
