@@ -104,6 +104,18 @@ namespace Tests
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task LoadFileAsync_ReadsTheIndexWithoutWritingIt()
+        {
+            string path = WriteIndex(Chart("GB100001", "GB", Edition("3", "2")));
+            PageIndex index = PageIndex.Create(folder);
+
+            await index.LoadFileAsync(path);
+
+            Assert.Equal("GB", Assert.Single(index.GetEntries()).CountryCode);
+            Assert.Equal("GB100001", Assert.Single(PageIndex.Open(path).GetEntries()).CellCode);
+        }
+
+        [Fact]
         public void CacheDirectory_KeepsOneEntryPerVersionAndOnlyNewestEdition()
         {
             var directory = new CacheDirectory("AB1234");

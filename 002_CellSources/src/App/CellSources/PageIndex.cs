@@ -184,17 +184,16 @@ namespace App.CellSources
 			}
 		}
 
-		/// <summary>
-		/// This method writes the catalogue to path; it does not read it.
-		/// </summary>
-		internal async Task RefreshAsync(string path)
+		internal async Task LoadFileAsync(string path)
 		{
-			this.LastUpdated = DateTime.UtcNow;
 			await serializationLock.WaitAsync();
 
 			try
 			{
-				SerializeNoLock(path);
+				using (var coll = XmlReader.Create(path))
+				{
+					DeserializeCatalog(coll);
+				}
 			}
 			catch (Exception ex)
 			{
