@@ -176,12 +176,12 @@ namespace Geodesy
             {
                 return Containment.OutOfBounds;
             }
-            // An odd count to the right is treated as Exterior in this classification.
+            // An odd count to the right means the point is inside.
             if ((rightCrossings & 1) == 1)
             {
-                return Containment.Exterior;
+                return Containment.Interior;
             }
-            return Containment.Interior;
+            return Containment.Exterior;
         }
 
         /// <summary>
