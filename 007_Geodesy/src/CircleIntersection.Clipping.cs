@@ -196,7 +196,7 @@ for (int n = NumericConstants.GetInt(2492); n < NumericConstants.GetInt(2708); n
                     ? (!(currentX <= edgeLimit) ? 1 : 0) == NumericConstants.GetInt(2616)
                     : (!(currentX >= edgeLimit) ? 1 : 0) == NumericConstants.GetInt(2612);
 
-                int result = ComputeIntersectionRange(firstCrossing, secondCrossing, currentPointOfPolygon.End,
+                int result = ComputeIntersectionRange(ref firstCrossing, ref secondCrossing, currentPointOfPolygon.End,
                     nextPointOfPolygon, currentPointOfPolygon.Start, edgeBound, edgeLimit,
                     bounds.M33, currentPointOfPolygon.IsClockwise);
 

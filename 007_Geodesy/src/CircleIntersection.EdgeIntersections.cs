@@ -199,7 +199,7 @@ namespace Geodesy {
         /// This is the counterpart of ComputeIntersections for a line held in the other coordinate.
         /// Both crossings are solved along the route, then filtered and ordered the same way.
         /// </summary>
-        private int ComputeIntersectionRange(double first, double second, Zalvedor.Core.Geo.GeoPoint start, Zalvedor.Core.Geo.GeoPoint end, Zalvedor.Core.Geo.GeoPoint center, double fixedValue, double limit, double wrapCenter, bool clockwise) {
+        private int ComputeIntersectionRange(ref double first, ref double second, Zalvedor.Core.Geo.GeoPoint start, Zalvedor.Core.Geo.GeoPoint end, Zalvedor.Core.Geo.GeoPoint center, double fixedValue, double limit, double wrapCenter, bool clockwise) {
             Zalvedor.Core.Geo.Distance radius = new GeodesicLine(start, center).ComputeLength();
             double centerSecond;
             double span;
