@@ -145,9 +145,9 @@ namespace Geodesy
 				code |= NumericConstants.GetInt32(7916);
 			if (x < CylRectSouth.Get(ref flags.Cylinder))
 				code |= NumericConstants.GetInt32(7920);
-			if (tile > flags.MinTileX)
+			if (tile > flags.MinTileY)
 				code |= NumericConstants.GetInt32(7924);
-			if (tile < flags.MinTileY)
+			if (tile < flags.MinTileX)
 				code |= NumericConstants.GetInt32(7928);
 			return code;
 		}
