@@ -220,7 +220,7 @@ namespace Geodesy
 				PixelPointFromXY.Assign( ref pixelPoint, (int)pixel._x, (int)pixel._y ) ;
 				if( PixelRectContains.Test( ref pixelBounds, pixelPoint ) )
 				{
-					if( !PixelRectContains.Test( ref validPixelRect, pixelPoint ) )
+					if( PixelRectContains.Test( ref validPixelRect, pixelPoint ) )
 					{
 						return NumericConstants.ReadInt32( 7788 ) != 0 ;
 					}
