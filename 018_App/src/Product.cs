@@ -50,11 +50,11 @@ namespace App {
                 group = groupAttribute.Value;
             }
             // Each attribute whose local name starts with the shared prefix becomes one tier, and
-            // all tiers share the item's group. A malformed attribute value makes the int cast
+            // all tiers share the item's group. A malformed attribute value makes the decimal cast
             // throw, and the constructor fails with it.
             Variants = node.Attributes().Where(_ => _.Name.LocalName.StartsWith(StringTable.Get(10395))).Select(_ => new PriceTier(
                 group,
-                (int)_,
+                (decimal)_,
                 ParseId(_.Name.LocalName)
             )).ToArray();
             // A missing sale attribute means not for sale, which overrides the true set above.
