@@ -34,9 +34,8 @@ namespace Archive
             char[] trimChars = new char[ResourceBlob.ReadInt32(152)];
             trimChars[ResourceBlob.ReadInt32(156)] = (char)ResourceBlob.ReadInt32(160);
             values = TextTrimmer.Trim(original, trimChars);
-            // Only the final character is examined; if values is empty after trimming, Length - n
-            // is negative and the indexer throws IndexOutOfRangeException.
-            if (values[values.Length - ResourceBlob.ReadInt32(164)] == ResourceBlob.ReadInt32(168))
+            // Only the final character is examined, and only when trimming left any.
+            if (values.Length > 0 && values[values.Length - ResourceBlob.ReadInt32(164)] == ResourceBlob.ReadInt32(168))
                 values = values.Substring(ResourceBlob.ReadInt32(172), values.Length - ResourceBlob.ReadInt32(176));
 
             // A zero header means the field is not split: the whole value text becomes one entry
