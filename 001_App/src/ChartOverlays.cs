@@ -48,9 +48,10 @@ namespace App
 			}
 		}
 
-		public void ContainsPart(Chart area)
+		public void AddPart(Chart area)
 		{
-			var b = charts.Contains(area);
+			if (!charts.Contains(area))
+				charts.Add(area);
 		}
 
 		public int Precision

@@ -316,7 +316,7 @@ namespace App
             string key = record.Entry.Key;
             if(_catalogueData.ContainsKey(key))
             {
-                _catalogueData[key].ContainsPart(record.Part);
+                _catalogueData[key].AddPart(record.Part);
             }
 
             // Throttles redraws. The counter grows with every record and the chart is refreshed
