@@ -73,6 +73,7 @@ namespace Zalvedor.Core.Enc {
         /// Compute a system/content-dependent hash for a given encRoot.
         /// </summary>
         static string GetStorageHashForEncRoot(string encRoot) {
+            encRoot = Path.GetFullPath(encRoot);
             var clean = encRoot.ToLowerInvariant();
 
             // On rooted Windows paths the volume label joins the hash, so the same path on a
