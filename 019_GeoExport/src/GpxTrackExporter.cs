@@ -51,7 +51,8 @@ namespace GeoExport
 					// Throws ArgumentException for any leg type other than rhumb line or great
 					// circle, leaving a partly written file behind.
 					csvFile.WriteLine(GetTypeToString(waypoint.LegType));
-					csvFile.WriteLine("STRT_TCRS,{0}", waypoint.Distance.Meters.ToString(CultureInfo.InvariantCulture));
+					// The course of the leg that leaves the waypoint; the last waypoint has none.
+					csvFile.WriteLine("STRT_TCRS,{0}", (waypoint.Legs.Find(leg => leg.From == waypoint)?.Course.Degrees ?? 0.0).ToString(CultureInfo.InvariantCulture));
 					csvFile.WriteLine("STRT_RESERVED1,0.0");
 					csvFile.WriteLine("STRT_RESERVED2,0.0");
 					csvFile.WriteLine("STRT_RESERVED3,0.0");
