@@ -114,9 +114,8 @@ namespace Archive
             while (i < parts.Length)
             {
                 string part = parts[i];
-                // Indexing a character of an empty part throws, so two separators in a row or a
-                // leading or trailing separator makes this fail.
-                if (DigitCheck.IsDigit(part[ResourceBlob.ReadInt32(16)]))
+                // An empty part (two separators in a row, or one at either end) is added unchanged.
+                if (part.Length > 0 && DigitCheck.IsDigit(part[ResourceBlob.ReadInt32(16)]))
                 {
                     int position = ResourceBlob.ReadInt32(20);
                     while (true)
