@@ -67,8 +67,8 @@ namespace App.Checksums
         }
 
         /// <summary>
-        /// Without the flag, Directory.Delete is non-recursive and throws IOException on a
-        /// non-empty folder, which is retried.
+        /// Without the flag, Directory.Delete removes the whole tree and a missing folder is a
+        /// no-op; an IOException, such as a locked entry, is retried.
         /// </summary>
         public static void DeleteDirectory (string directory,
             CancellationToken cancellationToken,
@@ -85,13 +85,17 @@ namespace App.Checksums
             {
                 try
                 {
-                    Directory.Delete (directory);
+                    Directory.Delete (directory, recursive: true);
 
                     while (Directory.Exists (directory))
                     {
                         Thread.Sleep (0);
                     }
 
+                    break;
+                }
+                catch (DirectoryNotFoundException)
+                {
                     break;
                 }
                 catch (IOException)

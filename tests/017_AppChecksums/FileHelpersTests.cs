@@ -33,10 +33,12 @@ namespace Tests
         }
 
         [Fact]
-        public void DeleteDirectory_WithoutFlagRefusesNonEmptyFolder()
+        public void DeleteDirectory_WithoutFlagRemovesNonEmptyFolderAndSkipsMissingOne()
         {
-            Assert.ThrowsAny<IOException>(() => FileHelpers.DeleteDirectory(folder, numberOfRetries: 0));
-            Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
+            FileHelpers.DeleteDirectory(folder, numberOfRetries: 0);
+
+            Assert.False(Directory.Exists(folder));
+            FileHelpers.DeleteDirectory(folder, numberOfRetries: 0);
         }
 
         [Fact]
