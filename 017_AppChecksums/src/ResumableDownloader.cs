@@ -227,7 +227,7 @@ namespace App.Checksums
                         CompleteDownload(partFile.FullName, metadataFile.FullName);
                         return response;
                     }
-                    return response;
+                    throw new InvalidDataException("The downloaded file does not match its hash.");
                 }
             }
         }
@@ -237,7 +237,7 @@ namespace App.Checksums
             if (response.Content.Headers.TryGetValues("content-disposition", out var values))
             {
                 string value = values.First();
-                return value.Substring(value.IndexOf('=') + 1); // Seperates cd=...(=)filename.txt
+                return value.Substring(value.IndexOf('=') + 1).Split(';')[0].Trim().Trim('"'); // Seperates cd=...(=)filename.txt, without its quotes and the parameters after it
             }
             return string.Empty;
         }

@@ -77,7 +77,7 @@ namespace Tests
             using (var server = new FileServer(content, Md5(new byte[] { 1, 2, 3 })))
             {
                 string local = Path.Combine(folder, "cells.zip");
-                await new ResumableDownloader().DownloadAsync(server.Uri, local, CancellationToken.None);
+                await Assert.ThrowsAsync<InvalidDataException>(() => new ResumableDownloader { Retries = 1 }.DownloadAsync(server.Uri, local, CancellationToken.None));
 
                 Assert.False(File.Exists(local));
                 Assert.True(File.Exists(local + ".part"));
@@ -98,7 +98,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Serves one file on 127.0.0.1: HEAD names its MD5 in Content-Disposition, GET honours
+        /// Serves one file on 127.0.0.1: HEAD names its MD5, quoted, in Content-Disposition, GET honours
         /// "bytes=N-" ranges.
         /// </summary>
         private sealed class FileServer : IDisposable
@@ -141,7 +141,7 @@ namespace Tests
                         return;
                     }
                     HttpListenerResponse response = context.Response;
-                    response.AddHeader("Content-Disposition", "attachment; filename=" + md5);
+                    response.AddHeader("Content-Disposition", "attachment; filename=\"" + md5 + "\"");
                     if (context.Request.HttpMethod == "HEAD")
                     {
                         response.ContentLength64 = body.Length;
