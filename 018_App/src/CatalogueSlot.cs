@@ -12,7 +12,7 @@ namespace App
 		{
 			get
 			{
-				return this.lookup.Code;
+				return this.lookup.Title;
 			}
 		}
 
@@ -20,7 +20,7 @@ namespace App
 		{
 			get
 			{
-				return this.lookup.Title;
+				return this.lookup.Code;
 			}
 		}
 
