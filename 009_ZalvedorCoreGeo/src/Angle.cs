@@ -26,10 +26,6 @@ namespace Zalvedor.Core.Geo
             _deg = value * unit._deg;
         }
 
-        public Angle(Angle unit, double value) : this(value, unit)
-        {
-        }
-
         public static Angle Invalid => new Angle(double.NaN);
         public static Angle Zero => new Angle(0);
         public static Angle Degree => new Angle(1);

@@ -130,8 +130,8 @@ namespace GeoExport
                // any further lines are ignored.
                if (row.Fields.Length < 2)
                   ThrowFormatError();
-               Angle lat = new Angle(Angle.Radian, ValueParser.ParseNumber(row.Fields[0]));
-               Angle lon = new Angle(Angle.Radian, ValueParser.ParseNumber(row.Fields[1]));
+               Angle lat = new Angle(ValueParser.ParseNumber(row.Fields[0]), Angle.Radian);
+               Angle lon = new Angle(ValueParser.ParseNumber(row.Fields[1]), Angle.Radian);
                var format = CoordinateFormats.CoordinateFormat.Arrow;
                points.Add(new Waypoint("", "", new Position(lat, lon), format));
             }
