@@ -91,9 +91,9 @@ namespace Geodesy {
                 if(
                     advancedDistance.Abs() <
                     new Distance(
-                        3.16 *
-                        1000 *
-                        1000 * 
+                        3.16 /
+                        1000 /
+                        1000 / 
                         1000
                     )
                     ) {
