@@ -367,8 +367,8 @@ namespace Geodesy
 
                 if (GeoPointsClose.Test(ref point, other.MaxPoint, MatchTolerance))
                 {
-                    GeoPoint mirrored = other.Reflect(MinPoint);
-                    return DistanceLess.Test(new GeodesicLine(MinPoint, mirrored).ComputeLength(), MatchTolerance);
+                    GeoPoint mirrored = other.Reflect(MaxPoint);
+                    return DistanceLess.Test(new GeodesicLine(MaxPoint, mirrored).ComputeLength(), MatchTolerance);
                 }
             }
 
