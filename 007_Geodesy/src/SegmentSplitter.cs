@@ -218,18 +218,18 @@ namespace Geodesy
         }
 
         /// <summary>
-        /// Each end point is taken from the following corridor. The modulo keeps that index inside
-        /// the list when the current corridor is the last one.
+        /// Each end point is taken from the following corridor, and is the path's end point when the
+        /// current corridor is the last one.
         /// </summary>
         private SegmentSpan CreateSpan()
         {
             return new SegmentSpan(
                 firstIndex,
                 firstCorridors[firstIndex],
-                firstCorridors[(firstIndex + NumericConstants.GetInt32(7124)) % firstCorridors.Count].End,
+                firstIndex + NumericConstants.GetInt32(7124) < firstCorridors.Count ? firstCorridors[firstIndex + NumericConstants.GetInt32(7124)].End : firstEnd,
                 secondIndex,
                 secondCorridors[secondIndex],
-                secondCorridors[(secondIndex + NumericConstants.GetInt32(7128)) % secondCorridors.Count].End);
+                secondIndex + NumericConstants.GetInt32(7128) < secondCorridors.Count ? secondCorridors[secondIndex + NumericConstants.GetInt32(7128)].End : secondEnd);
         }
 
         private SplitState ChooseState(List<GeoCorridor> first, List<GeoCorridor> second)
