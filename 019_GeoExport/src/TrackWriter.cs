@@ -99,27 +99,27 @@ namespace GeoExport
         {
             var lat = position.Latitude;
 
-            // The int cast truncates toward zero, so for -33.75 the degrees are -33 and the
-            // minutes are -0.75 * 60 = -45, and both keep the sign.
-            int newDegrees = (int)lat.Degrees;
+            // The hemisphere letters carry the signs, so for -33.75 the degrees are 33 and the
+            // minutes 0.75 * 60 = 45.
+            int newDegrees = (int)Math.Abs(lat.Degrees);
             // Minutes keep their fraction, and seconds are taken from what is left.
-            var minutes = (lat.Degrees - newDegrees) * 60;
+            var minutes = (Math.Abs(lat.Degrees) - newDegrees) * 60;
             var newMinutes = (int)minutes;
             var newSeconds = Math.Abs(minutes - newMinutes) * 60;
 
             var lon = position.Longitude;
 
-            int newLonDegrees = (int)lon.Degrees;
-            var lonMinutes = (lon.Degrees - newLonDegrees) * 60;
+            int newLonDegrees = (int)Math.Abs(lon.Degrees);
+            var lonMinutes = (Math.Abs(lon.Degrees) - newLonDegrees) * 60;
             var newLonMinutes = (int)lonMinutes;
             var newLonSeconds = Math.Abs(lonMinutes - newLonMinutes) * 60;
 
             var components = new string[8];
-            components[0] = "S ";
+            components[0] = lat.Degrees < 0 ? "S " : "N ";
             components[1] = newDegrees.ToString("00 ");
             components[2] = newMinutes.ToString("00 ");
             components[3] = newSeconds.ToString(CultureInfo.InvariantCulture);
-            components[4] = " ";
+            components[4] = lon.Degrees < 0 ? " W " : " E ";
             components[5] = newLonDegrees.ToString("000 ");
             components[6] = newLonMinutes.ToString("00 ");
             components[7] = newLonSeconds.ToString(CultureInfo.InvariantCulture);

@@ -133,8 +133,8 @@ namespace Tests
             exporter.Process(Route(Point("A", "6", 0, 0), Point("B", "7", 1, 0)), PathOf("t.csv"), info);
 
             string text = File.ReadAllText(PathOf("t.csv"));
-            Assert.Contains("Default,A,S 00 00 0 000 00 0,Location =,Distance: 0,", text);
-            Assert.Contains("Default,B,S 01 00 0 000 00 0,Location =,Distance: 111195.", text);
+            Assert.Contains("Default,A,N 00 00 0 E 000 00 0,Location =,Distance: 0,", text);
+            Assert.Contains("Default,B,N 01 00 0 E 000 00 0,Location =,Distance: 111195.", text);
             Assert.Contains(",Speed:1000.00,", text);
             Assert.Contains(",Speed:10.00,", text);
             Assert.Contains(File.ReadAllLines(PathOf("t.csv")), line => line.StartsWith("Default,A,"));
@@ -148,8 +148,8 @@ namespace Tests
             exporter.Process(Route(Point("A", "", 52, 4, CoordinateFormats.CoordinateFormat.GreatCircle), Point("B", "", -10.001, -20.001)), PathOf("t.csv"), null);
 
             string text = File.ReadAllText(PathOf("t.csv"));
-            Assert.Contains("Default,A,S 52 00 0 004 00 0,Location =,Distance: 0,Target =,1,", text);
-            Assert.Contains("Default,B,S -10 00 3.599999999998005 -020 00 3.6000000000043997,", text);
+            Assert.Contains("Default,A,N 52 00 0 E 004 00 0,Location =,Distance: 0,Target =,1,", text);
+            Assert.Contains("Default,B,S 10 00 3.599999999998005 W 020 00 3.6000000000043997,", text);
             Assert.Contains(",Target =,-1,", text);
         }
 
