@@ -45,7 +45,7 @@ namespace App.Checksums
             {
                 try
                 {
-                    info.Delete();
+                    if (info is DirectoryInfo directory) directory.Delete(true); else info.Delete();
                     // Delete can return before the entry is gone, so the state is refreshed and
                     // polled until Exists turns false.
                     info.Refresh();
@@ -55,6 +55,11 @@ namespace App.Checksums
                         Thread.Sleep(0);
                         info.Refresh();
                     }
+                    break;
+                }
+                catch (DirectoryNotFoundException)
+                {
+                    // A missing folder has nothing left to delete.
                     break;
                 }
                 catch (IOException)

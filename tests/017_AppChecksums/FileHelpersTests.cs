@@ -42,6 +42,16 @@ namespace Tests
         }
 
         [Fact]
+        public void DeleteWithRetry_RemovesNonEmptyFolderAndSkipsMissingOne()
+        {
+            var info = new DirectoryInfo(folder);
+            info.DeleteWithRetry(0);
+
+            Assert.False(Directory.Exists(folder));
+            info.DeleteWithRetry(0);
+        }
+
+        [Fact]
         public void RecreateDirectory_LeavesEmptyFolder()
         {
             FileHelpers.RecreateDirectory(folder);
